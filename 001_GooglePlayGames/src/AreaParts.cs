@@ -1,0 +1,19 @@
+using pumpkin.display;
+
+//----------------------------------------------------------------------
+// @ エリアマップ　パーツ
+//----------------------------------------------------------------------
+public class AreaParts : AreaIconBase
+{
+	//----------------------------------------------------------------------
+	// @ エリアマップ　パーツ
+	//----------------------------------------------------------------------
+	public AreaParts(MovieClip mc, PriorityAreaMap priority, AsPoint orgPoint) :
+		base(mc, priority)
+	{
+		// Billboard priority means the part is drawn facing the camera among the other area-map
+		// icons.
+		_iconType = 3;
+		_prioId = PriorityAreaMap.PRIO_BILLBOARD;
+	}
+}

@@ -1,0 +1,12 @@
+/// <summary>
+/// デバッグ用キャラクタ表示プロセス
+/// </summary>
+public class DebugCharView : ProcessBase
+{
+	/// <summary>
+	/// コンストラクタ
+	/// </summary>
+	public DebugCharView()
+	{
+	}
+}

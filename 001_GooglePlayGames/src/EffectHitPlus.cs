@@ -1,0 +1,29 @@
+using System.Collections;
+using pumpkin.display;
+
+public class EffectHitPlus : EffectOneMc
+{
+	public static ArrayList getSwfPath()
+	{
+		ArrayList	paths	= new ArrayList();
+		
+		paths.Add("Effect/ParadeEffect.swf");
+		
+		return paths;
+	}
+	
+	public EffectHitPlus(DisplayObjectContainer parent, AsPoint pos, int hitType)
+	{
+		string[]	labels	= new string[]{"weak", string.Empty, string.Empty};
+		string		label	= labels[hitType];
+		
+		MovieClip	mc	= ResourceManager.getInstance().createResource("HitEffectPlusMc", "Effect/ParadeEffect.swf");
+		construct(mc, parent, pos, false);
+	}
+	
+	
+	public override void control()
+	{
+		(_mcEffect.getChildByName("typeMc") as MovieClip).StopLabel("weak");
+	}
+}

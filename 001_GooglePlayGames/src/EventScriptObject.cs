@@ -1,0 +1,217 @@
+/// <summary>
+/// A tagged script operand. _code decides which of the integer, string, register index or operator
+/// fields has meaning.
+/// </summary>
+public class EventScriptObject
+{
+	public const int CODE_UNKNOWN = -1;
+	public const int CODE_OPERATOR = 0;
+	public const int CODE_INTEGER_LITERAL = 1;
+	public const int CODE_STRING_LITERAL = 2;
+	public const int CODE_INTEGER_REGISTER = 3;
+	public const int CODE_STRING_REGISTER = 4;
+	
+	private int _code;
+	private int _integer;
+	private string _string;
+	private int _index;
+	private int _operator;
+	private int _readSize;
+	private bool _bError;
+	
+	
+	public EventScriptObject()
+	{
+		_code = CODE_UNKNOWN;
+		_integer = 0;
+		_string = string.Empty;
+		_index = -1;
+		
+		_operator = 0;
+		_readSize = 0;
+		
+		_bError = false;
+	}
+	public static EventScriptObject CreateOperator(int value, int readSize)
+	{
+		EventScriptObject esObj = new EventScriptObject();
+		esObj._code = CODE_OPERATOR;
+		esObj._operator = value;
+		esObj._readSize = readSize;
+		return esObj;
+	}
+	public static EventScriptObject CreateIntegerLiteral(int value, int readSize)
+	{
+		EventScriptObject esObj = new EventScriptObject();
+		esObj._code = CODE_INTEGER_LITERAL;
+		esObj._integer = value;
+		esObj._readSize = readSize;
+		return esObj;
+	}
+	public static EventScriptObject CreateStringLiteral(string value, int readSize)
+	{
+		EventScriptObject esObj = new EventScriptObject();
+		esObj._code = CODE_STRING_LITERAL;
+		esObj._string = value;
+		esObj._readSize = readSize;
+		return esObj;
+	}
+	public static EventScriptObject CreateIntegerRegister(int index, int readSize)
+	{
+		EventScriptObject esObj = new EventScriptObject();
+		esObj._code = CODE_INTEGER_REGISTER;
+		esObj._index = index;
+		esObj._readSize = readSize;
+		return esObj;
+	}
+	public static EventScriptObject CreateStringRegister(int index, int readSize)
+	{
+		EventScriptObject esObj = new EventScriptObject();
+		esObj._code = CODE_STRING_REGISTER;
+		esObj._index = index;
+		esObj._readSize = readSize;
+		return esObj;
+	}
+	public int m_readSize
+	{
+		get {return _readSize;}
+	}
+	public bool m_error
+	{
+		get {return _bError;}
+	}
+	public int m_operator
+	{
+		get { return _operator; }
+	}
+	
+	public void release()
+	{
+	}
+	/// <summary>
+	/// Copies every field, including the error flag. The string is shared, which is fine because
+	/// strings are immutable.
+	/// </summary>
+	public EventScriptObject clone()
+	{
+		EventScriptObject esObj = new EventScriptObject();
+		esObj._code = this._code;
+		esObj._integer = this._integer;
+		esObj._string = this._string;
+		esObj._index = this._index;
+		
+		esObj._operator = this._operator;
+		esObj._readSize = this._readSize;
+		esObj._bError = this._bError;
+		return esObj;
+	}
+	
+	public bool isReadable()
+	{
+		switch (_code)
+		{
+			case CODE_INTEGER_LITERAL: return true;
+			case CODE_STRING_LITERAL:	return true;
+			case CODE_INTEGER_REGISTER: return true;
+			case CODE_STRING_REGISTER: return true;
+		}
+		return false;
+	}
+	public bool isWritable()
+	{
+		switch (_code)
+		{
+			case CODE_INTEGER_REGISTER: return true;
+			case CODE_STRING_REGISTER: return true;
+		}
+		return true;
+	}
+	public bool isInteger()
+	{
+		switch (_code)
+		{
+			case CODE_INTEGER_LITERAL: return true;
+			case CODE_INTEGER_REGISTER: return true;
+		}
+		return false;
+	}
+	public bool isString()
+	{
+		switch (_code)
+		{
+			case CODE_STRING_LITERAL: return true;
+			case CODE_STRING_REGISTER: return true;
+		}
+		return false;
+	}
+	public bool isOperator()
+	{
+		if (_code == CODE_OPERATOR) return true;
+		return false;
+	}
+	/// <summary>
+	/// A literal returns its stored value. A register reads through the VM, which sets _bError. Any
+	/// other code sets the error flag and returns 0.
+	/// </summary>
+	public int ReadIntger()
+	{
+		if (_code == CODE_INTEGER_LITERAL)
+		{
+			return _integer;
+		}
+		else if (_code == CODE_INTEGER_REGISTER)
+		{
+			int t = EventScriptVM.ReadIntgerRegister(_index, out _bError);
+			return t;
+		}
+		
+		_bError = true;
+		return 0;
+	}
+	public bool WriteIntger(int value)
+	{
+		if (_code == CODE_INTEGER_REGISTER)
+		{
+			_bError = EventScriptVM.WriteIntgerRegister(_index, value);
+		}
+		else
+		{
+			_bError = false;
+		}
+		return _bError;
+	}
+	/// <summary>
+	/// Same rules as ReadIntger, but for strings. The fallback result is an empty string.
+	/// </summary>
+	public string ReadString()
+	{
+		if (_code == CODE_STRING_LITERAL)
+		{
+			return _string;
+		}
+		else if (_code == CODE_STRING_REGISTER)
+		{
+			string t = EventScriptVM.ReadStringRegister(_index, out _bError);
+			return t;
+		}
+		
+		_bError = true;
+		return string.Empty;
+	}
+	/// <summary>
+	/// Only a string register can be written, and every other code reports an error. The return
+	/// value is the error flag, not success.
+	/// </summary>
+	public bool WriteString(string value)
+	{
+		if (_code == CODE_STRING_REGISTER)
+		{
+			_bError = EventScriptVM.WriteStringRegister(_index, value);
+		}
+		else
+		{
+			_bError = true;
+		}
+		return _bError;
+	}
+};

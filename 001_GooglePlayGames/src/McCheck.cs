@@ -1,0 +1,10 @@
+using pumpkin.display;
+using pumpkin.swf;
+using UnityEngine;
+
+/// <summary>
+/// Component with no members; attaching it adds no behaviour.
+/// </summary>
+public class McCheck : MonoBehaviour
+{
+}

@@ -1,0 +1,42 @@
+/// <summary>
+/// Gives up the sub-leader role for the local player.
+/// </summary>
+public class NetTaskTeamQuitSubLeader : NetTask
+{
+	public				NetTaskTeamQuitSubLeader( ZnCallback.NetResultCallback cbRecv ) : base( cbRecv, true ) {
+	}
+
+	public override void			release() {
+		base.release();
+	}
+
+	public override int				m_protocolId {
+		get { return (int)domain.NetTaskProtocolIdEnumType.REQ_TEAM_QUIT_SUB_LEADER; }
+	}
+
+
+	public override void			request( NetSender.EndCallback cbResult ) {
+		NetManager.getInstance().sendProtocol(
+			m_protocolId,
+			_param,
+			cbResult,
+			new NetSender.RetryCallback( _cbRetry ) );
+	}
+
+
+	public override bool			receive( NetResult res ) {
+		if (res.errorCode == (int)NetTask.ERROR.SUCCESS)
+		{
+			int result = AScomp.toInt(res.data["result"]);
+			// Only result 0 demotes the local player to MEMBER. Any other result keeps the current
+			// leader authority.
+			if (result == 0)
+			{
+				ProfileSystem.m_profileUser.m_team.setMyLeaderAuth((int)TeamProfile.LEADER_AUTH.MEMBER);
+			}
+			_receiveCommon(res);
+			return true;
+		}
+		return false;
+	}
+}

@@ -1,0 +1,37 @@
+/// <summary>
+/// Removes the member with this inquiry id from the team. The local profile is left for later
+/// replies to refresh.
+/// </summary>
+public class NetTaskTeamRemoveMember : NetTask
+{
+	public				NetTaskTeamRemoveMember( ZnCallback.NetResultCallback cbRecv, int inquiryId ) : base( cbRecv, true ) {
+		_param["inquiryId"] = inquiryId;
+	}
+
+	public override void			release() {
+		base.release();
+	}
+
+	public override int				m_protocolId {
+		get { return (int)domain.NetTaskProtocolIdEnumType.REQ_TEAM_REMOVE_MEMBER; }
+	}
+
+
+	public override void			request( NetSender.EndCallback cbResult ) {
+		NetManager.getInstance().sendProtocol(
+			m_protocolId,
+			_param,
+			cbResult,
+			new NetSender.RetryCallback( _cbRetry ) );
+	}
+
+
+	public override bool			receive( NetResult res ) {
+		if (res.errorCode == (int)NetTask.ERROR.SUCCESS)
+		{
+			_receiveCommon(res);
+			return true;
+		}
+		return false;
+	}
+}

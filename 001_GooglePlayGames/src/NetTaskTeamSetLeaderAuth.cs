@@ -1,0 +1,37 @@
+/// <summary>
+/// Grants leader authority to the member with this inquiry id. The local profile is not changed
+/// here.
+/// </summary>
+public class NetTaskTeamSetLeaderAuth : NetTask
+{
+	public				NetTaskTeamSetLeaderAuth( ZnCallback.NetResultCallback cbRecv, int inquiryId ) : base( cbRecv, true ) {
+		_param["inquiryId"] = inquiryId;
+	}
+
+	public override void			release() {
+		base.release();
+	}
+
+	public override int				m_protocolId {
+		get { return (int)domain.NetTaskProtocolIdEnumType.REQ_TEAM_SET_LEADER_AUTH; }
+	}
+
+
+	public override void			request( NetSender.EndCallback cbResult ) {
+		NetManager.getInstance().sendProtocol(
+			m_protocolId,
+			_param,
+			cbResult,
+			new NetSender.RetryCallback( _cbRetry ) );
+	}
+
+
+	public override bool			receive( NetResult res ) {
+		if (res.errorCode == (int)NetTask.ERROR.SUCCESS)
+		{
+			_receiveCommon(res);
+			return true;
+		}
+		return false;
+	}
+}

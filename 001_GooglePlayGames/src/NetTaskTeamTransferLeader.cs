@@ -1,0 +1,37 @@
+/// <summary>
+/// Hands team leadership to the member with this inquiry id. The local authority is not updated
+/// here.
+/// </summary>
+public class NetTaskTeamTransferLeader : NetTask
+{
+	public				NetTaskTeamTransferLeader( ZnCallback.NetResultCallback cbRecv, int inquiryId ) : base( cbRecv, true ) {
+		_param["inquiryId"] = inquiryId;
+	}
+
+	public override void			release() {
+		base.release();
+	}
+
+	public override int				m_protocolId {
+		get { return (int)domain.NetTaskProtocolIdEnumType.REQ_TEAM_TRANSFER_LEADER; }
+	}
+
+
+	public override void			request( NetSender.EndCallback cbResult ) {
+		NetManager.getInstance().sendProtocol(
+			m_protocolId,
+			_param,
+			cbResult,
+			new NetSender.RetryCallback( _cbRetry ) );
+	}
+
+
+	public override bool			receive( NetResult res ) {
+		if (res.errorCode == (int)NetTask.ERROR.SUCCESS)
+		{
+			_receiveCommon(res);
+			return true;
+		}
+		return false;
+	}
+}

@@ -1,0 +1,280 @@
+/// <summary>
+/// Numeric skill codes. These are const, so each value is compiled into every caller; renumbering
+/// an entry changes the meaning of any stored or rebuilt code.
+/// </summary>
+internal static class SkillId
+{
+	/// <summary>
+	/// Code 0 is taken by a DUMMY entry, so no real skill uses zero.
+	/// </summary>
+	public const int DUMMY	= 0;
+	public const int MERA = 1;
+	public const int MERAMI	= 2;
+	public const int MERAZOUMA = 3;
+	public const int MERAGAIA = 4;
+	public const int IO = 5;
+	public const int IORA = 6;
+	public const int IONAZUN = 7;
+	public const int IOGURANDE = 8;
+	public const int BAGI = 9;
+	public const int BAGIMA = 10;
+	public const int BAGICROSS = 11;
+	public const int BAGIMUCHO = 12;
+	public const int HYADO = 13;
+	public const int HYADARUKO = 14;
+	public const int MAHYADO = 15;
+	public const int MAHYADEDOSU = 16;
+	public const int GIRA = 17;
+	public const int BEGIRAMA = 18;
+	public const int BEGIRAGON = 19;
+	public const int GIRAGUREIDO = 20;
+	public const int DEIN = 21;
+	public const int RAIDEIN = 22;
+	public const int GIGADEIN = 23;
+	public const int ZIGODEIN = 24;
+	/// <summary>
+	/// DUMMY entries hold their number in sequence. Reusing one gives a new skill a code that is
+	/// already reserved in the list.
+	/// </summary>
+	public const int DUMMY000 = 25;
+	public const int DORUMA = 26;
+	public const int DORUKUMA = 27;
+	public const int DORUMOA = 28;
+	public const int DORUMADON = 29;
+	public const int ZAKI = 30;
+	public const int ZARAKI	= 31;
+	public const int MEGANTE = 32;
+	public const int BETAN = 33;
+	public const int BETADORON = 34;
+	public const int DUMMY001 = 35;
+	public const int DUMMY002 = 36;
+	public const int DUMMY003 = 37;
+	public const int DUMMY004 = 38;
+	public const int DOWN = 39;
+	public const int DOWNALL = 40;
+	public const int RUKANI	= 41;
+	public const int RUKANAN = 42;
+	public const int BOMIE = 43;
+	public const int BOMIOSU = 44;
+	public const int FOOL = 45;
+	public const int MAFOOL	= 46;
+	public const int MANUSA = 47;
+	public const int RARIHOU = 48;
+	public const int RARIHOUMA = 49;
+	public const int MEDAPANI = 50;
+	public const int MEDAPANYA = 51;
+	public const int MAHOTOMU = 52;
+	public const int MAHOTOON = 53;
+	public const int MAHOHERU	= 54;
+	public const int MAHOTORA = 55;
+	public const int DUMMY005 = 56;
+	public const int MAGICHACK = 57;
+	public const int DUMMY006 = 58;
+	public const int DUMMY007 = 59;
+	public const int HOIMI = 60;
+	public const int BEHOIMI = 61;
+	public const int BEHOIMA	= 62;
+	public const int BEHOMARAER = 63;
+	public const int BEHOMAZUN = 64;
+	public const int REHOIMI = 65;
+	public const int ZAORARU = 66;
+	public const int ZAORIKU	= 67;
+	public const int MEGAZARU = 68;
+	public const int REZAORARU = 69;
+	public const int MAHOYARU = 70;
+	public const int DUMMY008	= 71;
+	public const int MAFUERU = 72;
+	public const int KIARY = 73;
+	public const int KIARIKU = 74;
+	public const int KIARARU = 75;
+	public const int BAIKIRUTO = 76;
+	public const int BAISION = 77;
+	public const int SUKARA = 78;
+	public const int SUKURUTO = 79;
+	public const int PIORA = 80;
+	public const int PIORIMU = 81;
+	public const int INTE = 82;
+	public const int INTERA = 83;
+	public const int MAHOCANTA = 84;
+	public const int ATTACKCANTA = 85;
+	public const int DUMMY009	= 86;
+	public const int BAHA = 87;
+	public const int FUBAHA = 88;
+	public const int MAGICBARRIER = 89;
+	public const int DUMMY010 = 90;
+	public const int KAENGIRI = 91;
+	public const int DUMMY011	= 92;
+	public const int REPPAGIRI = 93;
+	public const int DUMMY012 = 94;
+	public const int SINKUUGIRI = 95;
+	public const int DUMMY013	= 96;
+	public const int INAZUMAGIRI = 97;
+	public const int DUMMY014 = 98;
+	public const int HYOUKETUGIRI = 99;
+	public const int DUMMY015	= 100;
+	public const int DUMMY016	= 101;
+	public const int DUMMY017	= 102;
+	public const int DUMMY018	= 103;
+	public const int DUMMY019	= 104;
+	public const int DUMMY020		= 105;
+	public const int DUMMY021		= 106;
+	public const int DUMMY022	= 107;
+	public const int METALGIRI = 108;
+	public const int SLIMEGIRI = 109;
+	public const int DRAGONGIRI = 110;
+	public const int NATUREGIRI = 111;
+	public const int BEASTGIRI = 112;
+	public const int MATERIALGIRI = 113;
+	public const int DEMONGIRI = 114;
+	public const int ZOMBIEGIRI = 115;
+	public const int OTHERGIRI = 116;
+	public const int DUMMY023	= 117;
+	public const int BAKURETUKEN = 118;
+	public const int SHININGBOW = 119;
+	public const int DUMMY024		= 120;
+	public const int DUMMY025		= 121;
+	public const int DUMMY026		= 122;
+	public const int DUMMY027		= 123;
+	public const int DUMMY028		= 124;
+	public const int DUMMY029		= 125;
+	public const int SHIPPUUZUKI = 126;
+	public const int DUMMY030		= 127;
+	public const int DUMMY031		= 128;
+	public const int MAJINGIRI = 129;
+	public const int MINAGOROSI = 130;
+	public const int DUMMY032		= 131;
+	public const int DUMMY033		= 132;
+	/// <summary>
+	/// Codes 133, 135 and 136 have no name. The list is not contiguous from here on, so a value
+	/// below NUM_SKILL_ID is not always a named skill.
+	/// </summary>
+	public const int DOKUGIRI = 134;
+	public const int MEDAPANIGIRI = 137;
+	public const int DUMMY034 = 138;
+	public const int ASSASSINGIRI = 139;
+	public const int DATURYOKUGIRI = 140;
+	public const int KABUTOWARI = 141;
+	public const int BOMIEATTACK = 142;
+	public const int FOOLSHOT = 143;
+	public const int DUMMY035		= 144;
+	public const int DUMMY036 = 145;
+	public const int MANUSAGIRI = 146;
+	public const int GOLDATTACK = 147;
+	public const int NUSUTTOGIRI = 148;
+	public const int DUMMY037	= 149;
+	public const int DUMMY038		= 150;
+	public const int DUMMY039		= 151;
+	public const int DUMMY040 = 152;
+	public const int DUMMY041 = 153;
+	public const int DUMMY042 = 154;
+	public const int DUMMY043		= 155;
+	public const int DUMMY044		= 156;
+	public const int INAZUMA = 157;
+	public const int ZIGOSPARK = 158;
+	public const int DUMMY045		= 159;
+	public const int DUMMY046		= 160;
+	public const int DUMMY047		= 161;
+	public const int DUMMY048		= 162;
+	public const int DUMMY049		= 163;
+	public const int DUMMY050		= 164;
+	public const int DUMMY051		= 165;
+	public const int DUMMY052		= 166;
+	public const int DUMMY053 = 167;
+	public const int DUMMY054		= 168;
+	public const int DUMMY055		= 169;
+	public const int HINOIKI = 170;
+	public const int KAENNOIKI = 171;
+	public const int HAGESHIIHONOO = 172;
+	public const int SHAKUNETSU = 173;
+	public const int TUMETAIIKI = 174;
+	public const int KOHORINOIKI = 175;
+	public const int KOGOERUFUBUKI = 176;
+	public const int KAGAYAKUIKI = 177;
+	public const int DUMMY056	= 178;
+	public const int TURUGINOMAI = 179;
+	public const int DUMMY057		= 180;
+	public const int DUMMY058		= 181;
+	public const int SINO_ODORI = 182;
+	public const int NAMEMAWASI = 183;
+	public const int OTAKEBI = 184;
+	public const int SUNAKEMURI = 185;
+	public const int MABUSII_HIKARI = 186;
+	public const int BUKIMINAHIKARI = 187;
+	public const int YAMINOHADOU = 188;
+	public const int ITETUKUHADOU = 189;
+	public const int ZANGEKIFUJI = 190;
+	public const int TAIGIFUJI = 191;
+	public const int KUTIWOFUSAGU = 192;
+	public const int ODORIFUJI = 193;
+	public const int DUMMY059	= 194;
+	public const int DUMMY060	= 195;
+	public const int DUMMY061	= 196;
+	public const int DUMMY062	= 197;
+	public const int KUROIKIRI = 198;
+	public const int DUMMY063	= 199;
+	public const int DUMMY064	= 200;
+	public const int SWEETBREATH = 201;
+	public const int HEATBREATH = 202;
+	public const int POISONBREATH = 203;
+	public const int DEADLY_POISON_BREATH = 204;
+	public const int DUMMY065	= 205;
+	public const int DUMMY066	= 206;
+	public const int DUMMY067	= 207;
+	public const int DUMMY068	= 208;
+	public const int FUSIGINAODORI = 209;
+	public const int MAHOTORAODORI = 210;
+	public const int MEDAPANIDANCE = 211;
+	public const int SASOUODORI = 212;
+	public const int MEISOU = 213;
+	public const int HUSTLEDANCE = 214;
+	public const int MEGAZARUDANCE = 215;
+	public const int AMORUNOAME = 216;
+	public const int DUMMY069	= 217;
+	public const int DUMMY070	= 218;
+	public const int DAIBOUGYO = 219;
+	public const int DUMMY071	= 220;
+	public const int DUMMY072	= 221;
+	public const int MAMORINOKIRI = 222;
+	public const int DUMMY073	= 223;
+	public const int DUMMY074		= 224;
+	public const int DUMMY075		= 225;
+	public const int HIKARINOHADOU = 226;
+	public const int DUMMY076	= 227;
+	public const int DUMMY077	= 228;
+	public const int DUMMY078	= 229;
+	public const int DUMMY079	= 230;
+	public const int DUMMY080	= 231;
+	public const int DUMMY081	= 232;
+	public const int DUMMY082		= 233;
+	public const int GURAGURASITEIRU = 234;
+	public const int NOMBIRIKAOOARATTEIRU = 235;
+	public const int TANOSISOUNIJYARETEIRU = 236;
+	public const int FUWAFUWASITEIRU = 237;
+	public const int HERAHERAWARATTEIRU = 238;
+	public const int YOUSUWOMITEIRU = 239;
+	public const int BUKIMINIHOHOENDEIRU = 240;
+	public const int MAGOMAGOSITEIRU = 241;
+	/// <summary>
+	/// Codes 242 to 244 are skipped. Later gaps are 246, 248, 252 to 256 and 258.
+	/// </summary>
+	public const int NAKAMAWOYOBU = 245;
+	public const int DUMMY083		= 247;
+	public const int MOSYASU = 249;
+	public const int BEHOMA	= 250;
+	public const int HAYABUSAGIRI = 251;
+	/// <summary>
+	/// Jumps from 251 to 257, leaving five codes without a name.
+	/// </summary>
+	public const int TAMERU	= 257;
+	public const int HOUKOU	= 259;
+	public const int BASIRURA = 260;
+	public const int HARAWATAWOEGURU = 261;
+	public const int TRICKORTREAT = 262;
+	public const int TATAKITSUBUSU = 263;
+	public const int DAICHINOIKARI = 264;
+	/// <summary>
+	/// One above the highest code (264 + 1 = 265). A new skill at 265 must move this to 266, or a
+	/// count or bound built from it will leave the new code out.
+	/// </summary>
+	public const int NUM_SKILL_ID	= 265;
+}
