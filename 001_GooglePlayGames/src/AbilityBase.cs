@@ -3,7 +3,6 @@
  */
 
 using System.Collections;
-using ReiPlatform;
 
 /// <summary>
 /// Shared base for skills and traits: resistance lookup and status-effect success rolls.

@@ -2,7 +2,6 @@
  * スキルファクトリ
  */
 
-using ReiPlatform;
 using TypeId = TraitManager.TraitTypeId;
 
 /// <summary>

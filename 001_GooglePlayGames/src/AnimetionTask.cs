@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using ZnCallback;
+using static ZnCallback;
 using pumpkin.display;
 using pumpkin.text;
 using pumpkin.geom;

@@ -3,7 +3,6 @@ using UnityEngine;
 using pumpkin.display;
 using pumpkin.events;
 using pumpkin.data;
-using relocation;
 
 /// <summary>
 /// キャンプのアイコン

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using pumpkin.display;
 using pumpkin.events;
 using pumpkin.text;
-using api;
 
 /// <summary>
 /// Drives the camp info panel: fills in name, quest count and facility icons, shows return and

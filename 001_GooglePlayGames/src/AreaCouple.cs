@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using pumpkin.display;
-using api;
 
 /// <summary>
 /// Special map icon with a name plate, a click menu and a reveal animation; icon type 4, scaled to

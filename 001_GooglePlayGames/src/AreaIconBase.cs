@@ -2,8 +2,6 @@ using System.Collections;
 using pumpkin.display;
 using pumpkin.events;
 
-using ZF;
-using ZP;
 
 using UnityEngine;
 

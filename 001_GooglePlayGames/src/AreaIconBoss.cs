@@ -3,8 +3,6 @@ using System.Collections;
 using pumpkin.display;
 using pumpkin.events;
 
-using ZF;
-using ZP;
 
 using UnityEngine;
 

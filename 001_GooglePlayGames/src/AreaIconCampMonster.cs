@@ -1,8 +1,6 @@
 using pumpkin.display;
 using pumpkin.events;
 
-using ZF;
-using ZP;
 
 using UnityEngine;
 

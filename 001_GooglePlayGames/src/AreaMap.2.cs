@@ -1,15 +1,12 @@
 using System.Collections;
 using System.Collections.Generic;
-using pumpkin.crypto;
 using pumpkin.display;
 using pumpkin.geom;
 using pumpkin.swf;
 using pumpkin.text;
 using pumpkin.utils;
-using pumpkin.procs;
 using pumpkin.events;
 using UnityEngine;
-using DeviceKit;
 
 /// <summary>
 /// タウン/フィールドマップ

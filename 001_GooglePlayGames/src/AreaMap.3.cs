@@ -6,7 +6,6 @@ using pumpkin.events;
 using pumpkin.geom;
 using pumpkin.text;
 using UnityEngine;
-using RalvaNo;
 
 public partial class AreaMap : ProcessBase
 {

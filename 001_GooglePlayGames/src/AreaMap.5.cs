@@ -5,8 +5,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System;
 using UnityEngine;
-using Master;
-using Cutin;
 
 public partial class AreaMap : ProcessBase
 {

@@ -6,7 +6,7 @@ using pumpkin.events;
 using pumpkin.display;
 using pumpkin.geom;
 
-using ZnCallback;
+using static ZnCallback;
 
 public class AreaMapField
 {

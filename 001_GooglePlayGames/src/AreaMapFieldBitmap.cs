@@ -4,7 +4,6 @@ using pumpkin.geom;
 using pumpkin.net;
 using pumpkin.swf;
 
-using ZestGame;
 
 /// <summary>
 /// Holds only the size limits for the field map image; construction and clear do nothing with them.

@@ -4,7 +4,6 @@ using pumpkin.geom;
 using pumpkin.net;
 using pumpkin.swf;
 
-using ZestGame;
 
 public class AreaMapFieldConfig
 {

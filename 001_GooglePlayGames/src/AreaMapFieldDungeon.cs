@@ -4,7 +4,6 @@ using pumpkin.geom;
 using pumpkin.net;
 using pumpkin.swf;
 
-using ZestGame;
 
 /// <summary>
 /// Dungeon map whose camera, icon fade and pinch limits depend on the area's camera type.

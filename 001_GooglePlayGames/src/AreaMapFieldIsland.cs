@@ -4,7 +4,6 @@ using pumpkin.geom;
 using pumpkin.net;
 using pumpkin.swf;
 
-using ZestGame;
 
 /// <summary>
 /// Island map that always uses the normal camera set, whatever the area's camera type.

@@ -6,7 +6,6 @@ using pumpkin.geom;
 using pumpkin.net;
 using pumpkin.swf;
 
-using ZestGame;
 
 /// <summary>
 /// One flag value, keyed by world, area and flag id together.

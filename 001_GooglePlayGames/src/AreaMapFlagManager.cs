@@ -6,7 +6,6 @@ using pumpkin.geom;
 using pumpkin.net;
 using pumpkin.swf;
 
-using ZestGame;
 
 /// <summary>
 /// Singleton store for area flags and world/area info; call initialize() before any lookup, or the

@@ -6,7 +6,6 @@ using pumpkin.geom;
 using pumpkin.net;
 using pumpkin.swf;
 
-using ZestGame;
 
 /// <summary>
 /// Info button with a small phase machine; only the wait phase does any work, and isEnd() reports

@@ -4,7 +4,6 @@ using pumpkin.geom;
 using pumpkin.net;
 using pumpkin.swf;
 
-using ZestGame;
 
 /// <summary>
 /// A return point: place id plus the name shown in the list.

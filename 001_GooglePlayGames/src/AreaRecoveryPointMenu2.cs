@@ -6,7 +6,6 @@ using pumpkin.geom;
 using pumpkin.net;
 using pumpkin.swf;
 
-using ZestGame;
 
 /// <summary>
 /// Return-point picker; its first row is a fixed entry with place id -1, followed by the user's

@@ -4,7 +4,6 @@
  */
 using System;
 using System.Collections;
-using Garnorex;
 using UnityEngine;
 
 public class BattleParadeBase : BattleBase
@@ -1446,7 +1445,7 @@ public class BattleParadeBase : BattleBase
     }
     /// <summary>イベント演出生成の通常版</summary>
     protected string _directEncountNormal(ArrayList aProfMons, string encountName) {
-        string encountMessage = Garnorex.Printf.printf(
+        string encountMessage = Printf.printf(
             MessageManager.getInstance().getMessage(437),
             encountName);
 
@@ -1454,7 +1453,7 @@ public class BattleParadeBase : BattleBase
         // digits.
         int encountNum = _fieldManager.m_encountAreaIdx + 1;
         int totalNum = _battleParam.m_profJourney.m_aArea.Count;
-        string distance = ZnUtils.str2zenkaku(Garnorex.Printf.printf(
+        string distance = ZnUtils.str2zenkaku(Printf.printf(
             MessageManager.getInstance().getMessage(438),
             encountNum, totalNum));
 
@@ -1471,7 +1470,7 @@ public class BattleParadeBase : BattleBase
         // The UI stays off until the special appearance scene ends. _execDirectEncount turns it
         // back on.
         _setUiEnable(false);
-        string encountMessage = Garnorex.Printf.printf(
+        string encountMessage = Printf.printf(
             MessageManager.getInstance().getMessage(437),
             encountName);
 
@@ -1481,7 +1480,7 @@ public class BattleParadeBase : BattleBase
     }
     /// <summary>ゲリラ演出生成</summary>
     protected string _directEncountOutBreak(ArrayList aProfMons, string encountName) {
-        string encountMessage = Garnorex.Printf.printf(
+        string encountMessage = Printf.printf(
             MessageManager.getInstance().getMessage(439), encountName);
 
         _directManager.addDirect(new DirectQuestOutBreak(_creatureManager, aProfMons, encountMessage));

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using pumpkin.display;
 using pumpkin.events;
 using UnityEngine;
-using ZMath;
 
 /// <summary>
 /// Battle pause overlay. While open (_bPauseMenu) it takes over button input via ButtonManager

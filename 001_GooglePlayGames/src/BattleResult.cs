@@ -7,8 +7,6 @@ using pumpkin.geom;
 using pumpkin.text;
 using pumpkin.ui;
 using pumpkin.tween;
-using doppio;
-using com.ootii.Messages;
 
 /// <summary>
 /// バトル勝利確定後、もしくはコンティニュー選択後の処理フェーズ

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using pumpkin;
 using pumpkin.display;
 using pumpkin.events;
-using pumpkin.declarative;
 using pumpkin.geom;
 using pumpkin.text;
 using pumpkin.swf;

@@ -1,24 +1,15 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Universal.UserProfileSubsystem;
-using Universal.Dataspace;
-using Exceed;
 using pumpkin.geom;
 using System.Collections.Generic;
 using System.Collections;
-using Universal.UserProfileSubsystem;
-using Universal.RestUtils;
-using P31RestKit;
-using TelrilixJP.Rest._2011_09_matchup_race;
-using Telrilix.NumberTypes;
 using pumpkin.display;
 using pumpkin.events;
 using pumpkin.text;
 using pumpkin.display;
 using pumpkin.swf;
 using pumpkin.events;
-using Net;
 
 //==============================================================================
 /// <summary>

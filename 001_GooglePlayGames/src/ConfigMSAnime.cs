@@ -1,6 +1,6 @@
 using UnityEngine;
 using pumpkin.display;
-using ZnCallback;
+using static ZnCallback;
 
 public class ConfigMSAnime
 {

@@ -1,4 +1,3 @@
-using MarronBundle.Packer;
 using pumpkin.display;
 using pumpkin.geom;
 using pumpkin.text;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using pumpkin.display;
 using pumpkin.geom;
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Dialog that lets the player choose which augment to discard, the new one or one of the three

@@ -1,5 +1,5 @@
 using System.Collections;
-using ZnCallback;
+using static ZnCallback;
 using pumpkin.display;
 using pumpkin.events;
 

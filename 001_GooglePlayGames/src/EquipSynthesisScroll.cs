@@ -3,7 +3,6 @@ using pumpkin.display;
 using pumpkin.events;
 using pumpkin.media;
 
-using Day;
 
 
 /// <summary>

@@ -4,8 +4,6 @@ using pumpkin.events;
 using pumpkin.media;
 using pumpkin.text;
 using pumpkin.geom;
-using Cute;
-using ClassInitialize;
 
 /// <summary>
 /// Screen for fusing two equipment items or stripping augments from one. It is driven by a phase

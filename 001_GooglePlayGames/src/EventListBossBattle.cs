@@ -1,5 +1,5 @@
 using System.Collections;
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Event-list boss battle. It records the party monster list from the start response and verifies

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using pumpkin.events;
 using pumpkin.display;
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Owns one script VM and the view tree it draws into, and runs each script through idle, execute,

@@ -5,11 +5,6 @@ using pumpkin.display;
 using pumpkin.events;
 using pumpkin.geom;
 
-using Text = pumpkin.text.Text;
-using TextField = pumpkin.text.TextField;
-using TextFormat = pumpkin.text.TextFormat;
-using TextFormatAlign = pumpkin.text.TextFormatAlign;
-using FilterMessageUtil = pumpkin.text.FilterMessageUtil;
 
 /// <summary>
 /// フォーメーション用ドラッグ機能

@@ -5,7 +5,6 @@ using pumpkin.text;
 using pumpkin.events;
 using pumpkin.geom;
 
-using ZnSound = SoundDefine;
 
 
 //----------------------------------------------------------------

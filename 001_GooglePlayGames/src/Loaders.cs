@@ -7,7 +7,6 @@ using Ionic.Zlib;
 using UnityEngine;
 using pumpkin.display;
 using pumpkin.events;
-using pumpkin.script;
 using pumpkin.swf;
 using pumpkin.ui;
 using Object = UnityEngine.Object;

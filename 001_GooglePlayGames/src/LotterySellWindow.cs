@@ -1,6 +1,6 @@
 using System.Collections;
 using pumpkin.display;
-using ZnCallback;
+using static ZnCallback;
 /// カクレクマバン売却窓
 ///
 /// 作成日：2014/08/05

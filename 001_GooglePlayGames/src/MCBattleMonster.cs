@@ -1,7 +1,6 @@
 using System.Collections;
 using pumpkin.display;
 using pumpkin.text;
-using Interpolate = Holoville.HOTween.Interpolate;
 
 /// <summary>
 /// Battle display of a monster: cycles status icons and effects over it and plays its dodge motion.

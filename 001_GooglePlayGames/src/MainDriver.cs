@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using pumpkin.display;
 using pumpkin.events;
 using pumpkin.swf;
-using pumpkin.zener;
 
 /// <summary>
 /// Drives the main movie clip each frame, runs the timer slots and delayed jobs, and maps the stage

@@ -1,11 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using P31;
 
-using Telrilix.Asset;
-using Telrilix.Manager;
-using Telrilix.Map;
 
 public class MapPreviewMain : MonoBehaviour
 {

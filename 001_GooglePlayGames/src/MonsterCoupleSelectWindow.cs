@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 
-using Maru;
 
 using pumpkin.display;
 using pumpkin.events;

@@ -1,10 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Cache;
-using Network;
-using ZnCallback;
-using ArrayExtention;
-using MathExtention;
+using static ZnCallback;
 
 using pumpkin.display;
 using pumpkin.swf;

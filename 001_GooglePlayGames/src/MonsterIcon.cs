@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using Map;
-using CsBinary;
 using System.Collections;
 /// <summary>
 /// Wraps an MCMonsterIcon and drives a four-phase drag state machine (none, drag, drop, landing) on

@@ -1,7 +1,7 @@
 using pumpkin.display;
 using pumpkin.geom;
 using pumpkin.events;
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Selection window over the monster list; _phase runs 0 (idle) -&gt; _PHASE_OPEN -&gt; 2 (shown,

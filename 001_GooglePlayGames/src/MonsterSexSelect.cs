@@ -1,7 +1,7 @@
 using System.Collections;
 using pumpkin.display;
 using pumpkin.events;
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Sex picker shown after two monsters are combined. Exactly one parent can be chosen, and

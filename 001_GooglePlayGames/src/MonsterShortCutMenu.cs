@@ -1,7 +1,7 @@
 using pumpkin.display;
 using pumpkin.events;
 using pumpkin.geom;
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Long-press meter on a monster. Moving the finger gives SELECT_MONSTER, lifting it gives

@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using pumpkin.display;
 using pumpkin.events;
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Sort menu: each category opens a child holding a pair of sort buttons. The chosen sort id is

@@ -1,7 +1,7 @@
 using UnityEngine;
 using pumpkin.display;
 using pumpkin.events;
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Single-choice picker over the six battle tactics; holding a tactic's details button shows a

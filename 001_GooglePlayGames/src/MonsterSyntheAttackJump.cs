@@ -1,5 +1,5 @@
 using UnityEngine;
-using ZnCallback;
+using static ZnCallback;
 using pumpkin.display;
 using pumpkin.text;
 using pumpkin.geom;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Drives the experience gain one level at a time: each level's fill is a separate pass, separated

@@ -1,6 +1,6 @@
 using pumpkin.display;
 using pumpkin.events;
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// List row for the synthesis picker; marks each monster as a base (gets exp) or material (gives

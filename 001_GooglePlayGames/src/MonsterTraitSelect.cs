@@ -1,7 +1,7 @@
 using System.Collections;
 using pumpkin.display;
 using pumpkin.events;
-using ZnCallback;
+using static ZnCallback;
 using pumpkin.geom;
 using UnityEngine;
 

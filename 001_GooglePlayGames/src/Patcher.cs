@@ -6,7 +6,6 @@ using System.Security.Cryptography;
 using System.Text;
 using System.Diagnostics;
 using UnityEngine;
-using MarronBundle;
 
 public class Patcher
 {

@@ -3,8 +3,6 @@ using pumpkin.events;
 using pumpkin.geom;
 using System.Collections;
 using System.Collections.Generic;
-using ZnString = ZnSingleton<StringTable>;
-using AS3;
 
 /*
 *

@@ -9,7 +9,6 @@ using pumpkin.media;
 using pumpkin.net;
 using pumpkin.swf;
 using pumpkin.text;
-using pumpkin.model;
 using pumpkin.tween;
 using pumpkin.external;
 

@@ -10,7 +10,6 @@ using pumpkin.swf;
 using pumpkin.display;
 using Ionic.Zip;
 using System.Text;
-using GameLog;
 using System.Text.RegularExpressions;
 
 //////////////////////////////////////////////////////////////////////////////////////////////

@@ -5,7 +5,6 @@ using pumpkin.swf;
 using UnityEngine;
 using System.Collections;
 
-using SmartPhoneDef;
 
 
 /// <summary>

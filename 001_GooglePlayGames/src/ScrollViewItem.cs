@@ -4,7 +4,6 @@ using pumpkin.geom;
 using pumpkin.swf;
 using pumpkin.text;
 
-using SmartPhoneDef;
 
 
 /// <summary>スクロールビューの項目</summary>

@@ -2,7 +2,7 @@ using System.Runtime.CompilerServices;
 using pumpkin.display;
 using pumpkin.geom;
 using UnityEngine;
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Pop-up for choosing how many seeds to use, from 1 up to the smaller of stock held and the room

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using pumpkin.events;
 using pumpkin.display;
 using pumpkin.text;
-using fastJSON;
 using Text = pumpkin.text.TextField;
 
 //####################################################################################################

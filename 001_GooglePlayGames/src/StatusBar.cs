@@ -1,7 +1,7 @@
 using pumpkin.display;
 using pumpkin.geom;
 using pumpkin.swf;
-using ZnCallback;
+using static ZnCallback;
 using UnityEngine;
 
 /// <summary>

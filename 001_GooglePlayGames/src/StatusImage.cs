@@ -1,5 +1,5 @@
 using pumpkin.display;
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Player portrait button. It wraps the clip it is given rather than creating one, and reloads the

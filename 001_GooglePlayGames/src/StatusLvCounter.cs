@@ -1,5 +1,5 @@
 using pumpkin.display;
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Level display. It shows the profile level, or a fixed level if one is passed in; the digit

@@ -1,6 +1,6 @@
 using pumpkin.display;
 using System.Collections;
-using ZnCallback;
+using static ZnCallback;
 using pumpkin.geom;
 
 /// <summary>

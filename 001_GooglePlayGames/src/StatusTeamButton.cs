@@ -1,5 +1,5 @@
 using pumpkin.display;
-using ZnCallback;
+using static ZnCallback;
 
 /// <summary>
 /// Team button. It builds its clip under the given parent and runs a caller-supplied callback when

@@ -3,7 +3,6 @@ using pumpkin.display;
 using pumpkin.geom;
 using pumpkin.text;
 using pumpkin.events;
-using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
 /// The ids double as the accept-type values handed to TeamUtils.getAcceptTypeString, so they must

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using mcrs;
 using pumpkin.display;
 using pumpkin.geom;
 using pumpkin.swf;

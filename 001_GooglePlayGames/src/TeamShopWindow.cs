@@ -5,7 +5,6 @@ using System.Linq;
 using pumpkin.display;
 using pumpkin.events;
 using pumpkin.geom;
-using ServerDataDefine;
 using UnityEngine;
 
 /// <summary>

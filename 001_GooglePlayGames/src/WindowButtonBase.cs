@@ -1,7 +1,6 @@
 using pumpkin.events;
 using pumpkin.display;
 using pumpkin.utils;
-using AsObject;
 
 /// <summary>
 /// Base for items backed by a ButtonBase; the button is registered with the window's button manager

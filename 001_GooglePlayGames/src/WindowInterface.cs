@@ -1,6 +1,5 @@
 using pumpkin.events;
 using pumpkin.display;
-using AsObject;
 
 /// <summary>基本Windowインターフェースクラス.
 /// 基本的なオープン、クローズ処理を管理する。

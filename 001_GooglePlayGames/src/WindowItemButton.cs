@@ -2,7 +2,6 @@ using System.Linq;
 using pumpkin.events;
 using pumpkin.display;
 using pumpkin.text;
-using AsObject;
 
 /// <summary>
 /// Menu row showing an item's icon, name, optional count and optional price.

@@ -1,5 +1,4 @@
 using pumpkin.display;
-using AsObject;
 
 /// <summary>
 /// Empty vertical gap row; it sits outside the mask on a row of its own.

@@ -5,7 +5,6 @@ using pumpkin.events;
 using pumpkin.utils;
 using pumpkin.geom;
 using pumpkin.text;
-using AsObject;
 
 /// <summary>メニュー表示ウィンドウ 生成
 /// </summary>
