@@ -1,0 +1,343 @@
+// Stand-in for the Unity engine (UnityEngine): the frame driver, coroutines and yield instructions.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public class YieldInstruction { }
+
+	/// <summary>A running coroutine; yield it to wait until it ends.</summary>
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal MonoBehaviour Owner;
+		internal IEnumerator Root;
+		internal string MethodName;
+		internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
+		internal object Waiting;
+		internal float WaitUntil;
+		internal bool Done;
+	}
+
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal readonly float m_Seconds;
+		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
+	}
+	public sealed class WaitForEndOfFrame : YieldInstruction { }
+	public sealed class WaitForFixedUpdate : YieldInstruction { }
+
+	/// <summary>
+	/// Part of the engine stand-in: the engine's own frame driver. The host calls Step() once per frame
+	/// after setting the frame's input; a frame calls Awake (at AddComponent), Start before a behaviour's
+	/// first Update, Update and LateUpdate of enabled behaviours on active objects, then the coroutines.
+	/// Time advances a fixed 1/30 s per frame.
+	/// </summary>
+	public static class EngineLoop
+	{
+		public const float FrameTime = 1f / 30f;
+
+		private sealed class State
+		{
+			public bool Awoken, Started, Enabled;
+			public MethodInfo Update, LateUpdate;
+		}
+		private static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
+		private static readonly Dictionary<MonoBehaviour, State> s_states = new Dictionary<MonoBehaviour, State>();
+		private static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
+		private static readonly List<KeyValuePair<Object, float>> s_pendingDestroy = new List<KeyValuePair<Object, float>>();
+		private sealed class Invocation { public MonoBehaviour Owner; public string Method; public float Time; public float Repeat; }
+		private static readonly List<Invocation> s_invokes = new List<Invocation>();
+		internal static readonly List<string> s_openedUrls = new List<string>();
+		private static readonly Dictionary<string, Type> s_typeCache = new Dictionary<string, Type>();
+
+		/// <summary>Scene name handed over by Application.LoadLevel / SceneManager.LoadScene; the host reads and clears it.</summary>
+		public static string PendingScene { get; set; }
+		/// <summary>Set by Application.Quit.</summary>
+		public static bool QuitRequested { get; set; }
+		/// <summary>URLs passed to Application.OpenURL, oldest first.</summary>
+		public static IList<string> OpenedUrls { get { return s_openedUrls; } }
+
+		// ---- input for the coming frame ----
+		public static Vector3 MousePosition { get { return Input.s_mousePosition; } set { Input.s_mousePosition = value; } }
+		/// <summary>Mouse button state: pressed this frame, held, released this frame.</summary>
+		public static void SetMouseButton(int button, bool down, bool held, bool up)
+		{
+			Input.s_mouseDown[button] = down; Input.s_mouseHeld[button] = held; Input.s_mouseUp[button] = up;
+		}
+		public static Touch[] Touches { get { return Input.s_touches; } set { Input.s_touches = value ?? new Touch[0]; } }
+		public static void SetKeyDown(KeyCode key) { Input.s_keysDown.Add(key); }
+		public static void SetKeyHeld(KeyCode key, bool held) { if (held) Input.s_keysHeld.Add(key); else Input.s_keysHeld.Remove(key); }
+		public static void SetKeyUp(KeyCode key) { Input.s_keysUp.Add(key); }
+		public static void SetAxis(string axisName, float value) { Input.s_axes[axisName] = value; }
+		/// <summary>The open on-screen keyboard's text (null when none is open).</summary>
+		public static string KeyboardText
+		{
+			get { return TouchScreenKeyboard.s_open?.text; }
+			set { if (TouchScreenKeyboard.s_open != null) TouchScreenKeyboard.s_open.text = value; }
+		}
+		/// <summary>Closes the open keyboard, as its OK (or cancel) key does.</summary>
+		public static void CloseKeyboard(bool canceled)
+		{
+			TouchScreenKeyboard k = TouchScreenKeyboard.s_open;
+			if (k == null) return;
+			k.done = true; k.wasCanceled = canceled; k.active = false;
+			TouchScreenKeyboard.s_open = null;
+		}
+
+		/// <summary>Runs one frame, then clears the one-frame input (buttons and keys down/up, touches, axes).</summary>
+		public static void Step()
+		{
+			Time.s_frameCount++;
+			Time.s_deltaTime = FrameTime * Time.timeScale;
+			Time.s_time += Time.s_deltaTime;
+			Time.s_unscaledTime += FrameTime;
+			Time.s_realtime += FrameTime;
+
+			RunPendingDestroys();
+			foreach (MonoBehaviour b in s_behaviours.ToArray()) if (Runnable(b)) EnsureAwake(b);
+			foreach (MonoBehaviour b in s_behaviours.ToArray())
+			{
+				if (!Runnable(b) || !b.enabled) continue;
+				State s = s_states[b];
+				if (!s.Started) { s.Started = true; CallStart(b); }
+			}
+			foreach (MonoBehaviour b in s_behaviours.ToArray())
+				if (Runnable(b) && b.enabled && s_states[b].Update != null) Call(b, s_states[b].Update);
+			RunInvokes();
+			foreach (MonoBehaviour b in s_behaviours.ToArray())
+				if (Runnable(b) && b.enabled && s_states[b].LateUpdate != null) Call(b, s_states[b].LateUpdate);
+			RunCoroutines();
+
+			for (int i = 0; i < 3; i++) { Input.s_mouseDown[i] = false; Input.s_mouseUp[i] = false; }
+			Input.s_keysDown.Clear(); Input.s_keysUp.Clear(); Input.s_axes.Clear();
+			Input.s_touches = new Touch[0];
+		}
+
+		/// <summary>Destroys every object not marked DontDestroyOnLoad, as loading a new scene does, and records the scene as loaded.</summary>
+		public static void UnloadScene(string newSceneName)
+		{
+			foreach (GameObject go in GameObject.s_all.ToArray())
+				if (Object.IsAlive(go) && go.transform.parent == null && !go.m_dontDestroyOnLoad) go.DestroyNow();
+			Application.s_loadedLevelName = newSceneName ?? "";
+			Application.s_loadedLevel++;
+			Time.s_levelLoadTime = Time.s_time;
+		}
+
+		/// <summary>Calls OnApplicationPause / OnApplicationQuit / other messages on every live behaviour.</summary>
+		public static void Broadcast(string methodName, object arg)
+		{
+			foreach (MonoBehaviour b in s_behaviours.ToArray())
+			{
+				if (!Object.IsAlive(b)) continue;
+				MethodInfo m = FindMethod(b.GetType(), methodName);
+				if (m != null) Call(b, m, m.GetParameters().Length == 0 ? null : new[] { arg });
+			}
+		}
+
+		private static bool Runnable(MonoBehaviour b) { return Object.IsAlive(b) && b.gameObject != null && b.gameObject.activeInHierarchy; }
+
+		internal static MethodInfo FindMethod(Type t, string name)
+		{
+			for (; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			{
+				MethodInfo m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+					.FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1);
+				if (m != null) return m;
+			}
+			return null;
+		}
+
+		/// <summary>A type by class name (short or full) in any loaded assembly.</summary>
+		internal static Type FindType(string name)
+		{
+			Type found;
+			if (s_typeCache.TryGetValue(name, out found) && found != null) return found;
+			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type[] types;
+				try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
+				found = types.FirstOrDefault(x => x.FullName == name) ?? types.FirstOrDefault(x => x.Name == name);
+				if (found != null) break;
+			}
+			s_typeCache[name] = found;
+			return found;
+		}
+
+		private static object Call(MonoBehaviour b, MethodInfo m, object[] args = null)
+		{
+			try { return m.Invoke(b, args); }
+			catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); return null; }
+		}
+
+		private static void EnsureAwake(MonoBehaviour b)
+		{
+			State s = s_states[b];
+			if (s.Awoken) return;
+			s.Awoken = true;
+			MethodInfo awake = FindMethod(b.GetType(), "Awake");
+			if (awake != null) Call(b, awake);
+			if (Object.IsAlive(b) && b.enabled) SetEnabledState(b, true);
+		}
+		private static void CallStart(MonoBehaviour b)
+		{
+			MethodInfo start = FindMethod(b.GetType(), "Start");
+			if (start == null) return;
+			object r = Call(b, start);
+			if (r is IEnumerator e && Object.IsAlive(b)) StartCoroutine(b, e, "Start");
+		}
+		private static void SetEnabledState(MonoBehaviour b, bool on)
+		{
+			State s = s_states[b];
+			if (s.Enabled == on) return;
+			s.Enabled = on;
+			MethodInfo m = FindMethod(b.GetType(), on ? "OnEnable" : "OnDisable");
+			if (m != null) Call(b, m);
+		}
+
+		internal static void OnComponentAdded(Component c)
+		{
+			MonoBehaviour b = c as MonoBehaviour;
+			if (b == null) return;
+			s_behaviours.Add(b);
+			s_states[b] = new State { Update = FindMethod(b.GetType(), "Update"), LateUpdate = FindMethod(b.GetType(), "LateUpdate") };
+			if (b.gameObject.activeInHierarchy) EnsureAwake(b);
+		}
+		internal static void OnComponentDestroyed(Component c)
+		{
+			MonoBehaviour b = c as MonoBehaviour;
+			if (b == null) return;
+			State s;
+			if (s_states.TryGetValue(b, out s))
+			{
+				if (s.Enabled) SetEnabledState(b, false);
+				if (s.Awoken) { MethodInfo m = FindMethod(b.GetType(), "OnDestroy"); if (m != null) Call(b, m); }
+			}
+			StopCoroutines(b, x => true);
+			CancelInvoke(b, null);
+			s_behaviours.Remove(b);
+			s_states.Remove(b);
+		}
+		internal static void OnEnabledChanged(Behaviour c)
+		{
+			MonoBehaviour b = c as MonoBehaviour;
+			if (b == null || !s_states.ContainsKey(b)) return;
+			if (!b.gameObject.activeInHierarchy) return;
+			if (b.enabled) EnsureAwake(b);
+			if (s_states[b].Awoken) SetEnabledState(b, b.enabled);
+		}
+		internal static void OnActiveChanged(GameObject go)
+		{
+			bool active = go.activeInHierarchy;
+			foreach (MonoBehaviour b in go.GetComponentsInChildren<MonoBehaviour>(true))
+			{
+				if (!s_states.ContainsKey(b)) continue;
+				bool on = b.gameObject.activeInHierarchy;
+				if (on) { EnsureAwake(b); SetEnabledState(b, b.enabled); }
+				else
+				{
+					SetEnabledState(b, false);
+					StopCoroutines(b, x => true);
+				}
+			}
+		}
+
+		internal static void DestroyLater(Object obj, float at) { s_pendingDestroy.Add(new KeyValuePair<Object, float>(obj, at)); }
+		private static void RunPendingDestroys()
+		{
+			foreach (var kv in s_pendingDestroy.ToArray())
+			{
+				if (kv.Value > Time.s_time) continue;
+				s_pendingDestroy.Remove(kv);
+				if (Object.IsAlive(kv.Key)) kv.Key.DestroyNow();
+			}
+		}
+
+		// ---- Invoke ----
+		internal static void AddInvoke(MonoBehaviour b, string method, float delay, float repeat)
+		{
+			s_invokes.Add(new Invocation { Owner = b, Method = method, Time = Time.s_time + delay, Repeat = repeat });
+		}
+		internal static void CancelInvoke(MonoBehaviour b, string method) { s_invokes.RemoveAll(i => i.Owner == (object)b && (method == null || i.Method == method)); }
+		internal static bool IsInvoking(MonoBehaviour b, string method) { return s_invokes.Any(i => i.Owner == (object)b && i.Method == method); }
+		private static void RunInvokes()
+		{
+			foreach (Invocation inv in s_invokes.ToArray())
+			{
+				if (inv.Time > Time.s_time + 1e-5f || !s_invokes.Contains(inv)) continue;
+				if (!Object.IsAlive(inv.Owner)) { s_invokes.Remove(inv); continue; }
+				if (!inv.Owner.isActiveAndEnabled && inv.Repeat < 0f) continue;
+				if (inv.Repeat >= 0f) inv.Time += Math.Max(inv.Repeat, FrameTime); else s_invokes.Remove(inv);
+				MethodInfo m = FindMethod(inv.Owner.GetType(), inv.Method);
+				if (m != null) Call(inv.Owner, m);
+			}
+		}
+
+		// ---- coroutines ----
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		{
+			Coroutine c = new Coroutine { Owner = owner, Root = routine, MethodName = methodName };
+			c.Stack.Push(routine);
+			s_coroutines.Add(c);
+			Advance(c);
+			return c;
+		}
+		internal static void StopCoroutines(MonoBehaviour owner, Func<Coroutine, bool> which)
+		{
+			foreach (Coroutine c in s_coroutines.ToArray())
+				if (c.Owner == (object)owner && which(c)) { c.Done = true; s_coroutines.Remove(c); }
+		}
+		private static bool IsWaiting(Coroutine c)
+		{
+			object w = c.Waiting;
+			if (w == null) return false;
+			if (w is WaitForSeconds) return Time.s_time + 1e-5f < c.WaitUntil;
+			if (w is Coroutine inner) return !inner.Done;
+			if (w is WWW www) return !www.isDone;
+			if (w is AsyncOperation op) return !op.isDone;
+			if (w is CustomYieldInstruction cy) return cy.keepWaiting;
+			return false;
+		}
+		private static void RunCoroutines()
+		{
+			foreach (Coroutine c in s_coroutines.ToArray())
+			{
+				if (c.Done) continue;
+				if (!Object.IsAlive(c.Owner)) { c.Done = true; s_coroutines.Remove(c); continue; }
+				if (IsWaiting(c)) continue;
+				Advance(c);
+			}
+		}
+		/// <summary>Runs a coroutine up to its next yield.</summary>
+		private static void Advance(Coroutine c)
+		{
+			c.Waiting = null;
+			while (c.Stack.Count > 0 && !c.Done)
+			{
+				IEnumerator top = c.Stack.Peek();
+				bool more;
+				try { more = top.MoveNext(); }
+				catch (Exception e) { Debug.LogException(e); more = false; c.Stack.Clear(); break; }
+				if (!more) { c.Stack.Pop(); continue; }
+				object y = top.Current;
+				if (y is IEnumerator nested) { c.Stack.Push(nested); continue; }
+				c.Waiting = y;
+				if (y is WaitForSeconds ws) c.WaitUntil = Time.s_time + ws.m_Seconds;
+				return;
+			}
+			c.Done = true;
+			s_coroutines.Remove(c);
+		}
+	}
+
+	/// <summary>A yield instruction that waits while keepWaiting is true.</summary>
+	public abstract class CustomYieldInstruction : IEnumerator
+	{
+		public abstract bool keepWaiting { get; }
+		public object Current { get { return null; } }
+		public bool MoveNext() { return keepWaiting; }
+		public void Reset() { }
+	}
+}

@@ -1,0 +1,195 @@
+// Stand-in for the Unity engine (UnityEngine): GUI, GUILayout, GUIStyle, GUIContent, TextAnchor (immediate-mode GUI).
+// Nothing is drawn: buttons report a click when the frame's mouse press lies inside them.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
+
+	public class GUIStyleState
+	{
+		public Texture2D background { get; set; }
+		public Color textColor { get; set; } = Color.black;
+	}
+
+	public class GUIStyle
+	{
+		public string name { get; set; } = "";
+		public Font font { get; set; }
+		public int fontSize { get; set; }
+		public FontStyle fontStyle { get; set; }
+		public TextAnchor alignment { get; set; }
+		public bool wordWrap { get; set; }
+		public bool richText { get; set; }
+		public float fixedWidth { get; set; }
+		public float fixedHeight { get; set; }
+		public bool stretchWidth { get; set; } = true;
+		public bool stretchHeight { get; set; }
+		public RectOffset margin { get; set; } = new RectOffset();
+		public RectOffset padding { get; set; } = new RectOffset();
+		public RectOffset border { get; set; } = new RectOffset();
+		public GUIStyleState normal { get; set; } = new GUIStyleState();
+		public GUIStyleState hover { get; set; } = new GUIStyleState();
+		public GUIStyleState active { get; set; } = new GUIStyleState();
+		public GUIStyleState focused { get; set; } = new GUIStyleState();
+
+		public GUIStyle() { }
+		public GUIStyle(GUIStyle other)
+		{
+			if (other == null) return;
+			name = other.name; font = other.font; fontSize = other.fontSize; fontStyle = other.fontStyle; alignment = other.alignment;
+			wordWrap = other.wordWrap; richText = other.richText; fixedWidth = other.fixedWidth; fixedHeight = other.fixedHeight;
+			stretchWidth = other.stretchWidth; stretchHeight = other.stretchHeight;
+			margin = new RectOffset(other.margin.left, other.margin.right, other.margin.top, other.margin.bottom);
+			padding = new RectOffset(other.padding.left, other.padding.right, other.padding.top, other.padding.bottom);
+			border = new RectOffset(other.border.left, other.border.right, other.border.top, other.border.bottom);
+			normal = other.normal; hover = other.hover; active = other.active; focused = other.focused;
+		}
+		public static GUIStyle none { get { return new GUIStyle(); } }
+		/// <summary>A style of the current skin by name.</summary>
+		public static implicit operator GUIStyle(string str) { return GUI.skin.GetStyle(str); }
+		public Vector2 CalcSize(GUIContent content)
+		{
+			int size = fontSize > 0 ? fontSize : 12;
+			string t = content != null ? content.text ?? "" : "";
+			return new Vector2(t.Length * size * 0.5f + padding.horizontal, size + padding.vertical);
+		}
+	}
+
+	public class GUISkin : ScriptableObject
+	{
+		private readonly Dictionary<string, GUIStyle> m_styles = new Dictionary<string, GUIStyle>(StringComparer.OrdinalIgnoreCase);
+		public Font font { get; set; }
+		public GUIStyle box { get { return GetStyle("box"); } }
+		public GUIStyle button { get { return GetStyle("button"); } }
+		public GUIStyle label { get { return GetStyle("label"); } }
+		public GUIStyle GetStyle(string styleName)
+		{
+			GUIStyle s;
+			if (!m_styles.TryGetValue(styleName ?? "", out s)) m_styles[styleName ?? ""] = s = new GUIStyle { name = styleName ?? "" };
+			return s;
+		}
+	}
+
+	public class ScriptableObject : Object
+	{
+		public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
+		public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
+	}
+
+	public class GUIContent
+	{
+		public string text { get; set; } = "";
+		public Texture image { get; set; }
+		public string tooltip { get; set; } = "";
+		public GUIContent() { }
+		public GUIContent(string text) { this.text = text; }
+		public GUIContent(Texture image) { this.image = image; }
+		public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
+		public static GUIContent none { get { return new GUIContent(""); } }
+	}
+
+	public sealed class GUILayoutOption
+	{
+		internal readonly string m_kind;
+		internal readonly float m_value;
+		internal GUILayoutOption(string kind, float value) { m_kind = kind; m_value = value; }
+	}
+
+	public static class GUI
+	{
+		private static GUISkin s_skin;
+		public static GUISkin skin { get { return s_skin ?? (s_skin = ScriptableObject.CreateInstance<GUISkin>()); } set { s_skin = value; } }
+		public static Color color { get; set; } = Color.white;
+		public static Color backgroundColor { get; set; } = Color.white;
+		public static Color contentColor { get; set; } = Color.white;
+		public static bool enabled { get; set; } = true;
+		public static int depth { get; set; }
+		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
+
+		/// <summary>GUI coordinates run from the top left; the mouse from the bottom left.</summary>
+		internal static bool Clicked(Rect position)
+		{
+			if (!enabled || !Input.GetMouseButtonUp(0)) return false;
+			Vector3 m = Input.mousePosition;
+			Vector3 p = matrix.inverse.MultiplyPoint(new Vector3(m.x, Screen.height - m.y, 0f));
+			return position.Contains(new Vector2(p.x, p.y));
+		}
+
+		public static void Label(Rect position, string text) { }
+		public static void Label(Rect position, string text, GUIStyle style) { }
+		public static void Label(Rect position, GUIContent content) { }
+		public static void Box(Rect position, string text) { }
+		public static void Box(Rect position, string text, GUIStyle style) { }
+		public static void Box(Rect position, GUIContent content) { }
+		public static bool Button(Rect position, string text) { return Clicked(position); }
+		public static bool Button(Rect position, string text, GUIStyle style) { return Clicked(position); }
+		public static bool Button(Rect position, GUIContent content) { return Clicked(position); }
+		public static bool Button(Rect position, Texture image) { return Clicked(position); }
+		public static void DrawTexture(Rect position, Texture image) { }
+		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
+		public static string TextField(Rect position, string text) { return text; }
+		public static bool Toggle(Rect position, bool value, string text) { return Clicked(position) ? !value : value; }
+	}
+
+	public enum ScaleMode { StretchToFill = 0, ScaleAndCrop = 1, ScaleToFit = 2 }
+
+	/// <summary>Automatic layout: items stack downward inside the current area; nothing is drawn.</summary>
+	public static class GUILayout
+	{
+		private sealed class Area { public Rect rect; public float y; public Vector2 scroll; }
+		private static readonly Stack<Area> s_areas = new Stack<Area>();
+		private const float LINE = 20f;
+
+		private static Area Current { get { if (s_areas.Count == 0) s_areas.Push(new Area { rect = new Rect(0, 0, Screen.width, Screen.height) }); return s_areas.Peek(); } }
+		private static Rect Next(float height, GUILayoutOption[] options)
+		{
+			Area a = Current;
+			float w = a.rect.width, h = height;
+			if (options != null) foreach (GUILayoutOption o in options) { if (o.m_kind == "w") w = o.m_value; else if (o.m_kind == "h") h = o.m_value; }
+			Rect r = new Rect(a.rect.x, a.rect.y + a.y - a.scroll.y, w, h);
+			a.y += h;
+			return r;
+		}
+
+		public static GUILayoutOption Width(float width) { return new GUILayoutOption("w", width); }
+		public static GUILayoutOption Height(float height) { return new GUILayoutOption("h", height); }
+		public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption("xw", expand ? 1 : 0); }
+		public static GUILayoutOption ExpandHeight(bool expand) { return new GUILayoutOption("xh", expand ? 1 : 0); }
+
+		public static void BeginArea(Rect screenRect) { s_areas.Push(new Area { rect = screenRect }); }
+		public static void EndArea() { if (s_areas.Count > 0) s_areas.Pop(); }
+		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options)
+		{
+			Rect r = Next(LINE, options);
+			Current.y -= r.height;
+			s_areas.Push(new Area { rect = r, scroll = scrollPosition });
+			return scrollPosition;
+		}
+		public static void EndScrollView() { EndArea(); }
+		public static void BeginHorizontal(params GUILayoutOption[] options) { }
+		public static void EndHorizontal() { }
+		public static void BeginVertical(params GUILayoutOption[] options) { }
+		public static void EndVertical() { }
+		public static void Space(float pixels) { Current.y += pixels; }
+		public static void FlexibleSpace() { }
+		public static void Label(string text, params GUILayoutOption[] options) { Next(LINE, options); }
+		public static void Box(string text, params GUILayoutOption[] options) { Next(LINE, options); }
+		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Clicked(Next(LINE, options)); }
+		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Clicked(Next(LINE, options)); }
+		public static string TextField(string text, params GUILayoutOption[] options) { Next(LINE, options); return text; }
+		/// <summary>A grid of buttons, xCount per row; the index of the one clicked this frame, else selected.</summary>
+		public static int SelectionGrid(int selected, string[] texts, int xCount, GUIStyle style, params GUILayoutOption[] options)
+		{
+			int rows = (texts.Length + Math.Max(xCount, 1) - 1) / Math.Max(xCount, 1);
+			float lineHeight = style != null && style.fixedHeight > 0 ? style.fixedHeight : (style != null && style.fontSize > 0 ? style.fontSize + 8f : LINE);
+			Rect r = Next(rows * lineHeight, options);
+			float cellW = r.width / Math.Max(xCount, 1);
+			for (int i = 0; i < texts.Length; i++)
+				if (GUI.Clicked(new Rect(r.x + (i % xCount) * cellW, r.y + (i / xCount) * lineHeight, cellW, lineHeight))) return i;
+			return selected;
+		}
+		public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options) { return SelectionGrid(selected, texts, xCount, null, options); }
+	}
+}

@@ -1,0 +1,533 @@
+// Stand-in for the Unity engine (UnityEngine): textures, materials, shaders, meshes, renderers, cameras, animation.
+// There is no renderer: these types hold what is set on them and compute sizes and coordinates.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14, ETC_RGB4 = 34 }
+	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
+	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
+	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, Default = 7, RGB565 = 4, ARGB4444 = 5 }
+	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+	public enum MeshTopology { Triangles = 0, Quads = 2, Lines = 3, LineStrip = 4, Points = 5 }
+
+	public class Texture : Object
+	{
+		protected int m_width, m_height;
+		public virtual int width { get { return m_width; } set { m_width = value; } }
+		public virtual int height { get { return m_height; } set { m_height = value; } }
+		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+		public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Repeat;
+		public int anisoLevel { get; set; } = 1;
+		public float mipMapBias { get; set; }
+		public Vector2 texelSize { get { return new Vector2(m_width == 0 ? 0f : 1f / m_width, m_height == 0 ? 0f : 1f / m_height); } }
+	}
+
+	/// <summary>A texture of width x height pixels (kept as Color32, blank unless set); LoadImage reads the size from PNG/JPEG headers.</summary>
+	public class Texture2D : Texture
+	{
+		private Color32[] m_pixels;
+		public TextureFormat format { get; private set; }
+		public int mipmapCount { get; private set; } = 1;
+
+		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
+		{
+			m_width = Math.Max(width, 0); m_height = Math.Max(height, 0);
+			this.format = format;
+			m_pixels = new Color32[m_width * m_height];
+		}
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) : this(width, height, format, mipmap) { }
+
+		public override int width { get { return m_width; } set { } }
+		public override int height { get { return m_height; } set { } }
+
+		public bool Resize(int width, int height) { m_width = width; m_height = height; m_pixels = new Color32[width * height]; return true; }
+		public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { this.format = format; return Resize(width, height); }
+
+		public Color GetPixel(int x, int y) { return Inside(x, y) ? (Color)m_pixels[y * m_width + x] : Color.clear; }
+		public void SetPixel(int x, int y, Color color) { if (Inside(x, y)) m_pixels[y * m_width + x] = color; }
+		private bool Inside(int x, int y) { return x >= 0 && y >= 0 && x < m_width && y < m_height; }
+		public Color32[] GetPixels32() { return (Color32[])m_pixels.Clone(); }
+		public Color32[] GetPixels32(int miplevel) { return GetPixels32(); }
+		public Color[] GetPixels() { return m_pixels.Select(c => (Color)c).ToArray(); }
+		public void SetPixels32(Color32[] colors) { if (colors.Length < m_pixels.Length) throw new ArgumentException("Array size must be at least width*height"); Array.Copy(colors, m_pixels, m_pixels.Length); }
+		public void SetPixels32(Color32[] colors, int miplevel) { SetPixels32(colors); }
+		public void SetPixels(Color[] colors) { SetPixels32(colors.Select(c => (Color32)c).ToArray()); }
+		public void Apply() { }
+		public void Apply(bool updateMipmaps) { }
+		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
+		public void Compress(bool highQuality) { }
+
+		/// <summary>Copies the pixels of RenderTexture.active; with no renderer they are blank.</summary>
+		public void ReadPixels(Rect source, int destX, int destY) { ReadPixels(source, destX, destY, false); }
+		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
+		{
+			for (int y = 0; y < (int)source.height; y++)
+				for (int x = 0; x < (int)source.width; x++)
+					SetPixel(destX + x, destY + y, Color.clear);
+		}
+
+		/// <summary>Takes the image size from PNG or JPEG data; pixels stay blank (no decoder). False when the data is neither.</summary>
+		public bool LoadImage(byte[] data)
+		{
+			int w, h;
+			if (!ImageSize(data, out w, out h)) return false;
+			Resize(w, h);
+			format = TextureFormat.ARGB32;
+			return true;
+		}
+		public bool LoadImage(byte[] data, bool markNonReadable) { return LoadImage(data); }
+		public byte[] EncodeToPNG() { return PngWriter.Encode(m_width, m_height, m_pixels); }
+
+		internal static bool ImageSize(byte[] d, out int w, out int h)
+		{
+			w = h = 0;
+			if (d == null) return false;
+			if (d.Length >= 24 && d[0] == 0x89 && d[1] == 'P' && d[2] == 'N' && d[3] == 'G')
+			{
+				w = (d[16] << 24) | (d[17] << 16) | (d[18] << 8) | d[19];
+				h = (d[20] << 24) | (d[21] << 16) | (d[22] << 8) | d[23];
+				return true;
+			}
+			if (d.Length >= 4 && d[0] == 0xFF && d[1] == 0xD8)
+			{
+				int i = 2;
+				while (i + 9 < d.Length)
+				{
+					if (d[i] != 0xFF) { i++; continue; }
+					byte marker = d[i + 1];
+					if (marker == 0xD8 || marker == 0x01 || (marker >= 0xD0 && marker <= 0xD7)) { i += 2; continue; }
+					int len = (d[i + 2] << 8) | d[i + 3];
+					if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
+					{
+						h = (d[i + 5] << 8) | d[i + 6];
+						w = (d[i + 7] << 8) | d[i + 8];
+						return true;
+					}
+					i += 2 + len;
+				}
+			}
+			return false;
+		}
+
+		public static Texture2D whiteTexture { get { Texture2D t = new Texture2D(4, 4); t.SetPixels32(Enumerable.Repeat(new Color32(255, 255, 255, 255), 16).ToArray()); return t; } }
+		public static Texture2D blackTexture { get { Texture2D t = new Texture2D(4, 4); t.SetPixels32(Enumerable.Repeat(new Color32(0, 0, 0, 255), 16).ToArray()); return t; } }
+	}
+
+	/// <summary>Writes uncompressed (stored-deflate) PNG files.</summary>
+	internal static class PngWriter
+	{
+		public static byte[] Encode(int w, int h, Color32[] px)
+		{
+			var raw = new System.IO.MemoryStream();
+			for (int y = h - 1; y >= 0; y--)
+			{
+				raw.WriteByte(0);
+				for (int x = 0; x < w; x++) { Color32 c = px[y * w + x]; raw.WriteByte(c.r); raw.WriteByte(c.g); raw.WriteByte(c.b); raw.WriteByte(c.a); }
+			}
+			byte[] data = raw.ToArray();
+			var z = new System.IO.MemoryStream();
+			z.WriteByte(0x78); z.WriteByte(0x01);
+			int pos = 0;
+			do
+			{
+				int n = Math.Min(65535, data.Length - pos);
+				z.WriteByte((byte)(pos + n == data.Length ? 1 : 0));
+				z.WriteByte((byte)n); z.WriteByte((byte)(n >> 8)); z.WriteByte((byte)~n); z.WriteByte((byte)(~n >> 8));
+				z.Write(data, pos, n);
+				pos += n;
+			} while (pos < data.Length);
+			uint a = 1, b = 0;
+			foreach (byte v in data) { a = (a + v) % 65521; b = (b + a) % 65521; }
+			WriteBE(z, (b << 16) | a);
+			var png = new System.IO.MemoryStream();
+			png.Write(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A }, 0, 8);
+			var ihdr = new System.IO.MemoryStream();
+			WriteBE(ihdr, (uint)w); WriteBE(ihdr, (uint)h); ihdr.WriteByte(8); ihdr.WriteByte(6); ihdr.WriteByte(0); ihdr.WriteByte(0); ihdr.WriteByte(0);
+			Chunk(png, "IHDR", ihdr.ToArray());
+			Chunk(png, "IDAT", z.ToArray());
+			Chunk(png, "IEND", new byte[0]);
+			return png.ToArray();
+		}
+		private static void WriteBE(System.IO.Stream s, uint v) { s.WriteByte((byte)(v >> 24)); s.WriteByte((byte)(v >> 16)); s.WriteByte((byte)(v >> 8)); s.WriteByte((byte)v); }
+		private static void Chunk(System.IO.Stream s, string type, byte[] data)
+		{
+			WriteBE(s, (uint)data.Length);
+			byte[] t = System.Text.Encoding.ASCII.GetBytes(type);
+			s.Write(t, 0, 4); s.Write(data, 0, data.Length);
+			uint crc = 0xFFFFFFFF;
+			foreach (byte v in t.Concat(data)) { crc ^= v; for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1; }
+			WriteBE(s, ~crc);
+		}
+	}
+
+	public class RenderTexture : Texture
+	{
+		public static RenderTexture active { get; set; }
+		public RenderTextureFormat format { get; set; }
+		public int depth { get; set; }
+		public RenderTexture(int width, int height, int depth) { m_width = width; m_height = height; this.depth = depth; }
+		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { this.format = format; }
+		public bool Create() { return true; }
+		public void Release() { }
+		public bool IsCreated() { return true; }
+		public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
+		public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
+		public static void ReleaseTemporary(RenderTexture temp) { }
+	}
+
+	/// <summary>A shader by name. Global values set here are kept and can be read back.</summary>
+	public class Shader : Object
+	{
+		private static readonly Dictionary<string, float> s_floats = new Dictionary<string, float>();
+		private static readonly Dictionary<string, Vector4> s_vectors = new Dictionary<string, Vector4>();
+		private static readonly Dictionary<string, Color> s_colors = new Dictionary<string, Color>();
+		private static readonly Dictionary<string, Shader> s_shaders = new Dictionary<string, Shader>();
+		private Shader(string name) { this.name = name; }
+
+		public static Shader Find(string name)
+		{
+			if (string.IsNullOrEmpty(name)) return null;
+			Shader s;
+			if (!s_shaders.TryGetValue(name, out s)) s_shaders[name] = s = new Shader(name);
+			return s;
+		}
+		public bool isSupported { get { return true; } }
+		public int renderQueue { get; set; } = 2000;
+		public static int PropertyToID(string name) { return name.GetHashCode(); }
+		public static void SetGlobalFloat(string propertyName, float value) { s_floats[propertyName] = value; }
+		public static void SetGlobalVector(string propertyName, Vector4 vec) { s_vectors[propertyName] = vec; }
+		public static void SetGlobalColor(string propertyName, Color color) { s_colors[propertyName] = color; }
+		public static float GetGlobalFloat(string propertyName) { float v; return s_floats.TryGetValue(propertyName, out v) ? v : 0f; }
+		public static Vector4 GetGlobalVector(string propertyName) { Vector4 v; return s_vectors.TryGetValue(propertyName, out v) ? v : Vector4.zero; }
+		public static Color GetGlobalColor(string propertyName) { Color v; return s_colors.TryGetValue(propertyName, out v) ? v : Color.clear; }
+	}
+
+	/// <summary>A shader and its property values.</summary>
+	public class Material : Object
+	{
+		private Dictionary<string, object> m_props = new Dictionary<string, object>();
+		public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
+		public Material(Material source)
+		{
+			shader = source.shader; name = source.name; renderQueue = source.renderQueue;
+			m_props = new Dictionary<string, object>(source.m_props);
+		}
+		public Material(string contents) { name = contents ?? ""; }
+
+		public Shader shader { get; set; }
+		public int renderQueue { get; set; } = -1;
+		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+		public Vector2 mainTextureScale { get { object v; return m_props.TryGetValue("_MainTex_ST", out v) ? (Vector2)v : Vector2.one; } set { m_props["_MainTex_ST"] = value; } }
+		public string[] shaderKeywords { get; set; } = new string[0];
+
+		private T Get<T>(string key, T fallback) { object v; return m_props.TryGetValue(key, out v) && v is T t ? t : fallback; }
+		public bool HasProperty(string propertyName) { return m_props.ContainsKey(propertyName); }
+		public void SetColor(string propertyName, Color c) { m_props[propertyName] = c; }
+		public Color GetColor(string propertyName) { return Get(propertyName, Color.white); }
+		public void SetFloat(string propertyName, float value) { m_props[propertyName] = value; }
+		public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
+		public void SetInt(string propertyName, int value) { m_props[propertyName] = (float)value; }
+		public int GetInt(string propertyName) { return (int)Get(propertyName, 0f); }
+		public void SetVector(string propertyName, Vector4 v) { m_props[propertyName] = v; }
+		public Vector4 GetVector(string propertyName) { return Get(propertyName, Vector4.zero); }
+		public void SetTexture(string propertyName, Texture t) { m_props[propertyName] = t; }
+		public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
+		public void SetTextureOffset(string propertyName, Vector2 offset) { m_props[propertyName + "_Offset"] = offset; }
+		public Vector2 GetTextureOffset(string propertyName) { return Get(propertyName + "_Offset", Vector2.zero); }
+		public void SetMatrix(string propertyName, Matrix4x4 m) { m_props[propertyName] = m; }
+		public void EnableKeyword(string keyword) { if (!shaderKeywords.Contains(keyword)) shaderKeywords = shaderKeywords.Concat(new[] { keyword }).ToArray(); }
+		public void DisableKeyword(string keyword) { shaderKeywords = shaderKeywords.Where(k => k != keyword).ToArray(); }
+		public void CopyPropertiesFromMaterial(Material mat) { m_props = new Dictionary<string, object>(mat.m_props); }
+
+		internal override Object ShallowClone()
+		{
+			Material m = (Material)base.ShallowClone();
+			m.m_props = new Dictionary<string, object>(m_props);
+			return m;
+		}
+	}
+
+	/// <summary>Vertices, uvs, colours and index lists per submesh; bounds from the vertices.</summary>
+	public class Mesh : Object
+	{
+		private Vector3[] m_vertices = new Vector3[0];
+		private readonly List<int[]> m_indices = new List<int[]> { new int[0] };
+		private readonly List<MeshTopology> m_topologies = new List<MeshTopology> { MeshTopology.Triangles };
+		public Mesh() { }
+
+		public Vector3[] vertices { get { return (Vector3[])m_vertices.Clone(); } set { m_vertices = (Vector3[])(value ?? new Vector3[0]).Clone(); RecalculateBounds(); } }
+		public int vertexCount { get { return m_vertices.Length; } }
+		public Vector3[] normals { get; set; } = new Vector3[0];
+		public Vector4[] tangents { get; set; } = new Vector4[0];
+		public Vector2[] uv { get; set; } = new Vector2[0];
+		public Vector2[] uv2 { get; set; } = new Vector2[0];
+		public Color[] colors { get; set; } = new Color[0];
+		public Color32[] colors32 { get; set; } = new Color32[0];
+		public Bounds bounds { get; set; }
+		public int[] triangles { get { return m_topologies[0] == MeshTopology.Triangles ? (int[])m_indices[0].Clone() : new int[0]; } set { SetIndices(value, MeshTopology.Triangles, 0); } }
+		public int subMeshCount
+		{
+			get { return m_indices.Count; }
+			set
+			{
+				while (m_indices.Count < value) { m_indices.Add(new int[0]); m_topologies.Add(MeshTopology.Triangles); }
+				while (m_indices.Count > Math.Max(value, 1)) { m_indices.RemoveAt(m_indices.Count - 1); m_topologies.RemoveAt(m_topologies.Count - 1); }
+			}
+		}
+		public void SetIndices(int[] indices, MeshTopology topology, int submesh)
+		{
+			if (submesh >= subMeshCount) subMeshCount = submesh + 1;
+			m_indices[submesh] = (int[])(indices ?? new int[0]).Clone();
+			m_topologies[submesh] = topology;
+		}
+		public int[] GetIndices(int submesh) { return (int[])m_indices[submesh].Clone(); }
+		public MeshTopology GetTopology(int submesh) { return m_topologies[submesh]; }
+		public int[] GetTriangles(int submesh) { return GetIndices(submesh); }
+		public void SetTriangles(int[] triangles, int submesh) { SetIndices(triangles, MeshTopology.Triangles, submesh); }
+		public void RecalculateBounds()
+		{
+			if (m_vertices.Length == 0) { bounds = new Bounds(); return; }
+			Bounds b = new Bounds(m_vertices[0], Vector3.zero);
+			foreach (Vector3 v in m_vertices) b.Encapsulate(v);
+			bounds = b;
+		}
+		public void RecalculateNormals() { }
+		public void MarkDynamic() { }
+		public void Optimize() { }
+		public void Clear() { Clear(true); }
+		public void Clear(bool keepVertexLayout)
+		{
+			m_vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; uv2 = new Vector2[0]; colors = new Color[0]; colors32 = new Color32[0];
+			m_indices.Clear(); m_topologies.Clear(); m_indices.Add(new int[0]); m_topologies.Add(MeshTopology.Triangles);
+			bounds = new Bounds();
+		}
+	}
+
+	public class Renderer : Component
+	{
+		private Material[] m_materials = new Material[0];
+		public bool enabled { get; set; } = true;
+		public bool isVisible { get { return enabled && gameObject != null && gameObject.activeInHierarchy; } }
+		public int sortingOrder { get; set; }
+		public int sortingLayerID { get; set; }
+		public string sortingLayerName { get; set; } = "Default";
+		public bool receiveShadows { get; set; }
+		public bool castShadows { get; set; }
+		public Material[] sharedMaterials { get { return (Material[])m_materials.Clone(); } set { m_materials = (Material[])(value ?? new Material[0]).Clone(); } }
+		public Material sharedMaterial { get { return m_materials.Length > 0 ? m_materials[0] : null; } set { if (m_materials.Length == 0) m_materials = new Material[1]; m_materials[0] = value; } }
+		/// <summary>This renderer's own copies of its materials, made at first access as the engine does.</summary>
+		public Material[] materials
+		{
+			get
+			{
+				if (!m_ownMaterials) { m_materials = m_materials.Select(m => m == null ? null : new Material(m)).ToArray(); m_ownMaterials = true; }
+				return (Material[])m_materials.Clone();
+			}
+			set { m_materials = (Material[])(value ?? new Material[0]).Clone(); m_ownMaterials = true; }
+		}
+		private bool m_ownMaterials;
+		public Material material { get { Material[] m = materials; return m.Length > 0 ? m[0] : null; } set { sharedMaterial = value; m_ownMaterials = true; } }
+		public virtual Bounds bounds
+		{
+			get
+			{
+				MeshFilter f = GetComponent<MeshFilter>();
+				Bounds local = f != null && f.sharedMesh != null ? f.sharedMesh.bounds : new Bounds();
+				Matrix4x4 m = transform.localToWorldMatrix;
+				Bounds world = new Bounds(m.MultiplyPoint(local.min), Vector3.zero);
+				Vector3 a = local.min, b = local.max;
+				for (int i = 0; i < 8; i++)
+					world.Encapsulate(m.MultiplyPoint(new Vector3((i & 1) == 0 ? a.x : b.x, (i & 2) == 0 ? a.y : b.y, (i & 4) == 0 ? a.z : b.z)));
+				return world;
+			}
+		}
+	}
+	public class MeshRenderer : Renderer { }
+	public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh { get; set; } }
+
+	public class MeshFilter : Component
+	{
+		private Mesh m_mesh;
+		private bool m_ownMesh;
+		public Mesh sharedMesh { get { return m_mesh; } set { m_mesh = value; m_ownMesh = false; } }
+		/// <summary>This filter's own copy of its mesh, made at first access as the engine does.</summary>
+		public Mesh mesh
+		{
+			get
+			{
+				if (m_mesh == null) { m_mesh = new Mesh(); m_ownMesh = true; }
+				else if (!m_ownMesh) { m_mesh = (Mesh)Instantiate(m_mesh); m_ownMesh = true; }
+				return m_mesh;
+			}
+			set { m_mesh = value; m_ownMesh = true; }
+		}
+	}
+
+	/// <summary>A camera: projection settings and the conversions between screen, viewport and world.</summary>
+	public class Camera : Behaviour
+	{
+		private static readonly List<Camera> s_cameras = new List<Camera>();
+		public Camera() { s_cameras.Add(this); }
+
+		public static Camera main { get { return s_cameras.FirstOrDefault(c => IsAlive(c) && c.isActiveAndEnabled && c.gameObject.tag == "MainCamera"); } }
+		public static Camera current { get { return main; } }
+		public static Camera[] allCameras { get { return s_cameras.Where(c => IsAlive(c) && c.isActiveAndEnabled).ToArray(); } }
+		public static int allCamerasCount { get { return allCameras.Length; } }
+
+		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+		public Color backgroundColor { get; set; } = new Color(0.192f, 0.302f, 0.475f, 0f);
+		public int cullingMask { get; set; } = -1;
+		public float depth { get; set; }
+		public bool orthographic { get; set; }
+		public float orthographicSize { get; set; } = 5f;
+		public float fieldOfView { get; set; } = 60f;
+		public float nearClipPlane { get; set; } = 0.3f;
+		public float farClipPlane { get; set; } = 1000f;
+		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
+		public RenderTexture targetTexture { get; set; }
+		public bool useOcclusionCulling { get; set; } = true;
+		private float? m_aspect;
+		public float aspect { get { return m_aspect ?? (pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight); } set { m_aspect = value; } }
+		public void ResetAspect() { m_aspect = null; }
+		public Rect pixelRect
+		{
+			get
+			{
+				float w = targetTexture != null ? targetTexture.width : Screen.width, h = targetTexture != null ? targetTexture.height : Screen.height;
+				return new Rect(rect.x * w, rect.y * h, rect.width * w, rect.height * h);
+			}
+		}
+		public int pixelWidth { get { return (int)pixelRect.width; } }
+		public int pixelHeight { get { return (int)pixelRect.height; } }
+
+		public Matrix4x4 worldToCameraMatrix
+		{
+			get { return Matrix4x4.Scale(new Vector3(1f, 1f, -1f)) * transform.worldToLocalMatrix; }
+		}
+		public Matrix4x4 projectionMatrix
+		{
+			get
+			{
+				if (orthographic) return Matrix4x4.Ortho(-orthographicSize * aspect, orthographicSize * aspect, -orthographicSize, orthographicSize, nearClipPlane, farClipPlane);
+				return Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane);
+			}
+		}
+
+		public Vector3 WorldToViewportPoint(Vector3 position)
+		{
+			Vector3 cam = worldToCameraMatrix.MultiplyPoint(position);
+			Vector4 clip = projectionMatrix * new Vector4(cam.x, cam.y, cam.z, 1f);
+			float w = clip.w == 0f ? 1f : clip.w;
+			return new Vector3((clip.x / w + 1f) * 0.5f, (clip.y / w + 1f) * 0.5f, -cam.z);
+		}
+		public Vector3 WorldToScreenPoint(Vector3 position)
+		{
+			Vector3 v = WorldToViewportPoint(position);
+			Rect r = pixelRect;
+			return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z);
+		}
+		public Vector3 ViewportToWorldPoint(Vector3 position)
+		{
+			float x = position.x * 2f - 1f, y = position.y * 2f - 1f, dist = position.z;
+			Vector3 cam;
+			if (orthographic) cam = new Vector3(x * orthographicSize * aspect, y * orthographicSize, -dist);
+			else
+			{
+				float halfH = (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2f) * dist;
+				cam = new Vector3(x * halfH * aspect, y * halfH, -dist);
+			}
+			return worldToCameraMatrix.inverse.MultiplyPoint(cam);
+		}
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			Rect r = pixelRect;
+			return ViewportToWorldPoint(new Vector3(r.width == 0 ? 0 : (position.x - r.x) / r.width, r.height == 0 ? 0 : (position.y - r.y) / r.height, position.z));
+		}
+		public Vector3 ScreenToViewportPoint(Vector3 position) { Rect r = pixelRect; return new Vector3((position.x - r.x) / r.width, (position.y - r.y) / r.height, position.z); }
+		public Vector3 ViewportToScreenPoint(Vector3 position) { Rect r = pixelRect; return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z); }
+
+		public void Render() { }
+		public void ResetProjectionMatrix() { }
+	}
+
+	public sealed class AnimationClip : Object
+	{
+		public float length { get; set; }
+		public float frameRate { get; set; } = 60f;
+		public WrapMode wrapMode { get; set; }
+		public bool legacy { get; set; } = true;
+	}
+
+	public sealed class AnimationState
+	{
+		internal Animation m_owner;
+		internal float m_startTime;
+		public string name { get; set; }
+		public AnimationClip clip { get; internal set; }
+		public bool enabled { get; set; }
+		public float time { get; set; }
+		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
+		public float speed { get; set; } = 1f;
+		public float weight { get; set; }
+		public float length { get { return clip != null ? clip.length : 0f; } }
+		public WrapMode wrapMode { get; set; }
+		public int layer { get; set; }
+	}
+
+	/// <summary>Named clips and which of them play; a clip stops once its length has passed (unless it loops).</summary>
+	public class Animation : Behaviour, IEnumerable
+	{
+		private readonly List<AnimationState> m_states = new List<AnimationState>();
+		public AnimationClip clip { get; set; }
+		public bool playAutomatically { get; set; } = true;
+		public WrapMode wrapMode { get; set; }
+		public bool animatePhysics { get; set; }
+
+		public AnimationState this[string name] { get { return m_states.FirstOrDefault(s => s.name == name); } }
+		public IEnumerator GetEnumerator() { return m_states.ToList().GetEnumerator(); }
+		public int GetClipCount() { return m_states.Count; }
+		public AnimationClip GetClip(string name) { return this[name]?.clip; }
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			RemoveClip(newName);
+			m_states.Add(new AnimationState { m_owner = this, name = newName, clip = clip, wrapMode = clip != null ? clip.wrapMode : WrapMode.Default });
+		}
+		public void RemoveClip(string clipName) { m_states.RemoveAll(s => s.name == clipName); }
+
+		private bool Running(AnimationState s)
+		{
+			if (!s.enabled) return false;
+			WrapMode mode = s.wrapMode != WrapMode.Default ? s.wrapMode : wrapMode;
+			if (mode == WrapMode.Loop || mode == WrapMode.PingPong || mode == WrapMode.ClampForever) return true;
+			return Time.time < s.m_startTime + s.length / Math.Max(Math.Abs(s.speed), 1e-6f);
+		}
+		public bool isPlaying { get { return m_states.Any(Running); } }
+		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && Running(s); }
+		public bool Play() { return clip != null ? Play(clip.name) : m_states.Count > 0 && Play(m_states[0].name); }
+		public bool Play(string animation)
+		{
+			AnimationState s = this[animation];
+			if (s == null) return false;
+			foreach (AnimationState o in m_states) if (o != s) o.enabled = false;
+			s.enabled = true; s.time = 0f; s.weight = 1f; s.m_startTime = Time.time;
+			return true;
+		}
+		public bool Play(string animation, PlayMode mode) { return Play(animation); }
+		public void CrossFade(string animation) { Play(animation); }
+		public void CrossFade(string animation, float fadeLength) { Play(animation); }
+		public void Stop() { foreach (AnimationState s in m_states) { s.enabled = false; s.time = 0f; } }
+		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0f; } }
+		public void Rewind() { foreach (AnimationState s in m_states) { s.time = 0f; s.m_startTime = Time.time; } }
+		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) { s.time = 0f; s.m_startTime = Time.time; } }
+		public void Sample() { }
+	}
+
+	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+}

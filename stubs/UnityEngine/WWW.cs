@@ -1,0 +1,370 @@
+// Stand-in for the Unity engine (UnityEngine): WWW, WWWForm, AssetBundle, Resources, TextAsset.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading;
+
+namespace UnityEngine
+{
+	/// <summary>
+	/// A download: file:// reads the file, http(s):// sends a GET (or a POST when there is post data)
+	/// with HttpWebRequest. The request starts on a background thread when the WWW is made; the first
+	/// question about its result waits for it, so a frame loop sees the same order on every run.
+	/// </summary>
+	public class WWW : IDisposable
+	{
+		private readonly string m_url;
+		private readonly Thread m_thread;
+		private readonly ManualResetEvent m_finished = new ManualResetEvent(false);
+		private byte[] m_bytes;
+		private string m_error;
+		private Dictionary<string, string> m_responseHeaders = new Dictionary<string, string>();
+		private readonly int m_cacheVersion = -1;
+		private AssetBundle m_assetBundle;
+		private bool m_disposed;
+
+		public WWW(string url) : this(url, null, (Dictionary<string, string>)null) { }
+		public WWW(string url, WWWForm form) : this(url, form != null ? form.data : null, form != null ? form.headers : null) { }
+		public WWW(string url, byte[] postData) : this(url, postData, (Dictionary<string, string>)null) { }
+		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+		{
+			m_url = url;
+			byte[] post = postData;
+			Dictionary<string, string> hdrs = headers == null ? null : new Dictionary<string, string>(headers);
+			m_thread = new Thread(() => Run(post, hdrs)) { IsBackground = true, Name = "WWW " + url };
+			m_thread.Start();
+		}
+		private WWW(string url, int version)
+		{
+			m_url = url;
+			m_cacheVersion = version;
+			m_thread = new Thread(() => Run(null, null)) { IsBackground = true, Name = "WWW " + url };
+			m_thread.Start();
+		}
+
+		/// <summary>Reads from the download cache (Caching) when this version is there, else downloads and stores it.</summary>
+		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url, version); }
+		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return new WWW(url, version); }
+
+		private void Run(byte[] postData, Dictionary<string, string> headers)
+		{
+			try
+			{
+				string cached = m_cacheVersion >= 0 ? Caching.CachedFile(m_url, m_cacheVersion) : null;
+				if (cached != null && File.Exists(cached)) { m_bytes = File.ReadAllBytes(cached); return; }
+				if (m_url.StartsWith("file:", StringComparison.OrdinalIgnoreCase)) ReadFile();
+				else if (m_url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || m_url.StartsWith("https://", StringComparison.OrdinalIgnoreCase)) Http(postData, headers);
+				else m_error = "<url> malformed";
+				if (cached != null && m_error == null && m_bytes != null) File.WriteAllBytes(cached, m_bytes);
+			}
+			catch (Exception e)
+			{
+				m_error = e.Message;
+			}
+			finally
+			{
+				if (m_bytes == null) m_bytes = new byte[0];
+				m_finished.Set();
+			}
+		}
+
+		private void ReadFile()
+		{
+			string path = Uri.UnescapeDataString(m_url.Substring("file:".Length));
+			while (path.StartsWith("///")) path = path.Substring(1);
+			if (path.StartsWith("//")) path = path.Substring(2);
+			if (!path.StartsWith("/") && !(path.Length > 1 && path[1] == ':')) path = "/" + path;
+			if (!File.Exists(path)) { m_error = "Couldn't open file " + path; return; }
+			m_bytes = File.ReadAllBytes(path);
+		}
+
+		private void Http(byte[] postData, Dictionary<string, string> headers)
+		{
+			HttpWebRequest req = (HttpWebRequest)WebRequest.Create(m_url);
+			req.Method = postData != null ? "POST" : "GET";
+			if (headers != null)
+			{
+				foreach (KeyValuePair<string, string> h in headers)
+				{
+					switch (h.Key.ToLowerInvariant())
+					{
+						case "content-type": req.ContentType = h.Value; break;
+						case "user-agent": req.UserAgent = h.Value; break;
+						case "accept": req.Accept = h.Value; break;
+						case "content-length": break;
+						default: req.Headers[h.Key] = h.Value; break;
+					}
+				}
+			}
+			if (postData != null)
+			{
+				if (req.ContentType == null) req.ContentType = "application/x-www-form-urlencoded";
+				req.ContentLength = postData.Length;
+				using (Stream s = req.GetRequestStream()) s.Write(postData, 0, postData.Length);
+			}
+			HttpWebResponse resp;
+			try { resp = (HttpWebResponse)req.GetResponse(); }
+			catch (WebException e) when (e.Response is HttpWebResponse)
+			{
+				resp = (HttpWebResponse)e.Response;
+			}
+			using (resp)
+			{
+				m_responseHeaders["STATUS"] = "HTTP/" + resp.ProtocolVersion + " " + (int)resp.StatusCode + " " + resp.StatusDescription;
+				foreach (string key in resp.Headers.AllKeys) m_responseHeaders[key.ToUpperInvariant()] = resp.Headers[key];
+				using (Stream s = resp.GetResponseStream())
+				using (MemoryStream ms = new MemoryStream())
+				{
+					s.CopyTo(ms);
+					m_bytes = ms.ToArray();
+				}
+				int code = (int)resp.StatusCode;
+				if (code < 200 || code >= 300) m_error = code + " " + resp.StatusDescription;
+			}
+		}
+
+		private void Wait() { m_finished.WaitOne(); }
+
+		public string url { get { return m_url; } }
+		public bool isDone { get { Wait(); return true; } }
+		public float progress { get { return isDone ? 1f : 0f; } }
+		public float uploadProgress { get { return isDone ? 1f : 0f; } }
+		public int bytesDownloaded { get { Wait(); return m_bytes.Length; } }
+		public string error { get { Wait(); return m_error; } }
+		public byte[] bytes { get { Wait(); return m_bytes; } }
+		public int size { get { return bytes.Length; } }
+		public string text
+		{
+			get
+			{
+				byte[] b = bytes;
+				if (b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF) return Encoding.UTF8.GetString(b, 3, b.Length - 3);
+				return Encoding.UTF8.GetString(b);
+			}
+		}
+		public Dictionary<string, string> responseHeaders { get { Wait(); return m_responseHeaders; } }
+		/// <summary>A texture sized from the PNG/JPEG header of the data; a blank 8x8 one when the data is no image.</summary>
+		public Texture2D texture
+		{
+			get
+			{
+				Texture2D t = new Texture2D(2, 2);
+				if (!t.LoadImage(bytes)) t.Resize(8, 8);
+				return t;
+			}
+		}
+		public Texture2D textureNonReadable { get { return texture; } }
+		public void LoadImageIntoTexture(Texture2D tex) { if (!tex.LoadImage(bytes)) tex.Resize(8, 8); }
+		/// <summary>The data as an asset bundle; null when the download failed.</summary>
+		public AssetBundle assetBundle
+		{
+			get
+			{
+				if (error != null) return null;
+				if (m_assetBundle == null) m_assetBundle = AssetBundle.FromBytes(m_bytes, m_url);
+				return m_assetBundle;
+			}
+		}
+		public AudioClip audioClip { get { return new AudioClip { name = Path.GetFileNameWithoutExtension(m_url) }; } }
+
+		public void Dispose() { m_disposed = true; }
+
+		public static string EscapeURL(string s) { return EscapeURL(s, Encoding.UTF8); }
+		public static string EscapeURL(string s, Encoding e)
+		{
+			if (s == null) return null;
+			StringBuilder sb = new StringBuilder();
+			foreach (byte b in e.GetBytes(s))
+			{
+				char c = (char)b;
+				if ((c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9') || c == '-' || c == '_' || c == '.' || c == '*') sb.Append(c);
+				else if (c == ' ') sb.Append('+');
+				else sb.Append('%').Append(((int)b).ToString("x2"));
+			}
+			return sb.ToString();
+		}
+		public static string UnEscapeURL(string s) { return UnEscapeURL(s, Encoding.UTF8); }
+		public static string UnEscapeURL(string s, Encoding e)
+		{
+			if (s == null) return null;
+			List<byte> bytes = new List<byte>();
+			for (int i = 0; i < s.Length; i++)
+			{
+				char c = s[i];
+				if (c == '+') bytes.Add((byte)' ');
+				else if (c == '%' && i + 2 < s.Length && Uri.IsHexDigit(s[i + 1]) && Uri.IsHexDigit(s[i + 2])) { bytes.Add(Convert.ToByte(s.Substring(i + 1, 2), 16)); i += 2; }
+				else bytes.AddRange(e.GetBytes(c.ToString()));
+			}
+			return e.GetString(bytes.ToArray());
+		}
+	}
+
+	/// <summary>Form fields for a POST, encoded as application/x-www-form-urlencoded (multipart when a binary field is added).</summary>
+	public class WWWForm
+	{
+		private readonly List<KeyValuePair<string, string>> m_fields = new List<KeyValuePair<string, string>>();
+		private readonly List<Tuple<string, byte[], string, string>> m_binary = new List<Tuple<string, byte[], string, string>>();
+		private readonly string m_boundary = "----GameFormBoundary" + Guid.NewGuid().ToString("N");
+
+		public void AddField(string fieldName, string value) { m_fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
+		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
+		public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, "file.dat", "application/octet-stream"); }
+		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) { m_binary.Add(Tuple.Create(fieldName, contents, fileName, mimeType)); }
+
+		public Dictionary<string, string> headers
+		{
+			get
+			{
+				return new Dictionary<string, string> { { "Content-Type", m_binary.Count == 0 ? "application/x-www-form-urlencoded" : "multipart/form-data; boundary=\"" + m_boundary + "\"" } };
+			}
+		}
+		public byte[] data
+		{
+			get
+			{
+				if (m_binary.Count == 0)
+					return Encoding.UTF8.GetBytes(string.Join("&", m_fields.Select(f => WWW.EscapeURL(f.Key) + "=" + WWW.EscapeURL(f.Value)).ToArray()));
+				MemoryStream ms = new MemoryStream();
+				Action<string> w = s => { byte[] b = Encoding.UTF8.GetBytes(s); ms.Write(b, 0, b.Length); };
+				foreach (var f in m_fields) w("--" + m_boundary + "\r\nContent-Disposition: form-data; name=\"" + f.Key + "\"\r\n\r\n" + f.Value + "\r\n");
+				foreach (var f in m_binary)
+				{
+					w("--" + m_boundary + "\r\nContent-Disposition: form-data; name=\"" + f.Item1 + "\"; filename=\"" + f.Item3 + "\"\r\nContent-Type: " + f.Item4 + "\r\n\r\n");
+					ms.Write(f.Item2, 0, f.Item2.Length);
+					w("\r\n");
+				}
+				w("--" + m_boundary + "--\r\n");
+				return ms.ToArray();
+			}
+		}
+	}
+
+	/// <summary>
+	/// An asset bundle. The engine's bundle format is not read here: a bundle holds its bytes, and its
+	/// assets are those added to it by name (AddAsset); a name it does not hold yields null, as in the engine.
+	/// </summary>
+	public class AssetBundle : Object
+	{
+		private readonly Dictionary<string, Object> m_assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
+		public byte[] bytes { get; private set; }
+		public Object mainAsset { get; set; }
+		public bool isStreamedSceneAssetBundle { get { return false; } }
+
+		internal static AssetBundle FromBytes(byte[] data, string name)
+		{
+			return new AssetBundle { bytes = data ?? new byte[0], name = name == null ? "" : Path.GetFileNameWithoutExtension(name) };
+		}
+		public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return FromBytes(binary, null); }
+		public static AssetBundle LoadFromMemory(byte[] binary) { return FromBytes(binary, null); }
+		public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? FromBytes(File.ReadAllBytes(path), path) : null; }
+		public static AssetBundle CreateFromFile(string path) { return LoadFromFile(path); }
+
+		public void AddAsset(string assetName, Object asset) { m_assets[assetName] = asset; if (mainAsset == null) mainAsset = asset; }
+		public bool Contains(string assetName) { return m_assets.ContainsKey(assetName); }
+		public string[] GetAllAssetNames() { return m_assets.Keys.ToArray(); }
+		public Object LoadAsset(string assetName) { Object o; return m_assets.TryGetValue(assetName, out o) ? o : null; }
+		public Object LoadAsset(string assetName, Type type) { Object o = LoadAsset(assetName); return o != null && type.IsInstanceOfType(o) ? o : null; }
+		public T LoadAsset<T>(string assetName) where T : Object { return LoadAsset(assetName, typeof(T)) as T; }
+		public Object Load(string assetName) { return LoadAsset(assetName); }
+		public Object Load(string assetName, Type type) { return LoadAsset(assetName, type); }
+		public Object[] LoadAllAssets() { return m_assets.Values.ToArray(); }
+		public Object[] LoadAll() { return LoadAllAssets(); }
+		public void Unload(bool unloadAllLoadedObjects)
+		{
+			if (unloadAllLoadedObjects) foreach (Object o in m_assets.Values) Destroy(o);
+			m_assets.Clear();
+			mainAsset = null;
+			m_destroyed = true;
+		}
+	}
+
+	/// <summary>A text or binary file loaded as an asset.</summary>
+	public class TextAsset : Object
+	{
+		private readonly byte[] m_bytes;
+		public TextAsset() { m_bytes = new byte[0]; }
+		public TextAsset(string text) { m_bytes = Encoding.UTF8.GetBytes(text ?? ""); }
+		internal TextAsset(byte[] data, string name) { m_bytes = data ?? new byte[0]; this.name = name; }
+		public byte[] bytes { get { return (byte[])m_bytes.Clone(); } }
+		public string text
+		{
+			get
+			{
+				if (m_bytes.Length >= 3 && m_bytes[0] == 0xEF && m_bytes[1] == 0xBB && m_bytes[2] == 0xBF) return Encoding.UTF8.GetString(m_bytes, 3, m_bytes.Length - 3);
+				return Encoding.UTF8.GetString(m_bytes);
+			}
+		}
+		public override string ToString() { return text; }
+	}
+
+	public class AudioClip : Object
+	{
+		public float length { get; set; }
+		public int samples { get; set; }
+		public int channels { get; set; } = 1;
+		public int frequency { get; set; } = 44100;
+	}
+
+	/// <summary>
+	/// Assets under the Resources folder of Application.dataPath, loaded by path without extension:
+	/// images become Texture2D, other files TextAsset; a missing asset yields null.
+	/// </summary>
+	public static class Resources
+	{
+		private static readonly string[] s_imageExt = { ".png", ".jpg", ".jpeg" };
+		public static string Folder { get { return Path.Combine(Application.dataPath, "Resources"); } }
+
+		private static string FindFile(string path)
+		{
+			if (string.IsNullOrEmpty(path)) return null;
+			string full = Path.Combine(Folder, path.Replace('\\', '/'));
+			string dir = Path.GetDirectoryName(full);
+			if (!Directory.Exists(dir)) return null;
+			string stem = Path.GetFileName(full);
+			return Directory.GetFiles(dir)
+				.Where(f => Path.GetFileNameWithoutExtension(f) == stem && !f.EndsWith(".meta", StringComparison.OrdinalIgnoreCase))
+				.OrderBy(f => f, StringComparer.Ordinal)
+				.FirstOrDefault();
+		}
+
+		private static Object LoadFile(string file, Type type)
+		{
+			string ext = Path.GetExtension(file).ToLowerInvariant();
+			string n = Path.GetFileNameWithoutExtension(file);
+			byte[] data = File.ReadAllBytes(file);
+			if (s_imageExt.Contains(ext) && (type == null || type.IsAssignableFrom(typeof(Texture2D))))
+			{
+				Texture2D t = new Texture2D(2, 2);
+				if (!t.LoadImage(data)) t.Resize(8, 8);
+				t.name = n;
+				return t;
+			}
+			if (type == null || type.IsAssignableFrom(typeof(TextAsset))) return new TextAsset(data, n);
+			return null;
+		}
+
+		public static Object Load(string path) { return Load(path, typeof(Object)); }
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			string file = FindFile(path);
+			if (file == null) return null;
+			Object o = LoadFile(file, systemTypeInstance == typeof(Object) ? null : systemTypeInstance);
+			return o != null && systemTypeInstance.IsInstanceOfType(o) ? o : null;
+		}
+		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
+		public static Object[] LoadAll(string path, Type systemTypeInstance)
+		{
+			string dir = Path.Combine(Folder, path ?? "");
+			if (!Directory.Exists(dir)) return new Object[0];
+			return Directory.GetFiles(dir).Where(f => !f.EndsWith(".meta")).OrderBy(f => f, StringComparer.Ordinal)
+				.Select(f => LoadFile(f, systemTypeInstance == typeof(Object) ? null : systemTypeInstance)).Where(o => o != null).ToArray();
+		}
+		public static void UnloadAsset(Object assetToUnload) { }
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(null); }
+	}
+}
