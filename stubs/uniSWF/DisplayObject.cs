@@ -1,0 +1,237 @@
+// Stand-in for the uniSWF runtime (pumpkin.display): the display list's base object.
+using System;
+using System.Collections.Generic;
+using pumpkin.events;
+using pumpkin.geom;
+
+namespace pumpkin.display
+{
+	public class DisplayObject : EventDispatcher
+	{
+		// Half the side of the box that a blank (art-less) object answers hit tests and bounds with.
+		public const float BLANK_HALF_SIZE = 16f;
+
+		public string name = string.Empty;
+		internal DisplayObjectContainer _parent;
+		internal bool _blank;
+
+		protected internal float _x, _y;
+		protected internal float _scaleX = 1, _scaleY = 1;
+		protected internal float _rotation;
+		protected internal float _alpha = 1;
+		protected internal bool _visible = true;
+		protected ColorTransform _colorTransform = new ColorTransform();
+
+		public bool mouseEnabled = true;
+		public DisplayObject mask;
+		public BlendMode blendMode = BlendMode.NORMAL;
+
+		public DisplayObject() { }
+
+		public virtual float x { get { return _x; } set { _x = value; } }
+		public virtual float y { get { return _y; } set { _y = value; } }
+		public virtual float scaleX { get { return _scaleX; } set { _scaleX = value; } }
+		public virtual float scaleY { get { return _scaleY; } set { _scaleY = value; } }
+		public virtual float rotation { get { return _rotation; } set { _rotation = value; } }
+		public virtual float alpha { get { return _alpha; } set { _alpha = value; } }
+		public virtual bool visible { get { return _visible; } set { _visible = value; } }
+
+		public virtual ColorTransform colorTransform
+		{
+			get { return _colorTransform; }
+			set { _colorTransform = value != null ? value.clone() : new ColorTransform(); }
+		}
+
+		public DisplayObjectContainer parent { get { return _parent; } }
+
+		public Stage stage
+		{
+			get
+			{
+				DisplayObject o = this;
+				while (o._parent != null) o = o._parent;
+				return o as Stage;
+			}
+		}
+
+		public DisplayObject root
+		{
+			get
+			{
+				DisplayObject o = this;
+				while (o._parent != null) o = o._parent;
+				return o;
+			}
+		}
+
+		public void removeParent()
+		{
+			if (_parent != null) _parent.removeChild(this);
+		}
+
+		// Matrix from this object's space into its parent's space.
+		public Matrix getMatrix()
+		{
+			var m = new Matrix();
+			m.createBox(_scaleX, _scaleY, Angle.degreesToRadians(_rotation), _x, _y);
+			return m;
+		}
+
+		public void setMatrix(Matrix m)
+		{
+			_x = m.tx;
+			_y = m.ty;
+			_scaleX = (float)Math.Sqrt(m.a * m.a + m.b * m.b);
+			_scaleY = (float)Math.Sqrt(m.c * m.c + m.d * m.d);
+			if (m.a * m.d - m.b * m.c < 0) _scaleY = -_scaleY;
+			_rotation = Angle.radiansToDegrees((float)Math.Atan2(m.b, m.a));
+		}
+
+		// Matrix from this object's space into the root's (stage's) space.
+		public Matrix getFullMatrix()
+		{
+			var m = getMatrix();
+			for (var p = _parent; p != null; p = p._parent)
+			{
+				m.concat(p.getMatrix());
+			}
+			return m;
+		}
+
+		// Bounds of the content in this object's own space (no transform of its own applied).
+		internal virtual Rectangle _localBounds()
+		{
+			if (_blank) return new Rectangle(-BLANK_HALF_SIZE, -BLANK_HALF_SIZE, BLANK_HALF_SIZE * 2, BLANK_HALF_SIZE * 2);
+			return new Rectangle();
+		}
+
+		public Rectangle getBounds(DisplayObject targetCoordinateSpace = null)
+		{
+			Rectangle r = _localBounds();
+			Matrix m = getFullMatrix();
+			if (targetCoordinateSpace != null)
+			{
+				Matrix inv = targetCoordinateSpace.getFullMatrix();
+				inv.invert();
+				m.concat(inv);
+			}
+			return _transformRect(r, m);
+		}
+
+		public Rectangle getRect(DisplayObject targetCoordinateSpace = null) { return getBounds(targetCoordinateSpace); }
+
+		internal static Rectangle _transformRect(Rectangle r, Matrix m)
+		{
+			if (r.width == 0 && r.height == 0 && r.x == 0 && r.y == 0)
+			{
+				float ox, oy;
+				m.transformXY(0, 0, out ox, out oy);
+				return new Rectangle(ox, oy, 0, 0);
+			}
+			float minX = float.MaxValue, minY = float.MaxValue, maxX = float.MinValue, maxY = float.MinValue;
+			float[] xs = { r.x, r.right, r.x, r.right };
+			float[] ys = { r.y, r.y, r.bottom, r.bottom };
+			for (int i = 0; i < 4; i++)
+			{
+				float px, py;
+				m.transformXY(xs[i], ys[i], out px, out py);
+				minX = Math.Min(minX, px); maxX = Math.Max(maxX, px);
+				minY = Math.Min(minY, py); maxY = Math.Max(maxY, py);
+			}
+			return new Rectangle(minX, minY, maxX - minX, maxY - minY);
+		}
+
+		public virtual float width
+		{
+			get { return _transformRect(_localBounds(), getMatrix()).width; }
+			set
+			{
+				float w = _localBounds().width;
+				if (w != 0) _scaleX = value / w;
+			}
+		}
+
+		public virtual float height
+		{
+			get { return _transformRect(_localBounds(), getMatrix()).height; }
+			set
+			{
+				float h = _localBounds().height;
+				if (h != 0) _scaleY = value / h;
+			}
+		}
+
+		public void localToGlobalXY(float lx, float ly, out float gx, out float gy)
+		{
+			getFullMatrix().transformXY(lx, ly, out gx, out gy);
+		}
+
+		public void globalToLocalXY(float gx, float gy, out float lx, out float ly)
+		{
+			var m = getFullMatrix();
+			m.invert();
+			m.transformXY(gx, gy, out lx, out ly);
+		}
+
+		// Whether the stage point lies on this object's content (and that of its children).
+		public virtual bool hitTestPoint(float stageX, float stageY, bool shapeFlag = false)
+		{
+			return getBounds(null).contains(stageX, stageY);
+		}
+
+		public bool hitTestObject(DisplayObject obj)
+		{
+			return getBounds(null).intersects(obj.getBounds(null));
+		}
+
+		// Visible all the way up to the root.
+		internal bool _visibleInTree()
+		{
+			for (DisplayObject o = this; o != null; o = o._parent)
+			{
+				if (!o._visible) return false;
+			}
+			return true;
+		}
+
+		// Dispatch through the ancestors: capture down, target, bubble up.
+		public override bool dispatchEvent(CEvent e)
+		{
+			e.target = this;
+			e._stopped = false;
+			var chain = new List<DisplayObject>();
+			for (var p = _parent; p != null; p = p._parent) chain.Add(p);
+			for (int i = chain.Count - 1; i >= 0 && !e._stopped; i--) chain[i]._invoke(e, true);
+			if (!e._stopped) _invoke(e, false);
+			if (e.bubbles)
+			{
+				for (int i = 0; i < chain.Count && !e._stopped; i++) chain[i]._invoke(e, false);
+			}
+			return true;
+		}
+
+		// Lists this object and everything under it, for the stage's tick.
+		internal virtual void _collect(List<DisplayObject> into)
+		{
+			into.Add(this);
+		}
+
+		// Advances this object's own timeline by one frame (MovieClip).
+		internal virtual void _advanceFrame()
+		{
+		}
+
+		internal void _fireEnterFrame()
+		{
+			if (!hasEventListener(CEvent.ENTER_FRAME)) return;
+			var e = new CEvent(CEvent.ENTER_FRAME);
+			e.target = this;
+			_invoke(e, false);
+		}
+
+		public override string ToString()
+		{
+			return GetType().Name + "(" + name + ")";
+		}
+	}
+}

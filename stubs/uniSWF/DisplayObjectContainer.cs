@@ -1,0 +1,248 @@
+// Stand-in for the uniSWF runtime (pumpkin.display): containers of the display list and named-child lookups.
+using System;
+using System.Collections.Generic;
+using pumpkin.events;
+using pumpkin.geom;
+
+namespace pumpkin.display
+{
+	public class DisplayObjectContainer : DisplayObject
+	{
+		internal readonly List<DisplayObject> _children = new List<DisplayObject>();
+
+		public bool mouseChildrenEnabled = true;
+
+		public int numChildren { get { return _children.Count; } }
+
+		public DisplayObject addChild(DisplayObject child)
+		{
+			return addChildAt(child, _children.Count);
+		}
+
+		public DisplayObject addChildAt(DisplayObject child, int index)
+		{
+			if (child == null) throw new ArgumentNullException("child");
+			if (child == this) throw new ArgumentException("a container cannot hold itself");
+			if (child._parent == this)
+			{
+				_children.Remove(child);
+				if (index > _children.Count) index = _children.Count;
+				_children.Insert(index, child);
+				return child;
+			}
+			if (child._parent != null) child._parent.removeChild(child);
+			if (index < 0) index = 0;
+			if (index > _children.Count) index = _children.Count;
+			_children.Insert(index, child);
+			child._parent = this;
+			child.dispatchEvent(new CEvent(CEvent.ADDED, true));
+			if (stage != null) _broadcast(child, CEvent.ADDED_TO_STAGE);
+			return child;
+		}
+
+		public DisplayObject removeChild(DisplayObject child)
+		{
+			if (child == null || child._parent != this) return child;
+			return removeChildAt(_children.IndexOf(child));
+		}
+
+		public DisplayObject removeChildAt(int index)
+		{
+			if (index < 0 || index >= _children.Count) return null;
+			DisplayObject child = _children[index];
+			child.dispatchEvent(new CEvent(CEvent.REMOVED, true));
+			bool onStage = stage != null;
+			if (onStage) _broadcast(child, CEvent.REMOVED_FROM_STAGE);
+			int at = _children.IndexOf(child);
+			if (at >= 0) _children.RemoveAt(at);
+			child._parent = null;
+			return child;
+		}
+
+		public void removeAllChildren()
+		{
+			while (_children.Count > 0) removeChildAt(_children.Count - 1);
+		}
+
+		public void removeChildren(int beginIndex = 0, int endIndex = int.MaxValue)
+		{
+			if (endIndex >= _children.Count) endIndex = _children.Count - 1;
+			for (int i = endIndex; i >= beginIndex; i--) removeChildAt(i);
+		}
+
+		private static void _broadcast(DisplayObject o, string type)
+		{
+			o.dispatchEvent(new CEvent(type));
+			var c = o as DisplayObjectContainer;
+			if (c == null) return;
+			foreach (var ch in c._children.ToArray()) _broadcast(ch, type);
+		}
+
+		public DisplayObject getChildAt(int index)
+		{
+			if (index < 0 || index >= _children.Count) return null;
+			return _children[index];
+		}
+
+		public int getChildIndex(DisplayObject child)
+		{
+			return _children.IndexOf(child);
+		}
+
+		public void setChildIndex(DisplayObject child, int index)
+		{
+			int at = _children.IndexOf(child);
+			if (at < 0) return;
+			_children.RemoveAt(at);
+			if (index < 0) index = 0;
+			if (index > _children.Count) index = _children.Count;
+			_children.Insert(index, child);
+		}
+
+		public void swapChildren(DisplayObject a, DisplayObject b)
+		{
+			int ia = _children.IndexOf(a), ib = _children.IndexOf(b);
+			if (ia < 0 || ib < 0) return;
+			_children[ia] = b;
+			_children[ib] = a;
+		}
+
+		public void swapChildrenAt(int ia, int ib)
+		{
+			var a = _children[ia];
+			_children[ia] = _children[ib];
+			_children[ib] = a;
+		}
+
+		public bool contains(DisplayObject child)
+		{
+			for (var o = child; o != null; o = o._parent)
+			{
+				if (o == this) return true;
+			}
+			return false;
+		}
+
+		// A blank container (art missing) answers a lookup of an unknown name with a blank child
+		// that it creates once and keeps.
+		public DisplayObject getChildByName(string childName)
+		{
+			foreach (var c in _children)
+			{
+				if (c.name == childName) return c;
+			}
+			if (_blank && !string.IsNullOrEmpty(childName))
+			{
+				return addChild(_createBlank(childName));
+			}
+			return null;
+		}
+
+		public T getChildByName<T>(string childName) where T : DisplayObject
+		{
+			return getChildByName(childName) as T;
+		}
+
+		// Looks a child up by a dotted path of names ("a.b.c").
+		public DisplayObject getChildByTree(string path)
+		{
+			if (path == null) return null;
+			DisplayObject cur = this;
+			foreach (var part in path.Split('.'))
+			{
+				var c = cur as DisplayObjectContainer;
+				if (c == null) return null;
+				cur = c.getChildByName(part);
+				if (cur == null) return null;
+			}
+			return cur;
+		}
+
+		public T getChildByTree<T>(string path) where T : DisplayObject
+		{
+			return getChildByTree(path) as T;
+		}
+
+		internal static DisplayObject _createBlank(string childName)
+		{
+			var blank = new pumpkin.text.TextField();
+			blank.name = childName;
+			blank._blank = true;
+			return blank;
+		}
+
+		internal override Rectangle _localBounds()
+		{
+			Rectangle r = _ownBounds();
+			foreach (var c in _children)
+			{
+				Rectangle cr = _transformRect(c._localBounds(), c.getMatrix());
+				if (cr.width <= 0 && cr.height <= 0) continue;
+				r = r.isEmpty() ? cr : r.union(cr);
+			}
+			return r;
+		}
+
+		// Bounds of this container's own drawing, without its children.
+		internal virtual Rectangle _ownBounds()
+		{
+			return base._localBounds();
+		}
+
+		public override bool hitTestPoint(float stageX, float stageY, bool shapeFlag = false)
+		{
+			if (_ownHit(stageX, stageY)) return true;
+			foreach (var c in _children)
+			{
+				if (c.hitTestPoint(stageX, stageY, shapeFlag)) return true;
+			}
+			return false;
+		}
+
+		internal bool _ownHit(float stageX, float stageY)
+		{
+			Rectangle own = _ownBounds();
+			if (own.isEmpty()) return false;
+			float lx, ly;
+			globalToLocalXY(stageX, stageY, out lx, out ly);
+			return own.contains(lx, ly);
+		}
+
+		// The topmost visible, mouse-enabled object under a stage point, or null. A hit on a child
+		// that takes no mouse events (or on any child when mouseChildrenEnabled is off) goes to
+		// this container.
+		internal DisplayObject _objectUnder(float stageX, float stageY)
+		{
+			if (!_visible) return null;
+			if (!mouseChildrenEnabled)
+			{
+				return (mouseEnabled && hitTestPoint(stageX, stageY)) ? this : null;
+			}
+			for (int i = _children.Count - 1; i >= 0; i--)
+			{
+				var c = _children[i];
+				if (!c._visible) continue;
+				var cc = c as DisplayObjectContainer;
+				if (cc != null)
+				{
+					var hit = cc._objectUnder(stageX, stageY);
+					if (hit != null) return hit;
+					if (!cc.mouseEnabled && mouseEnabled && cc.hitTestPoint(stageX, stageY)) return this;
+				}
+				else if (c.hitTestPoint(stageX, stageY))
+				{
+					if (c.mouseEnabled) return c;
+					if (mouseEnabled) return this;
+				}
+			}
+			if (mouseEnabled && _ownHit(stageX, stageY)) return this;
+			return null;
+		}
+
+		internal override void _collect(List<DisplayObject> into)
+		{
+			into.Add(this);
+			foreach (var c in _children) c._collect(into);
+		}
+	}
+}

@@ -1,0 +1,225 @@
+// Stand-in for the uniSWF runtime (pumpkin.swf.MovieClipPlayer, pumpkin.display.MovieClip): timelines of frames and labels.
+using System;
+using System.Collections.Generic;
+using pumpkin.display;
+using pumpkin.events;
+using pumpkin.geom;
+
+namespace pumpkin.display
+{
+	public class FrameLabel
+	{
+		public string name;
+		public int frame;
+
+		public FrameLabel(string name, int frame)
+		{
+			this.name = name;
+			this.frame = frame;
+		}
+	}
+}
+
+namespace pumpkin.swf
+{
+	// A sprite with a timeline. Frames are numbered from 1. A clip whose art is missing (blank)
+	// gains one frame for every label it is asked about, and keeps it; a blank clip that plays
+	// stops at the end of the labelled part it plays, having no art to loop.
+	public class MovieClipPlayer : Sprite
+	{
+		protected int _totalFrames = 1;
+		protected int _currentFrame = 1;
+		protected bool _playing;
+		protected readonly List<FrameLabel> _labels = new List<FrameLabel>();
+		protected readonly Dictionary<int, List<EventDispatcher.EventCallback>> _frameScripts = new Dictionary<int, List<EventDispatcher.EventCallback>>();
+
+		public MovieClipPlayer() { }
+
+		public int totalFrames { get { return _totalFrames; } }
+
+		public int getTotalFrames() { return _totalFrames; }
+
+		public int currentFrame { get { return _currentFrame; } }
+
+		public bool isPlaying { get { return _playing; } }
+
+		// The label of the current frame, or of the nearest labelled frame before it.
+		public string currentLabel
+		{
+			get
+			{
+				FrameLabel best = null;
+				foreach (var l in _labels)
+				{
+					if (l.frame <= _currentFrame && (best == null || l.frame >= best.frame)) best = l;
+				}
+				return best != null ? best.name : null;
+			}
+		}
+
+		public List<FrameLabel> currentLabels { get { return new List<FrameLabel>(_labels); } }
+
+		// The frame number of a label; a blank clip adds a frame for a label it has not got.
+		// -1 where a clip with art lacks the label.
+		public int getFrameLabel(string label)
+		{
+			foreach (var l in _labels)
+			{
+				if (l.name == label) return l.frame;
+			}
+			if (_blank && !string.IsNullOrEmpty(label))
+			{
+				int frame = _labels.Count == 0 ? 1 : _totalFrames + 1;
+				if (frame > _totalFrames) _totalFrames = frame;
+				_labels.Add(new FrameLabel(label, frame));
+				return frame;
+			}
+			return -1;
+		}
+
+		public bool hasFrameLabel(string label)
+		{
+			foreach (var l in _labels)
+			{
+				if (l.name == label) return true;
+			}
+			return false;
+		}
+
+		public void play() { _playing = true; }
+
+		public void stop() { _playing = false; }
+
+		public void gotoAndStop(int frame)
+		{
+			_playing = false;
+			_setFrame(frame);
+		}
+
+		public void gotoAndStop(string label)
+		{
+			int f = getFrameLabel(label);
+			if (f < 0) throw new ArgumentException("Frame label not found: " + label);
+			gotoAndStop(f);
+		}
+
+		public void gotoAndPlay(int frame)
+		{
+			_setFrame(frame);
+			_playing = true;
+		}
+
+		public void gotoAndPlay(string label)
+		{
+			int f = getFrameLabel(label);
+			if (f < 0) throw new ArgumentException("Frame label not found: " + label);
+			gotoAndPlay(f);
+		}
+
+		public void playLabel(string label) { gotoAndPlay(label); }
+
+		public void playLabel(int frame) { gotoAndPlay(frame); }
+
+		public void StopLabel(string label) { gotoAndStop(label); }
+
+		public void StopLabel(int frame) { gotoAndStop(frame); }
+
+		public void setFrame(int frame) { _setFrame(frame); }
+
+		public void nextFrame() { _playing = false; _setFrame(_currentFrame + 1); }
+
+		public void prevFrame() { _playing = false; _setFrame(_currentFrame - 1); }
+
+		public void addFrameScript(int frame, EventDispatcher.EventCallback callback)
+		{
+			List<EventDispatcher.EventCallback> list;
+			if (!_frameScripts.TryGetValue(frame, out list))
+			{
+				list = new List<EventDispatcher.EventCallback>();
+				_frameScripts[frame] = list;
+			}
+			list.Add(callback);
+		}
+
+		public void addFrameScript(string label, EventDispatcher.EventCallback callback)
+		{
+			int f = getFrameLabel(label);
+			if (f >= 0) addFrameScript(f, callback);
+		}
+
+		public void removeFrameScript(int frame)
+		{
+			_frameScripts.Remove(frame);
+		}
+
+		protected void _setFrame(int frame)
+		{
+			if (frame < 1) frame = 1;
+			if (frame > _totalFrames) frame = _totalFrames;
+			bool changed = frame != _currentFrame;
+			_currentFrame = frame;
+			if (changed) _runFrameScripts();
+		}
+
+		protected void _runFrameScripts()
+		{
+			List<EventDispatcher.EventCallback> list;
+			if (!_frameScripts.TryGetValue(_currentFrame, out list)) return;
+			var e = new CEvent(CEvent.ENTER_FRAME);
+			e.target = this;
+			e.currentTarget = this;
+			foreach (var cb in list.ToArray()) cb(e);
+		}
+
+		internal override void _advanceFrame()
+		{
+			if (!_playing) return;
+			int next = _currentFrame + 1;
+			if (_blank)
+			{
+				bool labelStarts = false;
+				foreach (var l in _labels)
+				{
+					if (l.frame == next) labelStarts = true;
+				}
+				if (next > _totalFrames || labelStarts)
+				{
+					_playing = false;
+					return;
+				}
+			}
+			if (next > _totalFrames) next = 1;
+			if (next == _currentFrame) return;
+			_currentFrame = next;
+			_runFrameScripts();
+		}
+	}
+}
+
+namespace pumpkin.display
+{
+	public class MovieClip : pumpkin.swf.MovieClipPlayer
+	{
+		public MovieClip() { }
+
+		// A clip made from a symbol ("file.swf:symbol"). The art files are absent, so the clip
+		// loads blank: it answers lookups of named children and frame labels with blanks it keeps.
+		public MovieClip(string symbolName)
+		{
+			_loadBlank(symbolName);
+		}
+
+		public MovieClip(string swf, string symbolName)
+		{
+			_loadBlank(swf + ":" + symbolName);
+		}
+
+		internal void _loadBlank(string symbolName)
+		{
+			_blank = true;
+			_symbolName = symbolName;
+		}
+
+		protected string _symbolName;
+	}
+}
