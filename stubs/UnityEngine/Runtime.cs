@@ -155,6 +155,15 @@ namespace UnityEngine
 		public const int SystemSetting = -2;
 	}
 
+	public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
+
+	/// <summary>The mouse cursor: only its visibility and lock state are kept.</summary>
+	public static class Cursor
+	{
+		public static bool visible { get; set; } = true;
+		public static CursorLockMode lockState { get; set; }
+	}
+
 	public enum TouchScreenKeyboardType { Default = 0, ASCIICapable = 1, NumbersAndPunctuation = 2, URL = 3, NumberPad = 4, PhonePad = 5, NamePhonePad = 6, EmailAddress = 7 }
 
 	/// <summary>The on-screen keyboard; there is one open at a time and the frame loop types into it (EngineLoop.KeyboardText).</summary>
