@@ -19,6 +19,7 @@ namespace UnityEngine
 		internal object Waiting;
 		internal float WaitUntil;
 		internal bool Done;
+		internal int LastFrame;
 	}
 
 	public sealed class WaitForSeconds : YieldInstruction
@@ -32,8 +33,10 @@ namespace UnityEngine
 	/// <summary>
 	/// Part of the engine stand-in: the engine's own frame driver. The host calls Step() once per frame
 	/// after setting the frame's input; a frame calls Awake (at AddComponent), Start before a behaviour's
-	/// first Update, Update and LateUpdate of enabled behaviours on active objects, then the coroutines.
-	/// Time advances a fixed 1/30 s per frame.
+	/// first Update, Update and LateUpdate of enabled behaviours on active objects, the cameras' render
+	/// callbacks and OnGUI, then the coroutines. Time advances a fixed 1/30 s per frame. The host loads
+	/// PendingScene between frames (UnloadScene) and stops on QuitRequested, after
+	/// Broadcast("OnApplicationQuit", null).
 	/// </summary>
 	public static class EngineLoop
 	{
@@ -42,7 +45,7 @@ namespace UnityEngine
 		private sealed class State
 		{
 			public bool Awoken, Started, Enabled;
-			public MethodInfo Update, LateUpdate;
+			public MethodInfo Update, LateUpdate, OnGUI, OnPreCull, OnPreRender, OnPostRender;
 		}
 		private static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
 		private static readonly Dictionary<MonoBehaviour, State> s_states = new Dictionary<MonoBehaviour, State>();
@@ -109,11 +112,29 @@ namespace UnityEngine
 			RunInvokes();
 			foreach (MonoBehaviour b in s_behaviours.ToArray())
 				if (Runnable(b) && b.enabled && s_states[b].LateUpdate != null) Call(b, s_states[b].LateUpdate);
+			RenderCameras();
+			foreach (MonoBehaviour b in s_behaviours.ToArray())
+				if (Runnable(b) && b.enabled && s_states[b].OnGUI != null) Call(b, s_states[b].OnGUI);
 			RunCoroutines();
 
 			for (int i = 0; i < 3; i++) { Input.s_mouseDown[i] = false; Input.s_mouseUp[i] = false; }
 			Input.s_keysDown.Clear(); Input.s_keysUp.Clear(); Input.s_axes.Clear();
 			Input.s_touches = new Touch[0];
+		}
+
+		/// <summary>No picture is drawn, but each enabled camera (in depth order) still calls OnPreCull, OnPreRender and OnPostRender on the behaviours beside it.</summary>
+		private static void RenderCameras()
+		{
+			foreach (Camera cam in Camera.allCameras.OrderBy(c => c.depth).ToArray())
+			{
+				MonoBehaviour[] beside = cam.gameObject.GetComponents<MonoBehaviour>();
+				foreach (Func<State, MethodInfo> pick in new Func<State, MethodInfo>[] { s => s.OnPreCull, s => s.OnPreRender, s => s.OnPostRender })
+					foreach (MonoBehaviour b in beside)
+					{
+						State st;
+						if (Runnable(b) && b.enabled && s_states.TryGetValue(b, out st) && pick(st) != null) Call(b, pick(st));
+					}
+			}
 		}
 
 		/// <summary>Destroys every object not marked DontDestroyOnLoad, as loading a new scene does, and records the scene as loaded.</summary>
@@ -202,7 +223,12 @@ namespace UnityEngine
 			MonoBehaviour b = c as MonoBehaviour;
 			if (b == null) return;
 			s_behaviours.Add(b);
-			s_states[b] = new State { Update = FindMethod(b.GetType(), "Update"), LateUpdate = FindMethod(b.GetType(), "LateUpdate") };
+			Type t = b.GetType();
+			s_states[b] = new State
+			{
+				Update = FindMethod(t, "Update"), LateUpdate = FindMethod(t, "LateUpdate"), OnGUI = FindMethod(t, "OnGUI"),
+				OnPreCull = FindMethod(t, "OnPreCull"), OnPreRender = FindMethod(t, "OnPreRender"), OnPostRender = FindMethod(t, "OnPostRender"),
+			};
 			if (b.gameObject.activeInHierarchy) EnsureAwake(b);
 		}
 		internal static void OnComponentDestroyed(Component c)
@@ -306,7 +332,7 @@ namespace UnityEngine
 			{
 				if (c.Done) continue;
 				if (!Object.IsAlive(c.Owner)) { c.Done = true; s_coroutines.Remove(c); continue; }
-				if (IsWaiting(c)) continue;
+				if (c.LastFrame == Time.s_frameCount || IsWaiting(c)) continue;
 				Advance(c);
 			}
 		}
@@ -314,6 +340,7 @@ namespace UnityEngine
 		private static void Advance(Coroutine c)
 		{
 			c.Waiting = null;
+			c.LastFrame = Time.s_frameCount;
 			while (c.Stack.Count > 0 && !c.Done)
 			{
 				IEnumerator top = c.Stack.Peek();
