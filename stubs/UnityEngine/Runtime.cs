@@ -124,11 +124,11 @@ namespace UnityEngine
 		public int refreshRate { get; set; }
 	}
 
-	/// <summary>The screen: a size in pixels (GAME_SCREEN_WIDTH / GAME_SCREEN_HEIGHT, default 640x960), dpi and orientation flags.</summary>
+	/// <summary>The screen: a size in pixels (GAME_SCREEN_WIDTH / GAME_SCREEN_HEIGHT, default 1024x576, the game's landscape resolution), dpi and orientation flags.</summary>
 	public static class Screen
 	{
-		private static int s_width = EnvInt("GAME_SCREEN_WIDTH", 640);
-		private static int s_height = EnvInt("GAME_SCREEN_HEIGHT", 960);
+		private static int s_width = EnvInt("GAME_SCREEN_WIDTH", 1024);
+		private static int s_height = EnvInt("GAME_SCREEN_HEIGHT", 576);
 		private static int EnvInt(string name, int fallback)
 		{
 			int v;
@@ -139,7 +139,7 @@ namespace UnityEngine
 		public static int height { get { return s_height; } }
 		public static float dpi { get; set; } = 320f;
 		public static bool fullScreen { get; set; } = true;
-		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
+		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 		public static bool autorotateToPortrait { get; set; } = true;
 		public static bool autorotateToPortraitUpsideDown { get; set; } = true;
 		public static bool autorotateToLandscapeLeft { get; set; } = true;

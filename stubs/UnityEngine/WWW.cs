@@ -244,41 +244,110 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// An asset bundle. The engine's bundle format is not read here: a bundle holds its bytes, and its
-	/// assets are those added to it by name (AddAsset); a name it does not hold yields null, as in the engine.
+	/// An asset bundle. The engine's own bundle format is not read here; a bundle's bytes are taken as
+	/// a ZIP archive whose entries are its assets (images become Texture2D, other files TextAsset; the
+	/// first entry is the main asset), or, when they are no archive, as one TextAsset that is the main
+	/// asset. An asset is found by its path in the bundle, with or without extension, or by its file
+	/// name; a name the bundle does not hold yields null, as in the engine.
 	/// </summary>
 	public class AssetBundle : Object
 	{
-		private readonly Dictionary<string, Object> m_assets = new Dictionary<string, Object>(StringComparer.OrdinalIgnoreCase);
+		private readonly List<KeyValuePair<string, Object>> m_assets = new List<KeyValuePair<string, Object>>();
 		public byte[] bytes { get; private set; }
 		public Object mainAsset { get; set; }
 		public bool isStreamedSceneAssetBundle { get { return false; } }
 
 		internal static AssetBundle FromBytes(byte[] data, string name)
 		{
-			return new AssetBundle { bytes = data ?? new byte[0], name = name == null ? "" : Path.GetFileNameWithoutExtension(name) };
+			AssetBundle b = new AssetBundle { bytes = data ?? new byte[0], name = name == null ? "" : Path.GetFileNameWithoutExtension(name.Split('?')[0]) };
+			List<KeyValuePair<string, byte[]>> entries = ZipEntries.Read(b.bytes);
+			if (entries == null) b.AddAsset(b.name, new TextAsset(b.bytes, b.name));
+			else foreach (var e in entries) b.AddAsset(e.Key, Resources.MakeAsset(e.Key, e.Value, null));
+			return b;
 		}
 		public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return FromBytes(binary, null); }
 		public static AssetBundle LoadFromMemory(byte[] binary) { return FromBytes(binary, null); }
 		public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? FromBytes(File.ReadAllBytes(path), path) : null; }
 		public static AssetBundle CreateFromFile(string path) { return LoadFromFile(path); }
 
-		public void AddAsset(string assetName, Object asset) { m_assets[assetName] = asset; if (mainAsset == null) mainAsset = asset; }
-		public bool Contains(string assetName) { return m_assets.ContainsKey(assetName); }
-		public string[] GetAllAssetNames() { return m_assets.Keys.ToArray(); }
-		public Object LoadAsset(string assetName) { Object o; return m_assets.TryGetValue(assetName, out o) ? o : null; }
-		public Object LoadAsset(string assetName, Type type) { Object o = LoadAsset(assetName); return o != null && type.IsInstanceOfType(o) ? o : null; }
+		public void AddAsset(string assetName, Object asset)
+		{
+			if (asset == null) return;
+			m_assets.Add(new KeyValuePair<string, Object>(assetName, asset));
+			if (mainAsset == null) mainAsset = asset;
+		}
+		private static bool Matches(string path, string name)
+		{
+			path = path.Replace('\\', '/'); name = name.Replace('\\', '/');
+			string noExt = Path.ChangeExtension(path, null);
+			return string.Equals(path, name, StringComparison.OrdinalIgnoreCase)
+				|| string.Equals(noExt, name, StringComparison.OrdinalIgnoreCase)
+				|| string.Equals(Path.GetFileName(path), name, StringComparison.OrdinalIgnoreCase)
+				|| string.Equals(Path.GetFileNameWithoutExtension(path), name, StringComparison.OrdinalIgnoreCase);
+		}
+		public bool Contains(string assetName) { return LoadAsset(assetName) != null; }
+		public string[] GetAllAssetNames() { return m_assets.Select(a => a.Key.ToLowerInvariant()).ToArray(); }
+		public Object LoadAsset(string assetName) { return LoadAsset(assetName, typeof(Object)); }
+		public Object LoadAsset(string assetName, Type type)
+		{
+			if (assetName == null) return null;
+			foreach (var a in m_assets) if (Matches(a.Key, assetName) && type.IsInstanceOfType(a.Value)) return a.Value;
+			return null;
+		}
 		public T LoadAsset<T>(string assetName) where T : Object { return LoadAsset(assetName, typeof(T)) as T; }
 		public Object Load(string assetName) { return LoadAsset(assetName); }
 		public Object Load(string assetName, Type type) { return LoadAsset(assetName, type); }
-		public Object[] LoadAllAssets() { return m_assets.Values.ToArray(); }
+		public Object[] LoadAllAssets() { return m_assets.Select(a => a.Value).ToArray(); }
 		public Object[] LoadAll() { return LoadAllAssets(); }
 		public void Unload(bool unloadAllLoadedObjects)
 		{
-			if (unloadAllLoadedObjects) foreach (Object o in m_assets.Values) Destroy(o);
+			if (unloadAllLoadedObjects) foreach (var a in m_assets) Destroy(a.Value);
 			m_assets.Clear();
 			mainAsset = null;
 			m_destroyed = true;
+		}
+	}
+
+	/// <summary>Reads the entries of a ZIP archive (stored or deflated); null when the data is no archive.</summary>
+	internal static class ZipEntries
+	{
+		private static int U16(byte[] d, int i) { return d[i] | (d[i + 1] << 8); }
+		private static int S32(byte[] d, int i) { return d[i] | (d[i + 1] << 8) | (d[i + 2] << 16) | (d[i + 3] << 24); }
+
+		public static List<KeyValuePair<string, byte[]>> Read(byte[] d)
+		{
+			if (d == null || d.Length < 22 || d[0] != 'P' || d[1] != 'K') return null;
+			int eocd = -1;
+			for (int i = d.Length - 22; i >= Math.Max(0, d.Length - 22 - 65535); i--)
+				if (S32(d, i) == 0x06054b50) { eocd = i; break; }
+			if (eocd < 0) return null;
+			int count = U16(d, eocd + 10), pos = S32(d, eocd + 16);
+			List<KeyValuePair<string, byte[]>> entries = new List<KeyValuePair<string, byte[]>>();
+			for (int n = 0; n < count; n++)
+			{
+				if (pos + 46 > d.Length || S32(d, pos) != 0x02014b50) return null;
+				int method = U16(d, pos + 10), csize = S32(d, pos + 20), usize = S32(d, pos + 24);
+				int nameLen = U16(d, pos + 28), extraLen = U16(d, pos + 30), commentLen = U16(d, pos + 32), local = S32(d, pos + 42);
+				string name = Encoding.UTF8.GetString(d, pos + 46, nameLen);
+				pos += 46 + nameLen + extraLen + commentLen;
+				if (name.EndsWith("/")) continue;
+				int dataStart = local + 30 + U16(d, local + 26) + U16(d, local + 28);
+				byte[] content;
+				if (method == 0) { content = new byte[csize]; Array.Copy(d, dataStart, content, 0, csize); }
+				else if (method == 8)
+				{
+					using (var ms = new MemoryStream(d, dataStart, csize))
+					using (var ds = new System.IO.Compression.DeflateStream(ms, System.IO.Compression.CompressionMode.Decompress))
+					using (var outMs = new MemoryStream(Math.Max(usize, 0)))
+					{
+						ds.CopyTo(outMs);
+						content = outMs.ToArray();
+					}
+				}
+				else return null;
+				entries.Add(new KeyValuePair<string, byte[]>(name, content));
+			}
+			return entries;
 		}
 	}
 
@@ -331,11 +400,13 @@ namespace UnityEngine
 				.FirstOrDefault();
 		}
 
-		private static Object LoadFile(string file, Type type)
+		private static Object LoadFile(string file, Type type) { return MakeAsset(file, File.ReadAllBytes(file), type); }
+
+		/// <summary>An asset made from a file's bytes: a Texture2D for an image, else a TextAsset; null when type wants neither.</summary>
+		internal static Object MakeAsset(string file, byte[] data, Type type)
 		{
 			string ext = Path.GetExtension(file).ToLowerInvariant();
 			string n = Path.GetFileNameWithoutExtension(file);
-			byte[] data = File.ReadAllBytes(file);
 			if (s_imageExt.Contains(ext) && (type == null || type.IsAssignableFrom(typeof(Texture2D))))
 			{
 				Texture2D t = new Texture2D(2, 2);
