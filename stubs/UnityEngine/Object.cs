@@ -11,7 +11,7 @@ namespace UnityEngine
 	public class Object
 	{
 		private static int s_nextId = 1;
-		private readonly int m_instanceId = s_nextId++;
+		private int m_instanceId = s_nextId++;
 		private string m_name = "";
 		internal bool m_destroyed;
 		internal bool m_dontDestroyOnLoad;
@@ -88,6 +88,7 @@ namespace UnityEngine
 		internal virtual Object ShallowClone()
 		{
 			Object o = (Object)MemberwiseClone();
+			o.m_instanceId = s_nextId++;
 			return o;
 		}
 

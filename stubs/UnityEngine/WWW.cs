@@ -402,20 +402,29 @@ namespace UnityEngine
 
 		private static Object LoadFile(string file, Type type) { return MakeAsset(file, File.ReadAllBytes(file), type); }
 
-		/// <summary>An asset made from a file's bytes: a Texture2D for an image, else a TextAsset; null when type wants neither.</summary>
+		/// <summary>
+		/// An asset made from a file's bytes: a Texture2D for an image, a Shader for a .shader file (named as
+		/// its source declares), else a TextAsset; null when type wants another kind.
+		/// </summary>
 		internal static Object MakeAsset(string file, byte[] data, Type type)
 		{
 			string ext = Path.GetExtension(file).ToLowerInvariant();
 			string n = Path.GetFileNameWithoutExtension(file);
-			if (s_imageExt.Contains(ext) && (type == null || type.IsAssignableFrom(typeof(Texture2D))))
+			Object asset;
+			if (s_imageExt.Contains(ext))
 			{
 				Texture2D t = new Texture2D(2, 2);
 				if (!t.LoadImage(data)) t.Resize(8, 8);
 				t.name = n;
-				return t;
+				asset = t;
 			}
-			if (type == null || type.IsAssignableFrom(typeof(TextAsset))) return new TextAsset(data, n);
-			return null;
+			else if (ext == ".shader")
+			{
+				System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(Encoding.UTF8.GetString(data), "Shader\\s+\"([^\"]+)\"");
+				asset = Shader.Find(m.Success ? m.Groups[1].Value : n);
+			}
+			else asset = new TextAsset(data, n);
+			return type == null || type.IsInstanceOfType(asset) ? asset : null;
 		}
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
