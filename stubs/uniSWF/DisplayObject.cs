@@ -3,6 +3,8 @@ using System;
 using System.Collections.Generic;
 using pumpkin.events;
 using pumpkin.geom;
+using UnityEngine;
+using Rectangle = pumpkin.geom.Rectangle;
 
 namespace pumpkin.display
 {
@@ -161,6 +163,31 @@ namespace pumpkin.display
 			}
 		}
 
+		public Vector2 localToGlobal(Vector2 local = default(Vector2))
+		{
+			float gx, gy;
+			localToGlobalXY(local.x, local.y, out gx, out gy);
+			return new Vector2(gx, gy);
+		}
+
+		public Vector2 globalToLocal(Vector2 global)
+		{
+			float lx, ly;
+			globalToLocalXY(global.x, global.y, out lx, out ly);
+			return new Vector2(lx, ly);
+		}
+
+		// Masks this object's content (and its hits) to the area of mask; null removes it. A mask
+		// takes no mouse events itself.
+		public void setMask(DisplayObject maskObject)
+		{
+			if (mask != null) mask._isMask = false;
+			mask = maskObject;
+			if (maskObject != null) maskObject._isMask = true;
+		}
+
+		internal bool _isMask;
+
 		public void localToGlobalXY(float lx, float ly, out float gx, out float gy)
 		{
 			getFullMatrix().transformXY(lx, ly, out gx, out gy);
@@ -176,7 +203,17 @@ namespace pumpkin.display
 		// Whether the stage point lies on this object's content (and that of its children).
 		public virtual bool hitTestPoint(float stageX, float stageY, bool shapeFlag = false)
 		{
-			return getBounds(null).contains(stageX, stageY);
+			return _inMask(stageX, stageY) && getBounds(null).contains(stageX, stageY);
+		}
+
+		// False where a mask on this object or an ancestor leaves the stage point out.
+		internal bool _inMask(float stageX, float stageY)
+		{
+			for (DisplayObject o = this; o != null; o = o._parent)
+			{
+				if (o.mask != null && o.mask != this && !o.mask.getBounds(null).contains(stageX, stageY)) return false;
+			}
+			return true;
 		}
 
 		public bool hitTestObject(DisplayObject obj)

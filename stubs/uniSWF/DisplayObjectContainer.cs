@@ -191,6 +191,7 @@ namespace pumpkin.display
 
 		public override bool hitTestPoint(float stageX, float stageY, bool shapeFlag = false)
 		{
+			if (!_inMask(stageX, stageY)) return false;
 			if (_ownHit(stageX, stageY)) return true;
 			foreach (var c in _children)
 			{
@@ -221,7 +222,7 @@ namespace pumpkin.display
 			for (int i = _children.Count - 1; i >= 0; i--)
 			{
 				var c = _children[i];
-				if (!c._visible) continue;
+				if (!c._visible || c._isMask) continue;
 				var cc = c as DisplayObjectContainer;
 				if (cc != null)
 				{

@@ -1,10 +1,20 @@
-// Stand-in for the uniSWF runtime (pumpkin.display): the drawing list of a Sprite (rectangles and texture tiles).
+// Stand-in for the uniSWF runtime (pumpkin.display): the drawing list of a Sprite (filled rectangles and texture tiles).
 using System;
 using System.Collections.Generic;
 using pumpkin.geom;
+using UnityEngine;
 
 namespace pumpkin.display
 {
+	public enum PixelSnapping
+	{
+		NONE,
+		ALWAYS,
+		AUTO,
+	}
+
+	// One drawing operation: a tile of a material (or a filled rectangle) at x/y, drawWidth x
+	// drawHeight, with the matrix that maps the texture into it.
 	public class GraphicsDrawTileOP
 	{
 		public float x;
@@ -15,24 +25,55 @@ namespace pumpkin.display
 		public float tilePosY;
 		public object userData;
 		public Matrix matrix;
+		public Material material;
+		public Color color = Color.white;
+		public PixelSnapping pixelSnapping = PixelSnapping.NONE;
 	}
 
 	public class Graphics
 	{
 		internal readonly List<GraphicsDrawTileOP> _ops = new List<GraphicsDrawTileOP>();
+		protected bool _filling;
+		protected Color _fillColor = Color.white;
 
 		public List<GraphicsDrawTileOP> drawOPs { get { return _ops; } }
 
 		public void clear()
 		{
 			_ops.Clear();
+			_filling = false;
+		}
+
+		public GraphicsDrawTileOP drawTile(Material material, Matrix matrix, float x, float y, float width, float height)
+		{
+			var op = new GraphicsDrawTileOP();
+			op.material = material;
+			op.matrix = matrix != null ? matrix.clone() : new Matrix();
+			op.x = x;
+			op.y = y;
+			op.tilePosX = x;
+			op.tilePosY = y;
+			op.drawWidth = width;
+			op.drawHeight = height;
+			_ops.Add(op);
+			return op;
+		}
+
+		public void beginFill(uint rgb, float alpha = 1)
+		{
+			_filling = true;
+			_fillColor = new Color(((rgb >> 16) & 0xff) / 255f, ((rgb >> 8) & 0xff) / 255f, (rgb & 0xff) / 255f, alpha);
+		}
+
+		public void endFill()
+		{
+			_filling = false;
 		}
 
 		public GraphicsDrawTileOP drawRect(float x, float y, float width, float height)
 		{
-			var op = new GraphicsDrawTileOP();
-			op.x = x; op.y = y; op.drawWidth = width; op.drawHeight = height;
-			_ops.Add(op);
+			var op = drawTile(null, null, x, y, width, height);
+			op.color = _fillColor;
 			return op;
 		}
 
@@ -42,8 +83,7 @@ namespace pumpkin.display
 			bool any = false;
 			foreach (var op in _ops)
 			{
-				float w = Math.Abs(op.drawWidth), h = Math.Abs(op.drawHeight);
-				var or = new Rectangle(Math.Min(op.x, op.x + op.drawWidth), Math.Min(op.y, op.y + op.drawHeight), w, h);
+				var or = new Rectangle(Math.Min(op.x, op.x + op.drawWidth), Math.Min(op.y, op.y + op.drawHeight), Math.Abs(op.drawWidth), Math.Abs(op.drawHeight));
 				if (!any) { r = or; any = true; }
 				else r = r.union(or);
 			}

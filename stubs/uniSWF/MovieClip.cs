@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using pumpkin.display;
 using pumpkin.events;
 using pumpkin.geom;
+using pumpkin.swf;
+using UnityEngine;
 
 namespace pumpkin.display
 {
@@ -34,6 +36,41 @@ namespace pumpkin.swf
 		protected readonly Dictionary<int, List<EventDispatcher.EventCallback>> _frameScripts = new Dictionary<int, List<EventDispatcher.EventCallback>>();
 
 		public MovieClipPlayer() { }
+
+		public static MovieClipLoggingOptions swfLoggingOptions = MovieClipLoggingOptions.All;
+
+		public static BuiltinResourceLoader rootResourceLoader = new BuiltinResourceLoader();
+
+		// Swf files that clips were made from, and not unloaded since.
+		internal static readonly HashSet<string> _loadedSwfs = new HashSet<string>();
+
+		// Bitmap fonts of the shared assets, by name, size, style and filters. The font art is
+		// missing, so a font asked for is a blank one of that size, made once and kept.
+		private static readonly Dictionary<string, BitmapFontAssetInfo> _sharedFonts = new Dictionary<string, BitmapFontAssetInfo>();
+
+		public static BitmapFontAssetInfo findBitmapFontAssetInfoInSharedAssetsByFontName(string fontName, float size, bool bold, bool italic, int filtersHash)
+		{
+			string key = (fontName ?? string.Empty) + "|" + size + "|" + bold + "|" + italic + "|" + filtersHash;
+			BitmapFontAssetInfo info;
+			if (!_sharedFonts.TryGetValue(key, out info))
+			{
+				info = new BitmapFontAssetInfo();
+				info.fontName = fontName ?? string.Empty;
+				info.size = size;
+				info.lineHeight = size;
+				info.bold = bold;
+				info.italic = italic;
+				info.filtersHash = filtersHash;
+				_sharedFonts[key] = info;
+			}
+			return info;
+		}
+
+		// Drops what was loaded from a swf file; true when it had been loaded.
+		public static bool unloadSwf(string swfUri)
+		{
+			return swfUri != null && _loadedSwfs.Remove(swfUri);
+		}
 
 		public int totalFrames { get { return _totalFrames; } }
 
@@ -217,9 +254,63 @@ namespace pumpkin.display
 		internal void _loadBlank(string symbolName)
 		{
 			_blank = true;
-			_symbolName = symbolName;
+			swfUri = new SwfURI(symbolName);
+			movieClipInfo = new MovieClipInfo(swfUri);
+			if (swfUri.swf != null) _loadedSwfs.Add(swfUri.swf);
+			if (!string.IsNullOrEmpty(swfUri.linkage)) name = swfUri.linkage;
 		}
 
-		protected string _symbolName;
+		// Where the clip's symbol comes from; null for a clip built in code.
+		public SwfURI swfUri;
+
+		// The symbol's timeline description; null for a clip built in code.
+		public MovieClipInfo movieClipInfo;
+
+		protected bool _halfTexelShift;
+		protected FilterMode _maskTextureFilterMode = FilterMode.Point;
+
+		// Another clip of the same symbol (a fresh empty clip for one built in code).
+		public MovieClip newInstance()
+		{
+			var mc = new MovieClip();
+			if (swfUri != null) mc._loadBlank(swfUri.ToString());
+			return mc;
+		}
+
+		public void setHalfTexelShift(bool enable) { _halfTexelShift = enable; }
+
+		public void setMaskTextureFilterMode(FilterMode mode) { _maskTextureFilterMode = mode; }
+	}
+
+	// "file.swf:linkage"
+	public class SwfURI
+	{
+		public string swf;
+		public string linkage;
+
+		public SwfURI(string uri)
+		{
+			uri = uri ?? string.Empty;
+			int at = uri.LastIndexOf(':');
+			if (at >= 0)
+			{
+				swf = uri.Substring(0, at);
+				linkage = uri.Substring(at + 1);
+			}
+			else
+			{
+				swf = uri;
+				linkage = string.Empty;
+			}
+		}
+
+		public override string ToString() { return string.IsNullOrEmpty(linkage) ? swf : swf + ":" + linkage; }
+	}
+
+	public class MovieClipInfo
+	{
+		public SwfURI uri;
+
+		public MovieClipInfo(SwfURI uri) { this.uri = uri; }
 	}
 }

@@ -1,9 +1,10 @@
-// Stand-in for the uniSWF runtime (pumpkin.text): text fields, their format and line layout.
+// Stand-in for the uniSWF runtime (pumpkin.text): text fields, their format, glyph metrics and line layout.
 using System;
 using System.Collections.Generic;
 using pumpkin.display;
 using pumpkin.events;
 using pumpkin.geom;
+using Color = UnityEngine.Color;
 
 namespace pumpkin.text
 {
@@ -29,6 +30,7 @@ namespace pumpkin.text
 		public bool charClip;
 		public bool fitSize;
 		public int filtersHash;
+		public Color color = Color.black;
 
 		public TextFormat() { }
 
@@ -38,7 +40,37 @@ namespace pumpkin.text
 		}
 	}
 
-	// A text field is a clip (so that one blank kind serves as clip, sprite and text field). It
+	// Metrics of one character of a field's font.
+	public class GlyphInfo
+	{
+		public char character;
+		public float charWidth;
+		public float charHeight;
+		protected Dictionary<char, float> _kerning;
+
+		public GlyphInfo(char character, float charWidth, float charHeight)
+		{
+			this.character = character;
+			this.charWidth = charWidth;
+			this.charHeight = charHeight;
+		}
+
+		public void setKerning(char next, float amount)
+		{
+			if (_kerning == null) _kerning = new Dictionary<char, float>();
+			_kerning[next] = amount;
+		}
+
+		// Extra advance when this character is followed by next.
+		public float getKerning(char next)
+		{
+			float k;
+			if (_kerning != null && _kerning.TryGetValue(next, out k)) return k;
+			return 0;
+		}
+	}
+
+	// A text field is a clip, so that one blank kind serves as clip, sprite and text field. It
 	// holds its text and format and lays the text out in lines inside srcWidth x srcHeight.
 	public class TextField : MovieClip
 	{
@@ -46,8 +78,8 @@ namespace pumpkin.text
 
 		protected string m_Text = string.Empty;
 		protected TextFormat m_Format = new TextFormat();
-		public float srcWidth;
-		public float srcHeight;
+		protected float m_SrcWidth;
+		protected float m_SrcHeight;
 		public bool multiline;
 		protected bool m_DisplayAsPassword;
 		protected int m_NumLines = 1;
@@ -73,7 +105,6 @@ namespace pumpkin.text
 				string t = value ?? string.Empty;
 				if (t == m_Text) return;
 				m_Text = t;
-				_layout();
 				_textChanged();
 				renderText();
 				dispatchEvent(new CEvent(CEvent.CHANGED));
@@ -86,30 +117,59 @@ namespace pumpkin.text
 			set
 			{
 				m_Format = value != null ? value : new TextFormat();
-				_layout();
 				renderText();
 			}
+		}
+
+		// The field's box before scaling.
+		public float srcWidth
+		{
+			get { return m_SrcWidth; }
+			set { if (m_SrcWidth != value) { m_SrcWidth = value; renderText(); } }
+		}
+
+		public float srcHeight
+		{
+			get { return m_SrcHeight; }
+			set { if (m_SrcHeight != value) { m_SrcHeight = value; renderText(); } }
+		}
+
+		// A field's width and height size its box (srcWidth/srcHeight), as in Flash, rather than
+		// scale it.
+		public override float width
+		{
+			get { return (m_SrcWidth > 0 || !_blank) ? m_SrcWidth * Math.Abs(_scaleX) : base.width; }
+			set { srcWidth = _scaleX != 0 ? value / Math.Abs(_scaleX) : value; }
+		}
+
+		public override float height
+		{
+			get { return (m_SrcHeight > 0 || !_blank) ? m_SrcHeight * Math.Abs(_scaleY) : base.height; }
+			set { srcHeight = _scaleY != 0 ? value / Math.Abs(_scaleY) : value; }
 		}
 
 		public bool displayAsPassword
 		{
 			get { return m_DisplayAsPassword; }
-			set { m_DisplayAsPassword = value; _layout(); }
+			set { m_DisplayAsPassword = value; renderText(); }
 		}
 
 		public int numLines { get { return m_NumLines; } }
 
 		public string getLineText(int line) { return line >= 0 && line < _lines.Count ? _lines[line] : string.Empty; }
 
-		// Advance of one character at the format size: half the size for single-byte characters,
-		// the full size for the others, plus the letter spacing.
-		public virtual float charAdvance(char c)
+		// Metrics of a character in this field's format: half the size wide for single-byte
+		// characters, the full size for the others; as tall as the size.
+		public virtual GlyphInfo getGlyph(char c)
 		{
 			float s = m_Format.size;
-			return (c < 0x100 ? s * 0.5f : s) + m_Format.letterSpacing;
+			return new GlyphInfo(c, c < 0x100 ? s * 0.5f : s, s);
 		}
 
-		public float lineHeight { get { return m_Format.size + m_Format.leading; } }
+		protected float _advance(char c)
+		{
+			return getGlyph(m_DisplayAsPassword ? PASSWORD_CHAR : c).charWidth + m_Format.letterSpacing;
+		}
 
 		public float textWidth
 		{
@@ -121,17 +181,17 @@ namespace pumpkin.text
 			}
 		}
 
-		public float textHeight { get { return _lines.Count * lineHeight; } }
+		public float textHeight { get { return _lines.Count * (m_Format.size + m_Format.leading); } }
 
 		protected float _measure(string line)
 		{
 			float w = 0;
-			foreach (char c in line) w += charAdvance(m_DisplayAsPassword ? PASSWORD_CHAR : c);
+			foreach (char c in line) w += _advance(c);
 			return w;
 		}
 
-		// Breaks the text into lines at newlines and, for a multiline field, where a line
-		// would pass srcWidth (at the last space when the format wraps words).
+		// Breaks the text into lines at newlines and, for a multiline field, where a line would
+		// pass srcWidth (at the last space when the format wraps words).
 		protected void _layout()
 		{
 			_lines.Clear();
@@ -144,7 +204,7 @@ namespace pumpkin.text
 			}
 			foreach (var p in paras)
 			{
-				if (srcWidth <= 0)
+				if (m_SrcWidth <= 0)
 				{
 					_lines.Add(p);
 					continue;
@@ -156,15 +216,15 @@ namespace pumpkin.text
 				{
 					char c = p[i];
 					if (c == ' ') lastSpace = i;
-					float a = charAdvance(c);
-					if (w + a > srcWidth && i > start)
+					float a = _advance(c);
+					if (w + a > m_SrcWidth && i > start)
 					{
 						int cut = (m_Format.wordWrap && lastSpace > start) ? lastSpace + 1 : i;
 						_lines.Add(p.Substring(start, cut - start).TrimEnd(' '));
 						start = cut;
 						lastSpace = -1;
 						w = 0;
-						for (int k = start; k <= i; k++) w += charAdvance(p[k]);
+						for (int k = start; k <= i; k++) w += _advance(p[k]);
 						continue;
 					}
 					w += a;
@@ -174,74 +234,38 @@ namespace pumpkin.text
 			m_NumLines = _lines.Count;
 		}
 
+		// Called when the text changes, before it is drawn again.
 		protected virtual void _textChanged() { }
 
-		protected virtual void renderText() { }
+		// Lays the text out again.
+		protected virtual void renderText()
+		{
+			_layout();
+		}
 
 		public virtual TextField clone()
 		{
 			var t = new TextField();
 			t.name = name;
 			t.mouseEnabled = mouseEnabled;
-			t.srcWidth = srcWidth;
-			t.srcHeight = srcHeight;
+			t.m_SrcWidth = m_SrcWidth;
+			t.m_SrcHeight = m_SrcHeight;
 			t.multiline = multiline;
 			t.m_Format = m_Format.clone();
 			t.text = m_Text;
 			return t;
 		}
 
-		// A field's own box is its source size; a blank field keeps the blank box.
+		// A field's own box is its source size; a blank field without a size keeps the blank box.
 		internal override Rectangle _ownBounds()
 		{
-			if (srcWidth > 0 || srcHeight > 0) return new Rectangle(0, 0, srcWidth, srcHeight);
+			if (m_SrcWidth > 0 || m_SrcHeight > 0) return new Rectangle(0, 0, m_SrcWidth, m_SrcHeight);
 			return base._ownBounds();
 		}
 
 		public override string ToString()
 		{
 			return base.ToString() + "\"" + m_Text + "\"";
-		}
-	}
-
-	public class BitmapTextField : TextField
-	{
-		protected Sprite m_TextContainer;
-		protected float _drawScale = 1;
-		protected List<float> lineYPositions;
-		protected float maxW;
-		protected float maxH;
-		protected float yPos;
-		protected float lineH;
-		protected float spaceWidth;
-		protected float maxHeightBleed;
-		protected bool isFirstCharInLine;
-		protected int m_LastRenderedCharId = -1;
-		protected bool m_LineInScrollV = true;
-		protected bool m_LineInScrollMaxV = true;
-		protected int m_ScrollV;
-		protected bool m_UseTextCustomSize;
-		protected DisplayObject m_Cursor;
-
-		public static bool enableDeprecialtedTextWrapping = false;
-
-		public BitmapTextField()
-		{
-			m_TextContainer = new Sprite();
-			addChild(m_TextContainer);
-		}
-
-		public BitmapTextField(TextFormat format) : this()
-		{
-			initWithTextFormat(format);
-		}
-
-		public virtual void updateFrame(CEvent e) { }
-
-		internal override void _advanceFrame()
-		{
-			base._advanceFrame();
-			updateFrame(null);
 		}
 	}
 }
