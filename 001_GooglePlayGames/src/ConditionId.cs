@@ -1,7 +1,7 @@
 /// <summary>
 /// Status-condition ids run from 0 to 33 with no gaps; NUM_ID is the count, 34.
 /// </summary>
-static class ConditionId
+static class ConditionID
 {
 	public const int EAT = 0;
 	public const int POISON = 1;
@@ -38,4 +38,7 @@ static class ConditionId
 	public const int MAMORINOKIRI = 32;
 	public const int KUROIKIRI = 33;
 	public const int NUM_ID = 34;
+	// Names by effect: the defence of a licked monster drops, and one that is dragged down misses more.
+	public const int DEFENCE_LICK = LICK;
+	public const int RESCUE_DOWN = DOWN;
 }

@@ -480,10 +480,10 @@ public class MonsterStatus
 		bool bCritical = false;
 		switch (criticalType)
 		{
-		case Mem.TRAIT_CRITICAL_ASSURED:
+		case TraitID.TRAIT_CRITICAL_ASSURED:
 			bCritical = true;
 			break;
-		case Mem.TRAIT_CRITICAL_SUPPRESS:
+		case TraitID.TRAIT_CRITICAL_SUPPRESS:
 			bCritical = false;
 			break;
 		default:
@@ -526,7 +526,7 @@ public class MonsterStatus
 		if (bCritical == true)
 		{
 			// 相手がシガレットミストかマモルキリの場合はクリティカルが起きない
-			TraitBase trait = targetMons.getTrait(Mem.TRAIT_CRITICAL_DEF_UP);
+			TraitBase trait = targetMons.getTrait(TraitID.TRAIT_CRITICAL_DEF_UP);
 			// A target with this trait cancels the crit and takes 0 damage, returning before
 			// damageMag and the cap are applied.
 			if (trait != null)

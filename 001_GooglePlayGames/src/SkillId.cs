@@ -2,7 +2,7 @@
 /// Numeric skill codes. These are const, so each value is compiled into every caller; renumbering
 /// an entry changes the meaning of any stored or rebuilt code.
 /// </summary>
-internal static class SkillId
+internal static class SkillID
 {
 	/// <summary>
 	/// Code 0 is taken by a DUMMY entry, so no real skill uses zero.
@@ -272,9 +272,14 @@ internal static class SkillId
 	public const int TRICKORTREAT = 262;
 	public const int TATAKITSUBUSU = 263;
 	public const int DAICHINOIKARI = 264;
+	public const int NORMAL_ATTACK_R = 265;	// 通常攻撃 (右手)
+	public const int NORMAL_ATTACK_L = 266;	// 通常攻撃 (左手)
+	public const int GUARD = 267;			// ガード
+	public const int BODY_PRESS = 268;		// のしかかり
+	public const int BISMARCK = 269;
 	/// <summary>
-	/// One above the highest code (264 + 1 = 265). A new skill at 265 must move this to 266, or a
+	/// One above the highest code (269 + 1 = 270). A new skill at 270 must move this to 271, or a
 	/// count or bound built from it will leave the new code out.
 	/// </summary>
-	public const int NUM_SKILL_ID	= 265;
+	public const int NUM_SKILL_ID	= 270;
 }

@@ -26,7 +26,7 @@ public class TraitGuardSkill : TraitBase
 			return false;
 		}
 		// チェック.
-		switch((TraitID)m_param.m_id)
+		switch(m_param.m_id)
 		{
 			case TraitID.SURI_ACTION:
 				return skillId == (int)SkillID.BODY_PRESS;

@@ -1,8 +1,8 @@
 /// <summary>
-/// Numeric trait codes, contiguous from 1 to 335 with no gaps. No trait uses 0. These are const, so
+/// Numeric trait codes, from 1 to 343. No trait uses 0. These are const, so
 /// changing a value changes every caller that is rebuilt against it.
 /// </summary>
-internal static class TraitId {
+internal static class TraitID {
     // Fields
     public const int KAIHUKU_KOKOROE1 = 1;
     /// <summary>
@@ -386,9 +386,24 @@ internal static class TraitId {
     public const int BREATH_ICE_GUARD_METAL = 333;
     public const int DAMAGE_EVENT = 334;
     public const int PISARO_EVENT = 335;
+    // Killers whose target is decided by the trait id (tribe -1 in TraitKiller).
+    public const int MITUMERU_KILLER = 336;
+    public const int YURI_KILLER = 337;
+    public const int MAKYU_KILLER = 338;
+    public const int ASTARTE_KILLER = 339;
+    public const int PHOTON_KILLER = 340;
+    public const int KYASARIN_KILLER = 341;
+    // Guards against one skill (TraitGuardSkill).
+    public const int SURI_ACTION = 342;
+    public const int BISMARCK_ACTION = 343;
     /// <summary>
-    /// One above the highest code (335 + 1 = 336). A new trait must take 336 and move this up, or a
+    /// One above the highest code (343 + 1 = 344). A new trait must take 344 and move this up, or a
     /// count or bound built from it will leave the new code out.
     /// </summary>
-    public const int NUM_TRAIT_ID = 336;
+    public const int NUM_TRAIT_ID = 344;
+    // 会心ガード: a target with this trait takes no critical hit.
+    public const int TRAIT_CRITICAL_DEF_UP = KAISHIN_GUARD;
+    // Critical types that a trait forces on an attack (MonsterCommon.CRITICAL_TYPE_*).
+    public const int TRAIT_CRITICAL_ASSURED = MonsterCommon.CRITICAL_TYPE_SUCCESS;
+    public const int TRAIT_CRITICAL_SUPPRESS = MonsterCommon.CRITICAL_TYPE_FAILED;
 }

@@ -36,7 +36,7 @@ public class TraitKiller : TraitBase
 		// damage.
 		if(tribeId == -1)
 		{
-			switch((TraitID)m_param.m_id)
+			switch(m_param.m_id)
 			{
 			case TraitID.MITUMERU_KILLER: 	// for ミツメール
 				bReviseDamage = (targetMons.m_dispProfSpecies.m_speciesId == _mons.m_dispProfSpecies.m_speciesId);
