@@ -397,9 +397,9 @@ public class CharaWnd
 
 			// An id past the end of the table, or one whose swf name is empty, leaves _charMc null
 			// and shows no portrait.
-			if ( _charId < CharaWndId.A_CHAR_DATA.Count && (string)((CharaWndId.A_CHAR_DATA[_charId] as Hashtable)["swf"]) != string.Empty )
+			if ( _charId < CharaWndData.getInstance().A_CHAR_DATA.Count && (string)((CharaWndData.getInstance().A_CHAR_DATA[_charId] as Hashtable)["swf"]) != string.Empty )
 			{
-				_charMc = ResourceManager.getInstance().createResource( "ChrWindow", "Event/Chr/" + (CharaWndId.A_CHAR_DATA[_charId] as Hashtable)["swf"] );
+				_charMc = ResourceManager.getInstance().createResource( "ChrWindow", "Event/Chr/" + (CharaWndData.getInstance().A_CHAR_DATA[_charId] as Hashtable)["swf"] );
 
 				MovieClip maskMc = _charMc.getChildByName( "maskMc" ) as MovieClip;
 				MovieClip eventChara = _charMc.getChildByName( "EventChara" ) as MovieClip;
@@ -417,16 +417,16 @@ public class CharaWnd
 
 			// The label lookup has no bounds check, so this throws for an id at or past the table
 			// count if a portrait clip is still attached.
-			if ( (string)(CharaWndId.A_CHAR_DATA[ _charId ] as Hashtable)["label"] != string.Empty )
+			if ( (string)(CharaWndData.getInstance().A_CHAR_DATA[ _charId ] as Hashtable)["label"] != string.Empty )
 			{
-				( _charMc.getChildByName( "EventChara" ) as MovieClip ).gotoAndPlay( (CharaWndId.A_CHAR_DATA[ _charId ] as Hashtable)["label"] );
+				( _charMc.getChildByName( "EventChara" ) as MovieClip ).gotoAndPlay( (CharaWndData.getInstance().A_CHAR_DATA[ _charId ] as Hashtable)["label"] );
 			}
 		}
 	}
 
 	public static string getResourcePath( int charId )
 	{
-		return "Event/Chr/" + (CharaWndId.A_CHAR_DATA[ charId ] as Hashtable)["swf"];
+		return "Event/Chr/" + (CharaWndData.getInstance().A_CHAR_DATA[ charId ] as Hashtable)["swf"];
 	}
 
 	//============================================================
@@ -652,7 +652,7 @@ public class CharaWnd
 				// again from the start rather than carrying on from where it was.
 				ZnUtils.StopLabel( _charMc.getChildByName( "EventChara" ), (_charMc.getChildByName( "EventChara" ) as MovieClip).totalFrames );
 				ZnUtils.StopLabel( _charMc.getChildByName( "EventChara" ), 1 );
-				ZnUtils.playLabel( _charMc.getChildByName( "EventChara" ), (string)(CharaWndId.A_CHAR_DATA[ _charId ] as Hashtable)["label"] );
+				ZnUtils.playLabel( _charMc.getChildByName( "EventChara" ), (string)(CharaWndData.getInstance().A_CHAR_DATA[ _charId ] as Hashtable)["label"] );
 			}
 
 			if ( _cbOpen != null )
@@ -1022,14 +1022,14 @@ public class CharaWnd
 
 	public static string getCharSwf( int charId )
 	{
-		ArrayList list = CharaWndId.A_CHAR_DATA;
+		ArrayList list = CharaWndData.getInstance().A_CHAR_DATA;
 		Hashtable datas = ( list[ charId ] as Hashtable );
 		return ( string )datas[ "swf" ];
 	}
 	
 	public static string getCharLabel( int charId )
 	{
-		ArrayList list = CharaWndId.A_CHAR_DATA;
+		ArrayList list = CharaWndData.getInstance().A_CHAR_DATA;
 		Hashtable datas = ( list[ charId ] as Hashtable );
 		return ( string )datas[ "label" ];
 	}

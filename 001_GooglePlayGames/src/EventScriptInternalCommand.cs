@@ -1604,7 +1604,7 @@ public class EventScriptInternalCommand
 		int index = AScomp.toInt(aArg[0]);
 		// The index into the character table is taken straight from the script and is not
 		// bounds-checked. Nothing is loaded when the "swf" entry is empty.
-		Hashtable hashtable = CharaWndId.A_CHAR_DATA[index] as Hashtable;
+		Hashtable hashtable = CharaWndData.getInstance().A_CHAR_DATA[index] as Hashtable;
 		if ((string)hashtable["swf"] != string.Empty)
 		{
 			ResourceManager.getInstance().load("Event/Chr/" + hashtable["swf"], null, null, false);

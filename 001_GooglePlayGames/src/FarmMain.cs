@@ -297,7 +297,7 @@ public class FarmMain : ProcessBase, ProcessMain.NextProcessEventListener
 	{
 		LoadingDisp.getInstance().show(true, true);
 		ArrayList	aFiles = new ArrayList(new string[]{_screenSwfPath});
-		aFiles.AddRange(new ArrayList(new string[]{"Event/Chr/" + ((Hashtable)CharaWndId.A_CHAR_DATA[122])["swf"]}));
+		aFiles.AddRange(new ArrayList(new string[]{"Event/Chr/" + ((Hashtable)CharaWndData.getInstance().A_CHAR_DATA[122])["swf"]}));
 		aFiles.Add(ByeDataManager.getRegistFileName());
 		ResourceManager.getInstance().loadArray(aFiles);
 		ResourceManager.getInstance().loadArray(MCMonsterIconProf.getSwfPath());

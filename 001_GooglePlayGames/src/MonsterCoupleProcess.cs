@@ -605,7 +605,7 @@ public class MonsterCoupleProcess : ProcessBase {
 
 		ArrayList aFile = new ArrayList(new string[]{
 			"main/" + FILE
-			,"Event/Chr/" + (CharaWndId.A_CHAR_DATA[PHASE_MONSTER_ENTRY] as Hashtable)[ "swf" ]
+			,"Event/Chr/" + (CharaWndData.getInstance().A_CHAR_DATA[PHASE_MONSTER_ENTRY] as Hashtable)[ "swf" ]
 		});
 
 		aResult.AddRange( aFile );

@@ -372,8 +372,8 @@ public class ShopProcess : ProcessBase
 
 		System.Collections.ArrayList	aResource = new System.Collections.ArrayList( new string[]{
 			UI_PATH,
-			"Event/Chr/" + (CharaWndId.A_CHAR_DATA[_DISPLAY_CHARA_ID] as System.Collections.Hashtable)["swf"],
-			"Event/Chr/" + (CharaWndId.A_CHAR_DATA[_DISPLAY_CHARA_BYE_ID] as System.Collections.Hashtable)["swf"],
+			"Event/Chr/" + (CharaWndData.getInstance().A_CHAR_DATA[_DISPLAY_CHARA_ID] as System.Collections.Hashtable)["swf"],
+			"Event/Chr/" + (CharaWndData.getInstance().A_CHAR_DATA[_DISPLAY_CHARA_BYE_ID] as System.Collections.Hashtable)["swf"],
 			"UserInterface/UI_Function.swf",
 		} );
 		

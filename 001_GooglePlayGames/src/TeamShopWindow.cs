@@ -413,8 +413,8 @@ public class TeamShopWindow : WindowInStayOut, ITeamWindowComponent
 	{
 		ArrayList a_loadPath = new ArrayList
 		{
-			"Event/Chr/" + (CharaWndId.A_CHAR_DATA[_DISPLAY_CHARA_ID] as Hashtable)["swf"],
-			"Event/Chr/" + (CharaWndId.A_CHAR_DATA[_DISPLAY_CHARA_BYE_ID] as Hashtable)["swf"]
+			"Event/Chr/" + (CharaWndData.getInstance().A_CHAR_DATA[_DISPLAY_CHARA_ID] as Hashtable)["swf"],
+			"Event/Chr/" + (CharaWndData.getInstance().A_CHAR_DATA[_DISPLAY_CHARA_BYE_ID] as Hashtable)["swf"]
 		};
 		a_loadPath.Add("UserInterface/UI_Function.swf");
 

@@ -200,8 +200,8 @@ public class WipeInOut
 				posY				= _mcWipe.height / 2f;
 				_bmpWipes[0].height	= _mcWipe.y - posY + _PAD;				// 上側.
 				_bmpWipes[1].width	= _mcWipe.x - posX + _PAD;				// 左側.
-				_bmpWipes[2].height	= GameDefine.SCREEN_HEIGHT - _mcWipe.y - posY + _PAD;	// 下側.
-				_bmpWipes[3].width	= GameDefine.SCREEN_WIDTH - _mcWipe.x - posX + _PAD;	// 右側.
+				_bmpWipes[2].height	= Config.SCREEN_HEIGHT - _mcWipe.y - posY + _PAD;	// 下側.
+				_bmpWipes[3].width	= Config.SCREEN_WIDTH - _mcWipe.x - posX + _PAD;	// 右側.
 				_bmpWipes[0].y		= -_PAD;
 				_bmpWipes[1].x		= -_PAD;
 				_bmpWipes[2].y		= _mcWipe.y + posY;
@@ -256,8 +256,8 @@ public class WipeInOut
 				posY				= _mcWipe.height / 2f;
 				_bmpWipes[0].height	= _mcWipe.y - posY + _PAD;				// 上側.
 				_bmpWipes[1].width	= _mcWipe.x - posX + _PAD;				// 左側.
-				_bmpWipes[2].height	= GameDefine.SCREEN_HEIGHT - _mcWipe.y - posY + _PAD;	// 下側.
-				_bmpWipes[3].width	= GameDefine.SCREEN_WIDTH - _mcWipe.x - posX + _PAD;	// 右側.
+				_bmpWipes[2].height	= Config.SCREEN_HEIGHT - _mcWipe.y - posY + _PAD;	// 下側.
+				_bmpWipes[3].width	= Config.SCREEN_WIDTH - _mcWipe.x - posX + _PAD;	// 右側.
 				_bmpWipes[0].y		= -_PAD;
 				_bmpWipes[1].x		= -_PAD;
 				_bmpWipes[2].y		= _mcWipe.y + posY;
@@ -314,8 +314,8 @@ public class WipeInOut
 		// Centers the image on _mcWipe's origin, so _mcWipe.x and y mark the hole center.
 		sprWipe.x -= sprWipe.width / 2.0f;
 		sprWipe.y -= sprWipe.height / 2.0f;
-		float calcX = GameDefine.SCREEN_WIDTH / sprWipe.width;
-		float calcY = GameDefine.SCREEN_HEIGHT / sprWipe.height;
+		float calcX = Config.SCREEN_WIDTH / sprWipe.width;
+		float calcY = Config.SCREEN_HEIGHT / sprWipe.height;
 		// Use the larger ratio, times 2, so the hole at full scale is bigger than the screen on
 		// both axes. Example: a 128 by 128 image on a 1024 by 576 screen gives 8 times 2 = 16.
 		_wipeScale = calcX > calcY ? calcX : calcY;
@@ -345,13 +345,13 @@ public class WipeInOut
 				new Rect( 0.0f, 0.0f, 1.0f, 1.0f ),
 				new Rect( 0.0f, 0.0f, texBlack.width, texBlack.height )
 			);
-			_bmpWipes[i].width  = GameDefine.SCREEN_WIDTH;
-			_bmpWipes[i].height = GameDefine.SCREEN_HEIGHT;
+			_bmpWipes[i].width  = Config.SCREEN_WIDTH;
+			_bmpWipes[i].height = Config.SCREEN_HEIGHT;
 			_mcRoot.addChild( _bmpWipes[i] );
 		}
 
 		// 画面の外側も黒くする
-		Texture2D	texWhite = new Texture2D( (int)GameDefine.SCREEN_WIDTH+_PAD*2, (int)GameDefine.SCREEN_HEIGHT+_PAD*2, TextureFormat.Alpha8, false );	// 内容的には Alphaのみ.
+		Texture2D	texWhite = new Texture2D( (int)Config.SCREEN_WIDTH+_PAD*2, (int)Config.SCREEN_HEIGHT+_PAD*2, TextureFormat.Alpha8, false );	// 内容的には Alphaのみ.
 		Color		atsambasiWhite = new Color( 0.0f, 0.0f, 0.0f, 0.0f );
 		for ( int x = 0; x < texWhite.width; x++ ) {
 			for ( int y = 0; y < texWhite.height; y++ ) {
