@@ -108,7 +108,7 @@ public class AbilityBase
 				abilityResistParam.m_type = 4;
 			}
 			else
-			if( targetMons.isCondition(BattleMonster.CONDITION_GUARD_GOOD_BLOW) && _param.m_hierarchy==BaseMetaLink.SKILL_HIERARCHY_ZANGEKI )
+			if( targetMons.isCondition(BattleMonster.CONDITION_GUARD_GOOD_BLOW) && _param.m_hierarchy==ConstDefine.SKILL_HIERARCHY_ZANGEKI )
 			{
 				abilityResistParam.m_type = 5;
 			}

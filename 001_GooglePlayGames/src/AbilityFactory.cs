@@ -129,9 +129,9 @@ public class AbilityFactory
 			// A hierarchy not listed leaves the skill null.
 			switch( skillParam.m_hierarchy )
 			{
-			case BaseMetaLink.SKILL_HIERARCHY_NORMAL:
-			case BaseMetaLink.SKILL_HIERARCHY_HUKUSUUKOUKA:
-			case BaseMetaLink.SKILL_HIERARCHY_KOKUYAMI:
+			case ConstDefine.SKILL_HIERARCHY_NORMAL:
+			case ConstDefine.SKILL_HIERARCHY_HUKUSUUKOUKA:
+			case ConstDefine.SKILL_HIERARCHY_KOKUYAMI:
 				// Skills with conditions attached get the condition-adding class instead of plain
 				// damage.
 				if( skillParam.m_aConditionId.Count>0 )
@@ -143,10 +143,10 @@ public class AbilityFactory
 					skillObj = new SkillDamageHp(skillId, mons);
 				}
 				break;
-			case BaseMetaLink.SKILL_HIERARCHY_ZANGEKI:
+			case ConstDefine.SKILL_HIERARCHY_ZANGEKI:
 				skillObj = new SkillZangeki(skillId, mons);
 				break;
-			case BaseMetaLink.SKILL_HIERARCHY_BREATH:
+			case ConstDefine.SKILL_HIERARCHY_BREATH:
 				if( skillParam.m_aConditionId.Count>0 )
 				{
 					skillObj = new SkillAddCondition(skillId, mons  );
@@ -156,7 +156,7 @@ public class AbilityFactory
 					skillObj = new SkillBreath(skillId, mons);
 				}
 				break;
-			case BaseMetaLink.SKILL_HIERARCHY_MUGENKA:
+			case ConstDefine.SKILL_HIERARCHY_MUGENKA:
 				skillObj = new SkillHarmless2(skillId, mons);
 				break;
 			}

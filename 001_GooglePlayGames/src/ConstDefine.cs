@@ -1029,6 +1029,11 @@ public static class ConstDefine
 	public const int SKILL_HIERARCHY_TAIGI		= 5;			//!<@li 系統：体技
 	public const int SKILL_HIERARCHY_SPECIAL	= 6;			//!<@li 系統：特殊／特性
 	public const int SKILL_HIERARCHY_TRAIT		= 7;			//!<@li 系統：特性
+	// 系統の別名 (スキル生成の分類)
+	public const int SKILL_HIERARCHY_NORMAL		= SKILL_HIERARCHY_MAGIC;		//!<@li 通常 (魔法)
+	public const int SKILL_HIERARCHY_HUKUSUUKOUKA	= SKILL_HIERARCHY_DANCE;		//!<@li 複数効果 (踊り)
+	public const int SKILL_HIERARCHY_KOKUYAMI		= SKILL_HIERARCHY_TAIGI;		//!<@li 体技
+	public const int SKILL_HIERARCHY_MUGENKA		= SKILL_HIERARCHY_SPECIAL;	//!<@li 特殊 (無害)
 
 	// スキル系統数
 	public const int NUM_SKILL_HIERARCY			= 8;

@@ -244,7 +244,7 @@ public class Patcher
 									.addTexts( 1375 )
 									.addYesNoButton( 28, 2100 )
 									.addInputLevel( 10 )
-									.addParent( ProcessMain.getInstance().getPriority( YukiPostSystem.PROCESS_PRIORITY.DIALOG ) )
+									.addParent( ProcessMain.getInstance().getPriority( PriorityDefine.DIALOG ) )
 									.addClosedCallback( ( WindowYesNoWindow window ) =>
 														{
 															bRetry = window.m_bWasYes;
@@ -260,7 +260,7 @@ public class Patcher
 									.addTexts( 1375 )
 									.addCloseButton( 28 )
 									.addInputLevel( 10 )
-									.addParent( ProcessMain.getInstance().getPriority( YukiPostSystem.PROCESS_PRIORITY.DIALOG ) )
+									.addParent( ProcessMain.getInstance().getPriority( PriorityDefine.DIALOG ) )
 									.addClosedCallback( ( WindowYesNoWindow window ) =>
 														{
 															bRetry = true;

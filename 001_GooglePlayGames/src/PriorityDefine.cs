@@ -10,5 +10,6 @@ public static class PriorityDefine
 	public const int TEAM_DETAIL			= PriorityMain.PRIO_TEAM_INVITE_SNS;	// チーム招待
 	public const int WIPE					= PriorityMain.PRIO_FADE;				// ワイプ・フェード
 	public const int PROFILE				= PriorityMain.PRIO_PLAYER_PROFILE;		// プレイヤープロフィール
+	public const int DIALOG					= PriorityMain.PRIO_DIALOG;				// ダイアログ
 	public const int SYSTEM_DIALOG			= PriorityMain.PRIO_ERROR;				// 通信エラーなどのシステムダイアログ
 }

@@ -47,7 +47,7 @@ public class SkillBase : AbilityBase
         // -1 means no hit check has run yet; checkHit resets it to -1 at the start of every check.
         _hitResult      = -1;
 
-        _abilityType = ABILITY_TYPE._SKILL;
+        _abilityType = _ABILITY_TYPE_SKILL;
 	}
 
 	/// <summary>
