@@ -664,7 +664,7 @@ public partial class AreaMap : ProcessBase
 			// and reuses the normal field-move path.
 			int toBaseId = _getAdjacentBase(camp.m_profile, -1, 0);
 
-			_selectIcon = _getAreaIconAsIdType(toBaseId, AreaData.TYPE_ID_CAMP);
+			_selectIcon = _getAreaIconAsIdType(toBaseId, (int)AreaProfile.ICON_TYPE.PLACE);
 
 			ProfileSystem.m_profileUser.m_toBaseId = toBaseId;
 
@@ -769,7 +769,7 @@ public partial class AreaMap : ProcessBase
 		if (bMoveField)
 		{
 			//ルートが引かれているため、カメラ移動
-			AreaCamp camp = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_baseId, AreaData.TYPE_ID_CAMP) as AreaCamp;
+			AreaCamp camp = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_baseId, (int)AreaProfile.ICON_TYPE.PLACE) as AreaCamp;
 			_field.startMoveToIcon(camp, null);
 
 			int nextFocusInPhase = 15;
@@ -890,7 +890,7 @@ public partial class AreaMap : ProcessBase
 
 		_carriageMoveIn(ProfileSystem.m_profileUser.m_toBaseId, ProfileSystem.m_profileUser.m_baseId, Config.DEFAULT_FADE_FRAME);
 
-		_selectIcon = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_baseId, AreaData.TYPE_ID_CAMP) as AreaCamp;
+		_selectIcon = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_baseId, (int)AreaProfile.ICON_TYPE.PLACE) as AreaCamp;
 
 		_field.startZoomAnimeToIcon(_selectIcon);
 		while (_field.isZoomIn()) _field.control();
@@ -1062,7 +1062,7 @@ public partial class AreaMap : ProcessBase
 
 		if (profile == null)
 		{
-			AreaCamp camp = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_baseId, AreaData.TYPE_ID_CAMP) as AreaCamp;
+			AreaCamp camp = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_baseId, (int)AreaProfile.ICON_TYPE.PLACE) as AreaCamp;
 			profile = camp.getProfileBriefing(ProfileSystem.m_profileUser.m_toBaseId);
 		}
 		else
@@ -1077,7 +1077,7 @@ public partial class AreaMap : ProcessBase
 			ProfileSystem.getInstance().clearParadeBriefingData();
 		}
 
-		AreaCamp targetCamp = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_toBaseId, AreaData.TYPE_ID_CAMP) as AreaCamp;
+		AreaCamp targetCamp = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_toBaseId, (int)AreaProfile.ICON_TYPE.PLACE) as AreaCamp;
 
 		if (_briefing != null) _briefing.release();
 		_briefing = new ParadeBriefing(uiMc, profile, targetCamp.m_campInfo);
@@ -1141,7 +1141,7 @@ public partial class AreaMap : ProcessBase
 
 	private void _goArrow()
 	{
-		if (ProfileSystem.m_profileUser.m_toBaseId != -1) _selectIcon = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_toBaseId, AreaData.TYPE_ID_CAMP);
+		if (ProfileSystem.m_profileUser.m_toBaseId != -1) _selectIcon = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_toBaseId, (int)AreaProfile.ICON_TYPE.PLACE);
 
 		_moveField();
 	}

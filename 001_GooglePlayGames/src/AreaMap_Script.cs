@@ -739,7 +739,7 @@ public partial class AreaMap : ProcessBase
 		// Shop commands take the current base camp, which must be an AreaCampTown that has an item
 		// shop.
 		AreaCampTown campTown = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_baseId, (int)AreaProfile.ICON_TYPE.PLACE) as AreaCampTown;
-		AreaCampFacilitiesProfile facProf = campTown.m_profile.findFacilitiesProfile((int)FacilitiesProfile.FACILITIES_ID.ITEM_SHOP);
+		AreaCampFacilitiesProfile facProf = campTown.m_profile.findFacilitiesProfile(FacilitiesId.CAMP_FACILITIES_TOOL);
 		ProfileItemData itemData = new ProfileItemData();
 		// The item is copied, so the buy flag and limit apply only to this shop's entry.
 		itemData.copy(ProfileSystem.m_pItemDataManager.getItemObjectFromSpec(ItemSpec.getSpecFromId(itemId)));
@@ -752,14 +752,14 @@ public partial class AreaMap : ProcessBase
 	{
 		int itemId = AScomp.toInt(aParam[0]);
 		AreaCampTown campTown = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_baseId, (int)AreaProfile.ICON_TYPE.PLACE) as AreaCampTown;
-		AreaCampFacilitiesProfile facProf = campTown.m_profile.findFacilitiesProfile((int)FacilitiesProfile.FACILITIES_ID.ITEM_SHOP);
+		AreaCampFacilitiesProfile facProf = campTown.m_profile.findFacilitiesProfile(FacilitiesId.CAMP_FACILITIES_TOOL);
 		facProf.delItem(itemId);
 		return null;
 	}
 	private EventScriptReturnObject _cbItemShopListShow(ArrayList aParam)
 	{
 		AreaCampTown campTown = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_baseId, (int)AreaProfile.ICON_TYPE.PLACE) as AreaCampTown;
-		AreaCampFacilitiesProfile fac = campTown.m_profile.findFacilitiesProfile((int)FacilitiesProfile.FACILITIES_ID.ITEM_SHOP);
+		AreaCampFacilitiesProfile fac = campTown.m_profile.findFacilitiesProfile(FacilitiesId.CAMP_FACILITIES_TOOL);
 		EventScriptManager.getInstance().sleep();
 		// Any earlier price list is released before a new one is made, so only one is ever shown.
 		ResourceManager.getInstance().load(ItemShopMenu.getFileName, delegate(ResourceManager.IResourceLoader loader) {
@@ -966,7 +966,7 @@ public partial class AreaMap : ProcessBase
 				// バトル入場
 				if(exitCommand == 1) {
 					ProfileEventBriefing briefing = ProfileSystem.m_profileUser.m_briefing as ProfileEventBriefing;
-					if(briefing.m_paradeType == (int)EventBriefing.TYPE.PARADE_BOSS) {	// ボス戦パレード
+					if(briefing.m_paradeType == ProfileEventBriefing.PARADE_TYPE.PARADE_TYPE_NORMAL_BOSS) {	// ボス戦パレード
 						_nextProcess = 56;	// 行進演出：ボス戦
 						// Both parade kinds hand over to process 100 after their march effect.
 						EventListBossBattle.setNextProcessId(100);

@@ -61,7 +61,7 @@ public class BattleAbilityManager
 				}
 				// Enemy-only skills are kept only for the defending side; for any other division
 				// they are released at once, not stored.
-				bool bCreate = (_mons.m_division == (int)PlayerData.DIVISION.DEFENCE) ? true : !skill.m_bEnemyOnly;
+				bool bCreate = (_mons.m_division == MonsterCommon.DIVISION_ENEMY) ? true : !skill.m_bEnemyOnly;
 				if ( bCreate ) {
 					_aSkill.Add( skill );
 				} else {
@@ -96,7 +96,7 @@ public class BattleAbilityManager
 
 		TraitBase trt = _factory.createTrait( id, _mons );
 		if ( trt != null ) {
-			bool bCreate = (_mons.m_division == (int)PlayerData.DIVISION.DEFENCE) ? true : !trt.m_bEnemyOnly;
+			bool bCreate = (_mons.m_division == MonsterCommon.DIVISION_ENEMY) ? true : !trt.m_bEnemyOnly;
 			if ( bCreate ) {
 				_aTrait.Add( trt );
 				// Connected traits are created right after their parent, depth first, so they

@@ -243,7 +243,7 @@ public class BattleJourney : BattleParadeBase
 		
 		// Only monster-hunting targets play the destroy effect; other types stay at the head of
 		// the queue.
-		if(target.m_currentPhaseData.m_attainData.m_attainType == EQuestPhaseData.ATTAIN_TYPE.MONSTER){
+		if(target.m_currentPhaseData.m_attainData.m_attainType == EquestAttainData.ATTAIN_HUNT){
 			//再生
 			_effDestroyComplete = new EffectDestroyComplete(_priority.getPriorityMc(PARADE_PRIORITY.INFO_TOP), target);
 			_effectManager.addEffect(_effDestroyComplete);

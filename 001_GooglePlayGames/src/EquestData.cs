@@ -23,6 +23,8 @@ public class EquestData
     /// Type 0 gets the board label in the detail panel and type 1 the story label there.
     /// </summary>
     protected int _type;								/*	クエストタイプ：0ボードクエスト、1メインストーリー中のクエスト	通常クエスト　*/	
+    public const int TYPE_DAILY = 0;				/*	ボードクエスト	*/
+    public const int TYPE_NEWS = 1;					/*	メインストーリー中のクエスト	*/
     protected bool			_bCancelAccept;         /*受託クエスト*/
     protected int _category;							/*	クエストカテゴリ	*/	
     protected bool			_bVisible;              /*クエストを表示するかどうか*/

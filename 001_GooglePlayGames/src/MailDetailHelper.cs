@@ -433,11 +433,11 @@ public class MailDetailHelper : ScrollViewBase
                             break;
                                 
                         case  (int)MailType.MT_ATTACH_TEAM_LEVELUP:
-                            if(_mailInfo.m_teamReplyStatus == (int)TeamInviteReply.TIR_NO_REPLY)
+                            if(_mailInfo.m_teamReplyStatus == ConstDefine.TEAM_MAIL_REPLY_HOLD)
                             {
                                 str = MessageManager.getInstance().getMessage(1259);
                             }
-                            else if(_mailInfo.m_teamReplyStatus == (int)TeamInviteReply.TIR_ACCEPT &&
+                            else if(_mailInfo.m_teamReplyStatus == ConstDefine.TEAM_MAIL_REPLY_ACCEPT &&
                                     _mailInfo.m_teamInfo != null &&
                                     AScomp.toString(_mailInfo.m_teamInfo["id"]) == _mailboxManager.m_myTeamId)
                             {
@@ -553,7 +553,7 @@ public class MailDetailHelper : ScrollViewBase
         {
             ButtonManager.getInstance().addButton(_decideButton, 1, false);
             // The team-details button is clickable only while the invitation has no reply.
-            _decideButton.enable(_mailInfo.m_teamReplyStatus == (int)TeamInviteReply.TIR_NO_REPLY);
+            _decideButton.enable(_mailInfo.m_teamReplyStatus == ConstDefine.TEAM_MAIL_REPLY_HOLD);
         }
 
         // The link button appears only when an embedded URL was found in the body.

@@ -2315,7 +2315,7 @@ public class MonsterCoupleProcess : ProcessBase {
 		_targetX = _baseMc.getChildByTree( "bgTopMc.addCircleMc" ).x;
 
 		_newMonster.m_bFlipX = true;
-		_newMonster.setMotion( AnimationPlayer.ANIMATION_WALK, false, false );
+		_newMonster.setMotion( MonsterCommon.LABEL_WALK, false, false );
 		_count = 0;
 	}
 
@@ -2327,7 +2327,7 @@ public class MonsterCoupleProcess : ProcessBase {
 			_newMonster.control();
 			_count += ASutil.GetProgressFrame();
 
-			if( _newMonster.m_motionLabel == AnimationPlayer.ANIMATION_WALK ) {
+			if( _newMonster.m_motionLabel == MonsterCommon.LABEL_WALK ) {
 				// The newborn walks left from the middle towards the female circle over EXIT_FRAME
 				// frames.
 				if( _newMonster.m_posX > _targetX ) {

@@ -757,22 +757,22 @@ public class MonsterStatus
 		if(num >= 0 && num < 5)
 		{
 			mag = AScomp.toFloat(_A_COND_STAGE_PARAM_MAG[condMng.m_atkUpStage+2]);
-			// Each staged stat is capped at MAX_AND_MIN_PARAMETER after scaling.
-			this.m_atk = AScomp.toInt(Mathf.Min(this.m_atk * mag, MonsterCondition.MAX_AND_MIN_PARAMETER));
+			// Each staged stat is capped at MONS_STATUS_MAX after scaling.
+			this.m_atk = AScomp.toInt(Mathf.Min(this.m_atk * mag, ConstDefine.MONS_STATUS_MAX));
 		}
 
 		num = condMng.m_defUpStage+2;
 		if(num >= 0 && num < 5)
 		{
 			mag = AScomp.toFloat(_A_COND_STAGE_PARAM_MAG[condMng.m_defUpStage+2]);
-			this.m_def = AScomp.toInt(Mathf.Min(this.m_def * mag, MonsterCondition.MAX_AND_MIN_PARAMETER));
+			this.m_def = AScomp.toInt(Mathf.Min(this.m_def * mag, ConstDefine.MONS_STATUS_MAX));
 		}
 
 		num = condMng.m_aglUpStage+2;
 		if(num >= 0 && num < 5)
 		{
 			mag = AScomp.toFloat(_A_COND_STAGE_PARAM_MAG[condMng.m_aglUpStage+2]);
-			this.m_agl = AScomp.toInt(Mathf.Min(this.m_agl * mag, MonsterCondition.MAX_AND_MIN_PARAMETER));
+			this.m_agl = AScomp.toInt(Mathf.Min(this.m_agl * mag, ConstDefine.MONS_STATUS_MAX));
 			// Speed stages also scale move speed and divide attack delay, matching updateDelay.
 			_moveSpeed *= mag;
 			_attackDelay = AScomp.toInt(_attackDelay / mag);
@@ -782,7 +782,7 @@ public class MonsterStatus
 		if(num >= 0 && num < 5)
 		{
 			mag = AScomp.toFloat(_A_COND_STAGE_PARAM_MAG[condMng.m_intUpStage+2]);
-			this.m_int = AScomp.toInt(Mathf.Min(this.m_int * mag, MonsterCondition.MAX_AND_MIN_PARAMETER));
+			this.m_int = AScomp.toInt(Mathf.Min(this.m_int * mag, ConstDefine.MONS_STATUS_MAX));
 		}
 	}
 }

@@ -32,7 +32,7 @@ public class NetTaskTeamQuitSubLeader : NetTask
 			// leader authority.
 			if (result == 0)
 			{
-				ProfileSystem.m_profileUser.m_team.setMyLeaderAuth((int)TeamProfile.LEADER_AUTH.MEMBER);
+				ProfileSystem.m_profileUser.m_team.setMyLeaderAuth(ConstDefine.TEAM_LEADER_AUTH_TYPE_MEMBER);
 			}
 			_receiveCommon(res);
 			return true;

@@ -7,14 +7,14 @@ public class NetTaskTeamSearch : NetTask
 	/// <summary>
 	/// With no criteria the search is by ranking.
 	/// </summary>
-	public				NetTaskTeamSearch( ZnCallback.NetResultCallback cbRecv ) : this( cbRecv, (int)TeamProfile.SEARCH_TYPE.RANKING, -1, string.Empty ) {
+	public				NetTaskTeamSearch( ZnCallback.NetResultCallback cbRecv ) : this( cbRecv, ConstDefine.TEAM_SEARCH_TYPE_PICKUP, -1, string.Empty ) {
 	}
-	public				NetTaskTeamSearch( ZnCallback.NetResultCallback cbRecv, string teamId ) : this( cbRecv, (int)TeamProfile.SEARCH_TYPE.ID, -1, teamId ) {
+	public				NetTaskTeamSearch( ZnCallback.NetResultCallback cbRecv, string teamId ) : this( cbRecv, ConstDefine.TEAM_SEARCH_TYPE_UNIQUE, -1, teamId ) {
 	}
 	/// <summary>
 	/// A slogan search passes the slogan as an int with an empty team id.
 	/// </summary>
-	public				NetTaskTeamSearch( ZnCallback.NetResultCallback cbRecv, int slogan ) : this( cbRecv, (int)TeamProfile.SEARCH_TYPE.SLOGAN, slogan, string.Empty ) {
+	public				NetTaskTeamSearch( ZnCallback.NetResultCallback cbRecv, int slogan ) : this( cbRecv, ConstDefine.TEAM_SEARCH_TYPE_NORMAL, slogan, string.Empty ) {
 	}
 
 	/// <summary>

@@ -617,7 +617,7 @@ public class ProcessMain : EventDispatcherSpr
 	public void dispNetErrorDialog(int pid, int errorCode) {
 		if (!this._bDispError) {
 			this._bDispError = true;
-			if (errorCode == PQResultExtension.BAN_STATUS) {
+			if (errorCode == ConstDefine.RES_FAILURE_BANNED_USER) {
 				NetErrorBannedUserDialog error_dialog = new NetErrorBannedUserDialog(pid);
 			
 			}else{NetErrorDialog error_dialog = new NetErrorDialog(pid, errorCode);

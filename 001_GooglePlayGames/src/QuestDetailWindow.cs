@@ -457,9 +457,9 @@ public class	QuestDetailWindow
 				if (_msgType == MSG_TYPE_ACCEPT) {
 					// Only daily and news quests get an accept message; other types leave msg2
 					// empty.
-					if (_equest.m_data.m_type == QuestData.TYPE_DAILY) {
+					if (_equest.m_data.m_type == EquestData.TYPE_DAILY) {
 						msg2	= Printf.printf(MessageManager.getInstance().getMessage(853), msg);
-					} else if (_equest.m_data.m_type == QuestData.TYPE_NEWS) {
+					} else if (_equest.m_data.m_type == EquestData.TYPE_NEWS) {
 						msg2	= Printf.printf(MessageManager.getInstance().getMessage(854), msg);
 					}
 				} else if (_msgType == MSG_TYPE_CLEAR) {

@@ -500,7 +500,7 @@ public class TeamMemberListWindow : TeamListWindowBase, ITeamWindowComponent
 	protected override void _clickScrollViewItem()
 	{
 		// Ordinary members visit straight away; any executive role gets the member menu.
-		if ( ProfileSystem.m_profileUser.m_team.m_teamExecutive == TeamInfo.TEAM_EXECUTIVE_NORMAL )
+		if ( ProfileSystem.m_profileUser.m_team.m_teamExecutive == ConstDefine.TEAM_LEADER_AUTH_TYPE_MEMBER )
 		{
 			_step( _PHASE_GOTOPLAY_RECEIVE );
 		}

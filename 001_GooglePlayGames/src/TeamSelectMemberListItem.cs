@@ -204,7 +204,7 @@ public class TeamSelectMemberListItem : TeamListScrollItem
 		
 		switch( leaderAuth )
 		{
-			case TeamInfo.LEADER_AUTH_LEADER:
+			case ConstDefine.TEAM_LEADER_AUTH_TYPE_LEADER:
 				ZnUtils.StopLabel( leaderMc, "leader" );
 				TextControl.setText(
 					mc.getChildByTree( "leaderMc.leaderMc.textDt" ),
@@ -212,7 +212,7 @@ public class TeamSelectMemberListItem : TeamListScrollItem
 				);
 				break;
 				
-			case TeamInfo.LEADER_AUTH_SUBLEADER:
+			case ConstDefine.TEAM_LEADER_AUTH_TYPE_SUB_LEADER:
 				ZnUtils.StopLabel( leaderMc, "sub" );
 				TextControl.setText(
 					mc.getChildByTree( "leaderMc.subLeaderMc.textDt" ),
@@ -221,7 +221,7 @@ public class TeamSelectMemberListItem : TeamListScrollItem
 				break;
 				
 				
-			case TeamInfo.LEADER_AUTH_NORMAL:
+			case ConstDefine.TEAM_LEADER_AUTH_TYPE_MEMBER:
 				MovieClip __mc    = mc.getChildByName("leaderMc") as MovieClip;
 				
 				__mc.visible	= false;

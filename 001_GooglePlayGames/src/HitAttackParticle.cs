@@ -1,0 +1,11 @@
+/// <summary>
+/// Kinds of a physical hit, passed to BattleMonster.hitAttackToTarget as its critical type. A
+/// reflected hit rolls its critical as a plain hit does (type 0).
+/// </summary>
+public class HitAttackParticle
+{
+	public enum WORLD_LIDUCTION_TYPE
+	{
+		REFLECT = 0,
+	}
+}
