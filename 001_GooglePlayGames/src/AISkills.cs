@@ -1,13 +1,13 @@
 /// <summary>
-/// Skill codes the AI treats on their own. Named skills come from SkillId; the others use codes
-/// the SkillId list leaves unnamed, so every case of a switch stays distinct.
+/// Skill codes the AI treats on their own. Named skills come from SkillID; the others use codes
+/// the SkillID list leaves unnamed, so every case of a switch stays distinct.
 /// </summary>
 public static class AISkills
 {
-	public const int MahouTaizen = SkillId.MAHOTORA;		// AI_MAHOTORA_* の使用率
-	public const int MahouTeisi = SkillId.MAHOYARU;		// AI_MAHOYARU_* の使用率
-	public const int Sosei0 = SkillId.ZAORARU;
-	public const int Sosei1 = SkillId.ZAORIKU;
+	public const int MahouTaizen = SkillID.MAHOTORA;		// AI_MAHOTORA_* の使用率
+	public const int MahouTeisi = SkillID.MAHOYARU;		// AI_MAHOYARU_* の使用率
+	public const int Sosei0 = SkillID.ZAORARU;
+	public const int Sosei1 = SkillID.ZAORIKU;
 	public const int SejakuNoObu = 244;
 	public const int SamonNoBreathHp = 133;
 	public const int NemuriNoBreathHp = 135;

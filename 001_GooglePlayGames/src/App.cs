@@ -1,11 +1,11 @@
 /// <summary>
-/// Application-wide ids. An unknown place is -1, the value PlaceSpec uses for an unset world, area
-/// and base.
+/// Application-wide ids.
 /// </summary>
-public class App
+public static class App
 {
+	// プレイスID (PlaceSpec.m_placeId)
 	public enum id
 	{
-		UNKNOWN = -1,
+		UNKNOWN = 0xffffff,	// 不明な場所 (PlaceSpec() の -1, -1, -1)
 	}
 }

@@ -1,5 +1,5 @@
 /// <summary>
-/// Skill codes that have no name in SkillId; they use codes the SkillId list leaves unnamed.
+/// Skill codes that have no name in SkillID; they use codes the SkillID list leaves unnamed.
 /// </summary>
 public class BattleSkillTable
 {

@@ -4,5 +4,5 @@
 /// </summary>
 public static class CreatureCondition
 {
-	public const int CHARM = ConditionId.MIND;
+	public const int CHARM = ConditionID.MIND;
 }

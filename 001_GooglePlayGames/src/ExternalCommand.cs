@@ -1,12 +1,10 @@
 /// <summary>
-/// External command codes that event scripts call back into the client with.
-/// COMMAND_RETURN_AREAMAP is the code MonsterSynthesizeProcess registers for its return to the
-/// area map (322).
+/// Codes of the external event script commands shared by screens.
 /// </summary>
 public static class ExternalCommand
 {
 	public static class Body
 	{
-		public const int COMMAND_RETURN_AREAMAP = 322;
+		public const int COMMAND_RETURN_AREAMAP = 322;	// エリアマップへ戻る (MonsterSynthesizeProcess と同じ)
 	}
 }

@@ -5,6 +5,6 @@
 /// </summary>
 public static class ParadeRule_Normal
 {
-	public const int CONDITION_ID_MAMORINOKIRI = ConditionId.MAMORINOKIRI;
-	public const int CONDITION_ID_BASIRURA = ConditionId.NUM_ID;
+	public const int CONDITION_ID_MAMORINOKIRI = ConditionID.MAMORINOKIRI;
+	public const int CONDITION_ID_BASIRURA = ConditionID.NUM_ID;
 }
