@@ -438,7 +438,7 @@ public class BattleResultGrowPopup : MovieClip
 		if (_GrowListClip.m_bAnim == false)
 		{
 			// イベントの確認
-			if (EventScriptManager.getInstance().checkStart(_cbEndGrowEventScript, (int)ObserverParam.OBSERVER_TYPE.BATTLE_RESULT, delegate(uint eventId, ArrayList aArg){ return true; }))
+			if (EventScriptManager.getInstance().checkStart(_cbEndGrowEventScript, EventTriggerID.BATTLE_RESULT_GROW, delegate(uint eventId, ArrayList aArg){ return true; }))
 			{
 				_step(STEP_EVENT);
 			}

@@ -446,7 +446,7 @@ public class ShopProcess : ProcessBase
 		// The event script is offered with a filter that accepts every argument; when none starts,
 		// buttons are registered immediately, otherwise _cbEndEventScript does it when the script
 		// ends.
-		if( !EventScriptManager.getInstance().checkStart(new ZnCallback.IntCallback(this._cbEndEventScript), AdvEvent.ID.TUTORIAL_GATE, (uint eventId, System.Collections.ArrayList aArg) => {return true;}))
+		if( !EventScriptManager.getInstance().checkStart(new ZnCallback.IntCallback(this._cbEndEventScript), EventTriggerID.FIRST_SHOP_IN, (uint eventId, System.Collections.ArrayList aArg) => {return true;}))
 		{
 			_endScript();			
 		}

@@ -7,6 +7,6 @@ public class Sound
 	public enum SE
 	{
 		ANNAI_DECIDE = 17,
-		JINGLE_GET_ACHIEVEMENT = 47,
+		JINGLE_GET_ACHIEVEMENT = 48,
 	}
 }

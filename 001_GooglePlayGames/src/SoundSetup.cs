@@ -7,6 +7,6 @@ public class SoundSetup
 	public enum SE
 	{
 		ONE_LEVELUP = 10,
-		STONE_FALL = 43,	// 落下時SE
+		STONE_FALL = 47,	// 落下時SE
 	}
 }
