@@ -1,11 +1,11 @@
 /// <summary>
-/// Kinds of a physical hit, passed to BattleMonster.hitAttackToTarget as its critical type. A
-/// reflected hit rolls its critical as a plain hit does (type 0).
+/// Kinds of a physical hit, passed to BattleMonster.hitAttackToTarget as its critical type
+/// (MonsterCommon.CRITICAL_TYPE_*). A reflected hit rolls its critical as a plain hit does.
 /// </summary>
 public class HitAttackParticle
 {
 	public enum WORLD_LIDUCTION_TYPE
 	{
-		REFLECT = 0,
+		REFLECT = MonsterCommon.CRITICAL_TYPE_LOT_PARAM,
 	}
 }
