@@ -12,6 +12,12 @@ using UnityEngine;
 /// </summary>
 public class AIThinkNormal : AIBase2
 {
+	// The modes as this class names them: searching is AIBase2's MODE_NONE, and so on.
+	protected const int MODE_SEARCH = MODE_NONE;
+	protected const int MODE_ATTACK_APPROACH = MODE_APPROACH;
+	protected const int MODE_ATTACK_APPROACH_CARRIAGE = MODE_APPROACH_CARRIAGE;
+	protected const int MODE_SKILL = MODE_SKILL_WAIT;
+
 	public AIThinkNormal(BattleMonster owner) : base(owner)
 	{	//**********************
 		// Enemy-side units may aim at the carriage, but never in PvP or stadium mode.

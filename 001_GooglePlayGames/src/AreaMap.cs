@@ -107,6 +107,30 @@ public partial class AreaMap : ProcessBase
 
 	private const int PHASE_IMAGE_SETTING			= 5000;
 
+	// Other names the phase code uses for the phases above.
+	private const int PHASE_CITY					= PHASE_EXEC;				// 街：通常操作
+	private const int PHASE_STOP					= PHASE_FOCUS_OUT;			// 情報を閉じてフォーカスを戻す
+	private const int PHASE_CHANGE_WAIT				= PHASE_FADE_OUT;			// プロセス切り替え待ち
+	private const int PHASE_BOSS_BATTLE_SCRIPT		= PHASE_JOURNEY_START;		// ボスルートの道中開始
+	private const int PHASE_BOSS_BATTLE_START		= PHASE_BOSS_ERROR_MESSAGE;	// ボス戦確認
+	private const int PHASE_DESTRUCT_CARRIAGE_MOVE	= PHASE_DESTRUCT_MOVE;
+	private const int PHASE_JUMP_OUT				= PHASE_DIVE_OUT;
+	private const int PHASE_AREA_MOVE_AREA_PARAM	= PHASE_RASTER_OUT;
+
+	// mapInMode: how the next map entry comes in (see _initialStart) and how _stepAreaMove leaves.
+	public class OPEN_TYPE
+	{
+		public const int normal = 0;
+	}
+	private const int MAPMODE_START_AREA			= 1;	// ラスター移動
+	private const int MAPMODE_WING					= 2;	// 船
+	private const int MAPMODE_DUNGEON				= 3;	// 飛び降りる
+	private const int MAPMODE_PARADE				= 4;	// パレード
+
+	// _moveFieldStatus
+	private const int MOVEFIELD_STATUS_NORMAL		= 0;
+	private const int MOVEFIELD_STATUS_STAYOUT		= 1;	// ボスルート
+
 	
 
     public const int	BUTTON_PRIO_ICON		= -5;	// アイコン

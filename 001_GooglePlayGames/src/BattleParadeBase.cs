@@ -52,6 +52,11 @@ public class BattleParadeBase : BattleBase
     protected const int _DESTROY_ENEMY_PHASE_WANTED_COMPLETE = 3;
     /** 敵撃退フェイズ：終了 */
     protected const int _DESTROY_ENEMY_PHASE_END = 4;
+    /** 敵撃退フェイズ（名前で） */
+    protected class DESTROY_ENEMY_PHASE
+    {
+        public const int WAIT_END = _DESTROY_ENEMY_PHASE_END;
+    }
 
     /** 撃退ジングルの長さ */
     protected const float _DESTROY_ENEMY_WIN_JINGLE_SECOND = 1.0f;

@@ -4,6 +4,12 @@ using pumpkin.display;
 using pumpkin.geom;
 
 public class DirectFadeWait : DirectBaseFade {
+    // The phases by this class's names for those of DirectBaseFade.
+    private const int PH_FADE_IN = _PHASE_FADEIN;
+    private const int PH_WAIT = _PHASE_EXEC;
+    private const int PH_FADE_OUT = _PHASE_FADEOUT;
+    private const int PH_END = _PHASE_WAIT_END;
+
     public delegate void CallbackFunc();
 
     protected int _uniqId;

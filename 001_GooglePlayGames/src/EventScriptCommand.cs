@@ -9,6 +9,12 @@ public class EventScriptCommand
 	/// Marks a command that has no code set.
 	/// </summary>
 	public const int CODE_UNKOWN = -1;
+
+	// 制御コマンド（EventScriptVM._controlExecute; 3 は値を返して終了）
+	public const int COMMAND_EX_EXPRESSION = 0;
+	public const int COMMAND_EX_IF = 1;
+	public const int COMMAND_EX_ELSE = 2;
+	public const int COMMAND_EX_EXIT = 4;
 	
 	private int _code = CODE_UNKOWN;
 	private int _readSize = 0;

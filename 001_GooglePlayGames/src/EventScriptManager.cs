@@ -15,6 +15,22 @@ public class EventScriptManager
 	protected const int _STEP_EXECUTE = 1;	// スクリプト実行中.
 	protected const int _STEP_PAIRING = 2;	// ペアリングイベント呼び出し.
 	protected const int _STEP_SHUTDOWN = 3;// VM終了.
+
+	// トリガーID（EventTriggerID の別名）.
+	public const int MSG_AREAONLY_START				= EventTriggerID.QUEST_START_STAMINA;		// 道中開始.
+	public const int MSG_AREAONLY_MOVECOUNT_LIMIT	= EventTriggerID.QUEST_START_STAMINA_ERROR;	// 移動回数制限.
+	public const int MSG_AREAONLY_COURCE_START		= EventTriggerID.MOVEARROW;					// 移動矢印の道.
+	public enum WHEN {
+		EXTERNAL_TIP_NEXT_PAGE			= 1901,	// 遠征：ヒントの次ページ（外部コマンドから）.
+		PROCESS_EXPEDITION_RARE_RESULT	= 1903,	// 遠征：レア結果.
+	}
+	public enum TRIGGER_CODE {
+		NOT_JOIN_TEAM_MENU	= EventTriggerID.FIRST_TEAM_IN,
+		TEAM_MEMBER_LIST	= EventTriggerID.FIRST_JOINED_TEAM_IN,
+	}
+	public static class checkKind {
+		public const int conditionPush = EventTriggerID.FIRST_EVENT_IN;	// イベント告知.
+	}
 	
 	protected int _step = 0;
 	protected int _controlLoop = 0;
@@ -411,6 +427,11 @@ public class EventScriptManager
 		return false;
 	}
 	
+	public bool checkStart(IntCallback cbShutdown, uint triggerID, TriggerCallbackFunc cbCheckTrigger, SortCompareCallbackFunc cbSortCompare = null)
+	{
+		return checkStart(cbShutdown, (int)triggerID, cbCheckTrigger, cbSortCompare);
+	}
+
 	// 起動可能ならreset()をしてからスクリプトを起動し、起動したならtrue.
 	public bool checkStart(IntCallback cbShutdown, int triggerID, TriggerCallbackFunc cbCheckTrigger, SortCompareCallbackFunc cbSortCompare = null)
 	{

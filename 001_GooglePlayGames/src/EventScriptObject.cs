@@ -10,6 +10,36 @@ public class EventScriptObject
 	public const int CODE_STRING_LITERAL = 2;
 	public const int CODE_INTEGER_REGISTER = 3;
 	public const int CODE_STRING_REGISTER = 4;
+
+	// Operator tokens of the byte code (EventScriptByteCode.readObject reads 0-18, 23, 24 and 26 as
+	// operators; 19-22 are the literal and register tokens). The expression code is postfix, so an
+	// opening parenthesis (25) never appears; the last four are not evaluated.
+	public const int OPERATOR_ASSIGN = 0;
+	public const int OPERATOR_ADD = 1;
+	public const int OPERATOR_SUB = 2;
+	public const int OPERATOR_MUL = 3;
+	public const int OPERATOR_DIV = 4;
+	public const int OPERATOR_REM = 5;
+	public const int OPERATOR_BIT_AND = 6;
+	public const int OPERATOR_BIT_OR = 7;
+	public const int OPERATOR_BIT_XOR = 8;
+	public const int OPERATOR_LOGIC_NOT = 9;
+	public const int OPERATOR_LOGIC_AND = 10;
+	public const int OPERATOR_LOGIC_OR = 11;
+	public const int OPERATOR_EQ = 12;
+	public const int OPERATOR_NE = 13;
+	public const int OPERATOR_LT = 14;
+	public const int OPERATOR_GT = 15;
+	public const int OPERATOR_LE = 16;
+	public const int OPERATOR_GE = 17;
+	public const int OPERATOR_SEMICOLON = 18;
+	public const int OPERATOR_COMMAND = 23;
+	public const int OPERATOR_MESSAGE = 24;
+	public const int OPERATOR_PARENTHESIS_END = 26;
+	public const int OPERATOR_LEA = 27;
+	public const int OPERATOR_NUM_DEC = 28;
+	public const int OPERATOR_NUM_INC = 29;
+	public const int OPERATOR_VAR_FORCE = 30;
 	
 	private int _code;
 	private int _integer;

@@ -3,6 +3,12 @@ using pumpkin.display;
 
 public class EventScriptVM
 {
+    // 外部コマンドコード（EventScriptManager.registerExternalCommandCallBack）
+    public enum EXTERNAL_COMMAND
+    {
+        TIP_NEXT_PAGE = 341,    // 遠征ヒントの次ページ
+    }
+
     public EventScriptVM(EventScriptVMStyle style)
     {
         // The style is cloned, so later changes to the caller's style object do not move this VM's

@@ -10,6 +10,39 @@ using Sprite = pumpkin.display.Sprite;
 
 public sealed class MessageManager {
 	//========================================
+	// メッセージID
+	//========================================
+	public const int MESSAGE_0037		= 37;
+	public const int MESSAGE_2032		= 2032;
+	public const int MESSAGE_2033		= 2033;
+	public const int MESSAGE_2036		= 2036;
+	public const int MESSAGE_2052		= 2052;
+	public const int MESSAGE_LABEL_0572	= 572;
+	public const int MESSAGE_LABEL_0573	= 573;
+	public const int MESSAGE_LABEL_0574	= 574;
+	public const int MESSAGE_LABEL_0575	= 575;
+	public const int MESSAGE_LABEL_0582	= 582;
+
+	/// <summary>
+	/// ショップ画面のメッセージID
+	/// </summary>
+	public static class Message {
+		public const int BACK							= 2560;
+		public const int ERROR_BILLING					= 2561;
+		public const int GEM							= 2562;
+		public const int HAVING_TICKET_COUNT			= 2563;
+		public const int SHOP_TITLE						= 2564;
+		public const int SHOP_WELCOME					= 2565;
+		public const int SHOP_OTER						= 2566;
+		public const int SHOP_END						= 2567;
+		public const int SHOP_ITEM_GEM					= 2568;
+		public const int SHOP_ITEM_MONSTER_BOX			= 2569;
+		public const int SHOP_ITEM_MONSTER_EQUIP		= 2570;
+		public const int SHOP_ITEM_STAMINA_RECOVER		= 2571;
+		public const int SHOP_ITEM_EXPEDITION_COUPON	= 2572;
+	}
+
+	//========================================
 	// メンバ変数
 	//========================================
 	private MessageTable _messageTable;

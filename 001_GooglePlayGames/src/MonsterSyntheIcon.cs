@@ -13,6 +13,7 @@ public class MonsterSyntheIcon : MonsterIconProf
 	private bool			_bFall;					// 落下中か
 	private int				_waitFrame = 0;			// 落下待機フレーム
 	private int				_animFrame = 0;			// 落下アニメーション再生フレーム
+	private const int		DRAG_PHASE_RELEASE_FLOWED = _DRAG_PHASE_LANDING;	// 落下後の着地
 	private bool			_bStamenCheck = false;
 	
 	private AsPoint			_reboundPower = new AsPoint(0,0);

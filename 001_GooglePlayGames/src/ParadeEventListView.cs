@@ -954,6 +954,12 @@ public class ParadeEventSpecialEventComponent
 
 public class ParadeRuleInOut
 {
+    // ルール演出mcのラベル
+    private static class DUNGEON_RULE_IN_OUT_LABEL
+    {
+        public const string NONE = "none";
+    }
+
     private List<PngImageLoader> _loaderList = new List<PngImageLoader>();
 
     // 再生待機用。中身を1度流したら、すぐにClearされます

@@ -16,6 +16,10 @@ public class TeamInfoTopWindow : TeamSelectMenuWindowBase , ITeamWindowComponent
 	public const int	MENU_ID_RELOAD		= 9;
 	public const int	MENU_ID_CLOSE		= 10;
 	
+	// はい／いいえボタンのメッセージID
+	private const int	YESNO_ID_YES		= 1;
+	private const int	YESNO_ID_NO			= 2;
+	
 	private const string _LABEL_MENU_LEADER		= "leader";
 	private const string _LABEL_MENU_SUB_LEADER	= "sub";
 	private const string _LABEL_MENU_MEMBER		= "menber";

@@ -6,6 +6,14 @@ using System.Collections.Generic;
 /// </summary>
 public class WindowYesNoWindow : WindowInStayOut
 {
+    // Message ids: the close label of an error window, and the yes/no labels.
+    public const int TITLE_ERROR = 10;
+    public static class YES_NO
+    {
+        public const int WYW_YES = 1;
+        public const int WYW_NO = 2;
+    }
+
     private AndroidBackKey _backkey;
 
     private WindowYesNoWindowConfig m_config { get; set; }
@@ -426,6 +434,14 @@ public class WindowYesNoWindow : WindowInStayOut
 /// </summary>
 public class WindowYesNoWindowConfig
 {
+    // The buttons by the message ids of their labels (as addYesNoButton(1, 2)).
+    public static class TAPPED_BUTTON
+    {
+        public const int NONE = 0;
+        public const int YES = 1;
+        public const int NO = 2;
+    }
+
     private bool _bMultiChoice;
 
     public string m_closeTitle { get; private set; }
