@@ -87,6 +87,11 @@ public class ParadeBriefing : EventDispatcherEx
 	public const int NEXT_FAREWELL = 4;
 	public const int NEXT_FORMATION = 5;
 	public const int CANCEL = 10;
+	// 終了コマンドの遷移先（AreaMap）
+	public const int COMMAND_VILLAGE = NEXT_FAREWELL;
+	public const int COMMAND_GACHA = NEXT_STNTH_MONS;
+	public const int COMMAND_TICKET = NEXT_STNTH_EQUIP;
+	public const int COMMAND_STATUS = NEXT_FORMATION;
 
 	// パブリックプロパティ
 	public bool m_bFormation

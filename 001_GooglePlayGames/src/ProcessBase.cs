@@ -76,6 +76,31 @@ public class ProcessBase : Sprite
 
 	public const int PROCESS_ID_QUIT = 10000;
 
+	/// <summary>
+	/// The process ids by the names that the login, resume and team code use.
+	/// </summary>
+	public class PROCESS_ID
+	{
+		public const int INITIALIZE				= PROCESS_ID_INITIAL_LOADING;
+		public const int INITIAL_LOADING		= PROCESS_ID_INITIAL_LOADING;
+		public const int WORLD_MAP				= PROCESS_ID_LOGIN_WAITING;		// 起動後：タイトルから世界へ
+		public const int LOGINWAITING			= PROCESS_ID_LOGIN_WAITING;
+		public const int LOGIN					= PROCESS_ID_LOGIN;
+		public const int TITLE					= PROCESS_ID_HOME_MENU;			// ログイン後のトップ
+		public const int HOME					= PROCESS_ID_HOME_MENU;
+		public const int BATTLE					= PROCESS_ID_BATTLE_JOURNEY;
+		public const int BATTLE_TUTORIAL		= PROCESS_ID_BATTLE_JOURNEY;
+		public const int ANIMA					= PROCESS_ID_BATTLE_JOURNEY;
+		public const int ANIMA_TUTORIAL			= PROCESS_ID_BATTLE_JOURNEY;
+		public const int PARADE					= PROCESS_ID_AREA_MAP;
+		public const int GUEST					= PROCESS_ID_AREA_MAP;
+		public const int EXTRA_QUEST			= PROCESS_ID_EVENT_LIST_NORMAL;
+		public const int RESUME_CHARGE_RECOVERY	= PROCESS_ID_HOME_MENU;
+		public const int INPUT_BTID				= PROCESS_ID_NAME_INPUT;
+		public const int TEAM_MEMBER_LIST		= PROCESS_ID_TEAM;
+		public const int TEAM_MEMBER_BATTLE		= PROCESS_ID_TEAM_MEMBER_BATTLE;
+	}
+
 	protected bool _bControl = true;
 
 	//-----------------------------------

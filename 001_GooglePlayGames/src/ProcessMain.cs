@@ -16,6 +16,29 @@ using pumpkin.external;
 
 public class ProcessMain : EventDispatcherSpr
 {
+	// プロセスID（ProcessBase.PROCESS_ID と同じもの）
+	public class PROCESS_ID : ProcessBase.PROCESS_ID {}
+	// AreaMap からの遷移先プロセス
+	public const int UI_TITLE			= ProcessBase.PROCESS_ID_LOGIN_WAITING;
+	public const int UI_WORLDMAP		= ProcessBase.PROCESS_ID_AREA_MAP;
+	public const int UI_WORLDMAP_TOWN	= ProcessBase.PROCESS_ID_AREA_MAP;
+	public const int UI_DUNGEON			= ProcessBase.PROCESS_ID_AREA_MAP;
+	public const int UI_VILLAGEMENU		= ProcessBase.PROCESS_ID_FARM;					// ブリーフィング：お別れ
+	public const int UI_GACHA			= ProcessBase.PROCESS_ID_MONSTER_SYNTHESIZE;	// ブリーフィング：モンスター合成
+	public const int UI_METAL			= ProcessBase.PROCESS_ID_EQUIP_SYNTHESIZE;		// ブリーフィング：武具合成
+	public const int UI_STATUS			= ProcessBase.PROCESS_ID_FORMATION_BRIEFING;	// ブリーフィング：隊列
+	// 表示レイヤ（getPriority）
+	public const int WND_NUM_MONS_COUPLE = 1;
+	public static class PRIORITY_TYPE {
+		public const int CAPTION = 1;
+	}
+	public enum PRIORITY {
+		ERROR = 16,
+	}
+	public enum eForeground {
+		POPUP = 3,
+	}
+
     // 親
     private MovieClip			_rootMc;
 	private PriorityMain		_priority;

@@ -7,6 +7,33 @@ using System.Collections;
 /// </summary>
 public class SkillParam : AbilityParam
 {
+	// 系統（@hierarchy）: 奥義スキル
+	public const int _HIERARCHY_MAIN		= ConstDefine.SKILL_HIERARCHY_SPECIAL;
+	// 分類（@category）
+	public const int _CATEGORY_HEALING		= ConstDefine.SKILL_CATEGORY_HEALING;
+	public const int CATE_DB_ATTACK0		= ConstDefine.SKILL_CATEGORY_ATTACK;
+	public const int CATE_DB_ATTDOWN		= ConstDefine.SKILL_CATEGORY_WEAKENING;
+	public const int CATE_DB_HEAL			= ConstDefine.SKILL_CATEGORY_HEALING;
+	public const int CATE_DB_REVIVE			= ConstDefine.SKILL_CATEGORY_REVIVAL;
+	public const int CATE_DB_ATTUP0			= ConstDefine.SKILL_CATEGORY_POWERUP;
+	public const int CATE_ABSORB			= ConstDefine.NUM_SKILL_CATEGORY;		// 吸収（上の六分類の外）
+	// 範囲（@bound）
+	public const int BOUND_MYSELF			= ConstDefine.SKILL_BOUND_ME;					// 自分のみ
+	public const int BOUND_DEPEND			= ConstDefine.SKILL_BOUND_ATTACK_HEAR_CIRCLE;	// 自分中心の円範囲
+	// ダメージ計算（@damageType）
+	public const int _DAMAGE_TYPE_FIX		= ConstDefine.SKILL_DAMAGE_TYPE_FIX;
+	public const int _DAMAGE_TYPE_PHYSICAL	= ConstDefine.SKILL_DAMAGE_TYPE_PHYSICAL;
+	public const int _DAMAGE_TYPE_INT		= ConstDefine.SKILL_DAMAGE_TYPE_INT;
+	public const int _DAMAGE_TYPE_HPRATIO	= ConstDefine.SKILL_DAMAGE_TYPE_HP_RATIO;
+	public const int _DAMAGE_TYPE_MPRATIO	= ConstDefine.SKILL_DAMAGE_TYPE_MP_RATIO;
+	// 当たりチェック（@hitcheck）
+	public const int _HIT_CHECK_HIT			= ConstDefine.SKILL_HITCHECK_SURELY;	// 必中
+	public const int _HIT_CHECK_HITATK		= ConstDefine.SKILL_HITCHECK_PHYSICAL;	// 物理攻撃と同じ
+	public const int _HIT_CHECK_RESIST		= ConstDefine.SKILL_HITCHECK_TABLE;		// 状態異常抵抗判定
+	public const int _HIT_CHECK_ITEM		= ConstDefine.SKILL_HITCHECK_FIX;		// 固定値
+	// リフレクタイプ（@refType）
+	public const int _REFLECT_REFLECT		= ConstDefine.SKILL_REFLECT_TYPE_ADDITIONAL;
+
 	private int _hitEffectType;
 	private int _effAction;
 	private int _reflect;
