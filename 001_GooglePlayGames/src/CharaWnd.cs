@@ -22,6 +22,34 @@ public class CharaWnd
 	public const int A_BTNINFO_YN = 1;			// Yes/No ボタン
 	public const int A_BTNINFO_HIDE = 2;		// 消すだけ
 
+	// ボタン種別の別名
+	public const int B_OK = A_BTNINFO_HIDE;					// 押して閉じる
+	public const int B_YESNO = A_BTNINFO_YN;
+	public const int B_YESNO_NODECIDE = A_BTNINFO_NONE;		// はい／いいえは呼び出し側が出す
+	public const int S_TYPE_SINRI = A_BTNINFO_YN;
+	public const int S_TYPE_SINRI2 = A_BTNINFO_HIDE;
+	public const int S_ID_YES = BTN_ID_YES;
+	// AreaCharWnd の表示位置（windowType）
+	public const int S_POS_LEFT = AreaCharWnd.WINDOW_NORMAL;
+	public const int S_POS_CENTER = AreaCharWnd.WINDOW_MINI;
+	// ウィンドウ種別・キャラIDの別名（コンストラクタ引数）
+	public const int IMAGE_TYPE_LOCAL_FILE = TYPE_LARGE_RIGHT;
+	public static class Size {
+		public const int L = TYPE_LARGE_RIGHT;
+	}
+	public static class MAIN_WND_TYPE {
+		public const int WND_TYPE_0 = TYPE_LARGE_RIGHT;
+		public const int WND_TYPE_1 = TYPE_NO_CHAR_1;
+	}
+	public static class SUB_WND_TYPE {
+		public const int WND_TYPE_49 = 49;
+		public const int WND_TYPE_745 = 745;
+	}
+	public static class CHAR_TYPE {
+		public const int NONE = TYPE_LARGE_RIGHT;	// ウィンドウ種別として
+		public const int HAND = A_BTNINFO_HIDE;		// ボタン種別として（押して閉じる）
+	}
+
 	public static readonly float LARGE_R_CENTER_W = AScomp.toInt( 924.5f );
 	public static readonly float LARGE_L_CENTER_W = AScomp.toInt(  99.5f );
 	public static readonly float SMALL_R_CENTER_W = AScomp.toInt( 722f );

@@ -20,6 +20,16 @@ public static class InAppPaymentErrorCode {
 	
 	public const int ERROR_CODE_CONSUME_STORE_ERROR				= 501;// 消費時にストアエラーが発生.
 	
+	// ショップ画面が分岐に使う名前.
+	public const int ERR_SUCCESS			= SUCCEEDED;
+	public const int ERR_DENIED				= ERROR_CODE_PURCHASE_BRIDGE_STOP;
+	public const int ERR_LIMIT_OVER			= ERROR_CODE_PURCHASE_LIMIT_OVER;
+	public const int ERR_WRONG				= ERROR_CODE_PURCHASE_PRICE_DIFFER;
+	public const int ERR_NOT_FOUND			= ERROR_CODE_PURCHASE_INVALID_PRODUCT_ID;
+	public const int ERR_INVALID			= ERROR_CODE_PURCHASE_INVALID_RECEIPT_DATA;
+	public const int ERR_SECURE_RETRY		= ERROR_CODE_PURCHASE_ALREADY_PURCHASING;
+	public const int ERR_SECURE_RETRY_OK	= 402;// 連続購入の確認が済んだ直後の再購入.
+	
 	/// <summary>
 	/// Payment codes are offset by this value so they never collide with network error codes; for
 	/// example 303 becomes 1000303.
