@@ -35,6 +35,15 @@ public class AppEvent : pumpkin.events.CEvent
 	public const string BATTLE_OPTION_WND_START_OPEN	= "APPEVENT_BATTLE_OPTION_WND_START_OPEN";
 	public const string BATTLE_OPTION_WND_END_CLOSE	= "APPEVENT_BATTLE_OPTION_WND_END_CLOSE";
 	
+	// The same types under their full names.
+	public const string APPEVENT_DRAG_START						= DRAG_START;
+	public const string APPEVENT_DRAG_END						= DRAG_END;
+	public const string APPEVENT_MESSAGE						= MESSAGE;
+	public const string APPEVENT_OPTION_WND_START_OPEN			= OPTION_WND_START_OPEN;
+	public const string APPEVENT_OPTION_WND_END_CLOSE			= OPTION_WND_END_CLOSE;
+	public const string APPEVENT_BATTLE_OPTION_WND_START_OPEN	= BATTLE_OPTION_WND_START_OPEN;
+	public const string APPEVENT_BATTLE_OPTION_WND_END_CLOSE	= BATTLE_OPTION_WND_END_CLOSE;
+	
 	/// <summary>
 	/// Open and close notifications for the Twitter window, paired like the other window events.
 	/// </summary>

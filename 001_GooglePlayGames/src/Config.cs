@@ -22,6 +22,37 @@ public class Config {
 	/// </summary>
 	public const float	SCREEN_FLOAT_WIDTH			= 1024.0f;
 	public const float	SCREEN_FLOAT_HEIGHT			= 576.0f;
+	public const float	DEFAULT_STAGE_W				= SCREEN_FLOAT_WIDTH;
+	public const float	DEFAULT_STAGE_H				= SCREEN_FLOAT_HEIGHT;
+
+	// 戦闘で使う値の名前.
+	public const int MONS_DIV_OUR = MonsterCommon.DIVISION_PLAYER;			// 味方の陣営.
+	public static class GENDER {											// 性別（ProfileMonster.m_sex）.
+		public const int NONE = -1;
+		public const int MALE = 0;
+		public const int FEMALE = 1;
+	}
+	public static class TRAIT_EXECUTE_TYPE {								// 特性の発動条件（TraitBase._executeType）.
+		public const int ALWAYS = 2;										// 常時発動.
+	}
+	public static class TYPE {												// ダメージ種別（DamageInfo.TYPE_*）.
+		public const int NORMAL = DamageInfo.TYPE_HP_DAMAGE;
+		public const int DRAIN = DamageInfo.TYPE_MP_HEAL;
+		public const int DRAIN_MP = DamageInfo.TYPE_MP_DAMAGE;				// マホトラ.
+		public const int ABSORB_MP = DamageInfo.TYPE_MP_ABSORB;
+	}
+	public static class TIMING {											// addDamage の系統.
+		public const int PARALYSIS = ConstDefine.SKILL_HIERARCHY_TRAIT;
+	}
+	public static class SHOW_DAMAGE {										// addDamage のコンボ数.
+		public const int DIRECT = 1;
+	}
+	public static class SKILL_CATEGORY {									// スキル分類.
+		public const int PHYSIC = ConstDefine.SKILL_CATEGORY_ATTACK;
+	}
+	public static class ATTACK_SORT {										// hitAttackToTarget の攻撃回数.
+		public const int NORMAL_ID = 0;
+	}
 	/// <summary>
 	/// 1024 / 2 = 512. SCREEN_HEIGHT_HALF likewise gives 576 / 2 = 288. Both are exact because both
 	/// sizes are even.
@@ -301,6 +332,9 @@ public class Config {
 	public const int		HP_CAUTION_LV1				= 1;
 	public const int		HP_CAUTION_LV2				= 2;
 	public const int		HP_CAUTION_LV3				= 3;
+	public static class CAUTION {
+		public const int DYING = HP_CAUTION_LV3;		// 瀕死.
+	}
 	/// <summary>
 	/// These are descending HP ratios 0.8, 0.6 and then DRAG_BRAKE_START (0.35), so editing
 	/// DRAG_BRAKE_START also moves the last caution step. The three entries line up with

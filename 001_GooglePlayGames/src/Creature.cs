@@ -10,6 +10,12 @@ using pumpkin.geom;
 		public const int	CLASS_TYPE_NONE	= 0;
 		public const int	CLASS_TYPE_CARRIAGE	= 1;
 		public const int	CLASS_TYPE_MONSTER	= 2;
+		// 陣営（MonsterCommon.DIVISION_*）
+		public const int	DIVISION_ALLY			= MonsterCommon.DIVISION_PLAYER;
+		public const int	DIVISION_PLAYER_MONSTER	= MonsterCommon.DIVISION_PLAYER;
+		public const int	DIVISION_ENEMY			= MonsterCommon.DIVISION_ENEMY;
+		public const int	DIVISION_ENEMY_MONSTER	= MonsterCommon.DIVISION_ENEMY;
+		public const int	DIVISION_CARRIAGE		= MonsterCommon.DIVISION_CARRIAGE;
 		//----------------------------------------------------------------
 		private int					_classType;
 		protected CreatureManager	_manager;

@@ -18,6 +18,30 @@ public class DamageInfo
 	public const int TYPE_RESIST_INVALID = 6;			// 無効（反射).
 	public const int TYPE_SUICIDE = 7;					// 自殺.
 	public const int TYPE_DIE_INSTANTLY = 8;			// 即死.
+	public const int _REFLECT = TYPE_RESIST_INVALID;	// 反射.
+	// タイプの別名.
+	public static class TYPE {
+		public const int HEAL_HP = TYPE_HP_HEAL;
+		public const int HEAL_MP = TYPE_MP_HEAL;
+		public const int DECREASE_MP = TYPE_MP_DAMAGE;
+		public const int MAGIC = TYPE_MP_DAMAGE;		// MPを奪う側のダメージ.
+		public const int HEAL = TYPE_MP_ABSORB;			// MPを奪った側の回復.
+	}
+	// 発生元（_root）: スキル=1、状態異常=2、特性=3、反射=4、即死=5、それ以外（通常攻撃）=0.
+	public static class ROOT {
+		public const int ATTACK = 0;
+		public const int SKILL = 1;
+		public const int CONDITION = 2;
+		public const int TRAIT = 3;
+		public const int REFLECT = 4;
+		public const int DEATH = 5;
+	}
+	public static class SORT {
+		public const int TRAIT = ROOT.TRAIT;
+	}
+	public static class LIFE {
+		public const int REVIVE = ROOT.SKILL;		// 吸収スキルによる回復.
+	}
 
 	// 付随情報.
 	private bool _bSimulation;							// シミュレーションタイプかどうか.

@@ -13,6 +13,11 @@ public class HitAttackResult
 	/// Kinds for m_result; NORMAL (0) is the default.
 	/// </summary>
 	public const	int			HIT_ATTACK_RESULT_REFLECTADD= 2;
+	public static class SORT {
+		public const int NORMAL = HIT_ATTACK_RESULT_NORMAL;
+		public const int REFLECT = HIT_ATTACK_RESULT_REFLECT;
+		public const int ADDITIONAL_REFLECT = HIT_ATTACK_RESULT_REFLECTADD;
+	}
 
 	public	int			m_result;			// 結果
 	public	int			m_frame;			// ダメージのタイミングが来てからの時間
