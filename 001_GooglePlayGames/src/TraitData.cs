@@ -6,7 +6,7 @@ public class TraitData
 	/// <summary>
 	/// The critical guard trait (かいしんガード): a target holding it takes no critical.
 	/// </summary>
-	public const int ID_CRIT_GUARD = TraitId.KAISHIN_GUARD;
+	public const int ID_CRIT_GUARD = TraitID.KAISHIN_GUARD;
 
 	/// <summary>
 	/// Class tag of TraitMetalBody (TraitBase.m_classType).
