@@ -210,7 +210,7 @@ public class BattleAbilityManager
 			switch ( trait.m_id ) {
 			// 死んだシノビバリヤ.
 			case (int)TraitParam.ID.SINONBI_BARRIER:
-				if ( _mons.isCondition( (int)CONDITION.DEATH ) ) {
+				if ( _mons.isCondition( (int)ConditionID.DEATH ) ) {
 					return true;
 				}
 				break;

@@ -33,10 +33,10 @@ public class BattleDataSaver
 	public bool isParadeResume(int type)
 	{
 		switch (type) {
-		case EQuestType.ORDER:
-		case EQuestType.JOURNEY:
-		case EQuestType.JOURNEY_START:
-		case EQuestType.JOURNEY_END:
+		case EquestType.ORDER:
+		case EquestType.JOURNEY:
+		case EquestType.JOURNEY_START:
+		case EquestType.JOURNEY_END:
 			return true;
 		}
 		return false;
@@ -175,7 +175,7 @@ public class BattleDataSaver
 	public void load()
 	{
 		// The file is read only when a resume is pending; otherwise any stale dump is cleared.
-		if(ProfileSystem.getInstance().m_resumeType != EQuestType.NULL) {
+		if(ProfileSystem.getInstance().m_resumeType != EquestType.NULL) {
 			_loadData = _filer.load();
 		} else {
 			clear();

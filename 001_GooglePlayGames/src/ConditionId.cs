@@ -41,4 +41,6 @@ static class ConditionID
 	// Names by effect: the defence of a licked monster drops, and one that is dragged down misses more.
 	public const int DEFENCE_LICK = LICK;
 	public const int RESCUE_DOWN = DOWN;
+	// ConditionManager handles 7 as death (死).
+	public const int DEATH = 7;
 }

@@ -74,11 +74,12 @@ public static class ZnUtils
 	/// <summary>
 	/// 親から外す。戻り値は代入して参照を消すための null
 	/// </summary>
-	public static T removeParent<T>(T obj) where T : DisplayObject
+	public static T removeParent<T>(T obj) where T : class
 	{
-		if (obj != null && obj.parent != null)
+		DisplayObject dobj = obj as DisplayObject;
+		if (dobj != null && dobj.parent != null)
 		{
-			obj.parent.removeChild(obj);
+			dobj.parent.removeChild(dobj);
 		}
 		return null;
 	}
