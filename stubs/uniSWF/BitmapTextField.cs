@@ -338,7 +338,7 @@ namespace pumpkin.swf
 		// Bounds are those of the drawn glyphs; an empty field keeps its box.
 		internal override Rectangle _ownBounds()
 		{
-			if (m_TextContainer != null && m_TextContainer.graphics._ops.Count > 0) return new Rectangle();
+			if (m_TextContainer != null && m_TextContainer.graphics._ops.Count > 0) return null;
 			return base._ownBounds();
 		}
 	}

@@ -66,6 +66,34 @@ namespace pumpkin.display
 			}
 		}
 
+		// Lookups that callers make on any display object: a leaf has no children, a container
+		// (DisplayObjectContainer) answers them.
+		public virtual DisplayObject getChildByName(string childName) { return null; }
+
+		public T getChildByName<T>(string childName) where T : DisplayObject
+		{
+			return getChildByName(childName) as T;
+		}
+
+		public virtual DisplayObject getChildByTree(string path) { return null; }
+
+		public T getChildByTree<T>(string path) where T : DisplayObject
+		{
+			return getChildByTree(path) as T;
+		}
+
+		public virtual DisplayObject getChildAt(int index) { return null; }
+
+		// Timeline moves that callers make on any display object: an object without a timeline
+		// ignores them, a clip (MovieClipPlayer) performs them.
+		public virtual void playLabel(string label) { }
+
+		public virtual void playLabel(int frame) { }
+
+		public virtual void StopLabel(string label) { }
+
+		public virtual void StopLabel(int frame) { }
+
 		public void removeParent()
 		{
 			if (_parent != null) _parent.removeChild(this);
@@ -100,11 +128,20 @@ namespace pumpkin.display
 			return m;
 		}
 
-		// Bounds of the content in this object's own space (no transform of its own applied).
+		// Bounds of the content in this object's own space (no transform of its own applied);
+		// null when it has none. A zero-width rectangle still counts (it gives a height).
 		internal virtual Rectangle _localBounds()
 		{
 			if (_blank) return new Rectangle(-BLANK_HALF_SIZE, -BLANK_HALF_SIZE, BLANK_HALF_SIZE * 2, BLANK_HALF_SIZE * 2);
-			return new Rectangle();
+			return null;
+		}
+
+		internal static Rectangle _merge(Rectangle a, Rectangle b)
+		{
+			if (a == null) return b;
+			if (b == null) return a;
+			float l = Math.Min(a.x, b.x), t = Math.Min(a.y, b.y);
+			return new Rectangle(l, t, Math.Max(a.right, b.right) - l, Math.Max(a.bottom, b.bottom) - t);
 		}
 
 		public Rectangle getBounds(DisplayObject targetCoordinateSpace = null)
@@ -117,6 +154,12 @@ namespace pumpkin.display
 				inv.invert();
 				m.concat(inv);
 			}
+			if (r == null)
+			{
+				float ox, oy;
+				m.transformXY(0, 0, out ox, out oy);
+				return new Rectangle(ox, oy, 0, 0);
+			}
 			return _transformRect(r, m);
 		}
 
@@ -124,12 +167,7 @@ namespace pumpkin.display
 
 		internal static Rectangle _transformRect(Rectangle r, Matrix m)
 		{
-			if (r.width == 0 && r.height == 0 && r.x == 0 && r.y == 0)
-			{
-				float ox, oy;
-				m.transformXY(0, 0, out ox, out oy);
-				return new Rectangle(ox, oy, 0, 0);
-			}
+			if (r == null) return null;
 			float minX = float.MaxValue, minY = float.MaxValue, maxX = float.MinValue, maxY = float.MinValue;
 			float[] xs = { r.x, r.right, r.x, r.right };
 			float[] ys = { r.y, r.y, r.bottom, r.bottom };
@@ -145,21 +183,21 @@ namespace pumpkin.display
 
 		public virtual float width
 		{
-			get { return _transformRect(_localBounds(), getMatrix()).width; }
+			get { var r = _transformRect(_localBounds(), getMatrix()); return r != null ? r.width : 0; }
 			set
 			{
-				float w = _localBounds().width;
-				if (w != 0) _scaleX = value / w;
+				var r = _localBounds();
+				if (r != null && r.width != 0) _scaleX = value / r.width;
 			}
 		}
 
 		public virtual float height
 		{
-			get { return _transformRect(_localBounds(), getMatrix()).height; }
+			get { var r = _transformRect(_localBounds(), getMatrix()); return r != null ? r.height : 0; }
 			set
 			{
-				float h = _localBounds().height;
-				if (h != 0) _scaleY = value / h;
+				var r = _localBounds();
+				if (r != null && r.height != 0) _scaleY = value / r.height;
 			}
 		}
 
@@ -168,6 +206,16 @@ namespace pumpkin.display
 			float gx, gy;
 			localToGlobalXY(local.x, local.y, out gx, out gy);
 			return new Vector2(gx, gy);
+		}
+
+		public Vector2 globalToLocal(float gx, float gy)
+		{
+			return globalToLocal(new Vector2(gx, gy));
+		}
+
+		public Vector2 localToGlobal(float lx, float ly)
+		{
+			return localToGlobal(new Vector2(lx, ly));
 		}
 
 		public Vector2 globalToLocal(Vector2 global)

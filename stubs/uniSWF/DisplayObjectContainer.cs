@@ -78,7 +78,7 @@ namespace pumpkin.display
 			foreach (var ch in c._children.ToArray()) _broadcast(ch, type);
 		}
 
-		public DisplayObject getChildAt(int index)
+		public override DisplayObject getChildAt(int index)
 		{
 			if (index < 0 || index >= _children.Count) return null;
 			return _children[index];
@@ -125,7 +125,7 @@ namespace pumpkin.display
 
 		// A blank container (art missing) answers a lookup of an unknown name with a blank child
 		// that it creates once and keeps.
-		public DisplayObject getChildByName(string childName)
+		public override DisplayObject getChildByName(string childName)
 		{
 			foreach (var c in _children)
 			{
@@ -138,29 +138,17 @@ namespace pumpkin.display
 			return null;
 		}
 
-		public T getChildByName<T>(string childName) where T : DisplayObject
-		{
-			return getChildByName(childName) as T;
-		}
-
 		// Looks a child up by a dotted path of names ("a.b.c").
-		public DisplayObject getChildByTree(string path)
+		public override DisplayObject getChildByTree(string path)
 		{
 			if (path == null) return null;
 			DisplayObject cur = this;
 			foreach (var part in path.Split('.'))
 			{
-				var c = cur as DisplayObjectContainer;
-				if (c == null) return null;
-				cur = c.getChildByName(part);
+				cur = cur.getChildByName(part);
 				if (cur == null) return null;
 			}
 			return cur;
-		}
-
-		public T getChildByTree<T>(string path) where T : DisplayObject
-		{
-			return getChildByTree(path) as T;
 		}
 
 		internal static DisplayObject _createBlank(string childName)
@@ -176,9 +164,8 @@ namespace pumpkin.display
 			Rectangle r = _ownBounds();
 			foreach (var c in _children)
 			{
-				Rectangle cr = _transformRect(c._localBounds(), c.getMatrix());
-				if (cr.width <= 0 && cr.height <= 0) continue;
-				r = r.isEmpty() ? cr : r.union(cr);
+				if (c._isMask) continue;
+				r = _merge(r, _transformRect(c._localBounds(), c.getMatrix()));
 			}
 			return r;
 		}
@@ -203,7 +190,7 @@ namespace pumpkin.display
 		internal bool _ownHit(float stageX, float stageY)
 		{
 			Rectangle own = _ownBounds();
-			if (own.isEmpty()) return false;
+			if (own == null) return false;
 			float lx, ly;
 			globalToLocalXY(stageX, stageY, out lx, out ly);
 			return own.contains(lx, ly);

@@ -26,6 +26,14 @@ namespace pumpkin.events
 			this.bubbles = bubbles;
 		}
 
+		// A copy of another event's type and bubbling, for wrapping it in a subclass.
+		public CEvent(CEvent other)
+		{
+			type = other.type;
+			bubbles = other.bubbles;
+			target = other.target;
+		}
+
 		public void stopPropagation() { _stopped = true; }
 		public void stopImmediatePropagation() { _stopped = true; }
 	}
@@ -56,6 +64,7 @@ namespace pumpkin.events
 	{
 		public const string IO_ERROR = "ioError";
 		public string text;
+		public string error;
 
 		public IOErrorEvent(string type, bool bubbles = false, bool cancelable = false)
 			: base(type, bubbles, cancelable)

@@ -111,6 +111,16 @@ namespace pumpkin.geom
 			a = cos * sx; b = sin * sx; c = -sin * sy; d = cos * sy; tx = dx; ty = dy;
 		}
 
+		public UnityEngine.Vector2 transformPoint(UnityEngine.Vector2 p)
+		{
+			return new UnityEngine.Vector2(a * p.x + c * p.y + tx, b * p.x + d * p.y + ty);
+		}
+
+		public UnityEngine.Vector2 deltaTransformPoint(UnityEngine.Vector2 p)
+		{
+			return new UnityEngine.Vector2(a * p.x + c * p.y, b * p.x + d * p.y);
+		}
+
 		public void transformXY(float x, float y, out float ox, out float oy)
 		{
 			ox = a * x + c * y + tx;

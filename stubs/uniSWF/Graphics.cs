@@ -28,6 +28,8 @@ namespace pumpkin.display
 		public Material material;
 		public Color color = Color.white;
 		public PixelSnapping pixelSnapping = PixelSnapping.NONE;
+		public Texture texture;
+		public Rect uvRect = new Rect(0, 0, 1, 1);
 	}
 
 	public class Graphics
@@ -61,8 +63,37 @@ namespace pumpkin.display
 
 		public void beginFill(uint rgb, float alpha = 1)
 		{
+			beginFill(new Color(((rgb >> 16) & 0xff) / 255f, ((rgb >> 8) & 0xff) / 255f, (rgb & 0xff) / 255f, alpha));
+		}
+
+		public void beginFill(Color color)
+		{
 			_filling = true;
-			_fillColor = new Color(((rgb >> 16) & 0xff) / 255f, ((rgb >> 8) & 0xff) / 255f, (rgb & 0xff) / 255f, alpha);
+			_fillColor = color;
+		}
+
+		// A rectangle filled with one colour.
+		public GraphicsDrawTileOP drawSolidRectangle(Color color, float x, float y, float width, float height)
+		{
+			var op = drawTile(null, null, x, y, width, height);
+			op.color = color;
+			return op;
+		}
+
+		// The part uv (0..1) of a material's texture drawn into dest.
+		public GraphicsDrawTileOP drawRectUV(Material material, Rect uv, Rect dest)
+		{
+			var m = new Matrix(uv.width != 0 ? dest.width / uv.width : 1, 0, 0, uv.height != 0 ? dest.height / uv.height : 1, dest.x - uv.x * dest.width, dest.y - uv.y * dest.height);
+			var op = drawTile(material, m, dest.x, dest.y, dest.width, dest.height);
+			op.uvRect = uv;
+			return op;
+		}
+
+		public GraphicsDrawTileOP drawRectUV(Texture texture, Rect uv, Rect dest)
+		{
+			var op = drawRectUV((Material)null, uv, dest);
+			op.texture = texture;
+			return op;
 		}
 
 		public void endFill()
@@ -79,13 +110,11 @@ namespace pumpkin.display
 
 		internal Rectangle _bounds()
 		{
-			Rectangle r = new Rectangle();
-			bool any = false;
+			Rectangle r = null;
 			foreach (var op in _ops)
 			{
 				var or = new Rectangle(Math.Min(op.x, op.x + op.drawWidth), Math.Min(op.y, op.y + op.drawHeight), Math.Abs(op.drawWidth), Math.Abs(op.drawHeight));
-				if (!any) { r = or; any = true; }
-				else r = r.union(or);
+				r = DisplayObject._merge(r, or);
 			}
 			return r;
 		}

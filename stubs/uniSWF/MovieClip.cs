@@ -94,7 +94,17 @@ namespace pumpkin.swf
 			}
 		}
 
-		public List<FrameLabel> currentLabels { get { return new List<FrameLabel>(_labels); } }
+		public FrameLabel[] currentLabels { get { return _labels.ToArray(); } }
+
+		// The label on the current frame itself, or null.
+		public string currentFrameLabel()
+		{
+			foreach (var l in _labels)
+			{
+				if (l.frame == _currentFrame) return l.name;
+			}
+			return null;
+		}
 
 		// The frame number of a label; a blank clip adds a frame for a label it has not got.
 		// -1 where a clip with art lacks the label.
@@ -153,13 +163,13 @@ namespace pumpkin.swf
 			gotoAndPlay(f);
 		}
 
-		public void playLabel(string label) { gotoAndPlay(label); }
+		public override void playLabel(string label) { gotoAndPlay(label); }
 
-		public void playLabel(int frame) { gotoAndPlay(frame); }
+		public override void playLabel(int frame) { gotoAndPlay(frame); }
 
-		public void StopLabel(string label) { gotoAndStop(label); }
+		public override void StopLabel(string label) { gotoAndStop(label); }
 
-		public void StopLabel(int frame) { gotoAndStop(frame); }
+		public override void StopLabel(int frame) { gotoAndStop(frame); }
 
 		public void setFrame(int frame) { _setFrame(frame); }
 

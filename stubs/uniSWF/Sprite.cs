@@ -3,6 +3,8 @@ using System;
 using System.Collections.Generic;
 using pumpkin.events;
 using pumpkin.geom;
+using UnityEngine;
+using Rectangle = pumpkin.geom.Rectangle;
 
 namespace pumpkin.display
 {
@@ -42,11 +44,7 @@ namespace pumpkin.display
 		internal override Rectangle _ownBounds()
 		{
 			Rectangle r = base._ownBounds();
-			if (_graphics != null)
-			{
-				Rectangle g = _graphics._bounds();
-				if (!g.isEmpty()) r = r.isEmpty() ? g : r.union(g);
-			}
+			if (_graphics != null) r = _merge(r, _graphics._bounds());
 			return r;
 		}
 	}
@@ -87,12 +85,32 @@ namespace pumpkin.display
 		}
 	}
 
+	// An image: a texture drawn at width x height (or what its graphics draw).
 	public class Bitmap : DisplayObject
 	{
 		public bool smoothing;
+		public string pixelSnapping = "auto";
 		protected Graphics _graphics;
+		protected Texture2D _texture;
+		protected float _width;
+		protected float _height;
 
 		public Bitmap() { }
+
+		public Bitmap(Texture2D texture, float width, float height, string pixelSnapping = "auto", bool smoothing = false)
+		{
+			_texture = texture;
+			_width = width;
+			_height = height;
+			this.pixelSnapping = pixelSnapping;
+			this.smoothing = smoothing;
+		}
+
+		public Texture2D texture
+		{
+			get { return _texture; }
+			set { _texture = value; }
+		}
 
 		public Graphics graphics
 		{
@@ -105,11 +123,9 @@ namespace pumpkin.display
 
 		internal override Rectangle _localBounds()
 		{
-			if (_graphics != null)
-			{
-				Rectangle g = _graphics._bounds();
-				if (!g.isEmpty()) return g;
-			}
+			Rectangle g = _graphics != null ? _graphics._bounds() : null;
+			if (g != null) return g;
+			if (_texture != null) return new Rectangle(0, 0, _width, _height);
 			return base._localBounds();
 		}
 	}

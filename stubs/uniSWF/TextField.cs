@@ -8,12 +8,12 @@ using Color = UnityEngine.Color;
 
 namespace pumpkin.text
 {
-	public enum TextFieldAlign
+	public static class TextFieldAlign
 	{
-		LEFT,
-		CENTER,
-		RIGHT,
-		JUSTIFY,
+		public const int LEFT = 0;
+		public const int CENTER = 1;
+		public const int RIGHT = 2;
+		public const int JUSTIFY = 3;
 	}
 
 	public class TextFormat
@@ -23,7 +23,7 @@ namespace pumpkin.text
 		public float size = 12;
 		public float leading;
 		public float letterSpacing;
-		public TextFieldAlign align = TextFieldAlign.LEFT;
+		public int align = TextFieldAlign.LEFT;
 		public bool bold;
 		public bool italic;
 		public bool wordWrap;
