@@ -57,7 +57,6 @@ namespace UnityEngine
 				return s_temporaryCachePath;
 			}
 		}
-		public static string streamingAssetsPath { get { return dataPath + "/StreamingAssets"; } }
 
 		private static string Normalize(string path) { return Path.GetFullPath(path).TrimEnd('/', '\\').Replace('\\', '/'); }
 		private static string Ensure(string path) { path = Normalize(path); Directory.CreateDirectory(path); return path; }
@@ -85,17 +84,9 @@ namespace UnityEngine
 				return env != null && Enum.TryParse(env, out p) ? p : RuntimePlatform.Android;
 			}
 		}
-		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
-		public static bool isMobilePlatform { get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; } }
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
-		public static SystemLanguage systemLanguage { get { return SystemLanguage.Japanese; } }
-		public static string unityVersion { get { return "5.6.0f3"; } }
-		public static string version { get { return Environment.GetEnvironmentVariable("GAME_VERSION") ?? "1.0.0"; } }
 		public static string bundleIdentifier { get { return Environment.GetEnvironmentVariable("GAME_BUNDLE_ID") ?? ""; } }
-		public static string identifier { get { return bundleIdentifier; } }
 
 		public static string loadedLevelName { get { return s_loadedLevelName; } }
 		public static int loadedLevel { get { return s_loadedLevel; } }
@@ -108,7 +99,6 @@ namespace UnityEngine
 		public static void Quit() { EngineLoop.QuitRequested = true; }
 		/// <summary>Records the URL (EngineLoop.OpenedUrls); no browser is started.</summary>
 		public static void OpenURL(string url) { EngineLoop.s_openedUrls.Add(url); }
-		public static void CaptureScreenshot(string filename) { }
 	}
 
 	/// <summary>Something that finishes later; yield it in a coroutine to wait for it.</summary>
@@ -117,9 +107,6 @@ namespace UnityEngine
 		private readonly Func<bool> m_isDone;
 		internal AsyncOperation(Func<bool> isDone) { m_isDone = isDone; }
 		public bool isDone { get { return m_isDone == null || m_isDone(); } }
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 	}
 
 	/// <summary>Key/value settings kept in PlayerPrefs.txt under persistentDataPath, written on every change.</summary>
@@ -202,20 +189,16 @@ namespace UnityEngine
 	{
 		internal static string Folder { get { string p = Path.Combine(Application.temporaryCachePath, "Caching"); Directory.CreateDirectory(p); return p; } }
 		public static bool ready { get { return true; } }
-		public static bool enabled { get; set; } = true;
 		public static long maximumAvailableDiskSpace { get; set; } = 4L * 1024 * 1024 * 1024;
-		public static int expirationDelay { get; set; } = 150 * 24 * 3600;
 		public static long spaceOccupied
 		{
 			get { long n = 0; foreach (string f in Directory.GetFiles(Folder)) n += new FileInfo(f).Length; return n; }
 		}
-		public static long spaceFree { get { return maximumAvailableDiskSpace - spaceOccupied; } }
 		public static bool CleanCache()
 		{
 			foreach (string f in Directory.GetFiles(Folder)) File.Delete(f);
 			return true;
 		}
-		public static bool IsVersionCached(string url, int version) { return File.Exists(CachedFile(url, version)); }
 		internal static string CachedFile(string url, int version)
 		{
 			using (var sha = System.Security.Cryptography.SHA1.Create())
@@ -224,16 +207,5 @@ namespace UnityEngine
 				return Path.Combine(Folder, BitConverter.ToString(h).Replace("-", "") + "_" + version.ToString(CultureInfo.InvariantCulture));
 			}
 		}
-	}
-
-	public static class SystemInfo
-	{
-		public static string deviceUniqueIdentifier { get { return Environment.GetEnvironmentVariable("GAME_DEVICE_ID") ?? Environment.MachineName; } }
-		public static string deviceModel { get { return "PC"; } }
-		public static string deviceName { get { return Environment.MachineName; } }
-		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-		public static int systemMemorySize { get { return 2048; } }
-		public static int graphicsMemorySize { get { return 512; } }
-		public static int maxTextureSize { get { return 4096; } }
 	}
 }

@@ -17,18 +17,9 @@ namespace UnityEngine
 		internal string MethodName;
 		internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
 		internal object Waiting;
-		internal float WaitUntil;
 		internal bool Done;
 		internal int LastFrame;
 	}
-
-	public sealed class WaitForSeconds : YieldInstruction
-	{
-		internal readonly float m_Seconds;
-		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
-	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	/// <summary>
 	/// Part of the engine stand-in: the engine's own frame driver. The host calls Step() once per frame
@@ -319,11 +310,9 @@ namespace UnityEngine
 		{
 			object w = c.Waiting;
 			if (w == null) return false;
-			if (w is WaitForSeconds) return Time.s_time + 1e-5f < c.WaitUntil;
 			if (w is Coroutine inner) return !inner.Done;
 			if (w is WWW www) return !www.isDone;
 			if (w is AsyncOperation op) return !op.isDone;
-			if (w is CustomYieldInstruction cy) return cy.keepWaiting;
 			return false;
 		}
 		private static void RunCoroutines()
@@ -351,20 +340,10 @@ namespace UnityEngine
 				object y = top.Current;
 				if (y is IEnumerator nested) { c.Stack.Push(nested); continue; }
 				c.Waiting = y;
-				if (y is WaitForSeconds ws) c.WaitUntil = Time.s_time + ws.m_Seconds;
 				return;
 			}
 			c.Done = true;
 			s_coroutines.Remove(c);
 		}
-	}
-
-	/// <summary>A yield instruction that waits while keepWaiting is true.</summary>
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public void Reset() { }
 	}
 }

@@ -14,10 +14,6 @@ namespace UnityEngine
 		public int advance;
 		public int minX, maxX, minY, maxY;
 		public Vector2 uvTopLeft, uvTopRight, uvBottomLeft, uvBottomRight;
-		public int glyphWidth { get { return maxX - minX; } }
-		public int glyphHeight { get { return maxY - minY; } }
-		public int bearing { get { return minX; } }
-		public float width { get { return advance; } }
 	}
 
 	/// <summary>
@@ -34,20 +30,14 @@ namespace UnityEngine
 		private int m_penX, m_penY, m_rowHeight;
 
 		public Material material { get; set; }
-		public string[] fontNames { get; set; } = new string[0];
 		public int fontSize { get; set; }
-		public bool dynamic { get { return true; } }
-		public int lineHeight { get { return fontSize; } }
 		public static event Action<Font> textureRebuilt;
-
-		public Font() : this("") { }
 		public Font(string name)
 		{
 			this.name = name ?? "";
 			m_atlas = new Texture2D(ATLAS_START, ATLAS_START, TextureFormat.Alpha8, false) { name = "Font Texture" };
 			material = new Material(Shader.Find("GUI/Text Shader")) { mainTexture = m_atlas, name = "Font Material" };
 		}
-		public static Font CreateDynamicFontFromOSFont(string fontname, int size) { return new Font(fontname) { fontSize = size }; }
 
 		private static long Key(char c, int size, FontStyle style) { return ((long)c << 32) | ((long)(size & 0xFFFFFF) << 8) | (long)style; }
 		private static bool IsFullWidth(char c)
@@ -55,10 +45,6 @@ namespace UnityEngine
 			return (c >= 0x1100 && c <= 0x115F) || (c >= 0x2E80 && c <= 0xA4CF) || (c >= 0xAC00 && c <= 0xD7A3)
 				|| (c >= 0xF900 && c <= 0xFAFF) || (c >= 0xFE30 && c <= 0xFE4F) || (c >= 0xFF00 && c <= 0xFF60) || (c >= 0xFFE0 && c <= 0xFFE6);
 		}
-
-		public bool HasCharacter(char c) { return c >= ' '; }
-
-		public void RequestCharactersInTexture(string characters) { RequestCharactersInTexture(characters, fontSize, FontStyle.Normal); }
 		public void RequestCharactersInTexture(string characters, int size) { RequestCharactersInTexture(characters, size, FontStyle.Normal); }
 		public void RequestCharactersInTexture(string characters, int size, FontStyle style)
 		{
@@ -119,14 +105,10 @@ namespace UnityEngine
 				m_rowHeight = Math.Max(m_rowHeight, h);
 			}
 		}
-
-		public bool GetCharacterInfo(char ch, out CharacterInfo info) { return GetCharacterInfo(ch, out info, fontSize, FontStyle.Normal); }
-		public bool GetCharacterInfo(char ch, out CharacterInfo info, int size) { return GetCharacterInfo(ch, out info, size, FontStyle.Normal); }
 		public bool GetCharacterInfo(char ch, out CharacterInfo info, int size, FontStyle style)
 		{
 			if (size <= 0) size = fontSize > 0 ? fontSize : 16;
 			return m_glyphs.TryGetValue(Key(ch, size, style), out info);
 		}
-		public CharacterInfo[] characterInfo { get { return new List<CharacterInfo>(m_glyphs.Values).ToArray(); } }
 	}
 }

@@ -9,8 +9,6 @@ namespace UnityEngine
 
 	public class GUIStyleState
 	{
-		public Texture2D background { get; set; }
-		public Color textColor { get; set; } = Color.black;
 	}
 
 	public class GUIStyle
@@ -46,24 +44,13 @@ namespace UnityEngine
 			border = new RectOffset(other.border.left, other.border.right, other.border.top, other.border.bottom);
 			normal = other.normal; hover = other.hover; active = other.active; focused = other.focused;
 		}
-		public static GUIStyle none { get { return new GUIStyle(); } }
 		/// <summary>A style of the current skin by name.</summary>
 		public static implicit operator GUIStyle(string str) { return GUI.skin.GetStyle(str); }
-		public Vector2 CalcSize(GUIContent content)
-		{
-			int size = fontSize > 0 ? fontSize : 12;
-			string t = content != null ? content.text ?? "" : "";
-			return new Vector2(t.Length * size * 0.5f + padding.horizontal, size + padding.vertical);
-		}
 	}
 
 	public class GUISkin : ScriptableObject
 	{
 		private readonly Dictionary<string, GUIStyle> m_styles = new Dictionary<string, GUIStyle>(StringComparer.OrdinalIgnoreCase);
-		public Font font { get; set; }
-		public GUIStyle box { get { return GetStyle("box"); } }
-		public GUIStyle button { get { return GetStyle("button"); } }
-		public GUIStyle label { get { return GetStyle("label"); } }
 		public GUIStyle GetStyle(string styleName)
 		{
 			GUIStyle s;
@@ -75,19 +62,13 @@ namespace UnityEngine
 	public class ScriptableObject : Object
 	{
 		public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
-		public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
 	}
 
 	public class GUIContent
 	{
 		public string text { get; set; } = "";
 		public Texture image { get; set; }
-		public string tooltip { get; set; } = "";
-		public GUIContent() { }
 		public GUIContent(string text) { this.text = text; }
-		public GUIContent(Texture image) { this.image = image; }
-		public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
-		public static GUIContent none { get { return new GUIContent(""); } }
 	}
 
 	public sealed class GUILayoutOption
@@ -101,11 +82,7 @@ namespace UnityEngine
 	{
 		private static GUISkin s_skin;
 		public static GUISkin skin { get { return s_skin ?? (s_skin = ScriptableObject.CreateInstance<GUISkin>()); } set { s_skin = value; } }
-		public static Color color { get; set; } = Color.white;
-		public static Color backgroundColor { get; set; } = Color.white;
-		public static Color contentColor { get; set; } = Color.white;
 		public static bool enabled { get; set; } = true;
-		public static int depth { get; set; }
 		public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 
 		/// <summary>GUI coordinates run from the top left; the mouse from the bottom left.</summary>
@@ -116,21 +93,9 @@ namespace UnityEngine
 			Vector3 p = matrix.inverse.MultiplyPoint(new Vector3(m.x, Screen.height - m.y, 0f));
 			return position.Contains(new Vector2(p.x, p.y));
 		}
-
-		public static void Label(Rect position, string text) { }
-		public static void Label(Rect position, string text, GUIStyle style) { }
-		public static void Label(Rect position, GUIContent content) { }
 		public static void Box(Rect position, string text) { }
-		public static void Box(Rect position, string text, GUIStyle style) { }
-		public static void Box(Rect position, GUIContent content) { }
 		public static bool Button(Rect position, string text) { return Clicked(position); }
-		public static bool Button(Rect position, string text, GUIStyle style) { return Clicked(position); }
-		public static bool Button(Rect position, GUIContent content) { return Clicked(position); }
-		public static bool Button(Rect position, Texture image) { return Clicked(position); }
 		public static void DrawTexture(Rect position, Texture image) { }
-		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { }
-		public static string TextField(Rect position, string text) { return text; }
-		public static bool Toggle(Rect position, bool value, string text) { return Clicked(position) ? !value : value; }
 	}
 
 	public enum ScaleMode { StretchToFill = 0, ScaleAndCrop = 1, ScaleToFit = 2 }
@@ -155,8 +120,6 @@ namespace UnityEngine
 
 		public static GUILayoutOption Width(float width) { return new GUILayoutOption("w", width); }
 		public static GUILayoutOption Height(float height) { return new GUILayoutOption("h", height); }
-		public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption("xw", expand ? 1 : 0); }
-		public static GUILayoutOption ExpandHeight(bool expand) { return new GUILayoutOption("xh", expand ? 1 : 0); }
 
 		public static void BeginArea(Rect screenRect) { s_areas.Push(new Area { rect = screenRect }); }
 		public static void EndArea() { if (s_areas.Count > 0) s_areas.Pop(); }
@@ -168,17 +131,6 @@ namespace UnityEngine
 			return scrollPosition;
 		}
 		public static void EndScrollView() { EndArea(); }
-		public static void BeginHorizontal(params GUILayoutOption[] options) { }
-		public static void EndHorizontal() { }
-		public static void BeginVertical(params GUILayoutOption[] options) { }
-		public static void EndVertical() { }
-		public static void Space(float pixels) { Current.y += pixels; }
-		public static void FlexibleSpace() { }
-		public static void Label(string text, params GUILayoutOption[] options) { Next(LINE, options); }
-		public static void Box(string text, params GUILayoutOption[] options) { Next(LINE, options); }
-		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Clicked(Next(LINE, options)); }
-		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Clicked(Next(LINE, options)); }
-		public static string TextField(string text, params GUILayoutOption[] options) { Next(LINE, options); return text; }
 		/// <summary>A grid of buttons, xCount per row; the index of the one clicked this frame, else selected.</summary>
 		public static int SelectionGrid(int selected, string[] texts, int xCount, GUIStyle style, params GUILayoutOption[] options)
 		{
@@ -190,6 +142,5 @@ namespace UnityEngine
 				if (GUI.Clicked(new Rect(r.x + (i % xCount) * cellW, r.y + (i / xCount) * lineHeight, cellW, lineHeight))) return i;
 			return selected;
 		}
-		public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options) { return SelectionGrid(selected, texts, xCount, null, options); }
 	}
 }

@@ -19,11 +19,7 @@ namespace UnityEngine
 		protected int m_width, m_height;
 		public virtual int width { get { return m_width; } set { m_width = value; } }
 		public virtual int height { get { return m_height; } set { m_height = value; } }
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
 		public TextureWrapMode wrapMode { get; set; } = TextureWrapMode.Repeat;
-		public int anisoLevel { get; set; } = 1;
-		public float mipMapBias { get; set; }
-		public Vector2 texelSize { get { return new Vector2(m_width == 0 ? 0f : 1f / m_width, m_height == 0 ? 0f : 1f / m_height); } }
 	}
 
 	/// <summary>A texture of width x height pixels (kept as Color32, blank unless set); LoadImage reads the size from PNG/JPEG headers.</summary>
@@ -31,7 +27,6 @@ namespace UnityEngine
 	{
 		private Color32[] m_pixels;
 		public TextureFormat format { get; private set; }
-		public int mipmapCount { get; private set; } = 1;
 
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
@@ -40,27 +35,17 @@ namespace UnityEngine
 			this.format = format;
 			m_pixels = new Color32[m_width * m_height];
 		}
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear) : this(width, height, format, mipmap) { }
 
 		public override int width { get { return m_width; } set { } }
 		public override int height { get { return m_height; } set { } }
 
 		public bool Resize(int width, int height) { m_width = width; m_height = height; m_pixels = new Color32[width * height]; return true; }
-		public bool Resize(int width, int height, TextureFormat format, bool hasMipMap) { this.format = format; return Resize(width, height); }
-
-		public Color GetPixel(int x, int y) { return Inside(x, y) ? (Color)m_pixels[y * m_width + x] : Color.clear; }
 		public void SetPixel(int x, int y, Color color) { if (Inside(x, y)) m_pixels[y * m_width + x] = color; }
 		private bool Inside(int x, int y) { return x >= 0 && y >= 0 && x < m_width && y < m_height; }
 		public Color32[] GetPixels32() { return (Color32[])m_pixels.Clone(); }
-		public Color32[] GetPixels32(int miplevel) { return GetPixels32(); }
-		public Color[] GetPixels() { return m_pixels.Select(c => (Color)c).ToArray(); }
 		public void SetPixels32(Color32[] colors) { if (colors.Length < m_pixels.Length) throw new ArgumentException("Array size must be at least width*height"); Array.Copy(colors, m_pixels, m_pixels.Length); }
-		public void SetPixels32(Color32[] colors, int miplevel) { SetPixels32(colors); }
-		public void SetPixels(Color[] colors) { SetPixels32(colors.Select(c => (Color32)c).ToArray()); }
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-		public void Compress(bool highQuality) { }
 
 		/// <summary>Copies the pixels of RenderTexture.active; with no renderer they are blank.</summary>
 		public void ReadPixels(Rect source, int destX, int destY) { ReadPixels(source, destX, destY, false); }
@@ -80,8 +65,6 @@ namespace UnityEngine
 			format = TextureFormat.ARGB32;
 			return true;
 		}
-		public bool LoadImage(byte[] data, bool markNonReadable) { return LoadImage(data); }
-		public byte[] EncodeToPNG() { return PngWriter.Encode(m_width, m_height, m_pixels); }
 
 		internal static bool ImageSize(byte[] d, out int w, out int h)
 		{
@@ -113,9 +96,6 @@ namespace UnityEngine
 			}
 			return false;
 		}
-
-		public static Texture2D whiteTexture { get { Texture2D t = new Texture2D(4, 4); t.SetPixels32(Enumerable.Repeat(new Color32(255, 255, 255, 255), 16).ToArray()); return t; } }
-		public static Texture2D blackTexture { get { Texture2D t = new Texture2D(4, 4); t.SetPixels32(Enumerable.Repeat(new Color32(0, 0, 0, 255), 16).ToArray()); return t; } }
 	}
 
 	/// <summary>Writes uncompressed (stored-deflate) PNG files.</summary>
@@ -171,13 +151,6 @@ namespace UnityEngine
 		public RenderTextureFormat format { get; set; }
 		public int depth { get; set; }
 		public RenderTexture(int width, int height, int depth) { m_width = width; m_height = height; this.depth = depth; }
-		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { this.format = format; }
-		public bool Create() { return true; }
-		public void Release() { }
-		public bool IsCreated() { return true; }
-		public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
-		public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
-		public static void ReleaseTemporary(RenderTexture temp) { }
 	}
 
 	/// <summary>A shader by name. Global values set here are kept and can be read back.</summary>
@@ -196,15 +169,8 @@ namespace UnityEngine
 			if (!s_shaders.TryGetValue(name, out s)) s_shaders[name] = s = new Shader(name);
 			return s;
 		}
-		public bool isSupported { get { return true; } }
-		public int renderQueue { get; set; } = 2000;
-		public static int PropertyToID(string name) { return name.GetHashCode(); }
 		public static void SetGlobalFloat(string propertyName, float value) { s_floats[propertyName] = value; }
 		public static void SetGlobalVector(string propertyName, Vector4 vec) { s_vectors[propertyName] = vec; }
-		public static void SetGlobalColor(string propertyName, Color color) { s_colors[propertyName] = color; }
-		public static float GetGlobalFloat(string propertyName) { float v; return s_floats.TryGetValue(propertyName, out v) ? v : 0f; }
-		public static Vector4 GetGlobalVector(string propertyName) { Vector4 v; return s_vectors.TryGetValue(propertyName, out v) ? v : Vector4.zero; }
-		public static Color GetGlobalColor(string propertyName) { Color v; return s_colors.TryGetValue(propertyName, out v) ? v : Color.clear; }
 	}
 
 	/// <summary>A shader and its property values.</summary>
@@ -217,34 +183,20 @@ namespace UnityEngine
 			shader = source.shader; name = source.name; renderQueue = source.renderQueue;
 			m_props = new Dictionary<string, object>(source.m_props);
 		}
-		public Material(string contents) { name = contents ?? ""; }
 
 		public Shader shader { get; set; }
 		public int renderQueue { get; set; } = -1;
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { object v; return m_props.TryGetValue("_MainTex_ST", out v) ? (Vector2)v : Vector2.one; } set { m_props["_MainTex_ST"] = value; } }
 		public string[] shaderKeywords { get; set; } = new string[0];
 
 		private T Get<T>(string key, T fallback) { object v; return m_props.TryGetValue(key, out v) && v is T t ? t : fallback; }
-		public bool HasProperty(string propertyName) { return m_props.ContainsKey(propertyName); }
 		public void SetColor(string propertyName, Color c) { m_props[propertyName] = c; }
 		public Color GetColor(string propertyName) { return Get(propertyName, Color.white); }
-		public void SetFloat(string propertyName, float value) { m_props[propertyName] = value; }
-		public float GetFloat(string propertyName) { return Get(propertyName, 0f); }
-		public void SetInt(string propertyName, int value) { m_props[propertyName] = (float)value; }
-		public int GetInt(string propertyName) { return (int)Get(propertyName, 0f); }
-		public void SetVector(string propertyName, Vector4 v) { m_props[propertyName] = v; }
-		public Vector4 GetVector(string propertyName) { return Get(propertyName, Vector4.zero); }
 		public void SetTexture(string propertyName, Texture t) { m_props[propertyName] = t; }
 		public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
 		public void SetTextureOffset(string propertyName, Vector2 offset) { m_props[propertyName + "_Offset"] = offset; }
 		public Vector2 GetTextureOffset(string propertyName) { return Get(propertyName + "_Offset", Vector2.zero); }
-		public void SetMatrix(string propertyName, Matrix4x4 m) { m_props[propertyName] = m; }
-		public void EnableKeyword(string keyword) { if (!shaderKeywords.Contains(keyword)) shaderKeywords = shaderKeywords.Concat(new[] { keyword }).ToArray(); }
-		public void DisableKeyword(string keyword) { shaderKeywords = shaderKeywords.Where(k => k != keyword).ToArray(); }
-		public void CopyPropertiesFromMaterial(Material mat) { m_props = new Dictionary<string, object>(mat.m_props); }
 
 		internal override Object ShallowClone()
 		{
@@ -263,15 +215,12 @@ namespace UnityEngine
 		public Mesh() { }
 
 		public Vector3[] vertices { get { return (Vector3[])m_vertices.Clone(); } set { m_vertices = (Vector3[])(value ?? new Vector3[0]).Clone(); RecalculateBounds(); } }
-		public int vertexCount { get { return m_vertices.Length; } }
 		public Vector3[] normals { get; set; } = new Vector3[0];
-		public Vector4[] tangents { get; set; } = new Vector4[0];
 		public Vector2[] uv { get; set; } = new Vector2[0];
 		public Vector2[] uv2 { get; set; } = new Vector2[0];
 		public Color[] colors { get; set; } = new Color[0];
 		public Color32[] colors32 { get; set; } = new Color32[0];
 		public Bounds bounds { get; set; }
-		public int[] triangles { get { return m_topologies[0] == MeshTopology.Triangles ? (int[])m_indices[0].Clone() : new int[0]; } set { SetIndices(value, MeshTopology.Triangles, 0); } }
 		public int subMeshCount
 		{
 			get { return m_indices.Count; }
@@ -288,9 +237,6 @@ namespace UnityEngine
 			m_topologies[submesh] = topology;
 		}
 		public int[] GetIndices(int submesh) { return (int[])m_indices[submesh].Clone(); }
-		public MeshTopology GetTopology(int submesh) { return m_topologies[submesh]; }
-		public int[] GetTriangles(int submesh) { return GetIndices(submesh); }
-		public void SetTriangles(int[] triangles, int submesh) { SetIndices(triangles, MeshTopology.Triangles, submesh); }
 		public void RecalculateBounds()
 		{
 			if (m_vertices.Length == 0) { bounds = new Bounds(); return; }
@@ -298,10 +244,6 @@ namespace UnityEngine
 			foreach (Vector3 v in m_vertices) b.Encapsulate(v);
 			bounds = b;
 		}
-		public void RecalculateNormals() { }
-		public void MarkDynamic() { }
-		public void Optimize() { }
-		public void Clear() { Clear(true); }
 		public void Clear(bool keepVertexLayout)
 		{
 			m_vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; uv2 = new Vector2[0]; colors = new Color[0]; colors32 = new Color32[0];
@@ -314,12 +256,6 @@ namespace UnityEngine
 	{
 		private Material[] m_materials = new Material[0];
 		public bool enabled { get; set; } = true;
-		public bool isVisible { get { return enabled && gameObject != null && gameObject.activeInHierarchy; } }
-		public int sortingOrder { get; set; }
-		public int sortingLayerID { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
-		public bool receiveShadows { get; set; }
-		public bool castShadows { get; set; }
 		public Material[] sharedMaterials { get { return (Material[])m_materials.Clone(); } set { m_materials = (Material[])(value ?? new Material[0]).Clone(); } }
 		public Material sharedMaterial { get { return m_materials.Length > 0 ? m_materials[0] : null; } set { if (m_materials.Length == 0) m_materials = new Material[1]; m_materials[0] = value; } }
 		/// <summary>This renderer's own copies of its materials, made at first access as the engine does.</summary>
@@ -333,24 +269,8 @@ namespace UnityEngine
 			set { m_materials = (Material[])(value ?? new Material[0]).Clone(); m_ownMaterials = true; }
 		}
 		private bool m_ownMaterials;
-		public Material material { get { Material[] m = materials; return m.Length > 0 ? m[0] : null; } set { sharedMaterial = value; m_ownMaterials = true; } }
-		public virtual Bounds bounds
-		{
-			get
-			{
-				MeshFilter f = GetComponent<MeshFilter>();
-				Bounds local = f != null && f.sharedMesh != null ? f.sharedMesh.bounds : new Bounds();
-				Matrix4x4 m = transform.localToWorldMatrix;
-				Bounds world = new Bounds(m.MultiplyPoint(local.min), Vector3.zero);
-				Vector3 a = local.min, b = local.max;
-				for (int i = 0; i < 8; i++)
-					world.Encapsulate(m.MultiplyPoint(new Vector3((i & 1) == 0 ? a.x : b.x, (i & 2) == 0 ? a.y : b.y, (i & 4) == 0 ? a.z : b.z)));
-				return world;
-			}
-		}
 	}
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh { get; set; } }
 
 	public class MeshFilter : Component
 	{
@@ -377,9 +297,7 @@ namespace UnityEngine
 		public Camera() { s_cameras.Add(this); }
 
 		public static Camera main { get { return s_cameras.FirstOrDefault(c => IsAlive(c) && c.isActiveAndEnabled && c.gameObject.tag == "MainCamera"); } }
-		public static Camera current { get { return main; } }
 		public static Camera[] allCameras { get { return s_cameras.Where(c => IsAlive(c) && c.isActiveAndEnabled).ToArray(); } }
-		public static int allCamerasCount { get { return allCameras.Length; } }
 
 		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 		public Color backgroundColor { get; set; } = new Color(0.192f, 0.302f, 0.475f, 0f);
@@ -392,10 +310,8 @@ namespace UnityEngine
 		public float farClipPlane { get; set; } = 1000f;
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 		public RenderTexture targetTexture { get; set; }
-		public bool useOcclusionCulling { get; set; } = true;
 		private float? m_aspect;
 		public float aspect { get { return m_aspect ?? (pixelHeight == 0 ? 1f : (float)pixelWidth / pixelHeight); } set { m_aspect = value; } }
-		public void ResetAspect() { m_aspect = null; }
 		public Rect pixelRect
 		{
 			get
@@ -450,19 +366,12 @@ namespace UnityEngine
 			Rect r = pixelRect;
 			return ViewportToWorldPoint(new Vector3(r.width == 0 ? 0 : (position.x - r.x) / r.width, r.height == 0 ? 0 : (position.y - r.y) / r.height, position.z));
 		}
-		public Vector3 ScreenToViewportPoint(Vector3 position) { Rect r = pixelRect; return new Vector3((position.x - r.x) / r.width, (position.y - r.y) / r.height, position.z); }
-		public Vector3 ViewportToScreenPoint(Vector3 position) { Rect r = pixelRect; return new Vector3(r.x + position.x * r.width, r.y + position.y * r.height, position.z); }
-
-		public void Render() { }
-		public void ResetProjectionMatrix() { }
 	}
 
 	public sealed class AnimationClip : Object
 	{
 		public float length { get; set; }
-		public float frameRate { get; set; } = 60f;
 		public WrapMode wrapMode { get; set; }
-		public bool legacy { get; set; } = true;
 	}
 
 	public sealed class AnimationState
@@ -473,12 +382,10 @@ namespace UnityEngine
 		public AnimationClip clip { get; internal set; }
 		public bool enabled { get; set; }
 		public float time { get; set; }
-		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
 		public float speed { get; set; } = 1f;
 		public float weight { get; set; }
 		public float length { get { return clip != null ? clip.length : 0f; } }
 		public WrapMode wrapMode { get; set; }
-		public int layer { get; set; }
 	}
 
 	/// <summary>Named clips and which of them play; a clip stops once its length has passed (unless it loops).</summary>
@@ -486,14 +393,10 @@ namespace UnityEngine
 	{
 		private readonly List<AnimationState> m_states = new List<AnimationState>();
 		public AnimationClip clip { get; set; }
-		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
-		public bool animatePhysics { get; set; }
 
 		public AnimationState this[string name] { get { return m_states.FirstOrDefault(s => s.name == name); } }
 		public IEnumerator GetEnumerator() { return m_states.ToList().GetEnumerator(); }
-		public int GetClipCount() { return m_states.Count; }
-		public AnimationClip GetClip(string name) { return this[name]?.clip; }
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			RemoveClip(newName);
@@ -510,7 +413,6 @@ namespace UnityEngine
 		}
 		public bool isPlaying { get { return m_states.Any(Running); } }
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && Running(s); }
-		public bool Play() { return clip != null ? Play(clip.name) : m_states.Count > 0 && Play(m_states[0].name); }
 		public bool Play(string animation)
 		{
 			AnimationState s = this[animation];
@@ -519,14 +421,10 @@ namespace UnityEngine
 			s.enabled = true; s.time = 0f; s.weight = 1f; s.m_startTime = Time.time;
 			return true;
 		}
-		public bool Play(string animation, PlayMode mode) { return Play(animation); }
-		public void CrossFade(string animation) { Play(animation); }
-		public void CrossFade(string animation, float fadeLength) { Play(animation); }
 		public void Stop() { foreach (AnimationState s in m_states) { s.enabled = false; s.time = 0f; } }
 		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0f; } }
 		public void Rewind() { foreach (AnimationState s in m_states) { s.time = 0f; s.m_startTime = Time.time; } }
 		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) { s.time = 0f; s.m_startTime = Time.time; } }
-		public void Sample() { }
 	}
 
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }

@@ -17,9 +17,6 @@ namespace UnityEngine
 		internal bool m_dontDestroyOnLoad;
 
 		public virtual string name { get { return m_name; } set { m_name = value ?? ""; } }
-		public HideFlags hideFlags { get; set; }
-
-		public int GetInstanceID() { return m_instanceId; }
 		public override int GetHashCode() { return m_instanceId; }
 		public override bool Equals(object other) { return other is Object o ? this == o : (other == null && !IsAlive(this)); }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
@@ -43,7 +40,6 @@ namespace UnityEngine
 			obj.DestroyNow();
 		}
 		public static void DestroyImmediate(Object obj) { if (IsAlive(obj)) obj.DestroyNow(); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
 
 		internal virtual void DestroyNow() { m_destroyed = true; }
 
@@ -54,18 +50,7 @@ namespace UnityEngine
 			if (go != null) go.transform.root.gameObject.m_dontDestroyOnLoad = true;
 			target.m_dontDestroyOnLoad = true;
 		}
-
-		public static Object Instantiate(Object original) { return CloneObject(original, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object o = CloneObject(original, null);
-			Transform t = (o as GameObject)?.transform ?? (o as Component)?.transform;
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return o;
-		}
-		public static Object Instantiate(Object original, Transform parent) { return CloneObject(original, parent); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)CloneObject(original, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)CloneObject(original, parent); }
 
 		private static Object CloneObject(Object original, Transform parent)
 		{
@@ -93,7 +78,6 @@ namespace UnityEngine
 		}
 
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> found = new List<Object>();
@@ -105,7 +89,6 @@ namespace UnityEngine
 			}
 			return found.ToArray();
 		}
-		public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
 	}
 
 	[Flags]
@@ -121,23 +104,8 @@ namespace UnityEngine
 		public GameObject gameObject { get { return m_gameObject; } }
 		public Transform transform { get { return m_gameObject?.transform; } }
 		public override string name { get { return m_gameObject != null ? m_gameObject.name : base.name; } set { if (m_gameObject != null) m_gameObject.name = value; else base.name = value; } }
-		public string tag { get { return m_gameObject.tag; } set { m_gameObject.tag = value; } }
-
-		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
 		public Component GetComponent(string type) { return m_gameObject.GetComponent(type); }
-		public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
-		public Component[] GetComponents(Type type) { return m_gameObject.GetComponents(type); }
-		public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_gameObject.GetComponentsInChildren<T>(includeInactive); }
-		public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
-		public bool CompareTag(string t) { return m_gameObject.CompareTag(t); }
-		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { m_gameObject.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object value) { m_gameObject.BroadcastMessage(methodName, value); }
 
 		internal override void DestroyNow()
 		{
@@ -169,14 +137,12 @@ namespace UnityEngine
 	/// <summary>Base of scripts: the frame loop calls Awake, Start, Update, LateUpdate (found by name) and runs its coroutines.</summary>
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout { get; set; } = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (routine == null) throw new NullReferenceException("routine is null");
 			return EngineLoop.StartCoroutine(this, routine, null);
 		}
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
 			MethodInfo m = EngineLoop.FindMethod(GetType(), methodName);
@@ -185,38 +151,17 @@ namespace UnityEngine
 			return r is IEnumerator e ? EngineLoop.StartCoroutine(this, e, methodName) : null;
 		}
 		public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutines(this, c => c.Root == routine); }
-		public void StopCoroutine(Coroutine routine) { EngineLoop.StopCoroutines(this, c => c == routine); }
-		public void StopCoroutine(string methodName) { EngineLoop.StopCoroutines(this, c => c.MethodName == methodName); }
-		public void StopAllCoroutines() { EngineLoop.StopCoroutines(this, c => true); }
-
-		public void Invoke(string methodName, float time) { EngineLoop.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { EngineLoop.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { EngineLoop.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { EngineLoop.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return EngineLoop.IsInvoking(this, methodName); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	/// <summary>Marks a private field as serialized (no effect here).</summary>
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
 
-	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property | AttributeTargets.Method | AttributeTargets.Class)]
-	public sealed class HideInInspector : Attribute { }
-
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
 		public Type m_Type0;
-		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
 	}
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class ExecuteInEditMode : Attribute { }
 
 	/// <summary>A scene object: a name, a tag, an active flag, a Transform and components.</summary>
 	public sealed class GameObject : Object
@@ -228,9 +173,6 @@ namespace UnityEngine
 
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
-		public bool isStatic { get; set; }
-
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, null) { }
 		public GameObject(string name, params Type[] components)
 		{
@@ -241,11 +183,7 @@ namespace UnityEngine
 			s_all.Add(this);
 			if (components != null) foreach (Type t in components) AddComponent(t);
 		}
-
-		public GameObject gameObject { get { return this; } }
 		public Transform transform { get { return m_transform; } }
-		public bool activeSelf { get { return m_activeSelf; } }
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		public bool activeInHierarchy
 		{
 			get
@@ -280,11 +218,6 @@ namespace UnityEngine
 			return c;
 		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		public Component AddComponent(string className)
-		{
-			Type t = EngineLoop.FindType(className);
-			return t == null ? null : AddComponent(t);
-		}
 
 		public Component GetComponent(Type type)
 		{
@@ -310,7 +243,6 @@ namespace UnityEngine
 		public Component[] GetComponents(Type type) { return m_components.Where(c => IsAlive(c) && type.IsInstanceOfType(c)).ToArray(); }
 		public T[] GetComponents<T>() { return m_components.Where(c => IsAlive(c)).OfType<T>().ToArray(); }
 		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>(false).FirstOrDefault(); }
-		public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault(); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
@@ -384,7 +316,6 @@ namespace UnityEngine
 			foreach (GameObject go in s_all) if (IsAlive(go) && go.name == name && go.activeInHierarchy) return go;
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return s_all.Where(g => IsAlive(g) && g.activeInHierarchy && g.tag == tag).ToArray(); }
 

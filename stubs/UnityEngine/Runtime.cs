@@ -9,9 +9,7 @@ namespace UnityEngine
 	/// <summary>Writes log lines to the standard error stream with their level.</summary>
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
 		public static bool logEnabled = true;
-		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
 		private static void Write(LogType type, object message)
 		{
@@ -19,19 +17,11 @@ namespace UnityEngine
 			Console.Error.WriteLine("[" + type + "] " + (message ?? "Null"));
 		}
 		public static void Log(object message) { Write(LogType.Log, message); }
-		public static void Log(object message, Object context) { Write(LogType.Log, message); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message); }
-		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
 		public static void LogError(object message) { Write(LogType.Error, message); }
-		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
 		public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
-		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
-		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
-		public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
 		/// <summary>Pauses the editor; outside the editor it does nothing.</summary>
 		public static void Break() { }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}
 
 	/// <summary>Frame time, advanced by EngineLoop.Step.</summary>
@@ -41,29 +31,17 @@ namespace UnityEngine
 		internal static int s_frameCount;
 		public static float time { get { return s_time; } }
 		public static float deltaTime { get { return s_deltaTime; } }
-		public static float unscaledTime { get { return s_unscaledTime; } }
-		public static float unscaledDeltaTime { get { return s_frameCount == 0 ? 0f : EngineLoop.FrameTime; } }
 		public static float smoothDeltaTime { get { return s_deltaTime; } }
 		public static float realtimeSinceStartup { get { return s_realtime; } }
-		public static float timeSinceLevelLoad { get { return s_time - s_levelLoadTime; } }
 		public static int frameCount { get { return s_frameCount; } }
 		public static float timeScale { get; set; } = 1f;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float maximumDeltaTime { get; set; } = 0.3333333f;
-		public static int captureFramerate { get; set; }
 	}
 
 	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
 
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 rawPosition { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
-		public TouchPhase phase { get; set; }
 	}
 
 	/// <summary>Input state of the current frame, set through EngineLoop.</summary>
@@ -83,14 +61,9 @@ namespace UnityEngine
 		public static int touchCount { get { return s_touches.Length; } }
 		public static Touch[] touches { get { return (Touch[])s_touches.Clone(); } }
 		public static Touch GetTouch(int index) { return s_touches[index]; }
-		public static bool multiTouchEnabled { get; set; } = true;
-		public static bool touchSupported { get { return true; } }
 
 		public static bool GetKey(KeyCode key) { return s_keysHeld.Contains(key) || s_keysDown.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return s_keysDown.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_keysUp.Contains(key); }
-		public static bool anyKey { get { return s_keysHeld.Count > 0 || s_keysDown.Count > 0 || s_mouseHeld[0] || s_mouseHeld[1] || s_mouseHeld[2]; } }
-		public static bool anyKeyDown { get { return s_keysDown.Count > 0 || s_mouseDown[0] || s_mouseDown[1] || s_mouseDown[2]; } }
 
 		/// <summary>A named axis ("Mouse ScrollWheel", "Horizontal", ...), as set through EngineLoop.SetAxis; 0 when unset.</summary>
 		public static float GetAxis(string axisName)
@@ -98,7 +71,6 @@ namespace UnityEngine
 			float v;
 			return s_axes.TryGetValue(axisName, out v) ? v : 0f;
 		}
-		public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
 	}
 
 	public enum KeyCode
@@ -144,15 +116,6 @@ namespace UnityEngine
 		public static bool autorotateToPortraitUpsideDown { get; set; } = true;
 		public static bool autorotateToLandscapeLeft { get; set; } = true;
 		public static bool autorotateToLandscapeRight { get; set; } = true;
-		public static int sleepTimeout { get; set; } = -2;
-		public static Resolution currentResolution { get { return new Resolution { width = s_width, height = s_height, refreshRate = 60 }; } }
-		public static void SetResolution(int w, int h, bool full) { s_width = w; s_height = h; fullScreen = full; }
-	}
-
-	public static class SleepTimeout
-	{
-		public const int NeverSleep = -1;
-		public const int SystemSetting = -2;
 	}
 
 	public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
@@ -161,7 +124,6 @@ namespace UnityEngine
 	public static class Cursor
 	{
 		public static bool visible { get; set; } = true;
-		public static CursorLockMode lockState { get; set; }
 	}
 
 	public enum TouchScreenKeyboardType { Default = 0, ASCIICapable = 1, NumbersAndPunctuation = 2, URL = 3, NumberPad = 4, PhonePad = 5, NamePhonePad = 6, EmailAddress = 7 }
@@ -177,18 +139,8 @@ namespace UnityEngine
 		public bool done { get; internal set; }
 		public bool wasCanceled { get; internal set; }
 		public TouchScreenKeyboardType type { get; private set; }
-		public static bool hideInput { get; set; }
-		public static bool isSupported { get { return true; } }
-		public static bool visible { get { return s_open != null && s_open.active; } }
 
 		private TouchScreenKeyboard(string text, TouchScreenKeyboardType type) { m_text = text ?? ""; this.type = type; active = true; }
-
-		public static TouchScreenKeyboard Open(string text) { return Open(text, TouchScreenKeyboardType.Default, true, false, false, false, ""); }
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType) { return Open(text, keyboardType, true, false, false, false, ""); }
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection) { return Open(text, keyboardType, autocorrection, false, false, false, ""); }
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline) { return Open(text, keyboardType, autocorrection, multiline, false, false, ""); }
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure) { return Open(text, keyboardType, autocorrection, multiline, secure, false, ""); }
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure, bool alert) { return Open(text, keyboardType, autocorrection, multiline, secure, alert, ""); }
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure, bool alert, string textPlaceholder)
 		{
 			if (s_open != null) s_open.active = false;

@@ -28,7 +28,6 @@ namespace UnityEngine
 		private bool m_disposed;
 
 		public WWW(string url) : this(url, null, (Dictionary<string, string>)null) { }
-		public WWW(string url, WWWForm form) : this(url, form != null ? form.data : null, form != null ? form.headers : null) { }
 		public WWW(string url, byte[] postData) : this(url, postData, (Dictionary<string, string>)null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
@@ -45,9 +44,6 @@ namespace UnityEngine
 			m_thread = new Thread(() => Run(null, null)) { IsBackground = true, Name = "WWW " + url };
 			m_thread.Start();
 		}
-
-		/// <summary>Reads from the download cache (Caching) when this version is there, else downloads and stores it.</summary>
-		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url, version); }
 		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return new WWW(url, version); }
 
 		private void Run(byte[] postData, Dictionary<string, string> headers)
@@ -128,15 +124,11 @@ namespace UnityEngine
 		}
 
 		private void Wait() { m_finished.WaitOne(); }
-
-		public string url { get { return m_url; } }
 		public bool isDone { get { Wait(); return true; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public float uploadProgress { get { return isDone ? 1f : 0f; } }
 		public int bytesDownloaded { get { Wait(); return m_bytes.Length; } }
 		public string error { get { Wait(); return m_error; } }
 		public byte[] bytes { get { Wait(); return m_bytes; } }
-		public int size { get { return bytes.Length; } }
 		public string text
 		{
 			get
@@ -157,8 +149,6 @@ namespace UnityEngine
 				return t;
 			}
 		}
-		public Texture2D textureNonReadable { get { return texture; } }
-		public void LoadImageIntoTexture(Texture2D tex) { if (!tex.LoadImage(bytes)) tex.Resize(8, 8); }
 		/// <summary>The data as an asset bundle; null when the download failed.</summary>
 		public AssetBundle assetBundle
 		{
@@ -169,7 +159,6 @@ namespace UnityEngine
 				return m_assetBundle;
 			}
 		}
-		public AudioClip audioClip { get { return new AudioClip { name = Path.GetFileNameWithoutExtension(m_url) }; } }
 
 		public void Dispose() { m_disposed = true; }
 
@@ -211,8 +200,6 @@ namespace UnityEngine
 		private readonly string m_boundary = "----GameFormBoundary" + Guid.NewGuid().ToString("N");
 
 		public void AddField(string fieldName, string value) { m_fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-		public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, "file.dat", "application/octet-stream"); }
 		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) { m_binary.Add(Tuple.Create(fieldName, contents, fileName, mimeType)); }
 
 		public Dictionary<string, string> headers
@@ -255,7 +242,6 @@ namespace UnityEngine
 		private readonly List<KeyValuePair<string, Object>> m_assets = new List<KeyValuePair<string, Object>>();
 		public byte[] bytes { get; private set; }
 		public Object mainAsset { get; set; }
-		public bool isStreamedSceneAssetBundle { get { return false; } }
 
 		internal static AssetBundle FromBytes(byte[] data, string name)
 		{
@@ -265,10 +251,7 @@ namespace UnityEngine
 			else foreach (var e in entries) b.AddAsset(e.Key, Resources.MakeAsset(e.Key, e.Value, null));
 			return b;
 		}
-		public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return FromBytes(binary, null); }
-		public static AssetBundle LoadFromMemory(byte[] binary) { return FromBytes(binary, null); }
 		public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? FromBytes(File.ReadAllBytes(path), path) : null; }
-		public static AssetBundle CreateFromFile(string path) { return LoadFromFile(path); }
 
 		public void AddAsset(string assetName, Object asset)
 		{
@@ -285,8 +268,6 @@ namespace UnityEngine
 				|| string.Equals(Path.GetFileName(path), name, StringComparison.OrdinalIgnoreCase)
 				|| string.Equals(Path.GetFileNameWithoutExtension(path), name, StringComparison.OrdinalIgnoreCase);
 		}
-		public bool Contains(string assetName) { return LoadAsset(assetName) != null; }
-		public string[] GetAllAssetNames() { return m_assets.Select(a => a.Key.ToLowerInvariant()).ToArray(); }
 		public Object LoadAsset(string assetName) { return LoadAsset(assetName, typeof(Object)); }
 		public Object LoadAsset(string assetName, Type type)
 		{
@@ -295,10 +276,7 @@ namespace UnityEngine
 			return null;
 		}
 		public T LoadAsset<T>(string assetName) where T : Object { return LoadAsset(assetName, typeof(T)) as T; }
-		public Object Load(string assetName) { return LoadAsset(assetName); }
-		public Object Load(string assetName, Type type) { return LoadAsset(assetName, type); }
 		public Object[] LoadAllAssets() { return m_assets.Select(a => a.Value).ToArray(); }
-		public Object[] LoadAll() { return LoadAllAssets(); }
 		public void Unload(bool unloadAllLoadedObjects)
 		{
 			if (unloadAllLoadedObjects) foreach (var a in m_assets) Destroy(a.Value);
@@ -355,8 +333,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		private readonly byte[] m_bytes;
-		public TextAsset() { m_bytes = new byte[0]; }
-		public TextAsset(string text) { m_bytes = Encoding.UTF8.GetBytes(text ?? ""); }
 		internal TextAsset(byte[] data, string name) { m_bytes = data ?? new byte[0]; this.name = name; }
 		public byte[] bytes { get { return (byte[])m_bytes.Clone(); } }
 		public string text
@@ -372,10 +348,6 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
-		public float length { get; set; }
-		public int samples { get; set; }
-		public int channels { get; set; } = 1;
-		public int frequency { get; set; } = 44100;
 	}
 
 	/// <summary>
@@ -436,7 +408,6 @@ namespace UnityEngine
 			return o != null && systemTypeInstance.IsInstanceOfType(o) ? o : null;
 		}
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
 		public static Object[] LoadAll(string path, Type systemTypeInstance)
 		{
 			string dir = Path.Combine(Folder, path ?? "");
@@ -444,7 +415,6 @@ namespace UnityEngine
 			return Directory.GetFiles(dir).Where(f => !f.EndsWith(".meta")).OrderBy(f => f, StringComparer.Ordinal)
 				.Select(f => LoadFile(f, systemTypeInstance == typeof(Object) ? null : systemTypeInstance)).Where(o => o != null).ToArray();
 		}
-		public static void UnloadAsset(Object assetToUnload) { }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(null); }
 	}
 }

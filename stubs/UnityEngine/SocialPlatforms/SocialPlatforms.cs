@@ -3,13 +3,7 @@ using System;
 
 namespace UnityEngine.SocialPlatforms
 {
-	public interface IUserProfile
-	{
-		string userName { get; }
-		string id { get; }
-	}
-
-	public interface ILocalUser : IUserProfile
+	public interface ILocalUser
 	{
 		bool authenticated { get; }
 	}
@@ -24,8 +18,6 @@ namespace UnityEngine.SocialPlatforms
 	/// <summary>The local user of the local platform: never signed in.</summary>
 	public class LocalUser : ILocalUser
 	{
-		public string userName { get { return ""; } }
-		public string id { get { return "0"; } }
 		public bool authenticated { get { return false; } }
 	}
 
