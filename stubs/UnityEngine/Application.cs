@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Application, PlayerPrefs, Caching, SystemInfo.
+// Stand-in for the Unity engine (UnityEngine): Application, AsyncOperation, PlayerPrefs, Caching.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -14,8 +14,6 @@ namespace UnityEngine
 
 	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 
-	public enum SystemLanguage { English = 10, Japanese = 22, Unknown = 42 }
-
 	/// <summary>
 	/// The running application: its folders, platform, level loading and quitting.
 	/// dataPath is GAME_DATA_PATH, else the 001_GooglePlayGames folder found upward from the current
@@ -27,8 +25,6 @@ namespace UnityEngine
 	{
 		private const string DATA_FOLDER = "001_GooglePlayGames";
 		private static string s_dataPath, s_persistentDataPath, s_temporaryCachePath;
-		internal static string s_loadedLevelName = "";
-		internal static int s_loadedLevel;
 
 		public static string dataPath
 		{
@@ -86,14 +82,8 @@ namespace UnityEngine
 		}
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static int targetFrameRate { get; set; } = -1;
-		public static string bundleIdentifier { get { return Environment.GetEnvironmentVariable("GAME_BUNDLE_ID") ?? ""; } }
-
-		public static string loadedLevelName { get { return s_loadedLevelName; } }
-		public static int loadedLevel { get { return s_loadedLevel; } }
 		/// <summary>Hands the scene to the frame loop (EngineLoop.PendingScene), which loads it between frames.</summary>
 		public static void LoadLevel(string name) { EngineLoop.PendingScene = name; }
-		public static void LoadLevel(int index) { EngineLoop.PendingScene = index.ToString(CultureInfo.InvariantCulture); }
-		public static AsyncOperation LoadLevelAsync(string name) { LoadLevel(name); return new AsyncOperation(() => EngineLoop.PendingScene != name); }
 
 		/// <summary>Asks the frame loop to stop (EngineLoop.QuitRequested).</summary>
 		public static void Quit() { EngineLoop.QuitRequested = true; }
@@ -190,10 +180,6 @@ namespace UnityEngine
 		internal static string Folder { get { string p = Path.Combine(Application.temporaryCachePath, "Caching"); Directory.CreateDirectory(p); return p; } }
 		public static bool ready { get { return true; } }
 		public static long maximumAvailableDiskSpace { get; set; } = 4L * 1024 * 1024 * 1024;
-		public static long spaceOccupied
-		{
-			get { long n = 0; foreach (string f in Directory.GetFiles(Folder)) n += new FileInfo(f).Length; return n; }
-		}
 		public static bool CleanCache()
 		{
 			foreach (string f in Directory.GetFiles(Folder)) File.Delete(f);

@@ -42,8 +42,6 @@ namespace UnityEngine
 		private static readonly Dictionary<MonoBehaviour, State> s_states = new Dictionary<MonoBehaviour, State>();
 		private static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
 		private static readonly List<KeyValuePair<Object, float>> s_pendingDestroy = new List<KeyValuePair<Object, float>>();
-		private sealed class Invocation { public MonoBehaviour Owner; public string Method; public float Time; public float Repeat; }
-		private static readonly List<Invocation> s_invokes = new List<Invocation>();
 		internal static readonly List<string> s_openedUrls = new List<string>();
 		private static readonly Dictionary<string, Type> s_typeCache = new Dictionary<string, Type>();
 
@@ -87,7 +85,6 @@ namespace UnityEngine
 			Time.s_frameCount++;
 			Time.s_deltaTime = FrameTime * Time.timeScale;
 			Time.s_time += Time.s_deltaTime;
-			Time.s_unscaledTime += FrameTime;
 			Time.s_realtime += FrameTime;
 
 			RunPendingDestroys();
@@ -100,7 +97,6 @@ namespace UnityEngine
 			}
 			foreach (MonoBehaviour b in s_behaviours.ToArray())
 				if (Runnable(b) && b.enabled && s_states[b].Update != null) Call(b, s_states[b].Update);
-			RunInvokes();
 			foreach (MonoBehaviour b in s_behaviours.ToArray())
 				if (Runnable(b) && b.enabled && s_states[b].LateUpdate != null) Call(b, s_states[b].LateUpdate);
 			RenderCameras();
@@ -128,14 +124,11 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Destroys every object not marked DontDestroyOnLoad, as loading a new scene does, and records the scene as loaded.</summary>
-		public static void UnloadScene(string newSceneName)
+		/// <summary>Destroys every object not marked DontDestroyOnLoad, as loading a new scene does.</summary>
+		public static void UnloadScene()
 		{
 			foreach (GameObject go in GameObject.s_all.ToArray())
 				if (Object.IsAlive(go) && go.transform.parent == null && !go.m_dontDestroyOnLoad) go.DestroyNow();
-			Application.s_loadedLevelName = newSceneName ?? "";
-			Application.s_loadedLevel++;
-			Time.s_levelLoadTime = Time.s_time;
 		}
 
 		/// <summary>Calls OnApplicationPause / OnApplicationQuit / other messages on every live behaviour.</summary>
@@ -233,7 +226,6 @@ namespace UnityEngine
 				if (s.Awoken) { MethodInfo m = FindMethod(b.GetType(), "OnDestroy"); if (m != null) Call(b, m); }
 			}
 			StopCoroutines(b, x => true);
-			CancelInvoke(b, null);
 			s_behaviours.Remove(b);
 			s_states.Remove(b);
 		}
@@ -269,26 +261,6 @@ namespace UnityEngine
 				if (kv.Value > Time.s_time) continue;
 				s_pendingDestroy.Remove(kv);
 				if (Object.IsAlive(kv.Key)) kv.Key.DestroyNow();
-			}
-		}
-
-		// ---- Invoke ----
-		internal static void AddInvoke(MonoBehaviour b, string method, float delay, float repeat)
-		{
-			s_invokes.Add(new Invocation { Owner = b, Method = method, Time = Time.s_time + delay, Repeat = repeat });
-		}
-		internal static void CancelInvoke(MonoBehaviour b, string method) { s_invokes.RemoveAll(i => i.Owner == (object)b && (method == null || i.Method == method)); }
-		internal static bool IsInvoking(MonoBehaviour b, string method) { return s_invokes.Any(i => i.Owner == (object)b && i.Method == method); }
-		private static void RunInvokes()
-		{
-			foreach (Invocation inv in s_invokes.ToArray())
-			{
-				if (inv.Time > Time.s_time + 1e-5f || !s_invokes.Contains(inv)) continue;
-				if (!Object.IsAlive(inv.Owner)) { s_invokes.Remove(inv); continue; }
-				if (!inv.Owner.isActiveAndEnabled && inv.Repeat < 0f) continue;
-				if (inv.Repeat >= 0f) inv.Time += Math.Max(inv.Repeat, FrameTime); else s_invokes.Remove(inv);
-				MethodInfo m = FindMethod(inv.Owner.GetType(), inv.Method);
-				if (m != null) Call(inv.Owner, m);
 			}
 		}
 

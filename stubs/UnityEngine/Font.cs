@@ -31,7 +31,6 @@ namespace UnityEngine
 
 		public Material material { get; set; }
 		public int fontSize { get; set; }
-		public static event Action<Font> textureRebuilt;
 		public Font(string name)
 		{
 			this.name = name ?? "";
@@ -81,7 +80,6 @@ namespace UnityEngine
 				m_penX += w + 1;
 				m_rowHeight = Math.Max(m_rowHeight, h);
 			}
-			if (rebuilt && textureRebuilt != null) textureRebuilt(this);
 		}
 
 		/// <summary>Places the glyphs again after the atlas grew, keeping their metrics.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): GUI, GUILayout, GUIStyle, GUIContent, TextAnchor (immediate-mode GUI).
+// Stand-in for the Unity engine (UnityEngine): GUI, GUILayout, GUIStyle, GUISkin, TextAnchor (immediate-mode GUI).
 // Nothing is drawn: buttons report a click when the frame's mouse press lies inside them.
 using System;
 using System.Collections.Generic;
@@ -7,42 +7,20 @@ namespace UnityEngine
 {
 	public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
 
-	public class GUIStyleState
-	{
-	}
-
+	/// <summary>How GUI items look: only what the callers set is kept.</summary>
 	public class GUIStyle
 	{
 		public string name { get; set; } = "";
-		public Font font { get; set; }
 		public int fontSize { get; set; }
-		public FontStyle fontStyle { get; set; }
 		public TextAnchor alignment { get; set; }
-		public bool wordWrap { get; set; }
-		public bool richText { get; set; }
-		public float fixedWidth { get; set; }
-		public float fixedHeight { get; set; }
-		public bool stretchWidth { get; set; } = true;
-		public bool stretchHeight { get; set; }
 		public RectOffset margin { get; set; } = new RectOffset();
-		public RectOffset padding { get; set; } = new RectOffset();
-		public RectOffset border { get; set; } = new RectOffset();
-		public GUIStyleState normal { get; set; } = new GUIStyleState();
-		public GUIStyleState hover { get; set; } = new GUIStyleState();
-		public GUIStyleState active { get; set; } = new GUIStyleState();
-		public GUIStyleState focused { get; set; } = new GUIStyleState();
 
 		public GUIStyle() { }
 		public GUIStyle(GUIStyle other)
 		{
 			if (other == null) return;
-			name = other.name; font = other.font; fontSize = other.fontSize; fontStyle = other.fontStyle; alignment = other.alignment;
-			wordWrap = other.wordWrap; richText = other.richText; fixedWidth = other.fixedWidth; fixedHeight = other.fixedHeight;
-			stretchWidth = other.stretchWidth; stretchHeight = other.stretchHeight;
+			name = other.name; fontSize = other.fontSize; alignment = other.alignment;
 			margin = new RectOffset(other.margin.left, other.margin.right, other.margin.top, other.margin.bottom);
-			padding = new RectOffset(other.padding.left, other.padding.right, other.padding.top, other.padding.bottom);
-			border = new RectOffset(other.border.left, other.border.right, other.border.top, other.border.bottom);
-			normal = other.normal; hover = other.hover; active = other.active; focused = other.focused;
 		}
 		/// <summary>A style of the current skin by name.</summary>
 		public static implicit operator GUIStyle(string str) { return GUI.skin.GetStyle(str); }
@@ -62,13 +40,6 @@ namespace UnityEngine
 	public class ScriptableObject : Object
 	{
 		public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
-	}
-
-	public class GUIContent
-	{
-		public string text { get; set; } = "";
-		public Texture image { get; set; }
-		public GUIContent(string text) { this.text = text; }
 	}
 
 	public sealed class GUILayoutOption
@@ -97,8 +68,6 @@ namespace UnityEngine
 		public static bool Button(Rect position, string text) { return Clicked(position); }
 		public static void DrawTexture(Rect position, Texture image) { }
 	}
-
-	public enum ScaleMode { StretchToFill = 0, ScaleAndCrop = 1, ScaleToFit = 2 }
 
 	/// <summary>Automatic layout: items stack downward inside the current area; nothing is drawn.</summary>
 	public static class GUILayout
@@ -135,7 +104,7 @@ namespace UnityEngine
 		public static int SelectionGrid(int selected, string[] texts, int xCount, GUIStyle style, params GUILayoutOption[] options)
 		{
 			int rows = (texts.Length + Math.Max(xCount, 1) - 1) / Math.Max(xCount, 1);
-			float lineHeight = style != null && style.fixedHeight > 0 ? style.fixedHeight : (style != null && style.fontSize > 0 ? style.fontSize + 8f : LINE);
+			float lineHeight = style != null && style.fontSize > 0 ? style.fontSize + 8f : LINE;
 			Rect r = Next(rows * lineHeight, options);
 			float cellW = r.width / Math.Max(xCount, 1);
 			for (int i = 0; i < texts.Length; i++)

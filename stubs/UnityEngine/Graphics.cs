@@ -98,59 +98,10 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Writes uncompressed (stored-deflate) PNG files.</summary>
-	internal static class PngWriter
-	{
-		public static byte[] Encode(int w, int h, Color32[] px)
-		{
-			var raw = new System.IO.MemoryStream();
-			for (int y = h - 1; y >= 0; y--)
-			{
-				raw.WriteByte(0);
-				for (int x = 0; x < w; x++) { Color32 c = px[y * w + x]; raw.WriteByte(c.r); raw.WriteByte(c.g); raw.WriteByte(c.b); raw.WriteByte(c.a); }
-			}
-			byte[] data = raw.ToArray();
-			var z = new System.IO.MemoryStream();
-			z.WriteByte(0x78); z.WriteByte(0x01);
-			int pos = 0;
-			do
-			{
-				int n = Math.Min(65535, data.Length - pos);
-				z.WriteByte((byte)(pos + n == data.Length ? 1 : 0));
-				z.WriteByte((byte)n); z.WriteByte((byte)(n >> 8)); z.WriteByte((byte)~n); z.WriteByte((byte)(~n >> 8));
-				z.Write(data, pos, n);
-				pos += n;
-			} while (pos < data.Length);
-			uint a = 1, b = 0;
-			foreach (byte v in data) { a = (a + v) % 65521; b = (b + a) % 65521; }
-			WriteBE(z, (b << 16) | a);
-			var png = new System.IO.MemoryStream();
-			png.Write(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A }, 0, 8);
-			var ihdr = new System.IO.MemoryStream();
-			WriteBE(ihdr, (uint)w); WriteBE(ihdr, (uint)h); ihdr.WriteByte(8); ihdr.WriteByte(6); ihdr.WriteByte(0); ihdr.WriteByte(0); ihdr.WriteByte(0);
-			Chunk(png, "IHDR", ihdr.ToArray());
-			Chunk(png, "IDAT", z.ToArray());
-			Chunk(png, "IEND", new byte[0]);
-			return png.ToArray();
-		}
-		private static void WriteBE(System.IO.Stream s, uint v) { s.WriteByte((byte)(v >> 24)); s.WriteByte((byte)(v >> 16)); s.WriteByte((byte)(v >> 8)); s.WriteByte((byte)v); }
-		private static void Chunk(System.IO.Stream s, string type, byte[] data)
-		{
-			WriteBE(s, (uint)data.Length);
-			byte[] t = System.Text.Encoding.ASCII.GetBytes(type);
-			s.Write(t, 0, 4); s.Write(data, 0, data.Length);
-			uint crc = 0xFFFFFFFF;
-			foreach (byte v in t.Concat(data)) { crc ^= v; for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1; }
-			WriteBE(s, ~crc);
-		}
-	}
-
 	public class RenderTexture : Texture
 	{
 		public static RenderTexture active { get; set; }
-		public RenderTextureFormat format { get; set; }
 		public int depth { get; set; }
-		public RenderTexture(int width, int height, int depth) { m_width = width; m_height = height; this.depth = depth; }
 	}
 
 	/// <summary>A shader by name. Global values set here are kept and can be read back.</summary>
@@ -158,7 +109,6 @@ namespace UnityEngine
 	{
 		private static readonly Dictionary<string, float> s_floats = new Dictionary<string, float>();
 		private static readonly Dictionary<string, Vector4> s_vectors = new Dictionary<string, Vector4>();
-		private static readonly Dictionary<string, Color> s_colors = new Dictionary<string, Color>();
 		private static readonly Dictionary<string, Shader> s_shaders = new Dictionary<string, Shader>();
 		private Shader(string name) { this.name = name; }
 
@@ -188,15 +138,12 @@ namespace UnityEngine
 		public int renderQueue { get; set; } = -1;
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public string[] shaderKeywords { get; set; } = new string[0];
 
 		private T Get<T>(string key, T fallback) { object v; return m_props.TryGetValue(key, out v) && v is T t ? t : fallback; }
 		public void SetColor(string propertyName, Color c) { m_props[propertyName] = c; }
 		public Color GetColor(string propertyName) { return Get(propertyName, Color.white); }
 		public void SetTexture(string propertyName, Texture t) { m_props[propertyName] = t; }
 		public Texture GetTexture(string propertyName) { return Get<Texture>(propertyName, null); }
-		public void SetTextureOffset(string propertyName, Vector2 offset) { m_props[propertyName + "_Offset"] = offset; }
-		public Vector2 GetTextureOffset(string propertyName) { return Get(propertyName + "_Offset", Vector2.zero); }
 
 		internal override Object ShallowClone()
 		{
@@ -236,19 +183,12 @@ namespace UnityEngine
 			m_indices[submesh] = (int[])(indices ?? new int[0]).Clone();
 			m_topologies[submesh] = topology;
 		}
-		public int[] GetIndices(int submesh) { return (int[])m_indices[submesh].Clone(); }
 		public void RecalculateBounds()
 		{
 			if (m_vertices.Length == 0) { bounds = new Bounds(); return; }
 			Bounds b = new Bounds(m_vertices[0], Vector3.zero);
 			foreach (Vector3 v in m_vertices) b.Encapsulate(v);
 			bounds = b;
-		}
-		public void Clear(bool keepVertexLayout)
-		{
-			m_vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; uv2 = new Vector2[0]; colors = new Color[0]; colors32 = new Color32[0];
-			m_indices.Clear(); m_topologies.Clear(); m_indices.Add(new int[0]); m_topologies.Add(MeshTopology.Triangles);
-			bounds = new Bounds();
 		}
 	}
 
@@ -257,7 +197,6 @@ namespace UnityEngine
 		private Material[] m_materials = new Material[0];
 		public bool enabled { get; set; } = true;
 		public Material[] sharedMaterials { get { return (Material[])m_materials.Clone(); } set { m_materials = (Material[])(value ?? new Material[0]).Clone(); } }
-		public Material sharedMaterial { get { return m_materials.Length > 0 ? m_materials[0] : null; } set { if (m_materials.Length == 0) m_materials = new Material[1]; m_materials[0] = value; } }
 		/// <summary>This renderer's own copies of its materials, made at first access as the engine does.</summary>
 		public Material[] materials
 		{
@@ -276,7 +215,6 @@ namespace UnityEngine
 	{
 		private Mesh m_mesh;
 		private bool m_ownMesh;
-		public Mesh sharedMesh { get { return m_mesh; } set { m_mesh = value; m_ownMesh = false; } }
 		/// <summary>This filter's own copy of its mesh, made at first access as the engine does.</summary>
 		public Mesh mesh
 		{
@@ -295,8 +233,6 @@ namespace UnityEngine
 	{
 		private static readonly List<Camera> s_cameras = new List<Camera>();
 		public Camera() { s_cameras.Add(this); }
-
-		public static Camera main { get { return s_cameras.FirstOrDefault(c => IsAlive(c) && c.isActiveAndEnabled && c.gameObject.tag == "MainCamera"); } }
 		public static Camera[] allCameras { get { return s_cameras.Where(c => IsAlive(c) && c.isActiveAndEnabled).ToArray(); } }
 
 		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
@@ -376,7 +312,6 @@ namespace UnityEngine
 
 	public sealed class AnimationState
 	{
-		internal Animation m_owner;
 		internal float m_startTime;
 		public string name { get; set; }
 		public AnimationClip clip { get; internal set; }
@@ -392,7 +327,6 @@ namespace UnityEngine
 	public class Animation : Behaviour, IEnumerable
 	{
 		private readonly List<AnimationState> m_states = new List<AnimationState>();
-		public AnimationClip clip { get; set; }
 		public WrapMode wrapMode { get; set; }
 
 		public AnimationState this[string name] { get { return m_states.FirstOrDefault(s => s.name == name); } }
@@ -400,7 +334,7 @@ namespace UnityEngine
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			RemoveClip(newName);
-			m_states.Add(new AnimationState { m_owner = this, name = newName, clip = clip, wrapMode = clip != null ? clip.wrapMode : WrapMode.Default });
+			m_states.Add(new AnimationState { name = newName, clip = clip, wrapMode = clip != null ? clip.wrapMode : WrapMode.Default });
 		}
 		public void RemoveClip(string clipName) { m_states.RemoveAll(s => s.name == clipName); }
 
@@ -426,6 +360,4 @@ namespace UnityEngine
 		public void Rewind() { foreach (AnimationState s in m_states) { s.time = 0f; s.m_startTime = Time.time; } }
 		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) { s.time = 0f; s.m_startTime = Time.time; } }
 	}
-
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 }

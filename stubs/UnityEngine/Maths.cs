@@ -16,7 +16,6 @@ namespace UnityEngine
 		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Tan(float f) { return (float)Math.Tan(f); }
 		public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
-		public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
 		public static float Abs(float f) { return Math.Abs(f); }
 		public static int Abs(int v) { return Math.Abs(v); }
 		public static float Min(float a, float b) { return a < b ? a : b; }
@@ -31,24 +30,18 @@ namespace UnityEngine
 		public static float Round(float f) { return (float)Math.Round(f); }
 		public static int CeilToInt(float f) { return (int)Math.Ceiling(f); }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-		public static float Sign(float f) { return f >= 0f ? 1f : -1f; }
 		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
 		public static float Clamp01(float value) { return value < 0f ? 0f : value > 1f ? 1f : value; }
 		public static float Repeat(float t, float length) { return Clamp(t - Floor(t / length) * length, 0f, length); }
 		public static float PingPong(float t, float length) { t = Repeat(t, length * 2f); return length - Math.Abs(t - length); }
-		public static int NextPowerOfTwo(int value) { int p = 1; while (p < value) p <<= 1; return p; }
 	}
 
-	/// <summary>Engine random numbers; seeded from the clock unless InitState/seed sets a seed.</summary>
+	/// <summary>Engine random numbers, seeded from the clock.</summary>
 	public static class Random
 	{
-		private static System.Random s_random = new System.Random();
-		private static int s_seed;
-		public static int seed { get { return s_seed; } set { s_seed = value; s_random = new System.Random(value); } }
+		private static readonly System.Random s_random = new System.Random();
 		/// <summary>In [0, 1], both ends included.</summary>
 		public static float value { get { return (float)(s_random.Next(0, 16777217) / 16777216.0); } }
-		/// <summary>In [min, max], both ends included.</summary>
-		public static float Range(float min, float max) { return min + (max - min) * value; }
 		/// <summary>In [min, max), max excluded; min when max &lt;= min.</summary>
 		public static int Range(int min, int max) { return max <= min ? min : s_random.Next(min, max); }
 	}
@@ -60,7 +53,6 @@ namespace UnityEngine
 		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
 		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
-		public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
 		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 		public static Color operator +(Color a, Color b) { return new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a); }
 		public static Color operator -(Color a, Color b) { return new Color(a.r - b.r, a.g - b.g, a.b - b.b, a.a - b.a); }
@@ -116,8 +108,6 @@ namespace UnityEngine
 		public int left, right, top, bottom;
 		public RectOffset() { }
 		public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
-		public int horizontal { get { return left + right; } }
-		public int vertical { get { return top + bottom; } }
 		public override string ToString() { return string.Format("RectOffset (l:{0} r:{1} t:{2} b:{3})", left, right, top, bottom); }
 	}
 
@@ -162,13 +152,6 @@ namespace UnityEngine
 		public Keyframe[] keys { get { return (Keyframe[])m_keys.Clone(); } set { m_keys = (Keyframe[])value.Clone(); Array.Sort(m_keys, (p, q) => p.time.CompareTo(q.time)); } }
 		public WrapMode preWrapMode { get; set; }
 		public WrapMode postWrapMode { get; set; }
-		public int AddKey(Keyframe key)
-		{
-			Keyframe[] k = new Keyframe[m_keys.Length + 1];
-			m_keys.CopyTo(k, 0); k[m_keys.Length] = key;
-			keys = k;
-			return Array.IndexOf(m_keys, key);
-		}
 
 		public float Evaluate(float time)
 		{

@@ -39,7 +39,6 @@ namespace UnityEngine
 			if (t > 0f) { EngineLoop.DestroyLater(obj, Time.time + t); return; }
 			obj.DestroyNow();
 		}
-		public static void DestroyImmediate(Object obj) { if (IsAlive(obj)) obj.DestroyNow(); }
 
 		internal virtual void DestroyNow() { m_destroyed = true; }
 
@@ -50,6 +49,7 @@ namespace UnityEngine
 			if (go != null) go.transform.root.gameObject.m_dontDestroyOnLoad = true;
 			target.m_dontDestroyOnLoad = true;
 		}
+
 		public static T Instantiate<T>(T original) where T : Object { return (T)CloneObject(original, null); }
 
 		private static Object CloneObject(Object original, Transform parent)
@@ -77,7 +77,6 @@ namespace UnityEngine
 			return o;
 		}
 
-		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> found = new List<Object>();
@@ -91,9 +90,6 @@ namespace UnityEngine
 		}
 	}
 
-	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
-
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
 
 	/// <summary>Something attached to a GameObject.</summary>
@@ -104,7 +100,6 @@ namespace UnityEngine
 		public GameObject gameObject { get { return m_gameObject; } }
 		public Transform transform { get { return m_gameObject?.transform; } }
 		public override string name { get { return m_gameObject != null ? m_gameObject.name : base.name; } set { if (m_gameObject != null) m_gameObject.name = value; else base.name = value; } }
-		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
 		public Component GetComponent(string type) { return m_gameObject.GetComponent(type); }
 
 		internal override void DestroyNow()
@@ -137,18 +132,10 @@ namespace UnityEngine
 	/// <summary>Base of scripts: the frame loop calls Awake, Start, Update, LateUpdate (found by name) and runs its coroutines.</summary>
 	public class MonoBehaviour : Behaviour
 	{
-
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
 			if (routine == null) throw new NullReferenceException("routine is null");
 			return EngineLoop.StartCoroutine(this, routine, null);
-		}
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			MethodInfo m = EngineLoop.FindMethod(GetType(), methodName);
-			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			object r = m.Invoke(this, m.GetParameters().Length == 0 ? null : new object[] { value });
-			return r is IEnumerator e ? EngineLoop.StartCoroutine(this, e, methodName) : null;
 		}
 		public void StopCoroutine(IEnumerator routine) { EngineLoop.StopCoroutines(this, c => c.Root == routine); }
 	}
@@ -156,12 +143,6 @@ namespace UnityEngine
 	/// <summary>Marks a private field as serialized (no effect here).</summary>
 	[AttributeUsage(AttributeTargets.Field)]
 	public sealed class SerializeField : Attribute { }
-
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-	public sealed class RequireComponent : Attribute
-	{
-		public Type m_Type0;
-	}
 
 	/// <summary>A scene object: a name, a tag, an active flag, a Transform and components.</summary>
 	public sealed class GameObject : Object
@@ -173,6 +154,7 @@ namespace UnityEngine
 
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
+
 		public GameObject(string name) : this(name, null) { }
 		public GameObject(string name, params Type[] components)
 		{
@@ -183,6 +165,7 @@ namespace UnityEngine
 			s_all.Add(this);
 			if (components != null) foreach (Type t in components) AddComponent(t);
 		}
+
 		public Transform transform { get { return m_transform; } }
 		public bool activeInHierarchy
 		{
@@ -212,8 +195,6 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			c.m_gameObject = this;
 			m_components.Add(c);
-			foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				if (rc.m_Type0 != null && GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
 			EngineLoop.OnComponentAdded(c);
 			return c;
 		}
@@ -240,9 +221,7 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public Component[] GetComponents(Type type) { return m_components.Where(c => IsAlive(c) && type.IsInstanceOfType(c)).ToArray(); }
 		public T[] GetComponents<T>() { return m_components.Where(c => IsAlive(c)).OfType<T>().ToArray(); }
-		public T GetComponentInChildren<T>() { return GetComponentsInChildren<T>(false).FirstOrDefault(); }
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
 		{
@@ -250,30 +229,12 @@ namespace UnityEngine
 			CollectInChildren(found, includeInactive);
 			return found.ToArray();
 		}
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			return GetComponentsInChildren<Component>(includeInactive).Where(c => type.IsInstanceOfType(c)).ToArray();
-		}
 		private void CollectInChildren<T>(List<T> found, bool includeInactive)
 		{
 			if (!includeInactive && !activeInHierarchy) return;
 			foreach (Component c in m_components) if (IsAlive(c) && c is T t) found.Add(t);
 			foreach (Transform child in m_transform.m_children) child.gameObject.CollectInChildren(found, includeInactive);
 		}
-		public T GetComponentInParent<T>()
-		{
-			for (Transform t = m_transform; t != null; t = t.parent)
-			{
-				T c = t.gameObject.GetComponent<T>();
-				if (c != null) return c;
-			}
-			return default(T);
-		}
-
-		public bool CompareTag(string t) { return tag == t; }
-
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool received = false;
@@ -288,7 +249,6 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null); }
 		public void BroadcastMessage(string methodName, object value)
 		{
 			SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
@@ -316,7 +276,6 @@ namespace UnityEngine
 			foreach (GameObject go in s_all) if (IsAlive(go) && go.name == name && go.activeInHierarchy) return go;
 			return null;
 		}
-		public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return s_all.Where(g => IsAlive(g) && g.activeInHierarchy && g.tag == tag).ToArray(); }
 
 		internal override void DestroyNow()

@@ -27,7 +27,7 @@ namespace UnityEngine
 	/// <summary>Frame time, advanced by EngineLoop.Step.</summary>
 	public static class Time
 	{
-		internal static float s_time, s_deltaTime, s_realtime, s_unscaledTime, s_levelLoadTime;
+		internal static float s_time, s_deltaTime, s_realtime;
 		internal static int s_frameCount;
 		public static float time { get { return s_time; } }
 		public static float deltaTime { get { return s_deltaTime; } }
@@ -36,8 +36,6 @@ namespace UnityEngine
 		public static int frameCount { get { return s_frameCount; } }
 		public static float timeScale { get; set; } = 1f;
 	}
-
-	public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
 
 	public struct Touch
 	{
@@ -89,13 +87,6 @@ namespace UnityEngine
 
 	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
 
-	public struct Resolution
-	{
-		public int width { get; set; }
-		public int height { get; set; }
-		public int refreshRate { get; set; }
-	}
-
 	/// <summary>The screen: a size in pixels (GAME_SCREEN_WIDTH / GAME_SCREEN_HEIGHT, default 1024x576, the game's landscape resolution), dpi and orientation flags.</summary>
 	public static class Screen
 	{
@@ -110,7 +101,6 @@ namespace UnityEngine
 		public static int width { get { return s_width; } }
 		public static int height { get { return s_height; } }
 		public static float dpi { get; set; } = 320f;
-		public static bool fullScreen { get; set; } = true;
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 		public static bool autorotateToPortrait { get; set; } = true;
 		public static bool autorotateToPortraitUpsideDown { get; set; } = true;
@@ -118,9 +108,7 @@ namespace UnityEngine
 		public static bool autorotateToLandscapeRight { get; set; } = true;
 	}
 
-	public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
-
-	/// <summary>The mouse cursor: only its visibility and lock state are kept.</summary>
+	/// <summary>The mouse cursor: only its visibility is kept.</summary>
 	public static class Cursor
 	{
 		public static bool visible { get; set; } = true;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): WWW, WWWForm, AssetBundle, Resources, TextAsset.
+// Stand-in for the Unity engine (UnityEngine): WWW, AssetBundle, Resources, TextAsset.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -25,7 +25,6 @@ namespace UnityEngine
 		private Dictionary<string, string> m_responseHeaders = new Dictionary<string, string>();
 		private readonly int m_cacheVersion = -1;
 		private AssetBundle m_assetBundle;
-		private bool m_disposed;
 
 		public WWW(string url) : this(url, null, (Dictionary<string, string>)null) { }
 		public WWW(string url, byte[] postData) : this(url, postData, (Dictionary<string, string>)null) { }
@@ -44,6 +43,7 @@ namespace UnityEngine
 			m_thread = new Thread(() => Run(null, null)) { IsBackground = true, Name = "WWW " + url };
 			m_thread.Start();
 		}
+		/// <summary>Reads from the download cache (Caching) when this version is there, else downloads and stores it.</summary>
 		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return new WWW(url, version); }
 
 		private void Run(byte[] postData, Dictionary<string, string> headers)
@@ -139,16 +139,6 @@ namespace UnityEngine
 			}
 		}
 		public Dictionary<string, string> responseHeaders { get { Wait(); return m_responseHeaders; } }
-		/// <summary>A texture sized from the PNG/JPEG header of the data; a blank 8x8 one when the data is no image.</summary>
-		public Texture2D texture
-		{
-			get
-			{
-				Texture2D t = new Texture2D(2, 2);
-				if (!t.LoadImage(bytes)) t.Resize(8, 8);
-				return t;
-			}
-		}
 		/// <summary>The data as an asset bundle; null when the download failed.</summary>
 		public AssetBundle assetBundle
 		{
@@ -160,7 +150,8 @@ namespace UnityEngine
 			}
 		}
 
-		public void Dispose() { m_disposed = true; }
+		/// <summary>Nothing to release: the data is kept in memory.</summary>
+		public void Dispose() { }
 
 		public static string EscapeURL(string s) { return EscapeURL(s, Encoding.UTF8); }
 		public static string EscapeURL(string s, Encoding e)
@@ -192,44 +183,6 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Form fields for a POST, encoded as application/x-www-form-urlencoded (multipart when a binary field is added).</summary>
-	public class WWWForm
-	{
-		private readonly List<KeyValuePair<string, string>> m_fields = new List<KeyValuePair<string, string>>();
-		private readonly List<Tuple<string, byte[], string, string>> m_binary = new List<Tuple<string, byte[], string, string>>();
-		private readonly string m_boundary = "----GameFormBoundary" + Guid.NewGuid().ToString("N");
-
-		public void AddField(string fieldName, string value) { m_fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) { m_binary.Add(Tuple.Create(fieldName, contents, fileName, mimeType)); }
-
-		public Dictionary<string, string> headers
-		{
-			get
-			{
-				return new Dictionary<string, string> { { "Content-Type", m_binary.Count == 0 ? "application/x-www-form-urlencoded" : "multipart/form-data; boundary=\"" + m_boundary + "\"" } };
-			}
-		}
-		public byte[] data
-		{
-			get
-			{
-				if (m_binary.Count == 0)
-					return Encoding.UTF8.GetBytes(string.Join("&", m_fields.Select(f => WWW.EscapeURL(f.Key) + "=" + WWW.EscapeURL(f.Value)).ToArray()));
-				MemoryStream ms = new MemoryStream();
-				Action<string> w = s => { byte[] b = Encoding.UTF8.GetBytes(s); ms.Write(b, 0, b.Length); };
-				foreach (var f in m_fields) w("--" + m_boundary + "\r\nContent-Disposition: form-data; name=\"" + f.Key + "\"\r\n\r\n" + f.Value + "\r\n");
-				foreach (var f in m_binary)
-				{
-					w("--" + m_boundary + "\r\nContent-Disposition: form-data; name=\"" + f.Item1 + "\"; filename=\"" + f.Item3 + "\"\r\nContent-Type: " + f.Item4 + "\r\n\r\n");
-					ms.Write(f.Item2, 0, f.Item2.Length);
-					w("\r\n");
-				}
-				w("--" + m_boundary + "--\r\n");
-				return ms.ToArray();
-			}
-		}
-	}
-
 	/// <summary>
 	/// An asset bundle. The engine's own bundle format is not read here; a bundle's bytes are taken as
 	/// a ZIP archive whose entries are its assets (images become Texture2D, other files TextAsset; the
@@ -240,7 +193,7 @@ namespace UnityEngine
 	public class AssetBundle : Object
 	{
 		private readonly List<KeyValuePair<string, Object>> m_assets = new List<KeyValuePair<string, Object>>();
-		public byte[] bytes { get; private set; }
+		internal byte[] bytes { get; private set; }
 		public Object mainAsset { get; set; }
 
 		internal static AssetBundle FromBytes(byte[] data, string name)
@@ -251,9 +204,8 @@ namespace UnityEngine
 			else foreach (var e in entries) b.AddAsset(e.Key, Resources.MakeAsset(e.Key, e.Value, null));
 			return b;
 		}
-		public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? FromBytes(File.ReadAllBytes(path), path) : null; }
 
-		public void AddAsset(string assetName, Object asset)
+		internal void AddAsset(string assetName, Object asset)
 		{
 			if (asset == null) return;
 			m_assets.Add(new KeyValuePair<string, Object>(assetName, asset));
@@ -268,7 +220,6 @@ namespace UnityEngine
 				|| string.Equals(Path.GetFileName(path), name, StringComparison.OrdinalIgnoreCase)
 				|| string.Equals(Path.GetFileNameWithoutExtension(path), name, StringComparison.OrdinalIgnoreCase);
 		}
-		public Object LoadAsset(string assetName) { return LoadAsset(assetName, typeof(Object)); }
 		public Object LoadAsset(string assetName, Type type)
 		{
 			if (assetName == null) return null;
@@ -276,7 +227,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T LoadAsset<T>(string assetName) where T : Object { return LoadAsset(assetName, typeof(T)) as T; }
-		public Object[] LoadAllAssets() { return m_assets.Select(a => a.Value).ToArray(); }
 		public void Unload(bool unloadAllLoadedObjects)
 		{
 			if (unloadAllLoadedObjects) foreach (var a in m_assets) Destroy(a.Value);
@@ -346,10 +296,6 @@ namespace UnityEngine
 		public override string ToString() { return text; }
 	}
 
-	public class AudioClip : Object
-	{
-	}
-
 	/// <summary>
 	/// Assets under the Resources folder of Application.dataPath, loaded by path without extension:
 	/// images become Texture2D, other files TextAsset; a missing asset yields null.
@@ -357,7 +303,7 @@ namespace UnityEngine
 	public static class Resources
 	{
 		private static readonly string[] s_imageExt = { ".png", ".jpg", ".jpeg" };
-		public static string Folder { get { return Path.Combine(Application.dataPath, "Resources"); } }
+		internal static string Folder { get { return Path.Combine(Application.dataPath, "Resources"); } }
 
 		private static string FindFile(string path)
 		{
@@ -408,13 +354,6 @@ namespace UnityEngine
 			return o != null && systemTypeInstance.IsInstanceOfType(o) ? o : null;
 		}
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-		public static Object[] LoadAll(string path, Type systemTypeInstance)
-		{
-			string dir = Path.Combine(Folder, path ?? "");
-			if (!Directory.Exists(dir)) return new Object[0];
-			return Directory.GetFiles(dir).Where(f => !f.EndsWith(".meta")).OrderBy(f => f, StringComparer.Ordinal)
-				.Select(f => LoadFile(f, systemTypeInstance == typeof(Object) ? null : systemTypeInstance)).Where(o => o != null).ToArray();
-		}
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(null); }
 	}
 }

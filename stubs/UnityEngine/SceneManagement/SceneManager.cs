@@ -1,11 +1,9 @@
-// Stand-in for the Unity engine (UnityEngine.SceneManagement): SceneManager and Scene.
+// Stand-in for the Unity engine (UnityEngine.SceneManagement): SceneManager.
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single = 0, Additive = 1 }
-
-	public struct Scene
+	public static class SceneManager
 	{
-		public string name { get; internal set; }
-		public int buildIndex { get; internal set; }
+		/// <summary>Hands the scene to the frame loop (EngineLoop.PendingScene), which loads it between frames.</summary>
+		public static void LoadScene(string sceneName) { EngineLoop.PendingScene = sceneName; }
 	}
 }
