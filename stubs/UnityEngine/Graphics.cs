@@ -10,7 +10,6 @@ namespace UnityEngine
 	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14, ETC_RGB4 = 34 }
 	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
 	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
-	public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, Default = 7, RGB565 = 4, ARGB4444 = 5 }
 	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 	public enum MeshTopology { Triangles = 0, Quads = 2, Lines = 3, LineStrip = 4, Points = 5 }
 
@@ -101,7 +100,6 @@ namespace UnityEngine
 	public class RenderTexture : Texture
 	{
 		public static RenderTexture active { get; set; }
-		public int depth { get; set; }
 	}
 
 	/// <summary>A shader by name. Global values set here are kept and can be read back.</summary>
@@ -162,11 +160,6 @@ namespace UnityEngine
 		public Mesh() { }
 
 		public Vector3[] vertices { get { return (Vector3[])m_vertices.Clone(); } set { m_vertices = (Vector3[])(value ?? new Vector3[0]).Clone(); RecalculateBounds(); } }
-		public Vector3[] normals { get; set; } = new Vector3[0];
-		public Vector2[] uv { get; set; } = new Vector2[0];
-		public Vector2[] uv2 { get; set; } = new Vector2[0];
-		public Color[] colors { get; set; } = new Color[0];
-		public Color32[] colors32 { get; set; } = new Color32[0];
 		public Bounds bounds { get; set; }
 		public int subMeshCount
 		{

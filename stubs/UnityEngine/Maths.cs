@@ -137,7 +137,6 @@ namespace UnityEngine
 	public struct Keyframe
 	{
 		public float time, value, inTangent, outTangent;
-		public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = 0f; outTangent = 0f; }
 		public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
 	}
 
@@ -148,8 +147,6 @@ namespace UnityEngine
 	{
 		private Keyframe[] m_keys;
 		public AnimationCurve(params Keyframe[] keys) { m_keys = (Keyframe[])(keys ?? new Keyframe[0]).Clone(); Array.Sort(m_keys, (p, q) => p.time.CompareTo(q.time)); }
-
-		public Keyframe[] keys { get { return (Keyframe[])m_keys.Clone(); } set { m_keys = (Keyframe[])value.Clone(); Array.Sort(m_keys, (p, q) => p.time.CompareTo(q.time)); } }
 		public WrapMode preWrapMode { get; set; }
 		public WrapMode postWrapMode { get; set; }
 

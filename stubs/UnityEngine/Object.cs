@@ -76,18 +76,6 @@ namespace UnityEngine
 			o.m_instanceId = s_nextId++;
 			return o;
 		}
-
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			List<Object> found = new List<Object>();
-			foreach (GameObject go in GameObject.s_all.ToArray())
-			{
-				if (!IsAlive(go)) continue;
-				if (type.IsInstanceOfType(go)) found.Add(go);
-				foreach (Component c in go.m_components) if (IsAlive(c) && type.IsInstanceOfType(c)) found.Add(c);
-			}
-			return found.ToArray();
-		}
 	}
 
 	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
@@ -276,7 +264,6 @@ namespace UnityEngine
 			foreach (GameObject go in s_all) if (IsAlive(go) && go.name == name && go.activeInHierarchy) return go;
 			return null;
 		}
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return s_all.Where(g => IsAlive(g) && g.activeInHierarchy && g.tag == tag).ToArray(); }
 
 		internal override void DestroyNow()
 		{

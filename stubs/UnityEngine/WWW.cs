@@ -152,8 +152,6 @@ namespace UnityEngine
 
 		/// <summary>Nothing to release: the data is kept in memory.</summary>
 		public void Dispose() { }
-
-		public static string EscapeURL(string s) { return EscapeURL(s, Encoding.UTF8); }
 		public static string EscapeURL(string s, Encoding e)
 		{
 			if (s == null) return null;
