@@ -152,19 +152,6 @@ namespace UnityEngine
 
 		/// <summary>Nothing to release: the data is kept in memory.</summary>
 		public void Dispose() { }
-		public static string EscapeURL(string s, Encoding e)
-		{
-			if (s == null) return null;
-			StringBuilder sb = new StringBuilder();
-			foreach (byte b in e.GetBytes(s))
-			{
-				char c = (char)b;
-				if ((c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9') || c == '-' || c == '_' || c == '.' || c == '*') sb.Append(c);
-				else if (c == ' ') sb.Append('+');
-				else sb.Append('%').Append(((int)b).ToString("x2"));
-			}
-			return sb.ToString();
-		}
 		public static string UnEscapeURL(string s) { return UnEscapeURL(s, Encoding.UTF8); }
 		public static string UnEscapeURL(string s, Encoding e)
 		{
