@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): WWW, WWWForm, AssetBundle, Resources, TextAsset.
+// Stand-in for the Unity engine (UnityEngine): WWW, AssetBundle, Resources, TextAsset.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -25,10 +25,8 @@ namespace UnityEngine
 		private Dictionary<string, string> m_responseHeaders = new Dictionary<string, string>();
 		private readonly int m_cacheVersion = -1;
 		private AssetBundle m_assetBundle;
-		private bool m_disposed;
 
 		public WWW(string url) : this(url, null, (Dictionary<string, string>)null) { }
-		public WWW(string url, WWWForm form) : this(url, form != null ? form.data : null, form != null ? form.headers : null) { }
 		public WWW(string url, byte[] postData) : this(url, postData, (Dictionary<string, string>)null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
@@ -45,9 +43,7 @@ namespace UnityEngine
 			m_thread = new Thread(() => Run(null, null)) { IsBackground = true, Name = "WWW " + url };
 			m_thread.Start();
 		}
-
 		/// <summary>Reads from the download cache (Caching) when this version is there, else downloads and stores it.</summary>
-		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url, version); }
 		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return new WWW(url, version); }
 
 		private void Run(byte[] postData, Dictionary<string, string> headers)
@@ -128,15 +124,11 @@ namespace UnityEngine
 		}
 
 		private void Wait() { m_finished.WaitOne(); }
-
-		public string url { get { return m_url; } }
 		public bool isDone { get { Wait(); return true; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public float uploadProgress { get { return isDone ? 1f : 0f; } }
 		public int bytesDownloaded { get { Wait(); return m_bytes.Length; } }
 		public string error { get { Wait(); return m_error; } }
 		public byte[] bytes { get { Wait(); return m_bytes; } }
-		public int size { get { return bytes.Length; } }
 		public string text
 		{
 			get
@@ -147,18 +139,6 @@ namespace UnityEngine
 			}
 		}
 		public Dictionary<string, string> responseHeaders { get { Wait(); return m_responseHeaders; } }
-		/// <summary>A texture sized from the PNG/JPEG header of the data; a blank 8x8 one when the data is no image.</summary>
-		public Texture2D texture
-		{
-			get
-			{
-				Texture2D t = new Texture2D(2, 2);
-				if (!t.LoadImage(bytes)) t.Resize(8, 8);
-				return t;
-			}
-		}
-		public Texture2D textureNonReadable { get { return texture; } }
-		public void LoadImageIntoTexture(Texture2D tex) { if (!tex.LoadImage(bytes)) tex.Resize(8, 8); }
 		/// <summary>The data as an asset bundle; null when the download failed.</summary>
 		public AssetBundle assetBundle
 		{
@@ -169,24 +149,9 @@ namespace UnityEngine
 				return m_assetBundle;
 			}
 		}
-		public AudioClip audioClip { get { return new AudioClip { name = Path.GetFileNameWithoutExtension(m_url) }; } }
 
-		public void Dispose() { m_disposed = true; }
-
-		public static string EscapeURL(string s) { return EscapeURL(s, Encoding.UTF8); }
-		public static string EscapeURL(string s, Encoding e)
-		{
-			if (s == null) return null;
-			StringBuilder sb = new StringBuilder();
-			foreach (byte b in e.GetBytes(s))
-			{
-				char c = (char)b;
-				if ((c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z') || (c >= '0' && c <= '9') || c == '-' || c == '_' || c == '.' || c == '*') sb.Append(c);
-				else if (c == ' ') sb.Append('+');
-				else sb.Append('%').Append(((int)b).ToString("x2"));
-			}
-			return sb.ToString();
-		}
+		/// <summary>Nothing to release: the data is kept in memory.</summary>
+		public void Dispose() { }
 		public static string UnEscapeURL(string s) { return UnEscapeURL(s, Encoding.UTF8); }
 		public static string UnEscapeURL(string s, Encoding e)
 		{
@@ -203,46 +168,6 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Form fields for a POST, encoded as application/x-www-form-urlencoded (multipart when a binary field is added).</summary>
-	public class WWWForm
-	{
-		private readonly List<KeyValuePair<string, string>> m_fields = new List<KeyValuePair<string, string>>();
-		private readonly List<Tuple<string, byte[], string, string>> m_binary = new List<Tuple<string, byte[], string, string>>();
-		private readonly string m_boundary = "----GameFormBoundary" + Guid.NewGuid().ToString("N");
-
-		public void AddField(string fieldName, string value) { m_fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-		public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, "file.dat", "application/octet-stream"); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) { m_binary.Add(Tuple.Create(fieldName, contents, fileName, mimeType)); }
-
-		public Dictionary<string, string> headers
-		{
-			get
-			{
-				return new Dictionary<string, string> { { "Content-Type", m_binary.Count == 0 ? "application/x-www-form-urlencoded" : "multipart/form-data; boundary=\"" + m_boundary + "\"" } };
-			}
-		}
-		public byte[] data
-		{
-			get
-			{
-				if (m_binary.Count == 0)
-					return Encoding.UTF8.GetBytes(string.Join("&", m_fields.Select(f => WWW.EscapeURL(f.Key) + "=" + WWW.EscapeURL(f.Value)).ToArray()));
-				MemoryStream ms = new MemoryStream();
-				Action<string> w = s => { byte[] b = Encoding.UTF8.GetBytes(s); ms.Write(b, 0, b.Length); };
-				foreach (var f in m_fields) w("--" + m_boundary + "\r\nContent-Disposition: form-data; name=\"" + f.Key + "\"\r\n\r\n" + f.Value + "\r\n");
-				foreach (var f in m_binary)
-				{
-					w("--" + m_boundary + "\r\nContent-Disposition: form-data; name=\"" + f.Item1 + "\"; filename=\"" + f.Item3 + "\"\r\nContent-Type: " + f.Item4 + "\r\n\r\n");
-					ms.Write(f.Item2, 0, f.Item2.Length);
-					w("\r\n");
-				}
-				w("--" + m_boundary + "--\r\n");
-				return ms.ToArray();
-			}
-		}
-	}
-
 	/// <summary>
 	/// An asset bundle. The engine's own bundle format is not read here; a bundle's bytes are taken as
 	/// a ZIP archive whose entries are its assets (images become Texture2D, other files TextAsset; the
@@ -253,9 +178,8 @@ namespace UnityEngine
 	public class AssetBundle : Object
 	{
 		private readonly List<KeyValuePair<string, Object>> m_assets = new List<KeyValuePair<string, Object>>();
-		public byte[] bytes { get; private set; }
+		internal byte[] bytes { get; private set; }
 		public Object mainAsset { get; set; }
-		public bool isStreamedSceneAssetBundle { get { return false; } }
 
 		internal static AssetBundle FromBytes(byte[] data, string name)
 		{
@@ -265,12 +189,8 @@ namespace UnityEngine
 			else foreach (var e in entries) b.AddAsset(e.Key, Resources.MakeAsset(e.Key, e.Value, null));
 			return b;
 		}
-		public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return FromBytes(binary, null); }
-		public static AssetBundle LoadFromMemory(byte[] binary) { return FromBytes(binary, null); }
-		public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? FromBytes(File.ReadAllBytes(path), path) : null; }
-		public static AssetBundle CreateFromFile(string path) { return LoadFromFile(path); }
 
-		public void AddAsset(string assetName, Object asset)
+		internal void AddAsset(string assetName, Object asset)
 		{
 			if (asset == null) return;
 			m_assets.Add(new KeyValuePair<string, Object>(assetName, asset));
@@ -285,9 +205,6 @@ namespace UnityEngine
 				|| string.Equals(Path.GetFileName(path), name, StringComparison.OrdinalIgnoreCase)
 				|| string.Equals(Path.GetFileNameWithoutExtension(path), name, StringComparison.OrdinalIgnoreCase);
 		}
-		public bool Contains(string assetName) { return LoadAsset(assetName) != null; }
-		public string[] GetAllAssetNames() { return m_assets.Select(a => a.Key.ToLowerInvariant()).ToArray(); }
-		public Object LoadAsset(string assetName) { return LoadAsset(assetName, typeof(Object)); }
 		public Object LoadAsset(string assetName, Type type)
 		{
 			if (assetName == null) return null;
@@ -295,10 +212,6 @@ namespace UnityEngine
 			return null;
 		}
 		public T LoadAsset<T>(string assetName) where T : Object { return LoadAsset(assetName, typeof(T)) as T; }
-		public Object Load(string assetName) { return LoadAsset(assetName); }
-		public Object Load(string assetName, Type type) { return LoadAsset(assetName, type); }
-		public Object[] LoadAllAssets() { return m_assets.Select(a => a.Value).ToArray(); }
-		public Object[] LoadAll() { return LoadAllAssets(); }
 		public void Unload(bool unloadAllLoadedObjects)
 		{
 			if (unloadAllLoadedObjects) foreach (var a in m_assets) Destroy(a.Value);
@@ -355,8 +268,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		private readonly byte[] m_bytes;
-		public TextAsset() { m_bytes = new byte[0]; }
-		public TextAsset(string text) { m_bytes = Encoding.UTF8.GetBytes(text ?? ""); }
 		internal TextAsset(byte[] data, string name) { m_bytes = data ?? new byte[0]; this.name = name; }
 		public byte[] bytes { get { return (byte[])m_bytes.Clone(); } }
 		public string text
@@ -370,14 +281,6 @@ namespace UnityEngine
 		public override string ToString() { return text; }
 	}
 
-	public class AudioClip : Object
-	{
-		public float length { get; set; }
-		public int samples { get; set; }
-		public int channels { get; set; } = 1;
-		public int frequency { get; set; } = 44100;
-	}
-
 	/// <summary>
 	/// Assets under the Resources folder of Application.dataPath, loaded by path without extension:
 	/// images become Texture2D, other files TextAsset; a missing asset yields null.
@@ -385,7 +288,7 @@ namespace UnityEngine
 	public static class Resources
 	{
 		private static readonly string[] s_imageExt = { ".png", ".jpg", ".jpeg" };
-		public static string Folder { get { return Path.Combine(Application.dataPath, "Resources"); } }
+		internal static string Folder { get { return Path.Combine(Application.dataPath, "Resources"); } }
 
 		private static string FindFile(string path)
 		{
@@ -436,15 +339,6 @@ namespace UnityEngine
 			return o != null && systemTypeInstance.IsInstanceOfType(o) ? o : null;
 		}
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-		public static Object[] LoadAll(string path, Type systemTypeInstance)
-		{
-			string dir = Path.Combine(Folder, path ?? "");
-			if (!Directory.Exists(dir)) return new Object[0];
-			return Directory.GetFiles(dir).Where(f => !f.EndsWith(".meta")).OrderBy(f => f, StringComparer.Ordinal)
-				.Select(f => LoadFile(f, systemTypeInstance == typeof(Object) ? null : systemTypeInstance)).Where(o => o != null).ToArray();
-		}
-		public static void UnloadAsset(Object assetToUnload) { }
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(null); }
 	}
 }
