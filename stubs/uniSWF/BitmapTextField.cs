@@ -47,6 +47,12 @@ namespace pumpkin.swf
 		}
 	}
 
+	public static class ZenerUtil
+	{
+		// Added to the line height of every bitmap text field's layout.
+		public static float TextLeadingOffset = 0f;
+	}
+
 	// A text field drawn glyph by glyph into m_TextContainer's graphics, one tile per character,
 	// line by line inside maxW x maxH, with the format's alignment applied per line.
 	public class BitmapTextField : TextField
@@ -227,7 +233,7 @@ namespace pumpkin.swf
 			if (fontInfo == null) return;
 
 			spaceWidth = fontInfo.advanceOf(' ') + fontInfo.letterSpacing;
-			lineH = (fontInfo.lineHeight > 0 ? fontInfo.lineHeight : fontInfo.size) + m_Format.leading;
+			lineH = (fontInfo.lineHeight > 0 ? fontInfo.lineHeight : fontInfo.size) + m_Format.leading + ZenerUtil.TextLeadingOffset;
 			yPos = enableDeprecialtedTextWrapping ? 0 : defaultBitmapTextFieldPadding.y;
 			if (!enableDeprecialtedTextWrapping) m_TextContainer.x = defaultBitmapTextFieldPadding.x;
 			bool wrap = multiline && enableWrap;

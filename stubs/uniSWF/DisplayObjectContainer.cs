@@ -64,6 +64,11 @@ namespace pumpkin.display
 			while (_children.Count > 0) removeChildAt(_children.Count - 1);
 		}
 
+		public void removeMcAllChild()
+		{
+			removeAllChildren();
+		}
+
 		public void removeChildren(int beginIndex = 0, int endIndex = int.MaxValue)
 		{
 			if (endIndex >= _children.Count) endIndex = _children.Count - 1;

@@ -145,9 +145,9 @@ namespace pumpkin.swf
 
 		public void gotoAndStop(string label)
 		{
+			// A label the clip lacks leaves it where it is.
 			int f = getFrameLabel(label);
-			if (f < 0) throw new ArgumentException("Frame label not found: " + label);
-			gotoAndStop(f);
+			if (f >= 0) gotoAndStop(f);
 		}
 
 		public void gotoAndPlay(int frame)
@@ -159,8 +159,7 @@ namespace pumpkin.swf
 		public void gotoAndPlay(string label)
 		{
 			int f = getFrameLabel(label);
-			if (f < 0) throw new ArgumentException("Frame label not found: " + label);
-			gotoAndPlay(f);
+			if (f >= 0) gotoAndPlay(f);
 		}
 
 		public override void playLabel(string label) { gotoAndPlay(label); }
