@@ -236,6 +236,14 @@ namespace pumpkin.display
 
 		internal bool _isMask;
 
+		// Drawing settings: shift by half a texel when drawn, and how a mask's texture is sampled.
+		protected bool _halfTexelShift;
+		protected FilterMode _maskTextureFilterMode = FilterMode.Point;
+
+		public void setHalfTexelShift(bool enable) { _halfTexelShift = enable; }
+
+		public void setMaskTextureFilterMode(FilterMode mode) { _maskTextureFilterMode = mode; }
+
 		public void localToGlobalXY(float lx, float ly, out float gx, out float gy)
 		{
 			getFullMatrix().transformXY(lx, ly, out gx, out gy);

@@ -275,8 +275,16 @@ namespace pumpkin.display
 		// The symbol's timeline description; null for a clip built in code.
 		public MovieClipInfo movieClipInfo;
 
-		protected bool _halfTexelShift;
-		protected FilterMode _maskTextureFilterMode = FilterMode.Point;
+		// The symbol's own size: its content's bounds before this clip's scale and rotation.
+		public float srcWidth
+		{
+			get { var r = _localBounds(); return r != null ? r.width : 0; }
+		}
+
+		public float srcHeight
+		{
+			get { var r = _localBounds(); return r != null ? r.height : 0; }
+		}
 
 		// Another clip of the same symbol (a fresh empty clip for one built in code).
 		public MovieClip newInstance()
@@ -285,10 +293,6 @@ namespace pumpkin.display
 			if (swfUri != null) mc._loadBlank(swfUri.ToString());
 			return mc;
 		}
-
-		public void setHalfTexelShift(bool enable) { _halfTexelShift = enable; }
-
-		public void setMaskTextureFilterMode(FilterMode mode) { _maskTextureFilterMode = mode; }
 	}
 
 	// "file.swf:linkage"

@@ -122,13 +122,13 @@ namespace pumpkin.text
 		}
 
 		// The field's box before scaling.
-		public float srcWidth
+		public new float srcWidth
 		{
 			get { return m_SrcWidth; }
 			set { if (m_SrcWidth != value) { m_SrcWidth = value; renderText(); } }
 		}
 
-		public float srcHeight
+		public new float srcHeight
 		{
 			get { return m_SrcHeight; }
 			set { if (m_SrcHeight != value) { m_SrcHeight = value; renderText(); } }
