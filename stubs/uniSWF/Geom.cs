@@ -149,6 +149,20 @@ namespace pumpkin.geom
 			this.blueOffset = blueOffset; this.alphaOffset = alphaOffset;
 		}
 
+		// The multipliers as a colour.
+		public UnityEngine.Color colorMultiplier
+		{
+			get { return new UnityEngine.Color(redMultiplier, greenMultiplier, blueMultiplier, alphaMultiplier); }
+			set { redMultiplier = value.r; greenMultiplier = value.g; blueMultiplier = value.b; alphaMultiplier = value.a; }
+		}
+
+		// The offsets (-255..255 per channel) as a colour (-1..1 per channel).
+		public UnityEngine.Color colorOffset
+		{
+			get { return new UnityEngine.Color(redOffset / 255f, greenOffset / 255f, blueOffset / 255f, alphaOffset / 255f); }
+			set { redOffset = value.r * 255f; greenOffset = value.g * 255f; blueOffset = value.b * 255f; alphaOffset = value.a * 255f; }
+		}
+
 		// this = this applied after second (Flash concat)
 		public void concat(ColorTransform second)
 		{
