@@ -22,6 +22,34 @@ public class CharaWnd
 	public const int A_BTNINFO_YN = 1;			// Yes/No ボタン
 	public const int A_BTNINFO_HIDE = 2;		// 消すだけ
 
+	// ボタン種別の別名
+	public const int B_OK = A_BTNINFO_HIDE;					// 押して閉じる
+	public const int B_YESNO = A_BTNINFO_YN;
+	public const int B_YESNO_NODECIDE = A_BTNINFO_NONE;		// はい／いいえは呼び出し側が出す
+	public const int S_TYPE_SINRI = A_BTNINFO_YN;
+	public const int S_TYPE_SINRI2 = A_BTNINFO_HIDE;
+	public const int S_ID_YES = BTN_ID_YES;
+	// AreaCharWnd の表示位置（windowType）
+	public const int S_POS_LEFT = AreaCharWnd.WINDOW_NORMAL;
+	public const int S_POS_CENTER = AreaCharWnd.WINDOW_MINI;
+	// ウィンドウ種別・キャラIDの別名（コンストラクタ引数）
+	public const int IMAGE_TYPE_LOCAL_FILE = TYPE_LARGE_RIGHT;
+	public static class Size {
+		public const int L = TYPE_LARGE_RIGHT;
+	}
+	public static class MAIN_WND_TYPE {
+		public const int WND_TYPE_0 = TYPE_LARGE_RIGHT;
+		public const int WND_TYPE_1 = TYPE_NO_CHAR_1;
+	}
+	public static class SUB_WND_TYPE {
+		public const int WND_TYPE_49 = 49;
+		public const int WND_TYPE_745 = 745;
+	}
+	public static class CHAR_TYPE {
+		public const int NONE = TYPE_LARGE_RIGHT;	// ウィンドウ種別として
+		public const int HAND = A_BTNINFO_HIDE;		// ボタン種別として（押して閉じる）
+	}
+
 	public static readonly float LARGE_R_CENTER_W = AScomp.toInt( 924.5f );
 	public static readonly float LARGE_L_CENTER_W = AScomp.toInt(  99.5f );
 	public static readonly float SMALL_R_CENTER_W = AScomp.toInt( 722f );
@@ -397,9 +425,9 @@ public class CharaWnd
 
 			// An id past the end of the table, or one whose swf name is empty, leaves _charMc null
 			// and shows no portrait.
-			if ( _charId < CharaWndId.A_CHAR_DATA.Count && (string)((CharaWndId.A_CHAR_DATA[_charId] as Hashtable)["swf"]) != string.Empty )
+			if ( _charId < CharaWndData.getInstance().A_CHAR_DATA.Count && (string)((CharaWndData.getInstance().A_CHAR_DATA[_charId] as Hashtable)["swf"]) != string.Empty )
 			{
-				_charMc = ResourceManager.getInstance().createResource( "ChrWindow", "Event/Chr/" + (CharaWndId.A_CHAR_DATA[_charId] as Hashtable)["swf"] );
+				_charMc = ResourceManager.getInstance().createResource( "ChrWindow", "Event/Chr/" + (CharaWndData.getInstance().A_CHAR_DATA[_charId] as Hashtable)["swf"] );
 
 				MovieClip maskMc = _charMc.getChildByName( "maskMc" ) as MovieClip;
 				MovieClip eventChara = _charMc.getChildByName( "EventChara" ) as MovieClip;
@@ -417,16 +445,16 @@ public class CharaWnd
 
 			// The label lookup has no bounds check, so this throws for an id at or past the table
 			// count if a portrait clip is still attached.
-			if ( (string)(CharaWndId.A_CHAR_DATA[ _charId ] as Hashtable)["label"] != string.Empty )
+			if ( (string)(CharaWndData.getInstance().A_CHAR_DATA[ _charId ] as Hashtable)["label"] != string.Empty )
 			{
-				( _charMc.getChildByName( "EventChara" ) as MovieClip ).gotoAndPlay( (CharaWndId.A_CHAR_DATA[ _charId ] as Hashtable)["label"] );
+				( _charMc.getChildByName( "EventChara" ) as MovieClip ).gotoAndPlay( (CharaWndData.getInstance().A_CHAR_DATA[ _charId ] as Hashtable)["label"] );
 			}
 		}
 	}
 
 	public static string getResourcePath( int charId )
 	{
-		return "Event/Chr/" + (CharaWndId.A_CHAR_DATA[ charId ] as Hashtable)["swf"];
+		return "Event/Chr/" + (CharaWndData.getInstance().A_CHAR_DATA[ charId ] as Hashtable)["swf"];
 	}
 
 	//============================================================
@@ -652,7 +680,7 @@ public class CharaWnd
 				// again from the start rather than carrying on from where it was.
 				ZnUtils.StopLabel( _charMc.getChildByName( "EventChara" ), (_charMc.getChildByName( "EventChara" ) as MovieClip).totalFrames );
 				ZnUtils.StopLabel( _charMc.getChildByName( "EventChara" ), 1 );
-				ZnUtils.playLabel( _charMc.getChildByName( "EventChara" ), (string)(CharaWndId.A_CHAR_DATA[ _charId ] as Hashtable)["label"] );
+				ZnUtils.playLabel( _charMc.getChildByName( "EventChara" ), (string)(CharaWndData.getInstance().A_CHAR_DATA[ _charId ] as Hashtable)["label"] );
 			}
 
 			if ( _cbOpen != null )
@@ -1022,14 +1050,14 @@ public class CharaWnd
 
 	public static string getCharSwf( int charId )
 	{
-		ArrayList list = CharaWndId.A_CHAR_DATA;
+		ArrayList list = CharaWndData.getInstance().A_CHAR_DATA;
 		Hashtable datas = ( list[ charId ] as Hashtable );
 		return ( string )datas[ "swf" ];
 	}
 	
 	public static string getCharLabel( int charId )
 	{
-		ArrayList list = CharaWndId.A_CHAR_DATA;
+		ArrayList list = CharaWndData.getInstance().A_CHAR_DATA;
 		Hashtable datas = ( list[ charId ] as Hashtable );
 		return ( string )datas[ "label" ];
 	}
