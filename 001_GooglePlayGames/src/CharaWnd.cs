@@ -634,7 +634,7 @@ public class CharaWnd
 
 		if ( _bEnableSe == true )
 		{
-			AsSoundManager.getInstance().playSe( (int)SeId.pi06, 1.0f, 2 );
+			AsSoundManager.getInstance().playSe( (int)SE.pi06, 1.0f, 2 );
 		}
 	}
 	//------------------------------
@@ -777,7 +777,7 @@ public class CharaWnd
 	//------------------------------
 	protected bool _procMouseClickHit( CEvent cevent )
 	{
-		AsSoundManager.getInstance().playSe( (int)SeId.pi11, 1.0f, 2 );
+		AsSoundManager.getInstance().playSe( (int)SE.pi11, 1.0f, 2 );
 		
 		_cursorMc.visible = false;
 		_step( _STEP_STAY );
@@ -857,7 +857,7 @@ public class CharaWnd
 				_selectedBtnId = BTN_ID_CLOSE;
 				if ( _bEnableSe == true )
 				{
-					AsSoundManager.getInstance().playSe( (int)SeId.pi11, 1.0f, 2 );
+					AsSoundManager.getInstance().playSe( (int)SE.pi11, 1.0f, 2 );
 				}
 
 				_cursorMc.visible = false;
@@ -928,7 +928,7 @@ public class CharaWnd
 		_startMessage();
 		_step( _STEP_WORK );
 
-		AsSoundManager.getInstance().playSe( (int)SeId.pi11, 1.0f, 2 );
+		AsSoundManager.getInstance().playSe( (int)SE.pi11, 1.0f, 2 );
 	}
 
 	//############################################################

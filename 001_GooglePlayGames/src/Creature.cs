@@ -161,7 +161,7 @@ using pumpkin.geom;
 				// For enemy-side creatures the attacker's nickname fills the message; otherwise
 				// the damaged monster's own nickname is used.
 				switch(dmg.m_type) {
-					case Damage.DAMAGE_TYPE_CRITICAL:
+					case BattleDefine.DAMAGE_TYPE_CRITICAL:
 						msgId	= m_bDivEnemy   ? 985 : 984;
 						name	= m_bDivEnemy   ? fromMons.m_nick : mons.m_nick;
 						break;
@@ -227,9 +227,9 @@ using pumpkin.geom;
 
 			{
 				int		msgId = 0;
-				if(damageInfo.m_type == Damage.DAMAGE_TYPE_NORMAL) {
+				if(damageInfo.m_type == BattleDefine.DAMAGE_TYPE_NORMAL) {
 					msgId = _division == BattleDefine.CAMP_ENEMY ? 990 : 989;
-				} else if(damageInfo.m_type == Damage.DAMAGE_TYPE_CRITICAL) {
+				} else if(damageInfo.m_type == BattleDefine.DAMAGE_TYPE_CRITICAL) {
 					msgId = _division == BattleDefine.CAMP_ENEMY ? 992 : 991;
 				}
 

@@ -46,7 +46,7 @@ public class ItemDrop : ItemDropBase {
 
 	protected override void _stepGet() {
 		base._stepGet();
-		AsSoundManager.getInstance().playSe( (int)SeCommonDefine.SE_COMMON.ITEM_GET, 1f );
+		AsSoundManager.getInstance().playSe( (int)SE.ITEM_GET, 1f );
 	}
 	
 	protected override MovieClip _getShadowMc() {
@@ -54,6 +54,6 @@ public class ItemDrop : ItemDropBase {
 	}
 	
 	protected override void _playLandingSe() {
-		AsSoundManager.getInstance().playSe( (int)SeCommonDefine.SE_COMMON.ITEM_LANDING_METAL, 1f );
+		AsSoundManager.getInstance().playSe( (int)SE.ITEM_LANDING_METAL, 1f );
 	}
 }

@@ -135,7 +135,7 @@ public class ItemFieldBox : ItemBase {
 			_checkShowTrue();
 			return;
 		} else {
-			AsSoundManager.getInstance().playSe( (int)SeCommonDefine.SE_COMMON.FIELD_TAKE_BOX, 1f );
+			AsSoundManager.getInstance().playSe( (int)SE.FIELD_TAKE_BOX, 1f );
 		}
 		
 		base._get();

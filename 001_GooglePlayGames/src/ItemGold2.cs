@@ -110,7 +110,7 @@ public class ItemGold2 : ItemDropBase {
 
 	protected override void _stepGet() {
 		base._stepGet();
-		AsSoundManager.getInstance().playSe( (int)SeCommonDefine.SE_COMMON.ITEM_GET_COIN, 1f );
+		AsSoundManager.getInstance().playSe( (int)SE.ITEM_GET_COIN, 1f );
 	}
 
 	protected override MovieClip _getShadowMc() {
@@ -142,6 +142,6 @@ public class ItemGold2 : ItemDropBase {
 	}
 
 	protected override void _playLandingSe() {
-		AsSoundManager.getInstance().playSe( ( int )SeCommonDefine.SE_COMMON.ITEM_LANDING, 1f );
+		AsSoundManager.getInstance().playSe( ( int )SE.ITEM_LANDING, 1f );
 	}
 }

@@ -1071,7 +1071,7 @@ public class	QuestDetailWindow
 		bool	bInputContinuty = true;
 		
 		// SEを鳴らす
-		AsSoundManager.getInstance().playSe(SeId.SYS_92);
+		AsSoundManager.getInstance().playSe(SE.SYS_92);
 		
 		// クリックフラグを立てる
 		_bScreenClick = true;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Globalization;
+using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Text;
 using pumpkin.display;
@@ -113,7 +114,7 @@ public static class ZnUtils
 	}
 
 	/// <summary>
-	/// ムービークリップとその中のクリップを全て止める (bPause = false で再生に戻す)
+	/// ムービークリップとその中の再生中のクリップを全て止める (bPause = false で止めたものを再生に戻す)
 	/// aAddMc のクリップも同様に扱う
 	/// </summary>
 	public static void pauseMc(MovieClip mc, bool bPause, ArrayList aAddMc = null)
@@ -145,14 +146,23 @@ public static class ZnUtils
 		}
 	}
 
+	// pauseMc で止めたクリップ (再開時にはこれだけを再生に戻す)
+	private static readonly ConditionalWeakTable<MovieClip, object> _pausedMc = new ConditionalWeakTable<MovieClip, object>();
+
 	private static void _pauseOne(MovieClip mc, bool bPause)
 	{
+		object dummy;
 		if (bPause)
 		{
-			mc.stop();
+			if (mc.isPlaying && !_pausedMc.TryGetValue(mc, out dummy))
+			{
+				mc.stop();
+				_pausedMc.Add(mc, null);
+			}
 		}
-		else
+		else if (_pausedMc.TryGetValue(mc, out dummy))
 		{
+			_pausedMc.Remove(mc);
 			mc.play();
 		}
 	}
