@@ -354,7 +354,7 @@ public class AIBase2
 			if(_owner.isAttackableTacticalForm(targ) == true && targ.m_bTargettableAlive)
 			{
 				// 物理攻撃の場合の値を採用
-				DamageInfo dinfo = _owner.m_status.calcPhysicalDamageCore(null, targ, 1.0f, BattleDefine.CALC_EXPECT_PWR, true);
+				DamageInfo dinfo = _owner.m_status.calcPhysicalDamageCore(null, targ, 1.0f, StatusParam.CALC_EXPECT_PWR, true);
 				eval = dinfo.m_value * ALERT_YELLOW_DIST;
 
 				// 空にいる人は値を多くする
@@ -997,7 +997,7 @@ public class AIBase2
 	protected virtual BattleMonster selectNearestTargets(System.Collections.ArrayList targets)
 	{
 		// Charm replaces all scoring with a random pick.
-		if(_owner.isCondition(ConditionID.CHARM))
+		if(_owner.isCondition(CreatureCondition.CHARM))
 		{
 			return selectRandomTarget(targets);
 		}
@@ -1396,7 +1396,7 @@ public class AIBase2
 	protected virtual bool useSkill(System.Collections.ArrayList targets, BattleMonster nearmons)
 	{
 		System.Collections.ArrayList aSkill = _owner.getAvailableSkillAry();
-		if(_owner.isCondition(ConditionID.CHARM))
+		if(_owner.isCondition(CreatureCondition.CHARM))
 		{
 			return useSkillWhenConfusion(targets, nearmons);
 		}
@@ -1833,7 +1833,7 @@ public class AIBase2
 		if(targ != null)
 		{
 			// あやしい
-			if(!_owner.isRival(targ) && !_owner.isCondition(ConditionID.CHARM))
+			if(!_owner.isRival(targ) && !_owner.isCondition(CreatureCondition.CHARM))
 			{
 				targ = null;
 			}
@@ -2094,7 +2094,7 @@ public class AIBase2
 			doSear = false;
 		}
 
-		if(_owner.isCondition(ConditionID.CHARM))
+		if(_owner.isCondition(CreatureCondition.CHARM))
 		{
 			doSear = false;
 		}
@@ -2314,7 +2314,7 @@ public class AIBase2
 			return false;
 		}
 
-		if(_owner.isCondition(ConditionID.CHARM))
+		if(_owner.isCondition(CreatureCondition.CHARM))
 		{
 			// When charmed, the simulated result is drawn at random instead of compared, and the
 			// request is set at once. The target-change handling below is never reached on this
@@ -2467,7 +2467,7 @@ public class AIBase2
 		hitcheck = true;
 
 		// 択一坐標で範囲が指定されていない場合
-		if(_owner.isCondition(ConditionID.CHARM))
+		if(_owner.isCondition(CreatureCondition.CHARM))
 		{
 			hitcheck = false;
 		}
@@ -2532,7 +2532,7 @@ public class AIBase2
 		bool res = _config.m_changeTarget;
 
 		// 向かって突っ込むので、ターゲット変更処理なし
-		if(_owner.isCondition(ConditionID.CHARM))
+		if(_owner.isCondition(CreatureCondition.CHARM))
 		{
 			res = false;
 		}

@@ -29,7 +29,7 @@ public class AIThinkNormal : AIBase2
 			flag = false;
 			// In stadium mode, fixed-target or this-attack commands turn off collision and
 			// against-target handling and use stadium search instead.
-			if( _owner.m_aiProf.m_aiCommand==AIConsts.COMMAND_TYPE_FIXED_TARGET || _owner.m_aiProf.m_aiCommand==AIConsts.COMMAND_TYPE_THIS_ATTACK )
+			if( _owner.m_aiProf.m_aiCommand==AIProfGroup.COMMAND_TYPE_FIXED_TARGET || _owner.m_aiProf.m_aiCommand==AIProfGroup.COMMAND_TYPE_THIS_ATTACK )
 			{
 				_config.m_collisionTarget = false;
 				_config.m_againstTarget = false;

@@ -16,8 +16,6 @@ public static class BattleDefine
 	// ダメージの種類 (DamageInfo.m_type)
 	public const int DAMAGE_TYPE_MP			= DamageInfo.TYPE_MP_DAMAGE;		// MP減少
 	public const int DAMAGE_TYPE_HPABSORB	= DamageInfo.TYPE_RESIST_ABSORB;	// 吸収 (HP回復)
-	public const int DAMAGE_TYPE_NORMAL		= DamageInfo.TYPE_HP_DAMAGE;		// 通常のダメージ
-	public const int DAMAGE_TYPE_CRITICAL	= DamageInfo.TYPE_DIE_INSTANTLY + 1;	// 会心のダメージ
 
 	// 行動中の死亡の種類 (ConstDefine.MONS_KILL_TYPE_*)
 	public const int DIE_TYPE_KILL	= ConstDefine.MONS_KILL_TYPE_NORMAL;	// 撃破 (通常)
@@ -25,8 +23,6 @@ public static class BattleDefine
 	// クリティカルの種類 (MonsterCommon.CRITICAL_TYPE_*)
 	public const int DAMAGE_KILL_TYPE_NORMAL	= MonsterCommon.CRITICAL_TYPE_LOT_PARAM;	// 通常の抽選
 	public const int DAMAGE_KILL_TYPE_ZERO		= MonsterCommon.CRITICAL_TYPE_FAILED;		// クリティカルなし
-	public const int _CRITICALTYPE_NORMAL		= MonsterCommon.CRITICAL_TYPE_LOT_PARAM;	// 通常攻撃
-	public const int CALC_EXPECT_PWR			= MonsterCommon.CRITICAL_TYPE_FAILED;		// 期待値の計算 (クリティカルなし)
 
 	// スキルの分類 (SkillParam.m_category, ConstDefine.SKILL_CATEGORY_*)
 	public const int SKILL_CATEGORY_ATTACK		= ConstDefine.SKILL_CATEGORY_ATTACK;	// 攻撃系

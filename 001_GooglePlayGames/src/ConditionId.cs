@@ -1,5 +1,5 @@
 /// <summary>
-/// Status-condition ids run from 0 to 34 with no gaps; NUM_ID is the count, 35.
+/// Status-condition ids run from 0 to 33 with no gaps; NUM_ID is the count, 34.
 /// </summary>
 static class ConditionID
 {
@@ -37,14 +37,10 @@ static class ConditionID
 	public const int DAIBOUGYO = 31;
 	public const int MAMORINOKIRI = 32;
 	public const int KUROIKIRI = 33;
-	public const int BASIRURA = 34;
-	public const int NUM_ID = 35;
+	public const int NUM_ID = 34;
 	// Names by effect: the defence of a licked monster drops, and one that is dragged down misses more.
 	public const int DEFENCE_LICK = LICK;
 	public const int RESCUE_DOWN = DOWN;
 	// ConditionManager handles 7 as death (死).
 	public const int DEATH = 7;
-	public const int CHARM = MIND;	// 魅惑
-	public const int CONDITION_ID_MAMORINOKIRI = MAMORINOKIRI;
-	public const int CONDITION_ID_BASIRURA = BASIRURA;
 }

@@ -167,7 +167,7 @@ using pumpkin.geom;
 				// For enemy-side creatures the attacker's nickname fills the message; otherwise
 				// the damaged monster's own nickname is used.
 				switch(dmg.m_type) {
-					case BattleDefine.DAMAGE_TYPE_CRITICAL:
+					case Damage.DAMAGE_TYPE_CRITICAL:
 						msgId	= m_bDivEnemy   ? 985 : 984;
 						name	= m_bDivEnemy   ? fromMons.m_nick : mons.m_nick;
 						break;
@@ -233,9 +233,9 @@ using pumpkin.geom;
 
 			{
 				int		msgId = 0;
-				if(damageInfo.m_type == BattleDefine.DAMAGE_TYPE_NORMAL) {
+				if(damageInfo.m_type == Damage.DAMAGE_TYPE_NORMAL) {
 					msgId = _division == BattleDefine.CAMP_ENEMY ? 990 : 989;
-				} else if(damageInfo.m_type == BattleDefine.DAMAGE_TYPE_CRITICAL) {
+				} else if(damageInfo.m_type == Damage.DAMAGE_TYPE_CRITICAL) {
 					msgId = _division == BattleDefine.CAMP_ENEMY ? 992 : 991;
 				}
 

@@ -120,7 +120,7 @@ public class MonsterShoot
 		_endX = _calcEndPos().x;
 		_startH = _mons.m_mcMons.m_skyHeight;
 
-		AsSoundManager.getInstance().playSe(SE.SE_HOMERUNMON);
+		AsSoundManager.getInstance().playSe(SoundMap.SE_HOMERUNMON);
 	}
 
 

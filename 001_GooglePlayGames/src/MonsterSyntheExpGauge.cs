@@ -378,7 +378,7 @@ public class MonsterSyntheExpGauge
 				// levels are gained.
 				if(_canPlayMe)
 				{
-					AsSoundManager.getInstance().playMe((int)SE.ONE_LEVELUP, 1.0f, false, true);
+					AsSoundManager.getInstance().playMe((int)SoundSetup.SE.ONE_LEVELUP, 1.0f, false, true);
 					_canPlayMe = false;
 				}
 			}

@@ -180,7 +180,7 @@ public class MonsterSyntheIcon : MonsterIconProf
 			_setDragPhase( DRAG_PHASE_RELEASE_FLOWED, false );
 			
 			// 落下時SE.
-			AsSoundManager.getInstance().playSe ((int)SE.STONE_FALL, 1.0f, 2, 0);
+			AsSoundManager.getInstance().playSe ((int)SoundSetup.SE.STONE_FALL, 1.0f, 2, 0);
 			_bFall = false;
 		}
 	}

@@ -88,7 +88,7 @@ public class NewTitleGetMain
 		swfArray.Add(m_swfPath);
 		ResourceManager.getInstance().loadArray(swfArray);
 		
-		AsSoundManager.getInstance().loadSeResource((int)SE.JINGLE_GET_ACHIEVEMENT);
+		AsSoundManager.getInstance().loadSeResource((int)Sound.SE.JINGLE_GET_ACHIEVEMENT);
 	}
 	
 	void _controlResource()
@@ -136,7 +136,7 @@ public class NewTitleGetMain
 		TextControl.setText(_mc.getChildByTree("textMc.textDt"), comment);
 		
 		_inStayOut.startIn(_cbPageOpen, false);
-		AsSoundManager.getInstance().playSe((int)SE.JINGLE_GET_ACHIEVEMENT);
+		AsSoundManager.getInstance().playSe((int)Sound.SE.JINGLE_GET_ACHIEVEMENT);
 	}
 	
 	void _cbPageOpen(InStayOutClip wnd)
@@ -147,7 +147,7 @@ public class NewTitleGetMain
 	
 	bool _cbMouseClick(CEvent cevent)
 	{
-		AsSoundManager.getInstance().playSe((int)SE.ANNAI_DECIDE);
+		AsSoundManager.getInstance().playSe((int)Sound.SE.ANNAI_DECIDE);
 		_setPhase(_PHASE_PAGE_CLOSE);
 		
 		return false;

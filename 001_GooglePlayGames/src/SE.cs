@@ -1,6 +1,6 @@
 /// <summary>
-/// Sound effect ids (positions in sound/SoundData.xml; the ME among them are played by playMe) by
-/// name.
+/// Sound effect ids (positions in sound/SoundData.xml) of windows, the character window and field
+/// items.
 /// </summary>
 public static class SE
 {
@@ -19,15 +19,4 @@ public static class SE
 	public const int ITEM_LANDING		= 72;	// アイテム着地
 	public const int ITEM_LANDING_METAL	= 73;	// アイテム着地 (金属)
 	public const int FIELD_TAKE_BOX		= 74;	// 宝箱を取る
-
-	// 合成
-	public const int STONE_FALL		= 75;	// 石が落ちる
-	public const int ONE_LEVELUP	= 10;	// レベルアップ (ME, チーム・馬車のレベルアップと同じ)
-
-	// 称号獲得
-	public const int JINGLE_GET_ACHIEVEMENT	= 14;	// 称号獲得のジングル (ME)
-	public const int ANNAI_DECIDE			= 81;	// 案内の決定
-
-	// バトル
-	public const int SE_HOMERUNMON	= 82;	// ホームランモンスター
 }

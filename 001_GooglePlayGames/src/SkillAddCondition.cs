@@ -39,7 +39,7 @@ public class SkillAddCondition : SkillBase
 		// A target whose AI command is a wait command is already not acting, so this skill scores
 		// 0.
 		case (int)BattleSkillTable._SKILL_ID.ARETA: // 行動不能
-			if( targetMons.m_aiProf.m_aiCommand == (int)AIConsts.FOUNDER_WAIT || targetMons.m_aiProf.m_aiCommand == (int)AIConsts.NORMAL_WAIT )
+			if( targetMons.m_aiProf.m_aiCommand == (int)AiProfileMonster.COMMAND.FOUNDER_WAIT || targetMons.m_aiProf.m_aiCommand == (int)AiProfileMonster.COMMAND.NORMAL_WAIT )
 			{
 				simulationInfo.conditionValue = 0;
 			}

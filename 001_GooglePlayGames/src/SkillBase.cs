@@ -337,8 +337,8 @@ public class SkillBase : AbilityBase
 
 		if (_hitResult==_HIT_RESULT_MAMORINOKIRI)
 		{
-			DebugUtil.assert(targetMons.isCondition(ConditionID.CONDITION_ID_MAMORINOKIRI), "相手がまもりの霧状態になっていない - SkillBase");
-			targetMons.removeCondition(ConditionID.CONDITION_ID_MAMORINOKIRI);
+			DebugUtil.assert(targetMons.isCondition(ParadeRule_Normal.CONDITION_ID_MAMORINOKIRI), "相手がまもりの霧状態になっていない - SkillBase");
+			targetMons.removeCondition(ParadeRule_Normal.CONDITION_ID_MAMORINOKIRI);
 		}
 	}
 
@@ -1050,7 +1050,7 @@ public class SkillBase : AbilityBase
     }
 
 	protected virtual int _getCriticalTypeForCalcDamage(){
-		return BattleDefine._CRITICALTYPE_NORMAL;
+		return StatusMonsterParam._CRITICALTYPE_NORMAL;
 	}
 	protected virtual void _getDamageInfo(DamageInfo dmg, BattleMonster targetMons, int tension, bool bReflect, float mag, bool bSimulation)
 	{

@@ -34,7 +34,7 @@ public class SkillBasirura : SkillBase
 		hitTypeInfo.hitType = HitTypeInfo._SUCCESS;
         
         // 既にバジリュラ状態のモンスターには実行不能
-        if (targetMons.isCondition(ConditionID.CONDITION_ID_BASIRURA))
+        if (targetMons.isCondition(ParadeRule_Normal.CONDITION_ID_BASIRURA))
 		{
 			hitTypeInfo.hitType = 4;
 		}
