@@ -324,7 +324,7 @@ public class BarMenu2 : CampFacilities
 		
 		// When a BAR_ENTER script starts, the list load waits for its end callback; otherwise the
 		// list loads at once.
-		if (EventScriptManager.getInstance().checkStart(_cbStartEventScriptEnd, (int)EventId.ID.BAR_ENTER,
+		if (EventScriptManager.getInstance().checkStart(_cbStartEventScriptEnd, EventTriggerID.BAR_IN,
 			delegate(uint eventId, ArrayList aParam) { return true; }, null))
 		{
 			_changePhase(_PHASE_IN_SCRIPT);

@@ -1062,7 +1062,7 @@ public class MonsterCoupleProcess : ProcessBase {
 		};
 
 		// A matching event script replaces the menu until the script shuts down.
-		bool ret = EventScriptManager.getInstance().checkStart( null, EventScriptParamDefine.Trigger.TRIGGER_PROCESS_MONSTER_COUPLE, cbfTrigger, null );
+		bool ret = EventScriptManager.getInstance().checkStart( null, EventTriggerID.MONSTER_COUPLE_IN, cbfTrigger, null );
 
 		if( ret ){
 			_step(PHASE_EVENT_SCRIPT);
@@ -2587,14 +2587,14 @@ public class MonsterCoupleProcess : ProcessBase {
 	/// </summary>
 	protected override void _initEvent() {
 		base._initEvent();
-		EventScriptManager.getInstance().registerExternalCommandCallBack( ExternalCommand.Body.COMMAND_RETURN_AREAMAP, _cbReturnAreaMap );
+		EventScriptManager.getInstance().registerExternalCommandCallBack( ScriptCommand.CMD_FMRETURNAREAMAP, _cbReturnAreaMap );
 	}
 	
 	/// <summary>
 	/// イベント解放.
 	/// </summary>
 	protected override void _releaseEvent() {
-		EventScriptManager.getInstance().unregisterExternalCommandCallBack( ExternalCommand.Body.COMMAND_RETURN_AREAMAP );
+		EventScriptManager.getInstance().unregisterExternalCommandCallBack( ScriptCommand.CMD_FMRETURNAREAMAP );
 		base._releaseEvent();
 	}
 

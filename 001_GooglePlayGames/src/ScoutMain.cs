@@ -182,10 +182,10 @@ public class ScoutMain{
 		_aTeamSkillIcon = new System.Collections.Generic.List<TeamSkillIcon>();
 		
 		//EventScripter:スクリプト命令‐スカウト用にイベントスクリプトの命令を登録
-		EventScriptManager.getInstance().registerExternalCommandCallBack( (int)SCENARIO_COMMAND.CMD_SCOUTFORBIDDONTSCOUT, _commandCallBack_CMD_SCOUTFORBIDDONTSCOUT );
-		EventScriptManager.getInstance().registerExternalCommandCallBack( (int)SCENARIO_COMMAND.CMD_SCOUTDISABLEFOODBUTTON, _commandCallBack_CMD_SCOUTDISABLEFOODBUTTON );
-		EventScriptManager.getInstance().registerExternalCommandCallBack( (int)SCENARIO_COMMAND.CMD_SCOUTADDFOOD, _commandCallBack_CMD_SCOUTADDFOOD );
-		EventScriptManager.getInstance().registerExternalCommandCallBack( (int)SCENARIO_COMMAND.CMD_SCOUTUSEFOODALLDECIDE, _commandCallBack_CMD_SCOUTUSEFOODALLDECIDE );
+		EventScriptManager.getInstance().registerExternalCommandCallBack( (int)ScriptCommand.CMD_SCOUTFORBIDDONTSCOUT, _commandCallBack_CMD_SCOUTFORBIDDONTSCOUT );
+		EventScriptManager.getInstance().registerExternalCommandCallBack( (int)ScriptCommand.CMD_SCOUTDISABLEFOODBUTTON, _commandCallBack_CMD_SCOUTDISABLEFOODBUTTON );
+		EventScriptManager.getInstance().registerExternalCommandCallBack( (int)ScriptCommand.CMD_SCOUTADDFOOD, _commandCallBack_CMD_SCOUTADDFOOD );
+		EventScriptManager.getInstance().registerExternalCommandCallBack( (int)ScriptCommand.CMD_SCOUTUSEFOODALLDECIDE, _commandCallBack_CMD_SCOUTUSEFOODALLDECIDE );
 
 		//いきなり開始
 		_step(PHASE_RECIEVE);
@@ -301,10 +301,10 @@ public class ScoutMain{
 		
 		// Callbacks registered in the constructor are removed here; release must run before
 		// another ScoutMain registers the same commands.
-		EventScriptManager.getInstance().unregisterExternalCommandCallBack( (int)SCENARIO_COMMAND.CMD_SCOUTFORBIDDONTSCOUT );
-		EventScriptManager.getInstance().unregisterExternalCommandCallBack( (int)SCENARIO_COMMAND.CMD_SCOUTDISABLEFOODBUTTON );
-		EventScriptManager.getInstance().unregisterExternalCommandCallBack( (int)SCENARIO_COMMAND.CMD_SCOUTADDFOOD );
-		EventScriptManager.getInstance().unregisterExternalCommandCallBack( (int)SCENARIO_COMMAND.CMD_SCOUTUSEFOODALLDECIDE );
+		EventScriptManager.getInstance().unregisterExternalCommandCallBack( (int)ScriptCommand.CMD_SCOUTFORBIDDONTSCOUT );
+		EventScriptManager.getInstance().unregisterExternalCommandCallBack( (int)ScriptCommand.CMD_SCOUTDISABLEFOODBUTTON );
+		EventScriptManager.getInstance().unregisterExternalCommandCallBack( (int)ScriptCommand.CMD_SCOUTADDFOOD );
+		EventScriptManager.getInstance().unregisterExternalCommandCallBack( (int)ScriptCommand.CMD_SCOUTUSEFOODALLDECIDE );
 	}
 	
 	/// <summary>
