@@ -14,15 +14,15 @@ public static class BattleDefine
 	public const int HIT_TYPE_WEAK	= 3;	// 無害
 
 	// ダメージの種類 (DamageInfo.m_type)
-	public const int DAMAGE_TYPE_MP			= DamageInfo.TYPE_MP_DAMAGE;		// MP減少
-	public const int DAMAGE_TYPE_HPABSORB	= DamageInfo.TYPE_RESIST_ABSORB;	// 吸収 (HP回復)
+	public const int DAMAGE_TYPE_MP			= 2;	// MP減少 (DamageInfo.TYPE_MP_DAMAGE)
+	public const int DAMAGE_TYPE_HPABSORB	= 5;	// 吸収, HP回復 (DamageInfo.TYPE_RESIST_ABSORB)
 
 	// 行動中の死亡の種類 (ConstDefine.MONS_KILL_TYPE_*)
 	public const int DIE_TYPE_KILL	= ConstDefine.MONS_KILL_TYPE_NORMAL;	// 撃破 (通常)
 
 	// クリティカルの種類 (MonsterCommon.CRITICAL_TYPE_*)
-	public const int DAMAGE_KILL_TYPE_NORMAL	= MonsterCommon.CRITICAL_TYPE_LOT_PARAM;	// 通常の抽選
-	public const int DAMAGE_KILL_TYPE_ZERO		= MonsterCommon.CRITICAL_TYPE_FAILED;		// クリティカルなし
+	public const int DAMAGE_KILL_TYPE_NORMAL	= 0;	// 通常の抽選 (CRITICAL_TYPE_LOT_PARAM)
+	public const int DAMAGE_KILL_TYPE_ZERO		= 2;	// クリティカルなし (CRITICAL_TYPE_FAILED)
 
 	// スキルの分類 (SkillParam.m_category, ConstDefine.SKILL_CATEGORY_*)
 	public const int SKILL_CATEGORY_ATTACK		= ConstDefine.SKILL_CATEGORY_ATTACK;	// 攻撃系

@@ -1,15 +1,15 @@
 /// <summary>
-/// Layers of ProcessMain's PriorityMain by use.
+/// Layers of ProcessMain's PriorityMain by use: the numbers of PriorityMain's PRIO_*.
 /// </summary>
 public static class PriorityDefine
 {
-	public const int PROCESS				= PriorityMain.PRIO_MAIN;				// プロセス
-	public const int GRANDMENU				= PriorityMain.PRIO_GRAND_MENU;			// グランドメニュー
-	public const int ENV_INPUT_IMAGE_BACK	= PriorityMain.PRIO_EVENT;				// イベントスクリプトの背景
-	public const int ENV_INPUT_IMAGE		= PriorityMain.PRIO_EVENT_HIGH;			// イベントスクリプトのメッセージ
-	public const int TEAM_DETAIL			= PriorityMain.PRIO_TEAM_INVITE_SNS;	// チーム招待
-	public const int WIPE					= PriorityMain.PRIO_FADE;				// ワイプ・フェード
-	public const int PROFILE				= PriorityMain.PRIO_PLAYER_PROFILE;		// プレイヤープロフィール
-	public const int DIALOG					= PriorityMain.PRIO_DIALOG;				// ダイアログ
-	public const int SYSTEM_DIALOG			= PriorityMain.PRIO_ERROR;				// 通信エラーなどのシステムダイアログ
+	public const int PROCESS				= 1;	// プロセス (PRIO_MAIN)
+	public const int GRANDMENU				= 2;	// グランドメニュー (PRIO_GRAND_MENU)
+	public const int ENV_INPUT_IMAGE_BACK	= 4;	// イベントスクリプトの背景 (PRIO_EVENT)
+	public const int ENV_INPUT_IMAGE		= 5;	// イベントスクリプトのメッセージ (PRIO_EVENT_HIGH)
+	public const int TEAM_DETAIL			= 7;	// チーム招待 (PRIO_TEAM_INVITE_SNS)
+	public const int WIPE					= 9;	// ワイプ・フェード (PRIO_FADE)
+	public const int PROFILE				= 11;	// プレイヤープロフィール (PRIO_PLAYER_PROFILE)
+	public const int DIALOG					= 12;	// ダイアログ (PRIO_DIALOG)
+	public const int SYSTEM_DIALOG			= 16;	// 通信エラーなどのシステムダイアログ (PRIO_ERROR)
 }

@@ -404,6 +404,6 @@ internal static class TraitID {
     // 会心ガード: a target with this trait takes no critical hit.
     public const int TRAIT_CRITICAL_DEF_UP = KAISHIN_GUARD;
     // Critical types that a trait forces on an attack (MonsterCommon.CRITICAL_TYPE_*).
-    public const int TRAIT_CRITICAL_ASSURED = MonsterCommon.CRITICAL_TYPE_SUCCESS;
-    public const int TRAIT_CRITICAL_SUPPRESS = MonsterCommon.CRITICAL_TYPE_FAILED;
+    public const int TRAIT_CRITICAL_ASSURED = 1;	// CRITICAL_TYPE_SUCCESS
+    public const int TRAIT_CRITICAL_SUPPRESS = 2;	// CRITICAL_TYPE_FAILED
 }
