@@ -4,5 +4,5 @@
 /// </summary>
 public class StatusMonsterParam
 {
-	public const int _CRITICALTYPE_NORMAL = MonsterCommon.CRITICAL_TYPE_LOT_PARAM;
+	public const int _CRITICALTYPE_NORMAL = 0;
 }

@@ -5,5 +5,5 @@
 /// </summary>
 public class StatusParam
 {
-	public const int CALC_EXPECT_PWR = MonsterCommon.CRITICAL_TYPE_FAILED;
+	public const int CALC_EXPECT_PWR = 2;
 }
