@@ -457,7 +457,7 @@ public class BattleParam
 	      // 最大ダメージ取得
 	      if( _maxDamageInfo == null ||
 	          _maxDamageInfo.m_value <= param.m_value ) {
-	        if( param.m_root != (int)DamageFactor.Root.CounterDamage ) {
+	        if( param.m_root != DamageInfo.ROOT.REFLECT ) {
 	          // Stores a clone, so later changes to param do not alter the recorded maximum.
 	          _maxDamageInfo = param.clone();
 	        }
