@@ -1,7 +1,8 @@
 /// <summary>
-/// Resist ids of a skill (ConstDefine's RESIST_TYPE_* 0 to 27).
+/// Resist ids. An ability's resist list marks an unused slot with RESIST_ID_NONE, which the guard
+/// and damage cut code skip (-1).
 /// </summary>
-public static class ResistData
+public class ResistData
 {
-	public const int RESIST_ID_NONE = -1;	// 耐性なし
+	public const int RESIST_ID_NONE = -1;
 }
