@@ -267,7 +267,7 @@ public class TutorialGuideWindow
 	{
 		protected override int m_inputLevel => 9;
 
-		public PageView(DisplayObject baseMc, CallbackFunc cbTouch, CallbackFunc cbLongTouch, MovieClip leftButtonMc, MovieClip rightButtonMc)
+		public PageView(DisplayObject baseMc, ScrollViewBase.CallbackFunc cbTouch, ScrollViewBase.CallbackFunc cbLongTouch, MovieClip leftButtonMc, MovieClip rightButtonMc)
 			: base(baseMc, cbTouch, cbLongTouch)
 		{
 			this._bEnable = true;
@@ -277,7 +277,7 @@ public class TutorialGuideWindow
 		/// The arrow buttons are looked up by name as siblings of baseMc. The buttons passed to the
 		/// constructor are ignored, and the move clip is passed to the base class as null.
 		/// </summary>
-		protected override void _initialize(DisplayObject baseMc, CallbackFunc cbTouch, CallbackFunc cbLongTouch, MovieClip BannerMask, MovieClip BannerMoveMc, MovieClip nextbutton_r, MovieClip nextbutton_l)
+		protected override void _initialize(DisplayObject baseMc, ScrollViewBase.CallbackFunc cbTouch, ScrollViewBase.CallbackFunc cbLongTouch, MovieClip BannerMask, MovieClip BannerMoveMc, MovieClip nextbutton_r, MovieClip nextbutton_l)
 		{
 			MovieClip rightButtonMc = baseMc.parent.getChildByName("nextbutton_r") as MovieClip;
 			MovieClip leftButtonMc = baseMc.parent.getChildByName("nextbutton_l") as MovieClip;
