@@ -315,7 +315,7 @@ public class EquipStatusWindow : WindowInStayOut
 
 		for (int i = 0; i < _A_STATUS_MC.Length; i++)
 		{
-			DisplayObject rowMc = baseMc.getChildByName(_A_STATUS_MC[i]);
+			MovieClip rowMc = baseMc.getChildByName(_A_STATUS_MC[i]) as MovieClip;
 			if (rowMc == null)
 			{
 				continue;

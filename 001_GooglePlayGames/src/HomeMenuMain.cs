@@ -406,7 +406,7 @@ public class HomeMenuMain
 			return;
 		}
 		int count = ProfileSystem.m_profileUser.m_mailBoxUnreadCount;
-		DisplayObject badge = _mailBtn.movie.getChildByName("numMc");
+		MovieClip badge = _mailBtn.movie.getChildByName("numMc") as MovieClip;
 		if (badge != null)
 		{
 			badge.visible = count > 0;

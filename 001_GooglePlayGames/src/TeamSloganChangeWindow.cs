@@ -40,7 +40,7 @@ public class TeamSloganChangeWindow : TeamSelectMenuWindowBase
 
 		for (int type = 0; type < SLOGAN_NUM; ++type)
 		{
-			DisplayObject btnMc = windowMc.getChildByTree("menu" + (type + 1) + "Btn");
+			MovieClip btnMc = windowMc.getChildByTree("menu" + (type + 1) + "Btn") as MovieClip;
 			if (btnMc == null)
 			{
 				break;
@@ -55,7 +55,7 @@ public class TeamSloganChangeWindow : TeamSelectMenuWindowBase
 			_addBtn(btnMc, _cbClickSloganBtn, type);
 		}
 
-		DisplayObject cancelBtn = windowMc.getChildByTree("cancelBtn");
+		MovieClip cancelBtn = windowMc.getChildByTree("cancelBtn") as MovieClip;
 		if (cancelBtn != null)
 		{
 			TextControl.setIdText(cancelBtn.getChildByTree("textMc.textDt"), 5, false, true);
