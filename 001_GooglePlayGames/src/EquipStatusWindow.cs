@@ -9,8 +9,12 @@ using pumpkin.geom;
 /// </summary>
 public class EquipStatusWindow : WindowInStayOut
 {
-	protected const string _SWF_PATH	= "UserInterface/UI_Equip.swf";
-	protected const string _MC_NAME		= "equipStatusMc";
+	/// <summary>
+	/// The page is part of the status screen's movie; the picker's movie is loaded by the page.
+	/// </summary>
+	protected const string _SWF_PATH		= MonsterStatusWindow.SWF_RESOURCE_PATH;
+	protected const string _SWF_PATH_PICKER	= "UserInterface/UI_Equip.swf";
+	protected const string _MC_NAME			= "equipStatusMc";
 
 	/// <summary>
 	/// Message shown where there is no equipment.
@@ -35,6 +39,7 @@ public class EquipStatusWindow : WindowInStayOut
 	protected ButtonBase				_removeBtn;
 	protected ButtonBase				_backBtn;
 	protected bool						_bEnable;
+	protected bool						_bWaitPicker;
 
 	public EquipStatusWindow(DisplayObjectContainer parent) : base(0)
 	{
@@ -44,6 +49,7 @@ public class EquipStatusWindow : WindowInStayOut
 		_bEnable	= false;
 
 		_setWndMc(ResourceManager.getInstance().createResource(_MC_NAME, _SWF_PATH));
+		ResourceManager.getInstance().load(_SWF_PATH_PICKER, null, null, false);
 	}
 
 	public override void release()
@@ -55,6 +61,7 @@ public class EquipStatusWindow : WindowInStayOut
 		}
 
 		_releaseBtn();
+		ResourceManager.getInstance().unload(_SWF_PATH_PICKER);
 
 		if (_wndMc != null)
 		{
@@ -86,6 +93,12 @@ public class EquipStatusWindow : WindowInStayOut
 	public override void control()
 	{
 		base.control();
+
+		if (_bWaitPicker && ResourceManager.getInstance().isLoaded(_SWF_PATH_PICKER))
+		{
+			_bWaitPicker = false;
+			_openPicker();
+		}
 
 		if (_selectWindow != null)
 		{
@@ -189,7 +202,12 @@ public class EquipStatusWindow : WindowInStayOut
 	protected void _cbClickChangeBtn(ButtonBase btn, AsPoint pos)
 	{
 		_enable(false);
+		// The picker opens once its movie has loaded.
+		_bWaitPicker = true;
+	}
 
+	protected void _openPicker()
+	{
 		_selectWindow = new EquipSelectWindow(_selectSpr);
 		_selectWindow.open(_backBtn, _getNowEquip(), _profMons, _cbPreSelect);
 		// The back button cancels the picker while it is open.
@@ -235,7 +253,7 @@ public class EquipStatusWindow : WindowInStayOut
 		_selectWindow = null;
 
 		// A new choice is sent; the same one, or a cancel, only shows the page again.
-		if (selectEquip != null && selectEquip != nowEquip)
+		if (selectEquip != null && (nowEquip == null || selectEquip.m_uniqueId != nowEquip.m_uniqueId))
 		{
 			_requestSetEquip(selectEquip.m_uniqueId);
 		}
