@@ -314,7 +314,7 @@ public class HomeMenuMain
 	/// </summary>
 	protected virtual void _startTeamBBS()
 	{
-		ProcessMain.getInstance().m_teamBBS.start(_mc, ButtonManager.getInstance(), ProcessMain.TeamBBSAdapter.DISP_TYPE.HOME, (bool bOpened) =>
+		ProcessMain.getInstance().m_teamBBS.start(_parent, ButtonManager.getInstance(), ProcessMain.TeamBBSAdapter.DISP_TYPE.HOME, (bool bOpened) =>
 		{
 			_bBBSOpened = bOpened;
 			_updateButtonEnable();
