@@ -35,6 +35,68 @@ public class AsSoundManager
     /// <summary>ME停止時BGMフェードイン時間</summary>
     public const int ME_BGM_FADE_IN_TIME = 500;
 
+    // 音の番号（sound/SoundData.xml の Bgm / Se の並び順）
+    /// <summary>ジングル（ME、Se 表）</summary>
+    public static class BGM
+    {
+        public const int GAMEOVER = 0;
+        public const int BRAVE = 1;
+        public const int FIAL = 2;
+        public const int STORY = 4;
+        public const int GACHA = 5;
+        public const int BATTLE = 6;
+        public const int HOME_EVENT = 7;
+        public const int NATURALEVENT = 8;
+        public const int BATTLE_EVENT = 9;
+        public const int HOME = 10;
+        public const int EXTRAQUEST_WORLD = 11;
+        public const int FIELD_BOSS = 12;
+        public const int FIELD = 13;
+        public const int FIELD_ON = 14;
+        public const int BATTLE_LAST_BOSS = 15;
+        public const int BATTLE_BOSS = 16;
+    }
+    public static class MeId
+    {
+        public const int BGM_GETITEM_FANFA = 3;
+        public const int BGM_GETHOSYO_FANFA = 10;
+    }
+    /// <summary>効果音（Se 表）</summary>
+    public static class SE_ID
+    {
+        public const int BATTLE_L = BGM.GAMEOVER;
+        public const int BATTLE_W = BGM.BRAVE;
+        public const int DECIDE_1 = 17;
+    }
+    public static class SeInfo
+    {
+        public const int SE_SWITCH_ON = 230;
+        public const int SE_GRAB_START = 231;
+        public const int SE_GRAB_END = 232;
+        public const int SE_RESULT_COUNTUP = 233;
+        public const int SE_GET_EGGSTONE = 234;
+    }
+    /// <summary>BGM（Bgm 表）</summary>
+    public static class BgmInfo
+    {
+        public const int BGM_FORMATION = 17;
+        public const int BGM_OUT_FORMATION = 21;    // 隊列を出るときのフェードアウトフレーム数
+    }
+    public static class CATEGORY_BG
+    {
+        public const int SHOP = 18;
+    }
+    public static class BGM_ID
+    {
+        public const int MG_GHOST = 15;             // フェードアウトフレーム数
+    }
+    /// <summary>playSe の同時再生制限フレーム</summary>
+    public const int DEACTIVE_LOCATION = 2;
+    public static class BTL_VOICE_CHANNEL
+    {
+        public const int SKILL = 2;
+    }
+
     /// <summary>音量上限値</summary>
     private const float _VOLUME_MAG_MAX = 1.0f;
 

@@ -12,6 +12,15 @@ public class TeamMemberListMenuWindow : TeamSelectMenuWindowBase, ITeamWindowCom
 	public const int MENU_ID_UPDATE_TEAM_INFO = 10;
 	public const int MENU_ID_QUIT_TEAM = 11;
 
+	// 選択結果（m_selectId）をメンバー一覧側が読む名前
+	public const int MENU_LEADER = MENU_ID_TRANSFER;
+	public const int MENU_INVITE = MENU_ID_APPOINT;
+	public const int MENU_PROFILE = MENU_ID_APPOINT_REMOVE;
+	public const int MENU_KICK = MENU_ID_EXPEL;
+	public const int MENU_GOTOPLAY = MENU_ID_GOTO_PLAY;
+	public const int ERROR_RECEIVE_NG = MENU_ID_UPDATE_TEAM_INFO;
+	public const int ERROR_TEAMOUT = MENU_ID_QUIT_TEAM;
+
 
 	private _PHASE _phase = 0;
 	private AsPoint _selectPos;
