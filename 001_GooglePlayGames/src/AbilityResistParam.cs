@@ -2,6 +2,11 @@
 
 public class AbilityResistParam
 {
+	// 耐性の種類: 0..2 は ConstDefine.RESIST_*（弱い・普通・無効）、4 と 5 ははね返し.
+	public const int _RESIST_NEUTRALITY = ConstDefine.RESIST_NORM;
+	public const int _RESIST_EXERT = ConstDefine.NUM_RESIST_LEVEL;		// これ以上はダメージ表の外
+	public const int _RESIST_REPEL = 4;									// 無効ではね返す
+	
 	private int _id;
 	private int _type;
 	

@@ -23,6 +23,21 @@ public class BattleMonster : CreatureBase, IItemUsable, IMonsterHp, IMonsterMp, 
   public const int AI_ACCEPT_POSSIBLE = 1;
   public const int AI_ACCEPT_IMPOSSIBLE = 2;
 
+  // 状態異常（ConditionID）: 呪文をはね返す／斬撃をはね返す、など.
+  public const int CONDITION_CONFUSION = ConditionID.CONFUSION;
+  public const int CONDITION_HACK = ConditionID.HACK;
+  public const int CONDITION_MAGIC_BARRIER = ConditionID.MAGIC_BARRIER;
+  public const int CONDITION_GUARD_GOOD_SKILL = ConditionID.MAHOKANTA;
+  public const int CONDITION_GUARD_GOOD_BLOW = ConditionID.ATTACKKANTA;
+  // 耐性レベル（ConstDefine.RESIST_*）.
+  public const int RESIST_WEAK = ConstDefine.RESIST_WEAK;
+  public const int RESIST_NORMAL = ConstDefine.RESIST_NORM;
+  // 陣営.
+  public static class EnumDivision {
+    public const int Player = MonsterCommon.DIVISION_PLAYER;
+    public const int Enemy = MonsterCommon.DIVISION_ENEMY;
+  }
+
   /// <summary>
   /// Mode ids. _MODE_HIDE and _MODE_DB_CHANT share the value 90, so a switch on _mode cannot tell
   /// them apart. Only _MODE_HIDE is dispatched.
