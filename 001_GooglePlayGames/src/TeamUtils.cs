@@ -17,6 +17,19 @@ public class TeamUtils
 	private const string LABEL_IMPORTANT_LARGE = "large";
 	private const string LABEL_IMPORTANT_SMALL = "small";
 
+	// 役職（m_teamExecutive）
+	public const int EXECUTIVE_MEMBER = 0;
+	public const int EXECUTIVE_SUB_LEADER = 1;
+	public const int EXECUTIVE_LEADER = 2;
+	// 加入条件（m_acceptType、TeamFilterStatusWindow の選択）
+	public const int ACCEPT_TYPE_NORMAL = TeamFilterStatusWindow.MENU_ID_ANYONE;
+	public const int ACCEPT_TYPE_IMPOSSIBLE = TeamFilterStatusWindow.MENU_ID_BLOCK;
+	public const int ACCEPT_TYPE_PASSWORD = TeamFilterStatusWindow.MENU_ID_PASSWORD;
+	// 入力種別（TeamInputSimple）
+	public const int INPUT_TYPE_TEAM_NAME = TeamInputSimple.INPUT_TYPE_TEAM_NAME;
+	public const int INPUT_TYPE_INVITE_ID = TeamInputSimple.INPUT_TYPE_USER_ID;
+	public const int INPUT_TYPE_PASSWORD = TeamInputSimple.INPUT_TYPE_PASSWORD;
+
 	public static long _ONE_SECOND = 1000;
 	public static long _ONE_MINUTE = _ONE_SECOND * 60;
 	public static long _ONE_HOUR = _ONE_MINUTE * 60;
