@@ -118,6 +118,19 @@ public class BattleParam
 	public const int CARAVAN_BATTLE_TYPE_HITOKOTO = 1;
 	public const int CARAVAN_BATTLE_TYPE_STADIUM = 2;
 
+	// 対象なしのユニークID（AIProfile が目標を消すと -1）
+	public const int UNIQID_NULL = -1;
+	// キャラバンバトルの結果（m_resultFlag）: 0 勝ち、1 負け、2 引き分け、3 リタイア
+	public const int RESULT_WIN = 0;
+	// getPrioritySpr の層（PriorityBattle.PRIO_*）
+	public static class LAYER {
+		public const int _10_STATUS = PriorityBattle.PRIO_STATUS_WND;
+		public const int _30_EFFECT = PriorityBattle.PRIO_CAPTION;
+	}
+	public static class PrioritySprinte {
+		public const int MENU = PriorityBattle.PRIO_GOLD_DISP;
+	}
+
 	protected ProfileFieldInfo	_fieldInfo;
 
 	protected ProfileJourney	_profJourney;	// 基底

@@ -14,6 +14,16 @@ public class ButtonManager
 	/// </summary>
 	public const int BTID_GLOBAL	= 0;
 	public const int BTID_WINDOW	= 1;
+	// addButton の sId を呼び出し側が付ける名前（どれも通常の登録先）
+	public const int CATEGORY_DEFAULT	= BTID_GLOBAL;
+	public const int PRIORITY_BUTTON	= BTID_GLOBAL;
+	public const int STATE_NORMAL		= BTID_GLOBAL;
+	public static class BUTTON_PRIORITY {
+		public const int DEFAULT = BTID_GLOBAL;
+	}
+	public static class SE_TYPE {
+		public const int DECIDE = BTID_GLOBAL;
+	}
 
 	private ArrayList			_aButton;						// 押下対象ボタンリスト.
 	private ArrayList			_aGlobalButton;					// 常時有効なボタン.

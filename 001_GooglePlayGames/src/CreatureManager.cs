@@ -10,6 +10,16 @@ public class CreatureManager : EventDispatcherMc {
 	public	const	int			TACTICAL_GO		= 0;
 	public	const	int			TACTICAL_GATHER	= 1;
 	
+	// 陣営（getAliveMonsters / getCreatures の引数）
+	public	const	int			ALIVE_PLAYER	= MonsterCommon.DIVISION_PLAYER;
+	public	const	int			ALIVE_ENEMY		= MonsterCommon.DIVISION_ENEMY;
+	public static class STANCE {
+		public const int ALLY = MonsterCommon.DIVISION_PLAYER;
+		public const int ENEMY = MonsterCommon.DIVISION_ENEMY;
+	}
+	// 強化なし（ダメージ補正 0）
+	public	const	int			POWUP_NONE		= 0;
+	
     public delegate void CallbackFunc();
     public delegate void EndCallbackFunc(int n);
     //------------------------------------------------

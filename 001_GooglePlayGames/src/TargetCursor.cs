@@ -53,6 +53,20 @@ public class TargetCursor : MovieClip
 
 	private const int _HAND_NORMAL_ANGLE = 225;
 
+	// 入力レベル（_aLevelInfo の添字）: 通常の画面はレベル 0 を使う
+	public static class USER_APP_ID {
+		public const int BASE = 0;
+	}
+	public static class TARGET_CURSOR_GRAB {
+		public const int ID_NORMAL = 0;
+	}
+	public static class CONTROLL_MODE {
+		public const int BUTTON = 0;
+	}
+	public const int AREA_TYPE_NOMAL = 0;
+	// addPointedPos の優先度
+	public const int PRIORITY_DEFAULT = 0;
+
 	private static TargetCursor _inscance;
 
 	private bool _bInit;

@@ -9,6 +9,17 @@ public class HitInfo
 
 public class HitTypeInfo
 {
+	// hitType（ConstDefine.SKILL_HITTYPE_*）
+	public const int _SUCCESS = ConstDefine.SKILL_HITTYPE_HIT;
+	public const int _FAILURE = ConstDefine.SKILL_HITTYPE_MISS;
+	public const int _REFLECT = ConstDefine.SKILL_HITTYPE_REFLECT;
+	public const int _INVALID = ConstDefine.SKILL_HITTYPE_NONE;
+	public static class TYPE {
+		public const int NORMAL = ConstDefine.SKILL_HITTYPE_HIT;
+		public const int MISS = ConstDefine.SKILL_HITTYPE_MISS;
+		public const int DEFENCE = ConstDefine.SKILL_HITTYPE_NONE;		// 防御としてふるまう（効果なし）
+		public const int MAHOTORA = ConstDefine.RESIST_TYPE_MAHOTORA;	// 耐性の種類
+	}
 	public	int		hitType;
 	public	int		value;
 	/// <summary>
