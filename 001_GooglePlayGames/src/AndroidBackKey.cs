@@ -17,6 +17,17 @@ public class AndroidBackKey
 
     ButtonManager _buttonManager;
 
+    // コンストラクタの入力レベル（InputManager.CBT_*）を呼び出し側が付ける名前
+    public const int PRI_WND = InputManager.CBT_NORMAL;
+    public static class PRIORITY
+    {
+        public const int DEFAULT = InputManager.CBT_NORMAL;
+    }
+    public static class Setup
+    {
+        public const int NONE = InputManager.CBT_NORMAL;
+    }
+
     public AndroidBackKey(object obj, int type = InputManager.CBT_NORMAL)
     {
         _obj = obj;

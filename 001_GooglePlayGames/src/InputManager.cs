@@ -46,6 +46,27 @@ public class InputManager
     /// </summary>
     public const int NUM_CBT = 15;
 
+    // 入力レベル（CBT_*）を呼び出し側が付ける名前
+    public static class TYPE
+    {
+        public const int MENU = CBT_NORMAL;
+    }
+    public static class INPUT_TYPE
+    {
+        public const int ERROR_WINDOW = CBT_ERROR;
+        public const int LOAD_ERROR_WINDOW = CBT_ERROR;
+    }
+    public static class Phase
+    {
+        public const int WEAK_END = CBT_NORMAL;
+    }
+    public static class Priority
+    {
+        public const int HIGH = CBT_NORMAL_HIGH;
+        public const int MSG_WND = CBT_NORMAL;
+        public const int MSG_WND_BTN = ButtonManager.BTID_WINDOW;  // ButtonManager.addButton の登録先
+    }
+
     public delegate bool InputCallbackFunc(CEvent a);
 
 
