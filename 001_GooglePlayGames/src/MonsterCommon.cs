@@ -13,6 +13,22 @@ public class MonsterCommon
 
 	public const int DIVISION_MAX = 3;
 
+	// ヘナトス（種）のアイテムID: 0 攻撃力、1 防御力、2 素早さ、3 賢さ、4 ＨＰ、5 ＭＰ
+	public const int SEED_ITEM_0 = ItemListId.ID_POWER_SEED;
+	public const int SEED_ITEM_1 = ItemListId.ID_DEFENCE_SEED;
+	public const int SEED_ITEM_2 = ItemListId.ID_SPEED_SEED;
+	public const int SEED_ITEM_3 = ItemListId.ID_JENIUS_SEED;
+	public const int SEED_ITEM_4 = ItemListId.ID_LIFE_SEED;
+	public const int SEED_ITEM_5 = ItemListId.ID_MANA_SEED;
+
+	// スキル取得ルート（ProfileMonsterSkill.m_roots）
+	public enum Roots {
+		MONS_SKILL_CLASS_NORMAL = 0,	// 初期
+		MONS_SKILL_CLASS_LEVEL = 1,		// レベルで覚える
+		MONS_SKILL_CLASS_UNIQUE = 2,	// スカウト
+		MONS_SKILL_CLASS_GET = 3,		// 習得済み
+	}
+
 	public const string LABEL_STOP = "stop";
 
 	public const string LABEL_STAY = "stay";
