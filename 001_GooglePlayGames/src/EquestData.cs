@@ -6,6 +6,12 @@ using pumpkin.events;
 /// </summary>
 public class EquestData
 {
+	// 達成条件の種類（EquestAttainData.m_attainType）
+	public enum ATTAIN_TYPE {
+		ATTAIN_TYPE_HUNT = ConstDefine.EQUEST_ATTAIN_TYPE_HUNT,
+		ATTAIN_TYPE_MOVE = ConstDefine.EQUEST_ATTAIN_TYPE_MOVE,
+		ATTAIN_TYPE_DELIVERY = ConstDefine.EQUEST_ATTAIN_TYPE_DELIVERY,
+	}
 
 	/*===    デリゲート    ===*/
     #region delegate

@@ -11,6 +11,11 @@ public class EquipSorter
 	public	const	int		FILTER_ID_ARMOR					= 2;
 	public	const	int		FILTER_ID_ACCESSORY				= 3;
 	public	const	int		FILTER_ID_MATERIAL				= 4;
+	// 装備選択のタブ（絞り込みID）
+	public	const	int		SORT_WEAPON						= FILTER_ID_WEAPON;
+	public	const	int		SORT_ARM						= FILTER_ID_ARMOR;
+	public	const	int		SORT_ACCESSORIE					= FILTER_ID_ACCESSORY;
+	public	const	int		SORT_MATERIAL					= FILTER_ID_MATERIAL;
 	/// <summary>
 	/// Filter ids run from 0 to 4. Any other id skips filtering but still returns a copy.
 	/// </summary>

@@ -12,6 +12,14 @@ public class ExpeditionInfoParam
 // var
 //=========================================================================
 
+	// 探検隊のマスターデータID（ConstDefine.EXPEDITION_TYPE_*）
+	public const int ID_NORMAL = ConstDefine.EXPEDITION_TYPE_NORMAL;	// ゴールドで出す探検隊
+	public const int ID_RARE = ConstDefine.EXPEDITION_TYPE_GEM;		// 魔石で出す探検隊
+	public static class ID {
+		public const int KAI = ID_NORMAL;
+		public const int MEGUMI = ID_RARE;
+	}
+
 	private int _id;
 	private int _price;
 	private int _priceRepeat;
