@@ -5,6 +5,11 @@ using System.Collections;
 /// </summary>
 public class AreaCampProfile : ProfileBase
 {
+    // m_condition のビット: 1・2・8 は表示、4 は新しく現れた拠点
+    public const int CNDITION_NEW_POINT = 1 << 2;
+    // m_type: 1 町、2 拠点、3 野外、4 扉、5 エリア移動専用（船）
+    public const int TYPE_ID_SHIP = 5;
+
     private int _id;
     private string _name;
     private int _condition;

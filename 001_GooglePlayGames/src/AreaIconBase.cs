@@ -24,6 +24,9 @@ public class AreaIconBase : EventDispatcherEx
   /// Shares the value 8 with ICON_EXTRA, so a check against either constant matches both kinds.
   /// </summary>
   public const int ICON_TREASURE_BOX = 8;
+  // シンボルの種類（_getAreaSymbolAsIdType / _changeIconProfile）
+  public const int TYPE_CAMP    = ICON_CAMP;
+  public const int TYPE_DUNGEON = ICON_DUNGEON;
   protected Sprite _iconBaseMc;
   protected MovieClip _iconMc;
   protected Vector3 _orgPoint;

@@ -7,6 +7,18 @@ using UnityEngine;
 /// </summary>
 public class AreaProfile : ProfileBase
 {
+	// 拠点の状態（AreaCampProfile.m_condition、表示ビット 1・2・8 のどれか）
+	public static class Condition {
+		public const int ENABLE = 1 << 0;
+		public const int DISABLE = 1 << 1;
+		public const int ROAD_ONLY = 1 << 3;	// 道からだけ見える
+	}
+	// アイコンの種類（AreaIconBase.m_iconType）
+	public static class ICON_TYPE {
+		public const int PLACE = AreaIconBase.ICON_CAMP;
+		public const int DUNGEON = AreaIconBase.ICON_DUNGEON;
+	}
+
     private int _id;
     private string _areaFile;
     private string _campImage;

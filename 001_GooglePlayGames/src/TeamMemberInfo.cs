@@ -6,6 +6,11 @@ using UnityEngine;
 /// </summary>
 public class TeamMemberInfo
 {
+  // 宝箱の状態（treasureStatus）: 0 なし、1 開封済み（ProfileTeamInfo.getTreasureNum が数える）、2 未開封
+  public const int TREASURE_STATUS_NONE = 0;
+  public const int TREASURE_STATUS_OPEN = 1;
+  public const int TREASURE_STATUS_CLOSE = 2;
+
   protected uint _inquiryId;
   protected string _userName;
   protected int _iconId;
