@@ -6,6 +6,29 @@ using System.Collections;
 /// </summary>
 public class TraitParam : AbilityParam
 {
+	// 特性の種類（m_traitType、ConstDefine.TRAIT_TYPE_*）
+	public static class TYPE {
+		public const int KOKOROE = ConstDefine.TRAIT_TYPE_KOKOROE;
+		public const int KILLER = ConstDefine.TRAIT_TYPE_KILLER;
+		public const int RESIST_BE_DAMAGE = ConstDefine.TRAIT_TYPE_TSUKAITE;			// 使い手：相手の耐性を下げる
+		public const int TURN = ConstDefine.TRAIT_TYPE_AFTER_ACTION;					// 行動終了後に発動
+		public const int CRITICAL_TENSION = ConstDefine.TRAIT_TYPE_CRITICAL_DAMAGE;
+		public const int USE_SKILL = ConstDefine.TRAIT_TYPE_USE_SKILL;
+		public const int GUARD_DAMAGE = ConstDefine.TRAIT_TYPE_GUARD_DAMAGE;
+		public const int GUARD_SKILL = ConstDefine.TRAIT_TYPE_GUARD_SKILL;
+		public const int RESIST_TARGET = ConstDefine.TRAIT_TYPE_RESIST_SET_TARGET;
+		public const int DAMAGE_CUT = ConstDefine.TRAIT_TYPE_DAMAGE_CUT;
+		public const int FANATIC = ConstDefine.TRAIT_TYPE_HIERARCHY_SKILL;			// 系統ごとのダメージ倍率
+	}
+	// 特性ID（TraitID）
+	public static class ID {
+		public const int METAL_BODY_BIG = TraitID.METAL_BODY;
+		public const int METAL_DAMAGE = TraitID.METAL_KILLER;
+		public const int CANTA_ATK_UP = TraitID.TSUNENI_ATTACKCANTA;
+		public const int CANTA_MAHO_UP = TraitID.TSUNENI_MAHOCANTA;
+		public const int FAINT_GAUGE = TraitID.TENSHINOKIMAGURE;
+		public const int SINONBI_BARRIER = 344;										// 倒れても働くシノビバリヤ（TraitID の 1..343 の次）
+	}
 	private string _effDispName;
 	private int _traitType;
 	protected float _coefficient;
