@@ -58,6 +58,7 @@ public class BattleEvent : pumpkin.events.CEvent
 	/// The value ends in REVIVAL while the constant is named REVIVE.
 	/// </summary>
 	public const string BATEVENT_MONSTER_REVIVE 		= "BATEVENT_MONSTER_REVIVAL";
+	public const string BATEVENT_MONSTER_REVIVAL		= BATEVENT_MONSTER_REVIVE;
 	public const string BATEVENT_APPEAR_TREASURE_MONSTER		= "BATEVENT_APPEAR_TREASURE_MONSTER";
 	
 //=========================================================================

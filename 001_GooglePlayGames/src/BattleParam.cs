@@ -726,7 +726,7 @@ public class BattleParam
 	/// </summary>
 	/// <param name="profMons">敵</param>
 	/// <param name="killType">倒したタイプ</param>
-	public void addKillMonster( ProfileMonster profMons, int killType, int overKill )
+	public void addKillMonster( ProfileMonster profMons, int killType, int overKill = 0 )
 	{
 		BjMonsKillInfo info = new BjMonsKillInfo( profMons, killType, overKill );
 		_aNowEncountMonsKillInfo.Add( info );
@@ -790,6 +790,12 @@ public class BattleParam
 
 public class BjMonsKillInfo
 {
+	// 撃破の種類（ConstDefine.MONS_KILL_TYPE_*）
+	public static class TYPE
+	{
+		public const int ENCOUNT = ConstDefine.MONS_KILL_TYPE_NO_EXP_GOLD;	// 戦闘から外れた敵：撃破に数えるが経験値・ゴールドなし
+	}
+
 	protected ProfileMonster _profMons;
 	protected int _killType;
 	protected int _overKill;

@@ -13,6 +13,9 @@ public class ButtonBase
 	/// Input level blocked between a click and its delayed callback.
 	/// </summary>
 	public const int CLICK_WAIT_INPUT_LEVEL		= 12;						// クリック時の遷移入力禁止レベル
+	// ボタンmcのラベル（_stepFrame と同じ）
+	public const string OFF_MOUSE_LABEL		= "offMouse";
+	public const string DISABLE_LABEL			= "disable";
 	
 	/// <summary>
 	/// When false, the click sound is not played. Use it to avoid losing the sound during a

@@ -10,4 +10,17 @@ public static class Const
 	public static readonly string DataUrl = "http://server-address/Data/";
 
 	public static readonly string LocalPath = "/sdcard/marron/";
+
+	// 特性の分類（TraitBase.m_classType）
+	public static class TraitClassIndex
+	{
+		public const int Attack = TraitBase.TRAIT_TYPE_DOUBLE;		// 二回攻撃
+		public const int Defence = TraitBase.TRAIT_TYPE_METALBODY;	// メタルボディ
+	}
+
+	// 系統（ConstDefine.MONS_TRIBE_*）
+	public static class TribeTypeID
+	{
+		public const int MACHINE = ConstDefine.MONS_TRIBE_MATERIAL;	// 物質系
+	}
 }

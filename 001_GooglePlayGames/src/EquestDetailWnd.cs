@@ -10,6 +10,10 @@ using pumpkin.display;
 /// </summary>
 public class EquestDetailWnd : WindowInStayOut
 {
+    // 表示欄（setEquest などの index）: 0 一つ目、1 二つ目
+    public const int IDX_1ST = 0;
+    public const int IDX_2ND = 1;
+
 
     private DisplayObjectContainer _parent;
     private AsPoint _position;
