@@ -7,6 +7,9 @@ using System.Collections.Generic;
 /// </summary>
 public class CharacterIconTable
 {
+	// アイコン未選択（IconList.xml の id は 0 から）
+	public const int INVALID_ID = -1;
+
 	#region iDATA定義
 
 	/// <summary>

@@ -3,6 +3,12 @@
 /// </summary>
 public class ConditionDataManager
 {
+	// 効果の定義ID（ConditionID）
+	public enum CondID
+	{
+		ID_REZAORARU = ConditionID.REZAORARU,
+	}
+
 	private ConditionDataManager(){}
 	static ConditionDataManager _inscance = null;
 	public static ConditionDataManager getInstance()

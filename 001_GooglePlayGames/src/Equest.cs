@@ -6,6 +6,13 @@ using System.Collections;
 */
 public class Equest
 {
+	// 依頼の種類（EquestData.m_type）
+	public enum TYPE
+	{
+		MAIN = ConstDefine.EQUEST_TYPE_MAIN,
+		SUB = ConstDefine.EQUEST_TYPE_SUB,
+	}
+
 	protected int _id;
 	protected string _fileName;
 	protected EquestData _data;

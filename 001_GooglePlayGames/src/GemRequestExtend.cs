@@ -140,6 +140,12 @@ public class GemRequestExtend : GemRequestBase {
  * @brief ジェム増設リクエスト
  */
 public class GemRequestExtendInShop : GemRequestExtend {
+	// 増設の種類（ConstDefine.EXTEND_TYPE_*）
+	public static class EXTEND_TYPE {
+		public const int FARM = ConstDefine.EXTEND_TYPE_FARM;
+		public const int EQUIP = ConstDefine.EXTEND_TYPE_EQUIP;
+	}
+
 	/// <summary>
 	/// Unlike the base flow, this variant never opens the shop.
 	/// </summary>

@@ -10,6 +10,7 @@ public class InformationWindow : Sprite
 	public enum CACHE_USE {
 		YES = 0,
 		NO,
+		CLEAR,	// 一度だけキャッシュを使わずに開く
 	}
 
 	/// <summary>

@@ -2,6 +2,12 @@ using System.Collections;
 
 public class NetTask
 {
+	// 通信結果（NetResult.errorCode）
+	public enum ERROR
+	{
+		SUCCESS = 0,
+	}
+
 	protected ZnCallback.NetResultCallback	_cbRecv;
 	protected System.Collections.Hashtable	_param;
 

@@ -3,6 +3,11 @@ using System.Collections;
 
 public class NetTaskTeamNewIconEnd : NetTask
 {
+	// NEWを消す場所（newIconType）: 0 クエスト、1 ショップ、2 アイテム、3 掲示板、4 メンバー
+	public enum TYPE
+	{
+		SHOP = 1,
+	}
 
 	/// <summary>
 	/// aCategory defaults to null, and the null is sent as it is.

@@ -10,6 +10,13 @@ using pumpkin.tween;
 /// </summary>
 public class ProfileEventBriefing : ProfileBriefing
 {
+	// パレードの種類（m_paradeType）: 0 通常、1 ボス戦
+	public static class PARADE_TYPE
+	{
+		public const int PARADE_TYPE_NORMAL = 0;
+		public const int PARADE_TYPE_NORMAL_BOSS = 1;
+	}
+
 	protected int      _eventId;		// イベントID
 	protected string   _name;			// ステージ名
 	protected int      _paradeType;		// イベント種類

@@ -9,6 +9,12 @@ using System.Collections.Generic;
 /// </summary>
 public class ProfileItem
 {
+	// アイテム種別（ConstDefine.ITEM_CATEGORY_*）
+	public enum CATEGORY
+	{
+		OKAKE = ConstDefine.ITEM_CATEGORY_LURE,	// おびきだしくん：売却一覧に出さない
+	}
+
 	/// <summary>
 	/// Identity is the category and id held in the spec; the property hands out clones so callers
 	/// cannot change it.

@@ -7,6 +7,16 @@ using UnityEngine;
 /// </summary>
 public class ProfileItemInventory : ProfileItem
 {
+	// メールで届く仮想アイテムのID（ItemListId の 9 番グループ）
+	public static class VIRTUAL_ITEM
+	{
+		public const int GOLD = ItemListId.ID_VIRTUAL_ITEM_GOLD;
+		public const int MONSTER = ItemListId.ID_VIRTUAL_MONSTER_ICON;
+		public const int GEM = ItemListId.ID_VIRTUAL_ITEM_GEM;
+		public const int COIN = ItemListId.ID_VIRTUAL_ITEM_EVENT_PARADE_20 + 1;
+		public const int FRIENDSHIP = ItemListId.ID_VIRTUAL_ITEM_EVENT_PARADE_20 + 2;
+	}
+
 	protected int _num = 0;
 	public int m_num {
 		get { return _num; }

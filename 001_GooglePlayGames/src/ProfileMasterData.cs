@@ -390,6 +390,9 @@ public class PlayerProfileTitleData
 /// </summary>
 public class TitleInfo
 {
+	// 称号なし（-1 は称号IDを持たないプロフィールの値）
+	public const int UNDEFINED = -1;
+
 	private int _id;
 	private string _title;
 	private string _kana;

@@ -4,6 +4,13 @@ using UnityEngine;
 
 public class ProfileUser : ProfileBase
 {
+	// チュートリアルミッションのID（2 ぜんかいふく、20 装備カスタマイズ、25 ランク2でLv15 は呼び出し側が番号で使う）
+	public enum ClearId
+	{
+		ID_OPEN_PROF_STATUS = 21,	// ステータス画面を開いた
+		ID_USE_SKILL_ON_OFF = 22,	// スキルの使用を切り替えた
+	}
+
 	private class AreaTimeLimitInfo
 	{
 		private int _worldId;

@@ -9,6 +9,11 @@ public class ShopAgeInputWindow:WindowInStayOut
 	//--consts------------------------------------
 	public const int RESULT_INPUT=0;//入力した
 	public const int RESULT_CANCEL=1;//キャンセル
+	public static class RESULT
+	{
+		public const int OK = RESULT_INPUT;
+		public const int NG = RESULT_CANCEL;
+	}
 	private const int _INPUT_OLDER_YEAR=1900;
 	private const int _DEFAULT_YEAR=1990;
 	private const int _DEFAULT_MONTH=1;

@@ -15,6 +15,12 @@ using pumpkin.tmpSWF;
 // 団情報の基本クラス
 public class TeamBasicInfo : TeamInfoBase
 {
+    // 画面文言のメッセージID
+    public enum UI_TEXT_ID : uint
+    {
+        TEAM_FACILITY_TITLE = 2552,    // チーム施設の見出し
+    }
+
     protected int _memberNum;   // 人数
     protected string _leaderName;     // リーダー名
 

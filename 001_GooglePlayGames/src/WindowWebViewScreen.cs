@@ -8,6 +8,16 @@ using pumpkin.text;
 
 public class WindowWebViewScreen 
 {
+	// 設定の種類（WindowWebViewScreenConfig の値）
+	public static class ButtonType {
+		public const int CLOSE = WindowWebViewScreenConfig.BUTTON_TYPE_CLOSE;
+		public const int YES_NO = WindowWebViewScreenConfig.BUTTON_TYPE_YESNO;
+	}
+	public static class WindowType {
+		public const int WEB = WindowWebViewScreenConfig.WINDOW_TYPE_WEB;
+		public const int AGREEMENT = WindowWebViewScreenConfig.WINDOW_TYPE_AGREEMENT;
+	}
+
 	//----------------------------------------------------------------------
 	//定数宣言
 	private const string _LABEL_WEB           = "WindowWebMc" ;
