@@ -1178,6 +1178,9 @@ public sealed class MessageManager {
 			return textCtrl;
 		}
 		
+		public static TextControl setIdText( DisplayObject textObj , uint id , bool bRubi = false , bool bAutoSize = true ) {
+			return setIdText( textObj, (int)id, bRubi, bAutoSize );
+		}
 		public static TextControl setIdText( DisplayObject textObj , int id , bool bRubi = false , bool bAutoSize = true ) {
 			TextField	textField	= textObj as TextField;
 			string		text		= MessageManager.getInstance().getMessage(id);
