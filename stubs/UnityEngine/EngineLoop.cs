@@ -43,7 +43,6 @@ namespace UnityEngine
 		private static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
 		private static readonly List<KeyValuePair<Object, float>> s_pendingDestroy = new List<KeyValuePair<Object, float>>();
 		internal static readonly List<string> s_openedUrls = new List<string>();
-		private static readonly Dictionary<string, Type> s_typeCache = new Dictionary<string, Type>();
 
 		/// <summary>Scene name handed over by Application.LoadLevel / SceneManager.LoadScene; the host reads and clears it.</summary>
 		public static string PendingScene { get; set; }
@@ -83,7 +82,7 @@ namespace UnityEngine
 		public static void Step()
 		{
 			Time.s_frameCount++;
-			Time.s_deltaTime = FrameTime * Time.timeScale;
+			Time.s_deltaTime = FrameTime;
 			Time.s_time += Time.s_deltaTime;
 			Time.s_realtime += FrameTime;
 
@@ -153,22 +152,6 @@ namespace UnityEngine
 				if (m != null) return m;
 			}
 			return null;
-		}
-
-		/// <summary>A type by class name (short or full) in any loaded assembly.</summary>
-		internal static Type FindType(string name)
-		{
-			Type found;
-			if (s_typeCache.TryGetValue(name, out found) && found != null) return found;
-			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				Type[] types;
-				try { types = a.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
-				found = types.FirstOrDefault(x => x.FullName == name) ?? types.FirstOrDefault(x => x.Name == name);
-				if (found != null) break;
-			}
-			s_typeCache[name] = found;
-			return found;
 		}
 
 		private static object Call(MonoBehaviour b, MethodInfo m, object[] args = null)

@@ -8,12 +8,8 @@ namespace UnityEngine
 
 	public struct CharacterInfo
 	{
-		public int index;
-		public int size;
-		public FontStyle style;
-		public int advance;
 		public int minX, maxX, minY, maxY;
-		public Vector2 uvTopLeft, uvTopRight, uvBottomLeft, uvBottomRight;
+		public Vector2 uvTopLeft, uvBottomRight;
 	}
 
 	/// <summary>
@@ -49,7 +45,6 @@ namespace UnityEngine
 		{
 			if (characters == null) return;
 			if (size <= 0) size = fontSize > 0 ? fontSize : 16;
-			bool rebuilt = false;
 			foreach (char c in characters)
 			{
 				if (m_glyphs.ContainsKey(Key(c, size, style))) continue;
@@ -60,19 +55,15 @@ namespace UnityEngine
 				{
 					if (m_atlas.width * 2 > ATLAS_MAX) { m_glyphs.Clear(); m_penX = m_penY = m_rowHeight = 0; }
 					else m_atlas.Resize(m_atlas.width * 2, m_atlas.height * 2);
-					rebuilt = true;
 					RelayOut();
 				}
 				float W = m_atlas.width, H = m_atlas.height;
 				int descent = (int)Math.Round(size * 0.12f);
 				CharacterInfo ci = new CharacterInfo
 				{
-					index = c, size = size, style = style, advance = advance,
 					minX = 0, maxX = w, minY = -descent, maxY = h - descent,
 					// The atlas rows are stored top row first, so v grows from the glyph's top to its bottom.
 					uvTopLeft = new Vector2(m_penX / W, m_penY / H),
-					uvTopRight = new Vector2((m_penX + w) / W, m_penY / H),
-					uvBottomLeft = new Vector2(m_penX / W, (m_penY + h) / H),
 					uvBottomRight = new Vector2((m_penX + w) / W, (m_penY + h) / H),
 				};
 				if (h == 0) { ci.minY = 0; ci.maxY = 0; }
@@ -95,8 +86,6 @@ namespace UnityEngine
 				int w = ci.maxX - ci.minX, h = ci.maxY - ci.minY;
 				if (m_penX + w + 1 > m_atlas.width) { m_penX = 0; m_penY += m_rowHeight + 1; m_rowHeight = 0; }
 				ci.uvTopLeft = new Vector2(m_penX / W, m_penY / H);
-				ci.uvTopRight = new Vector2((m_penX + w) / W, m_penY / H);
-				ci.uvBottomLeft = new Vector2(m_penX / W, (m_penY + h) / H);
 				ci.uvBottomRight = new Vector2((m_penX + w) / W, (m_penY + h) / H);
 				m_glyphs[kv.Key] = ci;
 				m_penX += w + 1;

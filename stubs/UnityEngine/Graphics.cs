@@ -25,13 +25,11 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		private Color32[] m_pixels;
-		public TextureFormat format { get; private set; }
 
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
 			m_width = Math.Max(width, 0); m_height = Math.Max(height, 0);
-			this.format = format;
 			m_pixels = new Color32[m_width * m_height];
 		}
 
@@ -61,7 +59,6 @@ namespace UnityEngine
 			int w, h;
 			if (!ImageSize(data, out w, out h)) return false;
 			Resize(w, h);
-			format = TextureFormat.ARGB32;
 			return true;
 		}
 
@@ -128,12 +125,11 @@ namespace UnityEngine
 		public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
 		public Material(Material source)
 		{
-			shader = source.shader; name = source.name; renderQueue = source.renderQueue;
+			shader = source.shader; name = source.name;
 			m_props = new Dictionary<string, object>(source.m_props);
 		}
 
 		public Shader shader { get; set; }
-		public int renderQueue { get; set; } = -1;
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 
@@ -161,7 +157,7 @@ namespace UnityEngine
 
 		public Vector3[] vertices { get { return (Vector3[])m_vertices.Clone(); } set { m_vertices = (Vector3[])(value ?? new Vector3[0]).Clone(); RecalculateBounds(); } }
 		public Bounds bounds { get; set; }
-		public int subMeshCount
+		private int subMeshCount
 		{
 			get { return m_indices.Count; }
 			set
@@ -309,9 +305,7 @@ namespace UnityEngine
 		public string name { get; set; }
 		public AnimationClip clip { get; internal set; }
 		public bool enabled { get; set; }
-		public float time { get; set; }
 		public float speed { get; set; } = 1f;
-		public float weight { get; set; }
 		public float length { get { return clip != null ? clip.length : 0f; } }
 		public WrapMode wrapMode { get; set; }
 	}
@@ -345,12 +339,12 @@ namespace UnityEngine
 			AnimationState s = this[animation];
 			if (s == null) return false;
 			foreach (AnimationState o in m_states) if (o != s) o.enabled = false;
-			s.enabled = true; s.time = 0f; s.weight = 1f; s.m_startTime = Time.time;
+			s.enabled = true; s.m_startTime = Time.time;
 			return true;
 		}
-		public void Stop() { foreach (AnimationState s in m_states) { s.enabled = false; s.time = 0f; } }
-		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0f; } }
-		public void Rewind() { foreach (AnimationState s in m_states) { s.time = 0f; s.m_startTime = Time.time; } }
-		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) { s.time = 0f; s.m_startTime = Time.time; } }
+		public void Stop() { foreach (AnimationState s in m_states) s.enabled = false; }
+		public void Stop(string name) { AnimationState s = this[name]; if (s != null) s.enabled = false; }
+		public void Rewind() { foreach (AnimationState s in m_states) s.m_startTime = Time.time; }
+		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.m_startTime = Time.time; }
 	}
 }

@@ -78,8 +78,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-
 	/// <summary>Something attached to a GameObject.</summary>
 	public class Component : Object
 	{
@@ -143,15 +141,13 @@ namespace UnityEngine
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
 
-		public GameObject(string name) : this(name, null) { }
-		public GameObject(string name, params Type[] components)
+		public GameObject(string name)
 		{
 			this.name = name;
 			m_transform = new Transform();
 			m_transform.m_gameObject = this;
 			m_components.Add(m_transform);
 			s_all.Add(this);
-			if (components != null) foreach (Type t in components) AddComponent(t);
 		}
 
 		public Transform transform { get { return m_transform; } }
@@ -171,12 +167,6 @@ namespace UnityEngine
 			m_activeSelf = value;
 			if (before != activeInHierarchy) EngineLoop.OnActiveChanged(this);
 		}
-		public void SetActiveRecursively(bool state)
-		{
-			SetActive(state);
-			foreach (Transform child in m_transform.m_children.ToArray()) child.gameObject.SetActiveRecursively(state);
-		}
-
 		public Component AddComponent(Type componentType)
 		{
 			if (componentType == typeof(Transform)) return m_transform;
@@ -223,26 +213,6 @@ namespace UnityEngine
 			foreach (Component c in m_components) if (IsAlive(c) && c is T t) found.Add(t);
 			foreach (Transform child in m_transform.m_children) child.gameObject.CollectInChildren(found, includeInactive);
 		}
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			bool received = false;
-			foreach (Component c in m_components.ToArray())
-			{
-				if (!(c is MonoBehaviour) || !IsAlive(c)) continue;
-				MethodInfo m = EngineLoop.FindMethod(c.GetType(), methodName);
-				if (m == null) continue;
-				received = true;
-				m.Invoke(c, m.GetParameters().Length == 0 ? null : new object[] { value });
-			}
-			if (!received && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName, object value)
-		{
-			SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-			foreach (Transform child in m_transform.m_children.ToArray()) child.gameObject.BroadcastMessage(methodName, value);
-		}
-
 		/// <summary>The first active object with this name; a path "a/b" walks down from a root object.</summary>
 		public static GameObject Find(string name)
 		{

@@ -34,7 +34,6 @@ namespace UnityEngine
 		public static float smoothDeltaTime { get { return s_deltaTime; } }
 		public static float realtimeSinceStartup { get { return s_realtime; } }
 		public static int frameCount { get { return s_frameCount; } }
-		public static float timeScale { get; set; } = 1f;
 	}
 
 	public struct Touch
@@ -126,13 +125,12 @@ namespace UnityEngine
 		public bool active { get; set; }
 		public bool done { get; internal set; }
 		public bool wasCanceled { get; internal set; }
-		public TouchScreenKeyboardType type { get; private set; }
 
-		private TouchScreenKeyboard(string text, TouchScreenKeyboardType type) { m_text = text ?? ""; this.type = type; active = true; }
+		private TouchScreenKeyboard(string text) { m_text = text ?? ""; active = true; }
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType, bool autocorrection, bool multiline, bool secure, bool alert, string textPlaceholder)
 		{
 			if (s_open != null) s_open.active = false;
-			s_open = new TouchScreenKeyboard(text, keyboardType);
+			s_open = new TouchScreenKeyboard(text);
 			return s_open;
 		}
 	}
