@@ -111,6 +111,16 @@ namespace pumpkin.geom
 			a = cos * sx; b = sin * sx; c = -sin * sy; d = cos * sy; tx = dx; ty = dy;
 		}
 
+		public UnityEngine.Vector2 transformPoint(UnityEngine.Vector2 p)
+		{
+			return new UnityEngine.Vector2(a * p.x + c * p.y + tx, b * p.x + d * p.y + ty);
+		}
+
+		public UnityEngine.Vector2 deltaTransformPoint(UnityEngine.Vector2 p)
+		{
+			return new UnityEngine.Vector2(a * p.x + c * p.y, b * p.x + d * p.y);
+		}
+
 		public void transformXY(float x, float y, out float ox, out float oy)
 		{
 			ox = a * x + c * y + tx;
@@ -137,6 +147,20 @@ namespace pumpkin.geom
 			this.blueMultiplier = blueMultiplier; this.alphaMultiplier = alphaMultiplier;
 			this.redOffset = redOffset; this.greenOffset = greenOffset;
 			this.blueOffset = blueOffset; this.alphaOffset = alphaOffset;
+		}
+
+		// The multipliers as a colour.
+		public UnityEngine.Color colorMultiplier
+		{
+			get { return new UnityEngine.Color(redMultiplier, greenMultiplier, blueMultiplier, alphaMultiplier); }
+			set { redMultiplier = value.r; greenMultiplier = value.g; blueMultiplier = value.b; alphaMultiplier = value.a; }
+		}
+
+		// The offsets (-255..255 per channel) as a colour (-1..1 per channel).
+		public UnityEngine.Color colorOffset
+		{
+			get { return new UnityEngine.Color(redOffset / 255f, greenOffset / 255f, blueOffset / 255f, alphaOffset / 255f); }
+			set { redOffset = value.r * 255f; greenOffset = value.g * 255f; blueOffset = value.b * 255f; alphaOffset = value.a * 255f; }
 		}
 
 		// this = this applied after second (Flash concat)

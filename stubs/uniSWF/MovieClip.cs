@@ -94,7 +94,17 @@ namespace pumpkin.swf
 			}
 		}
 
-		public List<FrameLabel> currentLabels { get { return new List<FrameLabel>(_labels); } }
+		public FrameLabel[] currentLabels { get { return _labels.ToArray(); } }
+
+		// The label on the current frame itself, or null.
+		public string currentFrameLabel()
+		{
+			foreach (var l in _labels)
+			{
+				if (l.frame == _currentFrame) return l.name;
+			}
+			return null;
+		}
 
 		// The frame number of a label; a blank clip adds a frame for a label it has not got.
 		// -1 where a clip with art lacks the label.
@@ -135,9 +145,9 @@ namespace pumpkin.swf
 
 		public void gotoAndStop(string label)
 		{
+			// A label the clip lacks leaves it where it is.
 			int f = getFrameLabel(label);
-			if (f < 0) throw new ArgumentException("Frame label not found: " + label);
-			gotoAndStop(f);
+			if (f >= 0) gotoAndStop(f);
 		}
 
 		public void gotoAndPlay(int frame)
@@ -149,17 +159,16 @@ namespace pumpkin.swf
 		public void gotoAndPlay(string label)
 		{
 			int f = getFrameLabel(label);
-			if (f < 0) throw new ArgumentException("Frame label not found: " + label);
-			gotoAndPlay(f);
+			if (f >= 0) gotoAndPlay(f);
 		}
 
-		public void playLabel(string label) { gotoAndPlay(label); }
+		public override void playLabel(string label) { gotoAndPlay(label); }
 
-		public void playLabel(int frame) { gotoAndPlay(frame); }
+		public override void playLabel(int frame) { gotoAndPlay(frame); }
 
-		public void StopLabel(string label) { gotoAndStop(label); }
+		public override void StopLabel(string label) { gotoAndStop(label); }
 
-		public void StopLabel(int frame) { gotoAndStop(frame); }
+		public override void StopLabel(int frame) { gotoAndStop(frame); }
 
 		public void setFrame(int frame) { _setFrame(frame); }
 
@@ -266,8 +275,16 @@ namespace pumpkin.display
 		// The symbol's timeline description; null for a clip built in code.
 		public MovieClipInfo movieClipInfo;
 
-		protected bool _halfTexelShift;
-		protected FilterMode _maskTextureFilterMode = FilterMode.Point;
+		// The symbol's own size: its content's bounds before this clip's scale and rotation.
+		public float srcWidth
+		{
+			get { var r = _localBounds(); return r != null ? r.width : 0; }
+		}
+
+		public float srcHeight
+		{
+			get { var r = _localBounds(); return r != null ? r.height : 0; }
+		}
 
 		// Another clip of the same symbol (a fresh empty clip for one built in code).
 		public MovieClip newInstance()
@@ -276,10 +293,6 @@ namespace pumpkin.display
 			if (swfUri != null) mc._loadBlank(swfUri.ToString());
 			return mc;
 		}
-
-		public void setHalfTexelShift(bool enable) { _halfTexelShift = enable; }
-
-		public void setMaskTextureFilterMode(FilterMode mode) { _maskTextureFilterMode = mode; }
 	}
 
 	// "file.swf:linkage"
