@@ -16,6 +16,7 @@ namespace pumpkin.display
 		public string name = string.Empty;
 		internal DisplayObjectContainer _parent;
 		internal bool _blank;
+		internal bool _removing;
 
 		protected internal float _x, _y;
 		protected internal float _scaleX = 1, _scaleY = 1;

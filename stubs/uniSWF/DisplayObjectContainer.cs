@@ -50,12 +50,23 @@ namespace pumpkin.display
 		{
 			if (index < 0 || index >= _children.Count) return null;
 			DisplayObject child = _children[index];
-			child.dispatchEvent(new CEvent(CEvent.REMOVED, true));
-			bool onStage = stage != null;
-			if (onStage) _broadcast(child, CEvent.REMOVED_FROM_STAGE);
+			// A listener of the removal events that removes the child again only completes it.
+			if (!child._removing)
+			{
+				child._removing = true;
+				try
+				{
+					child.dispatchEvent(new CEvent(CEvent.REMOVED, true));
+					if (stage != null) _broadcast(child, CEvent.REMOVED_FROM_STAGE);
+				}
+				finally
+				{
+					child._removing = false;
+				}
+			}
 			int at = _children.IndexOf(child);
 			if (at >= 0) _children.RemoveAt(at);
-			child._parent = null;
+			if (child._parent == this) child._parent = null;
 			return child;
 		}
 
