@@ -118,6 +118,19 @@ public class BattleParam
 	public const int CARAVAN_BATTLE_TYPE_HITOKOTO = 1;
 	public const int CARAVAN_BATTLE_TYPE_STADIUM = 2;
 
+	// 対象なしのユニークID（AIProfile が目標を消すと -1）
+	public const int UNIQID_NULL = -1;
+	// キャラバンバトルの結果（m_resultFlag）: 0 勝ち、1 負け、2 引き分け、3 リタイア
+	public const int RESULT_WIN = 0;
+	// getPrioritySpr の層（PriorityBattle.PRIO_*）
+	public static class LAYER {
+		public const int _10_STATUS = PriorityBattle.PRIO_STATUS_WND;
+		public const int _30_EFFECT = PriorityBattle.PRIO_CAPTION;
+	}
+	public static class PrioritySprinte {
+		public const int MENU = PriorityBattle.PRIO_GOLD_DISP;
+	}
+
 	protected ProfileFieldInfo	_fieldInfo;
 
 	protected ProfileJourney	_profJourney;	// 基底
@@ -457,7 +470,7 @@ public class BattleParam
 	      // 最大ダメージ取得
 	      if( _maxDamageInfo == null ||
 	          _maxDamageInfo.m_value <= param.m_value ) {
-	        if( param.m_root != (int)DamageFactor.Root.CounterDamage ) {
+	        if( param.m_root != DamageInfo.ROOT.REFLECT ) {
 	          // Stores a clone, so later changes to param do not alter the recorded maximum.
 	          _maxDamageInfo = param.clone();
 	        }
@@ -713,7 +726,7 @@ public class BattleParam
 	/// </summary>
 	/// <param name="profMons">敵</param>
 	/// <param name="killType">倒したタイプ</param>
-	public void addKillMonster( ProfileMonster profMons, int killType, int overKill )
+	public void addKillMonster( ProfileMonster profMons, int killType, int overKill = 0 )
 	{
 		BjMonsKillInfo info = new BjMonsKillInfo( profMons, killType, overKill );
 		_aNowEncountMonsKillInfo.Add( info );
@@ -777,6 +790,12 @@ public class BattleParam
 
 public class BjMonsKillInfo
 {
+	// 撃破の種類（ConstDefine.MONS_KILL_TYPE_*）
+	public static class TYPE
+	{
+		public const int ENCOUNT = ConstDefine.MONS_KILL_TYPE_NO_EXP_GOLD;	// 戦闘から外れた敵：撃破に数えるが経験値・ゴールドなし
+	}
+
 	protected ProfileMonster _profMons;
 	protected int _killType;
 	protected int _overKill;
