@@ -95,6 +95,9 @@ namespace pumpkin.display
 
 		public virtual void StopLabel(int frame) { }
 
+		// The label on the current frame; an object without a timeline has none.
+		public virtual string currentFrameLabel() { return null; }
+
 		public void removeParent()
 		{
 			if (_parent != null) _parent.removeChild(this);

@@ -97,7 +97,7 @@ namespace pumpkin.swf
 		public FrameLabel[] currentLabels { get { return _labels.ToArray(); } }
 
 		// The label on the current frame itself, or null.
-		public string currentFrameLabel()
+		public override string currentFrameLabel()
 		{
 			foreach (var l in _labels)
 			{
