@@ -1,12 +1,8 @@
-// Stand-in for the uniSWF runtime (pumpkin.swf): the Unity behaviours that own a stage and drive it each frame.
+// Stand-in for the uniSWF runtime: its Unity behaviours (global namespace) that own a stage and drive it each frame.
 using System;
 using pumpkin.display;
 using pumpkin.events;
 using UnityEngine;
-
-using pumpkin.swf;
-
-// uniSWF's behaviours are in the global namespace, as Unity components are looked up by class name.
 
 // Owns a stage. Each Update runs as many ticks as 1/fps intervals have passed (times
 // accelerateFrame); a tick moves every timeline on the stage one frame and then calls every
