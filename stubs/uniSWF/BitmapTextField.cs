@@ -121,12 +121,6 @@ namespace pumpkin.swf
 			set { m_PixelSnapping = value; }
 		}
 
-		public int scrollV
-		{
-			get { return m_ScrollV; }
-			set { m_ScrollV = value; renderText(); }
-		}
-
 		public void setAssetInfo(object context, BitmapFontAssetInfo fontInfo, TextFormat format)
 		{
 			m_AssetContext = context;

@@ -57,16 +57,6 @@ namespace pumpkin.display
 			}
 		}
 
-		public DisplayObject root
-		{
-			get
-			{
-				DisplayObject o = this;
-				while (o._parent != null) o = o._parent;
-				return o;
-			}
-		}
-
 		// Lookups that callers make on any display object: a leaf has no children, a container
 		// (DisplayObjectContainer) answers them.
 		public virtual DisplayObject getChildByName(string childName) { return null; }
@@ -166,8 +156,6 @@ namespace pumpkin.display
 			}
 			return _transformRect(r, m);
 		}
-
-		public Rectangle getRect(DisplayObject targetCoordinateSpace = null) { return getBounds(targetCoordinateSpace); }
 
 		internal static Rectangle _transformRect(Rectangle r, Matrix m)
 		{
@@ -276,11 +264,6 @@ namespace pumpkin.display
 			return true;
 		}
 
-		public bool hitTestObject(DisplayObject obj)
-		{
-			return getBounds(null).intersects(obj.getBounds(null));
-		}
-
 		// Visible all the way up to the root.
 		internal bool _visibleInTree()
 		{
@@ -295,14 +278,13 @@ namespace pumpkin.display
 		public override bool dispatchEvent(CEvent e)
 		{
 			e.target = this;
-			e._stopped = false;
 			var chain = new List<DisplayObject>();
 			for (var p = _parent; p != null; p = p._parent) chain.Add(p);
-			for (int i = chain.Count - 1; i >= 0 && !e._stopped; i--) chain[i]._invoke(e, true);
-			if (!e._stopped) _invoke(e, false);
+			for (int i = chain.Count - 1; i >= 0; i--) chain[i]._invoke(e, true);
+			_invoke(e, false);
 			if (e.bubbles)
 			{
-				for (int i = 0; i < chain.Count && !e._stopped; i++) chain[i]._invoke(e, false);
+				for (int i = 0; i < chain.Count; i++) chain[i]._invoke(e, false);
 			}
 			return true;
 		}

@@ -80,12 +80,6 @@ namespace pumpkin.display
 			removeAllChildren();
 		}
 
-		public void removeChildren(int beginIndex = 0, int endIndex = int.MaxValue)
-		{
-			if (endIndex >= _children.Count) endIndex = _children.Count - 1;
-			for (int i = endIndex; i >= beginIndex; i--) removeChildAt(i);
-		}
-
 		private static void _broadcast(DisplayObject o, string type)
 		{
 			o.dispatchEvent(new CEvent(type));
@@ -113,21 +107,6 @@ namespace pumpkin.display
 			if (index < 0) index = 0;
 			if (index > _children.Count) index = _children.Count;
 			_children.Insert(index, child);
-		}
-
-		public void swapChildren(DisplayObject a, DisplayObject b)
-		{
-			int ia = _children.IndexOf(a), ib = _children.IndexOf(b);
-			if (ia < 0 || ib < 0) return;
-			_children[ia] = b;
-			_children[ib] = a;
-		}
-
-		public void swapChildrenAt(int ia, int ib)
-		{
-			var a = _children[ia];
-			_children[ia] = _children[ib];
-			_children[ib] = a;
 		}
 
 		public bool contains(DisplayObject child)

@@ -18,7 +18,6 @@ namespace pumpkin.events
 		public bool bubbles;
 		public object target;
 		public object currentTarget;
-		internal bool _stopped;
 
 		public CEvent(string type, bool bubbles = false, bool cancelable = false)
 		{
@@ -33,9 +32,6 @@ namespace pumpkin.events
 			bubbles = other.bubbles;
 			target = other.target;
 		}
-
-		public void stopPropagation() { _stopped = true; }
-		public void stopImmediatePropagation() { _stopped = true; }
 	}
 
 	public class MouseEvent : CEvent
@@ -44,8 +40,6 @@ namespace pumpkin.events
 		public const string MOUSE_DOWN = "mouseDown";
 		public const string MOUSE_UP = "mouseUp";
 		public const string MOUSE_MOVE = "mouseMove";
-		public const string MOUSE_OVER = "mouseOver";
-		public const string MOUSE_OUT = "mouseOut";
 		public const string PINCH = "pinch";
 
 		public float stageX;
@@ -92,7 +86,6 @@ namespace pumpkin.events
 			}
 			if (list.Contains(listener)) return false;
 			list.Add(listener);
-			_listenerAdded(type);
 			return true;
 		}
 
@@ -101,9 +94,7 @@ namespace pumpkin.events
 			var table = _table(useCapture, false);
 			List<EventCallback> list;
 			if (table == null || !table.TryGetValue(type, out list)) return false;
-			bool removed = list.Remove(listener);
-			if (removed) _listenerRemoved(type);
-			return removed;
+			return list.Remove(listener);
 		}
 
 		public bool hasEventListener(string type)
@@ -112,12 +103,6 @@ namespace pumpkin.events
 			if (_listeners != null && _listeners.TryGetValue(type, out list) && list.Count > 0) return true;
 			if (_captureListeners != null && _captureListeners.TryGetValue(type, out list) && list.Count > 0) return true;
 			return false;
-		}
-
-		public void removeAllEventListeners()
-		{
-			if (_listeners != null) _listeners.Clear();
-			if (_captureListeners != null) _captureListeners.Clear();
 		}
 
 		public virtual bool dispatchEvent(CEvent e)
@@ -138,9 +123,6 @@ namespace pumpkin.events
 				cb(e);
 			}
 		}
-
-		internal virtual void _listenerAdded(string type) { }
-		internal virtual void _listenerRemoved(string type) { }
 
 		private Dictionary<string, List<EventCallback>> _table(bool capture, bool create)
 		{

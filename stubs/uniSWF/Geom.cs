@@ -30,21 +30,6 @@ namespace pumpkin.geom
 			return px >= x && px < x + width && py >= y && py < y + height;
 		}
 
-		public bool intersects(Rectangle r)
-		{
-			return r.x < right && x < r.right && r.y < bottom && y < r.bottom;
-		}
-
-		public Rectangle union(Rectangle r)
-		{
-			if (width <= 0 || height <= 0) return r.clone();
-			if (r.width <= 0 || r.height <= 0) return clone();
-			float l = Math.Min(x, r.x), t = Math.Min(y, r.y);
-			return new Rectangle(l, t, Math.Max(right, r.right) - l, Math.Max(bottom, r.bottom) - t);
-		}
-
-		public bool isEmpty() { return width <= 0 || height <= 0; }
-
 		public Rectangle clone() { return new Rectangle(x, y, width, height); }
 
 		public override string ToString()
@@ -68,8 +53,6 @@ namespace pumpkin.geom
 
 		public Matrix clone() { return new Matrix(a, b, c, d, tx, ty); }
 
-		public void copyFrom(Matrix m) { a = m.a; b = m.b; c = m.c; d = m.d; tx = m.tx; ty = m.ty; }
-
 		// this = this followed by m (Flash order)
 		public void concat(Matrix m)
 		{
@@ -81,8 +64,6 @@ namespace pumpkin.geom
 			float nty = tx * m.b + ty * m.d + m.ty;
 			a = na; b = nb; c = nc; d = nd; tx = ntx; ty = nty;
 		}
-
-		public void translate(float dx, float dy) { tx += dx; ty += dy; }
 
 		public void scale(float sx, float sy)
 		{
@@ -114,11 +95,6 @@ namespace pumpkin.geom
 		public UnityEngine.Vector2 transformPoint(UnityEngine.Vector2 p)
 		{
 			return new UnityEngine.Vector2(a * p.x + c * p.y + tx, b * p.x + d * p.y + ty);
-		}
-
-		public UnityEngine.Vector2 deltaTransformPoint(UnityEngine.Vector2 p)
-		{
-			return new UnityEngine.Vector2(a * p.x + c * p.y, b * p.x + d * p.y);
 		}
 
 		public void transformXY(float x, float y, out float ox, out float oy)
@@ -161,19 +137,6 @@ namespace pumpkin.geom
 		{
 			get { return new UnityEngine.Color(redOffset / 255f, greenOffset / 255f, blueOffset / 255f, alphaOffset / 255f); }
 			set { redOffset = value.r * 255f; greenOffset = value.g * 255f; blueOffset = value.b * 255f; alphaOffset = value.a * 255f; }
-		}
-
-		// this = this applied after second (Flash concat)
-		public void concat(ColorTransform second)
-		{
-			redOffset += redMultiplier * second.redOffset;
-			greenOffset += greenMultiplier * second.greenOffset;
-			blueOffset += blueMultiplier * second.blueOffset;
-			alphaOffset += alphaMultiplier * second.alphaOffset;
-			redMultiplier *= second.redMultiplier;
-			greenMultiplier *= second.greenMultiplier;
-			blueMultiplier *= second.blueMultiplier;
-			alphaMultiplier *= second.alphaMultiplier;
 		}
 
 		public ColorTransform clone()

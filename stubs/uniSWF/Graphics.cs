@@ -38,8 +38,6 @@ namespace pumpkin.display
 		protected bool _filling;
 		protected Color _fillColor = Color.white;
 
-		public List<GraphicsDrawTileOP> drawOPs { get { return _ops; } }
-
 		public void clear()
 		{
 			_ops.Clear();

@@ -29,11 +29,6 @@ namespace pumpkin.swf
 		public List<AssetBundle> bundles = new List<AssetBundle>();
 		protected readonly List<IUniSwfLoader> _swfLoaders = new List<IUniSwfLoader>();
 
-		public void addAssetBundle(AssetBundle bundle)
-		{
-			if (bundle != null && !bundles.Contains(bundle)) bundles.Add(bundle);
-		}
-
 		public void removeAssetBundle(AssetBundle bundle)
 		{
 			bundles.Remove(bundle);
@@ -47,16 +42,6 @@ namespace pumpkin.swf
 		public void removeUniSwfLoader(IUniSwfLoader loader)
 		{
 			_swfLoaders.Remove(loader);
-		}
-
-		// The registered loader of a swf file, or null.
-		public IUniSwfLoader findUniSwfLoader(string swfUri)
-		{
-			foreach (var l in _swfLoaders)
-			{
-				if (l.m_swfUri == swfUri) return l;
-			}
-			return null;
 		}
 	}
 }

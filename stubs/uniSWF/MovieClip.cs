@@ -124,15 +124,6 @@ namespace pumpkin.swf
 			return -1;
 		}
 
-		public bool hasFrameLabel(string label)
-		{
-			foreach (var l in _labels)
-			{
-				if (l.name == label) return true;
-			}
-			return false;
-		}
-
 		public void play() { _playing = true; }
 
 		public void stop() { _playing = false; }
@@ -191,11 +182,6 @@ namespace pumpkin.swf
 		{
 			int f = getFrameLabel(label);
 			if (f >= 0) addFrameScript(f, callback);
-		}
-
-		public void removeFrameScript(int frame)
-		{
-			_frameScripts.Remove(frame);
 		}
 
 		protected void _setFrame(int frame)

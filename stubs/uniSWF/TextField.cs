@@ -148,16 +148,6 @@ namespace pumpkin.text
 			set { srcHeight = _scaleY != 0 ? value / Math.Abs(_scaleY) : value; }
 		}
 
-		public bool displayAsPassword
-		{
-			get { return m_DisplayAsPassword; }
-			set { m_DisplayAsPassword = value; renderText(); }
-		}
-
-		public int numLines { get { return m_NumLines; } }
-
-		public string getLineText(int line) { return line >= 0 && line < _lines.Count ? _lines[line] : string.Empty; }
-
 		// Metrics of a character in this field's format: half the size wide for single-byte
 		// characters, the full size for the others; as tall as the size.
 		public virtual GlyphInfo getGlyph(char c)
@@ -169,25 +159,6 @@ namespace pumpkin.text
 		protected float _advance(char c)
 		{
 			return getGlyph(m_DisplayAsPassword ? PASSWORD_CHAR : c).charWidth + m_Format.letterSpacing;
-		}
-
-		public float textWidth
-		{
-			get
-			{
-				float w = 0;
-				foreach (var l in _lines) w = Math.Max(w, _measure(l));
-				return w;
-			}
-		}
-
-		public float textHeight { get { return _lines.Count * (m_Format.size + m_Format.leading); } }
-
-		protected float _measure(string line)
-		{
-			float w = 0;
-			foreach (char c in line) w += _advance(c);
-			return w;
 		}
 
 		// Breaks the text into lines at newlines and, for a multiline field, where a line would

@@ -22,8 +22,6 @@ namespace pumpkin.swf
 
 		protected readonly List<MaterialReference> _dynamicMaterials = new List<MaterialReference>();
 
-		public int numDynamicMaterials { get { return _dynamicMaterials.Count; } }
-
 		public MaterialReference createDynamicMaterialReference(Shader shader, object owner)
 		{
 			var r = new MaterialReference();
