@@ -3,6 +3,7 @@ using System.Collections;
 
 using pumpkin.geom;
 using pumpkin.display;
+using pumpkin.text;
 
 
 /*------------------------------------------------------------

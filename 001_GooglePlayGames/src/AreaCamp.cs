@@ -2,7 +2,6 @@ using System.Collections;
 using UnityEngine;
 using pumpkin.display;
 using pumpkin.events;
-using pumpkin.data;
 
 /// <summary>
 /// キャンプのアイコン

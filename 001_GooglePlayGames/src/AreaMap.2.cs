@@ -4,7 +4,6 @@ using pumpkin.display;
 using pumpkin.geom;
 using pumpkin.swf;
 using pumpkin.text;
-using pumpkin.utils;
 using pumpkin.events;
 using UnityEngine;
 

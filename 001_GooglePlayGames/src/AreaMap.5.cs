@@ -1,6 +1,5 @@
 using pumpkin.display;
 using pumpkin.text;
-using pumpkin.utils;
 using System.Collections;
 using System.Collections.Generic;
 using System;

@@ -3,7 +3,6 @@ using System.Collections;
 using pumpkin.display;
 using pumpkin.events;
 using pumpkin.text;
-using pumpkin.utils;
 using pumpkin.geom;
 using pumpkin.display;
 

@@ -5,8 +5,6 @@ using pumpkin.events;
 using pumpkin.display;
 using pumpkin.geom;
 using pumpkin.text;
-using pumpkin.ui;
-using pumpkin.tween;
 
 /// <summary>
 /// バトル勝利確定後、もしくはコンティニュー選択後の処理フェーズ

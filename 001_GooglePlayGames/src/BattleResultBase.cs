@@ -6,7 +6,6 @@ using pumpkin.display;
 using pumpkin.geom;
 using pumpkin.swf;
 using pumpkin.text;
-using pumpkin.tween;
 
 
 //--------------------------------------------------------
@@ -448,7 +447,7 @@ public class BattleResultBase : MovieClip {
 			// The wait also requires the event score display to have finished, so the step does
 			// not move on while the score is still counting.
 			if (_count >= WAIT_FRAME && _directEventScore.m_bEnd) {
-				MovieClip titleMC = _resultBaseMc.getChildByTree("result.killTitle");
+				MovieClip titleMC = _resultBaseMc.getChildByTree("result.killTitle") as MovieClip;
 				ZnUtils.playLabel(titleMC, "end");
 				_step(STEP_DEAD_AFT);
 			}
@@ -482,7 +481,7 @@ public class BattleResultBase : MovieClip {
 			monster.skip();
 		}
 
-		MovieClip titleMC = _resultBaseMc.getChildByTree("result.killTitle");
+		MovieClip titleMC = _resultBaseMc.getChildByTree("result.killTitle") as MovieClip;
 		ZnUtils.playLabel(titleMC, "end");
 
 		// 数を更新

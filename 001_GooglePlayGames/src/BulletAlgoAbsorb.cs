@@ -5,9 +5,6 @@ using pumpkin.events;
 using pumpkin.geom;
 using pumpkin.text;
 using pumpkin.swf;
-using pumpkin.media;
-using pumpkin.tween;
-using pumpkin.utils;
 
 //============================================================
 //

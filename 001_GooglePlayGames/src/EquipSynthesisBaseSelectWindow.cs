@@ -5,7 +5,6 @@ using pumpkin.events;
 using pumpkin.display;
 using pumpkin.geom;
 using pumpkin.text;
-using pumpkin.utils;
 using pumpkin.swf;
 
 /** 武器防具合成、アクセサリ合成基系画面 */

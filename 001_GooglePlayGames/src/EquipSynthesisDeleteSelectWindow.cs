@@ -3,7 +3,6 @@ using System.Collections;
 using pumpkin.display;
 using pumpkin.geom;
 using pumpkin.events;
-using pumpkin.ui;
 
 // 対象装備選択クラス
 public class EquipSynthesisDeleteSelectWindow : EquipSynthesisBaseSelectWindow

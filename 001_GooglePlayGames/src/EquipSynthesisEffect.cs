@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using pumpkin.display;
 using pumpkin.geom;
 using pumpkin.events;
-using pumpkin.ui;
 
 // 合成・削除演出用クラス
 public class EquipSynthesisEffect

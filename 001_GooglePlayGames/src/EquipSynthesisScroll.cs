@@ -1,7 +1,6 @@
 using System.Collections;
 using pumpkin.display;
 using pumpkin.events;
-using pumpkin.media;
 
 
 

@@ -2,6 +2,7 @@ using System.Collections;
 using pumpkin.events;
 using pumpkin.display;
 using pumpkin.geom;
+using pumpkin.text;
 //------------------------------------------------------------------------------
 public class EquipSynthesisScrollItem : ScrollViewItemBase {
 	//----------------------------------------------------------------------

@@ -1,6 +1,7 @@
 using pumpkin.display;
 using pumpkin.events;
 using pumpkin.geom;
+using pumpkin.text;
 
 /// <summary>
 /// One creature row showing rank, name and image; it ignores all touches.

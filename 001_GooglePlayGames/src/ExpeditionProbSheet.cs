@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using pumpkin.display;
 using pumpkin.events;
 using pumpkin.geom;
+using pumpkin.text;
 
 
 /// <summary>

@@ -4,7 +4,6 @@ using pumpkin.display;
 using pumpkin.geom;
 using pumpkin.events;
 using pumpkin.text;
-using pumpkin.utils;
 
 #pragma warning disable 0219
 /// <summary>

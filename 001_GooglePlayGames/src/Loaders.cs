@@ -8,7 +8,6 @@ using UnityEngine;
 using pumpkin.display;
 using pumpkin.events;
 using pumpkin.swf;
-using pumpkin.ui;
 using Object = UnityEngine.Object;
 
 

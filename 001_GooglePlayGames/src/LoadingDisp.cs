@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using pumpkin.display;
 using pumpkin.events;
-using pumpkin.ui;
 using Language = System.Collections.Generic.Dictionary<string, string>;
 
 public class LoadingDisp

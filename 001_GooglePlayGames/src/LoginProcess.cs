@@ -5,7 +5,6 @@ using UnityEngine;
 using pumpkin.events;
 using pumpkin.display;
 using pumpkin.geom;
-using pumpkin.ui.text;
 
 /// <summary>
 /// Login state machine: _setPhase runs a phase's one-time entry step and control() polls the

@@ -4,7 +4,6 @@ using pumpkin.display;
 using pumpkin.geom;
 using pumpkin.events;
 using pumpkin.swf;
-using pumpkin.tween;
 using pumpkin.text;
 using Sprite = pumpkin.display.Sprite;
 

@@ -1,7 +1,6 @@
 using pumpkin.events;
 using pumpkin.geom;
 using pumpkin.display;
-using pumpkin.media;
 using pumpkin.net;
 using pumpkin.text;
 using System.Collections;

@@ -1,6 +1,7 @@
 using System.Linq;
 
 using pumpkin.display;
+using pumpkin.text;
 
 
 /**

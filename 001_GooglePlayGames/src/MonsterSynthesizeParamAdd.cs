@@ -101,7 +101,7 @@ public class MonsterSynthesizeParamAdd : MonsterSynthesizeParam
 	private void _updateSyntheExpAndMetalBonus(MonsterSynthesizeParam baseSynthesizeParam, bool bDrag)
 	{
 		// キャンペーンボーナス
-		MovieClip expMultiplyBonusMc = _infoMc.getChildByName("expMultiplyBonusMc");
+		MovieClip expMultiplyBonusMc = _infoMc.getChildByName("expMultiplyBonusMc") as MovieClip;
 		// The campaign badge appears only above 1.001, so a multiplier of 1.0 (with float noise)
 		// shows nothing.
 		expMultiplyBonusMc.visible = (1.001 < _campainExpProb);

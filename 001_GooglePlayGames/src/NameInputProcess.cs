@@ -1,7 +1,6 @@
 using System;
 using pumpkin.display;
 using pumpkin.events;
-using pumpkin.utils;
 
 /// <summary>
 /// Name entry screen: loads its UI, reads the system keyboard, asks for confirmation, registers the

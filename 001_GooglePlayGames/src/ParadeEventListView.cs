@@ -2,12 +2,9 @@ using System.Collections;
 using System.Collections.Generic;
 using pumpkin.display;
 using pumpkin.events;
-using pumpkin.external;
 using pumpkin.geom;
 using pumpkin.swf;
 using pumpkin.text;
-using pumpkin.utils;
-using pumpkin.xml;
 
 public class ParadeEventListView : EventDispatcherEx {
 	// リソース

@@ -1,5 +1,4 @@
 using pumpkin.events;
-using pumpkin.media;
 using pumpkin.text;
 /// <summary>
 /// Static pass-through to UnityEngine.PlayerPrefs. Set calls are not written to disk until save()

@@ -3,7 +3,6 @@ using pumpkin;
 using pumpkin.display;
 using pumpkin.events;
 using pumpkin.geom;
-using pumpkin.media;
 using pumpkin.text;
 
 /*

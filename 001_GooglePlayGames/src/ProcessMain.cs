@@ -5,12 +5,9 @@ using System.Collections.Generic;
 using pumpkin.display;
 using pumpkin.events;
 using pumpkin.geom;
-using pumpkin.media;
 using pumpkin.net;
 using pumpkin.swf;
 using pumpkin.text;
-using pumpkin.tween;
-using pumpkin.external;
 
 
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using pumpkin.events;
-using pumpkin.tween;
 
 /// <summary>
 /// Briefing for one stage of an event; title, schedule and comments come from the event, while

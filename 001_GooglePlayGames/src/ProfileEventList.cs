@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 
 using pumpkin.events;
-using pumpkin.tween;
 
 //*******************************************************************************
 //	イベントレベルのプロファイル.

@@ -4,14 +4,6 @@ using pumpkin.events;
 using pumpkin.display;
 using pumpkin.geom;
 using pumpkin.text;
-using pumpkin.ui.utils;
-using pumpkin.ui.interfaces;
-using pumpkin.ui.datas;
-using pumpkin.ui.instances;
-using pumpkin.animation;
-using pumpkin.ui.tween;
-using pumpkin.xml;
-using pumpkin.tmpSWF;
 
 // 団アイテム
 public class ProfileTeamItem {

@@ -6,8 +6,6 @@ using System.Collections;
 using pumpkin.display;
 using pumpkin.events;
 using pumpkin.text;
-using pumpkin.utils;
-using pumpkin.data;
 
 /**
  * @brief ショップ：年齢確認ウィンドウ

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using pumpkin.events;
 using pumpkin.display;
+using pumpkin.text;
 
 //年齢入力ウインドウ
 public class ShopAgeInputWindow:WindowInStayOut

@@ -2,7 +2,6 @@ using pumpkin.display;
 using pumpkin.events;
 using pumpkin.geom;
 using pumpkin.swf;
-using pumpkin.tween;
 using System.Collections;
 using UnityEngine;
 using Sprite = pumpkin.display.Sprite;

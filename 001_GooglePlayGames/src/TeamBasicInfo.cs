@@ -3,14 +3,6 @@ using pumpkin.events;
 using pumpkin.display;
 using pumpkin.geom;
 using pumpkin.text;
-using pumpkin.ui.utils;
-using pumpkin.ui.interfaces;
-using pumpkin.ui.datas;
-using pumpkin.ui.instances;
-using pumpkin.animation;
-using pumpkin.ui.tween;
-using pumpkin.xml;
-using pumpkin.tmpSWF;
 
 // 団情報の基本クラス
 public class TeamBasicInfo : TeamInfoBase

@@ -1,5 +1,4 @@
 using pumpkin.display;
-using pumpkin.swf2d;
 using pumpkin.text;
 using pumpkin.geom;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using pumpkin.display;
 using pumpkin.events;
 using pumpkin.geom;
-using pumpkin.media;
 using pumpkin.net;
 using pumpkin.text;
 

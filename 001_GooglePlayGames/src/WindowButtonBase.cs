@@ -1,6 +1,5 @@
 using pumpkin.events;
 using pumpkin.display;
-using pumpkin.utils;
 
 /// <summary>
 /// Base for items backed by a ButtonBase; the button is registered with the window's button manager

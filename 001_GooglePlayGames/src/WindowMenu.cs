@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using pumpkin.display;
 using pumpkin.events;
-using pumpkin.utils;
 using pumpkin.geom;
 using pumpkin.text;
 

@@ -2,7 +2,6 @@ using pumpkin.events;
 using pumpkin.display;
 using pumpkin.text;
 using pumpkin.geom;
-using pumpkin.filters;
 
 public class WindowScoutStatusTitle : WindowItem
 {
