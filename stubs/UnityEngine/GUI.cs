@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): GUI, GUILayout, GUIStyle, GUISkin, TextAnchor (immediate-mode GUI).
+// Stand-in for the Unity engine (UnityEngine): GUI, GUILayout, GUIStyle, GUISkin, TextAnchor, Event (immediate-mode GUI).
 // Nothing is drawn: buttons report a click when the frame's mouse press lies inside them.
 using System;
 using System.Collections.Generic;
@@ -111,5 +111,10 @@ namespace UnityEngine
 				if (GUI.Clicked(new Rect(r.x + (i % xCount) * cellW, r.y + (i / xCount) * lineHeight, cellW, lineHeight))) return i;
 			return selected;
 		}
+	}
+
+	/// <summary>A GUI event: the project only names the type in a handler's signature.</summary>
+	public class Event
+	{
 	}
 }
