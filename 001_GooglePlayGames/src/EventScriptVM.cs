@@ -184,9 +184,9 @@ public class EventScriptVM
     /// <summary>
     /// Registering a code that is already registered replaces its callback.
     /// </summary>
-    public void registerInternalCommandCallBack(int code, EventScriptCallback callback)
+    public void registerInternalCommandCallBack(uint code, EventScriptCallback callback)
     {
-        _aInternalCommandCallBackFunc[code] = callback;
+        _aInternalCommandCallBackFunc[(int)code] = callback;
     }
 
     public void registerExternalCommandCallBack(int code, EventScriptCallback callback)
