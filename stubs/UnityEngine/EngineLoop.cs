@@ -17,18 +17,9 @@ namespace UnityEngine
 		internal string MethodName;
 		internal readonly Stack<IEnumerator> Stack = new Stack<IEnumerator>();
 		internal object Waiting;
-		internal float WaitUntil;
 		internal bool Done;
 		internal int LastFrame;
 	}
-
-	public sealed class WaitForSeconds : YieldInstruction
-	{
-		internal readonly float m_Seconds;
-		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
-	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	/// <summary>
 	/// Part of the engine stand-in: the engine's own frame driver. The host calls Step() once per frame
@@ -51,8 +42,6 @@ namespace UnityEngine
 		private static readonly Dictionary<MonoBehaviour, State> s_states = new Dictionary<MonoBehaviour, State>();
 		private static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
 		private static readonly List<KeyValuePair<Object, float>> s_pendingDestroy = new List<KeyValuePair<Object, float>>();
-		private sealed class Invocation { public MonoBehaviour Owner; public string Method; public float Time; public float Repeat; }
-		private static readonly List<Invocation> s_invokes = new List<Invocation>();
 		internal static readonly List<string> s_openedUrls = new List<string>();
 		private static readonly Dictionary<string, Type> s_typeCache = new Dictionary<string, Type>();
 
@@ -96,7 +85,6 @@ namespace UnityEngine
 			Time.s_frameCount++;
 			Time.s_deltaTime = FrameTime * Time.timeScale;
 			Time.s_time += Time.s_deltaTime;
-			Time.s_unscaledTime += FrameTime;
 			Time.s_realtime += FrameTime;
 
 			RunPendingDestroys();
@@ -109,7 +97,6 @@ namespace UnityEngine
 			}
 			foreach (MonoBehaviour b in s_behaviours.ToArray())
 				if (Runnable(b) && b.enabled && s_states[b].Update != null) Call(b, s_states[b].Update);
-			RunInvokes();
 			foreach (MonoBehaviour b in s_behaviours.ToArray())
 				if (Runnable(b) && b.enabled && s_states[b].LateUpdate != null) Call(b, s_states[b].LateUpdate);
 			RenderCameras();
@@ -137,14 +124,11 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Destroys every object not marked DontDestroyOnLoad, as loading a new scene does, and records the scene as loaded.</summary>
-		public static void UnloadScene(string newSceneName)
+		/// <summary>Destroys every object not marked DontDestroyOnLoad, as loading a new scene does.</summary>
+		public static void UnloadScene()
 		{
 			foreach (GameObject go in GameObject.s_all.ToArray())
 				if (Object.IsAlive(go) && go.transform.parent == null && !go.m_dontDestroyOnLoad) go.DestroyNow();
-			Application.s_loadedLevelName = newSceneName ?? "";
-			Application.s_loadedLevel++;
-			Time.s_levelLoadTime = Time.s_time;
 		}
 
 		/// <summary>Calls OnApplicationPause / OnApplicationQuit / other messages on every live behaviour.</summary>
@@ -242,7 +226,6 @@ namespace UnityEngine
 				if (s.Awoken) { MethodInfo m = FindMethod(b.GetType(), "OnDestroy"); if (m != null) Call(b, m); }
 			}
 			StopCoroutines(b, x => true);
-			CancelInvoke(b, null);
 			s_behaviours.Remove(b);
 			s_states.Remove(b);
 		}
@@ -281,26 +264,6 @@ namespace UnityEngine
 			}
 		}
 
-		// ---- Invoke ----
-		internal static void AddInvoke(MonoBehaviour b, string method, float delay, float repeat)
-		{
-			s_invokes.Add(new Invocation { Owner = b, Method = method, Time = Time.s_time + delay, Repeat = repeat });
-		}
-		internal static void CancelInvoke(MonoBehaviour b, string method) { s_invokes.RemoveAll(i => i.Owner == (object)b && (method == null || i.Method == method)); }
-		internal static bool IsInvoking(MonoBehaviour b, string method) { return s_invokes.Any(i => i.Owner == (object)b && i.Method == method); }
-		private static void RunInvokes()
-		{
-			foreach (Invocation inv in s_invokes.ToArray())
-			{
-				if (inv.Time > Time.s_time + 1e-5f || !s_invokes.Contains(inv)) continue;
-				if (!Object.IsAlive(inv.Owner)) { s_invokes.Remove(inv); continue; }
-				if (!inv.Owner.isActiveAndEnabled && inv.Repeat < 0f) continue;
-				if (inv.Repeat >= 0f) inv.Time += Math.Max(inv.Repeat, FrameTime); else s_invokes.Remove(inv);
-				MethodInfo m = FindMethod(inv.Owner.GetType(), inv.Method);
-				if (m != null) Call(inv.Owner, m);
-			}
-		}
-
 		// ---- coroutines ----
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{
@@ -319,11 +282,9 @@ namespace UnityEngine
 		{
 			object w = c.Waiting;
 			if (w == null) return false;
-			if (w is WaitForSeconds) return Time.s_time + 1e-5f < c.WaitUntil;
 			if (w is Coroutine inner) return !inner.Done;
 			if (w is WWW www) return !www.isDone;
 			if (w is AsyncOperation op) return !op.isDone;
-			if (w is CustomYieldInstruction cy) return cy.keepWaiting;
 			return false;
 		}
 		private static void RunCoroutines()
@@ -351,20 +312,10 @@ namespace UnityEngine
 				object y = top.Current;
 				if (y is IEnumerator nested) { c.Stack.Push(nested); continue; }
 				c.Waiting = y;
-				if (y is WaitForSeconds ws) c.WaitUntil = Time.s_time + ws.m_Seconds;
 				return;
 			}
 			c.Done = true;
 			s_coroutines.Remove(c);
 		}
-	}
-
-	/// <summary>A yield instruction that waits while keepWaiting is true.</summary>
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public void Reset() { }
 	}
 }

@@ -145,9 +145,9 @@ namespace pumpkin.swf
 
 		public void gotoAndStop(string label)
 		{
+			// A label the clip lacks leaves it where it is.
 			int f = getFrameLabel(label);
-			if (f < 0) throw new ArgumentException("Frame label not found: " + label);
-			gotoAndStop(f);
+			if (f >= 0) gotoAndStop(f);
 		}
 
 		public void gotoAndPlay(int frame)
@@ -159,8 +159,7 @@ namespace pumpkin.swf
 		public void gotoAndPlay(string label)
 		{
 			int f = getFrameLabel(label);
-			if (f < 0) throw new ArgumentException("Frame label not found: " + label);
-			gotoAndPlay(f);
+			if (f >= 0) gotoAndPlay(f);
 		}
 
 		public override void playLabel(string label) { gotoAndPlay(label); }
@@ -276,8 +275,16 @@ namespace pumpkin.display
 		// The symbol's timeline description; null for a clip built in code.
 		public MovieClipInfo movieClipInfo;
 
-		protected bool _halfTexelShift;
-		protected FilterMode _maskTextureFilterMode = FilterMode.Point;
+		// The symbol's own size: its content's bounds before this clip's scale and rotation.
+		public float srcWidth
+		{
+			get { var r = _localBounds(); return r != null ? r.width : 0; }
+		}
+
+		public float srcHeight
+		{
+			get { var r = _localBounds(); return r != null ? r.height : 0; }
+		}
 
 		// Another clip of the same symbol (a fresh empty clip for one built in code).
 		public MovieClip newInstance()
@@ -286,10 +293,6 @@ namespace pumpkin.display
 			if (swfUri != null) mc._loadBlank(swfUri.ToString());
 			return mc;
 		}
-
-		public void setHalfTexelShift(bool enable) { _halfTexelShift = enable; }
-
-		public void setMaskTextureFilterMode(FilterMode mode) { _maskTextureFilterMode = mode; }
 	}
 
 	// "file.swf:linkage"
