@@ -4,6 +4,6 @@
 /// </summary>
 public static class Damage
 {
-	public const int DAMAGE_TYPE_NORMAL = DamageInfo.TYPE_HP_DAMAGE;
-	public const int DAMAGE_TYPE_CRITICAL = DamageInfo.TYPE_HP_HEAL;
+	public const int DAMAGE_TYPE_NORMAL = 0;		// DamageInfo.TYPE_HP_DAMAGE
+	public const int DAMAGE_TYPE_CRITICAL = 1;	// DamageInfo.TYPE_HP_HEAL
 }
