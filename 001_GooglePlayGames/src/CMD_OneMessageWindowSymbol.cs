@@ -6,5 +6,5 @@ public static class CMD_OneMessageWindowSymbol
 	/// <summary>
 	/// The breeding screen speaks through the large window with the character on the right.
 	/// </summary>
-	public const int COUPLE = CharaWnd.TYPE_LARGE_RIGHT;
+	public const int COUPLE = 0;	// CharaWnd.TYPE_LARGE_RIGHT
 }

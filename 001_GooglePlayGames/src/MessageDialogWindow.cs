@@ -6,5 +6,5 @@ public static class MessageDialogWindow
 	/// <summary>
 	/// They take input at the error level, above menus, shops and tutorial guides.
 	/// </summary>
-	public const int INPUT_LEVEL = InputManager.CBT_ERROR;
+	public const int INPUT_LEVEL = 10;	// InputManager.CBT_ERROR
 }
