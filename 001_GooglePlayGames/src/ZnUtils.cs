@@ -212,26 +212,16 @@ public static class ZnUtils
 	}
 
 	/// <summary>
-	/// src の見た目を写したクリップを dst に置く (src の子を dst にも並べる)
+	/// src の見た目をビットマップに写して dst に置く (src の座標で src の範囲を覆う)
 	/// </summary>
 	public static void changeMcBmp(MovieClip dst, MovieClip src)
 	{
 		if (dst == null || src == null) return;
-		for (int i = 0; i < src.numChildren; i++)
-		{
-			DisplayObject child = src.getChildAt(i);
-			if (child == dst) continue;
-			MovieClip copy = new MovieClip();
-			copy.name = child.name;
-			copy.x = child.x;
-			copy.y = child.y;
-			copy.scaleX = child.scaleX;
-			copy.scaleY = child.scaleY;
-			copy.rotation = child.rotation;
-			copy.alpha = child.alpha;
-			copy.visible = child.visible;
-			dst.addChild(copy);
-		}
+		Rectangle bounds = src.getBounds(src);
+		Bitmap bmp = new Bitmap();
+		bmp.name = "captureBmp";
+		bmp.graphics.drawTile(null, null, bounds.x, bounds.y, bounds.width, bounds.height);
+		dst.addChild(bmp);
 	}
 
 	#endregion -ムービークリップ-
