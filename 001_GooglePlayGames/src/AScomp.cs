@@ -30,7 +30,7 @@ public static class AScomp
 	/// Returns the integer representation of the specified object.
 	/// </summary>
 	/// <param name="_Var"></param>
-	public static int toInt(object _Var)
+	public static int toInt(this object _Var)
 	{
 		if (_Var == null) return 0;
 
@@ -52,7 +52,7 @@ public static class AScomp
 	/// </summary>
 	/// <param name="_Var"></param>
 	/// <returns></returns>
-	public static uint toUint(object _Var)
+	public static uint toUint(this object _Var)
 	{
 		if (_Var == null) return 0;
 
@@ -74,7 +74,7 @@ public static class AScomp
 	/// Returns the float representation of the specified object.
 	/// </summary>
 	/// <param name="_Var"></param>
-	public static float toFloat(object _Var)
+	public static float toFloat(this object _Var)
 	{
 		if (_Var == null) return 0;
 

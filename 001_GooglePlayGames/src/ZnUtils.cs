@@ -73,6 +73,16 @@ public static class ZnUtils
 	}
 
 	/// <summary>
+	/// フレーム番号から再生する
+	/// </summary>
+	public static void playLabel(DisplayObject obj, int frame)
+	{
+		MovieClip mc = obj as MovieClip;
+		if (mc == null) return;
+		mc.gotoAndPlay(frame);
+	}
+
+	/// <summary>
 	/// 親から外す。戻り値は代入して参照を消すための null
 	/// </summary>
 	public static T removeParent<T>(T obj) where T : class
@@ -338,6 +348,12 @@ public static class ZnUtils
 		return (a > b) ? a : b;
 	}
 
+	/// <summary>小さい方を整数で (小数は切り捨て)</summary>
+	public static int min(float a, float b)
+	{
+		return (int)((a < b) ? a : b);
+	}
+
 	public static float minNumber(float a, float b)
 	{
 		return (a < b) ? a : b;
@@ -548,16 +564,7 @@ public static class ZnUtils
 	/// <summary>文字列の MD5 (UTF-8) を 16 進小文字で</summary>
 	public static string convMD5Hash(string str)
 	{
-		using (MD5 md5 = MD5.Create())
-		{
-			byte[] hash = md5.ComputeHash(Encoding.UTF8.GetBytes(str ?? string.Empty));
-			StringBuilder sb = new StringBuilder(hash.Length * 2);
-			foreach (byte b in hash)
-			{
-				sb.Append(b.ToString("x2"));
-			}
-			return sb.ToString();
-		}
+		return new MD5().hash(str ?? string.Empty);
 	}
 
 	/// <summary>英数字 length 文字のランダムなパスワード</summary>
