@@ -497,7 +497,7 @@ public static class AScomp
 	/// Returns null when no label sits exactly on the current frame; a non-MovieClip argument
 	/// throws.
 	/// </summary>
-	public static string currentFrameLabel(DisplayObject dobj)
+	public static string currentFrameLabel(this DisplayObject dobj)
 	{
 		MovieClip mc = dobj as MovieClip;
 		int _frame = mc.currentFrame;

@@ -12,7 +12,7 @@ public class NetTaskTeamNoticeEnd : NetTask
 	}
 
 	public override int				m_protocolId {
-		get { return (int)domain.NetTaskProtocolIdEnumType.NEW_CHAT_TEAM_MEMBER_END; }
+		get { return ConstDefine.P_TEAM_NOTICE_END; }
 	}
 
 

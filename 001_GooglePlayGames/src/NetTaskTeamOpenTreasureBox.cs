@@ -12,7 +12,7 @@ public class NetTaskTeamOpenTreasureBox : NetTask
 	}
 
 	public override int				m_protocolId {
-		get { return (int)domain.NetTaskProtocolIdEnumType.REQ_TEAM_OPEN_TREASURE_BOX; }
+		get { return ConstDefine.P_TEAM_OPEN_TREASURE; }
 	}
 
 

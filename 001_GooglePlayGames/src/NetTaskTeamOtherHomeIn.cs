@@ -17,7 +17,7 @@ public class NetTaskTeamOtherHomeIn : NetTask
 	}
 
 	public override int				m_protocolId {
-		get { return (int)domain.NetTaskProtocolIdEnumType.REQ_TEAM_OTHER_HOME_IN; }
+		get { return ConstDefine.P_TEAM_OTHER_HOME_IN; }
 	}
 
 

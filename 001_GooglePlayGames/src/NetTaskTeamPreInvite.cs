@@ -13,7 +13,7 @@ public class NetTaskTeamPreInvite : NetTask
 	}
 
 	public override int				m_protocolId {
-		get { return (int)domain.NetTaskProtocolIdEnumType.REQ_TEAM_PRE_INVITE; }
+		get { return ConstDefine.P_TEAM_PRE_INVITATION; }
 	}
 
 

@@ -11,7 +11,7 @@ public class NetTaskTeamQuest : NetTask
 	}
 
 	public override int				m_protocolId {
-		get { return (int)domain.NetTaskProtocolIdEnumType.TEAM_QUEST; }
+		get { return ConstDefine.P_TEAM_GET_QUEST_LIST; }
 	}
 
 

@@ -11,7 +11,7 @@ public class NetTaskTeamQuitSubLeader : NetTask
 	}
 
 	public override int				m_protocolId {
-		get { return (int)domain.NetTaskProtocolIdEnumType.REQ_TEAM_QUIT_SUB_LEADER; }
+		get { return ConstDefine.P_TEAM_AUTHORITY_RETURN; }
 	}
 
 

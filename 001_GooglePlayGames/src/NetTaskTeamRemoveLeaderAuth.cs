@@ -13,7 +13,7 @@ public class NetTaskTeamRemoveLeaderAuth : NetTask
 	}
 
 	public override int				m_protocolId {
-		get { return (int)domain.NetTaskProtocolIdEnumType.REQ_TEAM_REMOVE_LEADER_AUTH; }
+		get { return ConstDefine.P_TEAM_AUTHORITY_REMOVE; }
 	}
 
 

@@ -13,7 +13,7 @@ public class NetTaskTeamRemoveMember : NetTask
 	}
 
 	public override int				m_protocolId {
-		get { return (int)domain.NetTaskProtocolIdEnumType.REQ_TEAM_REMOVE_MEMBER; }
+		get { return ConstDefine.P_TEAM_KICK; }
 	}
 
 

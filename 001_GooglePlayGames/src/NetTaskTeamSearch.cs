@@ -31,7 +31,7 @@ public class NetTaskTeamSearch : NetTask
 	}
 
 	public override int				m_protocolId {
-		get { return (int)domain.NetTaskProtocolIdEnumType.REQ_TEAM_SEARCH; }
+		get { return ConstDefine.P_TEAM_SEARCH; }
 	}
 
 

@@ -13,7 +13,7 @@ public class NetTaskTeamSetLeaderAuth : NetTask
 	}
 
 	public override int				m_protocolId {
-		get { return (int)domain.NetTaskProtocolIdEnumType.REQ_TEAM_SET_LEADER_AUTH; }
+		get { return ConstDefine.P_TEAM_AUTHORITY_SETTING; }
 	}
 
 

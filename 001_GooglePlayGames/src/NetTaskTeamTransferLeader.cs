@@ -13,7 +13,7 @@ public class NetTaskTeamTransferLeader : NetTask
 	}
 
 	public override int				m_protocolId {
-		get { return (int)domain.NetTaskProtocolIdEnumType.REQ_TEAM_TRANSFER_LEADER; }
+		get { return ConstDefine.P_TEAM_AUTHORITY_TRANSFER; }
 	}
 
 

@@ -11,7 +11,7 @@ public class NetTaskTutorialOff : NetTask
 	}
 
 	public override int				m_protocolId {
-		get { return (int)domain.NetTaskProtocolIdEnumType.REQ_TUTORIAL_OFF; }
+		get { return ConstDefine.P_SEND_TUTORIAL_OFF; }
 	}
 
 

@@ -18,7 +18,7 @@ public class NetTaskUseSeed : NetTask
 	}
 
 	public override int				m_protocolId {
-		get { return (int)domain.NetTaskProtocolIdEnumType.USE_SEED; }
+		get { return ConstDefine.P_USE_SEED; }
 	}
 
 

@@ -32,7 +32,7 @@ public class NetTaskWingMove : NetTask
 	}
 
 	public override int				m_protocolId {
-		get { return (int)domain.NetTaskProtocolIdEnumType.WING_MOVE; }
+		get { return ConstDefine.P_WING_MOVE; }
 	}
 
 
