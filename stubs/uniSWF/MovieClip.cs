@@ -97,7 +97,7 @@ namespace pumpkin.swf
 		public FrameLabel[] currentLabels { get { return _labels.ToArray(); } }
 
 		// The label on the current frame itself, or null.
-		public string currentFrameLabel()
+		public override string currentFrameLabel()
 		{
 			foreach (var l in _labels)
 			{
@@ -122,15 +122,6 @@ namespace pumpkin.swf
 				return frame;
 			}
 			return -1;
-		}
-
-		public bool hasFrameLabel(string label)
-		{
-			foreach (var l in _labels)
-			{
-				if (l.name == label) return true;
-			}
-			return false;
 		}
 
 		public void play() { _playing = true; }
@@ -191,11 +182,6 @@ namespace pumpkin.swf
 		{
 			int f = getFrameLabel(label);
 			if (f >= 0) addFrameScript(f, callback);
-		}
-
-		public void removeFrameScript(int frame)
-		{
-			_frameScripts.Remove(frame);
 		}
 
 		protected void _setFrame(int frame)
