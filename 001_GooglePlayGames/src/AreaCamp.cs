@@ -9,6 +9,14 @@ using pumpkin.data;
 /// </summary>
 public class AreaCamp : AreaSymbol
 {
+	// 拠点に入る時のコマンド（AreaMapCommand）
+	protected enum eTownEnterCampParam
+	{
+		ENTER_CAMP_COMMAND_INFIELD	= AreaMapCommand.COMMAND_IN_FIELD,
+		ENTER_CAMP_COMMAND_DOOR		= AreaMapCommand.COMMAND_WARP_DOOR,
+		ENTER_CAMP_COMMAND_GOTO		= AreaMapCommand.COMMAND_GOTO_CAMP,
+	}
+
 	//----------------------------------------------------------
 	// 定数
 	//----------------------------------------------------------

@@ -14,6 +14,7 @@ public class DirectAppearTransMonster : DirectFocusMonster {
 	// フェーズ.
 	private const int _PHASE_CAPTION_END = 5;
 	private const int _PHASE_CAPTION = 6;
+	private const int _PHASE_WAIT_END = _PHASE_ZOOM_OUT;	// キャプション後：ズームを戻して完了
 
 	private static readonly int _FADE_IN_OUT_FRAME = ASutil.Calc15FrameRateTo( 10 );
 	private static readonly int _CAPTION_END_WAIT_FRAME = ASutil.Calc15FrameRateTo( 5 );

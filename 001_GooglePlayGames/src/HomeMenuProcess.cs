@@ -842,7 +842,7 @@ public class HomeMenuProcess : ProcessBase
 			// _COUNT past 3, so with the switch on the prompt does not open.
 			if(_bPushNoticeOk && _COUNT > 3 || !_bPushNoticeOk){
 				_bPushNoticeRun = true;
-				_pushNoticeWindow = new pushNoticeWindow(m_Parent);
+				_pushNoticeWindow = new pushNoticeWindow(parent);
 			}
 		}
 	}

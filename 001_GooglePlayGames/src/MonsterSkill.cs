@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using System.Collections;
+using pumpkin.events;
 
 /** スキル実行 */
 public class MonsterSkill : MonsterAction

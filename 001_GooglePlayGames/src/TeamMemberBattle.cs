@@ -13,6 +13,13 @@ public class TeamMemberBattle : CaravanBattle
     /// </summary>
     protected const int _GAME_END_PHASE_WAIT = 8;
     protected const int _GAME_END_PHASE_ALL_RESULT = 9;
+    // 進行（BattleBase.STEP_*）と終了演出（_GAME_END_PHASE_*）の名前
+    protected static class PHASE
+    {
+        public const int START = STEP_START;
+        public const int RESULT = STEP_RESULT;
+        public const int GAME_END_2 = _GAME_END_PHASE_STAGE_OUT;    // 結果表示のあと：退場
+    }
 
     protected ArrayList _aPartyMons;
     private bool _bTeamOut;

@@ -20,6 +20,10 @@ public class TeamMemberListWindow : TeamListWindowBase, ITeamWindowComponent
 	/// home instead of opening the menu.
 	/// </summary>
 	protected const int _PHASE_GOTOPLAY_RECEIVE = 30;
+	/// <summary>
+	/// Back to the scrolling list (the base's stay phase) once a menu or request is done.
+	/// </summary>
+	protected const int _PHASE_SCROLL = _PHASE_STAY;
 	
 	/// <summary>
 	/// Seconds between MVP title rotations; the check is strict, so a change happens once more than

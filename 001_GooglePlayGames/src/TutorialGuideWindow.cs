@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using pumpkin.display;
 using pumpkin.geom;
+using CallbackFunc = ScrollViewBase.CallbackFunc;
 
 /// <summary>
 /// This window pages through "howTo" images loaded from one swf file. Each page can also carry a

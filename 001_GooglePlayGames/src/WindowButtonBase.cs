@@ -128,7 +128,7 @@ public class WindowButtonBase : WindowItem
 		}
 	}
 
-	virtual public void setMouseCallback(WindowItem.CallbackFunc cbOnMouse=null , WindowItem.CallbackFunc cbOffMouse=null)
+	override public void setMouseCallback(WindowItem.CallbackFunc cbOnMouse=null , WindowItem.CallbackFunc cbOffMouse=null)
 	{
 		_cbOnMouse	= cbOnMouse;
 		_cbOffMouse	= cbOffMouse;

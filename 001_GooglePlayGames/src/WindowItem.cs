@@ -88,6 +88,9 @@ public class WindowItem : Sprite
 	{}
 
 	/// セッター
+	/// マウスオン・オフ時のコールバック（ボタンの項目だけが使う）
+	virtual public void setMouseCallback(CallbackFunc cbOnMouse=null , CallbackFunc cbOffMouse=null)
+	{}
 	virtual public void setStartExitCallback(CallbackFunc cbStart, CallbackFunc cbExit)
 	{
 		this._cbStart = cbStart;
