@@ -30,7 +30,7 @@ public static class AScomp
 	/// Returns the integer representation of the specified object.
 	/// </summary>
 	/// <param name="_Var"></param>
-	public static int toInt(object _Var)
+	public static int toInt(this object _Var)
 	{
 		if (_Var == null) return 0;
 
@@ -52,7 +52,7 @@ public static class AScomp
 	/// </summary>
 	/// <param name="_Var"></param>
 	/// <returns></returns>
-	public static uint toUint(object _Var)
+	public static uint toUint(this object _Var)
 	{
 		if (_Var == null) return 0;
 
@@ -74,7 +74,7 @@ public static class AScomp
 	/// Returns the float representation of the specified object.
 	/// </summary>
 	/// <param name="_Var"></param>
-	public static float toFloat(object _Var)
+	public static float toFloat(this object _Var)
 	{
 		if (_Var == null) return 0;
 
@@ -316,7 +316,7 @@ public static class AScomp
 	/// <param name="index">挿入先の targoA のインデックスを数値で指定します。</param>
 	/// <param name="count">挿入する sourceA の要素の数を指定します。</param>
 	/// <param name="insert">挿入の場合は、aArray の挿入先の（index で指定）の後に挿入する項目を追加します。</param>
-	public static ArrayList splice(ArrayList aArray, int index, int count=-1, object insert = null){
+	public static ArrayList splice(ArrayList aArray, int index = 0, int count=-1, object insert = null){
 		// Only with neither count nor insert given does it remove everything from index to the
 		// end; index past the end then gives an empty list.
 		if (count == -1 && insert == null) {

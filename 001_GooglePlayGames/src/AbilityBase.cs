@@ -161,7 +161,7 @@ public class AbilityBase
 		return val;
 	}
 	
-	protected virtual int _checkSuccess(AbilityParam ap, int resist, BattleMonster targetMons)
+	protected virtual int _checkSuccess(AbilityParam ap, int resist, BattleMonster targetMons = null)
 	{
 		int lotId = ap.m_lottery;
 		// Parade rules can force success before any roll.

@@ -27,7 +27,7 @@ public class AnimetionTask
 		_targetMc = targetMc;
 	}
 
-	public static AnimetionTask generateFineAnim(MonsterSyntheIcon targetIcon, bool bParallel)
+	public static AnimetionTask generateFineAnim(MonsterSyntheIcon targetIcon, bool bParallel = false)
 	{
 		AnimetionTask task = new TaskFineAnim(targetIcon);
 		task.m_bParallel = bParallel;
@@ -71,7 +71,7 @@ public class AnimetionTask
 	/// A zero-frame wait: it ends on the first check after being started, so it works as an empty
 	/// step or a sync point.
 	/// </summary>
-	public static AnimetionTask generateBlankAnim( bool bParallel )
+	public static AnimetionTask generateBlankAnim( bool bParallel = false )
 	{
 		AnimetionTask task = new TaskFrameWait(0);
 		task.m_bParallel = bParallel;
@@ -85,7 +85,7 @@ public class AnimetionTask
 		return task;
 	}
 	
-	public static AnimetionTask generateIntTextAnim(TextField fextField, string format, int begin, int end, int frame, bool playSe, bool bParallel)
+	public static AnimetionTask generateIntTextAnim(TextField fextField, string format, int begin, int end, int frame, bool playSe = false, bool bParallel = false)
 	{
 		AnimetionTask task = new TaskIntTextAnim(fextField, format, begin, end, frame, playSe);
 		task.m_bParallel = bParallel;

@@ -306,7 +306,7 @@ public class AreaCamp : AreaSymbol
 	/// </summary>
 	/// <param name="bVisible"></param>
 	/// <param name="resFilename">リソース名</param>
-	public void dispCampDestination(bool bVisible, string resFilename)
+	public void dispCampDestination(bool bVisible, string resFilename = null)
 	{
 		_nameMc.getChildByName("flagIconMc").visible = bVisible;
 

@@ -600,7 +600,7 @@ public class AreaMapField
 	//--------------------------------------------------------------------------
 	//	拠点へ移動
 	//--------------------------------------------------------------------------
-	public void startMoveToIcon( AreaIconBase icon, DefaultCallback cbExit ){
+	public void startMoveToIcon( AreaIconBase icon, DefaultCallback cbExit = null ){
 		startMoveToIcon( icon, cbExit, 1f, SELECT_CAMP_ANIME );
 	}
 	public void startMoveToIcon( AreaIconBase icon, DefaultCallback cbExit, float zoom, int frame ){

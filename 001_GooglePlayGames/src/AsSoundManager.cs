@@ -814,7 +814,7 @@ public class AsSoundManager
     /// BGMフェードアウト
     /// </summary>
     /// <param name="frame">フレーム数</param>
-    public void fadeOutBgm(int frame, bool bRecordResume = false)
+    public void fadeOutBgm(int frame = 15, bool bRecordResume = false)
     {
         if (_isBgmEnable())
         {

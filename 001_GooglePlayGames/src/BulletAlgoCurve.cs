@@ -30,7 +30,7 @@ public class BulletAlgoCurve : BulletAlgo
 
 	//============================================================
 	
-	public BulletAlgoCurve( AsPoint shootPos, AsPoint targetPos, float heightCf, float moveFrameCf, int moveFrameMin, float speedRatio ) : base( shootPos, targetPos )
+	public BulletAlgoCurve( AsPoint shootPos, AsPoint targetPos, float z0, float moveFrameAdj, int moveFrameMin, float fadeOutRatio ) : base( shootPos, targetPos )
 	{
 		//--------------------------------
 		// 弾の山の高さの計算
@@ -39,12 +39,12 @@ public class BulletAlgoCurve : BulletAlgo
 		
 		// Arc height scales with horizontal distance, e.g. dist 400 and cf 0.25 give a peak of
 		// 100.
-		_height = dist_x * heightCf;
+		_height = dist_x * z0;
 
 		//--------------------------------
 		// 移動終了フレーム数の計算
 
-		_moveEndFrame = ZnUtils.max( ( dist_x * moveFrameCf / 1024.0f * speedRatio ).toInt(), moveFrameMin );
+		_moveEndFrame = ZnUtils.max( ( dist_x * moveFrameAdj / 1024.0f * fadeOutRatio ).toInt(), moveFrameMin );
 
 		//--------------------------------
 		// 現在までの経過フレーム数

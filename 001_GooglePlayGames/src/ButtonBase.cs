@@ -47,7 +47,7 @@ public class ButtonBase
 	public ButtonBase() { }
 
 	// 初期化
-	public ButtonBase(DisplayObject dispObj, ZnCallback.ButtonCallback clickFunc, ZnCallback.ButtonCallback onFunc = null, ZnCallback.ButtonCallback offFunc = null, ZnCallback.ButtonCallback downFunc = null)
+	public ButtonBase(DisplayObject dispObj, ZnCallback.ButtonCallback clickFunc = null, ZnCallback.ButtonCallback onFunc = null, ZnCallback.ButtonCallback offFunc = null, ZnCallback.ButtonCallback downFunc = null)
 	{
 		construct(dispObj, clickFunc, onFunc, offFunc, downFunc);
 	}	

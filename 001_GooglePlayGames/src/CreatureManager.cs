@@ -1538,7 +1538,7 @@ public class CreatureManager : EventDispatcherMc {
         }
     }
 
-	public	BattleMonster searchMouseOnMonster(AsPoint pos, BattleMonster casheMons, bool bMustDraggable, bool bIgnoreCollision, bool bEnemy, bool bHavePriorityHomete) {
+	public	BattleMonster searchMouseOnMonster(AsPoint pos, BattleMonster casheMons, bool bMustDraggable, bool bIgnoreCollision, bool bEnemy, bool bHavePriorityHomete = false) {
 		BattleMonster		result	= null;
 		System.Collections.ArrayList	aTemp	= new System.Collections.ArrayList();
 	    if (!bEnemy || _bGlobalMonsterPickup) {

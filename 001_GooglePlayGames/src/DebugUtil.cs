@@ -51,7 +51,7 @@ public class DebugUtil
 	
 	//============================================================
 	
-	static public void assert( bool bExp, string msg )
+	static public void assert( bool bExp, string msg = "" )
 	{
 	}
 }

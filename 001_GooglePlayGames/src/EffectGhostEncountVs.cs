@@ -112,7 +112,7 @@ public class EffectGhostEncountVs : EffectOneMc
 	/// A total of zero or less hides the victory count; win and continuous are only shown when
 	/// total is positive.
 	/// </summary>
-	public EffectGhostEncountVs(DisplayObjectContainer parent, ProfileCaravanBattle profGhostEncount, ArrayList aMonsterList, CancelCallback cbCancel, int win, int continuous, int total)
+	public EffectGhostEncountVs(DisplayObjectContainer parent, ProfileCaravanBattle profGhostEncount, ArrayList aMonsterList, CancelCallback cbCancel, int win = 0, int continuous = 0, int total = 0)
 	{
 		_profGhostEncount = profGhostEncount;
 		_cbCancel = cbCancel;

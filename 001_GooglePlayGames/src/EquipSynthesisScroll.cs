@@ -11,7 +11,7 @@ using pumpkin.media;
 /// </summary>
 public class  EquipSynthesisScroll :ScrollViewBase
 {
-    public EquipSynthesisScroll(MovieClip listMc, CallbackFunc cbTouch, CallbackFunc cbLongTouch) : base(listMc, cbTouch, cbLongTouch, null, 0)
+    public EquipSynthesisScroll(MovieClip listMc, CallbackFunc cbTouch, CallbackFunc cbLongTouch = null) : base(listMc, cbTouch, cbLongTouch, null, 0)
     {
     }
 

@@ -81,7 +81,7 @@ public class Fade {
 	}
 
 	/** フェード(フェードアウト)を開始する */
-	public void FadeOut(int frame, FadeType type, DisplayObject mc){
+	public void FadeOut(int frame, FadeType type, DisplayObject mc = null){
 		_sFadeCount = 0;
 		_sFadeCountMax = frame;
 		switch (type) 

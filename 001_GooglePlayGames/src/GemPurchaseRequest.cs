@@ -4,7 +4,7 @@
 public class GemPurchaseRequest : GemRequestBase
 {
 	// コンストラクタ
-	public GemPurchaseRequest(ZnCallback.DefaultCallback cbRecv) : base(cbRecv) {}
+	public GemPurchaseRequest(ZnCallback.DefaultCallback cbRecv = null) : base(cbRecv) {}
 
 	// ジェム購入時はtrue。ジェムを使用時はfalse
 	override protected bool _bPurchaseGem { get { return true; } }

@@ -18,7 +18,7 @@ public class GemRequestExtend : GemRequestBase {
 
 	public GemRequestExtend() {}
 
-	public GemRequestExtend(ZnCallback.DefaultCallback cbRecv, int extendType) {
+	public GemRequestExtend(ZnCallback.DefaultCallback cbRecv, int extendType = ConstDefine.EXTEND_TYPE_FARM) {
 		this.construct(cbRecv, extendType);
 	}
 

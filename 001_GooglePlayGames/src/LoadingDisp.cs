@@ -47,7 +47,7 @@ public class LoadingDisp
 	/// <summary>
 	/// 表示する
 	/// </summary>
-	public void show(bool bShowTips, bool bResourceProgress, int tipsType = LoadingTipsManager.TYPE_NORMAL)
+	public void show(bool bShowTips, bool bResourceProgress = false, int tipsType = LoadingTipsManager.TYPE_NORMAL)
 	{
 		if (m_bShow)
 		{

@@ -183,7 +183,7 @@ public class MCMonster : MovieClip {
         }
     }
 
-    public virtual void control(bool bPause) { }
+    public virtual void control(bool bPause = false) { }
 
     /// <summary>
     /// Order matters: scale first, then offsets, then transforms, then attachment positions and
@@ -287,7 +287,7 @@ public class MCMonster : MovieClip {
         return depthScale * m_initialScale * _baseScale / coffinScale;
     }
 
-    public virtual PosScale calcBottomPosScale(DisplayObjectContainer baseObj) {
+    public virtual PosScale calcBottomPosScale(DisplayObjectContainer baseObj = null) {
         MovieClip mcBottom = _mcMons.getChildByTree("monster.bottom") as MovieClip;
         AsPoint pos, scaleCheckPos;
         if (baseObj != null) {

@@ -44,7 +44,7 @@ public class MCMonsterIcon : MCMonster
 	public MCMonsterIcon(){}
 
 	// コンストラクタ
-	public MCMonsterIcon( int speciesId, bool bCoffin )
+	public MCMonsterIcon( int speciesId, bool bCoffin = false )
 	{
 		construct( speciesId, bCoffin );
 	}
@@ -203,7 +203,7 @@ public class MCMonsterIcon : MCMonster
 	// 公開メソッド
 	//=============================================================================
 	// 更新
-	public override void control( bool bPause )
+	public override void control( bool bPause = false )
 	{
 		// The frame count is stepped down before base.control, which presumably draws using the
 		// remaining frames.

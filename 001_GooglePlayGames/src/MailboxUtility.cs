@@ -737,7 +737,7 @@ public class MailboxUtility
 		{
 			var data = CharacterIconTable.GetCharacterIcon(mailInfo.m_teamLeaderIconId);
 			if(data != null){
-				return CharacterIconTable.get_m_characterBigIconPath()+data.m_fileName;
+				return CharacterIconTable.m_characterBigIconPath+data.m_fileName;
 			}
 			return String.Empty;
 		}

@@ -1168,24 +1168,24 @@ public sealed class MessageManager {
 	//============================================================================
 	// スタティックメソッド
 	//============================================================================
-		public static TextControl setText( DisplayObject textObj , string text, bool bRubi = false, bool bAutoSize = true, ColorTransform ct = null) {
+		public static TextControl setText( DisplayObject textObj , string text, bool bRubi = false, bool auto_Reduction = true, ColorTransform ct = null) {
 			TextField				textField	= textObj as TextField;
 
 			TextControl				textCtrl	= new TextControl(textField,bRubi , -1 , ct);
-			textCtrl.setAutoSize(bAutoSize);
+			textCtrl.setAutoSize(auto_Reduction);
 			textCtrl.setText(text);
 
 			return textCtrl;
 		}
 		
-		public static TextControl setIdText( DisplayObject textObj , uint id , bool bRubi = false , bool bAutoSize = true ) {
-			return setIdText( textObj, (int)id, bRubi, bAutoSize );
+		public static TextControl setIdText( DisplayObject textObj , uint id , bool bRubi = false , bool auto_Reduction = true ) {
+			return setIdText( textObj, (int)id, bRubi, auto_Reduction );
 		}
-		public static TextControl setIdText( DisplayObject textObj , int id , bool bRubi = false , bool bAutoSize = true ) {
+		public static TextControl setIdText( DisplayObject textObj , int id , bool bRubi = false , bool auto_Reduction = true ) {
 			TextField	textField	= textObj as TextField;
 			string		text		= MessageManager.getInstance().getMessage(id);
 			
-			return setText( textField, text , bRubi , bAutoSize );
+			return setText( textField, text , bRubi , auto_Reduction );
 		}
 		
 		// 本文テキスト

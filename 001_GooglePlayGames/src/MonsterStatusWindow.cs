@@ -382,7 +382,7 @@ public class MonsterStatusWindow : WindowInStayOut
 	/// </summary>
 	public void open( ProfileMonster profMons, bool bEnableGrandMenu,
 					 bool bEnablePartyIcon, bool bEnableStrategyButton,
-					 bool bEnableSeedButton,
+					 bool bEnableSeedButton = false,
 					 List<ProfileMonster> aProfMons=null, bool bChangeName=false,
 					 bool bEquipChange=false,
 					 bool bNetRequestStatusUpdate = true )

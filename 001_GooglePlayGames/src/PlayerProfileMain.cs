@@ -224,7 +224,7 @@ public class PlayerProfileMain: Sprite
 
     private string m_characterIconFilePath
     {
-        get { return CharacterIconTable.get_m_characterBigIconPath(); }
+        get { return CharacterIconTable.m_characterBigIconPath; }
     }
 
 

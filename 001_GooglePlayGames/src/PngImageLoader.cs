@@ -34,7 +34,7 @@ public class PngImageLoader : Sprite
 	/** コンストラクタ.
 	 *_cbFuncLoaded : 画像の読み込みが終わったときに呼ばれるコールバック.
 	 */
-	public PngImageLoader( string imagePath, CallbackFunc cbFuncLoaded )
+	public PngImageLoader( string imagePath, CallbackFunc cbFuncLoaded = null )
 	{
 		_filePath = imagePath;
 		_cbFuncLoaded = cbFuncLoaded;

@@ -160,7 +160,7 @@ public class ProfileItemDataManager
 		return (dataObj != null ) ? dataObj.m_name : string.Empty;
 	}
 
-	public string getFileNameFromSpec( ItemSpec itemSpec, int size, bool bPath = true )
+	public string getFileNameFromSpec( ItemSpec itemSpec, int size = 0, bool bPath = true )
 	{
 		return _getFileName( getItemObjectFromSpec( itemSpec), size, bPath );
 	}
@@ -169,7 +169,7 @@ public class ProfileItemDataManager
 	{
 		return _getFileName( getItemObject( pProfile                ), size, bPath );
 	}
-	public string getFileNameFromId( int category, int id, int size, bool bPath = true )
+	public string getFileNameFromId( int category, int id, int size = 0, bool bPath = true )
 	{
 		return _getFileName( getItemObjectFromId( category, id ), size, bPath );
 	}

@@ -595,12 +595,12 @@ public class ResourceManager
 	// local control resource cache.
 	//============================================================
 
-	public void skipProcessUnload(string filename, bool skip = true)
+	public void skipProcessUnload(string filename, bool bSkipUnload = true)
 	{
 		IResourceLoader loader = _selectLoader(filename);
 		if (loader == null) return;
 		
-		loader.m_locked = skip;
+		loader.m_locked = bSkipUnload;
 	}
 	
 	public bool m_bTutorialResourceLoad { get; set; }

@@ -1,7 +1,7 @@
 public class ScrollItemMenu : ScrollViewBase
 {
 	public ScrollItemMenu( pumpkin.display.DisplayObjectContainer baseMc,
-						   CallbackFunc cbTouch )
+						   CallbackFunc cbTouch = null )
 		: base( baseMc, cbTouch, null, null, 0 )
 	{
 	}

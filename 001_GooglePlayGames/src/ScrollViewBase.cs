@@ -60,14 +60,14 @@ public class ScrollViewBase : EventDispatcherEx {
 	/// <param name="cbTouch">タッチしたらコール.</param>
 	/// <param name="cbLongTouch">長押ししたらコール.</param>
 	/// <param name="cbTouchDown">押し込んだらコール.</param>
-	public ScrollViewBase(DisplayObject baseMc, CallbackFunc cbTouch, CallbackFunc cbLongTouch, CallbackFunc cbTouchDown, int cbtType = 0) {
+	public ScrollViewBase(DisplayObject baseMc, CallbackFunc cbTouch = null, CallbackFunc cbLongTouch = null, CallbackFunc cbTouchDown = null, int cbtType = 0) {
 		construct(baseMc, cbTouch, cbLongTouch, cbTouchDown, cbtType);
 	}
 
 	/// <summary>
 	/// コンストラクト.
 	/// </summary>
-	public virtual void construct(DisplayObject baseMc, CallbackFunc cbTouch, CallbackFunc cbLongTouch, CallbackFunc cbTouchDown, int cbtType = 0) {
+	public virtual void construct(DisplayObject baseMc, CallbackFunc cbTouch = null, CallbackFunc cbLongTouch = null, CallbackFunc cbTouchDown = null, int cbtType = 0) {
 		_baseMc = baseMc as MovieClip;
 		_cbTouch = cbTouch;
 		_cbLongTouch = cbLongTouch;

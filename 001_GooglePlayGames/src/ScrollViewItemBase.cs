@@ -126,7 +126,7 @@ public abstract class ScrollViewItemBase : EventDispatcherEx
 	/**
 	 * コールバック関数の登録
 	 */
-	public virtual void setTouchCallback( ScrollViewBase.CallbackFunc cbStart, ScrollViewBase.CallbackFunc cbLongTouch, ScrollViewBase.CallbackFunc cbTouchDown, ScrollViewBase.CallbackFunc cbEnd ) {
+	public virtual void setTouchCallback( ScrollViewBase.CallbackFunc cbStart, ScrollViewBase.CallbackFunc cbLongTouch, ScrollViewBase.CallbackFunc cbTouchDown, ScrollViewBase.CallbackFunc cbEnd = null ) {
 		_cbTouchStart = cbStart;
 		_cbLongTouch = cbLongTouch;
 		_cbTouchDown = cbTouchDown;

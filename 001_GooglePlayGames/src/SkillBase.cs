@@ -381,7 +381,7 @@ public class SkillBase : AbilityBase
     /// <summary>
     /// ダメージ計算
     /// </summary>
-    protected virtual DamageInfo  _calcDamage(BattleMonster mons, BattleMonster targetMons, int tension, int reflectId, bool bSimulation)
+    protected virtual DamageInfo  _calcDamage(BattleMonster mons, BattleMonster targetMons, int tension, int reflectId, bool bSimulation = false)
     {
         DamageInfo dmg = _createDmgInfo(mons, targetMons);
         dmg.m_bSimulation = bSimulation;

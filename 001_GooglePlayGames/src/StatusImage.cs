@@ -159,7 +159,7 @@ public class StatusImage
             _img = null;
 
             // 画像読み込み
-            _img = new PngImageLoader(CharacterIconTable.get_m_characterBigIconPath() + charTbl.m_fileName);
+            _img = new PngImageLoader(CharacterIconTable.m_characterBigIconPath + charTbl.m_fileName);
 
             DisplayObjectContainer parent = _mc.getChildByName("iconNull") as DisplayObjectContainer;
             parent.addChild(_img);

@@ -417,7 +417,7 @@ public class TeamInfoTopWindow : TeamSelectMenuWindowBase , ITeamWindowComponent
 			// entry keeps the previous icon.
 			_leaderIconId = leader.m_iconId;
 			_releaseLeaderIcon();
-			_leaderIocn = new PngImageLoader( CharacterIconTable.get_m_characterBigIconPath() + monsIcon.m_fileName );
+			_leaderIocn = new PngImageLoader( CharacterIconTable.m_characterBigIconPath + monsIcon.m_fileName );
 			(wndMc.getChildByName( "monsNullMc" ) as pumpkin.display.DisplayObjectContainer).addChild( _leaderIocn );
 		}
 		

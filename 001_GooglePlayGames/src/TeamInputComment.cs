@@ -15,7 +15,7 @@ public class TeamInputComment : TeamInputBase
     ///////////////////////////////////////////////////////////
     // implement
 
-	public TeamInputComment(pumpkin.display.DisplayObjectContainer parent, string startText, bool bTeamComment) : base()
+	public TeamInputComment(pumpkin.display.DisplayObjectContainer parent, string startText, bool bTeamComment = false) : base()
     {
         // コントロールマネージャ作成
         this._btnManager = new ButtonManager();

@@ -453,7 +453,7 @@ public class TeamMemberBoardScrollItem : ScrollViewItemBase {
             _iconId = _message.m_iconId ;
 			// アイコンIDを覚えておく
 			
-            _icon = new PngImageLoader( CharacterIconTable.get_m_characterBigIconPath() + charabase.m_fileName );
+            _icon = new PngImageLoader( CharacterIconTable.m_characterBigIconPath + charabase.m_fileName );
 			// アイコンの参照データを設定する
 			// png画像データを追加する
 

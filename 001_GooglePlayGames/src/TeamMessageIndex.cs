@@ -15,7 +15,7 @@ public class TeamMessageIndex
   /// <summary>
   /// A null hashtable sets _bNull; low and high then stay 0 and getHash returns null.
   /// </summary>
-  public TeamMessageIndex(Hashtable obj)
+  public TeamMessageIndex(Hashtable obj = null)
   {
     if (obj != null)
     {

@@ -99,7 +99,7 @@ public class TeamSearchListItem : TeamListScrollItem
 		if( _leaderIocn == null ){
 			CharacterIconBase monster = CharacterIconTable.GetCharacterIcon( _teamInfo.m_leaderIconId );
 			if( monster != null ){
-				string path = CharacterIconTable.get_m_characterBigIconPath() + monster.m_fileName;
+				string path = CharacterIconTable.m_characterBigIconPath + monster.m_fileName;
 				_leaderIocn = new PngImageLoader( path );
 				(_mc.getChildByName("monsNull") as DisplayObjectContainer).addChild( _leaderIocn );
 			}

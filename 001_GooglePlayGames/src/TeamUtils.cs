@@ -482,7 +482,7 @@ public class TeamUtils
 	public static void setTeamLevelText(TeamDetailInfo teamInfo,
 	                                    DisplayObject nowExpTextObj,
 	                                    DisplayObject nextExpTextObj,
-	                                    DisplayObject barMc)
+	                                    DisplayObject barMc = null)
 	{
 		if(teamInfo == null){
 			return;

@@ -502,7 +502,7 @@ public class WindowYesNoWindowConfig
         return this;
     }
 
-    public WindowYesNoWindowConfig addCloseButton(int closeMessageId)
+    public WindowYesNoWindowConfig addCloseButton(int closeMessageId = WindowYesNoWindow.TITLE_ERROR)
     {
         return addCloseButton(MessageManager.getInstance().getMessage(closeMessageId));
     }
@@ -514,7 +514,7 @@ public class WindowYesNoWindowConfig
         return this;
     }
 
-    public WindowYesNoWindowConfig addYesNoButton(int yesMessageId, int noMessageId)
+    public WindowYesNoWindowConfig addYesNoButton(int yesMessageId = TAPPED_BUTTON.YES, int noMessageId = TAPPED_BUTTON.NO)
     {
         return addYesNoButton(MessageManager.getInstance().getMessage(yesMessageId), MessageManager.getInstance().getMessage(noMessageId));
     }
@@ -593,13 +593,13 @@ public class WindowYesNoWindowConfig
         return addTitle(MessageManager.getInstance().getMessage(titleMessageId));
     }
 
-    public WindowYesNoWindowConfig addTexts(string[] texts)
+    public WindowYesNoWindowConfig addTexts(params string[] texts)
     {
         m_textList = texts;
         return this;
     }
 
-    public WindowYesNoWindowConfig addTexts(int[] texts)
+    public WindowYesNoWindowConfig addTexts(params int[] texts)
     {
         List<string> stringTexts = new List<string>();
 
@@ -623,7 +623,7 @@ public class WindowYesNoWindowConfig
         return this;
     }
 
-    public WindowYesNoWindowConfig addAutoClose(bool bAutoClose)
+    public WindowYesNoWindowConfig addAutoClose(bool bAutoClose = true)
     {
         m_bAutoClose = bAutoClose;
         return this;
