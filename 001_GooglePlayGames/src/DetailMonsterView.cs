@@ -5,8 +5,6 @@ using pumpkin.text;
 using pumpkin.events;
 using pumpkin.geom;
 
-using SkillParam = AbilityParam;
-using TraitParam = AbilityParam;
 
 
 //----------------------------------------------------------------

@@ -364,7 +364,7 @@ public class EquipSynthesisItemSelect
 
         _config.addClickedCallback(cbYesNoWindow);
         _config.addImage(_resultMc);
-        _config.addTexts(null);
+        _config.addTexts((string[])null);
             openYesNoWindow(_config);
 
         ArrayList aCheckMsg = new ArrayList();
@@ -440,7 +440,7 @@ public class EquipSynthesisItemSelect
         _price = 0; 
         _config.addClickedCallback(cbYesNoWindow);
         _config.addImage(_resultDeleteMc);
-        _config.addTexts(null);
+        _config.addTexts((string[])null);
         openYesNoWindow(_config);
         ArrayList aCheckMsg = new ArrayList();
         aCheckMsg.Add(MessageManager.getInstance().getMessage(2008));

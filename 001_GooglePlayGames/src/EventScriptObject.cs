@@ -180,8 +180,9 @@ public class EventScriptObject
 		return false;
 	}
 	/// <summary>
-	/// A literal returns its stored value. A register reads through the VM, which sets _bError. Any
-	/// other code sets the error flag and returns 0.
+	/// A literal returns its stored value. A register reads through the VM; the flag is handed over
+	/// by value, so a register read leaves _bError as it was. Any other code sets the error flag and
+	/// returns 0.
 	/// </summary>
 	public int ReadIntger()
 	{
@@ -191,7 +192,7 @@ public class EventScriptObject
 		}
 		else if (_code == CODE_INTEGER_REGISTER)
 		{
-			int t = EventScriptVM.ReadIntgerRegister(_index, out _bError);
+			int t = EventScriptVM.ReadIntgerRegister(_index, _bError);
 			return t;
 		}
 		
@@ -221,7 +222,7 @@ public class EventScriptObject
 		}
 		else if (_code == CODE_STRING_REGISTER)
 		{
-			string t = EventScriptVM.ReadStringRegister(_index, out _bError);
+			string t = EventScriptVM.ReadStringRegister(_index, _bError);
 			return t;
 		}
 		

@@ -184,6 +184,11 @@ public class EventScriptVM
     /// <summary>
     /// Registering a code that is already registered replaces its callback.
     /// </summary>
+    public void registerInternalCommandCallBack(uint code, EventScriptCallback callback)
+    {
+        registerInternalCommandCallBack((int)code, callback);
+    }
+
     public void registerInternalCommandCallBack(int code, EventScriptCallback callback)
     {
         _aInternalCommandCallBackFunc[code] = callback;

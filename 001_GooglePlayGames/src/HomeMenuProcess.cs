@@ -1380,7 +1380,7 @@ public class HomeMenuProcess : ProcessBase
 			
 			// The party monsters' SWFs are appended to the fixed preload list, so the home screen
 			// models are ready on arrival.
-			string[] mons = MonsterCommon.getMonsterSwfPathAry(ProfileSystem.m_profileUser.m_aPartyMonster, true);
+			ArrayList mons = MonsterCommon.getMonsterSwfPathAry(ProfileSystem.m_profileUser.m_aPartyMonster, true);
 			foreach(string path in mons)
 			{
 				l.Add(path);

@@ -98,6 +98,12 @@ public sealed class MessageManager {
 	public string getMessage(int id) {
 		return _messageTable.select(id);
 	}
+	/// <summary>
+	/// メッセージ取得（キー指定：message の key 属性）
+	/// </summary>
+	public string getMessage(string key) {
+		return _messageTable.select(key);
+	}
 	//========================================
 	// MessageManager
 	//========================================
@@ -281,6 +287,7 @@ public sealed class MessageManager {
 	private class MessageTable {
 		private string						_filePath;
 		private Dictionary<int, string>		_messageDic			= new Dictionary<int, string>();
+		private Dictionary<string, string>	_keyDic				= new Dictionary<string, string>();
 		private bool						_bLoaded;
 
 		/// <summary>
@@ -349,6 +356,13 @@ public sealed class MessageManager {
 
 			return _messageDic[messageId];
 		}
+		public string select(string key) {
+			// An unknown key gives null, the same as an unknown id.
+			if(key == null || !_keyDic.ContainsKey(key)){
+				return null;
+			}
+			return _keyDic[key];
+		}
 		
 		/// <summary>
 		/// 更新
@@ -372,6 +386,11 @@ public sealed class MessageManager {
 				}
 				else {
 					_messageDic.Add(id, text);
+				}
+				// A message may also carry a key, for the callers that ask by name.
+				string	key		= (nodeList[i] as XMLNode).attribute("key");
+				if (!string.IsNullOrEmpty(key)) {
+					_keyDic[key] = text;
 				}
 			}
 		}

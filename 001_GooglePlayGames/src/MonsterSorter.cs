@@ -723,7 +723,7 @@ public class MonsterSorter
 			// is 3.
 			if (profSkill.m_roots != 3 && profSkill.m_level > mons.m_level) continue;
 
-			int[] aResist = profSkill.m_skillParam.m_aResist;
+			ArrayList aResist = profSkill.m_skillParam.m_aResist;
 
 			foreach (int resistId in aResist)
 			{
@@ -750,7 +750,7 @@ public class MonsterSorter
 		{
 			if (profSkill.m_roots != 3 && profSkill.m_level > mons.m_level) continue;
 
-			int[] aResist = profSkill.m_skillParam.m_aResist;
+			ArrayList aResist = profSkill.m_skillParam.m_aResist;
 
 			foreach (int resistId in aResist)
 			{
@@ -775,7 +775,7 @@ public class MonsterSorter
 		{
 			if (profSkill.m_roots != 3 && profSkill.m_level > mons.m_level) continue;
 
-			int[] aResist = profSkill.m_skillParam.m_aResist;
+			ArrayList aResist = profSkill.m_skillParam.m_aResist;
 
 			foreach (int resistId in aResist)
 			{
@@ -800,7 +800,7 @@ public class MonsterSorter
 		{
 			if (profSkill.m_roots != 3 && profSkill.m_level > mons.m_level) continue;
 
-			int[] aResist = profSkill.m_skillParam.m_aResist;
+			ArrayList aResist = profSkill.m_skillParam.m_aResist;
 
 			foreach (int resistId in aResist)
 			{
@@ -822,7 +822,7 @@ public class MonsterSorter
 		{
 			if (profSkill.m_roots != 3 && profSkill.m_level > mons.m_level) continue;
 
-			int[] aResist = profSkill.m_skillParam.m_aResist;
+			ArrayList aResist = profSkill.m_skillParam.m_aResist;
 
 			foreach (int resistId in aResist)
 			{
@@ -847,7 +847,7 @@ public class MonsterSorter
 		{
 			if (profSkill.m_roots != 3 && profSkill.m_level > mons.m_level) continue;
 
-			int[] aResist = profSkill.m_skillParam.m_aResist;
+			ArrayList aResist = profSkill.m_skillParam.m_aResist;
 
 			foreach (int resistId in aResist)
 			{
@@ -869,7 +869,7 @@ public class MonsterSorter
 		{
 			if (profSkill.m_roots != 3 && profSkill.m_level > mons.m_level) continue;
 
-			int[] aResist = profSkill.m_skillParam.m_aResist;
+			ArrayList aResist = profSkill.m_skillParam.m_aResist;
 
 			foreach (int resistId in aResist)
 			{
@@ -894,7 +894,7 @@ public class MonsterSorter
 		{
 			if (profSkill.m_roots != 3 && profSkill.m_level > mons.m_level) continue;
 
-			int[] aResist = profSkill.m_skillParam.m_aResist;
+			ArrayList aResist = profSkill.m_skillParam.m_aResist;
 
 			foreach (int resistId in aResist)
 			{
@@ -924,7 +924,7 @@ public class MonsterSorter
 		{
 			if (profSkill.m_roots != 3 && profSkill.m_level > mons.m_level) continue;
 
-			int[] aResist = profSkill.m_skillParam.m_aResist;
+			ArrayList aResist = profSkill.m_skillParam.m_aResist;
 
 			foreach (int resistId in aResist)
 			{
@@ -953,7 +953,7 @@ public class MonsterSorter
 		{
 			if (profSkill.m_roots != 3 && profSkill.m_level > mons.m_level) continue;
 
-			int[] aResist = profSkill.m_skillParam.m_aResist;
+			ArrayList aResist = profSkill.m_skillParam.m_aResist;
 
 			foreach (int resistId in aResist)
 			{
@@ -982,7 +982,7 @@ public class MonsterSorter
 		{
 			if (profSkill.m_roots != 3 && profSkill.m_level > mons.m_level) continue;
 
-			int[] aResist = profSkill.m_skillParam.m_aResist;
+			ArrayList aResist = profSkill.m_skillParam.m_aResist;
 
 			foreach (int resistId in aResist)
 			{

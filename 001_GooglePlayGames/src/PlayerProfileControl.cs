@@ -1069,7 +1069,7 @@ public class PlayerProfileControl :  Sprite
 	/// <param name="cb">説明完了後に呼ばれるコールバック関数</param>
 	private void _createMessage(string msg, ZnCallback.CharWndCallback cb = null)
 	{
-		string[] arrMsg = MessageUtil.splitMessage(msg);
+		ArrayList arrMsg = MessageUtil.splitMessage(msg);
 
 		_chrWnd.setMessage(arrMsg, 2, cb, false);
 	}
@@ -1077,7 +1077,7 @@ public class PlayerProfileControl :  Sprite
 	// ブロック処理用メッセージ画面
 	private void _createBlockMessage(string msg, ZnCallback.DefaultCallback cb)
 	{
-		string[] arrMsg = MessageUtil.splitMessage(msg);
+		ArrayList arrMsg = MessageUtil.splitMessage(msg);
 
 		_messageWnd.startMessage(new AsPoint(), false, "", arrMsg, 56, true, cb);
 	}

@@ -114,7 +114,7 @@ public class TeamInputBoard
     CharacterIconBase characterIcon = CharacterIconTable.GetCharacterIcon(ProfileSystem.m_profileUser.m_characterIconId);
     if (characterIcon != null)
     {
-      this._icon = new PngImageLoader(CharacterIconTable.m_characterBigIconPath + characterIcon.m_fileName, (string) null);
+      this._icon = new PngImageLoader(CharacterIconTable.m_characterBigIconPath + characterIcon.m_fileName, null);
       (this._baseMc.getChildByName("monsNullMc") as DisplayObjectContainer).addChild((DisplayObject) this._icon);
     }
     this.setText();
