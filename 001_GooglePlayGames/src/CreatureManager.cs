@@ -1672,7 +1672,7 @@ public class CreatureManager : EventDispatcherMc {
 	/// all.
 	/// </summary>
 	public	void	preChant(BattleMonster chantMonster) {
-		var	adjustSpeed = Config.MONSTER_DELAY_MIN_WAIT;
+		float	adjustSpeed = Config.MONSTER_DELAY_MIN_WAIT;
 		var	list	= new System.Collections.ArrayList();
         foreach (CreatureBase creature in _aCreature) {
             var	monster	= creature as BattleMonster;

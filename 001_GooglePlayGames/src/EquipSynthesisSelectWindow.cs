@@ -427,7 +427,7 @@ public class EquipSynthesisSelectWindow : EquipSynthesisBaseSelectWindow
         if (this._addItem != null)
         {
             bool flag = false;
-            using (List<EquipSynthesisScrollItem>.Enumerator enumerator = this._scrollView.m_aItem.GetEnumerator())
+            using (List<EquipSynthesisScrollItem>.Enumerator enumerator = new List<EquipSynthesisScrollItem>(System.Linq.Enumerable.Cast<EquipSynthesisScrollItem>(this._scrollView.m_aItem)).GetEnumerator())
             {
                 while (enumerator.MoveNext())
                 {

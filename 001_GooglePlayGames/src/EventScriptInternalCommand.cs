@@ -1714,7 +1714,7 @@ public class EventScriptInternalCommand
 	/// </summary>
 	private EventScriptReturnObject _commandCallBack_CMD_WAITCLICK(ArrayList aArg)
 	{
-		InputManager.getInstance().addMouseCallback(this, 0u, null, new InputManager.InputCallbackFunc(this._cbClickCmdWaitClick), null, null, 0);
+		InputManager.getInstance().addMouseCallback(this, 0, null, new InputManager.InputCallbackFunc(this._cbClickCmdWaitClick), null, null, 0);
 		MessageWindow2 messageWindow = EventScriptManager.getInstance().m_messageWindow;
 		if (messageWindow.isOpen())
 		{

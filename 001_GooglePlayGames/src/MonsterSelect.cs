@@ -304,7 +304,7 @@ public class MonsterPreTraitSelect : MonsterSelectBase
 	}
 	
 	//リセット時
-	protected override void _cbReset(ButtonBase button, AsPoint pt)
+	protected override void _cbReset(ButtonBase btn, AsPoint pt)
 	{
 		// Slots before _noSelect hold locked traits and survive reset. The upper bound is
 		// hard-coded to 4, not to _selectMax.
