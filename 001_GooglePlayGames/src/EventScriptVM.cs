@@ -186,12 +186,7 @@ public class EventScriptVM
     /// </summary>
     public void registerInternalCommandCallBack(uint code, EventScriptCallback callback)
     {
-        registerInternalCommandCallBack((int)code, callback);
-    }
-
-    public void registerInternalCommandCallBack(int code, EventScriptCallback callback)
-    {
-        _aInternalCommandCallBackFunc[code] = callback;
+        _aInternalCommandCallBackFunc[(int)code] = callback;
     }
 
     public void registerExternalCommandCallBack(int code, EventScriptCallback callback)

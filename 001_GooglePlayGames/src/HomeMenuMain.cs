@@ -314,7 +314,7 @@ public class HomeMenuMain
 	/// </summary>
 	protected virtual void _startTeamBBS()
 	{
-		ProcessMain.getInstance().m_teamBBS.start(_mc, ButtonManager.getInstance(), ProcessMain.TeamBBSAdapter.DISP_TYPE.HOME, (bool bOpened) =>
+		ProcessMain.getInstance().m_teamBBS.start(_parent, ButtonManager.getInstance(), ProcessMain.TeamBBSAdapter.DISP_TYPE.HOME, (bool bOpened) =>
 		{
 			_bBBSOpened = bOpened;
 			_updateButtonEnable();
@@ -406,7 +406,7 @@ public class HomeMenuMain
 			return;
 		}
 		int count = ProfileSystem.m_profileUser.m_mailBoxUnreadCount;
-		DisplayObject badge = _mailBtn.movie.getChildByName("numMc");
+		MovieClip badge = _mailBtn.movie.getChildByName("numMc") as MovieClip;
 		if (badge != null)
 		{
 			badge.visible = count > 0;

@@ -50,12 +50,23 @@ namespace pumpkin.display
 		{
 			if (index < 0 || index >= _children.Count) return null;
 			DisplayObject child = _children[index];
-			child.dispatchEvent(new CEvent(CEvent.REMOVED, true));
-			bool onStage = stage != null;
-			if (onStage) _broadcast(child, CEvent.REMOVED_FROM_STAGE);
+			// A listener of the removal events that removes the child again only completes it.
+			if (!child._removing)
+			{
+				child._removing = true;
+				try
+				{
+					child.dispatchEvent(new CEvent(CEvent.REMOVED, true));
+					if (stage != null) _broadcast(child, CEvent.REMOVED_FROM_STAGE);
+				}
+				finally
+				{
+					child._removing = false;
+				}
+			}
 			int at = _children.IndexOf(child);
 			if (at >= 0) _children.RemoveAt(at);
-			child._parent = null;
+			if (child._parent == this) child._parent = null;
 			return child;
 		}
 
@@ -67,12 +78,6 @@ namespace pumpkin.display
 		public void removeMcAllChild()
 		{
 			removeAllChildren();
-		}
-
-		public void removeChildren(int beginIndex = 0, int endIndex = int.MaxValue)
-		{
-			if (endIndex >= _children.Count) endIndex = _children.Count - 1;
-			for (int i = endIndex; i >= beginIndex; i--) removeChildAt(i);
 		}
 
 		private static void _broadcast(DisplayObject o, string type)
@@ -102,21 +107,6 @@ namespace pumpkin.display
 			if (index < 0) index = 0;
 			if (index > _children.Count) index = _children.Count;
 			_children.Insert(index, child);
-		}
-
-		public void swapChildren(DisplayObject a, DisplayObject b)
-		{
-			int ia = _children.IndexOf(a), ib = _children.IndexOf(b);
-			if (ia < 0 || ib < 0) return;
-			_children[ia] = b;
-			_children[ib] = a;
-		}
-
-		public void swapChildrenAt(int ia, int ib)
-		{
-			var a = _children[ia];
-			_children[ia] = _children[ib];
-			_children[ib] = a;
 		}
 
 		public bool contains(DisplayObject child)
