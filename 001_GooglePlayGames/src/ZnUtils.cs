@@ -73,6 +73,16 @@ public static class ZnUtils
 	}
 
 	/// <summary>
+	/// フレーム番号から再生する
+	/// </summary>
+	public static void playLabel(DisplayObject obj, int frame)
+	{
+		MovieClip mc = obj as MovieClip;
+		if (mc == null) return;
+		mc.gotoAndPlay(frame);
+	}
+
+	/// <summary>
 	/// 親から外す。戻り値は代入して参照を消すための null
 	/// </summary>
 	public static T removeParent<T>(T obj) where T : class
@@ -212,26 +222,16 @@ public static class ZnUtils
 	}
 
 	/// <summary>
-	/// src の見た目を写したクリップを dst に置く (src の子を dst にも並べる)
+	/// src の見た目をビットマップに写して dst に置く (src の座標で src の範囲を覆う)
 	/// </summary>
 	public static void changeMcBmp(MovieClip dst, MovieClip src)
 	{
 		if (dst == null || src == null) return;
-		for (int i = 0; i < src.numChildren; i++)
-		{
-			DisplayObject child = src.getChildAt(i);
-			if (child == dst) continue;
-			MovieClip copy = new MovieClip();
-			copy.name = child.name;
-			copy.x = child.x;
-			copy.y = child.y;
-			copy.scaleX = child.scaleX;
-			copy.scaleY = child.scaleY;
-			copy.rotation = child.rotation;
-			copy.alpha = child.alpha;
-			copy.visible = child.visible;
-			dst.addChild(copy);
-		}
+		Rectangle bounds = src.getBounds(src);
+		Bitmap bmp = new Bitmap();
+		bmp.name = "captureBmp";
+		bmp.graphics.drawTile(null, null, bounds.x, bounds.y, bounds.width, bounds.height);
+		dst.addChild(bmp);
 	}
 
 	#endregion -ムービークリップ-
@@ -346,6 +346,12 @@ public static class ZnUtils
 	public static int max(int a, int b)
 	{
 		return (a > b) ? a : b;
+	}
+
+	/// <summary>小さい方を整数で (小数は切り捨て)</summary>
+	public static int min(float a, float b)
+	{
+		return (int)((a < b) ? a : b);
 	}
 
 	public static float minNumber(float a, float b)
@@ -558,16 +564,7 @@ public static class ZnUtils
 	/// <summary>文字列の MD5 (UTF-8) を 16 進小文字で</summary>
 	public static string convMD5Hash(string str)
 	{
-		using (MD5 md5 = MD5.Create())
-		{
-			byte[] hash = md5.ComputeHash(Encoding.UTF8.GetBytes(str ?? string.Empty));
-			StringBuilder sb = new StringBuilder(hash.Length * 2);
-			foreach (byte b in hash)
-			{
-				sb.Append(b.ToString("x2"));
-			}
-			return sb.ToString();
-		}
+		return new MD5().hash(str ?? string.Empty);
 	}
 
 	/// <summary>英数字 length 文字のランダムなパスワード</summary>
