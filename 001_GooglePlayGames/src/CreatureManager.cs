@@ -1538,7 +1538,7 @@ public class CreatureManager : EventDispatcherMc {
         }
     }
 
-	public	BattleMonster searchMouseOnMonster(AsPoint pos, BattleMonster casheMons, bool bMustDraggable, bool bIgnoreCollision, bool bEnemy, bool bHavePriorityHomete) {
+	public	BattleMonster searchMouseOnMonster(AsPoint pos, BattleMonster casheMons, bool bMustDraggable, bool bIgnoreCollision, bool bEnemy, bool bHavePriorityHomete = false) {
 		BattleMonster		result	= null;
 		System.Collections.ArrayList	aTemp	= new System.Collections.ArrayList();
 	    if (!bEnemy || _bGlobalMonsterPickup) {
@@ -1672,7 +1672,7 @@ public class CreatureManager : EventDispatcherMc {
 	/// all.
 	/// </summary>
 	public	void	preChant(BattleMonster chantMonster) {
-		var	adjustSpeed = Config.MONSTER_DELAY_MIN_WAIT;
+		float	adjustSpeed = Config.MONSTER_DELAY_MIN_WAIT;
 		var	list	= new System.Collections.ArrayList();
         foreach (CreatureBase creature in _aCreature) {
             var	monster	= creature as BattleMonster;

@@ -10,7 +10,7 @@ using pumpkin.events;
 /// </summary>
 public class  EquipSynthesisScroll :ScrollViewBase
 {
-    public EquipSynthesisScroll(MovieClip listMc, CallbackFunc cbTouch, CallbackFunc cbLongTouch) : base(listMc, cbTouch, cbLongTouch, null, 0)
+    public EquipSynthesisScroll(MovieClip listMc, CallbackFunc cbTouch, CallbackFunc cbLongTouch = null) : base(listMc, cbTouch, cbLongTouch, null, 0)
     {
     }
 
