@@ -1169,7 +1169,7 @@ public class HomeMenuProcess : ProcessBase
 		WindowYesNoWindowConfig conf = new WindowYesNoWindowConfig();
 		// Button IDs 1 and 2 are yes and no. The Android back key maps to no.
 		conf.addYesNoButton(1, 2); // 戻るボタンはいいえ
-		conf.addTexts((int)ScriptText.KEY.UI_TEXT_2097); // ゲームを終了しますか？
+		conf.addTexts(new []{ (int)ScriptText.KEY.UI_TEXT_2097 }); // ゲームを終了しますか？
 		_quitCheckWindow = new WindowYesNoWindow(conf);
 	}
 	
