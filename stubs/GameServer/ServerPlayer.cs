@@ -1,0 +1,236 @@
+// Stands in for the game's server, which is not rebuilt: one player's state, kept in memory, and the
+// profile tables that the client's Profile* classes read from it.
+using System.Collections;
+using System.Collections.Generic;
+
+public class ServerMonster
+{
+	public int m_id;
+	public int m_speciesId;
+	public string m_nick = string.Empty;
+	public int m_level = 1;
+	public int m_exp;
+	public int m_hp;
+	public int m_mp;
+	public int m_atk;
+	public int m_def;
+	public int m_agl;
+	public int m_int;
+	public int m_nowHp;
+	public int m_nowMp;
+	public bool m_bDead;
+	public bool m_bParty;
+	public bool m_bLock;
+	public int m_formationX;
+	public int m_formationY;
+	public int m_strategy;
+	public int m_bornTime;
+	public List<int> m_aSkillId = new List<int>();
+
+	/// <summary>
+	/// The keys that ProfileMonster.setProfile reads.
+	/// </summary>
+	public Hashtable toProfile()
+	{
+		Hashtable status = _status(m_hp, m_mp, m_atk, m_def, m_agl, m_int);
+		Hashtable max = _status(m_hp * 4, m_mp * 4, m_atk * 4, m_def * 4, m_agl * 4, m_int * 4);
+		ArrayList aSkill = new ArrayList();
+		foreach (int skillId in m_aSkillId) {
+			aSkill.Add(new Hashtable { { "id", skillId }, { "level", 1 }, { "roots", 0 } });
+		}
+		Hashtable data = new Hashtable {
+			{ "id", m_id }, { "speciesId", m_speciesId }, { "nick", m_nick },
+			{ "level", m_level }, { "maxLevel", ServerPlayer.MONSTER_LEVEL_MAX }, { "rank", 0 }, { "capRank", 0 },
+			{ "cost", 1 + m_level / 10 }, { "sex", m_id % 2 }, { "familyId", m_speciesId },
+			{ "numCouple", 0 }, { "numSynthe", 0 }, { "bornTime", m_bornTime },
+			{ "exp", m_exp }, { "nextExp", ServerPlayer.expOfLevel(m_level + 1) }, { "preExp", ServerPlayer.expOfLevel(m_level) },
+			{ "HP", m_hp }, { "MP", m_mp }, { "Atk", m_atk }, { "Def", m_def }, { "Agl", m_agl }, { "Int", m_int },
+			{ "Crt", 0.0 }, { "Ddg", 0.0 },
+			{ "bonus", _status(0, 0, 0, 0, 0, 0) }, { "statusMax", max },
+			{ "aParameterDetail", new ArrayList { status, _status(0, 0, 0, 0, 0, 0) } },
+			{ "strategy", m_strategy }, { "formationX", (double)m_formationX }, { "formationY", (double)m_formationY },
+			{ "bCarriageParty", m_bParty }, { "bDead", m_bDead }, { "bLock", m_bLock }, { "bNew", false },
+			{ "bBoss", false }, { "bTrans", false }, { "bNotArrow", false }, { "bCarriageTarget", false },
+			{ "bEggMons", false }, { "bSlarin", false }, { "tension", 0 },
+			{ "aSkill", aSkill }, { "aPermitSkill", new ArrayList() }, { "aTrait", new ArrayList() },
+			{ "nowHP", m_nowHp }, { "nowMP", m_nowMp },
+		};
+		return data;
+	}
+
+	private static Hashtable _status(int hp, int mp, int atk, int def, int agl, int intel)
+	{
+		return new Hashtable { { "HP", hp }, { "MP", mp }, { "Atk", atk }, { "Def", def }, { "Agl", agl }, { "Int", intel }, { "Crt", 0.0 }, { "Ddg", 0.0 } };
+	}
+}
+
+public class ServerItem
+{
+	public int m_category;
+	public int m_id;
+	public int m_num;
+
+	public ServerItem(int category, int id, int num)
+	{
+		m_category = category;
+		m_id = id;
+		m_num = num;
+	}
+
+	/// <summary>
+	/// The keys that ProfileItemInventory.setProfile reads.
+	/// </summary>
+	public Hashtable toProfile()
+	{
+		return new Hashtable { { "category", m_category }, { "id", m_id }, { "num", m_num }, { "expireDate", 0 }, { "latestAdd", 0 } };
+	}
+}
+
+public class ServerPlayer
+{
+	public const int MONSTER_LEVEL_MAX = 50;
+	public const int NAME_LENGTH_MAX = 8;
+
+	public string m_userId;
+	public string m_uuid;
+	public string m_name = string.Empty;
+	public int m_level = 1;
+	public int m_exp;
+	public int m_gold = 500;
+	public int m_gem;
+	public int m_move = 30;
+	public int m_limitMove = 30;
+	public int m_worldId = 1;
+	public int m_areaId = 1;
+	public int m_baseId = 1;
+	public int m_createTime;
+	public int m_resumeType;
+	public int m_battleSpeed = 1;
+	public bool m_bBattleMpFull;
+	public string m_deviceToken;
+	public int m_nextMonsterId = 1;
+	public bool[] m_aSystemSwitch = new bool[ConstDefine.NUM_SYSTEM_SWITCH];
+	public int[] m_carriage = { 1, 2, 3 };	// proof, carriar, wheel (item category CARRIAGE)
+	public List<ServerMonster> m_aMonster = new List<ServerMonster>();
+	public List<ServerItem> m_aItem = new List<ServerItem>();
+
+	public ServerPlayer(string userId, string uuid, int now)
+	{
+		m_userId = userId;
+		m_uuid = uuid;
+		m_createTime = now;
+		// A new player sets out with two monsters in the carriage and a few herbs.
+		addMonster(1, 5, true, now);
+		addMonster(2, 3, true, now);
+		m_aItem.Add(new ServerItem(ConstDefine.ITEM_CATEGORY_CONSUME, 1, 3));
+	}
+
+	public static int expOfLevel(int level)
+	{
+		return (level - 1) * (level - 1) * 10;
+	}
+
+	public ServerMonster addMonster(int speciesId, int level, bool bParty, int now)
+	{
+		ServerMonster mons = new ServerMonster();
+		mons.m_id = m_nextMonsterId++;
+		mons.m_speciesId = speciesId;
+		mons.m_level = level;
+		mons.m_exp = expOfLevel(level);
+		// Status grows with the level from a base that the species id varies a little.
+		mons.m_hp = 20 + level * 6 + speciesId;
+		mons.m_mp = 5 + level * 2;
+		mons.m_atk = 8 + level * 3 + speciesId % 3;
+		mons.m_def = 6 + level * 2;
+		mons.m_agl = 5 + level * 2 + speciesId % 2;
+		mons.m_int = 4 + level * 2;
+		mons.m_nowHp = mons.m_hp;
+		mons.m_nowMp = mons.m_mp;
+		mons.m_bParty = bParty;
+		mons.m_formationX = (mons.m_id - 1) % 3;
+		mons.m_formationY = (mons.m_id - 1) / 3;
+		mons.m_bornTime = now;
+		mons.m_aSkillId.Add(speciesId);
+		m_aMonster.Add(mons);
+		return mons;
+	}
+
+	public ServerMonster findMonster(int id)
+	{
+		return m_aMonster.Find(m => m.m_id == id);
+	}
+
+	public ArrayList systemSwitchList()
+	{
+		ArrayList list = new ArrayList();
+		foreach (bool flag in m_aSystemSwitch) {
+			list.Add(flag);
+		}
+		return list;
+	}
+
+	public ArrayList monsterList()
+	{
+		ArrayList list = new ArrayList();
+		foreach (ServerMonster mons in m_aMonster) {
+			list.Add(mons.toProfile());
+		}
+		return list;
+	}
+
+	public ArrayList itemList()
+	{
+		ArrayList list = new ArrayList();
+		foreach (ServerItem item in m_aItem) {
+			list.Add(item.toProfile());
+		}
+		return list;
+	}
+
+	private static Hashtable _part(int id)
+	{
+		return new Hashtable { { "category", ConstDefine.ITEM_CATEGORY_CARRIAGE }, { "id", id } };
+	}
+
+	/// <summary>
+	/// The keys that ProfileUser.setCarriageProfile reads.
+	/// </summary>
+	public Hashtable userData(int now)
+	{
+		int partyCost = 0;
+		foreach (ServerMonster mons in m_aMonster) {
+			if (mons.m_bParty) {
+				partyCost += 1 + mons.m_level / 10;
+			}
+		}
+		return new Hashtable {
+			{ "name", m_name }, { "level", m_level }, { "honor", 0 },
+			{ "entryMax", 3 + m_level / 10 }, { "monsterMax", 20 + m_level }, { "cost", 10 + m_level + partyCost },
+			{ "move", m_move }, { "limitMove", m_limitMove }, { "moveHealSec", 300 },
+			{ "moveRecoverTime", now + (m_limitMove - m_move) * 300 },
+			{ "equipMax", 20 }, { "gold", m_gold }, { "exp", m_exp },
+			{ "nextExp", expOfLevel(m_level + 1) }, { "prevExp", expOfLevel(m_level) },
+			{ "toBaseId", m_baseId }, { "totalDays", (now - m_createTime) / 86400 + 1 },
+			{ "characterIconId", 0 }, { "titleId", 0 }, { "createTime", m_createTime },
+			{ "toolCarriage", 0 }, { "churchCarriage", 0 },
+			{ "carriage", new Hashtable { { "proof", _part(m_carriage[0]) }, { "carriar", _part(m_carriage[1]) }, { "wheel", _part(m_carriage[2]) } } },
+			{ "worldId", m_worldId }, { "areaId", m_areaId }, { "baseId", m_baseId },
+		};
+	}
+
+	/// <summary>
+	/// The keys that ProfileUser.setProfile reads, with userData for setCarriageProfile.
+	/// </summary>
+	public void addProfile(Hashtable res, int now)
+	{
+		res["userId"] = m_userId;
+		res["userData"] = userData(now);
+		res["aItemList"] = itemList();
+		res["aEquipItem"] = new ArrayList();
+		res["aEquippedId"] = new ArrayList();
+		res["aMonsterList"] = monsterList();
+		res["totalMonster"] = m_aMonster.Count;
+		res["miniMap"] = new Hashtable { { "aRoad", new ArrayList() } };
+		res["aGameSetting"] = new ArrayList();
+	}
+}

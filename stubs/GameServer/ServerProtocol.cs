@@ -1,0 +1,171 @@
+// Stands in for the game's server, which is not rebuilt: the answers to the client's protocol ids,
+// with the fields that its NetTask*.receive and the processes behind them read, built from the request
+// and the player's state.
+using System.Collections;
+
+public class ServerSession
+{
+	public uint m_sessionId;
+	public uint m_cryptKey;
+	public string m_nativeToken = string.Empty;
+	public string m_nativeSessionId = string.Empty;
+	public string m_sharedSecurityKey = string.Empty;
+	public ServerPlayer m_player;
+}
+
+public class ServerProtocol
+{
+	private GameServer _server;
+
+	public ServerProtocol(GameServer server)
+	{
+		_server = server;
+	}
+
+	/// <summary>
+	/// The answer to one request; protocol ids that are not known here answer an empty table.
+	/// </summary>
+	public Hashtable answer(ServerSession session, int protocolId, Hashtable req)
+	{
+		int now = GameServer.now();
+		ServerPlayer player = session.m_player;
+		Hashtable res = new Hashtable();
+
+		switch (protocolId) {
+		case ConstDefine.P_PRELOGIN:
+			res["systemStatus"] = new Hashtable { { "epochTime", now } };
+			res["waitingSec"] = 0;
+			res["sessionId"] = (int)session.m_sessionId;
+			res["nativeToken"] = session.m_nativeToken;
+			res["firstResourceVer"] = GameServer.RESOURCE_VERSION;
+			res["netTimeOutSec"] = GameServer.NET_TIMEOUT_SEC;
+			res["bUseFox"] = false;
+			break;
+
+		case ConstDefine.P_SESSION_UPDATE:
+			res["newGame"] = player.m_name.Length == 0;
+			break;
+
+		case ConstDefine.P_LOGIN:
+			// A player without a name resumes at name input (resume type 14, ResumeChecker).
+			res["resumeType"] = (player.m_name.Length == 0) ? 14 : player.m_resumeType;
+			res["aSystemSwitch"] = player.systemSwitchList();
+			res["aEquest"] = new ArrayList();
+			res["resourceVersion"] = GameServer.RESOURCE_VERSION;
+			res["gem"] = player.m_gem;
+			res["urlSchemeLauncherUrl"] = string.Empty;
+			res["bInitialize"] = false;
+			player.addProfile(res, now);
+			res["aWingMove"] = new ArrayList();
+			res["bid"] = player.m_userId;
+			res["inquiryId"] = (int)(session.m_sessionId & 0x7FFFFFFF);
+			res["aPeriodWorldArea"] = new ArrayList();
+			res["battleOptionSpeed"] = player.m_battleSpeed;
+			res["bBattleOptionMp"] = player.m_bBattleMpFull;
+			res["shopUrl"] = _server.m_baseUrl + "shop";
+			player.m_deviceToken = req["token"] as string;
+			break;
+
+		case ConstDefine.P_SET_USER_NAME: {
+			string name = (req["name"] as string ?? string.Empty).Trim();
+			bool ok = name.Length > 0 && name.Length <= ServerPlayer.NAME_LENGTH_MAX;
+			if (ok) {
+				player.m_name = name;
+			}
+			res["bResult"] = ok ? 0 : 1;
+			res["name"] = ok ? name : string.Empty;
+			break;
+		}
+
+		case ConstDefine.P_HOME:
+			res["epochTime"] = now;
+			res["mailBoxUnreadCount"] = 0;
+			res["gem"] = player.m_gem;
+			res["informationUnreadCount"] = 0;
+			res["bPlantCompletion"] = false;
+			break;
+
+		case ConstDefine.P_HOME_STATUS_UPDATE:
+			// The monsters' HP, MP and death as the client saw them (ProfileMonster.getUpdateStatusObject).
+			if (req["aMonster"] is ArrayList) {
+				foreach (Hashtable status in (ArrayList)req["aMonster"]) {
+					ServerMonster mons = player.findMonster(AScomp.toInt(status["id"]));
+					if (mons != null) {
+						mons.m_nowHp = AScomp.toInt(status["HP"]);
+						mons.m_nowMp = AScomp.toInt(status["MP"]);
+						mons.m_bDead = AScomp.toBoolean(status["bDead"]);
+					}
+				}
+			}
+			break;
+
+		case ConstDefine.P_RESUME_BATTLE_CLEAR:
+			player.m_resumeType = 0;
+			break;
+
+		case ConstDefine.P_DEPOSIT_LIST:
+			// No purchase was ever made here (billing answers unpaid), so there is nothing to hand out.
+			res["aDepositInfo"] = new ArrayList();
+			break;
+
+		case ConstDefine.P_TEAM_SEARCH:
+			// No team exists on this server.
+			res["joinWaitTime"] = 0;
+			res["aTeamInfo"] = new ArrayList();
+			break;
+
+		case ConstDefine.P_FORMATION_ST:
+		case ConstDefine.P_FARM_IN:
+			res["aMonsterList"] = player.monsterList();
+			break;
+
+		case ConstDefine.P_FORMATION_END:
+			// Positions and strategies as ProfileMonster.getFormationObject sends them.
+			if (req["aMonster"] is ArrayList) {
+				foreach (Hashtable formation in (ArrayList)req["aMonster"]) {
+					ServerMonster mons = player.findMonster(AScomp.toInt(formation["id"]));
+					if (mons != null) {
+						mons.m_formationX = AScomp.toInt(formation["formationX"]);
+						mons.m_formationY = AScomp.toInt(formation["formationY"]);
+						mons.m_strategy = AScomp.toInt(formation["strategy"]);
+					}
+				}
+			}
+			break;
+
+		case ConstDefine.P_INN:
+			// The inn heals every monster and brings the fallen back.
+			foreach (ServerMonster mons in player.m_aMonster) {
+				mons.m_bDead = false;
+				mons.m_nowHp = mons.m_hp;
+				mons.m_nowMp = mons.m_mp;
+			}
+			res["aMonsterList"] = player.monsterList();
+			break;
+
+		case ConstDefine.P_SET_MONSTER_NICK: {
+			ServerMonster mons = player.findMonster(AScomp.toInt(req["monsId"]));
+			string nick = req["nick"] as string ?? string.Empty;
+			bool ok = mons != null && nick.Length <= ServerPlayer.NAME_LENGTH_MAX;
+			if (ok) {
+				mons.m_nick = nick;
+			}
+			res["bResult"] = ok ? 0 : 1;
+			break;
+		}
+
+		case ConstDefine.P_MONSTER_LOCK: {
+			ServerMonster mons = player.findMonster(AScomp.toInt(req["id"]));
+			if (mons != null) {
+				mons.m_bLock = AScomp.toBoolean(req["bLock"]);
+			}
+			break;
+		}
+
+		case ConstDefine.P_DEVICE_REGISTRATION:
+			player.m_deviceToken = req["token"] as string;
+			break;
+		}
+		return res;
+	}
+}
