@@ -4,6 +4,9 @@
 //   http://127.0.0.1:<port>/guide  the "guideurl" setting: the URL list (NetTaskGetURL)
 //   http://127.0.0.1:<port>/nsc    "bridgeNativeSessionCreate": the shared key (NetTaskNativeSessionCreate)
 //   http://127.0.0.1:<port>/       "gateway": the protocol (NetSender)
+// The client's settings (Preference: config.txt, or AsMain.m_loadParameters) name these three; the
+// URL list then points the client's gateway here too. In config.txt a "//" starts a comment, so a URL
+// is written with "\/":   guideurl = "http:\/\/127.0.0.1:18080\/guide"
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -108,6 +108,8 @@ public class ServerPlayer
 	public int m_battleSpeed = 1;
 	public bool m_bBattleMpFull;
 	public string m_deviceToken;
+	public bool m_bTutorialOff;
+	public Dictionary<uint, int> m_hEndEvent = new Dictionary<uint, int>();
 	public int m_nextMonsterId = 1;
 	public bool[] m_aSystemSwitch = new bool[ConstDefine.NUM_SYSTEM_SWITCH];
 	public int[] m_carriage = { 1, 2, 3 };	// proof, carriar, wheel (item category CARRIAGE)

@@ -162,6 +162,70 @@ public class ServerProtocol
 			break;
 		}
 
+		case ConstDefine.P_CHECK_DATE: {
+			// 1 while now lies in the period [before, after] that the event script asks about.
+			long before = (long)AScomp.toUint(req["before"]);
+			long after = (long)AScomp.toUint(req["after"]);
+			res["result"] = (before <= now && now <= after) ? 1 : 0;
+			break;
+		}
+
+		case ConstDefine.P_SEND_TUTORIAL_OFF:
+			player.m_bTutorialOff = true;
+			break;
+
+		case ConstDefine.P_PAIRING_EVENT:
+			// An event script that ended: kept with its pairing value; it changes no monster here.
+			player.m_hEndEvent[AScomp.toUint(req["hash"])] = AScomp.toInt(req["value"]);
+			res["aSystemSwitch"] = player.systemSwitchList();
+			res["aVerifyMons"] = new ArrayList();
+			res["aDelMons"] = new ArrayList();
+			break;
+
+		case ConstDefine.P_BRIDGE_INFOMATION:
+			// This server posts no news and no banners.
+			res["aBridgeInfomation"] = new ArrayList();
+			res["aBannerInfo"] = new ArrayList();
+			break;
+
+		case ConstDefine.P_MAIL:
+			// Nobody sends mail here.
+			res["aMails"] = new ArrayList();
+			break;
+
+		case ConstDefine.P_AREA_MAP:
+			res["userData"] = player.userData(now);
+			res["aWingMove"] = new ArrayList();
+			res["miniMap"] = new Hashtable { { "aRoad", new ArrayList() } };
+			res["aRecovery"] = new ArrayList();
+			res["aMonsterList"] = player.monsterList();
+			res["bNewMail"] = false;
+			break;
+
+		case ConstDefine.P_WING_MOVE:
+			// A destination of -1 stays where the carriage is.
+			if (AScomp.toInt(req["toWorld"]) >= 0) {
+				player.m_worldId = AScomp.toInt(req["toWorld"]);
+				player.m_areaId = AScomp.toInt(req["toArea"]);
+				player.m_baseId = AScomp.toInt(req["toBp"]);
+			}
+			res["userData"] = player.userData(now);
+			res["aMonsterList"] = player.monsterList();
+			res["aWingMove"] = new ArrayList();
+			res["miniMap"] = new Hashtable { { "aRoad", new ArrayList() } };
+			break;
+
+		case ConstDefine.P_CHURCH_REVIVAL:
+			// The church brings the fallen back with full HP.
+			foreach (ServerMonster mons in player.m_aMonster) {
+				if (mons.m_bDead) {
+					mons.m_bDead = false;
+					mons.m_nowHp = mons.m_hp;
+				}
+			}
+			res["aMons"] = player.monsterList();
+			break;
+
 		case ConstDefine.P_DEVICE_REGISTRATION:
 			player.m_deviceToken = req["token"] as string;
 			break;
