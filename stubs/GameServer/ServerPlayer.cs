@@ -109,6 +109,11 @@ public class ServerPlayer
 	public bool m_bBattleMpFull;
 	public string m_deviceToken;
 	public bool m_bTutorialOff;
+	public int m_characterIconId;
+	public int m_titleId;
+	public string m_introduction = string.Empty;
+	public int m_birthYear;
+	public int m_birthMonth;
 	public Dictionary<uint, int> m_hEndEvent = new Dictionary<uint, int>();
 	public int m_nextMonsterId = 1;
 	public bool[] m_aSystemSwitch = new bool[ConstDefine.NUM_SYSTEM_SWITCH];
@@ -125,6 +130,19 @@ public class ServerPlayer
 		addMonster(1, 5, true, now);
 		addMonster(2, 3, true, now);
 		m_aItem.Add(new ServerItem(ConstDefine.ITEM_CATEGORY_CONSUME, 1, 3));
+	}
+
+	/// <summary>
+	/// Whole years since the registered birth month; -1 while none is registered.
+	/// </summary>
+	public int age()
+	{
+		if (m_birthYear <= 0) {
+			return -1;
+		}
+		System.DateTime today = System.DateTime.UtcNow;
+		int age = today.Year - m_birthYear;
+		return (today.Month < m_birthMonth) ? age - 1 : age;
 	}
 
 	public static int expOfLevel(int level)
@@ -213,7 +231,7 @@ public class ServerPlayer
 			{ "equipMax", 20 }, { "gold", m_gold }, { "exp", m_exp },
 			{ "nextExp", expOfLevel(m_level + 1) }, { "prevExp", expOfLevel(m_level) },
 			{ "toBaseId", m_baseId }, { "totalDays", (now - m_createTime) / 86400 + 1 },
-			{ "characterIconId", 0 }, { "titleId", 0 }, { "createTime", m_createTime },
+			{ "characterIconId", m_characterIconId }, { "titleId", m_titleId }, { "createTime", m_createTime },
 			{ "toolCarriage", 0 }, { "churchCarriage", 0 },
 			{ "carriage", new Hashtable { { "proof", _part(m_carriage[0]) }, { "carriar", _part(m_carriage[1]) }, { "wheel", _part(m_carriage[2]) } } },
 			{ "worldId", m_worldId }, { "areaId", m_areaId }, { "baseId", m_baseId },

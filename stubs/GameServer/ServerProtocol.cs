@@ -226,6 +226,45 @@ public class ServerProtocol
 			res["aMons"] = player.monsterList();
 			break;
 
+		case ConstDefine.P_GET_AGE:
+			res["age"] = player.age();
+			break;
+
+		case ConstDefine.P_SET_BIRTH_YEAR_MONTH: {
+			// "2001-04" as ShopAgeConfirmWindow.getNetAgeString writes it.
+			string[] birth = (req["birthYearMonth"] as string ?? string.Empty).Split('-');
+			if (birth.Length == 2) {
+				player.m_birthYear = AScomp.toInt(birth[0]);
+				player.m_birthMonth = AScomp.toInt(birth[1]);
+			}
+			res["age"] = player.age();
+			break;
+		}
+
+		case ConstDefine.P_SET_CHARACTER_ICON:
+			player.m_characterIconId = AScomp.toInt(req["characterIconId"]);
+			break;
+
+		case ConstDefine.P_SET_TITLE:
+			player.m_titleId = AScomp.toInt(req["titleId"]);
+			break;
+
+		case ConstDefine.P_PROFILE_INTRODUCTION:
+			player.m_introduction = req["introduction"] as string ?? string.Empty;
+			break;
+
+		case ConstDefine.P_BREAKUP:
+			// The monsters said goodbye to leave the player.
+			if (req["aSellId"] is ArrayList) {
+				foreach (object id in (ArrayList)req["aSellId"]) {
+					ServerMonster mons = player.findMonster(AScomp.toInt(id));
+					if (mons != null) {
+						player.m_aMonster.Remove(mons);
+					}
+				}
+			}
+			break;
+
 		case ConstDefine.P_DEVICE_REGISTRATION:
 			player.m_deviceToken = req["token"] as string;
 			break;
