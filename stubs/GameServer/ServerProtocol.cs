@@ -265,6 +265,17 @@ public class ServerProtocol
 			}
 			break;
 
+		case ConstDefine.P_EVENT_GET_LIST:
+			// No parade event is held on this server.
+			res["aEventList"] = new ArrayList();
+			res["aPreEventList"] = new ArrayList();
+			break;
+
+		case ConstDefine.P_TEAM_IN:
+			// The player belongs to no team (and no team exists here).
+			res["joinWaitTime"] = 0;
+			break;
+
 		case ConstDefine.P_DEVICE_REGISTRATION:
 			player.m_deviceToken = req["token"] as string;
 			break;
