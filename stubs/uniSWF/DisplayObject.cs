@@ -16,6 +16,7 @@ namespace pumpkin.display
 		public string name = string.Empty;
 		internal DisplayObjectContainer _parent;
 		internal bool _blank;
+		internal bool _removing;
 
 		protected internal float _x, _y;
 		protected internal float _scaleX = 1, _scaleY = 1;
@@ -93,6 +94,9 @@ namespace pumpkin.display
 		public virtual void StopLabel(string label) { }
 
 		public virtual void StopLabel(int frame) { }
+
+		// The label on the current frame; an object without a timeline has none.
+		public virtual string currentFrameLabel() { return null; }
 
 		public void removeParent()
 		{
