@@ -1,0 +1,285 @@
+// Stands in for the game's server, which is not rebuilt: the answers to the client's protocol ids,
+// with the fields that its NetTask*.receive and the processes behind them read, built from the request
+// and the player's state.
+using System.Collections;
+
+public class ServerSession
+{
+	public uint m_sessionId;
+	public uint m_cryptKey;
+	public string m_nativeToken = string.Empty;
+	public string m_nativeSessionId = string.Empty;
+	public string m_sharedSecurityKey = string.Empty;
+	public ServerPlayer m_player;
+}
+
+public class ServerProtocol
+{
+	private GameServer _server;
+
+	public ServerProtocol(GameServer server)
+	{
+		_server = server;
+	}
+
+	/// <summary>
+	/// The answer to one request; protocol ids that are not known here answer an empty table.
+	/// </summary>
+	public Hashtable answer(ServerSession session, int protocolId, Hashtable req)
+	{
+		int now = GameServer.now();
+		ServerPlayer player = session.m_player;
+		Hashtable res = new Hashtable();
+
+		switch (protocolId) {
+		case ConstDefine.P_PRELOGIN:
+			res["systemStatus"] = new Hashtable { { "epochTime", now } };
+			res["waitingSec"] = 0;
+			res["sessionId"] = (int)session.m_sessionId;
+			res["nativeToken"] = session.m_nativeToken;
+			res["firstResourceVer"] = GameServer.RESOURCE_VERSION;
+			res["netTimeOutSec"] = GameServer.NET_TIMEOUT_SEC;
+			res["bUseFox"] = false;
+			break;
+
+		case ConstDefine.P_SESSION_UPDATE:
+			res["newGame"] = player.m_name.Length == 0;
+			break;
+
+		case ConstDefine.P_LOGIN:
+			// A player without a name resumes at name input (resume type 14, ResumeChecker).
+			res["resumeType"] = (player.m_name.Length == 0) ? 14 : player.m_resumeType;
+			res["aSystemSwitch"] = player.systemSwitchList();
+			res["aEquest"] = new ArrayList();
+			res["resourceVersion"] = GameServer.RESOURCE_VERSION;
+			res["gem"] = player.m_gem;
+			res["urlSchemeLauncherUrl"] = string.Empty;
+			res["bInitialize"] = false;
+			player.addProfile(res, now);
+			res["aWingMove"] = new ArrayList();
+			res["bid"] = player.m_userId;
+			res["inquiryId"] = (int)(session.m_sessionId & 0x7FFFFFFF);
+			res["aPeriodWorldArea"] = new ArrayList();
+			res["battleOptionSpeed"] = player.m_battleSpeed;
+			res["bBattleOptionMp"] = player.m_bBattleMpFull;
+			res["shopUrl"] = _server.m_baseUrl + "shop";
+			player.m_deviceToken = req["token"] as string;
+			break;
+
+		case ConstDefine.P_SET_USER_NAME: {
+			string name = (req["name"] as string ?? string.Empty).Trim();
+			bool ok = name.Length > 0 && name.Length <= ServerPlayer.NAME_LENGTH_MAX;
+			if (ok) {
+				player.m_name = name;
+			}
+			res["bResult"] = ok ? 0 : 1;
+			res["name"] = ok ? name : string.Empty;
+			break;
+		}
+
+		case ConstDefine.P_HOME:
+			res["epochTime"] = now;
+			res["mailBoxUnreadCount"] = 0;
+			res["gem"] = player.m_gem;
+			res["informationUnreadCount"] = 0;
+			res["bPlantCompletion"] = false;
+			break;
+
+		case ConstDefine.P_HOME_STATUS_UPDATE:
+			// The monsters' HP, MP and death as the client saw them (ProfileMonster.getUpdateStatusObject).
+			if (req["aMonster"] is ArrayList) {
+				foreach (Hashtable status in (ArrayList)req["aMonster"]) {
+					ServerMonster mons = player.findMonster(AScomp.toInt(status["id"]));
+					if (mons != null) {
+						mons.m_nowHp = AScomp.toInt(status["HP"]);
+						mons.m_nowMp = AScomp.toInt(status["MP"]);
+						mons.m_bDead = AScomp.toBoolean(status["bDead"]);
+					}
+				}
+			}
+			break;
+
+		case ConstDefine.P_RESUME_BATTLE_CLEAR:
+			player.m_resumeType = 0;
+			break;
+
+		case ConstDefine.P_DEPOSIT_LIST:
+			// No purchase was ever made here (billing answers unpaid), so there is nothing to hand out.
+			res["aDepositInfo"] = new ArrayList();
+			break;
+
+		case ConstDefine.P_TEAM_SEARCH:
+			// No team exists on this server.
+			res["joinWaitTime"] = 0;
+			res["aTeamInfo"] = new ArrayList();
+			break;
+
+		case ConstDefine.P_FORMATION_ST:
+		case ConstDefine.P_FARM_IN:
+			res["aMonsterList"] = player.monsterList();
+			break;
+
+		case ConstDefine.P_FORMATION_END:
+			// Positions and strategies as ProfileMonster.getFormationObject sends them.
+			if (req["aMonster"] is ArrayList) {
+				foreach (Hashtable formation in (ArrayList)req["aMonster"]) {
+					ServerMonster mons = player.findMonster(AScomp.toInt(formation["id"]));
+					if (mons != null) {
+						mons.m_formationX = AScomp.toInt(formation["formationX"]);
+						mons.m_formationY = AScomp.toInt(formation["formationY"]);
+						mons.m_strategy = AScomp.toInt(formation["strategy"]);
+					}
+				}
+			}
+			break;
+
+		case ConstDefine.P_INN:
+			// The inn heals every monster and brings the fallen back.
+			foreach (ServerMonster mons in player.m_aMonster) {
+				mons.m_bDead = false;
+				mons.m_nowHp = mons.m_hp;
+				mons.m_nowMp = mons.m_mp;
+			}
+			res["aMonsterList"] = player.monsterList();
+			break;
+
+		case ConstDefine.P_SET_MONSTER_NICK: {
+			ServerMonster mons = player.findMonster(AScomp.toInt(req["monsId"]));
+			string nick = req["nick"] as string ?? string.Empty;
+			bool ok = mons != null && nick.Length <= ServerPlayer.NAME_LENGTH_MAX;
+			if (ok) {
+				mons.m_nick = nick;
+			}
+			res["bResult"] = ok ? 0 : 1;
+			break;
+		}
+
+		case ConstDefine.P_MONSTER_LOCK: {
+			ServerMonster mons = player.findMonster(AScomp.toInt(req["id"]));
+			if (mons != null) {
+				mons.m_bLock = AScomp.toBoolean(req["bLock"]);
+			}
+			break;
+		}
+
+		case ConstDefine.P_CHECK_DATE: {
+			// 1 while now lies in the period [before, after] that the event script asks about.
+			long before = (long)AScomp.toUint(req["before"]);
+			long after = (long)AScomp.toUint(req["after"]);
+			res["result"] = (before <= now && now <= after) ? 1 : 0;
+			break;
+		}
+
+		case ConstDefine.P_SEND_TUTORIAL_OFF:
+			player.m_bTutorialOff = true;
+			break;
+
+		case ConstDefine.P_PAIRING_EVENT:
+			// An event script that ended: kept with its pairing value; it changes no monster here.
+			player.m_hEndEvent[AScomp.toUint(req["hash"])] = AScomp.toInt(req["value"]);
+			res["aSystemSwitch"] = player.systemSwitchList();
+			res["aVerifyMons"] = new ArrayList();
+			res["aDelMons"] = new ArrayList();
+			break;
+
+		case ConstDefine.P_BRIDGE_INFOMATION:
+			// This server posts no news and no banners.
+			res["aBridgeInfomation"] = new ArrayList();
+			res["aBannerInfo"] = new ArrayList();
+			break;
+
+		case ConstDefine.P_MAIL:
+			// Nobody sends mail here.
+			res["aMails"] = new ArrayList();
+			break;
+
+		case ConstDefine.P_AREA_MAP:
+			res["userData"] = player.userData(now);
+			res["aWingMove"] = new ArrayList();
+			res["miniMap"] = new Hashtable { { "aRoad", new ArrayList() } };
+			res["aRecovery"] = new ArrayList();
+			res["aMonsterList"] = player.monsterList();
+			res["bNewMail"] = false;
+			break;
+
+		case ConstDefine.P_WING_MOVE:
+			// A destination of -1 stays where the carriage is.
+			if (AScomp.toInt(req["toWorld"]) >= 0) {
+				player.m_worldId = AScomp.toInt(req["toWorld"]);
+				player.m_areaId = AScomp.toInt(req["toArea"]);
+				player.m_baseId = AScomp.toInt(req["toBp"]);
+			}
+			res["userData"] = player.userData(now);
+			res["aMonsterList"] = player.monsterList();
+			res["aWingMove"] = new ArrayList();
+			res["miniMap"] = new Hashtable { { "aRoad", new ArrayList() } };
+			break;
+
+		case ConstDefine.P_CHURCH_REVIVAL:
+			// The church brings the fallen back with full HP.
+			foreach (ServerMonster mons in player.m_aMonster) {
+				if (mons.m_bDead) {
+					mons.m_bDead = false;
+					mons.m_nowHp = mons.m_hp;
+				}
+			}
+			res["aMons"] = player.monsterList();
+			break;
+
+		case ConstDefine.P_GET_AGE:
+			res["age"] = player.age();
+			break;
+
+		case ConstDefine.P_SET_BIRTH_YEAR_MONTH: {
+			// "2001-04" as ShopAgeConfirmWindow.getNetAgeString writes it.
+			string[] birth = (req["birthYearMonth"] as string ?? string.Empty).Split('-');
+			if (birth.Length == 2) {
+				player.m_birthYear = AScomp.toInt(birth[0]);
+				player.m_birthMonth = AScomp.toInt(birth[1]);
+			}
+			res["age"] = player.age();
+			break;
+		}
+
+		case ConstDefine.P_SET_CHARACTER_ICON:
+			player.m_characterIconId = AScomp.toInt(req["characterIconId"]);
+			break;
+
+		case ConstDefine.P_SET_TITLE:
+			player.m_titleId = AScomp.toInt(req["titleId"]);
+			break;
+
+		case ConstDefine.P_PROFILE_INTRODUCTION:
+			player.m_introduction = req["introduction"] as string ?? string.Empty;
+			break;
+
+		case ConstDefine.P_BREAKUP:
+			// The monsters said goodbye to leave the player.
+			if (req["aSellId"] is ArrayList) {
+				foreach (object id in (ArrayList)req["aSellId"]) {
+					ServerMonster mons = player.findMonster(AScomp.toInt(id));
+					if (mons != null) {
+						player.m_aMonster.Remove(mons);
+					}
+				}
+			}
+			break;
+
+		case ConstDefine.P_EVENT_GET_LIST:
+			// No parade event is held on this server.
+			res["aEventList"] = new ArrayList();
+			res["aPreEventList"] = new ArrayList();
+			break;
+
+		case ConstDefine.P_TEAM_IN:
+			// The player belongs to no team (and no team exists here).
+			res["joinWaitTime"] = 0;
+			break;
+
+		case ConstDefine.P_DEVICE_REGISTRATION:
+			player.m_deviceToken = req["token"] as string;
+			break;
+		}
+		return res;
+	}
+}
