@@ -1,7 +1,5 @@
-/// <summary>
-/// Item categories of a mailed present by kind, as ConstDefine's ITEM_CATEGORY_*.
-/// </summary>
+// メールで届くプレゼントの種別（ConstDefine.ITEM_CATEGORY_*）
 public static class ePresentIconCategory
 {
-	public const int EQUIP = 12;	// 装備アイテム (ITEM_CATEGORY_EQUIP)
+	public const int EQUIP = ConstDefine.ITEM_CATEGORY_EQUIP;
 }
