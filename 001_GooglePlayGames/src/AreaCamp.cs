@@ -2,13 +2,20 @@ using System.Collections;
 using UnityEngine;
 using pumpkin.display;
 using pumpkin.events;
-using pumpkin.data;
 
 /// <summary>
 /// キャンプのアイコン
 /// </summary>
 public class AreaCamp : AreaSymbol
 {
+	// 拠点に入る時のコマンド（AreaMapCommand）
+	protected enum eTownEnterCampParam
+	{
+		ENTER_CAMP_COMMAND_INFIELD	= AreaMapCommand.COMMAND_IN_FIELD,
+		ENTER_CAMP_COMMAND_DOOR		= AreaMapCommand.COMMAND_WARP_DOOR,
+		ENTER_CAMP_COMMAND_GOTO		= AreaMapCommand.COMMAND_GOTO_CAMP,
+	}
+
 	//----------------------------------------------------------
 	// 定数
 	//----------------------------------------------------------
@@ -298,7 +305,7 @@ public class AreaCamp : AreaSymbol
 	/// </summary>
 	/// <param name="bVisible"></param>
 	/// <param name="resFilename">リソース名</param>
-	public void dispCampDestination(bool bVisible, string resFilename)
+	public void dispCampDestination(bool bVisible, string resFilename = null)
 	{
 		_nameMc.getChildByName("flagIconMc").visible = bVisible;
 

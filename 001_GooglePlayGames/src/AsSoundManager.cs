@@ -372,9 +372,7 @@ public class AsSoundManager
 
         // 他アプリのオーディオ再生状態取得
         bool bOtherPlaying = SmartDeviceUtility.isOtherAudioPlaying();
-        // Despite the name, _bBGMMute is true while no other app is playing audio, so each frame
-        // overwrites whatever the m_BGMMute setter stored.
-        _bBGMMute = !bOtherPlaying;
+        _bBGMMute = bOtherPlaying;
 
         // 無音タイミングなら、音量をフェードで下げていく。
         if (_bBGMMute == true && _bgmMuteCount < 30) {
@@ -814,7 +812,7 @@ public class AsSoundManager
     /// BGMフェードアウト
     /// </summary>
     /// <param name="frame">フレーム数</param>
-    public void fadeOutBgm(int frame, bool bRecordResume = false)
+    public void fadeOutBgm(int frame = 15, bool bRecordResume = false)
     {
         if (_isBgmEnable())
         {

@@ -842,7 +842,7 @@ public class HomeMenuProcess : ProcessBase
 			// _COUNT past 3, so with the switch on the prompt does not open.
 			if(_bPushNoticeOk && _COUNT > 3 || !_bPushNoticeOk){
 				_bPushNoticeRun = true;
-				_pushNoticeWindow = new pushNoticeWindow(m_Parent);
+				_pushNoticeWindow = new pushNoticeWindow(parent);
 			}
 		}
 	}
@@ -1169,7 +1169,7 @@ public class HomeMenuProcess : ProcessBase
 		WindowYesNoWindowConfig conf = new WindowYesNoWindowConfig();
 		// Button IDs 1 and 2 are yes and no. The Android back key maps to no.
 		conf.addYesNoButton(1, 2); // 戻るボタンはいいえ
-		conf.addTexts((int)ScriptText.KEY.UI_TEXT_2097); // ゲームを終了しますか？
+		conf.addTexts(new []{ (int)ScriptText.KEY.UI_TEXT_2097 }); // ゲームを終了しますか？
 		_quitCheckWindow = new WindowYesNoWindow(conf);
 	}
 	
@@ -1380,7 +1380,7 @@ public class HomeMenuProcess : ProcessBase
 			
 			// The party monsters' SWFs are appended to the fixed preload list, so the home screen
 			// models are ready on arrival.
-			string[] mons = MonsterCommon.getMonsterSwfPathAry(ProfileSystem.m_profileUser.m_aPartyMonster, true);
+			ArrayList mons = MonsterCommon.getMonsterSwfPathAry(ProfileSystem.m_profileUser.m_aPartyMonster, true);
 			foreach(string path in mons)
 			{
 				l.Add(path);

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using pumpkin.display;
 using pumpkin.events;
-using pumpkin.ui;
 using Language = System.Collections.Generic.Dictionary<string, string>;
 
 public class LoadingDisp
@@ -47,7 +46,7 @@ public class LoadingDisp
 	/// <summary>
 	/// 表示する
 	/// </summary>
-	public void show(bool bShowTips, bool bResourceProgress, int tipsType = LoadingTipsManager.TYPE_NORMAL)
+	public void show(bool bShowTips, bool bResourceProgress = false, int tipsType = LoadingTipsManager.TYPE_NORMAL)
 	{
 		if (m_bShow)
 		{

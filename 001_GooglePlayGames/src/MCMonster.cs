@@ -4,7 +4,6 @@ using pumpkin.display;
 using pumpkin.geom;
 using pumpkin.events;
 using pumpkin.swf;
-using pumpkin.tween;
 using pumpkin.text;
 using Sprite = pumpkin.display.Sprite;
 
@@ -183,7 +182,7 @@ public class MCMonster : MovieClip {
         }
     }
 
-    public virtual void control(bool bPause) { }
+    public virtual void control(bool bPause = false) { }
 
     /// <summary>
     /// Order matters: scale first, then offsets, then transforms, then attachment positions and
@@ -287,7 +286,7 @@ public class MCMonster : MovieClip {
         return depthScale * m_initialScale * _baseScale / coffinScale;
     }
 
-    public virtual PosScale calcBottomPosScale(DisplayObjectContainer baseObj) {
+    public virtual PosScale calcBottomPosScale(DisplayObjectContainer baseObj = null) {
         MovieClip mcBottom = _mcMons.getChildByTree("monster.bottom") as MovieClip;
         AsPoint pos, scaleCheckPos;
         if (baseObj != null) {

@@ -98,6 +98,12 @@ public sealed class MessageManager {
 	public string getMessage(int id) {
 		return _messageTable.select(id);
 	}
+	/// <summary>
+	/// メッセージ取得（キー指定：message の key 属性）
+	/// </summary>
+	public string getMessage(string key) {
+		return _messageTable.select(key);
+	}
 	//========================================
 	// MessageManager
 	//========================================
@@ -281,6 +287,7 @@ public sealed class MessageManager {
 	private class MessageTable {
 		private string						_filePath;
 		private Dictionary<int, string>		_messageDic			= new Dictionary<int, string>();
+		private Dictionary<string, string>	_keyDic				= new Dictionary<string, string>();
 		private bool						_bLoaded;
 
 		/// <summary>
@@ -349,6 +356,13 @@ public sealed class MessageManager {
 
 			return _messageDic[messageId];
 		}
+		public string select(string key) {
+			// An unknown key gives null, the same as an unknown id.
+			if(key == null || !_keyDic.ContainsKey(key)){
+				return null;
+			}
+			return _keyDic[key];
+		}
 		
 		/// <summary>
 		/// 更新
@@ -372,6 +386,11 @@ public sealed class MessageManager {
 				}
 				else {
 					_messageDic.Add(id, text);
+				}
+				// A message may also carry a key, for the callers that ask by name.
+				string	key		= (nodeList[i] as XMLNode).attribute("key");
+				if (!string.IsNullOrEmpty(key)) {
+					_keyDic[key] = text;
 				}
 			}
 		}
@@ -1168,24 +1187,24 @@ public sealed class MessageManager {
 	//============================================================================
 	// スタティックメソッド
 	//============================================================================
-		public static TextControl setText( DisplayObject textObj , string text, bool bRubi = false, bool bAutoSize = true, ColorTransform ct = null) {
+		public static TextControl setText( DisplayObject textObj , string text, bool bRubi = false, bool auto_Reduction = true, ColorTransform ct = null) {
 			TextField				textField	= textObj as TextField;
 
 			TextControl				textCtrl	= new TextControl(textField,bRubi , -1 , ct);
-			textCtrl.setAutoSize(bAutoSize);
+			textCtrl.setAutoSize(auto_Reduction);
 			textCtrl.setText(text);
 
 			return textCtrl;
 		}
 		
-		public static TextControl setIdText( DisplayObject textObj , uint id , bool bRubi = false , bool bAutoSize = true ) {
-			return setIdText( textObj, (int)id, bRubi, bAutoSize );
+		public static TextControl setIdText( DisplayObject textObj , uint id , bool bRubi = false , bool auto_Reduction = true ) {
+			return setIdText( textObj, (int)id, bRubi, auto_Reduction );
 		}
-		public static TextControl setIdText( DisplayObject textObj , int id , bool bRubi = false , bool bAutoSize = true ) {
+		public static TextControl setIdText( DisplayObject textObj , int id , bool bRubi = false , bool auto_Reduction = true ) {
 			TextField	textField	= textObj as TextField;
 			string		text		= MessageManager.getInstance().getMessage(id);
 			
-			return setText( textField, text , bRubi , bAutoSize );
+			return setText( textField, text , bRubi , auto_Reduction );
 		}
 		
 		// 本文テキスト

@@ -3,7 +3,6 @@ using pumpkin;
 using pumpkin.display;
 using pumpkin.events;
 using pumpkin.geom;
-using pumpkin.media;
 using pumpkin.text;
 
 /*
@@ -34,7 +33,7 @@ public class PngImageLoader : Sprite
 	/** コンストラクタ.
 	 *_cbFuncLoaded : 画像の読み込みが終わったときに呼ばれるコールバック.
 	 */
-	public PngImageLoader( string imagePath, CallbackFunc cbFuncLoaded )
+	public PngImageLoader( string imagePath, CallbackFunc cbFuncLoaded = null )
 	{
 		_filePath = imagePath;
 		_cbFuncLoaded = cbFuncLoaded;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using pumpkin.display;
 using pumpkin.events;
 using pumpkin.geom;
-using pumpkin.media;
 using pumpkin.net;
 using pumpkin.text;
 
@@ -482,7 +481,7 @@ public class TeamUtils
 	public static void setTeamLevelText(TeamDetailInfo teamInfo,
 	                                    DisplayObject nowExpTextObj,
 	                                    DisplayObject nextExpTextObj,
-	                                    DisplayObject barMc)
+	                                    DisplayObject barMc = null)
 	{
 		if(teamInfo == null){
 			return;

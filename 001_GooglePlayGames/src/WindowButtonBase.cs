@@ -1,6 +1,5 @@
 using pumpkin.events;
 using pumpkin.display;
-using pumpkin.utils;
 
 /// <summary>
 /// Base for items backed by a ButtonBase; the button is registered with the window's button manager
@@ -128,7 +127,7 @@ public class WindowButtonBase : WindowItem
 		}
 	}
 
-	virtual public void setMouseCallback(WindowItem.CallbackFunc cbOnMouse=null , WindowItem.CallbackFunc cbOffMouse=null)
+	override public void setMouseCallback(WindowItem.CallbackFunc cbOnMouse=null , WindowItem.CallbackFunc cbOffMouse=null)
 	{
 		_cbOnMouse	= cbOnMouse;
 		_cbOffMouse	= cbOffMouse;
