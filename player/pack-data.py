@@ -7,6 +7,8 @@ as the project's build put them into the app (run it after changing a data file)
   (PackFileLoader.decompressXml): deflated, then with WWWLoader.swapPow2's byte swap;
 - every sound file named in sound/SoundData.xml gets a bank under Resources/Sound/ (a short
   silent RIFF WAVE: there are no sound assets; the sound engine's stand-in plays it);
+- Resources/Png/notes/notes.png.bytes, the notice shown at boot (InitialLoadingProcess), is a
+  blank image the size of the screen, stored with the byte swap that the client undoes;
 - Resources/embeds.xml lists what is embedded (EmbedResources): the data files, the sound banks,
   and the art (SWF and PNG) that the client's code names by a fixed path and the data names
   (monsters, character windows). Art is not shipped: a missing symbol loads as a blank clip.
@@ -45,6 +47,15 @@ def silent_wave(seconds=0.1, rate=8000):
 	return b"RIFF" + struct.pack("<I", len(body)) + body
 
 
+def blank_png(width, height):
+	"""A fully transparent RGBA image."""
+	def chunk(kind, data):
+		return struct.pack(">I", len(data)) + kind + data + struct.pack(">I", zlib.crc32(kind + data) & 0xffffffff)
+	rows = b"".join(b"\0" + bytes(4 * width) for _ in range(height))
+	return (b"\x89PNG\r\n\x1a\n" + chunk(b"IHDR", struct.pack(">IIBBBBB", width, height, 8, 6, 0, 0, 0))
+		+ chunk(b"IDAT", zlib.compress(rows, 9)) + chunk(b"IEND", b""))
+
+
 def embed_swf_name(path):
 	"""EmbedResources.convSwfPathToEmbedSwfPath."""
 	last = path.split("/")[-1]
@@ -69,6 +80,11 @@ def main():
 		os.makedirs(os.path.dirname(bank), exist_ok=True)
 		open(bank, "wb").write(wave)
 		embeds.append("Sound/" + name)
+	# the boot notice
+	notes = bytearray(blank_png(1024, 576))
+	swap_pow2(notes)
+	os.makedirs(os.path.join(RES, "Png", "notes"), exist_ok=True)
+	open(os.path.join(RES, "Png", "notes", "notes.png.bytes"), "wb").write(bytes(notes))
 	# art named by the code and the data
 	art = set()
 	for base, _, files in os.walk(SRC):
