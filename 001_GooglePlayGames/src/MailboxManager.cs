@@ -1,19 +1,3 @@
-// メールで届くアイテムの種別（ConstDefine.ITEM_CATEGORY_*）
-public enum eIconCategory
-{
-	ITEM			= ConstDefine.ITEM_CATEGORY_CONSUME,
-	UPGRADE_REST	= ConstDefine.ITEM_CATEGORY_CARRIAGE,
-	UPGRADE_SPEED	= ConstDefine.ITEM_CATEGORY_SEED,
-	FOOD			= ConstDefine.ITEM_CATEGORY_FOOD,
-	UPGRADE_PARTY	= ConstDefine.ITEM_CATEGORY_MEAT,
-	UPGRADE_GUILD	= ConstDefine.ITEM_CATEGORY_LURE,
-	TECIMO			= ConstDefine.ITEM_CATEGORY_MATERIAL,	// 所持数に数える素材
-}
-public static class ePresentIconCategory
-{
-	public const int EQUIP = ConstDefine.ITEM_CATEGORY_EQUIP;
-}
-
 /// <summary>
 /// メール情報
 /// </summary>

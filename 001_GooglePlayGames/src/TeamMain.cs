@@ -7,11 +7,6 @@ using Vector3 = UnityEngine.Vector3;
 public class TeamMain : ProcessBase, ProcessMain.NextProcessEventListener
 {
 	public const string SWF_RESOURCE_PATH = "Team/UI_team.swf";
-	// BGMの番号（sound/SoundData.xml の Bgm の並び）
-	private enum eBgmID
-	{
-		M0042 = 42,	// チーム画面
-	}
 	public const string SWF_RESOURCE_COMMON_PATH = "Team/UI_teamCommon.swf";
 
 	protected const int _PHASE_NONE = 0;
