@@ -3,10 +3,10 @@ using System.Collections;
 
 public class NetTaskTeamNewIconEnd : NetTask
 {
-	// NEWを消す場所（newIconType）: 0 クエスト、1 ショップ、2 アイテム、3 掲示板、4 メンバー
+	// NEWを消す場所（newIconType、ConstDefine.TEAM_NEW_ICON_*）
 	public enum TYPE
 	{
-		SHOP = 1,
+		SHOP = ConstDefine.TEAM_NEW_ICON_SHOP,
 	}
 
 	/// <summary>

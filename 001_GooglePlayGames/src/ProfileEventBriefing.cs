@@ -9,11 +9,11 @@ using pumpkin.events;
 /// </summary>
 public class ProfileEventBriefing : ProfileBriefing
 {
-	// パレードの種類（m_paradeType）: 0 通常、1 ボス戦
+	// パレードの種類（m_paradeType、ConstDefine.EVENT_PARADE_TYPE_*）
 	public static class PARADE_TYPE
 	{
-		public const int PARADE_TYPE_NORMAL = 0;
-		public const int PARADE_TYPE_NORMAL_BOSS = 1;
+		public const int PARADE_TYPE_NORMAL = ConstDefine.EVENT_PARADE_TYPE_NORMAL;
+		public const int PARADE_TYPE_NORMAL_BOSS = ConstDefine.EVENT_PARADE_TYPE_BOSS;
 	}
 
 	protected int      _eventId;		// イベントID

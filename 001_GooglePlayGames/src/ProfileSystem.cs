@@ -15,19 +15,19 @@ public class ProfileSystem
     public const int QUEST_MODE_FIELD = ProcessBase.PROCESS_ID_BATTLE_JOURNEY;
     public const int QUEST_MODE_BOSS = ProcessBase.PROCESS_ID_BOSS_BATTLE;
 
-    // システムスイッチ（isSystemSwitch の番号、サーバーが配る並び）.
-    // 0,1,3,5,7,9-13 は呼び出し側が番号で読む.
+    // システムスイッチ（isSystemSwitch の番号）. 0 から ConstDefine.NUM_SYSTEM_SWITCH - 1 はサーバーが配る
+    // ConstDefine.SYSTEM_SWITCH_*; 以下はその表にないスイッチなので、その先の番号（配られず false）.
     public static class EFlags {
-        public const int SUBMENU = 2;                               // グランドメニューを作らない
+        public const int SUBMENU = ConstDefine.NUM_SYSTEM_SWITCH + 0;                          // グランドメニューを作らない
     }
-    public const int SYSTEM_SWITCH_CAMP = 4;                        // キャンプ中：プロフィールのステータスバーを出さない
-    public const int SYSTEM_SWITCH_ID_SEED = 6;                     // Seed・装備ボタンを出さない
-    public const int SYSTEM_SWITCH_ID_RELEASE_TUTORIAL = 8;         // ステータス開放チュートリアル済み
+    public const int SYSTEM_SWITCH_CAMP = ConstDefine.NUM_SYSTEM_SWITCH + 1;                    // キャンプ中：プロフィールのステータスバーを出さない
+    public const int SYSTEM_SWITCH_ID_SEED = ConstDefine.NUM_SYSTEM_SWITCH + 2;                 // Seed・装備ボタンを出さない
+    public const int SYSTEM_SWITCH_ID_RELEASE_TUTORIAL = ConstDefine.NUM_SYSTEM_SWITCH + 3;     // ステータス開放チュートリアル済み
     public static class sSwitchLabel {
-        public const int SWITCH_IS_VIEW_OLD_TEAM_CHARA_ICON = 14;   // 掲示板に書いた時のアイコンを出す
+        public const int SWITCH_IS_VIEW_OLD_TEAM_CHARA_ICON = ConstDefine.NUM_SYSTEM_SWITCH + 4; // 掲示板に書いた時のアイコンを出す
     }
     public static class SYSTEM_SWITCH {
-        public const int EXPLORE_ONLY = 15;                         // 探索のみ（隊列からはエリアマップへ）
+        public const int EXPLORE_ONLY = ConstDefine.NUM_SYSTEM_SWITCH + 5;                     // 探索のみ（隊列からはエリアマップへ）
     }
 
     protected uint _serverTime;

@@ -6,10 +6,10 @@ using UnityEngine;
 /// </summary>
 public class TeamMemberInfo
 {
-  // 宝箱の状態（treasureStatus）: 0 なし、1 開封済み（ProfileTeamInfo.getTreasureNum が数える）、2 未開封
-  public const int TREASURE_STATUS_NONE = 0;
-  public const int TREASURE_STATUS_OPEN = 1;
-  public const int TREASURE_STATUS_CLOSE = 2;
+  // 宝箱の状態（treasureStatus、ConstDefine.TEAM_TREASURE_STATUS_*）
+  public const int TREASURE_STATUS_NONE = ConstDefine.TEAM_TREASURE_STATUS_NONE;
+  public const int TREASURE_STATUS_CLOSE = ConstDefine.TEAM_TREASURE_STATUS_CLOSE;
+  public const int TREASURE_STATUS_OPEN = ConstDefine.TEAM_TREASURE_STATUS_OPENED;
 
   protected uint _inquiryId;
   protected string _userName;

@@ -16,10 +16,10 @@ public class TeamUtils
 	private const string LABEL_IMPORTANT_LARGE = "large";
 	private const string LABEL_IMPORTANT_SMALL = "small";
 
-	// 役職（m_teamExecutive）
-	public const int EXECUTIVE_MEMBER = 0;
-	public const int EXECUTIVE_SUB_LEADER = 1;
-	public const int EXECUTIVE_LEADER = 2;
+	// 役職（m_teamExecutive、ConstDefine.TEAM_LEADER_AUTH_TYPE_*）
+	public const int EXECUTIVE_MEMBER = ConstDefine.TEAM_LEADER_AUTH_TYPE_MEMBER;
+	public const int EXECUTIVE_SUB_LEADER = ConstDefine.TEAM_LEADER_AUTH_TYPE_SUB_LEADER;
+	public const int EXECUTIVE_LEADER = ConstDefine.TEAM_LEADER_AUTH_TYPE_LEADER;
 	// 加入条件（m_acceptType、TeamFilterStatusWindow の選択）
 	public const int ACCEPT_TYPE_NORMAL = TeamFilterStatusWindow.MENU_ID_ANYONE;
 	public const int ACCEPT_TYPE_IMPOSSIBLE = TeamFilterStatusWindow.MENU_ID_BLOCK;
