@@ -7,8 +7,8 @@ public class AreaCampProfile : ProfileBase
 {
     // m_condition のビット: 1・2・8 は表示、4 は新しく現れた拠点
     public const int CNDITION_NEW_POINT = 1 << 2;
-    // m_type: 1 町、2 拠点、3 野外、4 扉、5 エリア移動専用（船）
-    public const int TYPE_ID_SHIP = 5;
+    // m_type（ConstDefine.BASE_TYPE_*）: 船が着くのはエリア移動専用の拠点
+    public const int TYPE_ID_SHIP = ConstDefine.BASE_TYPE_GOTO;
 
     private int _id;
     private string _name;

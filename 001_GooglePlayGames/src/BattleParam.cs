@@ -120,8 +120,8 @@ public class BattleParam
 
 	// 対象なしのユニークID（AIProfile が目標を消すと -1）
 	public const int UNIQID_NULL = -1;
-	// キャラバンバトルの結果（m_resultFlag）: 0 勝ち、1 負け、2 引き分け、3 リタイア
-	public const int RESULT_WIN = 0;
+	// キャラバンバトルの結果（m_resultFlag、ConstDefine.CARAVAN_BATTLE_RESULT_*）
+	public const int RESULT_WIN = ConstDefine.CARAVAN_BATTLE_RESULT_WIN;
 	// getPrioritySpr の層（PriorityBattle.PRIO_*）
 	public static class LAYER {
 		public const int _10_STATUS = PriorityBattle.PRIO_STATUS_WND;

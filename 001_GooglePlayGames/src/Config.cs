@@ -28,9 +28,9 @@ public class Config {
 	// 戦闘で使う値の名前.
 	public const int MONS_DIV_OUR = MonsterCommon.DIVISION_PLAYER;			// 味方の陣営.
 	public static class GENDER {											// 性別（ProfileMonster.m_sex）.
-		public const int NONE = -1;
-		public const int MALE = 0;
-		public const int FEMALE = 1;
+		public const int NONE = ConstDefine.SEX_BOTH;
+		public const int MALE = ConstDefine.SEX_MALE;
+		public const int FEMALE = ConstDefine.SEX_FEMALE;
 	}
 	public static class TRAIT_EXECUTE_TYPE {								// 特性の発動条件（TraitBase._executeType）.
 		public const int ALWAYS = 2;										// 常時発動.
