@@ -24,16 +24,16 @@ public class ProcessMain : EventDispatcherSpr
 	public const int UI_GACHA			= ProcessBase.PROCESS_ID_MONSTER_SYNTHESIZE;	// ブリーフィング：モンスター合成
 	public const int UI_METAL			= ProcessBase.PROCESS_ID_EQUIP_SYNTHESIZE;		// ブリーフィング：武具合成
 	public const int UI_STATUS			= ProcessBase.PROCESS_ID_FORMATION_BRIEFING;	// ブリーフィング：隊列
-	// 表示レイヤ（getPriority）
-	public const int WND_NUM_MONS_COUPLE = 1;
+	// 表示レイヤ（getPriority、PriorityMain.PRIO_*）
+	public const int WND_NUM_MONS_COUPLE = PriorityMain.PRIO_MAIN;
 	public static class PRIORITY_TYPE {
-		public const int CAPTION = 1;
+		public const int CAPTION = PriorityMain.PRIO_MAIN;
 	}
 	public enum PRIORITY {
-		ERROR = 16,
+		ERROR = PriorityMain.PRIO_ERROR,
 	}
 	public enum eForeground {
-		POPUP = 3,
+		POPUP = PriorityMain.PRIO_NEWS,
 	}
 
     // 親
