@@ -70,21 +70,22 @@ public class AsSoundManager
     }
     public static class SeInfo
     {
-        public const int SE_SWITCH_ON = 230;
-        public const int SE_GRAB_START = 231;
-        public const int SE_GRAB_END = 232;
-        public const int SE_RESULT_COUNTUP = 233;
-        public const int SE_GET_EGGSTONE = 234;
+        // 番号付きで使われる効果音（〜221）の次から
+        public const int SE_SWITCH_ON = 222;
+        public const int SE_GRAB_START = 223;
+        public const int SE_GRAB_END = 224;
+        public const int SE_RESULT_COUNTUP = 225;
+        public const int SE_GET_EGGSTONE = 226;
     }
     /// <summary>BGM（Bgm 表）</summary>
     public static class BgmInfo
     {
-        public const int BGM_FORMATION = 17;
+        public const int BGM_FORMATION = 12;     // 番号付きで使われる曲（0〜11）の次から
         public const int BGM_OUT_FORMATION = 21;    // 隊列を出るときのフェードアウトフレーム数
     }
     public static class CATEGORY_BG
     {
-        public const int SHOP = 18;
+        public const int SHOP = 13;
     }
     public static class BGM_ID
     {
