@@ -27,19 +27,19 @@ public sealed class MessageManager {
 	/// ショップ画面のメッセージID
 	/// </summary>
 	public static class Message {
-		public const int BACK							= 2560;
-		public const int ERROR_BILLING					= 2561;
-		public const int GEM							= 2562;
-		public const int HAVING_TICKET_COUNT			= 2563;
-		public const int SHOP_TITLE						= 2564;
-		public const int SHOP_WELCOME					= 2565;
-		public const int SHOP_OTER						= 2566;
-		public const int SHOP_END						= 2567;
-		public const int SHOP_ITEM_GEM					= 2568;
-		public const int SHOP_ITEM_MONSTER_BOX			= 2569;
-		public const int SHOP_ITEM_MONSTER_EQUIP		= 2570;
-		public const int SHOP_ITEM_STAMINA_RECOVER		= 2571;
-		public const int SHOP_ITEM_EXPEDITION_COUPON	= 2572;
+		public const int BACK							= 3160;
+		public const int ERROR_BILLING					= 3161;
+		public const int GEM							= 3162;
+		public const int HAVING_TICKET_COUNT			= 3163;
+		public const int SHOP_TITLE						= 3164;
+		public const int SHOP_WELCOME					= 3165;
+		public const int SHOP_OTER						= 3166;
+		public const int SHOP_END						= 3167;
+		public const int SHOP_ITEM_GEM					= 3168;
+		public const int SHOP_ITEM_MONSTER_BOX			= 3169;
+		public const int SHOP_ITEM_MONSTER_EQUIP		= 3170;
+		public const int SHOP_ITEM_STAMINA_RECOVER		= 3171;
+		public const int SHOP_ITEM_EXPEDITION_COUPON	= 3172;
 	}
 
 	//========================================

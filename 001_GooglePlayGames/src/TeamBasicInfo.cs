@@ -10,7 +10,7 @@ public class TeamBasicInfo : TeamInfoBase
     // 画面文言のメッセージID
     public enum UI_TEXT_ID : uint
     {
-        TEAM_FACILITY_TITLE = 2552,    // チーム施設の見出し
+        TEAM_FACILITY_TITLE = 3152,    // チーム施設の見出し
     }
 
     protected int _memberNum;   // 人数
