@@ -5,6 +5,11 @@ using System.Collections;
 public class ServerWire
 {
 	/// <summary>
+	/// The fixed code that the CRC32 is taken over with (NetManager.FIXED_CODE, NetSender).
+	/// </summary>
+	public const uint FIXED_CODE = 0x6A5EBA11;
+
+	/// <summary>
 	/// XORs the bytes with the NetRandom stream seeded by the crypt key, as NetSender._cryptData does.
 	/// </summary>
 	public static ByteArray crypt(ByteArray src, uint cryptKey)
@@ -28,7 +33,7 @@ public class ServerWire
 	{
 		data.endian = "bigEndian";
 		data.position = (uint)data.length;
-		data.writeUnsignedInt(NetManager.FIXED_CODE);
+		data.writeUnsignedInt(FIXED_CODE);
 		uint crc = Crc32.calc(data);
 		data.length = data.length - 4;
 		data.position = (uint)data.length;
@@ -48,7 +53,7 @@ public class ServerWire
 		uint crcRecv = data.readUnsignedInt();
 		data.length = data.length - 4;
 		data.position = (uint)data.length;
-		data.writeUnsignedInt(NetManager.FIXED_CODE);
+		data.writeUnsignedInt(FIXED_CODE);
 		uint crc = Crc32.calc(data);
 		data.length = data.length - 4;
 		return crc == crcRecv;
