@@ -21,6 +21,12 @@ public class GameServer
 	public const int RESOURCE_VERSION = 0;
 	public const int NET_TIMEOUT_SEC = 30;
 	/// <summary>
+	/// Prices in gems.
+	/// </summary>
+	public const int PRICE_STAMINA_RECOVER = 5;
+	public const int PRICE_EXTEND = 10;
+	public const int PRICE_EXPEDITION_COUPON = 3;
+	/// <summary>
 	/// NetManager's initial crypt key, which the client uses until protocol 1009.
 	/// </summary>
 	public const uint INITIAL_CRYPT_KEY = 0x3273;

@@ -114,6 +114,8 @@ public class ServerPlayer
 	public string m_introduction = string.Empty;
 	public int m_birthYear;
 	public int m_birthMonth;
+	public int m_monsterExtend;
+	public int m_equipExtend;
 	public Dictionary<uint, int> m_hEndEvent = new Dictionary<uint, int>();
 	public int m_nextMonsterId = 1;
 	public bool[] m_aSystemSwitch = new bool[ConstDefine.NUM_SYSTEM_SWITCH];
@@ -130,6 +132,16 @@ public class ServerPlayer
 		addMonster(1, 5, true, now);
 		addMonster(2, 3, true, now);
 		m_aItem.Add(new ServerItem(ConstDefine.ITEM_CATEGORY_CONSUME, 1, 3));
+	}
+
+	public int monsterMax()
+	{
+		return 20 + m_level + m_monsterExtend;
+	}
+
+	public int equipMax()
+	{
+		return 20 + m_equipExtend;
 	}
 
 	/// <summary>
@@ -225,10 +237,10 @@ public class ServerPlayer
 		}
 		return new Hashtable {
 			{ "name", m_name }, { "level", m_level }, { "honor", 0 },
-			{ "entryMax", 3 + m_level / 10 }, { "monsterMax", 20 + m_level }, { "cost", 10 + m_level + partyCost },
+			{ "entryMax", 3 + m_level / 10 }, { "monsterMax", monsterMax() }, { "cost", 10 + m_level + partyCost },
 			{ "move", m_move }, { "limitMove", m_limitMove }, { "moveHealSec", 300 },
 			{ "moveRecoverTime", now + (m_limitMove - m_move) * 300 },
-			{ "equipMax", 20 }, { "gold", m_gold }, { "exp", m_exp },
+			{ "equipMax", equipMax() }, { "gold", m_gold }, { "exp", m_exp },
 			{ "nextExp", expOfLevel(m_level + 1) }, { "prevExp", expOfLevel(m_level) },
 			{ "toBaseId", m_baseId }, { "totalDays", (now - m_createTime) / 86400 + 1 },
 			{ "characterIconId", m_characterIconId }, { "titleId", m_titleId }, { "createTime", m_createTime },

@@ -276,10 +276,60 @@ public class ServerProtocol
 			res["joinWaitTime"] = 0;
 			break;
 
+		case ConstDefine.P_GET_GEM_PRICE:
+			res["staminaRecoverPrice"] = GameServer.PRICE_STAMINA_RECOVER;
+			res["farmExtendPrice"] = GameServer.PRICE_EXTEND;
+			res["equipExtendPrice"] = GameServer.PRICE_EXTEND;
+			res["expeditionCouponPrice"] = GameServer.PRICE_EXPEDITION_COUPON;
+			break;
+
+		case ConstDefine.P_GEM_STAMINA_RECOVER:
+			if (_payGems(player, req, GameServer.PRICE_STAMINA_RECOVER, res)) {
+				player.m_move = player.m_limitMove;
+			}
+			res["stamina"] = player.m_move;
+			break;
+
+		case ConstDefine.P_GEM_EXTEND: {
+			// Extend type 0 widens the farm (monsters), 2 the equipment bag, by 5 each.
+			int extendType = AScomp.toInt(req["extendType"]);
+			if (_payGems(player, req, GameServer.PRICE_EXTEND, res)) {
+				if (extendType == 0) {
+					player.m_monsterExtend += 5;
+				} else {
+					player.m_equipExtend += 5;
+				}
+			}
+			res["extendType"] = extendType;
+			res["extendMax"] = (extendType == 0) ? player.monsterMax() : player.equipMax();
+			break;
+		}
+
+		case ConstDefine.P_GEM_BUY_ITEM:
+			_payGems(player, req, GameServer.PRICE_EXPEDITION_COUPON, res);
+			break;
+
 		case ConstDefine.P_DEVICE_REGISTRATION:
 			player.m_deviceToken = req["token"] as string;
 			break;
 		}
 		return res;
+	}
+
+	/// <summary>
+	/// Takes the price in gems when the client asked at the server's price and the player has the
+	/// gems (result 0); result 1 when the gems do not reach.
+	/// </summary>
+	private bool _payGems(ServerPlayer player, Hashtable req, int price, Hashtable res)
+	{
+		bool bPriceValid = AScomp.toInt(req["price"]) == price;
+		bool ok = bPriceValid && player.m_gem >= price;
+		if (ok) {
+			player.m_gem -= price;
+		}
+		res["bPriceValid"] = bPriceValid;
+		res["result"] = ok ? 0 : 1;
+		res["gem"] = player.m_gem;
+		return ok;
 	}
 }
