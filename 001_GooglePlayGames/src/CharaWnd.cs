@@ -447,7 +447,7 @@ public class CharaWnd
 			// count if a portrait clip is still attached.
 			if ( (string)(CharaWndData.getInstance().A_CHAR_DATA[ _charId ] as Hashtable)["label"] != string.Empty )
 			{
-				( _charMc.getChildByName( "EventChara" ) as MovieClip ).gotoAndPlay( (CharaWndData.getInstance().A_CHAR_DATA[ _charId ] as Hashtable)["label"] );
+				( _charMc.getChildByName( "EventChara" ) as MovieClip ).gotoAndPlay( (string)(CharaWndData.getInstance().A_CHAR_DATA[ _charId ] as Hashtable)["label"] );
 			}
 		}
 	}

@@ -236,6 +236,12 @@ namespace pumpkin.display
 
 		public void setMaskTextureFilterMode(FilterMode mode) { _maskTextureFilterMode = mode; }
 
+		public void setMask(DisplayObject maskObject, FilterMode mode)
+		{
+			setMask(maskObject);
+			setMaskTextureFilterMode(mode);
+		}
+
 		public void localToGlobalXY(float lx, float ly, out float gx, out float gy)
 		{
 			getFullMatrix().transformXY(lx, ly, out gx, out gy);
