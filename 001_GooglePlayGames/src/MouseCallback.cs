@@ -1,9 +1,11 @@
+using UnityEngine;
+using pumpkin.geom;
+using pumpkin.display;
 using pumpkin.events;
 
 /// <summary>
-/// One owner's mouse functions: left button with move, right and middle buttons, flicks and pinch.
-/// Each dispatch returns what the function returns, and false when the callback is disabled or the
-/// function is not set, so InputManager goes on to the next callback.
+/// Mouse callbacks of one owner: left button move/up/down/click, right and middle buttons, flick
+/// and pinch. Each handler returns true when it has taken the event, so InputManager stops there.
 /// </summary>
 public class MouseCallback : InputCallback
 {
@@ -34,6 +36,7 @@ public class MouseCallback : InputCallback
         _cbDown = cbDown;
         _cbClick = cbClick;
     }
+
     public void setRightCallback(InputManager.InputCallbackFunc cbUp, InputManager.InputCallbackFunc cbDown, InputManager.InputCallbackFunc cbClick)
     {
         _cbRightUp = cbUp;
@@ -66,6 +69,7 @@ public class MouseCallback : InputCallback
     public bool flickLeft(CEvent cevent) { return _call(_cbFlickLeft, cevent); }
     public bool pinch(CEvent cevent) { return _call(_cbPinch, cevent); }
 
+    // A disabled callback, or one with no function for the event, lets the event go on.
     bool _call(InputManager.InputCallbackFunc func, CEvent cevent)
     {
         if (_bEnable && func != null)
