@@ -1,23 +1,19 @@
 using System.Collections;
+using System.IO;
 using System.Xml;
 
 /// <summary>
-/// Turns XML text into the XMLNode tree the loaders read. Parse returns the document's root
-/// element. Each node keeps its tag in "_name", each attribute under "@" + its name, the child
-/// elements of one tag in an XMLNodeList under that tag, and the children in document order in
-/// "_child" as pairs of tag and index into that tag's list.
+/// Reads XML text into an XMLNode tree: "_name" holds the tag, "@attr" each attribute, a child
+/// tag's name its XMLNodeList, and "_child" the children in document order as name and index
+/// pairs. Parse returns the root element.
 /// </summary>
 public class XMLParser
 {
-	public XMLParser()
-	{
-	}
-
 	public XMLNode Parse( string content )
 	{
 		XmlDocument doc = new XmlDocument();
 		// A byte order mark left by the UTF-8 decode is not part of the document.
-		doc.LoadXml( content.TrimStart( '\uFEFF' ) );
+		doc.Load( new StringReader( content.TrimStart( '\uFEFF' ) ) );
 		return _createNode( doc.DocumentElement );
 	}
 
@@ -27,15 +23,12 @@ public class XMLParser
 		ArrayList aChild = new ArrayList();
 		node["_name"] = element.Name;
 		node["_child"] = aChild;
-
 		foreach( XmlAttribute attr in element.Attributes ) {
 			node["@" + attr.Name] = attr.Value;
 		}
-
 		foreach( XmlNode child in element.ChildNodes ) {
 			XmlElement childElement = child as XmlElement;
 			if( childElement == null ) continue;
-
 			XMLNodeList list = node[childElement.Name] as XMLNodeList;
 			if( list == null ) {
 				list = new XMLNodeList();
@@ -45,7 +38,6 @@ public class XMLParser
 			aChild.Add( list.Count );
 			list.Add( _createNode( childElement ) );
 		}
-
 		return node;
 	}
 }
