@@ -12,7 +12,8 @@ public class XMLParser
 	public XMLNode Parse( string content )
 	{
 		XmlDocument doc = new XmlDocument();
-		doc.Load( new StringReader( content ) );
+		// A byte order mark left by the UTF-8 decode is not part of the document.
+		doc.Load( new StringReader( content.TrimStart( '\uFEFF' ) ) );
 		return _createNode( doc.DocumentElement );
 	}
 
