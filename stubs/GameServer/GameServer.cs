@@ -11,9 +11,12 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading;
 
 public class GameServer
 {
@@ -60,24 +63,64 @@ public class GameServer
 		if (!string.IsNullOrEmpty(portText)) {
 			port = int.Parse(portText);
 		}
-		string baseUrl = "http://127.0.0.1:" + port + "/";
-		HttpListener listener = new HttpListener();
-		listener.Prefixes.Add(baseUrl);
-		listener.Start();
-		Console.WriteLine("GameServer: listening on " + baseUrl);
+		HttpListener listener = listen(port);
+		Console.WriteLine("GameServer: listening on " + listener.Prefixes.First());
+		new GameServer(listener.Prefixes.First()).run(listener);
+		return 0;
+	}
 
-		GameServer server = new GameServer(baseUrl);
+	/// <summary>
+	/// Opens the listener on 127.0.0.1 at the port; port 0 takes a free one.
+	/// </summary>
+	public static HttpListener listen(int port)
+	{
+		if (port == 0) {
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+		}
+		HttpListener listener = new HttpListener();
+		listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+		listener.Start();
+		return listener;
+	}
+
+	/// <summary>
+	/// A server inside the calling program: it answers on a background thread until the listener is
+	/// stopped.
+	/// </summary>
+	public static GameServer start(int port, out HttpListener listener)
+	{
+		HttpListener opened = listen(port);
+		GameServer server = new GameServer(opened.Prefixes.First());
+		Thread thread = new Thread(() => server.run(opened)) { IsBackground = true, Name = "GameServer" };
+		thread.Start();
+		listener = opened;
+		return server;
+	}
+
+	/// <summary>
+	/// Answers one request after another while the listener listens.
+	/// </summary>
+	public void run(HttpListener listener)
+	{
 		while (listener.IsListening) {
-			HttpListenerContext context = listener.GetContext();
+			HttpListenerContext context;
 			try {
-				server.serve(context);
+				context = listener.GetContext();
+			} catch (Exception) {
+				// The listener was stopped.
+				break;
+			}
+			try {
+				serve(context);
 			} catch (Exception e) {
 				Console.WriteLine("GameServer: " + e);
 				context.Response.StatusCode = 500;
 				context.Response.Close();
 			}
 		}
-		return 0;
 	}
 
 	public void serve(HttpListenerContext context)
