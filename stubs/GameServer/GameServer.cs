@@ -4,9 +4,10 @@
 //   http://127.0.0.1:<port>/guide  the "guideurl" setting: the URL list (NetTaskGetURL)
 //   http://127.0.0.1:<port>/nsc    "bridgeNativeSessionCreate": the shared key (NetTaskNativeSessionCreate)
 //   http://127.0.0.1:<port>/       "gateway": the protocol (NetSender)
-// The client's settings (Preference: config.txt, or AsMain.m_loadParameters) name these three; the
-// URL list then points the client's gateway here too. In config.txt a "//" starts a comment, so a URL
-// is written with "\/":   guideurl = "http:\/\/127.0.0.1:18080\/guide"
+// The client's settings (Preference, from AsMain.m_loadParameters, which the player fills from
+// config.txt) name these three; the URL list then points the client's gateway here too. In config.txt
+// a "//" starts a comment only at a line's start or after a blank:   guideurl = "http://127.0.0.1:18080/guide"
+// GameServer.start(port, out listener) runs it inside another program (port 0: a free one).
 using System;
 using System.Collections;
 using System.Collections.Generic;
