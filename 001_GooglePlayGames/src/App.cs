@@ -6,6 +6,6 @@ public static class App
 	// プレイスID (PlaceSpec.m_placeId)
 	public enum id
 	{
-		UNKNOWN = 0xffffff,	// 不明な場所 (PlaceSpec() の -1, -1, -1)
+		UNKNOWN = -1,	// 不明な場所 (AreaMap のスクリプト移動が渡す -1)
 	}
 }
