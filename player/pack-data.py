@@ -7,11 +7,14 @@ as the project's build put them into the app (run it after changing a data file)
   (PackFileLoader.decompressXml): deflated, then with WWWLoader.swapPow2's byte swap;
 - every sound file named in sound/SoundData.xml gets a bank under Resources/Sound/ (a short
   silent RIFF WAVE: there are no sound assets; the sound engine's stand-in plays it);
-- Resources/Png/notes/notes.png.bytes, the notice shown at boot (InitialLoadingProcess), is a
-  blank image the size of the screen, stored with the byte swap that the client undoes;
+- the images that the client loads from its embedded resources (the notice shown at boot,
+  Png/notes/notes.png, and the PNGs named by a path in the code or by the item data) are blank:
+  there is no art. Each is stored as the client reads it back (ResourceLoader.createBitmap), with
+  WWWLoader.swapPow2's byte swap; the notice is the size of the screen;
 - Resources/embeds.xml lists what is embedded (EmbedResources): the data files, the sound banks,
-  and the art (SWF and PNG) that the client's code names by a fixed path and the data names
-  (monsters, character windows). Art is not shipped: a missing symbol loads as a blank clip.
+  the blank images, and the SWF files that the client's code names by a fixed path and the data
+  names (monsters, character windows). SWF art is not shipped: a missing symbol loads as a blank
+  clip.
 """
 import os, re, struct, sys, zlib
 
@@ -80,11 +83,6 @@ def main():
 		os.makedirs(os.path.dirname(bank), exist_ok=True)
 		open(bank, "wb").write(wave)
 		embeds.append("Sound/" + name)
-	# the boot notice
-	notes = bytearray(blank_png(1024, 576))
-	swap_pow2(notes)
-	os.makedirs(os.path.join(RES, "Png", "notes"), exist_ok=True)
-	open(os.path.join(RES, "Png", "notes", "notes.png.bytes"), "wb").write(bytes(notes))
 	# art named by the code and the data
 	art = set()
 	for base, _, files in os.walk(SRC):
@@ -97,12 +95,24 @@ def main():
 	art.update("Monster/" + s for s in re.findall(r'\bswf="([^"]+\.swf)"', monsters))
 	chara = open(os.path.join(params, "CharaWndId.xml"), encoding="utf-8").read()
 	art.update("Event/Chr/" + s for s in re.findall(r'name="([^"]+\.swf)"', chara))
+	for f in sorted(os.listdir(os.path.join(RES, "bin", "item"))):
+		if f.endswith(".xml"):
+			items = open(os.path.join(RES, "bin", "item", f), encoding="utf-8").read()
+			# ProfileItemDataManager: "item/Icon/" + icon + "s.png"
+			art.update("item/Icon/%ss.png" % s for s in re.findall(r'\bicon="([^"]+)"', items))
+	blank = blank_png(16, 16)
 	for name in sorted(art):
 		if name.startswith(("Swf/", "Png/")):
-			continue
+			name = name[4:]
 		if name.endswith(".swf"):
 			embeds.append(embed_swf_name("Swf/" + name))
-		else:
+		elif "/" in name:
+			# a whole path, not a piece of a name put together at run time
+			image = bytearray(blank_png(1024, 576) if name == "notes/notes.png" else blank)
+			swap_pow2(image)
+			path = os.path.join(RES, "Png", name + ".bytes")
+			os.makedirs(os.path.dirname(path), exist_ok=True)
+			open(path, "wb").write(bytes(image))
 			embeds.append("Png/" + name)
 	lines = ["<embeds>"] + ['\t<e n="%s"/>' % e.upper() for e in embeds] + ["</embeds>"]
 	open(os.path.join(RES, "embeds.xml"), "w", encoding="utf-8").write("\n".join(lines) + "\n")
