@@ -70,9 +70,8 @@ public class Player
 	}
 
 	/// <summary>
-	/// The settings file, in the form Preference's reader takes: one "key = value" a line, "//"
-	/// starts a comment; a quoted value is text, true and false are flags, digits a number, the
-	/// rest text.
+	/// The settings file: one "key = value" a line, "//" starts a comment, a value may be quoted.
+	/// Values are kept as text, as launch parameters are.
 	/// </summary>
 	public static Hashtable readConfig(string text)
 	{
@@ -87,16 +86,10 @@ public class Player
 			if (eq <= 0) continue;
 			string key = line.Substring(0, eq).Trim();
 			string value = line.Substring(eq + 1).Trim();
-			int number;
 			if (value.Length >= 2 && (value[0] == '"' || value[0] == '\'') && value[value.Length - 1] == value[0]) {
-				config[key] = value.Substring(1, value.Length - 2);
-			} else if (value == "true" || value == "false") {
-				config[key] = value == "true";
-			} else if (int.TryParse(value, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out number)) {
-				config[key] = number;
-			} else {
-				config[key] = value;
+				value = value.Substring(1, value.Length - 2);
 			}
+			config[key] = value;
 		}
 		return config;
 	}
