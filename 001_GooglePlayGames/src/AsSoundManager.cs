@@ -373,7 +373,9 @@ public class AsSoundManager
 
         // 他アプリのオーディオ再生状態取得
         bool bOtherPlaying = SmartDeviceUtility.isOtherAudioPlaying();
-        _bBGMMute = bOtherPlaying;
+        // Despite the name, _bBGMMute is true while no other app is playing audio, so each frame
+        // overwrites whatever the m_BGMMute setter stored.
+        _bBGMMute = !bOtherPlaying;
 
         // 無音タイミングなら、音量をフェードで下げていく。
         if (_bBGMMute == true && _bgmMuteCount < 30) {
