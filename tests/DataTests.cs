@@ -99,7 +99,10 @@ public class DataTests
 			new Hashtable { { "idx", 1 }, { "presentCategory", 0 }, { "itemCategory", 5 }, { "itemId", 3 }, { "itemNum", 2 }, { "receiveExpireTime", -1 } },
 			new Hashtable { { "idx", 2 }, { "presentCategory", 1 }, { "itemNum", 500 }, { "receiveExpireTime", -1 } },
 			new Hashtable { { "idx", 3 }, { "presentCategory", 1 }, { "itemNum", 250 }, { "receiveExpireTime", -1 } },
+			new Hashtable { { "idx", 4 }, { "presentCategory", 1 }, { "itemNum", 9 }, { "receiveExpireTime", 1000 } },
 		});
+		// A mail past its receive deadline is dropped.
+		Assert.Null(box.getMailFromID(4));
 
 		MailInfo item = box.getMailFromID(1);
 		Assert.Equal(5, item.m_item.item.m_category);
