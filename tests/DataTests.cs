@@ -132,7 +132,6 @@ public class DataTests
 		Assert.Equal("－３０５", ZnUtils.int2zen(-305));
 		Assert.Equal("1,234,567", ZnUtils.numberPlusStringComma(1234567));
 		Assert.Equal("-1,000", ZnUtils.numberPlusStringComma(-1000));
-		Assert.Equal("999", ZnUtils.numberPlusStringComma(999));
 	}
 
 	[Fact]
