@@ -107,6 +107,16 @@ public class ScriptInputTests
 	public void MouseClickGoesByTypeThenPriorityAndStopsAtTheTaker()
 	{
 		new MainDriver();
+		try {
+			clickOrder();
+		} finally {
+			// The driver made here has no timers: later tests must not find it.
+			MainDriver.instance = null;
+		}
+	}
+
+	static void clickOrder()
+	{
 		InputManager input = InputManager.getInstance();
 		input.initialize(null);
 		object low = new object(), high = new object(), dialog = new object(), taker = new object();
