@@ -50,9 +50,6 @@ public class Player
 		return 0;
 	}
 
-	public string m_scene { get { return _scene; } }
-	public bool m_bQuit { get { return _quit; } }
-
 	//==============================================================
 	// scenes
 	//==============================================================
