@@ -262,7 +262,13 @@ public class Player
 		DisplayObject found = null;
 		if (!_waitFor(() => (found = find(target)) != null)) throw new ArgumentException("nothing visible at " + target);
 		pumpkin.geom.Rectangle r = found.getBounds(null);
-		tapAt(r.x + r.width / 2, r.y + r.height / 2);
+		// A touch on that object: its art is blank, so the renderer's hit test answers for it there.
+		DisplayObject.tapTarget = found;
+		try {
+			tapAt(r.x + r.width / 2, r.y + r.height / 2);
+		} finally {
+			DisplayObject.tapTarget = null;
+		}
 	}
 
 	/// <summary>A touch at a stage point: the mouse goes down there for one frame and up the next.</summary>

@@ -4,6 +4,7 @@
 //   http://127.0.0.1:<port>/guide  the "guideurl" setting: the URL list (NetTaskGetURL)
 //   http://127.0.0.1:<port>/nsc    "bridgeNativeSessionCreate": the shared key (NetTaskNativeSessionCreate)
 //   http://127.0.0.1:<port>/       "gateway": the protocol (NetSender)
+//   http://127.0.0.1:<port>/agree  the terms of use page ("agree" in the URL list), a plain HTML page
 // The client's settings (Preference, from AsMain.m_loadParameters, which the player fills from
 // config.txt) name these three; the URL list then points the client's gateway here too. In config.txt
 // a "//" starts a comment only at a line's start or after a blank:   guideurl = "http://127.0.0.1:18080/guide"
@@ -139,6 +140,14 @@ public class GameServer
 			answer = answerSessionCreate(body);
 		} else if (path == "/") {
 			answer = answerProtocol(body);
+		} else if (path.EndsWith("/agree")) {
+			// The terms of use page ("agree" in the URL list), shown in the title's web view.
+			answer = Encoding.UTF8.GetBytes(AGREE_PAGE);
+			context.Response.ContentType = "text/html; charset=utf-8";
+			context.Response.ContentLength64 = answer.Length;
+			context.Response.OutputStream.Write(answer, 0, answer.Length);
+			context.Response.Close();
+			return;
 		} else {
 			// Nothing else (resource bundles, web pages) is served here.
 			Console.WriteLine("GameServer: not found " + path);
@@ -151,6 +160,10 @@ public class GameServer
 		context.Response.OutputStream.Write(answer, 0, answer.Length);
 		context.Response.Close();
 	}
+
+	// The terms of use: a plain page, as the stand-in's own.
+	public const string AGREE_PAGE = "<!DOCTYPE html>\n<html><head><meta charset=\"utf-8\"><title>Terms of use</title></head>\n"
+		+ "<body><h1>Terms of use</h1><p>These terms are served by the game server stand-in for local runs.</p></body></html>\n";
 
 	/// <summary>
 	/// NetSender's request: session id, packet key and the crypted protocol data.

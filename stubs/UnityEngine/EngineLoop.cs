@@ -88,16 +88,24 @@ namespace UnityEngine
 
 			RunPendingDestroys();
 			foreach (MonoBehaviour b in s_behaviours.ToArray()) if (Runnable(b)) EnsureAwake(b);
-			foreach (MonoBehaviour b in s_behaviours.ToArray())
+			// A behaviour added by another's Start is started in the same pass; one added later in the
+			// frame (by an Update) waits for the next frame's Start pass: no Update comes before Start.
+			for (bool startedAny = true; startedAny; )
 			{
-				if (!Runnable(b) || !b.enabled) continue;
-				State s = s_states[b];
-				if (!s.Started) { s.Started = true; CallStart(b); }
+				startedAny = false;
+				foreach (MonoBehaviour b in s_behaviours.ToArray())
+				{
+					if (!Runnable(b) || !b.enabled) continue;
+					State s;
+					if (!s_states.TryGetValue(b, out s) || s.Started) continue;
+					EnsureAwake(b);
+					s.Started = true; startedAny = true; CallStart(b);
+				}
 			}
 			foreach (MonoBehaviour b in s_behaviours.ToArray())
-				if (Runnable(b) && b.enabled && s_states[b].Update != null) Call(b, s_states[b].Update);
+				if (Runnable(b) && b.enabled && s_states[b].Started && s_states[b].Update != null) Call(b, s_states[b].Update);
 			foreach (MonoBehaviour b in s_behaviours.ToArray())
-				if (Runnable(b) && b.enabled && s_states[b].LateUpdate != null) Call(b, s_states[b].LateUpdate);
+				if (Runnable(b) && b.enabled && s_states[b].Started && s_states[b].LateUpdate != null) Call(b, s_states[b].LateUpdate);
 			RenderCameras();
 			foreach (MonoBehaviour b in s_behaviours.ToArray())
 				if (Runnable(b) && b.enabled && s_states[b].OnGUI != null) Call(b, s_states[b].OnGUI);

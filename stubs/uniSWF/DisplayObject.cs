@@ -126,8 +126,28 @@ namespace pumpkin.display
 		// null when it has none. A zero-width rectangle still counts (it gives a height).
 		internal virtual Rectangle _localBounds()
 		{
-			if (_blank) return new Rectangle(-BLANK_HALF_SIZE, -BLANK_HALF_SIZE, BLANK_HALF_SIZE * 2, BLANK_HALF_SIZE * 2);
+			if (_blank && !_besideTapTarget()) return new Rectangle(-BLANK_HALF_SIZE, -BLANK_HALF_SIZE, BLANK_HALF_SIZE * 2, BLANK_HALF_SIZE * 2);
 			return null;
+		}
+
+		// The display object that the host's touch is meant for: set around a touch on a named object,
+		// null otherwise. Art is missing, so blank objects overlap at their parents' origins; while a
+		// target is set, a blank object that is neither the target, its ancestor nor its descendant
+		// has no bounds and takes no hits, and the renderer's hit test answers for the target there.
+		public static DisplayObject tapTarget;
+
+		internal bool _besideTapTarget()
+		{
+			if (tapTarget == null) return false;
+			for (DisplayObject o = tapTarget; o != null; o = o._parent)
+			{
+				if (o == this) return false;
+			}
+			for (DisplayObject o = _parent; o != null; o = o._parent)
+			{
+				if (o == tapTarget) return false;
+			}
+			return true;
 		}
 
 		internal static Rectangle _merge(Rectangle a, Rectangle b)

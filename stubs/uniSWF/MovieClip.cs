@@ -26,9 +26,24 @@ namespace pumpkin.swf
 {
 	// A sprite with a timeline. Frames are numbered from 1. A clip whose art is missing (blank)
 	// gains one frame for every label it is asked about, and keeps it; a blank clip that plays
-	// stops at the end of the labelled part it plays, having no art to loop.
+	// stops at the end of the labelled part it plays, having no art to loop, or, where the part is
+	// one that BLANK_FOLLOWING_LABEL names, moves on to the label that follows it and stops there.
+	// A blank clip made from a symbol opens on BLANK_FIRST_LABEL.
 	public class MovieClipPlayer : Sprite
 	{
+		// The order of labels in the timelines of the missing art, as the project's clip classes
+		// name it: a symbol's timeline opens on BLANK_FIRST_LABEL, where it holds, and the part that
+		// a label starts is followed by the label given here, where the art holds again.
+		// GameStartMain finds its new title clip on "stop", plays "in" and waits for "stay", plays
+		// "out" and waits for "end"; InStayOutClip plays "in" and waits for "stay", plays "out" and
+		// waits for "end".
+		public const string BLANK_FIRST_LABEL = "stop";
+		public static readonly Dictionary<string, string> BLANK_FOLLOWING_LABEL = new Dictionary<string, string>
+		{
+			{ "in", "stay" },
+			{ "out", "end" },
+		};
+
 		protected int _totalFrames = 1;
 		protected int _currentFrame = 1;
 		protected bool _playing;
@@ -217,6 +232,9 @@ namespace pumpkin.swf
 				if (next > _totalFrames || labelStarts)
 				{
 					_playing = false;
+					string following;
+					string label = currentLabel;
+					if (label != null && BLANK_FOLLOWING_LABEL.TryGetValue(label, out following)) _setFrame(getFrameLabel(following));
 					return;
 				}
 			}
@@ -246,9 +264,11 @@ namespace pumpkin.display
 			_loadBlank(swf + ":" + symbolName);
 		}
 
+		// A blank clip made from a symbol stands on its timeline's first label.
 		internal void _loadBlank(string symbolName)
 		{
 			_blank = true;
+			if (_labels.Count == 0) _labels.Add(new FrameLabel(BLANK_FIRST_LABEL, 1));
 			swfUri = new SwfURI(symbolName);
 			movieClipInfo = new MovieClipInfo(swfUri);
 			if (swfUri.swf != null) _loadedSwfs.Add(swfUri.swf);
