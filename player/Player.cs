@@ -59,10 +59,17 @@ public class Player
 	{
 		string configPath = Path.Combine(Application.dataPath, CONFIG_FILE);
 		if (File.Exists(configPath)) {
-			_setStatic("AsMain", "m_loadParameters", readConfig(File.ReadAllText(configPath, Encoding.UTF8)));
-		} else {
-			_log("no " + configPath + ": the client keeps its default settings");
+			boot(readConfig(File.ReadAllText(configPath, Encoding.UTF8)));
+			return;
 		}
+		_log("no " + configPath + ": the client keeps its default settings");
+		_loadScene(BOOT_SCENE);
+	}
+
+	/// <summary>Hands the given settings to the client as its launch parameters, then loads the boot scene.</summary>
+	public void boot(Hashtable launchParameters)
+	{
+		_setStatic("AsMain", "m_loadParameters", launchParameters);
 		_loadScene(BOOT_SCENE);
 	}
 

@@ -1,8 +1,9 @@
 // Stands in for WebViewObject, the web view component of a Unity web view plugin: a native
 // browser view laid over the game screen. There is no browser here: a load fetches the page
-// (http, https or file) in the background and keeps its text, and on the frame after it ends the
-// component calls back with 0 for a loaded page, 1 when the server or file answered with an
-// error, or 2 when the server could not be reached. Scripts it is asked to run are kept, not run.
+// (http, https or file) in the background and keeps its text; the component's next Update waits
+// for it to end, so a frame loop sees the same order on every run, and calls back with 0 for a
+// loaded page, 1 when the server or file answered with an error, or 2 when the server could not
+// be reached. Scripts it is asked to run are kept, not run.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -106,9 +107,10 @@ public class WebViewObject : MonoBehaviour
 
 	void Update()
 	{
-		if (_loading == null || !_loading.IsCompleted) {
+		if (_loading == null) {
 			return;
 		}
+		_loading.Wait();
 		KeyValuePair<int, string> result = _loading.Result;
 		_loading = null;
 		_lastResult = result.Key;
