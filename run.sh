@@ -4,7 +4,8 @@
 # Each run starts as a new player (a fresh folder for the client's saved files).
 set -euo pipefail
 cd "$(dirname "$0")"
-port=18080	# as in 001_GooglePlayGames/config.txt
+export GAMESERVER_PORT="${GAMESERVER_PORT:-18080}"	# 18080 as in 001_GooglePlayGames/config.txt
+port=$GAMESERVER_PORT
 dotnet build stubs/GameServer/GameServer.csproj -v:q -nologo -clp:NoSummary >&2
 dotnet build player/Player.csproj -v:q -nologo -clp:NoSummary >&2
 export GAME_PERSISTENT_PATH="$(mktemp -d)" GAME_CACHE_PATH="$(mktemp -d)"

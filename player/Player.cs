@@ -59,7 +59,15 @@ public class Player
 	{
 		string configPath = Path.Combine(Application.dataPath, CONFIG_FILE);
 		if (File.Exists(configPath)) {
-			boot(readConfig(File.ReadAllText(configPath, Encoding.UTF8)));
+			Hashtable config = readConfig(File.ReadAllText(configPath, Encoding.UTF8));
+			// GAMESERVER_PORT (run.sh) moves the stand-in's addresses to the port it listens on.
+			string port = Environment.GetEnvironmentVariable("GAMESERVER_PORT");
+			if (!string.IsNullOrEmpty(port)) {
+				foreach (object key in new ArrayList(config.Keys)) {
+					config[key] = System.Text.RegularExpressions.Regex.Replace((string)config[key], "^(http://127\\.0\\.0\\.1:)[0-9]+/", "${1}" + port + "/");
+				}
+			}
+			boot(config);
 			return;
 		}
 		_log("no " + configPath + ": the client keeps its default settings");

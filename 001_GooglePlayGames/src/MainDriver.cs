@@ -94,12 +94,12 @@ public class MainDriver : MonoBehaviour
 	public void AddDelayExec(DelayExecDelegate d) { mDelayExecList.Add(d); }
 	/// <summary>
 	/// Runs every queued job once per frame; jobs returning true are dropped. Removal waits until
-	/// after the loop so the list is not changed while it is being walked.
+	/// after the loop, and the loop walks a copy, as a job may queue another.
 	/// </summary>
 	private void _ExecDelayExec()
 	{
 		List<DelayExecDelegate> deleteTargets = null;
-		mDelayExecList.ForEach(d =>
+		new List<DelayExecDelegate>(mDelayExecList).ForEach(d =>
 		{
 			if (d())
 			{

@@ -1,0 +1,120 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Net;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using pumpkin.display;
+using UnityEngine;
+using Xunit;
+
+
+/// <summary>
+/// A run of the start in-process, as run.sh runs it: the game server stand-in on a free port, fresh
+/// folders for the client's saved files (or the given ones), the settings file pointed at the server,
+/// and the player's commands. Dispose puts the statics back.
+/// </summary>
+public class PlayerRun : IDisposable
+{
+	public static readonly string[] NEW_PLAYER = { "wait 150", "tap playBtn", "wait 150", "tap yesBtn", "text Rowan", "wait 30", "tap btn1" };
+
+	public readonly GameServer m_server;
+	public readonly Player m_player;
+	public readonly StringWriter m_log = new StringWriter();
+	public readonly StringWriter m_output = new StringWriter();
+	public readonly string m_saves;
+	private readonly HttpListener _listener;
+	private readonly bool _ownSaves;
+	private readonly Hashtable _keptParameters = AsMain.m_loadParameters;
+	private readonly object[] _keptFolders = { _static(typeof(Application), FOLDERS[0]), _static(typeof(Application), FOLDERS[1]) };
+	private readonly object _keptPrefs = _static(typeof(PlayerPrefs), "s_values");
+	private readonly TextWriter _keptError = Console.Error;
+	private static readonly string[] FOLDERS = { "s_persistentDataPath", "s_temporaryCachePath" };
+
+	/// <summary>Boots the client against a server of its own; saves: a folder for the saved files, or null for fresh ones.</summary>
+	public PlayerRun(GameServer server = null, HttpListener listener = null, string saves = null)
+	{
+		m_server = server ?? GameServer.start(0, out _listener);
+		if (server != null) _listener = listener;
+		_ownSaves = saves == null;
+		m_saves = saves ?? Path.Combine(Path.GetTempPath(), "player-test-" + Guid.NewGuid().ToString("N"));
+		for (int i = 0; i < FOLDERS.Length; i++) {
+			string folder = Path.Combine(m_saves, FOLDERS[i]);
+			Directory.CreateDirectory(folder);
+			_setStatic(typeof(Application), FOLDERS[i], folder.Replace('\\', '/'));
+		}
+		_setStatic(typeof(PlayerPrefs), "s_values", null);
+		Console.SetError(m_log);
+		Hashtable settings = Player.readConfig(File.ReadAllText(Path.Combine(Application.dataPath, Player.CONFIG_FILE)));
+		foreach (object key in new ArrayList(settings.Keys)) {
+			settings[key] = Regex.Replace((string)settings[key], "^http://127\\.0\\.0\\.1:[0-9]+/", m_server.m_baseUrl);
+		}
+		m_player = new Player(m_output);
+		m_player.boot(settings);
+	}
+
+	/// <summary>A new player through the title and name input to the home screen, its push-notice window closed.</summary>
+	public static PlayerRun home()
+	{
+		PlayerRun run = new PlayerRun();
+		run.commands(NEW_PLAYER);
+		run.until(() => find<HomeMenuProcess>() != null, 900);
+		run.commands("tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 30");
+		return run;
+	}
+
+	public void commands(params string[] lines)
+	{
+		foreach (string line in lines) m_player.command(line);
+	}
+
+	/// <summary>Runs frames until the test holds (at most the given count); the test's answer.</summary>
+	public bool until(Func<bool> test, int frames = Player.MAX_WAIT_FRAMES)
+	{
+		for (int i = 0; i < frames && !test(); i++) m_player.step();
+		return test();
+	}
+
+	public string tree() { return m_player.tree(); }
+
+	/// <summary>The client's log holds no exception.</summary>
+	public void assertNoException() { Assert.DoesNotContain("[Exception]", m_log.ToString()); }
+
+	public static T find<T>() where T : DisplayObject { return find<T>(Player.stage); }
+
+	public static T find<T>(DisplayObject o) where T : DisplayObject
+	{
+		if (o == null) return null;
+		if (o is T) return (T)o;
+		DisplayObjectContainer c = o as DisplayObjectContainer;
+		if (c == null) return null;
+		for (int i = 0; i < c.numChildren; i++) {
+			T found = find<T>(c.getChildAt(i));
+			if (found != null) return found;
+		}
+		return null;
+	}
+
+	public void Dispose()
+	{
+		EngineLoop.UnloadScene();
+		Console.SetError(_keptError);
+		for (int i = 0; i < FOLDERS.Length; i++) _setStatic(typeof(Application), FOLDERS[i], _keptFolders[i]);
+		_setStatic(typeof(PlayerPrefs), "s_values", _keptPrefs);
+		AsMain.m_loadParameters = _keptParameters;
+		if (_listener != null) _listener.Stop();
+		if (_ownSaves) {
+			try { Directory.Delete(m_saves, true); } catch (IOException) { }
+		}
+	}
+
+	static object _static(Type type, string field)
+	{
+		return type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+	}
+
+	static void _setStatic(Type type, string field, object value)
+	{
+		type.GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
+	}
+}
