@@ -59,7 +59,7 @@ public class PlayerRun : IDisposable
 		PlayerRun run = new PlayerRun();
 		run.commands(NEW_PLAYER);
 		run.until(() => find<HomeMenuProcess>() != null, 900);
-		run.commands("tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 30");
+		run.commands("tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
 		return run;
 	}
 

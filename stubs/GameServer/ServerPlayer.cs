@@ -86,7 +86,7 @@ public class ServerItem
 	}
 }
 
-public class ServerPlayer
+public partial class ServerPlayer
 {
 	public const int MONSTER_LEVEL_MAX = 50;
 	public const int NAME_LENGTH_MAX = 8;

@@ -13,7 +13,7 @@ public class ServerSession
 	public ServerPlayer m_player;
 }
 
-public class ServerProtocol
+public partial class ServerProtocol
 {
 	private GameServer _server;
 
@@ -312,6 +312,40 @@ public class ServerProtocol
 		case ConstDefine.P_DEVICE_REGISTRATION:
 			player.m_deviceToken = req["token"] as string;
 			break;
+
+		// home
+
+		// area map
+
+		// battle
+
+		// formation
+
+		// parade events
+
+		// facilities
+
+		// farm
+
+		// book
+
+		// reinforce
+
+		// expedition
+
+		// shop
+
+		// other menu
+
+		// mailbox
+
+		// team
+
+		// story events
+
+		// title
+
+		// returning player
 		}
 		return res;
 	}
