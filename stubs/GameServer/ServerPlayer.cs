@@ -263,6 +263,8 @@ public partial class ServerPlayer
 		res["aMonsterList"] = monsterList();
 		res["totalMonster"] = m_aMonster.Count;
 		res["miniMap"] = new Hashtable { { "aRoad", new ArrayList() } };
-		res["aGameSetting"] = new ArrayList();
+		// The menus this game offers (ProfileUser.getGameSetting): invitation, gift codes, licences, credits, help.
+		res["aGameSetting"] = new ArrayList { true, true, true, true, true };
+		res["aEventBanner"] = new ArrayList();
 	}
 }

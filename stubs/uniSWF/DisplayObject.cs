@@ -126,15 +126,27 @@ namespace pumpkin.display
 		// null when it has none. A zero-width rectangle still counts (it gives a height).
 		internal virtual Rectangle _localBounds()
 		{
-			if (_blank && !_besideTapTarget()) return new Rectangle(-BLANK_HALF_SIZE, -BLANK_HALF_SIZE, BLANK_HALF_SIZE * 2, BLANK_HALF_SIZE * 2);
-			return null;
+			if (!_blank) return null;
+			Rectangle square = new Rectangle(-BLANK_HALF_SIZE, -BLANK_HALF_SIZE, BLANK_HALF_SIZE * 2, BLANK_HALF_SIZE * 2);
+			if (_clipsTapTarget()) return _merge(square, tapTarget.getBounds(this));
+			return _besideTapTarget() ? null : square;
 		}
 
 		// The display object that the host's touch is meant for: set around a touch on a named object,
 		// null otherwise. Art is missing, so blank objects overlap at their parents' origins; while a
 		// target is set, a blank object that is neither the target, its ancestor nor its descendant
 		// has no bounds and takes no hits, and the renderer's hit test answers for the target there.
+		// A blank mask that clips the target or an ancestor (a list's area) spans the target too.
 		public static DisplayObject tapTarget;
+
+		internal bool _clipsTapTarget()
+		{
+			for (DisplayObject o = tapTarget; o != null; o = o._parent)
+			{
+				if (o.mask == this) return true;
+			}
+			return false;
+		}
 
 		internal bool _besideTapTarget()
 		{
