@@ -141,9 +141,26 @@ public class Player
 			_setField(driver, "mTimerEvent", timers);
 			main.AddComponent<InteractiveMovieClipBehaviour>();
 			main.AddComponent<SeadBridge>();
+			// The 3D map layer: "MapRoot" holds "MapObject", whose MapDriver loads the map prefabs under
+			// it and scrolls the map's shaders by its curves (serialized with the scene: one loop a
+			// second), and "MapCamera", the camera that looks at the map.
+			GameObject mapRoot = _inactive("MapRoot", null);
+			GameObject mapObject = _inactive("MapObject", mapRoot);
+			Component mapDriver = _add(mapObject, "MapDriver");
+			foreach (FieldInfo curve in mapDriver.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)) {
+				if (curve.FieldType != typeof(AnimationCurve)) continue;
+				AnimationCurve loop = new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f));
+				loop.preWrapMode = loop.postWrapMode = WrapMode.Loop;
+				curve.SetValue(mapDriver, loop);
+			}
+			GameObject mapCamera = _inactive("MapCamera", mapRoot);
+			mapCamera.AddComponent<Camera>();
 			cam.SetActive(true);
 			urlLoader.SetActive(true);
 			adjust.SetActive(true);
+			mapCamera.SetActive(true);
+			mapObject.SetActive(true);
+			mapRoot.SetActive(true);
 			break;
 
 		default:

@@ -24,6 +24,10 @@ RES = os.path.join(DATA, "Resources")
 SRC = os.path.join(DATA, "src")
 
 
+# Art that the game server's content names (areas' camp images, camp icons): not in the client's data.
+SERVER_ART = ["map/AreaMap/areaMapCamp.swf", "map/AreaMap/icon/town01.swf", "map/AreaMap/icon/camp01.swf"]
+
+
 def swap_pow2(buf):
 	"""WWWLoader.swapPow2: swaps the bytes at 2^k and 2^(k+1) for k = 1, 3, 5, ..."""
 	step = 1
@@ -100,6 +104,16 @@ def main():
 			items = open(os.path.join(RES, "bin", "item", f), encoding="utf-8").read()
 			# ProfileItemDataManager: "item/Icon/" + icon + "s.png"
 			art.update("item/Icon/%ss.png" % s for s in re.findall(r'\bicon="([^"]+)"', items))
+	# the carriage's parts (CarriageBase: "Carriage/" + the part's swf)
+	carts = open(os.path.join(RES, "bin", "item", "item_cart.xml"), encoding="utf-8").read()
+	art.update("Carriage/" + s for s in re.findall(r'\bswf="([^"]+\.swf)"', carts))
+	# each area of the world list: its 3D map prefab and its mini map (AreaMap._stepLoading)
+	worlds = open(os.path.join(RES, "bin", "map", "world_list.xml"), encoding="utf-8").read()
+	for name in re.findall(r'\bname="([^"]+)"', worlds):
+		embeds.append("Map/%s.prefab" % name)
+		art.add("map/miniAreaMap/%s.swf" % name)
+	# the art that the server's area content names (stubs/GameServer/ServerAreaMap.cs)
+	art.update(SERVER_ART)
 	blank = blank_png(16, 16)
 	for name in sorted(art):
 		if name.startswith(("Swf/", "Png/")):

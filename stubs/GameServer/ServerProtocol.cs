@@ -194,25 +194,11 @@ public partial class ServerProtocol
 			break;
 
 		case ConstDefine.P_AREA_MAP:
-			res["userData"] = player.userData(now);
-			res["aWingMove"] = new ArrayList();
-			res["miniMap"] = new Hashtable { { "aRoad", new ArrayList() } };
-			res["aRecovery"] = new ArrayList();
-			res["aMonsterList"] = player.monsterList();
-			res["bNewMail"] = false;
+			_answerAreaMap(player, res, now);
 			break;
 
 		case ConstDefine.P_WING_MOVE:
-			// A destination of -1 stays where the carriage is.
-			if (AScomp.toInt(req["toWorld"]) >= 0) {
-				player.m_worldId = AScomp.toInt(req["toWorld"]);
-				player.m_areaId = AScomp.toInt(req["toArea"]);
-				player.m_baseId = AScomp.toInt(req["toBp"]);
-			}
-			res["userData"] = player.userData(now);
-			res["aMonsterList"] = player.monsterList();
-			res["aWingMove"] = new ArrayList();
-			res["miniMap"] = new Hashtable { { "aRoad", new ArrayList() } };
+			_answerWingMove(player, req, res, now);
 			break;
 
 		case ConstDefine.P_CHURCH_REVIVAL:
@@ -316,6 +302,14 @@ public partial class ServerProtocol
 		// home
 
 		// area map
+		case ConstDefine.P_BOSS_BATTLE_CHECK:
+			_answerBossCheck(player, req, res);
+			break;
+
+		case ConstDefine.P_EQUEST_CLEAR_CHECK:
+			// No quest has been taken that the map could clear.
+			res["aQuestInfo"] = new ArrayList();
+			break;
 
 		// battle
 

@@ -249,6 +249,7 @@ namespace UnityEngine
 		internal GameObject CloneTree(Transform parent)
 		{
 			GameObject copy = new GameObject(name + (parent == null ? "(Clone)" : ""));
+			copy.transform.m_blank = m_transform.m_blank;
 			copy.tag = tag; copy.layer = layer; copy.m_activeSelf = m_activeSelf;
 			copy.transform.localPosition = m_transform.localPosition;
 			copy.transform.localRotation = m_transform.localRotation;

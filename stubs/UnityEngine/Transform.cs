@@ -10,6 +10,8 @@ namespace UnityEngine
 	public class Transform : Component
 	{
 		internal readonly List<Transform> m_children = new List<Transform>();
+		/// <summary>A blank object (of a prefab whose art is missing): a child looked up by name is a blank object that it keeps.</summary>
+		internal bool m_blank;
 		private Transform m_parent;
 		private Vector3 m_localPosition = Vector3.zero;
 		private Quaternion m_localRotation = Quaternion.identity;
@@ -50,6 +52,12 @@ namespace UnityEngine
 				if (part.Length == 0) continue;
 				Transform next = null;
 				foreach (Transform c in t.m_children) if (c.gameObject.name == part) { next = c; break; }
+				if (next == null && t.m_blank)
+				{
+					next = new GameObject(part).transform;
+					next.m_blank = true;
+					next.SetParent(t, false);
+				}
 				if (next == null) return null;
 				t = next;
 			}

@@ -334,11 +334,29 @@ namespace UnityEngine
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			string file = FindFile(path);
-			if (file == null) return null;
+			if (file == null) return (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject)) ? BlankPrefab(path) : null;
 			Object o = LoadFile(file, systemTypeInstance == typeof(Object) ? null : systemTypeInstance);
 			return o != null && systemTypeInstance.IsInstanceOfType(o) ? o : null;
 		}
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+
+		private static readonly Dictionary<string, GameObject> s_blankPrefabs = new Dictionary<string, GameObject>();
+		/// <summary>
+		/// A prefab whose art is missing: a blank GameObject, the same one for each load of the path, whose
+		/// named children are blank objects that it keeps (Transform.Find).
+		/// </summary>
+		private static GameObject BlankPrefab(string path)
+		{
+			GameObject prefab;
+			if (!s_blankPrefabs.TryGetValue(path, out prefab) || !Object.IsAlive(prefab))
+			{
+				prefab = new GameObject(Path.GetFileName(path));
+				prefab.transform.m_blank = true;
+				Object.DontDestroyOnLoad(prefab);
+				s_blankPrefabs[path] = prefab;
+			}
+			return prefab;
+		}
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(null); }
 	}
 }

@@ -13,7 +13,8 @@ namespace pumpkin.display
 		// Half the side of the box that a blank (art-less) object answers hit tests and bounds with.
 		public const float BLANK_HALF_SIZE = 16f;
 
-		public string name = string.Empty;
+		// An object that nothing named has no name (null), as in uniSWF: ButtonBase keeps only named children.
+		public string name;
 		internal DisplayObjectContainer _parent;
 		internal bool _blank;
 		internal bool _removing;
