@@ -8,7 +8,8 @@ as the project's build put them into the app (run it after changing a data file)
 - every sound file named in sound/SoundData.xml gets a bank under Resources/Sound/ (a short
   silent RIFF WAVE: there are no sound assets; the sound engine's stand-in plays it);
 - the images that the client loads from its embedded resources (the notice shown at boot,
-  Png/notes/notes.png, and the PNGs named by a path in the code or by the item data) are blank:
+  Png/notes/notes.png, the PNGs named by a path in the code or by the item data, and the character
+  icons of parameter/IconList.xml under bin/UserSymbol/symbol_L/) are blank:
   there is no art. Each is stored as the client reads it back (ResourceLoader.createBitmap), with
   WWWLoader.swapPow2's byte swap; the notice is the size of the screen;
 - Resources/embeds.xml lists what is embedded (EmbedResources): the data files, the sound banks,
@@ -100,6 +101,9 @@ def main():
 			items = open(os.path.join(RES, "bin", "item", f), encoding="utf-8").read()
 			# ProfileItemDataManager: "item/Icon/" + icon + "s.png"
 			art.update("item/Icon/%ss.png" % s for s in re.findall(r'\bicon="([^"]+)"', items))
+	# character icons (CharacterIconTable.m_characterBigIconPath + the icon's fileName): "bin/" paths
+	icons = open(os.path.join(params, "IconList.xml"), encoding="utf-8").read()
+	art.update("bin/UserSymbol/symbol_L/" + s for s in re.findall(r'\bfileName="([^"]+)"', icons))
 	blank = blank_png(16, 16)
 	for name in sorted(art):
 		if name.startswith(("Swf/", "Png/")):
@@ -110,10 +114,11 @@ def main():
 			# a whole path, not a piece of a name put together at run time
 			image = bytearray(blank_png(1024, 576) if name == "notes/notes.png" else blank)
 			swap_pow2(image)
-			path = os.path.join(RES, "Png", name + ".bytes")
+			folder = "" if name.startswith("bin/") else "Png/"
+			path = os.path.join(RES, folder + name + ".bytes")
 			os.makedirs(os.path.dirname(path), exist_ok=True)
 			open(path, "wb").write(bytes(image))
-			embeds.append("Png/" + name)
+			embeds.append(folder + name)
 	lines = ["<embeds>"] + ['\t<e n="%s"/>' % e.upper() for e in embeds] + ["</embeds>"]
 	open(os.path.join(RES, "embeds.xml"), "w", encoding="utf-8").write("\n".join(lines) + "\n")
 	print("%d embedded resources" % len(embeds))

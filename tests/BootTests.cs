@@ -7,17 +7,19 @@ public class BootTests
 	[Fact]
 	public void NewPlayerBootsThroughTheTitleAndNameInputToTheHomeScreen()
 	{
-		using (PlayerRun run = new PlayerRun()) {
-			// As the start's script for a new player (player/new-player.txt): the title's intro, the
-			// terms of use, the name, the decide button; then frames until the home screen is up.
-			run.commands(PlayerRun.NEW_PLAYER);
-			run.until(() => PlayerRun.find<HomeMenuProcess>() != null, 900);
-			run.commands("tree");
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = new PlayerRun()) {
+				// As the start's script for a new player (player/new-player.txt): the title's intro, the
+				// terms of use, the name, the decide button; then frames until the home screen is up.
+				run.commands(PlayerRun.NEW_PLAYER);
+				run.until(() => PlayerRun.find<HomeMenuProcess>() != null, 900);
+				run.commands("tree");
 
-			Assert.Contains("[HomeMenuProcess]", run.m_output.ToString());
-			Assert.Null(PlayerRun.find<LoginWaitingProcess>());
-			Assert.Equal("Ｒｏｗａｎ", ProfileSystem.m_profileUser.m_name);
-			run.assertNoException();
-		}
+				Assert.Contains("[HomeMenuProcess]", run.m_output.ToString());
+				Assert.Null(PlayerRun.find<LoginWaitingProcess>());
+				Assert.Equal("Ｒｏｗａｎ", ProfileSystem.m_profileUser.m_name);
+				run.assertNoException();
+			}
+		});
 	}
 }

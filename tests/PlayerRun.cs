@@ -53,13 +53,43 @@ public class PlayerRun : IDisposable
 		m_player.boot(settings);
 	}
 
+	/// <summary>
+	/// Runs the body in a fresh application domain: the client's classes start from their initial
+	/// statics (singletons, tables, settings) as in a new process. The body captures nothing.
+	/// </summary>
+	public static void fresh(CrossAppDomainDelegate body)
+	{
+		AppDomain domain = AppDomain.CreateDomain("client-" + Guid.NewGuid().ToString("N"), null, AppDomain.CurrentDomain.SetupInformation);
+		try {
+			domain.DoCallBack(new _Body { m_body = body }.run);
+		} finally {
+			AppDomain.Unload(domain);
+		}
+	}
+
+	// The body's failure comes back as text: assertion exceptions do not cross domains.
+	[Serializable]
+	class _Body
+	{
+		public CrossAppDomainDelegate m_body;
+
+		public void run()
+		{
+			try {
+				m_body();
+			} catch (Exception e) {
+				throw new Exception(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
+			}
+		}
+	}
+
 	/// <summary>A new player through the title and name input to the home screen, its push-notice window closed.</summary>
 	public static PlayerRun home()
 	{
 		PlayerRun run = new PlayerRun();
 		run.commands(NEW_PLAYER);
 		run.until(() => find<HomeMenuProcess>() != null, 900);
-		run.commands("tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
+		run.commands("wait 200", "tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
 		return run;
 	}
 

@@ -132,6 +132,8 @@ public partial class ServerPlayer
 		addMonster(1, 5, true, now);
 		addMonster(2, 3, true, now);
 		m_aItem.Add(new ServerItem(ConstDefine.ITEM_CATEGORY_CONSUME, 1, 3));
+		// and the first character icons and title (parameter/IconList.xml, Title.xml).
+		m_hIcon[0] = m_hIcon[1] = m_hTitle[0] = now;
 	}
 
 	public int monsterMax()

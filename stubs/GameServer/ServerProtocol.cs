@@ -241,18 +241,6 @@ public partial class ServerProtocol
 			break;
 		}
 
-		case ConstDefine.P_SET_CHARACTER_ICON:
-			player.m_characterIconId = AScomp.toInt(req["characterIconId"]);
-			break;
-
-		case ConstDefine.P_SET_TITLE:
-			player.m_titleId = AScomp.toInt(req["titleId"]);
-			break;
-
-		case ConstDefine.P_PROFILE_INTRODUCTION:
-			player.m_introduction = req["introduction"] as string ?? string.Empty;
-			break;
-
 		case ConstDefine.P_BREAKUP:
 			// The monsters said goodbye to leave the player.
 			if (req["aSellId"] is ArrayList) {
@@ -314,6 +302,14 @@ public partial class ServerProtocol
 			break;
 
 		// home
+		case ConstDefine.P_PLAYER_PROFILE:
+		case ConstDefine.P_CHARACTER_ICON_LIST:
+		case ConstDefine.P_TITLE_LIST:
+		case ConstDefine.P_SET_CHARACTER_ICON:
+		case ConstDefine.P_SET_TITLE:
+		case ConstDefine.P_PROFILE_INTRODUCTION:
+			_answerProfile(session, player, protocolId, req, res, now);
+			break;
 
 		// area map
 
