@@ -11,7 +11,9 @@ as the project's build put them into the app (run it after changing a data file)
   Png/notes/notes.png, and the PNGs named by a path in the code or by the item data) are blank:
   there is no art. Each is stored as the client reads it back (ResourceLoader.createBitmap), with
   WWWLoader.swapPow2's byte swap; the notice is the size of the screen;
-- Resources/embeds.xml lists what is embedded (EmbedResources): the data files, the sound banks,
+- every Resources/bin/quest/script/mb<id>.es (an event script's plain source) is compiled to
+  mb<id>.mbb.bytes in the form that EventScriptByteCode reads (see compile_script);
+- Resources/embeds.xml lists what is embedded (EmbedResources): the data files, the scripts, the sound banks,
   the blank images, and the SWF files that the client's code names by a fixed path and the data
   names (monsters, character windows). SWF art is not shipped: a missing symbol loads as a blank
   clip.
@@ -65,8 +67,216 @@ def embed_swf_name(path):
 	return path.replace(last, path.replace("/", "_"))
 
 
+# Event scripts. A source holds statements, one a line or more, each ending with ';':
+#   NAME(arg, ...);                   a command of EventScriptInternalCommand (its _CMD_ name)
+#   i1 = expr;  s1 = expr;            an integer or string register takes a value
+#   if (expr) { ... } else { ... }    (else is optional)
+#   return expr;  exit;
+# Expressions: numbers (-1), "strings", i0..i255, s0..s255, NAME(args) (its answer), ( ), ! * / % + -
+# < > <= >= == != & ^ | && ||. An argument may be msg(a, b, ...): the texts and numbers joined.
+# '#' starts a comment. The compiled file: the header ("MBS ", the offset of the list of sound
+# effects to load, two zero words), the statements, and that list (a count byte, then words).
+OPERATORS = [("||", 11), ("&&", 10), ("|", 7), ("^", 8), ("&", 6), ("==", 12), ("!=", 13),
+	("<=", 16), (">=", 17), ("<", 14), (">", 15), ("+", 1), ("-", 2), ("*", 3), ("/", 4), ("%", 5)]
+PRECEDENCE = {11: 1, 10: 2, 7: 3, 8: 4, 6: 5, 12: 6, 13: 6, 14: 7, 15: 7, 16: 7, 17: 7, 1: 8, 2: 8, 3: 9, 4: 9, 5: 9}
+TOKEN = re.compile(r'\s*(?:(#[^\n]*)|("(?:[^"\\]|\\.)*")|([0-9]+)|([A-Za-z_][A-Za-z0-9_]*)|(\|\||&&|==|!=|<=|>=|[-+*/%<>&|^!=(){};,]))', re.S)
+
+
+def script_commands():
+	text = open(os.path.join(SRC, "EventScriptInternalCommand.cs"), encoding="utf-8-sig").read()
+	return {name: int(code) for code, name in re.findall(r'registerInternalCommandCallBack\(([0-9]+)u, [^;]*_CMD_([A-Z0-9_]+)\)', text)}
+
+
+class ScriptCompiler:
+	def __init__(self, source, commands):
+		self.tokens = []
+		pos = 0
+		while pos < len(source):
+			m = TOKEN.match(source, pos)
+			if m is None or m.end() == pos:
+				if source[pos:].strip() == "":
+					break
+				raise SyntaxError("cannot read: " + source[pos:pos + 20])
+			pos = m.end()
+			if m.group(1) is None:
+				kind = [k for k in (2, 3, 4, 5) if m.group(k) is not None][0]
+				self.tokens.append((kind, m.group(kind)))
+		self.at = 0
+		self.commands = commands
+		self.code = bytearray()
+
+	def peek(self, value=None):
+		if self.at >= len(self.tokens):
+			return None
+		token = self.tokens[self.at]
+		return token if value is None or token[1] == value else None
+
+	def take(self, value=None):
+		token = self.peek()
+		if token is None or (value is not None and token[1] != value):
+			raise SyntaxError("expected %s, found %s" % (value, token and token[1]))
+		self.at += 1
+		return token
+
+	def word(self, value):
+		self.code += struct.pack("<H", value)
+
+	def statements(self, end=None):
+		while self.peek() is not None and not (end and self.peek(end)):
+			self.statement()
+
+	def statement(self):
+		kind, value = self.peek()
+		if value == "if":
+			# IF jumps when its condition holds, so the condition is turned round: not (expr)
+			# jumps past the then-part, whose end jumps past the else-part.
+			self.take()
+			self.take("(")
+			self.word(1)
+			self.expression()
+			self.code.append(9)
+			self.take(")")
+			self.code.append(26)
+			self.word(2)
+			to_else = len(self.code)
+			self.code += bytes(4)
+			self.block()
+			self.word(2)
+			to_end = len(self.code)
+			self.code += bytes(4)
+			struct.pack_into("<I", self.code, to_else, len(self.code))
+			if self.peek("else"):
+				self.take()
+				if self.peek("if"):
+					self.statement()
+				else:
+					self.block()
+			struct.pack_into("<I", self.code, to_end, len(self.code))
+			return
+		if value == "exit":
+			self.take()
+			self.take(";")
+			self.word(4)
+			return
+		if value == "return":
+			self.take()
+			self.word(3)
+			self.expression()
+			self.code.append(26)
+			self.take(";")
+			return
+		if kind == 4 and value in self.commands and not re.match(r"[is][0-9]+$", value):
+			self.take()
+			self.word(self.commands[value])
+			self.arguments()
+			self.take(";")
+			return
+		self.word(0)
+		self.expression()
+		self.code.append(26)
+		self.take(";")
+
+	def block(self):
+		self.take("{")
+		self.statements("}")
+		self.take("}")
+
+	def arguments(self):
+		self.take("(")
+		args = []
+		while not self.peek(")"):
+			start = len(self.code)
+			if self.peek("msg"):
+				self.take()
+				self.take("(")
+				self.code.append(24)
+				while not self.peek(")"):
+					self.operand()
+					if not self.peek(")"):
+						self.take(",")
+				self.take(")")
+			else:
+				self.expression()
+			self.code.append(26)
+			args.append(bytes(self.code[start:]))
+			del self.code[start:]
+			if not self.peek(")"):
+				self.take(",")
+		self.take(")")
+		self.word(len(args))
+		for arg in args:
+			self.code += arg
+
+	def operand(self):
+		kind, value = self.take()
+		if kind == 2:
+			text = re.sub(r'\\(.)', lambda m: "\n" if m.group(1) == "n" else m.group(1), value[1:-1])
+			self.code.append(20)
+			self.code += text.encode("utf-8") + b"\0"
+		elif kind == 3:
+			self.code.append(19)
+			self.code += struct.pack("<i", int(value))
+		elif kind == 4 and re.match(r"[is][0-9]+$", value):
+			self.code.append(21 if value[0] == "i" else 22)
+			self.code.append(int(value[1:]))
+		elif kind == 4 and value in self.commands:
+			self.code.append(23)
+			self.word(self.commands[value])
+			self.arguments()
+		elif value == "(":
+			self.expression()
+			self.take(")")
+		elif value == "-" and self.peek() and self.peek()[0] == 3:
+			self.code.append(19)
+			self.code += struct.pack("<i", -int(self.take()[1]))
+		elif value == "!":
+			self.operand()
+			self.code.append(9)
+		else:
+			raise SyntaxError("unexpected " + value)
+
+	def expression(self):
+		if self.peek() and re.match(r"[is][0-9]+$", self.peek()[1]) and self.at + 1 < len(self.tokens) and self.tokens[self.at + 1][1] == "=":
+			self.operand()
+			self.take("=")
+			self.expression()
+			self.code.append(0)
+			return
+		self.binary(1)
+
+	def binary(self, level):
+		self.operand()
+		while True:
+			token = self.peek()
+			op = dict(OPERATORS).get(token[1]) if token else None
+			if op is None or PRECEDENCE[op] < level:
+				return
+			self.take()
+			self.binary(PRECEDENCE[op] + 1)
+			self.code.append(op)
+
+
+def compile_script(source, commands):
+	compiler = ScriptCompiler(source, commands)
+	compiler.code = bytearray(16)
+	compiler.statements()
+	compiler.word(4)
+	body = compiler.code
+	struct.pack_into("<IIII", body, 0, 0x2053424D, len(body), 0, 0)
+	return bytes(body) + b"\0"
+
+
 def main():
 	embeds = []
+	# event scripts
+	commands = script_commands()
+	scripts = os.path.join(RES, "bin", "quest", "script")
+	for f in sorted(os.listdir(scripts)) if os.path.isdir(scripts) else []:
+		if f.endswith(".es"):
+			name = f[:-3] + ".mbb"
+			source = open(os.path.join(scripts, f), encoding="utf-8").read()
+			open(os.path.join(scripts, name + ".bytes"), "wb").write(compile_script(source, commands))
+			embeds.append("bin/quest/script/" + name)
 	# data files
 	for base, dirs, files in os.walk(os.path.join(RES, "bin")):
 		dirs.sort()

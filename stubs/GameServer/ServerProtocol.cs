@@ -64,6 +64,7 @@ public partial class ServerProtocol
 			res["bBattleOptionMp"] = player.m_bBattleMpFull;
 			res["shopUrl"] = _server.m_baseUrl + "shop";
 			player.m_deviceToken = req["token"] as string;
+			_addScriptEvents(player, res);
 			break;
 
 		case ConstDefine.P_SET_USER_NAME: {
@@ -83,6 +84,7 @@ public partial class ServerProtocol
 			res["gem"] = player.m_gem;
 			res["informationUnreadCount"] = 0;
 			res["bPlantCompletion"] = false;
+			_addScriptEvents(player, res);
 			break;
 
 		case ConstDefine.P_HOME_STATUS_UPDATE:
@@ -177,6 +179,8 @@ public partial class ServerProtocol
 		case ConstDefine.P_PAIRING_EVENT:
 			// An event script that ended: kept with its pairing value; it changes no monster here.
 			player.m_hEndEvent[AScomp.toUint(req["hash"])] = AScomp.toInt(req["value"]);
+			_addScriptEvents(player, res);
+			((Hashtable)res["scriptEv"])["aEndId"] = new ArrayList { AScomp.toInt(req["hash"]) };
 			res["aSystemSwitch"] = player.systemSwitchList();
 			res["aVerifyMons"] = new ArrayList();
 			res["aDelMons"] = new ArrayList();
