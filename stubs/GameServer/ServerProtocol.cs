@@ -85,6 +85,8 @@ public partial class ServerProtocol
 			res["informationUnreadCount"] = 0;
 			res["bPlantCompletion"] = false;
 			_addScriptEvents(player, res);
+			player.m_bHomeVisited = true;
+			_addAchievements(player, req, res);
 			break;
 
 		case ConstDefine.P_HOME_STATUS_UPDATE:
@@ -204,6 +206,8 @@ public partial class ServerProtocol
 			res["aRecovery"] = new ArrayList();
 			res["aMonsterList"] = player.monsterList();
 			res["bNewMail"] = false;
+			_addScriptEvents(player, res);
+			_addAchievements(player, req, res);
 			break;
 
 		case ConstDefine.P_WING_MOVE:
@@ -348,6 +352,9 @@ public partial class ServerProtocol
 		// story events
 
 		// title
+		case ConstDefine.P_ACHIEVEMENT_VIEW:
+			_viewAchievements(player, req);
+			break;
 
 		// returning player
 		}
