@@ -148,6 +148,15 @@ public class GameServer
 			context.Response.OutputStream.Write(answer, 0, answer.Length);
 			context.Response.Close();
 			return;
+		} else if (path.EndsWith("/info") || path.EndsWith("/backup/")) {
+			// The contact page ("info": the title's inquiry posts its form there) and the data
+			// take-over page ("bku"), plain pages in the title's web view.
+			answer = Encoding.UTF8.GetBytes(path.EndsWith("/info") ? CONTACT_PAGE : TAKE_OVER_PAGE);
+			context.Response.ContentType = "text/html; charset=utf-8";
+			context.Response.ContentLength64 = answer.Length;
+			context.Response.OutputStream.Write(answer, 0, answer.Length);
+			context.Response.Close();
+			return;
 		} else {
 			// Nothing else (resource bundles, web pages) is served here.
 			Console.WriteLine("GameServer: not found " + path);
@@ -164,6 +173,11 @@ public class GameServer
 	// The terms of use: a plain page, as the stand-in's own.
 	public const string AGREE_PAGE = "<!DOCTYPE html>\n<html><head><meta charset=\"utf-8\"><title>Terms of use</title></head>\n"
 		+ "<body><h1>Terms of use</h1><p>These terms are served by the game server stand-in for local runs.</p></body></html>\n";
+
+	public const string CONTACT_PAGE = "<!DOCTYPE html>\n<html><head><meta charset=\"utf-8\"><title>Contact</title></head>\n"
+		+ "<body><h1>Contact</h1><p>Questions about the game are answered here on the game server stand-in.</p></body></html>\n";
+	public const string TAKE_OVER_PAGE = "<!DOCTYPE html>\n<html><head><meta charset=\"utf-8\"><title>Data take-over</title></head>\n"
+		+ "<body><h1>Data take-over</h1><p>No saved data is kept on the game server stand-in to take over.</p></body></html>\n";
 
 	/// <summary>
 	/// NetSender's request: session id, packet key and the crypted protocol data.
