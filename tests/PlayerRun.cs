@@ -16,7 +16,9 @@ using Xunit;
 /// </summary>
 public class PlayerRun : IDisposable
 {
-	public static readonly string[] NEW_PLAYER = { "wait 150", "tap playBtn", "wait 150", "tap yesBtn", "text Rowan", "wait 30", "tap btn1" };
+	public static readonly string[] NEW_PLAYER = { "wait 150", "tap playBtn", "wait 150", "tap yesBtn", "text Rowan", "wait 30", "tap btn1", "wait 200",
+		"tap MessageWndMc", "wait 60", "tap MessageWndMc", "wait 60", "tap MessageWndMc", "wait 60",
+		"tap YesNoWindow1Mc/selectWindowMc/btnNullMc/btn1", "wait 60", "tap MessageWndMc" };
 
 	public readonly GameServer m_server;
 	public readonly Player m_player;

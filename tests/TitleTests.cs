@@ -9,29 +9,31 @@ public class TitleTests
 	[Fact]
 	public void AchievementIsReportedOnceAfterSignInFromTheTitleMenu()
 	{
-		using (PlayerRun run = new PlayerRun()) {
-			try {
-				run.commands("wait 150", "tap googlePlayBtn", "wait 30");
-				Assert.True(SocialWrapper.getInstance().isAuthenticated);
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = new PlayerRun()) {
+				try {
+					run.commands("wait 150", "tap googlePlayBtn", "wait 30");
+					Assert.True(SocialWrapper.getInstance().isAuthenticated);
 
-				run.commands("tap playBtn", "wait 150", "tap yesBtn", "text Rowan", "wait 30", "tap btn1", "wait 200",
-					"tap MessageWndMc", "wait 60", "tap MessageWndMc", "wait 60", "tap MessageWndMc", "wait 60",
-					"tap YesNoWindow1Mc/selectWindowMc/btnNullMc/btn1", "wait 60", "tap MessageWndMc");
-				Assert.True(run.until(() => PlayerRun.find<HomeMenuProcess>() != null, 900));
-				run.commands("wait 60");
-				Assert.Equal(100.0, PlayGamesPlatform.Instance.GetAchievementProgress("achievement_first_home"));
-				Assert.Equal(100.0, PlayGamesPlatform.Instance.GetAchievementProgress("achievement_opening"));
-				Assert.Empty(PlayerProfileManager.getInstance().m_aNewAchievement);
+					run.commands("tap playBtn", "wait 150", "tap yesBtn", "text Rowan", "wait 30", "tap btn1", "wait 200",
+						"tap MessageWndMc", "wait 60", "tap MessageWndMc", "wait 60", "tap MessageWndMc", "wait 60",
+						"tap YesNoWindow1Mc/selectWindowMc/btnNullMc/btn1", "wait 60", "tap MessageWndMc");
+					Assert.True(run.until(() => PlayerRun.find<HomeMenuProcess>() != null, 900));
+					run.commands("wait 60");
+					Assert.Equal(100.0, PlayGamesPlatform.Instance.GetAchievementProgress("achievement_first_home"));
+					Assert.Equal(100.0, PlayGamesPlatform.Instance.GetAchievementProgress("achievement_opening"));
+					Assert.Empty(PlayerProfileManager.getInstance().m_aNewAchievement);
 
-				// The next home answer lists nothing: 3823 recorded what was reported.
-				NetResult home = null;
-				NetMediator.getInstance().request(new NetTaskHome(res => home = res));
-				Assert.True(run.until(() => home != null, 300));
-				Assert.Empty((ArrayList)home.data["aAchievement"]);
-				run.assertNoException();
-			} finally {
-				SocialWrapper.getInstance().SignOut();
+					// The next home answer lists nothing: 3823 recorded what was reported.
+					NetResult home = null;
+					NetMediator.getInstance().request(new NetTaskHome(res => home = res));
+					Assert.True(run.until(() => home != null, 300));
+					Assert.Empty((ArrayList)home.data["aAchievement"]);
+					run.assertNoException();
+				} finally {
+					SocialWrapper.getInstance().SignOut();
+				}
 			}
-		}
+		});
 	}
 }
