@@ -64,6 +64,7 @@ public partial class ServerProtocol
 			res["bBattleOptionMp"] = player.m_bBattleMpFull;
 			res["shopUrl"] = _server.m_baseUrl + "shop";
 			player.m_deviceToken = req["token"] as string;
+			_addScriptEvents(player, res);
 			break;
 
 		case ConstDefine.P_SET_USER_NAME: {
@@ -83,6 +84,9 @@ public partial class ServerProtocol
 			res["gem"] = player.m_gem;
 			res["informationUnreadCount"] = 0;
 			res["bPlantCompletion"] = false;
+			_addScriptEvents(player, res);
+			player.m_bHomeVisited = true;
+			_addAchievements(player, req, res);
 			break;
 
 		case ConstDefine.P_HOME_STATUS_UPDATE:
@@ -177,6 +181,8 @@ public partial class ServerProtocol
 		case ConstDefine.P_PAIRING_EVENT:
 			// An event script that ended: kept with its pairing value; it changes no monster here.
 			player.m_hEndEvent[AScomp.toUint(req["hash"])] = AScomp.toInt(req["value"]);
+			_addScriptEvents(player, res);
+			((Hashtable)res["scriptEv"])["aEndId"] = new ArrayList { AScomp.toInt(req["hash"]) };
 			res["aSystemSwitch"] = player.systemSwitchList();
 			res["aVerifyMons"] = new ArrayList();
 			res["aDelMons"] = new ArrayList();
@@ -195,6 +201,8 @@ public partial class ServerProtocol
 
 		case ConstDefine.P_AREA_MAP:
 			_answerAreaMap(player, res, now);
+			_addScriptEvents(player, res);
+			_addAchievements(player, req, res);
 			break;
 
 		case ConstDefine.P_WING_MOVE:
@@ -226,18 +234,6 @@ public partial class ServerProtocol
 			res["age"] = player.age();
 			break;
 		}
-
-		case ConstDefine.P_SET_CHARACTER_ICON:
-			player.m_characterIconId = AScomp.toInt(req["characterIconId"]);
-			break;
-
-		case ConstDefine.P_SET_TITLE:
-			player.m_titleId = AScomp.toInt(req["titleId"]);
-			break;
-
-		case ConstDefine.P_PROFILE_INTRODUCTION:
-			player.m_introduction = req["introduction"] as string ?? string.Empty;
-			break;
 
 		case ConstDefine.P_BREAKUP:
 			// The monsters said goodbye to leave the player.
@@ -300,6 +296,14 @@ public partial class ServerProtocol
 			break;
 
 		// home
+		case ConstDefine.P_PLAYER_PROFILE:
+		case ConstDefine.P_CHARACTER_ICON_LIST:
+		case ConstDefine.P_TITLE_LIST:
+		case ConstDefine.P_SET_CHARACTER_ICON:
+		case ConstDefine.P_SET_TITLE:
+		case ConstDefine.P_PROFILE_INTRODUCTION:
+			_answerProfile(session, player, protocolId, req, res, now);
+			break;
 
 		// area map
 		case ConstDefine.P_BOSS_BATTLE_CHECK:
@@ -338,6 +342,9 @@ public partial class ServerProtocol
 		// story events
 
 		// title
+		case ConstDefine.P_ACHIEVEMENT_VIEW:
+			_viewAchievements(player, req);
+			break;
 
 		// returning player
 		}
