@@ -28,7 +28,10 @@ SRC = os.path.join(DATA, "src")
 
 
 # Art that the game server's content names (areas' camp images, camp icons): not in the client's data.
-SERVER_ART = ["map/AreaMap/areaMapCamp.swf", "map/AreaMap/icon/town01.swf", "map/AreaMap/icon/camp01.swf"]
+SERVER_ART = ["map/AreaMap/areaMapCamp.swf", "map/AreaMap/icon/town01.swf", "map/AreaMap/icon/camp01.swf",
+	"Event/Bg/EventBG_ItemShop001.swf", "Event/Bg/EventBG_Church001.swf", "Event/Bg/Pub.swf", "Event/Bg/EventBG_Inn001.swf",
+	"Event/Bg/EventBG_Bar001.swf", "Event/Chr/Merchant.swf", "Event/Chr/Priest.swf", "Event/Chr/Bartender.swf",
+	"Event/Chr/Innkeeper.swf", "Event/Chr/Arakure.swf"]
 
 
 def swap_pow2(buf):

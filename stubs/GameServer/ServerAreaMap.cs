@@ -92,11 +92,45 @@ public class ServerArea
 	};
 
 	/// <summary>
-	/// The facilities of a town (AreaCampFacilitiesProfile.setProfile): filled in by the facilities.
+	/// The facilities of a town (AreaCampFacilitiesProfile.setProfile, AreaMapCityMenu): 1 item shop
+	/// (its wares, price -1: the item's own price), 2 church, 4 bar, 8 inn, 9 lottery (its prizes and
+	/// draw times), 10 port (its crossings).
 	/// </summary>
 	public static ArrayList townFacilities()
 	{
-		return new ArrayList();
+		return new ArrayList {
+			_facility(1, "EventBG_ItemShop001.swf", "Merchant.swf", "Merchant", new Hashtable { { "aItem", new ArrayList {
+				new Hashtable { { "category", ConstDefine.ITEM_CATEGORY_CONSUME }, { "id", 1 }, { "price", -1 } },
+				new Hashtable { { "category", ConstDefine.ITEM_CATEGORY_CONSUME }, { "id", 2 }, { "price", -1 } },
+			} } }),
+			_facility(2, "EventBG_Church001.swf", "Priest.swf", "Priest", null),
+			_facility(4, "Pub.swf", "Bartender.swf", "Bartender", null),
+			_facility(8, "EventBG_Inn001.swf", "Innkeeper.swf", "Innkeeper", null),
+			_facility(9, "EventBG_Bar001.swf", "Arakure.swf", "Lottery Man", new Hashtable { { "lotoInfo", new Hashtable {
+				{ "aaLoto", new ArrayList { new ArrayList {
+					new Hashtable { { "id", 1 }, { "title", "1st" }, { "name", "Magic Water x3" }, { "ratio", 0.2 }, { "category", 1 },
+						{ "item", new Hashtable { { "itemId", (ConstDefine.ITEM_CATEGORY_CONSUME << 16) | 2 }, { "num", 3 } } } },
+					new Hashtable { { "id", 2 }, { "title", "2nd" }, { "name", "100 Gold" }, { "ratio", 0.3 }, { "category", 2 }, { "gold", 100 } },
+					new Hashtable { { "id", 3 }, { "title", "3rd" }, { "name", "Herb" }, { "ratio", 0.5 }, { "category", 1 },
+						{ "item", new Hashtable { { "itemId", (ConstDefine.ITEM_CATEGORY_CONSUME << 16) | 1 }, { "num", 1 } } } },
+				} } },
+				{ "aSchedule", new ArrayList() },
+			} } }),
+			_facility(10, "EventBG_Bar001.swf", "Arakure.swf", "Sailor", new Hashtable { { "aMove", new ArrayList {
+				new Hashtable { { "title", "Hill Village" }, { "periodPlaceId", -1 }, { "placeId", placeId(1, 2, 1) } },
+			} } }),
+		};
+	}
+
+	private static Hashtable _facility(int id, string backSwf, string charSwf, string charName, Hashtable extra)
+	{
+		Hashtable facility = new Hashtable { { "id", id }, { "backSwf", backSwf }, { "charSwf", charSwf }, { "charName", charName }, { "messageSetNo", 1 } };
+		if (extra != null) {
+			foreach (DictionaryEntry entry in extra) {
+				facility[entry.Key] = entry.Value;
+			}
+		}
+		return facility;
 	}
 
 	public static ServerArea find(int worldId, int areaId)
@@ -192,8 +226,10 @@ public partial class ServerProtocol
 	}
 
 	/// <summary>
-	/// 2700: the wing takes the carriage to a known camp; a destination of -1, or one that is no camp
-	/// of the world, stays where the carriage is.
+	/// 2700: the wing takes the carriage to a camp of the world; a destination of -1, or one that is
+	/// no camp of the world, stays where the carriage is. Within the area the answer carries the
+	/// player's carriage and the area (AreaMap._cbRecieveWingMove lays it over the map); to another
+	/// area it carries neither, and the next map asks for the new area (1100).
 	/// </summary>
 	private void _answerWingMove(ServerPlayer player, Hashtable req, Hashtable res, int now)
 	{
@@ -201,7 +237,9 @@ public partial class ServerProtocol
 		int areaId = AScomp.toInt(req["toArea"]);
 		int baseId = AScomp.toInt(req["toBp"]);
 		ServerArea area = ServerArea.find(world, areaId);
+		bool bSameArea = true;
 		if (area != null && area.findCamp(baseId) != null) {
+			bSameArea = world == player.m_worldId && areaId == player.m_areaId;
 			player.m_worldId = world;
 			player.m_areaId = areaId;
 			player.m_baseId = baseId;
@@ -209,8 +247,13 @@ public partial class ServerProtocol
 		} else {
 			System.Console.WriteLine("GameServer: wing move stays at " + player.m_worldId + "-" + player.m_areaId + " camp " + player.m_baseId);
 		}
-		res["userData"] = player.userData(now);
-		res["aMonsterList"] = player.monsterList();
+		if (bSameArea) {
+			foreach (DictionaryEntry entry in ServerArea.find(player.m_worldId, player.m_areaId).toProfile(player)) {
+				res[entry.Key] = entry.Value;
+			}
+			res["userData"] = player.userData(now);
+			res["aMonsterList"] = player.monsterList();
+		}
 		res["aWingMove"] = player.wingMoveList();
 		res["miniMap"] = new Hashtable { { "aRoad", new ArrayList() } };
 		res["bNewMail"] = false;

@@ -42,6 +42,7 @@ namespace pumpkin.swf
 		{
 			{ "in", "stay" },
 			{ "out", "end" },
+			{ "start", "stay" },
 		};
 
 		protected int _totalFrames = 1;
