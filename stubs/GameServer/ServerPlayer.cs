@@ -25,6 +25,8 @@ public class ServerMonster
 	public int m_formationY;
 	public int m_strategy;
 	public int m_bornTime;
+	public int m_equipId = -1;
+	public ArrayList m_aPermit = new ArrayList();
 	public List<int> m_aSkillId = new List<int>();
 
 	/// <summary>
@@ -52,7 +54,7 @@ public class ServerMonster
 			{ "bCarriageParty", m_bParty }, { "bDead", m_bDead }, { "bLock", m_bLock }, { "bNew", false },
 			{ "bBoss", false }, { "bTrans", false }, { "bNotArrow", false }, { "bCarriageTarget", false },
 			{ "bEggMons", false }, { "bSlarin", false }, { "tension", 0 },
-			{ "aSkill", aSkill }, { "aPermitSkill", new ArrayList() }, { "aTrait", new ArrayList() },
+			{ "aSkill", aSkill }, { "aPermitSkill", m_aPermit }, { "equipId", m_equipId }, { "aTrait", new ArrayList() },
 			{ "nowHP", m_nowHp }, { "nowMP", m_nowMp },
 		};
 		return data;
@@ -128,9 +130,10 @@ public partial class ServerPlayer
 		m_userId = userId;
 		m_uuid = uuid;
 		m_createTime = now;
-		// A new player sets out with two monsters in the carriage and a few herbs.
+		// A new player sets out with two monsters in the carriage, one at the farm and a few herbs.
 		addMonster(1, 5, true, now);
 		addMonster(2, 3, true, now);
+		addMonster(3, 4, false, now);
 		m_aItem.Add(new ServerItem(ConstDefine.ITEM_CATEGORY_CONSUME, 1, 3));
 	}
 

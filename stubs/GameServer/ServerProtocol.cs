@@ -120,17 +120,7 @@ public partial class ServerProtocol
 			break;
 
 		case ConstDefine.P_FORMATION_END:
-			// Positions and strategies as ProfileMonster.getFormationObject sends them.
-			if (req["aMonster"] is ArrayList) {
-				foreach (Hashtable formation in (ArrayList)req["aMonster"]) {
-					ServerMonster mons = player.findMonster(AScomp.toInt(formation["id"]));
-					if (mons != null) {
-						mons.m_formationX = AScomp.toInt(formation["formationX"]);
-						mons.m_formationY = AScomp.toInt(formation["formationY"]);
-						mons.m_strategy = AScomp.toInt(formation["strategy"]);
-					}
-				}
-			}
+			player.setParty(req["aMonster"] as ArrayList);
 			break;
 
 		case ConstDefine.P_INN:
@@ -255,14 +245,7 @@ public partial class ServerProtocol
 
 		case ConstDefine.P_BREAKUP:
 			// The monsters said goodbye to leave the player.
-			if (req["aSellId"] is ArrayList) {
-				foreach (object id in (ArrayList)req["aSellId"]) {
-					ServerMonster mons = player.findMonster(AScomp.toInt(id));
-					if (mons != null) {
-						player.m_aMonster.Remove(mons);
-					}
-				}
-			}
+			player.bye(req["aSellId"] as ArrayList, res);
 			break;
 
 		case ConstDefine.P_EVENT_GET_LIST:

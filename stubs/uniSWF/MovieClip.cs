@@ -28,7 +28,7 @@ namespace pumpkin.swf
 	// gains one frame for every label it is asked about, and keeps it; a blank clip that plays
 	// stops at the end of the labelled part it plays, having no art to loop, or, where the part is
 	// one that BLANK_FOLLOWING_LABEL names, moves on to the label that follows it and stops there.
-	// A blank clip made from a symbol opens on BLANK_FIRST_LABEL.
+	// A blank clip made from a symbol, and a blank child of one, opens on BLANK_FIRST_LABEL.
 	public class MovieClipPlayer : Sprite
 	{
 		// The order of labels in the timelines of the missing art, as the project's clip classes
@@ -85,6 +85,13 @@ namespace pumpkin.swf
 		public static bool unloadSwf(string swfUri)
 		{
 			return swfUri != null && _loadedSwfs.Remove(swfUri);
+		}
+
+		// A blank clip (a symbol or a named child of one) stands on its timeline's first label.
+		internal void _openBlank()
+		{
+			_blank = true;
+			if (_labels.Count == 0) _labels.Add(new FrameLabel(BLANK_FIRST_LABEL, 1));
 		}
 
 		public int totalFrames { get { return _totalFrames; } }
@@ -267,8 +274,7 @@ namespace pumpkin.display
 		// A blank clip made from a symbol stands on its timeline's first label.
 		internal void _loadBlank(string symbolName)
 		{
-			_blank = true;
-			if (_labels.Count == 0) _labels.Add(new FrameLabel(BLANK_FIRST_LABEL, 1));
+			_openBlank();
 			swfUri = new SwfURI(symbolName);
 			movieClipInfo = new MovieClipInfo(swfUri);
 			if (swfUri.swf != null) _loadedSwfs.Add(swfUri.swf);
