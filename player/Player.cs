@@ -256,12 +256,13 @@ public class Player
 		string rest = words.Length > 1 ? words[1].Trim() : string.Empty;
 		switch (words[0]) {
 		case "tap": _tap(rest); break;
+		case "drag": _drag(rest); break;
 		case "key": _key((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); break;
 		case "text": _text(rest); break;
 		case "wait": steps(int.Parse(rest, CultureInfo.InvariantCulture)); break;
 		case "tree": _out.Write(tree()); break;
 		case "quit": Application.Quit(); step(); break;
-		default: throw new ArgumentException("unknown command (tap NAME | tap X Y | key NAME | text STRING | wait N | tree | quit)");
+		default: throw new ArgumentException("unknown command (tap NAME | tap X Y | drag FROM TO | key NAME | text STRING | wait N | tree | quit)");
 		}
 	}
 
@@ -289,14 +290,71 @@ public class Player
 	/// <summary>A touch at a stage point: the mouse goes down there for one frame and up the next.</summary>
 	public void tapAt(float stageX, float stageY)
 	{
-		MovieClipBehaviour behaviour = _mainBehaviour();
-		Vector2 scale = behaviour != null ? behaviour.drawScale : new Vector2(1, 1);
-		float sy = stageY * scale.y;
-		EngineLoop.MousePosition = new Vector3(stageX * scale.x, (behaviour == null || behaviour.flipY) ? Screen.height - sy : sy, 0);
+		_mouseAt(stageX, stageY);
 		EngineLoop.SetMouseButton(0, true, true, false);
 		step();
 		EngineLoop.SetMouseButton(0, false, false, true);
 		step();
+	}
+
+	/// <summary>
+	/// A touch that goes down at FROM, moves to TO over DRAG_FRAMES frames with the finger held, and
+	/// lifts there; FROM and TO as tap takes them (a name or X Y). While a named FROM is held, the
+	/// renderer's hit test answers for that object, as for a tap.
+	/// </summary>
+	private void _drag(string args)
+	{
+		string[] words = args.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+		int next = 0;
+		DisplayObject fromObject, toObject;
+		Vector2 from = _dragPoint(words, ref next, out fromObject);
+		Vector2 to = _dragPoint(words, ref next, out toObject);
+		if (next != words.Length) throw new ArgumentException("drag FROM TO (each a name or X Y)");
+		DisplayObject.tapTarget = fromObject;
+		try {
+			_mouseAt(from.x, from.y);
+			EngineLoop.SetMouseButton(0, true, true, false);
+			step();
+			for (int i = 1; i <= DRAG_FRAMES; i++) {
+				_mouseAt(from.x + (to.x - from.x) * i / DRAG_FRAMES, from.y + (to.y - from.y) * i / DRAG_FRAMES);
+				EngineLoop.SetMouseButton(0, false, true, false);
+				step();
+			}
+			EngineLoop.SetMouseButton(0, false, false, true);
+			step();
+		} finally {
+			DisplayObject.tapTarget = null;
+		}
+	}
+
+	public const int DRAG_FRAMES = 10;
+
+	/// <summary>The stage point of a drag's end at words[next] (X Y, or the centre of a named object).</summary>
+	private Vector2 _dragPoint(string[] words, ref int next, out DisplayObject found)
+	{
+		found = null;
+		float x, y;
+		if (next + 1 < words.Length && float.TryParse(words[next], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+			&& float.TryParse(words[next + 1], NumberStyles.Float, CultureInfo.InvariantCulture, out y)) {
+			next += 2;
+			return new Vector2(x, y);
+		}
+		if (next >= words.Length) throw new ArgumentException("drag FROM TO (each a name or X Y)");
+		string target = words[next++];
+		DisplayObject o = null;
+		if (!_waitFor(() => (o = find(target)) != null)) throw new ArgumentException("nothing visible at " + target);
+		found = o;
+		pumpkin.geom.Rectangle r = o.getBounds(null);
+		return new Vector2(r.x + r.width / 2, r.y + r.height / 2);
+	}
+
+	/// <summary>Puts the mouse at a stage point.</summary>
+	private void _mouseAt(float stageX, float stageY)
+	{
+		MovieClipBehaviour behaviour = _mainBehaviour();
+		Vector2 scale = behaviour != null ? behaviour.drawScale : new Vector2(1, 1);
+		float sy = stageY * scale.y;
+		EngineLoop.MousePosition = new Vector3(stageX * scale.x, (behaviour == null || behaviour.flipY) ? Screen.height - sy : sy, 0);
 	}
 
 	private void _key(KeyCode key)

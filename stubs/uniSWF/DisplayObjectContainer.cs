@@ -159,7 +159,8 @@ namespace pumpkin.display
 			Rectangle r = _ownBounds();
 			foreach (var c in _children)
 			{
-				if (c._isMask) continue;
+				// A child beside the host's tap target adds nothing, drawn text and images included.
+				if (c._isMask || c._besideTapTarget()) continue;
 				r = _merge(r, _transformRect(c._localBounds(), c.getMatrix()));
 			}
 			return r;
