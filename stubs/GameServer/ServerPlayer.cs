@@ -135,6 +135,8 @@ public partial class ServerPlayer
 		addMonster(2, 3, true, now);
 		addMonster(3, 4, false, now);
 		m_aItem.Add(new ServerItem(ConstDefine.ITEM_CATEGORY_CONSUME, 1, 3));
+		// and the first character icons and title (parameter/IconList.xml, Title.xml).
+		m_hIcon[0] = m_hIcon[1] = m_hTitle[0] = now;
 	}
 
 	public int monsterMax()
