@@ -305,6 +305,10 @@ public partial class ServerProtocol
 		// parade events
 
 		// facilities
+		case ConstDefine.P_ITEM_DEALING:
+			_answerItemDealing(player, req, res);
+			break;
+
 
 		// farm
 

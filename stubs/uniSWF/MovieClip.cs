@@ -36,7 +36,7 @@ namespace pumpkin.swf
 		// a label starts is followed by the label given here, where the art holds again.
 		// GameStartMain finds its new title clip on "stop", plays "in" and waits for "stay", plays
 		// "out" and waits for "end"; InStayOutClip plays "in" and waits for "stay", plays "out" and
-		// waits for "end".
+		// waits for "end"; AreaMapCityMenu plays its base's "start" and waits for "stay".
 		public const string BLANK_FIRST_LABEL = "stop";
 		public static readonly Dictionary<string, string> BLANK_FOLLOWING_LABEL = new Dictionary<string, string>
 		{

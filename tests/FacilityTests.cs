@@ -1,0 +1,28 @@
+using Xunit;
+
+// The town facilities: the item shop of the town the player starts in sells an herb at its price.
+public class FacilityTests
+{
+	[Fact]
+	public void TheTownsItemShopSellsAnHerbForItsPrice()
+	{
+		using (PlayerRun run = PlayerRun.home()) {
+			run.commands("tap GrandMenuHomeMc/grandMenuTopMc/paradeBtn", "wait 60", "tap subMenuTopMc/paradeStoryBtn", "wait 300",
+				// The town's icon; the town's welcome (its story event) is read through.
+				"tap InCampMc/inCityMc/baseMc/buttonMc", "wait 300", "tap MessageWndMc", "wait 60", "tap MessageWndMc", "wait 100",
+				"tap IconItemShopBtn", "wait 300", "tap ItemShopMenuMc/baseMc/MenuBtn1", "wait 200");
+			int gold = ProfileSystem.m_profileUser.m_gold;
+			int herbs = ProfileSystem.m_profileUser.getItemNum(ConstDefine.ITEM_CATEGORY_CONSUME, 1);
+
+			// The first ware (an herb, 8 gold), two of them, and yes to the shopkeeper's price.
+			run.commands("tap listPartsNull/#2/ItemListBtn", "wait 120", "tap numberSelectMc/arrowUp1Btn", "wait 30",
+				"tap numberSelectMc/buyBtn", "wait 120", "tap YesNoWindow1Mc/selectWindowMc/btnNullMc/btn1");
+			Assert.True(run.until(() => ProfileSystem.m_profileUser.m_gold != gold, 300));
+
+			Assert.Equal(gold - 2 * 8, ProfileSystem.m_profileUser.m_gold);
+			Assert.Equal(herbs + 2, ProfileSystem.m_profileUser.getItemNum(ConstDefine.ITEM_CATEGORY_CONSUME, 1));
+			Assert.True(run.until(() => run.tree().Contains("Here is your Herb."), 300));
+			run.assertNoException();
+		}
+	}
+}
