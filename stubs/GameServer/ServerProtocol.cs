@@ -328,6 +328,9 @@ public partial class ServerProtocol
 		// farm
 
 		// book
+		case ConstDefine.P_REFERENCE_BOOK_GET:
+			_answerBook(player, res, now);
+			break;
 
 		// reinforce
 
