@@ -128,9 +128,13 @@ public partial class ServerPlayer
 		m_userId = userId;
 		m_uuid = uuid;
 		m_createTime = now;
-		// A new player sets out with two monsters in the carriage and a few herbs.
+		// A new player sets out with two monsters in the carriage, three in the farm and a few herbs.
 		addMonster(1, 5, true, now);
 		addMonster(2, 3, true, now);
+		// In the farm: two of one family at level 10 to breed, and a spare one to synthesize.
+		addMonster(1, 10, false, now);
+		addMonster(1, 10, false, now);
+		addMonster(2, 1, false, now);
 		m_aItem.Add(new ServerItem(ConstDefine.ITEM_CATEGORY_CONSUME, 1, 3));
 	}
 

@@ -333,6 +333,13 @@ public partial class ServerProtocol
 			break;
 
 		// reinforce
+		case ConstDefine.P_SYNTHESIZE_IN:
+			_answerSynthesizeIn(player, req, res);
+			break;
+
+		case ConstDefine.P_SYNTHESIZE:
+			_answerSynthesize(player, req, res);
+			break;
 
 		// expedition
 

@@ -156,6 +156,8 @@ namespace pumpkin.display
 
 		internal override Rectangle _localBounds()
 		{
+			// A blank container beside the tapped object has no bounds, nor has the text it holds.
+			if (_blank && _besideTapTarget() && !_clipsTapTarget()) return null;
 			Rectangle r = _ownBounds();
 			foreach (var c in _children)
 			{
