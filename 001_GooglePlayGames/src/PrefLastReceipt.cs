@@ -105,7 +105,7 @@ public class PrefLastReceipt {
 				// 暗号化して保存する
 				ba = encrypt(ba);
 
-				string base64 = System.Convert.ToBase64String(ba.bytes);
+				string base64 = System.Convert.ToBase64String(ba.Get());
 				PersistentFile.setString(PrefLastReceipt._LAST_PURCHASED_RECEIPT_PREF_KEY, base64);
 			}
 		} catch (Exception e) {

@@ -47,6 +47,9 @@ public class GameServer
 
 	public string m_baseUrl { get; private set; }
 
+	/// <summary>The players this server has met, for a test that gives one of them something.</summary>
+	public IEnumerable<ServerPlayer> m_aPlayer { get { return _players.Values; } }
+
 	public GameServer(string baseUrl)
 	{
 		m_baseUrl = baseUrl;

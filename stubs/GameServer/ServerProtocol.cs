@@ -60,6 +60,7 @@ public partial class ServerProtocol
 			res["bid"] = player.m_userId;
 			res["inquiryId"] = (int)(session.m_sessionId & 0x7FFFFFFF);
 			res["aPeriodWorldArea"] = new ArrayList();
+			res["aEventBanner"] = new ArrayList();	// no parade event is held here
 			res["battleOptionSpeed"] = player.m_battleSpeed;
 			res["bBattleOptionMp"] = player.m_bBattleMpFull;
 			res["shopUrl"] = _server.m_baseUrl + "shop";

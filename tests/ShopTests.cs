@@ -1,0 +1,76 @@
+using System.Linq;
+using Xunit;
+
+// The shop (the grand menu's shopBtn): a gem purchase is refused while billing answers unpaid; the
+// ranch extension spends gems that the server gave, and a shortage names the missing count.
+public class ShopTests
+{
+	const string CLOSE = "YesNoWindow2Mc/selectWindowMc/btnNullMc/btn1";
+
+	[Fact]
+	public void GemPurchaseIsRefusedUnpaidAndTheRanchExtensionSpendsTheServersGems()
+	{
+		using (PlayerRun run = new PlayerRun()) {
+			// A new player to the name's decide button; the server gives 15 gems before home loads.
+			run.commands(PlayerRun.NEW_PLAYER.Take(PlayerRun.NEW_PLAYER.Length - 1).ToArray());
+			ServerPlayer player = run.m_server.m_aPlayer.Single();
+			player.m_gem = 15;
+			int serverMax = player.monsterMax();
+			run.commands(PlayerRun.NEW_PLAYER.Last());
+			Assert.True(run.until(() => PlayerRun.find<HomeMenuProcess>() != null, 900));
+			run.commands("wait 150", "tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
+			Assert.Equal(15, ProfileSystem.m_profileUser.m_gem);
+
+			run.commands("tap GrandMenuHomeMc/grandMenuTopMc/shopBtn", "wait 200");
+			Assert.Contains("\"Buy gems\"", run.tree());
+			Assert.Contains("\"１０ gems\"", run.tree());
+
+			// Gems: billing answers unpaid, so the shop says so (3161).
+			run.commands("tap shopList01Btn", "wait 60");
+			Assert.Contains("\"Gem purchases are not available right now.\"", run.tree());
+			run.commands("tap " + CLOSE, "wait 60");
+
+			// Ranch +5: yes spends 10 of the 15 gems on the server (7001), and the limit rises.
+			run.commands("tap shopList02Btn", "wait 60", "tap " + CLOSE, "wait 60");
+			Assert.Equal(5, player.m_gem);
+			Assert.Equal(serverMax + 5, player.monsterMax());
+			Assert.Equal(serverMax + 5, ProfileSystem.m_profileUser.m_monsterMax);
+			Assert.Equal(5, ProfileSystem.m_profileUser.m_gem);
+			run.commands("tap " + CLOSE, "wait 60");
+
+			// Equipment +5 with 5 gems left: the shortage window names the 5 missing.
+			run.commands("tap shopList03Btn", "wait 60");
+			Assert.Contains("\"You need 5 more gems.\"", run.tree());
+			run.commands("tap " + CLOSE, "wait 60");
+			Assert.Equal(5, player.m_gem);
+
+			// Back: the goodbye, then home.
+			run.commands("tap titleBarMc/backBtn", "wait 60", "tap 512 300", "wait 120");
+			Assert.Null(PlayerRun.find<pumpkin.display.MovieClip>(PlayerRun.find<ShopProcess>()));
+			Assert.NotNull(PlayerRun.find<HomeMenuProcess>());
+			run.assertNoException();
+		}
+	}
+
+	[Fact]
+	public void AnUnfinishedReceiptIsSavedReadUpdatedAndRemoved()
+	{
+		using (new PlayerRun()) {
+			InAppPaymentPurchaseInfo first = new InAppPaymentPurchaseInfo("gem_100", "T1", "receipt-1", "sign-1");
+			InAppPaymentPurchaseInfo second = new InAppPaymentPurchaseInfo("gem_500", "T2", "receipt-2", "sign-2");
+			PrefLastReceipt.Add(first);
+			PrefLastReceipt.Add(second);
+			Assert.Equal(new[] { "receipt-1", "receipt-2" }, PrefLastReceipt.GetIncompleteReceipt().infos.Select(i => i.receiptData));
+
+			first.receiptData = "receipt-1b";
+			PrefLastReceipt.Update(first);
+			Assert.Equal("receipt-1b", PrefLastReceipt.GetIncompleteReceipt().infos.Single(i => i.id == first.id).receiptData);
+
+			PrefLastReceipt.Remove(first.id);
+			Assert.Equal("gem_500", PrefLastReceipt.GetIncompleteReceipt().infos.Single().productId);
+			PrefLastReceipt.Remove(second.id);
+			Assert.False(PrefLastReceipt.Has());
+			Assert.Null(PrefLastReceipt.GetIncompleteReceipt());
+		}
+	}
+}
