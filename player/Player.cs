@@ -258,10 +258,11 @@ public class Player
 		case "tap": _tap(rest); break;
 		case "key": _key((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); break;
 		case "text": _text(rest); break;
+		case "drag": _drag(rest); break;
 		case "wait": steps(int.Parse(rest, CultureInfo.InvariantCulture)); break;
 		case "tree": _out.Write(tree()); break;
 		case "quit": Application.Quit(); step(); break;
-		default: throw new ArgumentException("unknown command (tap NAME | tap X Y | key NAME | text STRING | wait N | tree | quit)");
+		default: throw new ArgumentException("unknown command (tap NAME | tap X Y | drag X1 Y1 X2 Y2 | key NAME | text STRING | wait N | tree | quit)");
 		}
 	}
 
@@ -289,14 +290,37 @@ public class Player
 	/// <summary>A touch at a stage point: the mouse goes down there for one frame and up the next.</summary>
 	public void tapAt(float stageX, float stageY)
 	{
-		MovieClipBehaviour behaviour = _mainBehaviour();
-		Vector2 scale = behaviour != null ? behaviour.drawScale : new Vector2(1, 1);
-		float sy = stageY * scale.y;
-		EngineLoop.MousePosition = new Vector3(stageX * scale.x, (behaviour == null || behaviour.flipY) ? Screen.height - sy : sy, 0);
+		_mouseAt(stageX, stageY);
 		EngineLoop.SetMouseButton(0, true, true, false);
 		step();
 		EngineLoop.SetMouseButton(0, false, false, true);
 		step();
+	}
+
+	/// <summary>A touch that slides: down at the first stage point, moved to the second over ten frames, up there.</summary>
+	private void _drag(string points)
+	{
+		float[] p = Array.ConvertAll(points.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries), w => float.Parse(w, CultureInfo.InvariantCulture));
+		if (p.Length != 4) throw new ArgumentException("drag X1 Y1 X2 Y2");
+		_mouseAt(p[0], p[1]);
+		EngineLoop.SetMouseButton(0, true, true, false);
+		step();
+		for (int i = 1; i <= 10; i++) {
+			_mouseAt(p[0] + (p[2] - p[0]) * i / 10, p[1] + (p[3] - p[1]) * i / 10);
+			EngineLoop.SetMouseButton(0, false, true, false);
+			step();
+		}
+		EngineLoop.SetMouseButton(0, false, false, true);
+		step();
+	}
+
+	/// <summary>The mouse to a stage point.</summary>
+	private static void _mouseAt(float stageX, float stageY)
+	{
+		MovieClipBehaviour behaviour = _mainBehaviour();
+		Vector2 scale = behaviour != null ? behaviour.drawScale : new Vector2(1, 1);
+		float sy = stageY * scale.y;
+		EngineLoop.MousePosition = new Vector3(stageX * scale.x, (behaviour == null || behaviour.flipY) ? Screen.height - sy : sy, 0);
 	}
 
 	private void _key(KeyCode key)

@@ -55,7 +55,7 @@ public class ShopTests
 	[Fact]
 	public void AnUnfinishedReceiptIsSavedReadUpdatedAndRemoved()
 	{
-		using (new PlayerRun()) {
+		{
 			InAppPaymentPurchaseInfo first = new InAppPaymentPurchaseInfo("gem_100", "T1", "receipt-1", "sign-1");
 			InAppPaymentPurchaseInfo second = new InAppPaymentPurchaseInfo("gem_500", "T2", "receipt-2", "sign-2");
 			PrefLastReceipt.Add(first);

@@ -60,7 +60,6 @@ public partial class ServerProtocol
 			res["bid"] = player.m_userId;
 			res["inquiryId"] = (int)(session.m_sessionId & 0x7FFFFFFF);
 			res["aPeriodWorldArea"] = new ArrayList();
-			res["aEventBanner"] = new ArrayList();	// no parade event is held here
 			res["battleOptionSpeed"] = player.m_battleSpeed;
 			res["bBattleOptionMp"] = player.m_bBattleMpFull;
 			res["shopUrl"] = _server.m_baseUrl + "shop";
@@ -307,7 +306,11 @@ public partial class ServerProtocol
 		}
 
 		case ConstDefine.P_GEM_BUY_ITEM:
-			_payGems(player, req, GameServer.PRICE_EXPEDITION_COUPON, res);
+			// An expedition pass.
+			if (_payGems(player, req, GameServer.PRICE_EXPEDITION_COUPON, res)) {
+				player.m_numCoupon++;
+			}
+			res["expedition"] = _expeditionProfile(player);
 			break;
 
 		case ConstDefine.P_DEVICE_REGISTRATION:
@@ -333,6 +336,13 @@ public partial class ServerProtocol
 		// reinforce
 
 		// expedition
+		case ConstDefine.P_EXPEDITION_TOP_INFO:
+			_expeditionTopInfo(player, res);
+			break;
+
+		case ConstDefine.P_EXPEDITION_START:
+			_expeditionDraw(player, req, res, now);
+			break;
 
 		// shop
 

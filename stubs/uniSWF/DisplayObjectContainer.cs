@@ -150,7 +150,7 @@ namespace pumpkin.display
 		{
 			var blank = new pumpkin.text.TextField();
 			blank.name = childName;
-			blank._blank = true;
+			blank._openBlank();
 			return blank;
 		}
 

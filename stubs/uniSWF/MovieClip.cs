@@ -27,8 +27,9 @@ namespace pumpkin.swf
 	// A sprite with a timeline. Frames are numbered from 1. A clip whose art is missing (blank)
 	// gains one frame for every label it is asked about, and keeps it; a blank clip that plays
 	// stops at the end of the labelled part it plays, having no art to loop, or, where the part is
-	// one that BLANK_FOLLOWING_LABEL names, moves on to the label that follows it and stops there.
-	// A blank clip made from a symbol opens on BLANK_FIRST_LABEL.
+	// one that BLANK_FOLLOWING_LABEL names, moves on to the label that follows it and stops there
+	// (plays on, where that label's part is one that the table names too).
+	// A blank clip made from a symbol, and a blank child of one, opens on BLANK_FIRST_LABEL.
 	public class MovieClipPlayer : Sprite
 	{
 		// The order of labels in the timelines of the missing art, as the project's clip classes
@@ -36,12 +37,16 @@ namespace pumpkin.swf
 		// a label starts is followed by the label given here, where the art holds again.
 		// GameStartMain finds its new title clip on "stop", plays "in" and waits for "stay", plays
 		// "out" and waits for "end"; InStayOutClip plays "in" and waits for "stay", plays "out" and
-		// waits for "end".
+		// waits for "end"; the expedition's cart and the scout's title play "in" and wait for
+		// "stay1" on the way; the cart plays "pullEnd" and waits for "next", then for "stay_next".
 		public const string BLANK_FIRST_LABEL = "stop";
 		public static readonly Dictionary<string, string> BLANK_FOLLOWING_LABEL = new Dictionary<string, string>
 		{
-			{ "in", "stay" },
+			{ "in", "stay1" },
+			{ "stay1", "stay" },
 			{ "out", "end" },
+			{ "pullEnd", "next" },
+			{ "next", "stay_next" },
 		};
 
 		protected int _totalFrames = 1;
@@ -85,6 +90,13 @@ namespace pumpkin.swf
 		public static bool unloadSwf(string swfUri)
 		{
 			return swfUri != null && _loadedSwfs.Remove(swfUri);
+		}
+
+		// A blank clip (a symbol or a named child of one) stands on its timeline's first label.
+		internal void _openBlank()
+		{
+			_blank = true;
+			if (_labels.Count == 0) _labels.Add(new FrameLabel(BLANK_FIRST_LABEL, 1));
 		}
 
 		public int totalFrames { get { return _totalFrames; } }
@@ -234,7 +246,10 @@ namespace pumpkin.swf
 					_playing = false;
 					string following;
 					string label = currentLabel;
-					if (label != null && BLANK_FOLLOWING_LABEL.TryGetValue(label, out following)) _setFrame(getFrameLabel(following));
+					if (label != null && BLANK_FOLLOWING_LABEL.TryGetValue(label, out following)) {
+						_setFrame(getFrameLabel(following));
+						_playing = BLANK_FOLLOWING_LABEL.ContainsKey(following);
+					}
 					return;
 				}
 			}
@@ -267,8 +282,7 @@ namespace pumpkin.display
 		// A blank clip made from a symbol stands on its timeline's first label.
 		internal void _loadBlank(string symbolName)
 		{
-			_blank = true;
-			if (_labels.Count == 0) _labels.Add(new FrameLabel(BLANK_FIRST_LABEL, 1));
+			_openBlank();
 			swfUri = new SwfURI(symbolName);
 			movieClipInfo = new MovieClipInfo(swfUri);
 			if (swfUri.swf != null) _loadedSwfs.Add(swfUri.swf);
