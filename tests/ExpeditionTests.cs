@@ -9,7 +9,6 @@ public class ExpeditionTests
 	public void AGoldDrawAddsAMonsterAndSpendsThePrice()
 	{
 		using (PlayerRun run = PlayerRun.home()) {
-			run.commands("wait 100", "tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
 			ServerPlayer player = run.m_server.m_aPlayer.Single();
 			int gold = player.m_gold;
 			int monsters = player.m_aMonster.Count;

@@ -18,7 +18,7 @@ public class ShopTests
 			int serverMax = player.monsterMax();
 			run.commands(PlayerRun.NEW_PLAYER.Last());
 			Assert.True(run.until(() => PlayerRun.find<HomeMenuProcess>() != null, 900));
-			run.commands("wait 150", "tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
+			run.commands("wait 200", "tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
 			Assert.Equal(15, ProfileSystem.m_profileUser.m_gem);
 
 			run.commands("tap GrandMenuHomeMc/grandMenuTopMc/shopBtn", "wait 200");
