@@ -271,7 +271,11 @@ public partial class ServerProtocol
 		}
 
 		case ConstDefine.P_GEM_BUY_ITEM:
-			_payGems(player, req, GameServer.PRICE_EXPEDITION_COUPON, res);
+			// An expedition pass.
+			if (_payGems(player, req, GameServer.PRICE_EXPEDITION_COUPON, res)) {
+				player.m_numCoupon++;
+			}
+			res["expedition"] = _expeditionProfile(player);
 			break;
 
 		case ConstDefine.P_DEVICE_REGISTRATION:
@@ -323,6 +327,13 @@ public partial class ServerProtocol
 			break;
 
 		// expedition
+		case ConstDefine.P_EXPEDITION_TOP_INFO:
+			_expeditionTopInfo(player, res);
+			break;
+
+		case ConstDefine.P_EXPEDITION_START:
+			_expeditionDraw(player, req, res, now);
+			break;
 
 		// shop
 
