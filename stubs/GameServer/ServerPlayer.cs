@@ -132,6 +132,7 @@ public partial class ServerPlayer
 		addMonster(1, 5, true, now);
 		addMonster(2, 3, true, now);
 		m_aItem.Add(new ServerItem(ConstDefine.ITEM_CATEGORY_CONSUME, 1, 3));
+		addWelcomeMails(now);
 	}
 
 	public int monsterMax()

@@ -79,7 +79,7 @@ public partial class ServerProtocol
 
 		case ConstDefine.P_HOME:
 			res["epochTime"] = now;
-			res["mailBoxUnreadCount"] = 0;
+			res["mailBoxUnreadCount"] = player.unreadMailCount();
 			res["gem"] = player.m_gem;
 			res["informationUnreadCount"] = 0;
 			res["bPlantCompletion"] = false;
@@ -186,11 +186,6 @@ public partial class ServerProtocol
 			// This server posts no news and no banners.
 			res["aBridgeInfomation"] = new ArrayList();
 			res["aBannerInfo"] = new ArrayList();
-			break;
-
-		case ConstDefine.P_MAIL:
-			// Nobody sends mail here.
-			res["aMails"] = new ArrayList();
 			break;
 
 		case ConstDefine.P_AREA_MAP:
@@ -338,6 +333,14 @@ public partial class ServerProtocol
 		// other menu
 
 		// mailbox
+		case ConstDefine.P_MAIL:
+		case ConstDefine.P_MAIL_OPEN:
+		case ConstDefine.P_MAIL_RECEIVE:
+		case ConstDefine.P_MAIL_DELETE:
+		case ConstDefine.P_MAIL_GET_MONSTER:
+		case ConstDefine.P_MAIL_ARRANGEMENT:
+			_answerMailbox(player, protocolId, req, res);
+			break;
 
 		// team
 
