@@ -7,25 +7,22 @@ public class MailboxTests
 	[Fact]
 	public void ReceivingTheWelcomePresentRaisesTheGold()
 	{
-		using (PlayerRun run = PlayerRun.home()) {
-			// The push-notice window may still be coming in when home() taps it.
-			run.commands("wait 60");
-			if (run.tree().Contains("PushNoticeInfoMc")) {
-				run.commands("tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				int gold = ProfileSystem.m_profileUser.m_gold;
+				run.commands("tap homeMc/mailBtn");
+				Assert.True(run.until(() => run.tree().Contains("\"１０００ Gold\""), 300));
+
+				run.commands("tap mailBoxMc/allOpenBtn", "wait 60");
+				Assert.True(run.until(() => ProfileSystem.m_profileUser.m_gold == gold + 1000));
+				run.commands("tap popupAllOpenMc/endBtn", "wait 60");
+
+				string tree = run.tree();
+				Assert.Contains("\"" + (gold + 1000) + "\"", tree);
+				Assert.Contains("\"There is no mail.\"", tree);
+				Assert.Equal(0, ProfileSystem.m_profileUser.m_mailBoxUnreadCount);
+				run.assertNoException();
 			}
-			int gold = ProfileSystem.m_profileUser.m_gold;
-			run.commands("tap homeMc/mailBtn");
-			Assert.True(run.until(() => run.tree().Contains("\"１０００ Gold\""), 300));
-
-			run.commands("tap mailBoxMc/allOpenBtn", "wait 60");
-			Assert.True(run.until(() => ProfileSystem.m_profileUser.m_gold == gold + 1000));
-			run.commands("tap popupAllOpenMc/endBtn", "wait 60");
-
-			string tree = run.tree();
-			Assert.Contains("\"" + (gold + 1000) + "\"", tree);
-			Assert.Contains("\"There is no mail.\"", tree);
-			Assert.Equal(0, ProfileSystem.m_profileUser.m_mailBoxUnreadCount);
-			run.assertNoException();
-		}
+		});
 	}
 }

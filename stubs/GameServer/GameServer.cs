@@ -295,6 +295,14 @@ public class GameServer
 		return player;
 	}
 
+	/// <summary>
+	/// The first player that the test holds, or null.
+	/// </summary>
+	public ServerPlayer findPlayer(Predicate<ServerPlayer> test)
+	{
+		return _players.Values.FirstOrDefault(p => test(p));
+	}
+
 	private uint _newSessionId()
 	{
 		uint id;

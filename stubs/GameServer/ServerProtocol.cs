@@ -327,6 +327,13 @@ public partial class ServerProtocol
 		// shop
 
 		// other menu
+		case ConstDefine.P_CODE_GETLIST:
+		case ConstDefine.P_CODE_REQUEST:
+		case ConstDefine.P_CODE_PRESENT_REQUEST:
+		case ConstDefine.P_INVITE_CODE_IN:
+		case ConstDefine.P_INVITE_CODE_INPUT:
+			_answerOtherMenu(player, protocolId, req, now, res);
+			break;
 
 		// mailbox
 		case ConstDefine.P_MAIL:
