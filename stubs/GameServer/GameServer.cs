@@ -4,7 +4,8 @@
 //   http://127.0.0.1:<port>/guide  the "guideurl" setting: the URL list (NetTaskGetURL)
 //   http://127.0.0.1:<port>/nsc    "bridgeNativeSessionCreate": the shared key (NetTaskNativeSessionCreate)
 //   http://127.0.0.1:<port>/       "gateway": the protocol (NetSender)
-//   http://127.0.0.1:<port>/agree  the terms of use page ("agree" in the URL list), a plain HTML page
+//   http://127.0.0.1:<port>/agree  the terms of use page ("agree" in the URL list), a plain HTML page,
+//                                  and so the other pages of the URL list (help, info, license, ...)
 // The client's settings (Preference, from AsMain.m_loadParameters, which the player fills from
 // config.txt) name these three; the URL list then points the client's gateway here too. In config.txt
 // a "//" starts a comment only at a line's start or after a blank:   guideurl = "http://127.0.0.1:18080/guide"
@@ -140,9 +141,11 @@ public class GameServer
 			answer = answerSessionCreate(body);
 		} else if (path == "/") {
 			answer = answerProtocol(body);
-		} else if (path.EndsWith("/agree")) {
-			// The terms of use page ("agree" in the URL list), shown in the title's web view.
-			answer = Encoding.UTF8.GetBytes(AGREE_PAGE);
+		} else if (_pageTitle(path) != null) {
+			// The web pages of the URL list (terms of use, help, contact, documents, data transfer),
+			// shown in the client's web views.
+			answer = Encoding.UTF8.GetBytes(page(_pageTitle(path)));
+			Console.WriteLine("GameServer: page " + path);
 			context.Response.ContentType = "text/html; charset=utf-8";
 			context.Response.ContentLength64 = answer.Length;
 			context.Response.OutputStream.Write(answer, 0, answer.Length);
@@ -161,9 +164,33 @@ public class GameServer
 		context.Response.Close();
 	}
 
-	// The terms of use: a plain page, as the stand-in's own.
-	public const string AGREE_PAGE = "<!DOCTYPE html>\n<html><head><meta charset=\"utf-8\"><title>Terms of use</title></head>\n"
-		+ "<body><h1>Terms of use</h1><p>These terms are served by the game server stand-in for local runs.</p></body></html>\n";
+	/// <summary>
+	/// The titles of the web pages this server serves, by the path under its address ("backup/regist/"
+	/// takes the player's id after it).
+	/// </summary>
+	public static readonly Dictionary<string, string> PAGES = new Dictionary<string, string> {
+		{ "agree", "Terms of use" }, { "help", "Help" }, { "info", "Contact" }, { "webinfo", "Information" },
+		{ "license", "Licences" }, { "credit", "Copyright" }, { "settlement", "Payment Services Act notice" },
+		{ "legally", "Specified Commercial Transactions Act notice" }, { "emark", "Filtering notice" },
+		{ "backup/regist/", "Data transfer" },
+	};
+
+	private static string _pageTitle(string path)
+	{
+		string name = path.TrimStart('/');
+		if (name.StartsWith("backup/regist/")) {
+			name = "backup/regist/";
+		}
+		string title;
+		return PAGES.TryGetValue(name, out title) ? title : null;
+	}
+
+	// A plain page, as the stand-in's own.
+	public static string page(string title)
+	{
+		return "<!DOCTYPE html>\n<html><head><meta charset=\"utf-8\"><title>" + title + "</title></head>\n"
+			+ "<body><h1>" + title + "</h1><p>This page is served by the game server stand-in for local runs.</p></body></html>\n";
+	}
 
 	/// <summary>
 	/// NetSender's request: session id, packet key and the crypted protocol data.

@@ -3,11 +3,13 @@
 // (http, https or file) in the background and keeps its text; the component's next Update waits
 // for it to end, so a frame loop sees the same order on every run, and calls back with 0 for a
 // loaded page, 1 when the server or file answered with an error, or 2 when the server could not
-// be reached. Scripts it is asked to run are kept, not run.
+// be reached. Scripts it is asked to run are kept, not run. Each load that ends is logged with the
+// page's address and its title (the text of its <title> element), so a run shows which page opened.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Text.RegularExpressions;
 using System.Text;
 using System.Threading.Tasks;
 using UnityEngine;
@@ -42,6 +44,13 @@ public class WebViewObject : MonoBehaviour
 	public int m_lastResult { get { return _lastResult; } }
 	/// <summary>The text of the page loaded last; null if the last load failed.</summary>
 	public string m_pageText { get { return _pageText; } }
+	/// <summary>The title of the page loaded last (its &lt;title&gt; element), or null.</summary>
+	public string m_title {
+		get {
+			Match title = Regex.Match(_pageText ?? string.Empty, "<title[^>]*>([^<]*)</title>", RegexOptions.IgnoreCase);
+			return title.Success ? WebUtility.HtmlDecode(title.Groups[1].Value.Trim()) : null;
+		}
+	}
 	public List<string> m_evaluatedJS { get { return new List<string>(_evaluatedJS); } }
 	public int m_x { get { return _x; } }
 	public int m_y { get { return _y; } }
@@ -115,6 +124,7 @@ public class WebViewObject : MonoBehaviour
 		_loading = null;
 		_lastResult = result.Key;
 		_pageText = result.Key == LOAD_OK ? result.Value : null;
+		Debug.Log("WebViewObject: " + _url + " \"" + m_title + "\" (" + result.Key + ")");
 		if (_cbLoadURLFinished != null) {
 			_cbLoadURLFinished(result.Key);
 		}
