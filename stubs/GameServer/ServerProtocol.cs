@@ -124,17 +124,7 @@ public partial class ServerProtocol
 			break;
 
 		case ConstDefine.P_FORMATION_END:
-			// Positions and strategies as ProfileMonster.getFormationObject sends them.
-			if (req["aMonster"] is ArrayList) {
-				foreach (Hashtable formation in (ArrayList)req["aMonster"]) {
-					ServerMonster mons = player.findMonster(AScomp.toInt(formation["id"]));
-					if (mons != null) {
-						mons.m_formationX = AScomp.toInt(formation["formationX"]);
-						mons.m_formationY = AScomp.toInt(formation["formationY"]);
-						mons.m_strategy = AScomp.toInt(formation["strategy"]);
-					}
-				}
-			}
+			player.setParty(req["aMonster"] as ArrayList);
 			break;
 
 		case ConstDefine.P_INN:
@@ -195,27 +185,13 @@ public partial class ServerProtocol
 			break;
 
 		case ConstDefine.P_AREA_MAP:
-			res["userData"] = player.userData(now);
-			res["aWingMove"] = new ArrayList();
-			res["miniMap"] = new Hashtable { { "aRoad", new ArrayList() } };
-			res["aRecovery"] = new ArrayList();
-			res["aMonsterList"] = player.monsterList();
-			res["bNewMail"] = false;
+			_answerAreaMap(player, res, now);
 			_addScriptEvents(player, res);
 			_addAchievements(player, req, res);
 			break;
 
 		case ConstDefine.P_WING_MOVE:
-			// A destination of -1 stays where the carriage is.
-			if (AScomp.toInt(req["toWorld"]) >= 0) {
-				player.m_worldId = AScomp.toInt(req["toWorld"]);
-				player.m_areaId = AScomp.toInt(req["toArea"]);
-				player.m_baseId = AScomp.toInt(req["toBp"]);
-			}
-			res["userData"] = player.userData(now);
-			res["aMonsterList"] = player.monsterList();
-			res["aWingMove"] = new ArrayList();
-			res["miniMap"] = new Hashtable { { "aRoad", new ArrayList() } };
+			_answerWingMove(player, req, res, now);
 			break;
 
 		case ConstDefine.P_CHURCH_REVIVAL:
@@ -246,14 +222,7 @@ public partial class ServerProtocol
 
 		case ConstDefine.P_BREAKUP:
 			// The monsters said goodbye to leave the player.
-			if (req["aSellId"] is ArrayList) {
-				foreach (object id in (ArrayList)req["aSellId"]) {
-					ServerMonster mons = player.findMonster(AScomp.toInt(id));
-					if (mons != null) {
-						player.m_aMonster.Remove(mons);
-					}
-				}
-			}
+			player.bye(req["aSellId"] as ArrayList, res);
 			break;
 
 		case ConstDefine.P_EVENT_GET_LIST:
@@ -315,6 +284,14 @@ public partial class ServerProtocol
 			break;
 
 		// area map
+		case ConstDefine.P_BOSS_BATTLE_CHECK:
+			_answerBossCheck(player, req, res);
+			break;
+
+		case ConstDefine.P_EQUEST_CLEAR_CHECK:
+			// No quest has been taken that the map could clear.
+			res["aQuestInfo"] = new ArrayList();
+			break;
 
 		// battle
 
