@@ -141,6 +141,7 @@ public partial class ServerPlayer
 		m_aItem.Add(new ServerItem(ConstDefine.ITEM_CATEGORY_CONSUME, 1, 3));
 		// and the first character icons and title (parameter/IconList.xml, Title.xml).
 		m_hIcon[0] = m_hIcon[1] = m_hTitle[0] = now;
+		addWelcomeMails(now);
 	}
 
 	public int monsterMax()

@@ -80,7 +80,7 @@ public partial class ServerProtocol
 
 		case ConstDefine.P_HOME:
 			res["epochTime"] = now;
-			res["mailBoxUnreadCount"] = 0;
+			res["mailBoxUnreadCount"] = player.unreadMailCount();
 			res["gem"] = player.m_gem;
 			res["informationUnreadCount"] = 0;
 			res["bPlantCompletion"] = false;
@@ -182,11 +182,6 @@ public partial class ServerProtocol
 			// This server posts no news and no banners.
 			res["aBridgeInfomation"] = new ArrayList();
 			res["aBannerInfo"] = new ArrayList();
-			break;
-
-		case ConstDefine.P_MAIL:
-			// Nobody sends mail here.
-			res["aMails"] = new ArrayList();
 			break;
 
 		case ConstDefine.P_AREA_MAP:
@@ -338,8 +333,23 @@ public partial class ServerProtocol
 		// shop
 
 		// other menu
+		case ConstDefine.P_CODE_GETLIST:
+		case ConstDefine.P_CODE_REQUEST:
+		case ConstDefine.P_CODE_PRESENT_REQUEST:
+		case ConstDefine.P_INVITE_CODE_IN:
+		case ConstDefine.P_INVITE_CODE_INPUT:
+			_answerOtherMenu(player, protocolId, req, now, res);
+			break;
 
 		// mailbox
+		case ConstDefine.P_MAIL:
+		case ConstDefine.P_MAIL_OPEN:
+		case ConstDefine.P_MAIL_RECEIVE:
+		case ConstDefine.P_MAIL_DELETE:
+		case ConstDefine.P_MAIL_GET_MONSTER:
+		case ConstDefine.P_MAIL_ARRANGEMENT:
+			_answerMailbox(player, protocolId, req, res);
+			break;
 
 		// team
 
