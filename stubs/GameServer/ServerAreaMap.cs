@@ -117,7 +117,8 @@ public class ServerArea
 				{ "aSchedule", new ArrayList() },
 			} } }),
 			_facility(10, "EventBG_Bar001.swf", "Arakure.swf", "Sailor", new Hashtable { { "aMove", new ArrayList {
-				new Hashtable { { "title", "Hill Village" }, { "periodPlaceId", -1 }, { "placeId", placeId(1, 2, 1) } },
+				new Hashtable { { "id", 1 }, { "worldId", 1 }, { "areaId", 2 }, { "campId", 1 }, { "areaName", "Misty Hills" },
+					{ "icon", string.Empty }, { "title", "Hill Village" }, { "periodPlaceId", -1 } },
 			} } }),
 		};
 	}

@@ -135,6 +135,7 @@ public partial class ServerProtocol
 				mons.m_nowMp = mons.m_mp;
 			}
 			res["aMonsterList"] = player.monsterList();
+			System.Console.WriteLine("GameServer: inn restores " + player.m_aMonster.Count + " monsters");
 			break;
 
 		case ConstDefine.P_SET_MONSTER_NICK: {
@@ -194,16 +195,20 @@ public partial class ServerProtocol
 			_answerWingMove(player, req, res, now);
 			break;
 
-		case ConstDefine.P_CHURCH_REVIVAL:
-			// The church brings the fallen back with full HP.
+		case ConstDefine.P_CHURCH_REVIVAL: {
+			// The church brings the fallen back with full HP; the answer lists the monsters it revived.
+			ArrayList aRevived = new ArrayList();
 			foreach (ServerMonster mons in player.m_aMonster) {
 				if (mons.m_bDead) {
 					mons.m_bDead = false;
 					mons.m_nowHp = mons.m_hp;
+					aRevived.Add(mons.toProfile());
 				}
 			}
-			res["aMons"] = player.monsterList();
+			res["aMons"] = aRevived;
+			System.Console.WriteLine("GameServer: church revives " + aRevived.Count + " monsters");
 			break;
+		}
 
 		case ConstDefine.P_GET_AGE:
 			res["age"] = player.age();
@@ -304,6 +309,11 @@ public partial class ServerProtocol
 		// parade events
 
 		// facilities
+		case ConstDefine.P_CHURCH_PRAY:
+			// A prayer changes nothing on the player.
+			System.Console.WriteLine("GameServer: church prayer heard");
+			break;
+
 		case ConstDefine.P_ITEM_DEALING:
 			_answerItemDealing(player, req, res);
 			break;
