@@ -102,20 +102,12 @@ public class ServerArea
 			_facility(1, "EventBG_ItemShop001.swf", "Merchant.swf", "Merchant", new Hashtable { { "aItem", new ArrayList {
 				new Hashtable { { "category", ConstDefine.ITEM_CATEGORY_CONSUME }, { "id", 1 }, { "price", -1 } },
 				new Hashtable { { "category", ConstDefine.ITEM_CATEGORY_CONSUME }, { "id", 2 }, { "price", -1 } },
+				new Hashtable { { "category", ConstDefine.ITEM_CATEGORY_CONSUME }, { "id", ServerLottery.TICKET_ID }, { "price", -1 } },
 			} } }),
 			_facility(2, "EventBG_Church001.swf", "Priest.swf", "Priest", null),
 			_facility(4, "Pub.swf", "Bartender.swf", "Bartender", null),
 			_facility(8, "EventBG_Inn001.swf", "Innkeeper.swf", "Innkeeper", null),
-			_facility(9, "EventBG_Bar001.swf", "Arakure.swf", "Lottery Man", new Hashtable { { "lotoInfo", new Hashtable {
-				{ "aaLoto", new ArrayList { new ArrayList {
-					new Hashtable { { "id", 1 }, { "title", "1st" }, { "name", "Magic Water x3" }, { "ratio", 0.2 }, { "category", 1 },
-						{ "item", new Hashtable { { "itemId", (ConstDefine.ITEM_CATEGORY_CONSUME << 16) | 2 }, { "num", 3 } } } },
-					new Hashtable { { "id", 2 }, { "title", "2nd" }, { "name", "100 Gold" }, { "ratio", 0.3 }, { "category", 2 }, { "gold", 100 } },
-					new Hashtable { { "id", 3 }, { "title", "3rd" }, { "name", "Herb" }, { "ratio", 0.5 }, { "category", 1 },
-						{ "item", new Hashtable { { "itemId", (ConstDefine.ITEM_CATEGORY_CONSUME << 16) | 1 }, { "num", 1 } } } },
-				} } },
-				{ "aSchedule", new ArrayList() },
-			} } }),
+			_facility(9, "EventBG_Bar001.swf", "Arakure.swf", "Lottery Man", new Hashtable { { "lotoInfo", ServerLottery.lotoInfo() } }),
 			_facility(10, "EventBG_Bar001.swf", "Arakure.swf", "Sailor", new Hashtable { { "aMove", new ArrayList {
 				new Hashtable { { "id", 1 }, { "worldId", 1 }, { "areaId", 2 }, { "campId", 1 }, { "areaName", "Misty Hills" },
 					{ "icon", string.Empty }, { "title", "Hill Village" }, { "periodPlaceId", -1 } },

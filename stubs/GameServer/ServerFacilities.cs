@@ -12,6 +12,7 @@ public static class ServerShop
 	public static readonly Dictionary<int, int[]> PRICES = new Dictionary<int, int[]> {
 		{ key(ConstDefine.ITEM_CATEGORY_CONSUME, 1), new[] { 8, 4 } },	// Herb
 		{ key(ConstDefine.ITEM_CATEGORY_CONSUME, 2), new[] { 30, 15 } },	// Magic Water
+		{ key(ConstDefine.ITEM_CATEGORY_CONSUME, 6), new[] { 50, 25 } },	// Lottery Ticket
 	};
 	public const int ITEM_NUM_MAX = 99;
 	public const int GOLD_MAX = 99999999;
@@ -71,5 +72,98 @@ public partial class ServerProtocol
 		res["gold"] = player.m_gold;
 		System.Console.WriteLine("GameServer: item " + (bSell ? "sale" : "purchase") + " " + category + "/" + id + " x" + num
 			+ (ok ? ", now " + have + " held, gold " + player.m_gold : " refused, gold " + player.m_gold));
+	}
+}
+
+/// <summary>
+/// The towns' lottery: one kind of draw (type 1, paid with a lottery ticket, LotteryUtils) and its
+/// prizes, which go to the mailbox. Prize 1 is the consolation prize (LotteryMenu).
+/// </summary>
+public static class ServerLottery
+{
+	public const int TICKET_TYPE = 1;
+	public const int TICKET_ID = 6;	// item_consumed.xml: Lottery Ticket
+	private static readonly System.Random _random = new System.Random();
+
+	// id, title, name, ratio, item id, count
+	private static readonly object[][] PRIZES = {
+		new object[] { 1, "Consolation", "Herb", 0.7, 1, 1 },
+		new object[] { 2, "2nd Prize", "Magic Water x3", 0.3, 2, 3 },
+	};
+
+	/// <summary>lotoInfo of the lottery facility: aaLoto by draw type, aSchedule (no time limits).</summary>
+	public static Hashtable lotoInfo()
+	{
+		ArrayList aPrize = new ArrayList();
+		foreach (object[] prize in PRIZES) {
+			aPrize.Add(new Hashtable { { "id", prize[0] }, { "title", prize[1] }, { "name", prize[2] }, { "ratio", prize[3] },
+				{ "category", ConstDefine.MAIL_CATEGORY_ITEM },
+				{ "item", new Hashtable { { "itemId", (ConstDefine.ITEM_CATEGORY_CONSUME << 16) | (int)prize[4] }, { "num", prize[5] } } } });
+		}
+		ArrayList aaLoto = new ArrayList();
+		for (int type = 0; type < TICKET_TYPE; type++) {
+			aaLoto.Add(new ArrayList());
+		}
+		aaLoto.Add(aPrize);
+		return new Hashtable {
+			{ "aaLoto", aaLoto },
+			{ "aSchedule", new ArrayList { new Hashtable { { "type", TICKET_TYPE }, { "startTime", -1 }, { "endTime", -1 } } } },
+		};
+	}
+
+	public static object[] draw()
+	{
+		double roll = _random.NextDouble();
+		foreach (object[] prize in PRIZES) {
+			roll -= (double)prize[3];
+			if (roll < 0) {
+				return prize;
+			}
+		}
+		return PRIZES[0];
+	}
+}
+
+public partial class ServerProtocol
+{
+	/// <summary>
+	/// 4201: num draws of the ticket's kind, a ticket each; each prize is sent to the mailbox (its mail
+	/// index listed under the prize). Result 1 when the tickets do not reach.
+	/// </summary>
+	private void _answerLotteryStart(ServerPlayer player, Hashtable req, Hashtable res, int now)
+	{
+		int type = AScomp.toInt(req["ticketType"]);
+		int num = AScomp.toInt(req["num"]);
+		ServerItem tickets = ServerShop.find(player, ConstDefine.ITEM_CATEGORY_CONSUME, ServerLottery.TICKET_ID);
+		if (type != ServerLottery.TICKET_TYPE || num <= 0 || tickets == null || tickets.m_num < num) {
+			res["result"] = 1;
+			res["aLotoReward"] = new ArrayList();
+			System.Console.WriteLine("GameServer: lottery draw x" + num + " refused, too few tickets");
+			return;
+		}
+		int left = ServerShop.add(player, ConstDefine.ITEM_CATEGORY_CONSUME, ServerLottery.TICKET_ID, -num);
+		Dictionary<int, ArrayList> aMailIdx = new Dictionary<int, ArrayList>();
+		List<string> aWon = new List<string>();
+		for (int i = 0; i < num; i++) {
+			object[] prize = ServerLottery.draw();
+			ServerMail mail = player.addMail("Lottery", (string)prize[1], "Your lottery prize: " + prize[2] + ".", ConstDefine.MAIL_CATEGORY_ITEM, now);
+			mail.m_itemCategory = ConstDefine.ITEM_CATEGORY_CONSUME;
+			mail.m_itemId = (int)prize[4];
+			mail.m_itemNum = (int)prize[5];
+			int id = (int)prize[0];
+			if (!aMailIdx.ContainsKey(id)) {
+				aMailIdx[id] = new ArrayList();
+			}
+			aMailIdx[id].Add(mail.m_idx);
+			aWon.Add((string)prize[2]);
+		}
+		ArrayList aReward = new ArrayList();
+		foreach (KeyValuePair<int, ArrayList> entry in aMailIdx) {
+			aReward.Add(new Hashtable { { "id", entry.Key }, { "aMailIdx", entry.Value } });
+		}
+		res["result"] = 0;
+		res["aLotoReward"] = aReward;
+		res["ticketItem"] = new ServerItem(ConstDefine.ITEM_CATEGORY_CONSUME, ServerLottery.TICKET_ID, left).toProfile();
+		System.Console.WriteLine("GameServer: lottery draw x" + num + ": " + string.Join(", ", aWon) + " to the mailbox, " + left + " tickets left");
 	}
 }

@@ -314,6 +314,10 @@ public partial class ServerProtocol
 			System.Console.WriteLine("GameServer: church prayer heard");
 			break;
 
+		case ConstDefine.P_LOTTERY_START:
+			_answerLotteryStart(player, req, res, now);
+			break;
+
 		case ConstDefine.P_ITEM_DEALING:
 			_answerItemDealing(player, req, res);
 			break;
