@@ -93,6 +93,12 @@ def main():
 	params = os.path.join(RES, "bin", "parameter")
 	monsters = open(os.path.join(params, "MonsterParameter.xml"), encoding="utf-8").read()
 	art.update("Monster/" + s for s in re.findall(r'\bswf="([^"]+\.swf)"', monsters))
+	# CarriageBase.getRegistFileNameArray: "Carriage/" + a cart part's swf; MonsterCommon: "Skill/" + a skill's or trait's swf
+	carts = open(os.path.join(RES, "bin", "item", "item_cart.xml"), encoding="utf-8").read()
+	art.update("Carriage/" + s for s in re.findall(r'\bswf="([^"]+\.swf)"', carts))
+	for f in ("SkillParameter.xml", "TraitParameter.xml"):
+		skills = open(os.path.join(params, f), encoding="utf-8").read()
+		art.update("Skill/" + s for s in re.findall(r'\bswf="([^"]+\.swf)"', skills))
 	chara = open(os.path.join(params, "CharaWndId.xml"), encoding="utf-8").read()
 	art.update("Event/Chr/" + s for s in re.findall(r'name="([^"]+\.swf)"', chara))
 	for f in sorted(os.listdir(os.path.join(RES, "bin", "item"))):

@@ -131,7 +131,7 @@ public partial class ServerPlayer
 		// A new player sets out with two monsters in the carriage and a few herbs.
 		addMonster(1, 5, true, now);
 		addMonster(2, 3, true, now);
-		m_aItem.Add(new ServerItem(ConstDefine.ITEM_CATEGORY_CONSUME, 1, 3));
+		m_aItem.Add(new ServerItem(ConstDefine.ITEM_CATEGORY_CONSUME, 0, 3));	// the herb is item 0 (HpAlmostCommand)
 	}
 
 	public int monsterMax()
@@ -164,8 +164,18 @@ public partial class ServerPlayer
 
 	public ServerMonster addMonster(int speciesId, int level, bool bParty, int now)
 	{
+		ServerMonster mons = createMonster(m_nextMonsterId++, speciesId, level, now);
+		mons.m_bParty = bParty;
+		mons.m_formationX = (mons.m_id - 1) % 3;
+		mons.m_formationY = (mons.m_id - 1) / 3;
+		m_aMonster.Add(mons);
+		return mons;
+	}
+
+	public static ServerMonster createMonster(int id, int speciesId, int level, int now)
+	{
 		ServerMonster mons = new ServerMonster();
-		mons.m_id = m_nextMonsterId++;
+		mons.m_id = id;
 		mons.m_speciesId = speciesId;
 		mons.m_level = level;
 		mons.m_exp = expOfLevel(level);
@@ -178,12 +188,8 @@ public partial class ServerPlayer
 		mons.m_int = 4 + level * 2;
 		mons.m_nowHp = mons.m_hp;
 		mons.m_nowMp = mons.m_mp;
-		mons.m_bParty = bParty;
-		mons.m_formationX = (mons.m_id - 1) % 3;
-		mons.m_formationY = (mons.m_id - 1) / 3;
 		mons.m_bornTime = now;
 		mons.m_aSkillId.Add(speciesId);
-		m_aMonster.Add(mons);
 		return mons;
 	}
 

@@ -266,8 +266,7 @@ public partial class ServerProtocol
 			break;
 
 		case ConstDefine.P_EVENT_GET_LIST:
-			// No parade event is held on this server.
-			res["aEventList"] = new ArrayList();
+			res["aEventList"] = _eventList();
 			res["aPreEventList"] = new ArrayList();
 			break;
 
@@ -318,10 +317,39 @@ public partial class ServerProtocol
 		// area map
 
 		// battle
+		case ConstDefine.P_JOURNEY_START:
+			// No route's quest yet: the journey starts on the first event level's quest.
+			_startBattle(player, m_aEvent[0].m_aLevel[0].m_quest, res, now);
+			break;
+
+		case ConstDefine.P_JOURNEY_END:
+			System.Console.WriteLine("GameServer: journey end, " + _endBattle(player, req, res, now));
+			break;
 
 		// formation
 
 		// parade events
+		case ConstDefine.P_EVENT_PARADE_CHECK: {
+			// 0 while the event is held and the player's level reaches the level's; the level is kept for 2101.
+			ServerEvent ev;
+			ServerEventLevel level = _findEventLevel(req, out ev);
+			bool ok = level != null && ev.m_startTime <= now && now < ev.m_endTime && player.m_level >= level.m_useLevel;
+			player.m_checkedEvent = ok ? ev : null;
+			player.m_checkedLevel = ok ? level : null;
+			res["result"] = ok ? 0 : 1;
+			break;
+		}
+
+		case ConstDefine.P_EVENT_PARADE_START:
+			if (player.m_checkedLevel != null) {
+				_startBattle(player, player.m_checkedLevel.m_quest, res, now);
+				System.Console.WriteLine("GameServer: event battle " + player.m_checkedLevel.m_quest.m_name + ", stamina " + player.m_move);
+			}
+			break;
+
+		case ConstDefine.P_EVENT_PARADE_END:
+			System.Console.WriteLine("GameServer: event battle end, " + _endBattle(player, req, res, now));
+			break;
 
 		// facilities
 

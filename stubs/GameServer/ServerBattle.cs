@@ -1,0 +1,301 @@
+// Stands in for the game's server, which is not rebuilt: the battles. The game's quests (the enemy
+// waves of a route or of a parade event's level) and parade events; the quest answer that starts a
+// battle (journey 1010, event 2101) and the result that ends it (1011, 2102).
+using System.Collections;
+using System.Collections.Generic;
+
+/// <summary>
+/// One enemy of a quest's wave: its species, level, and what defeating it gives.
+/// </summary>
+public class ServerEnemy
+{
+	public int m_speciesId;
+	public int m_level;
+	public int m_exp;
+	public int m_gold;
+	public bool m_bBoss;
+
+	public ServerEnemy(int speciesId, int level, int exp, int gold, bool bBoss = false)
+	{
+		m_speciesId = speciesId;
+		m_level = level;
+		m_exp = exp;
+		m_gold = gold;
+		m_bBoss = bBoss;
+	}
+}
+
+/// <summary>
+/// A quest: the field it runs on and its waves of enemies (one group a wave).
+/// </summary>
+public class ServerQuest
+{
+	public string m_infoPath;
+	public string m_name;
+	public int m_level;
+	public int m_stamina;
+	public bool m_bUseHeal = true;
+	public List<ServerEnemy[]> m_aWave = new List<ServerEnemy[]>();
+
+	public ServerQuest(string infoPath, string name, int level, int stamina, params ServerEnemy[][] aWave)
+	{
+		m_infoPath = infoPath;
+		m_name = name;
+		m_level = level;
+		m_stamina = stamina;
+		m_aWave.AddRange(aWave);
+	}
+}
+
+/// <summary>
+/// A parade event level: a quest of type normal (0) or boss (1).
+/// </summary>
+public class ServerEventLevel
+{
+	public int m_type;
+	public int m_useLevel;
+	public ServerQuest m_quest;
+
+	public ServerEventLevel(int type, int useLevel, ServerQuest quest)
+	{
+		m_type = type;
+		m_useLevel = useLevel;
+		m_quest = quest;
+	}
+}
+
+public class ServerEvent
+{
+	public int m_eventId;
+	public string m_name;
+	public int m_eventKind;
+	public int m_startTime;
+	public int m_endTime;
+	public List<ServerEventLevel> m_aLevel = new List<ServerEventLevel>();
+}
+
+public partial class ServerPlayer
+{
+	/// <summary>
+	/// The quest of the battle under way (started by 1010 or 2101), the enemies it sent by their ids,
+	/// and the event level last checked (2103), which 2101 starts.
+	/// </summary>
+	public ServerQuest m_battleQuest;
+	public Dictionary<int, ServerEnemy> m_hBattleEnemy = new Dictionary<int, ServerEnemy>();
+	public ServerEvent m_checkedEvent;
+	public ServerEventLevel m_checkedLevel;
+}
+
+public partial class ServerProtocol
+{
+	/// <summary>
+	/// Enemy ids in a quest answer start here, apart from the player's monsters' ids.
+	/// </summary>
+	public const int ENEMY_ID_BASE = 100000;
+	public const int EVENT_DAYS = 14;
+
+	/// <summary>
+	/// The parade events held on this server (ServerProtocol is made once a server).
+	/// </summary>
+	public List<ServerEvent> m_aEvent = _createEvents(GameServer.now());
+
+	private static List<ServerEvent> _createEvents(int now)
+	{
+		ServerEvent harvest = new ServerEvent { m_eventId = 1, m_name = "Harvest Parade", m_eventKind = 2, m_startTime = now - 86400, m_endTime = now + EVENT_DAYS * 86400 };
+		harvest.m_aLevel.Add(new ServerEventLevel(0, 1, new ServerQuest("field01_bg_info.xml", "Jelly Meadow", 1, 3,
+			new[] { new ServerEnemy(1, 1, 4, 2), new ServerEnemy(1, 1, 4, 2) },
+			new[] { new ServerEnemy(2, 2, 5, 3) })));
+		harvest.m_aLevel.Add(new ServerEventLevel(1, 1, new ServerQuest("field01_bg_info.xml", "Guardian Gate", 2, 5,
+			new[] { new ServerEnemy(4, 3, 20, 15, true) })));
+		return new List<ServerEvent> { harvest };
+	}
+
+	private ArrayList _eventList()
+	{
+		ArrayList list = new ArrayList();
+		foreach (ServerEvent ev in m_aEvent) {
+			ArrayList aLevel = new ArrayList();
+			for (int i = 0; i < ev.m_aLevel.Count; i++) {
+				ServerEventLevel level = ev.m_aLevel[i];
+				ServerEnemy boss = level.m_quest.m_aWave[level.m_quest.m_aWave.Count - 1][0];
+				aLevel.Add(new Hashtable {
+					{ "type", level.m_type }, { "level", i + 1 }, { "name", level.m_quest.m_name },
+					{ "stamina", level.m_quest.m_stamina }, { "bClear", false }, { "bUseHeal", level.m_quest.m_bUseHeal },
+					{ "enemyLevel", level.m_quest.m_aWave[0][0].m_level }, { "waveNum", level.m_quest.m_aWave.Count },
+					{ "enemyName", boss.m_bBoss ? _speciesName(boss.m_speciesId) : string.Empty }, { "useLevel", level.m_useLevel },
+				});
+			}
+			list.Add(new Hashtable {
+				{ "eventId", ev.m_eventId }, { "name", ev.m_name }, { "image", string.Empty },
+				{ "startTime", ev.m_startTime }, { "endTime", ev.m_endTime }, { "eventKind", ev.m_eventKind },
+				{ "comment", string.Empty }, { "partyComment", string.Empty }, { "enemyComment", string.Empty },
+				{ "aLevel", aLevel }, { "bTeamEvent", false }, { "spType", -1 },
+			});
+		}
+		return list;
+	}
+
+	private static string _speciesName(int speciesId)
+	{
+		switch (speciesId) {
+		case 4: return "Stone Guard";
+		default: return string.Empty;
+		}
+	}
+
+	/// <summary>
+	/// The answer that starts a battle on the quest (ProfileJourney.setQuestProfile, BattleParam.setupJourney):
+	/// the stamina is spent, and the enemies are kept by id for the result.
+	/// </summary>
+	private void _startBattle(ServerPlayer player, ServerQuest quest, Hashtable res, int now)
+	{
+		player.m_move -= quest.m_stamina;
+		player.m_battleQuest = quest;
+		player.m_hBattleEnemy.Clear();
+		ArrayList aArea = new ArrayList();
+		int enemyId = ENEMY_ID_BASE;
+		for (int wave = 0; wave < quest.m_aWave.Count; wave++) {
+			ArrayList aMonster = new ArrayList();
+			foreach (ServerEnemy enemy in quest.m_aWave[wave]) {
+				ServerMonster mons = ServerPlayer.createMonster(enemyId, enemy.m_speciesId, enemy.m_level, now);
+				Hashtable profile = mons.toProfile();
+				profile["bBoss"] = enemy.m_bBoss;
+				aMonster.Add(profile);
+				player.m_hBattleEnemy[enemyId++] = enemy;
+			}
+			Hashtable group = new Hashtable {
+				{ "y_min", 0.0 }, { "y_max", 1.0 }, { "tact", 0 }, { "unit", new Hashtable { { "monster", aMonster } } },
+				{ "aCallMons", new ArrayList() }, { "aSplitMons", new ArrayList() },
+			};
+			aArea.Add(new Hashtable { { "encountPos", 600 + wave * 900 }, { "group", new ArrayList { group } } });
+		}
+		Hashtable infoLevel = new Hashtable {
+			{ "world", player.m_worldId }, { "area", player.m_areaId }, { "base", player.m_baseId }, { "toBase", player.m_baseId },
+			{ "level", quest.m_level }, { "bgmMain", 1 }, { "bgmBattle", 1 }, { "bgmBoss", 1 },
+			{ "routeName", quest.m_name }, { "fromName", string.Empty }, { "fromIconFile", string.Empty },
+			{ "toName", string.Empty }, { "toIconFile", string.Empty }, { "bgMaxLength", 1200 + quest.m_aWave.Count * 900 },
+		};
+		res["quest"] = new Hashtable { { "info_path", quest.m_infoPath }, { "info_level", infoLevel }, { "aArea", aArea }, { "bUseHeal", quest.m_bUseHeal } };
+		res["partyStatus"] = new Hashtable { { "moveSpeed", 0 } };
+		res["aLevelup"] = new ArrayList();
+		res["effectBG"] = 0;
+		res["aMonsterList"] = player.monsterList();
+		res["userData"] = player.userData(now);
+		res["move"] = player.m_move;
+		res["moveRecoverTime"] = now + (player.m_limitMove - player.m_move) * 300;
+	}
+
+	/// <summary>
+	/// Takes the result that the client reports (monsters' HP, MP and death, the kills, the gold) and
+	/// answers what ProfileJourneyResult reads: exp of the defeated enemies to the player and to each
+	/// party monster that stands, the player's new state. Logs what changed.
+	/// </summary>
+	private string _endBattle(ServerPlayer player, Hashtable req, Hashtable res, int now)
+	{
+		bool bWin = AScomp.toInt(req["questResult"]) == 0;
+		int exp = 0;
+		int gold = 0;
+		if (req["aMonsKillInfo"] is ArrayList) {
+			foreach (Hashtable kill in (ArrayList)req["aMonsKillInfo"]) {
+				ServerEnemy enemy;
+				if (player.m_hBattleEnemy.TryGetValue(AScomp.toInt(kill["uniqId"]), out enemy)) {
+					exp += enemy.m_exp;
+					gold += enemy.m_gold;
+				}
+			}
+		}
+		// The client reports the gold it picked up; no more than its kills can give.
+		gold = System.Math.Min(System.Math.Max(AScomp.toInt(req["gold"]), 0), gold);
+		ArrayList aDeadMonster = new ArrayList();
+		List<ServerMonster> aStanding = new List<ServerMonster>();
+		if (req["aMonsBattleResult"] is ArrayList) {
+			foreach (Hashtable status in (ArrayList)req["aMonsBattleResult"]) {
+				ServerMonster mons = player.findMonster(AScomp.toInt(status["id"]));
+				if (mons == null) {
+					continue;
+				}
+				mons.m_nowHp = System.Math.Min(System.Math.Max(AScomp.toInt(status["HP"]), 0), mons.m_hp);
+				mons.m_nowMp = System.Math.Min(System.Math.Max(AScomp.toInt(status["MP"]), 0), mons.m_mp);
+				mons.m_bDead = AScomp.toBoolean(status["bDead"]);
+				if (mons.m_bDead) {
+					aDeadMonster.Add(new Hashtable { { "uniqueId", mons.m_id }, { "speciesId", mons.m_speciesId } });
+				} else {
+					aStanding.Add(mons);
+				}
+			}
+		}
+		ArrayList aLevelUpMonster = new ArrayList();
+		foreach (ServerMonster mons in aStanding) {
+			if (exp > 0) {
+				aLevelUpMonster.Add(_gainExp(mons, exp));
+			}
+		}
+		ArrayList aCartExp = new ArrayList { ServerPlayer.expOfLevel(player.m_level) };
+		player.m_exp += exp;
+		while (player.m_exp >= ServerPlayer.expOfLevel(player.m_level + 1)) {
+			player.m_level++;
+			aCartExp.Add(ServerPlayer.expOfLevel(player.m_level));
+		}
+		aCartExp.Add(ServerPlayer.expOfLevel(player.m_level + 1));
+		player.m_gold += gold;
+		player.m_battleQuest = null;
+		player.m_hBattleEnemy.Clear();
+
+		Hashtable userData = player.userData(now);
+		res["userData"] = userData;
+		res["exp"] = exp;
+		res["stamina"] = player.m_move;
+		res["cart"] = new Hashtable {
+			{ "aExpNext", aCartExp }, { "level", player.m_level }, { "cost", userData["cost"] },
+			{ "entryMax", userData["entryMax"] }, { "move", player.m_limitMove },
+		};
+		res["rank"] = 0;
+		res["bScout"] = false;
+		res["aLevelUpMonster"] = aLevelUpMonster;
+		res["aGetItem"] = new ArrayList();
+		res["aTreasure"] = new ArrayList();
+		res["aTreasureEffect"] = new ArrayList();
+		res["aGetEquip"] = new ArrayList();
+		res["aDeadMonster"] = aDeadMonster;
+		res["aMonsterList"] = player.monsterList();
+		return (bWin ? "won" : "lost") + ", exp +" + exp + ", gold +" + gold + " (" + player.m_gold + "), level " + player.m_level + ", fallen " + aDeadMonster.Count;
+	}
+
+	/// <summary>
+	/// Adds exp to a monster, raising its level as the exp passes each level's mark; the entry of
+	/// aLevelUpMonster (ProfileMonsterLevelup.setNetData): the levels and status it gained.
+	/// </summary>
+	private static Hashtable _gainExp(ServerMonster mons, int exp)
+	{
+		ArrayList aExpNext = new ArrayList { ServerPlayer.expOfLevel(mons.m_level) };
+		int[] before = { mons.m_level, mons.m_hp, mons.m_mp, mons.m_atk, mons.m_def, mons.m_int, mons.m_agl };
+		mons.m_exp += exp;
+		while (mons.m_level < ServerPlayer.MONSTER_LEVEL_MAX && mons.m_exp >= ServerPlayer.expOfLevel(mons.m_level + 1)) {
+			mons.m_level++;
+			mons.m_hp += 6;
+			mons.m_mp += 2;
+			mons.m_atk += 3;
+			mons.m_def += 2;
+			mons.m_int += 2;
+			mons.m_agl += 2;
+			aExpNext.Add(ServerPlayer.expOfLevel(mons.m_level));
+		}
+		aExpNext.Add(ServerPlayer.expOfLevel(mons.m_level + 1));
+		return new Hashtable {
+			{ "id", mons.m_id }, { "exp", exp }, { "aExpNext", aExpNext },
+			{ "level", mons.m_level - before[0] }, { "HP", mons.m_hp - before[1] }, { "MP", mons.m_mp - before[2] },
+			{ "Atk", mons.m_atk - before[3] }, { "Def", mons.m_def - before[4] }, { "Int", mons.m_int - before[5] }, { "Agl", mons.m_agl - before[6] },
+			{ "rank", 0 }, { "maxLevel", 0 }, { "synthe", 0 },
+		};
+	}
+
+	/// <summary>
+	/// The event and level that a request names; null when there is none.
+	/// </summary>
+	private ServerEventLevel _findEventLevel(Hashtable req, out ServerEvent found)
+	{
+		found = m_aEvent.Find(e => e.m_eventId == AScomp.toInt(req["eventId"]));
+		int level = AScomp.toInt(req["level"]);
+		return (found != null && level >= 1 && level <= found.m_aLevel.Count) ? found.m_aLevel[level - 1] : null;
+	}
+}
