@@ -93,6 +93,10 @@ public partial class ServerProtocol
 	/// </summary>
 	public const int ENEMY_ID_BASE = 100000;
 	public const int EVENT_DAYS = 14;
+	/// <summary>
+	/// The carriage's speed on a field: the plain wheels' (item_cart.xml, spd), which every player drives.
+	/// </summary>
+	public const int CARRIAGE_MOVE_SPEED = 2;
 
 	/// <summary>
 	/// The parade events held on this server (ServerProtocol is made once a server).
@@ -176,7 +180,7 @@ public partial class ServerProtocol
 			{ "toName", string.Empty }, { "toIconFile", string.Empty }, { "bgMaxLength", 1200 + quest.m_aWave.Count * 900 },
 		};
 		res["quest"] = new Hashtable { { "info_path", quest.m_infoPath }, { "info_level", infoLevel }, { "aArea", aArea }, { "bUseHeal", quest.m_bUseHeal } };
-		res["partyStatus"] = new Hashtable { { "moveSpeed", 0 } };
+		res["partyStatus"] = new Hashtable { { "moveSpeed", CARRIAGE_MOVE_SPEED } };
 		res["aLevelup"] = new ArrayList();
 		res["effectBG"] = 0;
 		res["aMonsterList"] = player.monsterList();
