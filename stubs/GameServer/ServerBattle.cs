@@ -130,10 +130,26 @@ public partial class ServerProtocol
 				});
 			}
 			list.Add(new Hashtable {
-				{ "eventId", ev.m_eventId }, { "name", ev.m_name }, { "image", string.Empty },
+				{ "eventId", ev.m_eventId }, { "name", ev.m_name }, { "image", string.Empty }, { "mapImage", "event_" + ev.m_eventId + ".png" },
 				{ "startTime", ev.m_startTime }, { "endTime", ev.m_endTime }, { "eventKind", ev.m_eventKind },
 				{ "comment", string.Empty }, { "partyComment", string.Empty }, { "enemyComment", string.Empty },
 				{ "aLevel", aLevel }, { "bTeamEvent", false }, { "spType", -1 },
+			});
+		}
+		return list;
+	}
+
+	/// <summary>
+	/// The banners of the events held (FestivalBannerInfo, a banner list): the home screen's parade
+	/// menu shows them in turn.
+	/// </summary>
+	public ArrayList eventBannerList()
+	{
+		ArrayList list = new ArrayList();
+		foreach (ServerEvent ev in m_aEvent) {
+			list.Add(new Hashtable {
+				{ "id", ev.m_eventId }, { "startTime", ev.m_startTime }, { "endTime", ev.m_endTime },
+				{ "fileName", "event_" + ev.m_eventId + ".png" }, { "bTeamEvent", false },
 			});
 		}
 		return list;
@@ -164,6 +180,7 @@ public partial class ServerProtocol
 				ServerMonster mons = ServerPlayer.createMonster(enemyId, enemy.m_speciesId, enemy.m_level, now);
 				Hashtable profile = mons.toProfile();
 				profile["bBoss"] = enemy.m_bBoss;
+				profile["strategy"] = ConstDefine.MONS_STRATEGY_GANGAN_IKOUZE;	// enemies go all out
 				aMonster.Add(profile);
 				player.m_hBattleEnemy[enemyId++] = enemy;
 			}
@@ -171,13 +188,13 @@ public partial class ServerProtocol
 				{ "y_min", 0.0 }, { "y_max", 1.0 }, { "tact", 0 }, { "unit", new Hashtable { { "monster", aMonster } } },
 				{ "aCallMons", new ArrayList() }, { "aSplitMons", new ArrayList() },
 			};
-			aArea.Add(new Hashtable { { "encountPos", 600 + wave * 900 }, { "group", new ArrayList { group } } });
+			aArea.Add(new Hashtable { { "encountPos", 200 + wave * 500 }, { "group", new ArrayList { group } } });
 		}
 		Hashtable infoLevel = new Hashtable {
 			{ "world", player.m_worldId }, { "area", player.m_areaId }, { "base", player.m_baseId }, { "toBase", player.m_baseId },
 			{ "level", quest.m_level }, { "bgmMain", 1 }, { "bgmBattle", 1 }, { "bgmBoss", 1 },
 			{ "routeName", quest.m_name }, { "fromName", string.Empty }, { "fromIconFile", string.Empty },
-			{ "toName", string.Empty }, { "toIconFile", string.Empty }, { "bgMaxLength", 1200 + quest.m_aWave.Count * 900 },
+			{ "toName", string.Empty }, { "toIconFile", string.Empty }, { "bgMaxLength", 1224 + quest.m_aWave.Count * 500 },
 		};
 		res["quest"] = new Hashtable { { "info_path", quest.m_infoPath }, { "info_level", infoLevel }, { "aArea", aArea }, { "bUseHeal", quest.m_bUseHeal } };
 		res["partyStatus"] = new Hashtable { { "moveSpeed", CARRIAGE_MOVE_SPEED } };

@@ -56,6 +56,7 @@ public partial class ServerProtocol
 			res["urlSchemeLauncherUrl"] = string.Empty;
 			res["bInitialize"] = false;
 			player.addProfile(res, now);
+			res["aEventBanner"] = eventBannerList();
 			res["aWingMove"] = new ArrayList();
 			res["bid"] = player.m_userId;
 			res["inquiryId"] = (int)(session.m_sessionId & 0x7FFFFFFF);

@@ -20,7 +20,8 @@ public class MovieClipBehaviour : MonoBehaviour
 	public bool useSmoothTime;
 	// Ticks run per frame interval: 2 plays everything at double speed.
 	public int accelerateFrame = 1;
-	// Ticks run so far.
+	// Frames that the stage's last tick ran late by, which the client adds to the one frame that a
+	// tick advances (ASutil.GetProgressFrame): 0, since every frame interval gets its own tick here.
 	public int lateFrame;
 
 	public Stage stage
@@ -62,7 +63,6 @@ public class MovieClipBehaviour : MonoBehaviour
 		_stage.stageWidth = Screen.width / (drawScale.x != 0 ? drawScale.x : 1);
 		_stage.stageHeight = Screen.height / (drawScale.y != 0 ? drawScale.y : 1);
 		_stage.tick();
-		lateFrame++;
 	}
 
 	// A screen point (Unity's, y up) in stage coordinates.
