@@ -97,6 +97,10 @@ public partial class ServerProtocol
 	/// The carriage's speed on a field: the plain wheels' (item_cart.xml, spd), which every player drives.
 	/// </summary>
 	public const int CARRIAGE_MOVE_SPEED = 2;
+	/// <summary>
+	/// What a monster gains with each level (ServerPlayer.addMonster's growth).
+	/// </summary>
+	public const int LEVELUP_HP = 6, LEVELUP_MP = 2, LEVELUP_ATK = 3, LEVELUP_DEF = 2, LEVELUP_INT = 2, LEVELUP_AGL = 2;
 
 	/// <summary>
 	/// The parade events held on this server (ServerProtocol is made once a server).
@@ -108,7 +112,7 @@ public partial class ServerProtocol
 		ServerEvent harvest = new ServerEvent { m_eventId = 1, m_name = "Harvest Parade", m_eventKind = 2, m_startTime = now - 86400, m_endTime = now + EVENT_DAYS * 86400 };
 		harvest.m_aLevel.Add(new ServerEventLevel(0, 1, new ServerQuest("field01_bg_info.xml", "Jelly Meadow", 1, 3,
 			new[] { new ServerEnemy(1, 1, 4, 2), new ServerEnemy(1, 1, 4, 2) },
-			new[] { new ServerEnemy(2, 2, 5, 3) })));
+			new[] { new ServerEnemy(1, 2, 6, 3) })));
 		harvest.m_aLevel.Add(new ServerEventLevel(1, 1, new ServerQuest("field01_bg_info.xml", "Guardian Gate", 2, 5,
 			new[] { new ServerEnemy(4, 3, 20, 15, true) })));
 		return new List<ServerEvent> { harvest };
@@ -198,7 +202,22 @@ public partial class ServerProtocol
 		};
 		res["quest"] = new Hashtable { { "info_path", quest.m_infoPath }, { "info_level", infoLevel }, { "aArea", aArea }, { "bUseHeal", quest.m_bUseHeal } };
 		res["partyStatus"] = new Hashtable { { "moveSpeed", CARRIAGE_MOVE_SPEED } };
-		res["aLevelup"] = new ArrayList();
+		// The levels each party monster may reach on the way (ProfileJourneyLevelup), as _gainExp raises them.
+		ArrayList aLevelup = new ArrayList();
+		foreach (ServerMonster mons in player.m_aMonster) {
+			if (!mons.m_bParty) {
+				continue;
+			}
+			ArrayList aLevel = new ArrayList();
+			for (int level = mons.m_level + 1; level <= System.Math.Min(mons.m_level + 5, ServerPlayer.MONSTER_LEVEL_MAX); level++) {
+				aLevel.Add(new Hashtable {
+					{ "level", level }, { "exp", ServerPlayer.expOfLevel(level) }, { "HP", LEVELUP_HP }, { "MP", LEVELUP_MP },
+					{ "Atk", LEVELUP_ATK }, { "Def", LEVELUP_DEF }, { "Int", LEVELUP_INT }, { "Agl", LEVELUP_AGL },
+				});
+			}
+			aLevelup.Add(new Hashtable { { "id", mons.m_id }, { "aLevelup", aLevel } });
+		}
+		res["aLevelup"] = aLevelup;
 		res["effectBG"] = 0;
 		res["aMonsterList"] = player.monsterList();
 		res["userData"] = player.userData(now);
@@ -293,12 +312,12 @@ public partial class ServerProtocol
 		mons.m_exp += exp;
 		while (mons.m_level < ServerPlayer.MONSTER_LEVEL_MAX && mons.m_exp >= ServerPlayer.expOfLevel(mons.m_level + 1)) {
 			mons.m_level++;
-			mons.m_hp += 6;
-			mons.m_mp += 2;
-			mons.m_atk += 3;
-			mons.m_def += 2;
-			mons.m_int += 2;
-			mons.m_agl += 2;
+			mons.m_hp += LEVELUP_HP;
+			mons.m_mp += LEVELUP_MP;
+			mons.m_atk += LEVELUP_ATK;
+			mons.m_def += LEVELUP_DEF;
+			mons.m_int += LEVELUP_INT;
+			mons.m_agl += LEVELUP_AGL;
 			aExpNext.Add(ServerPlayer.expOfLevel(mons.m_level));
 		}
 		aExpNext.Add(ServerPlayer.expOfLevel(mons.m_level + 1));

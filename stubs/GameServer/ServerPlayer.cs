@@ -168,8 +168,10 @@ public partial class ServerPlayer
 	{
 		ServerMonster mons = createMonster(m_nextMonsterId++, speciesId, level, now);
 		mons.m_bParty = bParty;
-		mons.m_formationX = (mons.m_id - 1) % 3;
-		mons.m_formationY = (mons.m_id - 1) / 3;
+		// A place on the field (x before BattleMonster's tactical scaling, y between 317 and 512):
+		// the first three side by side at the front, the next rows behind them.
+		mons.m_formationX = 240 - 60 * ((mons.m_id - 1) / 3);
+		mons.m_formationY = 360 + 50 * ((mons.m_id - 1) % 3);
 		m_aMonster.Add(mons);
 		return mons;
 	}

@@ -1,0 +1,36 @@
+using Xunit;
+
+// The parade events: the list shows the server's events and levels by name; a normal level's battle
+// runs by the client's own rules from the briefing to its result, which the server takes (2102).
+public class ParadeEventTests
+{
+	[Fact]
+	public void AnEventBattleRunsFromTheListToItsResult()
+	{
+		PlayerRun.fresh(() => {
+		using (PlayerRun run = PlayerRun.home()) {
+			run.commands("wait 300");
+			if (run.tree().Contains("PushNoticeInfoMc")) run.commands("tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
+			run.commands("tap GrandMenuHomeMc/grandMenuTopMc/paradeBtn", "wait 60", "tap subMenuTopMc/paradeEventBtn");
+			Assert.True(run.until(() => run.tree().Contains("\"Harvest Parade\""), 900));
+			run.commands("wait 60", "tap eventSeedListBaseBtn");
+			Assert.True(run.until(() => run.tree().Contains("\"Jelly Meadow\""), 300));
+			Assert.Contains("\"Guardian Gate\"", run.tree());
+			int move = ProfileSystem.m_profileUser.m_move;
+			int gold = ProfileSystem.m_profileUser.m_gold;
+
+			// The normal level (stamina 3): its briefing, then the battle on the server's quest.
+			run.commands("wait 60", "tap listPartsNull/#0/eventSeedListSubBtn", "wait 60", "tap windowSetMc/YesBtn");
+			Assert.True(run.until(() => PlayerRun.find<EventListNormalBattle>() != null, 600));
+			Assert.Equal(move - 3, ProfileSystem.m_profileUser.m_move);
+
+			// Two waves of jellies fall to the party; the result carries the gold they dropped.
+			Assert.True(run.until(() => ProfileSystem.m_profileJourneyResult != null, 9000));
+			Assert.Contains("event battle end, won", run.m_log.ToString());
+			Assert.True(ProfileSystem.m_profileJourneyResult.m_exp > 0);
+			Assert.True(ProfileSystem.m_profileUser.m_gold > gold);
+			run.assertNoException();
+		}
+		});
+	}
+}
