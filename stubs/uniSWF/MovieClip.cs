@@ -26,10 +26,11 @@ namespace pumpkin.swf
 {
 	// A sprite with a timeline. Frames are numbered from 1. A clip whose art is missing (blank)
 	// gains one frame for every label it is asked about, and keeps it; a blank clip that plays
-	// stops at the end of the labelled part it plays, having no art to loop, or, where the part is
-	// one that BLANK_FOLLOWING_LABEL names, moves on to the label that follows it and stops there
+	// stops at the end of the labelled part it plays, having no art to loop, and moves on to the
+	// label that follows the part (BLANK_FOLLOWING_LABEL, or a motion's end label) and stops there
 	// (plays on, where that label's part is one that the table names too).
-	// A blank clip made from a symbol, and a blank child of one, opens on BLANK_FIRST_LABEL.
+	// A blank clip made from a symbol, and a blank child of one, opens on BLANK_FIRST_LABEL; a
+	// symbol holds the monsters' motions.
 	public class MovieClipPlayer : Sprite
 	{
 		// The order of labels in the timelines of the missing art, as the project's clip classes
@@ -48,6 +49,16 @@ namespace pumpkin.swf
 			{ "pullEnd", "next" },
 			{ "next", "stay_next" },
 		};
+		// Any other part that a blank clip plays (a motion, or the clip played from its start) runs on
+		// to its end label, where the art holds: the inner clip of a monster's motion ends on "_end"
+		// (MCMonster.m_bEndMotion), a one-shot effect on "end" or "_end" (EffectOneMc). The labels
+		// where the art holds play on to nothing.
+		public const string BLANK_END_LABEL = "_end";
+		public static readonly HashSet<string> BLANK_HOLD_LABELS = new HashSet<string> { "stay", "end", BLANK_END_LABEL };
+		// The motions of the monsters' timelines (MonsterCommon.LABEL_*): a blank symbol holds them
+		// after its first label, as the art does, so that a clip class that reads the labels a clip
+		// has (MCMonster.isValidMotion) finds each motion it plays.
+		public static readonly string[] BLANK_MOTION_LABELS = { "stay", "walk", "fight", "attack", "damage", "dead", "skill", "sleep", "catch", "down", "remote" };
 
 		protected int _totalFrames = 1;
 		protected int _currentFrame = 1;
@@ -246,7 +257,11 @@ namespace pumpkin.swf
 					_playing = false;
 					string following;
 					string label = currentLabel;
-					if (label != null && BLANK_FOLLOWING_LABEL.TryGetValue(label, out following)) {
+					if (label == null || !BLANK_FOLLOWING_LABEL.TryGetValue(label, out following))
+					{
+						following = (label != null && BLANK_HOLD_LABELS.Contains(label)) ? null : BLANK_END_LABEL;
+					}
+					if (following != null) {
 						_setFrame(getFrameLabel(following));
 						_playing = BLANK_FOLLOWING_LABEL.ContainsKey(following);
 					}
@@ -283,6 +298,7 @@ namespace pumpkin.display
 		internal void _loadBlank(string symbolName)
 		{
 			_openBlank();
+			foreach (string motion in BLANK_MOTION_LABELS) getFrameLabel(motion);
 			swfUri = new SwfURI(symbolName);
 			movieClipInfo = new MovieClipInfo(swfUri);
 			if (swfUri.swf != null) _loadedSwfs.Add(swfUri.swf);
