@@ -109,6 +109,14 @@ namespace pumpkin.swf
 		{
 			base.initWithTextFormat(format);
 			m_FontInfo = MovieClipPlayer.findBitmapFontAssetInfoInSharedAssetsByFontName(m_Format.font, m_Format.size, m_Format.bold, m_Format.italic, m_Format.filtersHash);
+			lineH = _lineHeight(m_FontInfo);
+		}
+
+		// A line's height in this field: the font's line height (its size when it has none) and the leading.
+		protected float _lineHeight(BitmapFontAssetInfo fontInfo)
+		{
+			if (fontInfo == null) return 0;
+			return (fontInfo.lineHeight > 0 ? fontInfo.lineHeight : fontInfo.size) + m_Format.leading + ZenerUtil.TextLeadingOffset;
 		}
 
 		public object assetContext { get { return m_AssetContext; } }
@@ -126,6 +134,7 @@ namespace pumpkin.swf
 			m_AssetContext = context;
 			m_FontInfo = fontInfo;
 			if (format != null) m_Format = format;
+			lineH = _lineHeight(m_FontInfo);
 			renderText();
 		}
 
@@ -227,7 +236,7 @@ namespace pumpkin.swf
 			if (fontInfo == null) return;
 
 			spaceWidth = fontInfo.advanceOf(' ') + fontInfo.letterSpacing;
-			lineH = (fontInfo.lineHeight > 0 ? fontInfo.lineHeight : fontInfo.size) + m_Format.leading + ZenerUtil.TextLeadingOffset;
+			lineH = _lineHeight(fontInfo);
 			yPos = enableDeprecialtedTextWrapping ? 0 : defaultBitmapTextFieldPadding.y;
 			if (!enableDeprecialtedTextWrapping) m_TextContainer.x = defaultBitmapTextFieldPadding.x;
 			bool wrap = multiline && enableWrap;

@@ -38,6 +38,9 @@ namespace pumpkin.display
 		protected bool _filling;
 		protected Color _fillColor = Color.white;
 
+		// The drawing operations in the order they were drawn.
+		public List<GraphicsDrawTileOP> drawOPs { get { return _ops; } }
+
 		public void clear()
 		{
 			_ops.Clear();
