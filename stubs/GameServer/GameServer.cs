@@ -1,6 +1,7 @@
 // Stands in for the game's server, which is not rebuilt: an HTTP server on 127.0.0.1 that answers the
 // client's requests (NetSender's protocol, and NetRequest's JSON for the URL list and the session key).
-// Start: GameServer.exe [port]   (or the environment variable GAMESERVER_PORT; 18080 when neither).
+// Start: GameServer.exe [port [folder]]   (or the environment variable GAMESERVER_PORT; 18080 when neither;
+// the folder keeps the players across restarts, ServerSaves.cs).
 //   http://127.0.0.1:<port>/guide  the "guideurl" setting: the URL list (NetTaskGetURL)
 //   http://127.0.0.1:<port>/nsc    "bridgeNativeSessionCreate": the shared key (NetTaskNativeSessionCreate)
 //   http://127.0.0.1:<port>/       "gateway": the protocol (NetSender)
@@ -8,7 +9,7 @@
 // The client's settings (Preference, from AsMain.m_loadParameters, which the player fills from
 // config.txt) name these three; the URL list then points the client's gateway here too. In config.txt
 // a "//" starts a comment only at a line's start or after a blank:   guideurl = "http://127.0.0.1:18080/guide"
-// GameServer.start(port, out listener) runs it inside another program (port 0: a free one).
+// GameServer.start(port, out listener[, folder]) runs it inside another program (port 0: a free one).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,7 +21,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 
-public class GameServer
+public partial class GameServer
 {
 	public const int DEFAULT_PORT = 18080;
 	public const int RESOURCE_VERSION = 0;
@@ -47,10 +48,12 @@ public class GameServer
 
 	public string m_baseUrl { get; private set; }
 
-	public GameServer(string baseUrl)
+	public GameServer(string baseUrl, string saves = null)
 	{
 		m_baseUrl = baseUrl;
 		_protocol = new ServerProtocol(this);
+		_saves = saves;
+		_loadPlayers();
 	}
 
 	public static int now()
@@ -67,7 +70,7 @@ public class GameServer
 		}
 		HttpListener listener = listen(port);
 		Console.WriteLine("GameServer: listening on " + listener.Prefixes.First());
-		new GameServer(listener.Prefixes.First()).run(listener);
+		new GameServer(listener.Prefixes.First(), (args.Length > 1) ? args[1] : null).run(listener);
 		return 0;
 	}
 
@@ -92,10 +95,10 @@ public class GameServer
 	/// A server inside the calling program: it answers on a background thread until the listener is
 	/// stopped.
 	/// </summary>
-	public static GameServer start(int port, out HttpListener listener)
+	public static GameServer start(int port, out HttpListener listener, string saves = null)
 	{
 		HttpListener opened = listen(port);
-		GameServer server = new GameServer(opened.Prefixes.First());
+		GameServer server = new GameServer(opened.Prefixes.First(), saves);
 		Thread thread = new Thread(() => server.run(opened)) { IsBackground = true, Name = "GameServer" };
 		thread.Start();
 		listener = opened;
@@ -217,6 +220,7 @@ public class GameServer
 
 		Hashtable res = _protocol.answer(session, protocolId, req);
 		Console.WriteLine("GameServer: protocol " + protocolId + " session " + session.m_sessionId + " -> " + res.Count + " fields");
+		_savePlayers();
 
 		// After 1009 the client crypts with the key it derives from the shared security key.
 		if (protocolId == ConstDefine.P_SESSION_UPDATE && session.m_sharedSecurityKey.Length > 0) {
@@ -293,6 +297,7 @@ public class GameServer
 			text = "{\"sharedSecurityKey\":\"" + session.m_sharedSecurityKey + "\",\"nativeSessionId\":\"" + session.m_nativeSessionId + "\",\"securityCode\":\"0\",\"code\":\"0\"}";
 		}
 		Console.WriteLine("GameServer: session create, uuid " + uuid);
+		_savePlayers();
 		ByteArray answer = new ByteArray();
 		answer.writeUTFBytes(text);
 		answer.gzip();
