@@ -80,7 +80,7 @@ public partial class ServerProtocol
 
 		case ConstDefine.P_HOME:
 			res["epochTime"] = now;
-			res["mailBoxUnreadCount"] = 0;
+			res["mailBoxUnreadCount"] = player.unreadMailCount();
 			res["gem"] = player.m_gem;
 			res["informationUnreadCount"] = 0;
 			res["bPlantCompletion"] = false;
@@ -184,11 +184,6 @@ public partial class ServerProtocol
 			res["aBannerInfo"] = new ArrayList();
 			break;
 
-		case ConstDefine.P_MAIL:
-			// Nobody sends mail here.
-			res["aMails"] = new ArrayList();
-			break;
-
 		case ConstDefine.P_AREA_MAP:
 			_answerAreaMap(player, res, now);
 			_addScriptEvents(player, res);
@@ -271,7 +266,11 @@ public partial class ServerProtocol
 		}
 
 		case ConstDefine.P_GEM_BUY_ITEM:
-			_payGems(player, req, GameServer.PRICE_EXPEDITION_COUPON, res);
+			// An expedition pass.
+			if (_payGems(player, req, GameServer.PRICE_EXPEDITION_COUPON, res)) {
+				player.m_numCoupon++;
+			}
+			res["expedition"] = _expeditionProfile(player);
 			break;
 
 		case ConstDefine.P_DEVICE_REGISTRATION:
@@ -309,16 +308,48 @@ public partial class ServerProtocol
 		// farm
 
 		// book
+		case ConstDefine.P_REFERENCE_BOOK_GET:
+			_answerBook(player, res, now);
+			break;
 
 		// reinforce
+		case ConstDefine.P_SYNTHESIZE_IN:
+			_answerSynthesizeIn(player, req, res);
+			break;
+
+		case ConstDefine.P_SYNTHESIZE:
+			_answerSynthesize(player, req, res);
+			break;
 
 		// expedition
+		case ConstDefine.P_EXPEDITION_TOP_INFO:
+			_expeditionTopInfo(player, res);
+			break;
+
+		case ConstDefine.P_EXPEDITION_START:
+			_expeditionDraw(player, req, res, now);
+			break;
 
 		// shop
 
 		// other menu
+		case ConstDefine.P_CODE_GETLIST:
+		case ConstDefine.P_CODE_REQUEST:
+		case ConstDefine.P_CODE_PRESENT_REQUEST:
+		case ConstDefine.P_INVITE_CODE_IN:
+		case ConstDefine.P_INVITE_CODE_INPUT:
+			_answerOtherMenu(player, protocolId, req, now, res);
+			break;
 
 		// mailbox
+		case ConstDefine.P_MAIL:
+		case ConstDefine.P_MAIL_OPEN:
+		case ConstDefine.P_MAIL_RECEIVE:
+		case ConstDefine.P_MAIL_DELETE:
+		case ConstDefine.P_MAIL_GET_MONSTER:
+		case ConstDefine.P_MAIL_ARRANGEMENT:
+			_answerMailbox(player, protocolId, req, res);
+			break;
 
 		// team
 
