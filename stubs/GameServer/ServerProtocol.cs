@@ -109,9 +109,7 @@ public partial class ServerProtocol
 			break;
 
 		case ConstDefine.P_TEAM_SEARCH:
-			// No team exists on this server.
-			res["joinWaitTime"] = 0;
-			res["aTeamInfo"] = new ArrayList();
+			_answerTeam(session, protocolId, req, res, now);
 			break;
 
 		case ConstDefine.P_FORMATION_ST:
@@ -272,8 +270,7 @@ public partial class ServerProtocol
 			break;
 
 		case ConstDefine.P_TEAM_IN:
-			// The player belongs to no team (and no team exists here).
-			res["joinWaitTime"] = 0;
+			_answerTeam(session, protocolId, req, res, now);
 			break;
 
 		case ConstDefine.P_GET_GEM_PRICE:
@@ -340,6 +337,40 @@ public partial class ServerProtocol
 		// mailbox
 
 		// team
+		case ConstDefine.P_TEAM_CREATE:
+		case ConstDefine.P_TEAM_DISPERSE:
+		case ConstDefine.P_CHANGE_TEAM_NAME:
+		case ConstDefine.P_CHANGE_TEAM_INTRODUCTION:
+		case ConstDefine.P_CHANGE_TEAM_SLOGAN:
+		case ConstDefine.P_CHANGE_TEAM_ACCEPT:
+		case ConstDefine.P_TEAM_INVITATION:
+		case ConstDefine.P_TEAM_JOIN:
+		case ConstDefine.P_TEAM_PRE_INVITATION:
+		case ConstDefine.P_TEAM_LEAVE:
+		case ConstDefine.P_TEAM_KICK:
+		case ConstDefine.P_TEAM_AUTHORITY_SETTING:
+		case ConstDefine.P_TEAM_AUTHORITY_TRANSFER:
+		case ConstDefine.P_TEAM_AUTHORITY_RETURN:
+		case ConstDefine.P_TEAM_AUTHORITY_REMOVE:
+		case ConstDefine.P_TEAM_BBS_LOOK:
+		case ConstDefine.P_TEAM_BBS_SEND:
+		case ConstDefine.P_TEAM_BBS_DELETE:
+		case ConstDefine.P_TEAM_OTHER_HOME_IN:
+		case ConstDefine.P_TEAM_GET_ITEM_LIST:
+		case ConstDefine.P_TEAM_BID_MONEY_ITEM:
+		case ConstDefine.P_TEAM_NOTICE_END:
+		case ConstDefine.P_TEAM_GET_MVP_LIST:
+		case ConstDefine.P_TEAM_NEW_ICON_END:
+		case ConstDefine.P_TEAM_GET_QUEST_LIST:
+		case ConstDefine.P_TEAM_NEW_SHOP_ITEM_END:
+		case ConstDefine.P_TEAM_NEW_BOUGHT_ITEM_END:
+		case ConstDefine.P_TEAM_CHANGE_COMMENT:
+		case ConstDefine.P_TEAM_OPEN_TREASURE:
+		case ConstDefine.P_TEAM_LOTTERY_IN:
+		case ConstDefine.P_CARAVAN_BATTLE_START:
+		case ConstDefine.P_CARAVAN_BATTLE_END:
+			_answerTeam(session, protocolId, req, res, now);
+			break;
 
 		// story events
 

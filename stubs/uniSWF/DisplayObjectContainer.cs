@@ -122,10 +122,16 @@ namespace pumpkin.display
 		// that it creates once and keeps.
 		public override DisplayObject getChildByName(string childName)
 		{
+			// An object that the code added answers before a blank child of the same name that an
+			// earlier lookup made (the code looks a name up, then adds its own object under it).
+			DisplayObject blankChild = null;
 			foreach (var c in _children)
 			{
-				if (c.name == childName) return c;
+				if (c.name != childName) continue;
+				if (!c._blank) return c;
+				if (blankChild == null) blankChild = c;
 			}
+			if (blankChild != null) return blankChild;
 			if (_blank && !string.IsNullOrEmpty(childName))
 			{
 				return addChild(_createBlank(childName));
