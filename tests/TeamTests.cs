@@ -7,19 +7,20 @@ public class TeamTests
 	[Fact]
 	public void ACreatedTeamsNameIsOnItsHome()
 	{
-		using (PlayerRun run = PlayerRun.home()) {
-			run.commands("tap StatusBarMc/teamBtn", "wait 200");
-			Assert.True(run.tree().Contains("\"Found a team\""), run.m_output.ToString() + run.m_log.ToString());
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				run.commands("tap StatusBarMc/teamBtn");
+				Assert.True(run.until(() => run.tree().Contains("\"Found a team\""), 300), run.tree());
 
-			run.commands("tap menu2Btn", "wait 150", "tap CharaWnd_largeR_Mc", "wait 60",
-				"tap change1Btn", "wait 60", "text Lions", "wait 100", "tap decideBtn", "wait 100",
-				"tap CharaWnd_largeR_Mc");
-			Assert.True(run.until(() => PlayerRun.find<TeamMain>() != null && ProfileSystem.m_profileUser.m_team.m_bTeamJoined, 600));
-			run.commands("wait 150");
+				run.commands("wait 100", "tap menu2Btn", "wait 150", "tap CharaWnd_largeR_Mc", "wait 60",
+					"tap change1Btn", "wait 60", "text Lions", "wait 100", "tap decideBtn", "wait 100",
+					"tap CharaWnd_largeR_Mc");
+				Assert.True(run.until(() => run.tree().Contains("\"Team ID: "), 600), run.tree());
 
-			Assert.Equal("Ｌｉｏｎｓ", ProfileSystem.m_profileUser.m_team.m_teamName);
-			Assert.Contains("[BitmapTextField] \"Ｌｉｏｎｓ\"", run.tree());
-			run.assertNoException();
-		}
+				Assert.Equal("Ｌｉｏｎｓ", ProfileSystem.m_profileUser.m_team.m_teamName);
+				Assert.Contains("[BitmapTextField] \"Ｌｉｏｎｓ\"", run.tree());
+				run.assertNoException();
+			}
+		});
 	}
 }
