@@ -165,7 +165,7 @@ public partial class ServerProtocol
 		ServerPlayer member = new ServerPlayer("npc" + inquiryId, string.Empty, now);
 		member.m_name = name;
 		member.m_level = level;
-		member.addMonster(3 + (int)(inquiryId % 3), level, true, now);
+		member.addMonster(3 + (int)(inquiryId % 2), level, true, now);
 		_joinTeam(team, member, inquiryId, role, now);
 	}
 
