@@ -16,7 +16,7 @@ public class TeamMemberBattle : CaravanBattle
     // 進行（BattleBase.STEP_*）と終了演出（_GAME_END_PHASE_*）の名前
     protected static class PHASE
     {
-        public const int START = STEP_START;
+        public const int START = STEP_LOADING;     // the start data received: load, then initialize and start
         public const int RESULT = STEP_RESULT;
         public const int GAME_END_2 = _GAME_END_PHASE_STAGE_OUT;    // 結果表示のあと：退場
     }
