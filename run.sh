@@ -17,4 +17,4 @@ for i in $(seq 50); do
 	kill -0 "$server" 2>/dev/null || { echo "run.sh: the game server stand-in did not start" >&2; exit 1; }
 	sleep 0.2
 done
-mono player/bin/Debug/net48/Player.exe
+mono player/bin/Debug/net48/Player.exe "$@"

@@ -40,6 +40,10 @@ public class Player
 	public static int Main(string[] args)
 	{
 		Player player = new Player(Console.Out);
+		// A URL argument is the URL the system opened the app with ("app://open?team=100001").
+		if (args.Length > 0) {
+			ExpandUIViewPlugin.launch(args[0]);
+		}
 		try {
 			player.boot();
 			player.run(Console.In);

@@ -1,6 +1,6 @@
 // Stands in for ExpandUIViewPlugin, the native plugin that hands the game the parameters of a URL
 // that opened it (its URL scheme), at launch and while running. Nothing opened this client by
-// URL, so the launch parameters are empty; openURL delivers a URL the way the system would.
+// URL unless the host says so (launch), so the launch parameters are empty; openURL delivers a URL the way the system would.
 using System.Collections;
 
 public static class ExpandUIViewPlugin
@@ -14,6 +14,12 @@ public static class ExpandUIViewPlugin
 	public static Hashtable m_urlSchemeLaunchParams
 	{
 		get { return _urlSchemeLaunchParams; }
+	}
+
+	/// <summary>The URL the system started the app with: its query parameters become the launch parameters.</summary>
+	public static void launch(string url)
+	{
+		_urlSchemeLaunchParams = parseQuery(url);
 	}
 
 	public static void SetCallbackOpenURL(OpenURLCallback callback)
