@@ -24,10 +24,13 @@ public class ParadeEventTests
 			Assert.True(run.until(() => PlayerRun.find<EventListNormalBattle>() != null, 600));
 			Assert.Equal(move - 3, ProfileSystem.m_profileUser.m_move);
 
-			// Two waves of jellies fall to the party; the result carries the gold they dropped.
-			Assert.True(run.until(() => ProfileSystem.m_profileJourneyResult != null, 9000));
-			Assert.Contains("event battle end, won", run.m_log.ToString());
+			// Two waves of jellies fall to the party; the server's result (2102) gives the exp and the
+			// gold they dropped, and the result screen opens.
+			ProfileJourneyResult before = ProfileSystem.m_profileJourneyResult;
+			Assert.True(run.until(() => ProfileSystem.m_profileJourneyResult != before, 9000));
+			Assert.True(run.until(() => PlayerRun.find<BattleResultBase>() != null, 900));
 			Assert.True(ProfileSystem.m_profileJourneyResult.m_exp > 0);
+			Assert.Empty(ProfileSystem.m_profileJourneyResult.m_deadMonster);
 			Assert.True(ProfileSystem.m_profileUser.m_gold > gold);
 			run.assertNoException();
 		}
