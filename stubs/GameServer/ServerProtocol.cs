@@ -81,7 +81,7 @@ public partial class ServerProtocol
 
 		case ConstDefine.P_HOME:
 			res["epochTime"] = now;
-			res["mailBoxUnreadCount"] = 0;
+			res["mailBoxUnreadCount"] = player.unreadMailCount();
 			res["gem"] = player.m_gem;
 			res["informationUnreadCount"] = 0;
 			res["bPlantCompletion"] = false;
@@ -125,17 +125,7 @@ public partial class ServerProtocol
 			break;
 
 		case ConstDefine.P_FORMATION_END:
-			// Positions and strategies as ProfileMonster.getFormationObject sends them.
-			if (req["aMonster"] is ArrayList) {
-				foreach (Hashtable formation in (ArrayList)req["aMonster"]) {
-					ServerMonster mons = player.findMonster(AScomp.toInt(formation["id"]));
-					if (mons != null) {
-						mons.m_formationX = AScomp.toInt(formation["formationX"]);
-						mons.m_formationY = AScomp.toInt(formation["formationY"]);
-						mons.m_strategy = AScomp.toInt(formation["strategy"]);
-					}
-				}
-			}
+			player.setParty(req["aMonster"] as ArrayList);
 			break;
 
 		case ConstDefine.P_INN:
@@ -195,11 +185,6 @@ public partial class ServerProtocol
 			res["aBannerInfo"] = new ArrayList();
 			break;
 
-		case ConstDefine.P_MAIL:
-			// Nobody sends mail here.
-			res["aMails"] = new ArrayList();
-			break;
-
 		case ConstDefine.P_AREA_MAP:
 			_answerAreaMap(player, res, now);
 			_addScriptEvents(player, res);
@@ -238,14 +223,7 @@ public partial class ServerProtocol
 
 		case ConstDefine.P_BREAKUP:
 			// The monsters said goodbye to leave the player.
-			if (req["aSellId"] is ArrayList) {
-				foreach (object id in (ArrayList)req["aSellId"]) {
-					ServerMonster mons = player.findMonster(AScomp.toInt(id));
-					if (mons != null) {
-						player.m_aMonster.Remove(mons);
-					}
-				}
-			}
+			player.bye(req["aSellId"] as ArrayList, res);
 			break;
 
 		case ConstDefine.P_EVENT_GET_LIST:
@@ -288,7 +266,11 @@ public partial class ServerProtocol
 		}
 
 		case ConstDefine.P_GEM_BUY_ITEM:
-			_payGems(player, req, GameServer.PRICE_EXPEDITION_COUPON, res);
+			// An expedition pass.
+			if (_payGems(player, req, GameServer.PRICE_EXPEDITION_COUPON, res)) {
+				player.m_numCoupon++;
+			}
+			res["expedition"] = _expeditionProfile(player);
 			break;
 
 		case ConstDefine.P_DEVICE_REGISTRATION:
@@ -355,16 +337,48 @@ public partial class ServerProtocol
 		// farm
 
 		// book
+		case ConstDefine.P_REFERENCE_BOOK_GET:
+			_answerBook(player, res, now);
+			break;
 
 		// reinforce
+		case ConstDefine.P_SYNTHESIZE_IN:
+			_answerSynthesizeIn(player, req, res);
+			break;
+
+		case ConstDefine.P_SYNTHESIZE:
+			_answerSynthesize(player, req, res);
+			break;
 
 		// expedition
+		case ConstDefine.P_EXPEDITION_TOP_INFO:
+			_expeditionTopInfo(player, res);
+			break;
+
+		case ConstDefine.P_EXPEDITION_START:
+			_expeditionDraw(player, req, res, now);
+			break;
 
 		// shop
 
 		// other menu
+		case ConstDefine.P_CODE_GETLIST:
+		case ConstDefine.P_CODE_REQUEST:
+		case ConstDefine.P_CODE_PRESENT_REQUEST:
+		case ConstDefine.P_INVITE_CODE_IN:
+		case ConstDefine.P_INVITE_CODE_INPUT:
+			_answerOtherMenu(player, protocolId, req, now, res);
+			break;
 
 		// mailbox
+		case ConstDefine.P_MAIL:
+		case ConstDefine.P_MAIL_OPEN:
+		case ConstDefine.P_MAIL_RECEIVE:
+		case ConstDefine.P_MAIL_DELETE:
+		case ConstDefine.P_MAIL_GET_MONSTER:
+		case ConstDefine.P_MAIL_ARRANGEMENT:
+			_answerMailbox(player, protocolId, req, res);
+			break;
 
 		// team
 

@@ -26,9 +26,11 @@ namespace pumpkin.swf
 {
 	// A sprite with a timeline. Frames are numbered from 1. A clip whose art is missing (blank)
 	// gains one frame for every label it is asked about, and keeps it; a blank clip that plays
-	// stops at the end of the labelled part it plays, having no art to loop, and moves on to the
-	// label that follows the part (BLANK_FOLLOWING_LABEL; a motion's end label) and stops there.
-	// A blank clip made from a symbol opens on BLANK_FIRST_LABEL and holds the monsters' motions.
+	// stops at the end of the labelled part it plays, having no art to loop, or, where the part is
+	// one that BLANK_FOLLOWING_LABEL names, moves on to the label that follows it and stops there
+	// (plays on, where that label's part is one that the table names too).
+	// Any other part runs on to its end label (BLANK_END_LABEL). A blank clip made from a symbol,
+	// and a blank child of one, opens on BLANK_FIRST_LABEL; a symbol holds the monsters' motions.
 	public class MovieClipPlayer : Sprite
 	{
 		// The order of labels in the timelines of the missing art, as the project's clip classes
@@ -36,19 +38,22 @@ namespace pumpkin.swf
 		// a label starts is followed by the label given here, where the art holds again.
 		// GameStartMain finds its new title clip on "stop", plays "in" and waits for "stay", plays
 		// "out" and waits for "end"; InStayOutClip plays "in" and waits for "stay", plays "out" and
-		// waits for "end".
+		// waits for "end"; the expedition's cart and the scout's title play "in" and wait for
+		// "stay1" on the way; the cart plays "pullEnd" and waits for "next", then for "stay_next".
 		public const string BLANK_FIRST_LABEL = "stop";
 		public static readonly Dictionary<string, string> BLANK_FOLLOWING_LABEL = new Dictionary<string, string>
 		{
-			{ "in", "stay" },
+			{ "in", "stay1" },
+			{ "stay1", "stay" },
 			{ "out", "end" },
+			{ "pullEnd", "next" },
+			{ "next", "stay_next" },
 		};
 		// Any other part that a blank clip plays (a motion, or the clip played from its start) runs on
 		// to its end label, where the art holds: the inner clip of a monster's motion ends on "_end"
 		// (MCMonster.m_bEndMotion), a one-shot effect on "end" or "_end" (EffectOneMc). The labels
-		// where the art holds play on to nothing.
+		// where the art holds (where the table's parts end, and the end label) play on to nothing.
 		public const string BLANK_END_LABEL = "_end";
-		public static readonly HashSet<string> BLANK_HOLD_LABELS = new HashSet<string> { "stay", "end", BLANK_END_LABEL };
 		// The motions of the monsters' timelines (MonsterCommon.LABEL_*): a blank symbol holds them
 		// after its first label, as the art does, so that a clip class that reads the labels a clip
 		// has (MCMonster.isValidMotion) finds each motion it plays.
@@ -95,6 +100,13 @@ namespace pumpkin.swf
 		public static bool unloadSwf(string swfUri)
 		{
 			return swfUri != null && _loadedSwfs.Remove(swfUri);
+		}
+
+		// A blank clip (a symbol or a named child of one) stands on its timeline's first label.
+		internal void _openBlank()
+		{
+			_blank = true;
+			if (_labels.Count == 0) _labels.Add(new FrameLabel(BLANK_FIRST_LABEL, 1));
 		}
 
 		public int totalFrames { get { return _totalFrames; } }
@@ -244,11 +256,14 @@ namespace pumpkin.swf
 					_playing = false;
 					string following;
 					string label = currentLabel;
-					if (label == null || !BLANK_FOLLOWING_LABEL.TryGetValue(label, out following))
-					{
-						following = (label != null && BLANK_HOLD_LABELS.Contains(label)) ? null : BLANK_END_LABEL;
+					if (label == null || !BLANK_FOLLOWING_LABEL.TryGetValue(label, out following)) {
+						bool bHold = label != null && (BLANK_FOLLOWING_LABEL.ContainsValue(label) || label == BLANK_END_LABEL);
+						following = bHold ? null : BLANK_END_LABEL;
 					}
-					if (following != null) _setFrame(getFrameLabel(following));
+					if (following != null) {
+						_setFrame(getFrameLabel(following));
+						_playing = BLANK_FOLLOWING_LABEL.ContainsKey(following);
+					}
 					return;
 				}
 			}
@@ -281,8 +296,7 @@ namespace pumpkin.display
 		// A blank clip made from a symbol stands on its timeline's first label.
 		internal void _loadBlank(string symbolName)
 		{
-			_blank = true;
-			if (_labels.Count == 0) _labels.Add(new FrameLabel(BLANK_FIRST_LABEL, 1));
+			_openBlank();
 			foreach (string motion in BLANK_MOTION_LABELS) getFrameLabel(motion);
 			swfUri = new SwfURI(symbolName);
 			movieClipInfo = new MovieClipInfo(swfUri);
