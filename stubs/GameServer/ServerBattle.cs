@@ -84,6 +84,11 @@ public partial class ServerPlayer
 	public Dictionary<int, ServerEnemy> m_hBattleEnemy = new Dictionary<int, ServerEnemy>();
 	public ServerEvent m_checkedEvent;
 	public ServerEventLevel m_checkedLevel;
+	/// <summary>
+	/// Where the journey under way heads (1010), and the boss of its route; -1 and null in an event battle.
+	/// </summary>
+	public int m_journeyToBaseId = -1;
+	public ServerRoute m_journeyRoute;
 }
 
 public partial class ServerProtocol
@@ -141,6 +146,39 @@ public partial class ServerProtocol
 			});
 		}
 		return list;
+	}
+
+	/// <summary>
+	/// The quest of the route from the player's camp to the camp the journey heads for (1010): its
+	/// waves of wild monsters about the route's average level, the last wave led by the route's boss
+	/// while it stands. Null when no route joins the two camps.
+	/// </summary>
+	public static ServerQuest routeQuest(ServerPlayer player, int toBaseId, out ServerRoute found)
+	{
+		found = null;
+		ServerArea area = ServerArea.find(player.m_worldId, player.m_areaId);
+		ServerCamp camp = (area != null) ? area.findCamp(player.m_baseId) : null;
+		if (camp == null) {
+			return null;
+		}
+		foreach (int[] connect in camp.m_aConnect) {
+			if (connect[0] == toBaseId) {
+				found = area.m_aRoute.Find(r => r.m_id == connect[1]);
+			}
+		}
+		if (found == null) {
+			return null;
+		}
+		int level = System.Math.Max(1, found.m_averageLv - 2);
+		List<ServerEnemy[]> aWave = new List<ServerEnemy[]>();
+		for (int wave = 0; wave < found.m_waveNum; wave++) {
+			aWave.Add(new[] { new ServerEnemy(1 + wave % 2, level, 4 + level, 2 + level) });
+		}
+		if (found.m_bossInfo != null && !player.m_aBeatenBoss.Contains(AScomp.toInt(found.m_bossInfo["bossId"]))) {
+			int bossLevel = AScomp.toInt(found.m_bossInfo["level"]);
+			aWave[aWave.Count - 1] = new[] { new ServerEnemy(AScomp.toInt(found.m_bossInfo["speciesId"]), bossLevel, 10 * bossLevel, 5 * bossLevel, true) };
+		}
+		return new ServerQuest("field01_bg_info.xml", found.m_name, found.m_level, 1, aWave.ToArray());
 	}
 
 	/// <summary>

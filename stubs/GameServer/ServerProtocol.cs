@@ -298,14 +298,33 @@ public partial class ServerProtocol
 			break;
 
 		// battle
-		case ConstDefine.P_JOURNEY_START:
-			// No route's quest yet: the journey starts on the first event level's quest.
-			_startBattle(player, m_aEvent[0].m_aLevel[0].m_quest, res, now);
+		case ConstDefine.P_JOURNEY_START: {
+			ServerRoute route;
+			ServerQuest quest = routeQuest(player, AScomp.toInt(req["toBaseId"]), out route);
+			if (quest != null) {
+				_startBattle(player, quest, res, now);
+				player.m_journeyToBaseId = AScomp.toInt(req["toBaseId"]);
+				player.m_journeyRoute = route;
+				System.Console.WriteLine("GameServer: journey on " + route.m_name + " to camp " + player.m_journeyToBaseId + ", stamina " + player.m_move);
+			}
 			break;
+		}
 
-		case ConstDefine.P_JOURNEY_END:
-			System.Console.WriteLine("GameServer: journey end, " + _endBattle(player, req, res, now));
+		case ConstDefine.P_JOURNEY_END: {
+			// A won journey reaches its camp, and beats the route's boss if it had one.
+			bool bWin = AScomp.toInt(req["questResult"]) == 0;
+			ServerRoute route = player.m_journeyRoute;
+			if (bWin && player.m_journeyToBaseId >= 0) {
+				player.m_baseId = player.m_journeyToBaseId;
+				if (route != null && route.m_bossInfo != null && !player.m_aBeatenBoss.Contains(AScomp.toInt(route.m_bossInfo["bossId"]))) {
+					player.m_aBeatenBoss.Add(AScomp.toInt(route.m_bossInfo["bossId"]));
+				}
+			}
+			player.m_journeyToBaseId = -1;
+			player.m_journeyRoute = null;
+			System.Console.WriteLine("GameServer: journey end, " + _endBattle(player, req, res, now) + ", at camp " + player.m_baseId);
 			break;
+		}
 
 		// formation
 
