@@ -1,0 +1,36 @@
+using Xunit;
+
+// The journey battle: from the area map's camp arrow and the briefing, the battle on the server's
+// quest of the route runs by the client's own rules to its result, which the server takes (1011).
+public class BattleTests
+{
+	[Fact]
+	public void AJourneyBattleRunsFromTheMapToItsResult()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				run.commands("wait 300");
+				if (run.tree().Contains("PushNoticeInfoMc")) run.commands("tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
+				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/paradeBtn", "wait 60", "tap subMenuTopMc/paradeStoryBtn");
+				Assert.True(run.until(() => run.tree().Contains("\"Old Well\""), 900));
+				int gold = ProfileSystem.m_profileUser.m_gold;
+
+				// Harbor Town's arrow to Green Plains, and the briefing of the Plains Road.
+				run.commands("wait 120", "tap MoveCampMc/inCityMc/baseMc/buttonMc");
+				Assert.True(run.until(() => run.tree().Contains("\"Green Plains Road\""), 600));
+				run.commands("wait 60", "tap windowSetMc/YesBtn");
+				Assert.True(run.until(() => PlayerRun.find<BattleJourney>() != null, 600));
+
+				// Its two waves fall to the party; the result screen shows what the server returned.
+				ProfileJourneyResult before = ProfileSystem.m_profileJourneyResult;
+				Assert.True(run.until(() => ProfileSystem.m_profileJourneyResult != before, 9000));
+				Assert.True(run.until(() => PlayerRun.find<BattleResult>() != null, 900));
+				Assert.True(ProfileSystem.m_profileJourneyResult.m_exp > 0);
+				Assert.Empty(ProfileSystem.m_profileJourneyResult.m_deadMonster);
+				Assert.True(ProfileSystem.m_profileUser.m_gold > gold);
+				Assert.Contains("\"　　　　　" + ZnUtils.str2zenkaku(ProfileSystem.m_profileUser.m_gold.ToString()) + "Ｇ\"", run.tree());
+				run.assertNoException();
+			}
+		});
+	}
+}
