@@ -26,9 +26,9 @@ namespace pumpkin.swf
 {
 	// A sprite with a timeline. Frames are numbered from 1. A clip whose art is missing (blank)
 	// gains one frame for every label it is asked about, and keeps it; a blank clip that plays
-	// stops at the end of the labelled part it plays, having no art to loop, or, where the part is
-	// one that BLANK_FOLLOWING_LABEL names, moves on to the label that follows it and stops there.
-	// A blank clip made from a symbol, and a blank child of one, opens on BLANK_FIRST_LABEL.
+	// stops at the end of the labelled part it plays, having no art to loop, and moves on to the
+	// label that follows the part (BLANK_FOLLOWING_LABEL; a motion's end label) and stops there.
+	// A blank clip made from a symbol opens on BLANK_FIRST_LABEL and holds the monsters' motions.
 	public class MovieClipPlayer : Sprite
 	{
 		// The order of labels in the timelines of the missing art, as the project's clip classes
@@ -43,6 +43,16 @@ namespace pumpkin.swf
 			{ "in", "stay" },
 			{ "out", "end" },
 		};
+		// Any other part that a blank clip plays (a motion, or the clip played from its start) runs on
+		// to its end label, where the art holds: the inner clip of a monster's motion ends on "_end"
+		// (MCMonster.m_bEndMotion), a one-shot effect on "end" or "_end" (EffectOneMc). The labels
+		// where the art holds play on to nothing.
+		public const string BLANK_END_LABEL = "_end";
+		public static readonly HashSet<string> BLANK_HOLD_LABELS = new HashSet<string> { "stay", "end", BLANK_END_LABEL };
+		// The motions of the monsters' timelines (MonsterCommon.LABEL_*): a blank symbol holds them
+		// after its first label, as the art does, so that a clip class that reads the labels a clip
+		// has (MCMonster.isValidMotion) finds each motion it plays.
+		public static readonly string[] BLANK_MOTION_LABELS = { "stay", "walk", "fight", "attack", "damage", "dead", "skill", "sleep", "catch", "down", "remote" };
 
 		protected int _totalFrames = 1;
 		protected int _currentFrame = 1;
@@ -87,7 +97,8 @@ namespace pumpkin.swf
 			return swfUri != null && _loadedSwfs.Remove(swfUri);
 		}
 
-		// A blank clip (a symbol or a named child of one) stands on its timeline's first label.
+		// A blank child of a blank clip (a named part of the missing art) stands on its timeline's
+		// first label, as a blank symbol does.
 		internal void _openBlank()
 		{
 			_blank = true;
@@ -241,7 +252,11 @@ namespace pumpkin.swf
 					_playing = false;
 					string following;
 					string label = currentLabel;
-					if (label != null && BLANK_FOLLOWING_LABEL.TryGetValue(label, out following)) _setFrame(getFrameLabel(following));
+					if (label == null || !BLANK_FOLLOWING_LABEL.TryGetValue(label, out following))
+					{
+						following = (label != null && BLANK_HOLD_LABELS.Contains(label)) ? null : BLANK_END_LABEL;
+					}
+					if (following != null) _setFrame(getFrameLabel(following));
 					return;
 				}
 			}
@@ -274,7 +289,9 @@ namespace pumpkin.display
 		// A blank clip made from a symbol stands on its timeline's first label.
 		internal void _loadBlank(string symbolName)
 		{
-			_openBlank();
+			_blank = true;
+			if (_labels.Count == 0) _labels.Add(new FrameLabel(BLANK_FIRST_LABEL, 1));
+			foreach (string motion in BLANK_MOTION_LABELS) getFrameLabel(motion);
 			swfUri = new SwfURI(symbolName);
 			movieClipInfo = new MovieClipInfo(swfUri);
 			if (swfUri.swf != null) _loadedSwfs.Add(swfUri.swf);
