@@ -1,0 +1,34 @@
+using Xunit;
+
+// The farm: the farewell of a monster (5905) pays its price and lowers the farm's count.
+public class FarmTests
+{
+	[Fact]
+	public void AFarewellLowersTheCount()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/monstersBtn");
+				run.until(() => run.tree().Contains("\"Monster Book\""), 300);
+				run.commands("tap subMenuTopMc/subMenuBtn2", "wait 200");
+				Assert.Contains("\"　　３/　２１\"", run.tree());
+				int gold = ProfileSystem.m_profileUser.m_gold;
+
+				// Farewell mode; a party member cannot be chosen, the farm's own monster can.
+				run.commands("tap farmMenuBtn5/farmMenuBtn", "wait 60", "tap CharaWnd_largeR_Mc", "wait 60",
+					"tap ListPartsFarm/monster1Mc", "wait 30", "tap ListPartsFarm/monster3Mc", "wait 30",
+					"tap farewellBtnMc", "wait 60");
+				Assert.Contains("\"「Send １ monster(s) away for １０ gold?\"", run.tree());
+				run.commands("tap YesNoWindow2Mc/selectWindowMc/btnNullMc/btn1");
+				Assert.True(run.until(() => run.tree().Contains("ResultComeBackMc"), 120), run.tree());
+
+				string tree = run.tree();
+				Assert.Contains("\"　　２/　２１\"", tree);
+				Assert.DoesNotContain("\"HornRabbit\"", tree);
+				Assert.Equal(2, ProfileSystem.m_profileUser.m_aMonsterList.Count);
+				Assert.Equal(gold + 10, ProfileSystem.m_profileUser.m_gold);
+				run.assertNoException();
+			}
+		});
+	}
+}
