@@ -11,7 +11,7 @@ public class FarmTests
 				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/monstersBtn");
 				run.until(() => run.tree().Contains("\"Monster Book\""), 300);
 				run.commands("tap subMenuTopMc/subMenuBtn2", "wait 200");
-				Assert.Contains("\"　　３/　２１\"", run.tree());
+				Assert.Contains("\"　　６/　２１\"", run.tree());
 				int gold = ProfileSystem.m_profileUser.m_gold;
 
 				// Farewell mode; a party member cannot be chosen, the farm's own monster can.
@@ -23,9 +23,9 @@ public class FarmTests
 				Assert.True(run.until(() => run.tree().Contains("ResultComeBackMc"), 120), run.tree());
 
 				string tree = run.tree();
-				Assert.Contains("\"　　２/　２１\"", tree);
+				Assert.Contains("\"　　５/　２１\"", tree);
 				Assert.DoesNotContain("\"HornRabbit\"", tree);
-				Assert.Equal(2, ProfileSystem.m_profileUser.m_aMonsterList.Count);
+				Assert.Equal(5, ProfileSystem.m_profileUser.m_aMonsterList.Count);
 				Assert.Equal(gold + 10, ProfileSystem.m_profileUser.m_gold);
 				run.assertNoException();
 			}

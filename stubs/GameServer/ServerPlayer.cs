@@ -130,10 +130,14 @@ public partial class ServerPlayer
 		m_userId = userId;
 		m_uuid = uuid;
 		m_createTime = now;
-		// A new player sets out with two monsters in the carriage, one at the farm and a few herbs.
+		// A new player sets out with two monsters in the carriage, four in the farm and a few herbs.
 		addMonster(1, 5, true, now);
 		addMonster(2, 3, true, now);
+		// In the farm: a spare one for the party, two of one family at level 10 to breed, and one to synthesize.
 		addMonster(3, 4, false, now);
+		addMonster(1, 10, false, now);
+		addMonster(1, 10, false, now);
+		addMonster(2, 1, false, now);
 		m_aItem.Add(new ServerItem(ConstDefine.ITEM_CATEGORY_CONSUME, 1, 3));
 		// and the first character icons and title (parameter/IconList.xml, Title.xml).
 		m_hIcon[0] = m_hIcon[1] = m_hTitle[0] = now;

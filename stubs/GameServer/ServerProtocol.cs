@@ -309,8 +309,18 @@ public partial class ServerProtocol
 		// farm
 
 		// book
+		case ConstDefine.P_REFERENCE_BOOK_GET:
+			_answerBook(player, res, now);
+			break;
 
 		// reinforce
+		case ConstDefine.P_SYNTHESIZE_IN:
+			_answerSynthesizeIn(player, req, res);
+			break;
+
+		case ConstDefine.P_SYNTHESIZE:
+			_answerSynthesize(player, req, res);
+			break;
 
 		// expedition
 
