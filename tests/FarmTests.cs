@@ -16,7 +16,7 @@ public class FarmTests
 
 				// Farewell mode; a party member cannot be chosen, the farm's own monster can.
 				run.commands("tap farmMenuBtn5/farmMenuBtn", "wait 60", "tap CharaWnd_largeR_Mc", "wait 60",
-					"tap ListPartsFarm/monster1Mc", "wait 30", "tap ListPartsFarm/monster3Mc", "wait 30",
+					"tap ListPartsFarm/monster3Mc", "wait 30", "tap ListPartsFarm/monster6Mc", "wait 30",
 					"tap farewellBtnMc", "wait 60");
 				Assert.Contains("\"「Send １ monster(s) away for １０ gold?\"", run.tree());
 				run.commands("tap YesNoWindow2Mc/selectWindowMc/btnNullMc/btn1");
