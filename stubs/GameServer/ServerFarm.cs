@@ -26,6 +26,7 @@ public partial class ServerPlayer
 	{
 		int price = 0;
 		ArrayList aEquip = new ArrayList();
+		ArrayList gone = new ArrayList();
 		foreach (object id in aSellId ?? new ArrayList()) {
 			ServerMonster mons = findMonster(AScomp.toInt(id));
 			if (mons == null || mons.m_bParty) {
@@ -36,8 +37,10 @@ public partial class ServerPlayer
 				aEquip.Add(mons.m_equipId);
 			}
 			m_aMonster.Remove(mons);
+			gone.Add(mons.m_id);
 		}
 		m_gold += price;
+		System.Console.WriteLine("GameServer: farewell of monsters " + string.Join(", ", gone.ToArray()) + " for " + price + " gold (now " + m_gold + "), " + m_aMonster.Count + " left");
 		res["price"] = price;
 		res["aEquip"] = aEquip;
 	}

@@ -7,14 +7,13 @@ public partial class ServerPlayer
 	/// <summary>
 	/// The party as NetTaskFormationSend lists it (ProfileMonster.getFormationObject): the listed
 	/// monsters are the party, each with its place, strategy and equipment; the others leave it.
-	/// Returns the number of members.
 	/// </summary>
-	public int setParty(ArrayList aFormation)
+	public void setParty(ArrayList aFormation)
 	{
 		foreach (ServerMonster mons in m_aMonster) {
 			mons.m_bParty = false;
 		}
-		int members = 0;
+		ArrayList members = new ArrayList();
 		foreach (Hashtable formation in aFormation ?? new ArrayList()) {
 			ServerMonster mons = findMonster(AScomp.toInt(formation["id"]));
 			if (mons == null) {
@@ -26,8 +25,8 @@ public partial class ServerPlayer
 			mons.m_strategy = AScomp.toInt(formation["strategy"]);
 			mons.m_equipId = AScomp.toInt(formation["equipId"]);
 			mons.m_aPermit = (formation["aPermit"] as ArrayList) ?? new ArrayList();
-			members++;
+			members.Add(mons.m_id);
 		}
-		return members;
+		System.Console.WriteLine("GameServer: party of monsters " + string.Join(", ", members.ToArray()));
 	}
 }
