@@ -31,6 +31,7 @@ public class PlayerRun : IDisposable
 	private readonly object[] _keptFolders = { _static(typeof(Application), FOLDERS[0]), _static(typeof(Application), FOLDERS[1]) };
 	private readonly object _keptPrefs = _static(typeof(PlayerPrefs), "s_values");
 	private readonly TextWriter _keptError = Console.Error;
+	private readonly TextWriter _keptOut = Console.Out;
 	private static readonly string[] FOLDERS = { "s_persistentDataPath", "s_temporaryCachePath" };
 
 	/// <summary>Boots the client against a server of its own; saves: a folder for the saved files, or null for fresh ones.</summary>
@@ -46,7 +47,9 @@ public class PlayerRun : IDisposable
 			_setStatic(typeof(Application), FOLDERS[i], folder.Replace('\\', '/'));
 		}
 		_setStatic(typeof(PlayerPrefs), "s_values", null);
+		// The client's log and the server's, as run.sh shows them on standard error.
 		Console.SetError(m_log);
+		Console.SetOut(m_log);
 		Hashtable settings = Player.readConfig(File.ReadAllText(Path.Combine(Application.dataPath, Player.CONFIG_FILE)));
 		foreach (object key in new ArrayList(settings.Keys)) {
 			settings[key] = Regex.Replace((string)settings[key], "^http://127\\.0\\.0\\.1:[0-9]+/", m_server.m_baseUrl);
@@ -131,6 +134,7 @@ public class PlayerRun : IDisposable
 	{
 		EngineLoop.UnloadScene();
 		Console.SetError(_keptError);
+		Console.SetOut(_keptOut);
 		for (int i = 0; i < FOLDERS.Length; i++) _setStatic(typeof(Application), FOLDERS[i], _keptFolders[i]);
 		_setStatic(typeof(PlayerPrefs), "s_values", _keptPrefs);
 		AsMain.m_loadParameters = _keptParameters;

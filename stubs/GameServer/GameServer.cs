@@ -1,14 +1,16 @@
 // Stands in for the game's server, which is not rebuilt: an HTTP server on 127.0.0.1 that answers the
 // client's requests (NetSender's protocol, and NetRequest's JSON for the URL list and the session key).
-// Start: GameServer.exe [port]   (or the environment variable GAMESERVER_PORT; 18080 when neither).
+// Start: GameServer.exe [port [folder]]   (or the environment variable GAMESERVER_PORT; 18080 when neither;
+// the folder keeps the players across restarts, ServerSaves.cs).
 //   http://127.0.0.1:<port>/guide  the "guideurl" setting: the URL list (NetTaskGetURL)
 //   http://127.0.0.1:<port>/nsc    "bridgeNativeSessionCreate": the shared key (NetTaskNativeSessionCreate)
 //   http://127.0.0.1:<port>/       "gateway": the protocol (NetSender)
-//   http://127.0.0.1:<port>/agree  the terms of use page ("agree" in the URL list), a plain HTML page
+//   http://127.0.0.1:<port>/agree  the terms of use page ("agree" in the URL list), a plain HTML page,
+//                                  and so the other pages of the URL list (help, info, license, ...)
 // The client's settings (Preference, from AsMain.m_loadParameters, which the player fills from
 // config.txt) name these three; the URL list then points the client's gateway here too. In config.txt
 // a "//" starts a comment only at a line's start or after a blank:   guideurl = "http://127.0.0.1:18080/guide"
-// GameServer.start(port, out listener) runs it inside another program (port 0: a free one).
+// GameServer.start(port, out listener[, folder]) runs it inside another program (port 0: a free one).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,7 +22,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading;
 
-public class GameServer
+public partial class GameServer
 {
 	public const int DEFAULT_PORT = 18080;
 	public const int RESOURCE_VERSION = 0;
@@ -47,10 +49,15 @@ public class GameServer
 
 	public string m_baseUrl { get; private set; }
 
-	public GameServer(string baseUrl)
+	/// <summary>The players this server has met, for a test that gives one of them something.</summary>
+	public IEnumerable<ServerPlayer> m_aPlayer { get { return _players.Values; } }
+
+	public GameServer(string baseUrl, string saves = null)
 	{
 		m_baseUrl = baseUrl;
 		_protocol = new ServerProtocol(this);
+		_saves = saves;
+		_loadPlayers();
 	}
 
 	public static int now()
@@ -67,7 +74,7 @@ public class GameServer
 		}
 		HttpListener listener = listen(port);
 		Console.WriteLine("GameServer: listening on " + listener.Prefixes.First());
-		new GameServer(listener.Prefixes.First()).run(listener);
+		new GameServer(listener.Prefixes.First(), (args.Length > 1) ? args[1] : null).run(listener);
 		return 0;
 	}
 
@@ -92,10 +99,10 @@ public class GameServer
 	/// A server inside the calling program: it answers on a background thread until the listener is
 	/// stopped.
 	/// </summary>
-	public static GameServer start(int port, out HttpListener listener)
+	public static GameServer start(int port, out HttpListener listener, string saves = null)
 	{
 		HttpListener opened = listen(port);
-		GameServer server = new GameServer(opened.Prefixes.First());
+		GameServer server = new GameServer(opened.Prefixes.First(), saves);
 		Thread thread = new Thread(() => server.run(opened)) { IsBackground = true, Name = "GameServer" };
 		thread.Start();
 		listener = opened;
@@ -140,9 +147,11 @@ public class GameServer
 			answer = answerSessionCreate(body);
 		} else if (path == "/") {
 			answer = answerProtocol(body);
-		} else if (path.EndsWith("/agree")) {
-			// The terms of use page ("agree" in the URL list), shown in the title's web view.
-			answer = Encoding.UTF8.GetBytes(AGREE_PAGE);
+		} else if (_pageTitle(path) != null) {
+			// The web pages of the URL list (terms of use, help, contact, documents, data transfer),
+			// shown in the client's web views.
+			answer = Encoding.UTF8.GetBytes(page(_pageTitle(path)));
+			Console.WriteLine("GameServer: page " + path);
 			context.Response.ContentType = "text/html; charset=utf-8";
 			context.Response.ContentLength64 = answer.Length;
 			context.Response.OutputStream.Write(answer, 0, answer.Length);
@@ -170,9 +179,33 @@ public class GameServer
 		context.Response.Close();
 	}
 
-	// The terms of use: a plain page, as the stand-in's own.
-	public const string AGREE_PAGE = "<!DOCTYPE html>\n<html><head><meta charset=\"utf-8\"><title>Terms of use</title></head>\n"
-		+ "<body><h1>Terms of use</h1><p>These terms are served by the game server stand-in for local runs.</p></body></html>\n";
+	/// <summary>
+	/// The titles of the web pages this server serves, by the path under its address ("backup/regist/"
+	/// takes the player's id after it).
+	/// </summary>
+	public static readonly Dictionary<string, string> PAGES = new Dictionary<string, string> {
+		{ "agree", "Terms of use" }, { "help", "Help" }, { "info", "Contact" }, { "webinfo", "Information" },
+		{ "license", "Licences" }, { "credit", "Copyright" }, { "settlement", "Payment Services Act notice" },
+		{ "legally", "Specified Commercial Transactions Act notice" }, { "emark", "Filtering notice" },
+		{ "backup/regist/", "Data transfer" },
+	};
+
+	private static string _pageTitle(string path)
+	{
+		string name = path.TrimStart('/');
+		if (name.StartsWith("backup/regist/")) {
+			name = "backup/regist/";
+		}
+		string title;
+		return PAGES.TryGetValue(name, out title) ? title : null;
+	}
+
+	// A plain page, as the stand-in's own.
+	public static string page(string title)
+	{
+		return "<!DOCTYPE html>\n<html><head><meta charset=\"utf-8\"><title>" + title + "</title></head>\n"
+			+ "<body><h1>" + title + "</h1><p>This page is served by the game server stand-in for local runs.</p></body></html>\n";
+	}
 
 	public const string CONTACT_PAGE = "<!DOCTYPE html>\n<html><head><meta charset=\"utf-8\"><title>Contact</title></head>\n"
 		+ "<body><h1>Contact</h1><p>Questions about the game are answered here on the game server stand-in.</p></body></html>\n";
@@ -217,6 +250,7 @@ public class GameServer
 
 		Hashtable res = _protocol.answer(session, protocolId, req);
 		Console.WriteLine("GameServer: protocol " + protocolId + " session " + session.m_sessionId + " -> " + res.Count + " fields");
+		_savePlayers();
 
 		// After 1009 the client crypts with the key it derives from the shared security key.
 		if (protocolId == ConstDefine.P_SESSION_UPDATE && session.m_sharedSecurityKey.Length > 0) {
@@ -293,6 +327,7 @@ public class GameServer
 			text = "{\"sharedSecurityKey\":\"" + session.m_sharedSecurityKey + "\",\"nativeSessionId\":\"" + session.m_nativeSessionId + "\",\"securityCode\":\"0\",\"code\":\"0\"}";
 		}
 		Console.WriteLine("GameServer: session create, uuid " + uuid);
+		_savePlayers();
 		ByteArray answer = new ByteArray();
 		answer.writeUTFBytes(text);
 		answer.gzip();
@@ -307,6 +342,14 @@ public class GameServer
 			_players[uuid] = player;
 		}
 		return player;
+	}
+
+	/// <summary>
+	/// The first player that the test holds, or null.
+	/// </summary>
+	public ServerPlayer findPlayer(Predicate<ServerPlayer> test)
+	{
+		return _players.Values.FirstOrDefault(p => test(p));
 	}
 
 	private uint _newSessionId()

@@ -138,9 +138,10 @@ public partial class ServerPlayer
 		addMonster(1, 10, false, now);
 		addMonster(1, 10, false, now);
 		addMonster(2, 1, false, now);
-		m_aItem.Add(new ServerItem(ConstDefine.ITEM_CATEGORY_CONSUME, 1, 3));
+		m_aItem.Add(new ServerItem(ConstDefine.ITEM_CATEGORY_CONSUME, 0, 3));	// the herb is item 0 (HpAlmostCommand)
 		// and the first character icons and title (parameter/IconList.xml, Title.xml).
 		m_hIcon[0] = m_hIcon[1] = m_hTitle[0] = now;
+		addWelcomeMails(now);
 	}
 
 	public int monsterMax()
@@ -173,8 +174,20 @@ public partial class ServerPlayer
 
 	public ServerMonster addMonster(int speciesId, int level, bool bParty, int now)
 	{
+		ServerMonster mons = createMonster(m_nextMonsterId++, speciesId, level, now);
+		mons.m_bParty = bParty;
+		// A place on the field (x before BattleMonster's tactical scaling, y between 317 and 512):
+		// the first three side by side at the front, the next rows behind them.
+		mons.m_formationX = 240 - 60 * ((mons.m_id - 1) / 3);
+		mons.m_formationY = 360 + 50 * ((mons.m_id - 1) % 3);
+		m_aMonster.Add(mons);
+		return mons;
+	}
+
+	public static ServerMonster createMonster(int id, int speciesId, int level, int now)
+	{
 		ServerMonster mons = new ServerMonster();
-		mons.m_id = m_nextMonsterId++;
+		mons.m_id = id;
 		mons.m_speciesId = speciesId;
 		mons.m_level = level;
 		mons.m_exp = expOfLevel(level);
@@ -187,12 +200,8 @@ public partial class ServerPlayer
 		mons.m_int = 4 + level * 2;
 		mons.m_nowHp = mons.m_hp;
 		mons.m_nowMp = mons.m_mp;
-		mons.m_bParty = bParty;
-		mons.m_formationX = (mons.m_id - 1) % 3;
-		mons.m_formationY = (mons.m_id - 1) / 3;
 		mons.m_bornTime = now;
 		mons.m_aSkillId.Add(speciesId);
-		m_aMonster.Add(mons);
 		return mons;
 	}
 

@@ -56,6 +56,7 @@ public partial class ServerProtocol
 			res["urlSchemeLauncherUrl"] = string.Empty;
 			res["bInitialize"] = false;
 			player.addProfile(res, now);
+			res["aEventBanner"] = eventBannerList();
 			res["aWingMove"] = new ArrayList();
 			res["bid"] = player.m_userId;
 			res["inquiryId"] = (int)(session.m_sessionId & 0x7FFFFFFF);
@@ -80,7 +81,7 @@ public partial class ServerProtocol
 
 		case ConstDefine.P_HOME:
 			res["epochTime"] = now;
-			res["mailBoxUnreadCount"] = 0;
+			res["mailBoxUnreadCount"] = player.unreadMailCount();
 			res["gem"] = player.m_gem;
 			res["informationUnreadCount"] = 0;
 			res["bPlantCompletion"] = false;
@@ -184,11 +185,6 @@ public partial class ServerProtocol
 			res["aBannerInfo"] = new ArrayList();
 			break;
 
-		case ConstDefine.P_MAIL:
-			// Nobody sends mail here.
-			res["aMails"] = new ArrayList();
-			break;
-
 		case ConstDefine.P_AREA_MAP:
 			_answerAreaMap(player, res, now);
 			_addScriptEvents(player, res);
@@ -231,8 +227,7 @@ public partial class ServerProtocol
 			break;
 
 		case ConstDefine.P_EVENT_GET_LIST:
-			// No parade event is held on this server.
-			res["aEventList"] = new ArrayList();
+			res["aEventList"] = _eventList();
 			res["aPreEventList"] = new ArrayList();
 			break;
 
@@ -271,7 +266,11 @@ public partial class ServerProtocol
 		}
 
 		case ConstDefine.P_GEM_BUY_ITEM:
-			_payGems(player, req, GameServer.PRICE_EXPEDITION_COUPON, res);
+			// An expedition pass.
+			if (_payGems(player, req, GameServer.PRICE_EXPEDITION_COUPON, res)) {
+				player.m_numCoupon++;
+			}
+			res["expedition"] = _expeditionProfile(player);
 			break;
 
 		case ConstDefine.P_DEVICE_REGISTRATION:
@@ -299,10 +298,39 @@ public partial class ServerProtocol
 			break;
 
 		// battle
+		case ConstDefine.P_JOURNEY_START:
+			// No route's quest yet: the journey starts on the first event level's quest.
+			_startBattle(player, m_aEvent[0].m_aLevel[0].m_quest, res, now);
+			break;
+
+		case ConstDefine.P_JOURNEY_END:
+			System.Console.WriteLine("GameServer: journey end, " + _endBattle(player, req, res, now));
+			break;
 
 		// formation
 
 		// parade events
+		case ConstDefine.P_EVENT_PARADE_CHECK: {
+			// 0 while the event is held and the player's level reaches the level's; the level is kept for 2101.
+			ServerEvent ev;
+			ServerEventLevel level = _findEventLevel(req, out ev);
+			bool ok = level != null && ev.m_startTime <= now && now < ev.m_endTime && player.m_level >= level.m_useLevel;
+			player.m_checkedEvent = ok ? ev : null;
+			player.m_checkedLevel = ok ? level : null;
+			res["result"] = ok ? 0 : 1;
+			break;
+		}
+
+		case ConstDefine.P_EVENT_PARADE_START:
+			if (player.m_checkedLevel != null) {
+				_startBattle(player, player.m_checkedLevel.m_quest, res, now);
+				System.Console.WriteLine("GameServer: event battle " + player.m_checkedLevel.m_quest.m_name + ", stamina " + player.m_move);
+			}
+			break;
+
+		case ConstDefine.P_EVENT_PARADE_END:
+			System.Console.WriteLine("GameServer: event battle end, " + _endBattle(player, req, res, now));
+			break;
 
 		// facilities
 
@@ -323,12 +351,34 @@ public partial class ServerProtocol
 			break;
 
 		// expedition
+		case ConstDefine.P_EXPEDITION_TOP_INFO:
+			_expeditionTopInfo(player, res);
+			break;
+
+		case ConstDefine.P_EXPEDITION_START:
+			_expeditionDraw(player, req, res, now);
+			break;
 
 		// shop
 
 		// other menu
+		case ConstDefine.P_CODE_GETLIST:
+		case ConstDefine.P_CODE_REQUEST:
+		case ConstDefine.P_CODE_PRESENT_REQUEST:
+		case ConstDefine.P_INVITE_CODE_IN:
+		case ConstDefine.P_INVITE_CODE_INPUT:
+			_answerOtherMenu(player, protocolId, req, now, res);
+			break;
 
 		// mailbox
+		case ConstDefine.P_MAIL:
+		case ConstDefine.P_MAIL_OPEN:
+		case ConstDefine.P_MAIL_RECEIVE:
+		case ConstDefine.P_MAIL_DELETE:
+		case ConstDefine.P_MAIL_GET_MONSTER:
+		case ConstDefine.P_MAIL_ARRANGEMENT:
+			_answerMailbox(player, protocolId, req, res);
+			break;
 
 		// team
 

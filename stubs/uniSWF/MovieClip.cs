@@ -27,8 +27,10 @@ namespace pumpkin.swf
 	// A sprite with a timeline. Frames are numbered from 1. A clip whose art is missing (blank)
 	// gains one frame for every label it is asked about, and keeps it; a blank clip that plays
 	// stops at the end of the labelled part it plays, having no art to loop, and moves on to the
-	// label that follows the part (BLANK_FOLLOWING_LABEL; a motion's end label) and stops there.
-	// A blank clip made from a symbol opens on BLANK_FIRST_LABEL and holds the monsters' motions.
+	// label that follows the part (BLANK_FOLLOWING_LABEL, or a motion's end label) and stops there
+	// (plays on, where that label's part is one that the table names too).
+	// A blank clip made from a symbol, and a blank child of one, opens on BLANK_FIRST_LABEL; a
+	// symbol holds the monsters' motions.
 	public class MovieClipPlayer : Sprite
 	{
 		// The order of labels in the timelines of the missing art, as the project's clip classes
@@ -36,12 +38,16 @@ namespace pumpkin.swf
 		// a label starts is followed by the label given here, where the art holds again.
 		// GameStartMain finds its new title clip on "stop", plays "in" and waits for "stay", plays
 		// "out" and waits for "end"; InStayOutClip plays "in" and waits for "stay", plays "out" and
-		// waits for "end".
+		// waits for "end"; the expedition's cart and the scout's title play "in" and wait for
+		// "stay1" on the way; the cart plays "pullEnd" and waits for "next", then for "stay_next".
 		public const string BLANK_FIRST_LABEL = "stop";
 		public static readonly Dictionary<string, string> BLANK_FOLLOWING_LABEL = new Dictionary<string, string>
 		{
-			{ "in", "stay" },
+			{ "in", "stay1" },
+			{ "stay1", "stay" },
 			{ "out", "end" },
+			{ "pullEnd", "next" },
+			{ "next", "stay_next" },
 		};
 		// Any other part that a blank clip plays (a motion, or the clip played from its start) runs on
 		// to its end label, where the art holds: the inner clip of a monster's motion ends on "_end"
@@ -97,8 +103,7 @@ namespace pumpkin.swf
 			return swfUri != null && _loadedSwfs.Remove(swfUri);
 		}
 
-		// A blank child of a blank clip (a named part of the missing art) stands on its timeline's
-		// first label, as a blank symbol does.
+		// A blank clip (a symbol or a named child of one) stands on its timeline's first label.
 		internal void _openBlank()
 		{
 			_blank = true;
@@ -256,7 +261,10 @@ namespace pumpkin.swf
 					{
 						following = (label != null && BLANK_HOLD_LABELS.Contains(label)) ? null : BLANK_END_LABEL;
 					}
-					if (following != null) _setFrame(getFrameLabel(following));
+					if (following != null) {
+						_setFrame(getFrameLabel(following));
+						_playing = BLANK_FOLLOWING_LABEL.ContainsKey(following);
+					}
 					return;
 				}
 			}
@@ -289,8 +297,7 @@ namespace pumpkin.display
 		// A blank clip made from a symbol stands on its timeline's first label.
 		internal void _loadBlank(string symbolName)
 		{
-			_blank = true;
-			if (_labels.Count == 0) _labels.Add(new FrameLabel(BLANK_FIRST_LABEL, 1));
+			_openBlank();
 			foreach (string motion in BLANK_MOTION_LABELS) getFrameLabel(motion);
 			swfUri = new SwfURI(symbolName);
 			movieClipInfo = new MovieClipInfo(swfUri);
