@@ -349,6 +349,10 @@ public partial class ServerProtocol
 			break;
 
 		// facilities
+		case ConstDefine.P_ITEM_DEALING:
+			_answerItemDealing(player, req, res);
+			break;
+
 
 		// farm
 

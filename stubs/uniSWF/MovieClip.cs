@@ -39,7 +39,8 @@ namespace pumpkin.swf
 		// GameStartMain finds its new title clip on "stop", plays "in" and waits for "stay", plays
 		// "out" and waits for "end"; InStayOutClip plays "in" and waits for "stay", plays "out" and
 		// waits for "end"; the expedition's cart and the scout's title play "in" and wait for
-		// "stay1" on the way; the cart plays "pullEnd" and waits for "next", then for "stay_next".
+		// "stay1" on the way; the cart plays "pullEnd" and waits for "next", then for "stay_next";
+		// AreaMapCityMenu plays its base's "start" and waits for "stay".
 		public const string BLANK_FIRST_LABEL = "stop";
 		public static readonly Dictionary<string, string> BLANK_FOLLOWING_LABEL = new Dictionary<string, string>
 		{
@@ -48,6 +49,7 @@ namespace pumpkin.swf
 			{ "out", "end" },
 			{ "pullEnd", "next" },
 			{ "next", "stay_next" },
+			{ "start", "stay" },
 		};
 		// Any other part that a blank clip plays (a motion, or the clip played from its start) runs on
 		// to its end label, where the art holds: the inner clip of a monster's motion ends on "_end"
