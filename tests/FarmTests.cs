@@ -8,9 +8,12 @@ public class FarmTests
 	{
 		PlayerRun.fresh(() => {
 			using (PlayerRun run = PlayerRun.home()) {
+				// The push-notice window may still be coming in when home() taps it.
+				run.commands("wait 300");
+				if (run.tree().Contains("PushNoticeInfoMc")) run.commands("tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
 				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/monstersBtn");
 				run.until(() => run.tree().Contains("\"Monster Book\""), 300);
-				run.commands("tap subMenuTopMc/subMenuBtn2", "wait 200");
+				run.commands("wait 60", "tap subMenuTopMc/subMenuBtn2", "wait 200");
 				Assert.Contains("\"　　６/　２１\"", run.tree());
 				int gold = ProfileSystem.m_profileUser.m_gold;
 

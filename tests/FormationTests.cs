@@ -10,9 +10,12 @@ public class FormationTests
 	{
 		PlayerRun.fresh(() => {
 			using (PlayerRun run = PlayerRun.home()) {
+				// The push-notice window may still be coming in when home() taps it.
+				run.commands("wait 300");
+				if (run.tree().Contains("PushNoticeInfoMc")) run.commands("tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
 				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/monstersBtn");
 				run.until(() => run.tree().Contains("\"Monster Book\""), 300);
-				run.commands("tap subMenuTopMc/subMenuBtn1", "wait 200");
+				run.commands("wait 60", "tap subMenuTopMc/subMenuBtn1", "wait 200");
 				Assert.Contains("\"BatWing Lv:３\"", run.tree());
 				// The party list: the second member is tapped off, the list decided, the party decided.
 				run.commands("tap setMonsterBtn", "wait 60", "tap ListPartsFormation/monster2Mc", "wait 30",
@@ -22,7 +25,7 @@ public class FormationTests
 
 				run.commands("wait 60", "tap GrandMenuHomeMc/grandMenuTopMc/monstersBtn");
 				run.until(() => run.tree().Contains("\"Monster Book\""), 300);
-				run.commands("tap subMenuTopMc/subMenuBtn1", "wait 200");
+				run.commands("wait 60", "tap subMenuTopMc/subMenuBtn1", "wait 200");
 				Assert.NotNull(PlayerRun.find<FormationProcessCarriage>());
 				string tree = run.tree();
 				Assert.Contains("\"BlueJelly Lv:５\"", tree);
