@@ -13,7 +13,7 @@ public class MailboxTests
 				run.commands("tap homeMc/mailBtn");
 				Assert.True(run.until(() => run.tree().Contains("\"１０００ Gold\""), 300));
 
-				run.commands("tap mailBoxMc/allOpenBtn", "wait 60");
+				run.commands("wait 60", "tap mailBoxMc/allOpenBtn", "wait 60");
 				Assert.True(run.until(() => ProfileSystem.m_profileUser.m_gold == gold + 1000));
 				run.commands("tap popupAllOpenMc/endBtn", "wait 60");
 

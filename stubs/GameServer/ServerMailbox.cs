@@ -73,7 +73,7 @@ public partial class ServerPlayer
 		addMail("Caravan Guild", "Welcome, traveller", "Welcome to the caravan! Here is some gold for the road.", ConstDefine.MAIL_CATEGORY_GOLD, now).m_itemNum = 1000;
 		ServerMail herbs = addMail("Caravan Guild", "Herbs for the road", "Keep your monsters healthy.", ConstDefine.MAIL_CATEGORY_ITEM, now);
 		herbs.m_itemCategory = ConstDefine.ITEM_CATEGORY_CONSUME;
-		herbs.m_itemId = 1;
+		herbs.m_itemId = 0;
 		herbs.m_itemNum = 5;
 		// The monster waits in the mail, not in the farm, until it is received.
 		ServerMonster rabbit = addMonster(3, 1, false, now);

@@ -55,7 +55,7 @@ public partial class ServerPlayer
 	/// </summary>
 	public static readonly ServerGiftCode[] GIFT_CODES = {
 		new ServerGiftCode(1, "CARAVAN100", false, "Caravan gold", 100, 0, 0),
-		new ServerGiftCode(2, "HERBS2024", false, "A bag of herbs", 0, 1, 10),
+		new ServerGiftCode(2, "HERBS2024", false, "A bag of herbs", 0, 0, 10),
 		new ServerGiftCode(3, "MAGICWATER", true, "Magic water", 0, 2, 3),
 	};
 

@@ -56,6 +56,7 @@ public partial class ServerProtocol
 			res["urlSchemeLauncherUrl"] = string.Empty;
 			res["bInitialize"] = false;
 			player.addProfile(res, now);
+			res["aEventBanner"] = eventBannerList();
 			res["aWingMove"] = new ArrayList();
 			res["bid"] = player.m_userId;
 			res["inquiryId"] = (int)(session.m_sessionId & 0x7FFFFFFF);
@@ -113,9 +114,7 @@ public partial class ServerProtocol
 			break;
 
 		case ConstDefine.P_TEAM_SEARCH:
-			// No team exists on this server.
-			res["joinWaitTime"] = 0;
-			res["aTeamInfo"] = new ArrayList();
+			_answerTeam(session, protocolId, req, res, now);
 			break;
 
 		case ConstDefine.P_FORMATION_ST:
@@ -231,14 +230,12 @@ public partial class ServerProtocol
 			break;
 
 		case ConstDefine.P_EVENT_GET_LIST:
-			// No parade event is held on this server.
-			res["aEventList"] = new ArrayList();
+			res["aEventList"] = _eventList();
 			res["aPreEventList"] = new ArrayList();
 			break;
 
 		case ConstDefine.P_TEAM_IN:
-			// The player belongs to no team (and no team exists here).
-			res["joinWaitTime"] = 0;
+			_answerTeam(session, protocolId, req, res, now);
 			break;
 
 		case ConstDefine.P_GET_GEM_PRICE:
@@ -303,10 +300,58 @@ public partial class ServerProtocol
 			break;
 
 		// battle
+		case ConstDefine.P_JOURNEY_START: {
+			ServerRoute route;
+			ServerQuest quest = routeQuest(player, AScomp.toInt(req["toBaseId"]), out route);
+			if (quest != null) {
+				_startBattle(player, quest, res, now);
+				player.m_journeyToBaseId = AScomp.toInt(req["toBaseId"]);
+				player.m_journeyRoute = route;
+				System.Console.WriteLine("GameServer: journey on " + route.m_name + " to camp " + player.m_journeyToBaseId + ", stamina " + player.m_move);
+			}
+			break;
+		}
+
+		case ConstDefine.P_JOURNEY_END: {
+			// A won journey reaches its camp, and beats the route's boss if it had one.
+			bool bWin = AScomp.toInt(req["questResult"]) == 0;
+			ServerRoute route = player.m_journeyRoute;
+			if (bWin && player.m_journeyToBaseId >= 0) {
+				player.m_baseId = player.m_journeyToBaseId;
+				if (route != null && route.m_bossInfo != null && !player.m_aBeatenBoss.Contains(AScomp.toInt(route.m_bossInfo["bossId"]))) {
+					player.m_aBeatenBoss.Add(AScomp.toInt(route.m_bossInfo["bossId"]));
+				}
+			}
+			player.m_journeyToBaseId = -1;
+			player.m_journeyRoute = null;
+			System.Console.WriteLine("GameServer: journey end, " + _endBattle(player, req, res, now) + ", at camp " + player.m_baseId);
+			break;
+		}
 
 		// formation
 
 		// parade events
+		case ConstDefine.P_EVENT_PARADE_CHECK: {
+			// 0 while the event is held and the player's level reaches the level's; the level is kept for 2101.
+			ServerEvent ev;
+			ServerEventLevel level = _findEventLevel(req, out ev);
+			bool ok = level != null && ev.m_startTime <= now && now < ev.m_endTime && player.m_level >= level.m_useLevel;
+			player.m_checkedEvent = ok ? ev : null;
+			player.m_checkedLevel = ok ? level : null;
+			res["result"] = ok ? 0 : 1;
+			break;
+		}
+
+		case ConstDefine.P_EVENT_PARADE_START:
+			if (player.m_checkedLevel != null) {
+				_startBattle(player, player.m_checkedLevel.m_quest, res, now);
+				System.Console.WriteLine("GameServer: event battle " + player.m_checkedLevel.m_quest.m_name + ", stamina " + player.m_move);
+			}
+			break;
+
+		case ConstDefine.P_EVENT_PARADE_END:
+			System.Console.WriteLine("GameServer: event battle end, " + _endBattle(player, req, res, now));
+			break;
 
 		// facilities
 		case ConstDefine.P_CHURCH_PRAY:
@@ -370,6 +415,40 @@ public partial class ServerProtocol
 			break;
 
 		// team
+		case ConstDefine.P_TEAM_CREATE:
+		case ConstDefine.P_TEAM_DISPERSE:
+		case ConstDefine.P_CHANGE_TEAM_NAME:
+		case ConstDefine.P_CHANGE_TEAM_INTRODUCTION:
+		case ConstDefine.P_CHANGE_TEAM_SLOGAN:
+		case ConstDefine.P_CHANGE_TEAM_ACCEPT:
+		case ConstDefine.P_TEAM_INVITATION:
+		case ConstDefine.P_TEAM_JOIN:
+		case ConstDefine.P_TEAM_PRE_INVITATION:
+		case ConstDefine.P_TEAM_LEAVE:
+		case ConstDefine.P_TEAM_KICK:
+		case ConstDefine.P_TEAM_AUTHORITY_SETTING:
+		case ConstDefine.P_TEAM_AUTHORITY_TRANSFER:
+		case ConstDefine.P_TEAM_AUTHORITY_RETURN:
+		case ConstDefine.P_TEAM_AUTHORITY_REMOVE:
+		case ConstDefine.P_TEAM_BBS_LOOK:
+		case ConstDefine.P_TEAM_BBS_SEND:
+		case ConstDefine.P_TEAM_BBS_DELETE:
+		case ConstDefine.P_TEAM_OTHER_HOME_IN:
+		case ConstDefine.P_TEAM_GET_ITEM_LIST:
+		case ConstDefine.P_TEAM_BID_MONEY_ITEM:
+		case ConstDefine.P_TEAM_NOTICE_END:
+		case ConstDefine.P_TEAM_GET_MVP_LIST:
+		case ConstDefine.P_TEAM_NEW_ICON_END:
+		case ConstDefine.P_TEAM_GET_QUEST_LIST:
+		case ConstDefine.P_TEAM_NEW_SHOP_ITEM_END:
+		case ConstDefine.P_TEAM_NEW_BOUGHT_ITEM_END:
+		case ConstDefine.P_TEAM_CHANGE_COMMENT:
+		case ConstDefine.P_TEAM_OPEN_TREASURE:
+		case ConstDefine.P_TEAM_LOTTERY_IN:
+		case ConstDefine.P_CARAVAN_BATTLE_START:
+		case ConstDefine.P_CARAVAN_BATTLE_END:
+			_answerTeam(session, protocolId, req, res, now);
+			break;
 
 		// story events
 
