@@ -324,9 +324,6 @@ def main():
 			items = open(os.path.join(RES, "bin", "item", f), encoding="utf-8").read()
 			# ProfileItemDataManager: "item/Icon/" + icon + "s.png"
 			art.update("item/Icon/%ss.png" % s for s in re.findall(r'\bicon="([^"]+)"', items))
-	# the carriage's parts (CarriageBase: "Carriage/" + the part's swf)
-	carts = open(os.path.join(RES, "bin", "item", "item_cart.xml"), encoding="utf-8").read()
-	art.update("Carriage/" + s for s in re.findall(r'\bswf="([^"]+\.swf)"', carts))
 	# each area of the world list: its 3D map prefab and its mini map (AreaMap._stepLoading)
 	worlds = open(os.path.join(RES, "bin", "map", "world_list.xml"), encoding="utf-8").read()
 	for name in re.findall(r'\bname="([^"]+)"', worlds):

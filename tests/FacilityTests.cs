@@ -13,7 +13,7 @@ public class FacilityTests
 					"tap InCampMc/inCityMc/baseMc/buttonMc", "wait 300", "tap MessageWndMc", "wait 60", "tap MessageWndMc", "wait 100",
 					"tap IconItemShopBtn", "wait 300", "tap ItemShopMenuMc/baseMc/MenuBtn1", "wait 200");
 				int gold = ProfileSystem.m_profileUser.m_gold;
-				int herbs = ProfileSystem.m_profileUser.getItemNum(ConstDefine.ITEM_CATEGORY_CONSUME, 1);
+				int herbs = ProfileSystem.m_profileUser.getItemNum(ConstDefine.ITEM_CATEGORY_CONSUME, 0);
 
 				// The first ware (an herb, 8 gold; the list holds a blank row for each ware before them), two of them, and yes to the shopkeeper's price.
 				run.commands("tap listPartsNull/#3/ItemListBtn", "wait 120", "tap numberSelectMc/arrowUp1Btn", "wait 30",
@@ -21,7 +21,7 @@ public class FacilityTests
 				Assert.True(run.until(() => ProfileSystem.m_profileUser.m_gold != gold, 300));
 
 				Assert.Equal(gold - 2 * 8, ProfileSystem.m_profileUser.m_gold);
-				Assert.Equal(herbs + 2, ProfileSystem.m_profileUser.getItemNum(ConstDefine.ITEM_CATEGORY_CONSUME, 1));
+				Assert.Equal(herbs + 2, ProfileSystem.m_profileUser.getItemNum(ConstDefine.ITEM_CATEGORY_CONSUME, 0));
 				Assert.True(run.until(() => run.tree().Contains("Here is your Herb."), 300));
 				run.assertNoException();
 			}

@@ -100,7 +100,7 @@ public class ServerArea
 	{
 		return new ArrayList {
 			_facility(1, "EventBG_ItemShop001.swf", "Merchant.swf", "Merchant", new Hashtable { { "aItem", new ArrayList {
-				new Hashtable { { "category", ConstDefine.ITEM_CATEGORY_CONSUME }, { "id", 1 }, { "price", -1 } },
+				new Hashtable { { "category", ConstDefine.ITEM_CATEGORY_CONSUME }, { "id", 0 }, { "price", -1 } },
 				new Hashtable { { "category", ConstDefine.ITEM_CATEGORY_CONSUME }, { "id", 2 }, { "price", -1 } },
 				new Hashtable { { "category", ConstDefine.ITEM_CATEGORY_CONSUME }, { "id", ServerLottery.TICKET_ID }, { "price", -1 } },
 			} } }),

@@ -10,7 +10,7 @@ using System.Collections.Generic;
 public static class ServerShop
 {
 	public static readonly Dictionary<int, int[]> PRICES = new Dictionary<int, int[]> {
-		{ key(ConstDefine.ITEM_CATEGORY_CONSUME, 1), new[] { 8, 4 } },	// Herb
+		{ key(ConstDefine.ITEM_CATEGORY_CONSUME, 0), new[] { 8, 4 } },	// Herb
 		{ key(ConstDefine.ITEM_CATEGORY_CONSUME, 2), new[] { 30, 15 } },	// Magic Water
 		{ key(ConstDefine.ITEM_CATEGORY_CONSUME, 6), new[] { 50, 25 } },	// Lottery Ticket
 	};
@@ -87,7 +87,7 @@ public static class ServerLottery
 
 	// id, title, name, ratio, item id, count
 	private static readonly object[][] PRIZES = {
-		new object[] { 1, "Consolation", "Herb", 0.7, 1, 1 },
+		new object[] { 1, "Consolation", "Herb", 0.7, 0, 1 },
 		new object[] { 2, "2nd Prize", "Magic Water x3", 0.3, 2, 3 },
 	};
 
