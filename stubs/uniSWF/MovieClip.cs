@@ -49,11 +49,13 @@ namespace pumpkin.swf
 			{ "pullEnd", "next" },
 			{ "next", "stay_next" },
 		};
-		// Any other part that a blank clip plays (a motion, or the clip played from its start) runs on
-		// to its end label, where the art holds: the inner clip of a monster's motion ends on "_end"
-		// (MCMonster.m_bEndMotion), a one-shot effect on "end" or "_end" (EffectOneMc). The labels
-		// where the art holds (where the table's parts end, and the end label) play on to nothing.
+		// Any other part that a blank clip plays runs on to its end label, where the art holds: a clip
+		// played from its start (the inner clip of a monster's motion, a one-shot effect) or from an
+		// inner label ("_..."), to "_end" (MCMonster.m_bEndMotion, EffectOneMc); a part that a label
+		// starts, to "end" (the battle result's "start"). The labels where the art holds (where the
+		// table's parts end, and the end labels) play on to nothing.
 		public const string BLANK_END_LABEL = "_end";
+		public const string BLANK_PART_END_LABEL = "end";
 		// The motions of the monsters' timelines (MonsterCommon.LABEL_*): a blank symbol holds them
 		// after its first label, as the art does, so that a clip class that reads the labels a clip
 		// has (MCMonster.isValidMotion) finds each motion it plays.
@@ -258,7 +260,8 @@ namespace pumpkin.swf
 					string label = currentLabel;
 					if (label == null || !BLANK_FOLLOWING_LABEL.TryGetValue(label, out following)) {
 						bool bHold = label != null && (BLANK_FOLLOWING_LABEL.ContainsValue(label) || label == BLANK_END_LABEL);
-						following = bHold ? null : BLANK_END_LABEL;
+						bool bMotion = label == null || label == BLANK_FIRST_LABEL || label.StartsWith("_");
+						following = bHold ? null : (bMotion ? BLANK_END_LABEL : BLANK_PART_END_LABEL);
 					}
 					if (following != null) {
 						_setFrame(getFrameLabel(following));
