@@ -96,7 +96,7 @@ public sealed class MessageManager {
 	/// メッセージ取得（ID指定）
 	/// </summary>
 	public string getMessage(int id) {
-		string dbgS = _messageTable.select(id); if (dbgS == null) UnityEngine.Debug.LogWarning("TMPMSG " + id + " " + new System.Diagnostics.StackTrace().GetFrame(1).GetMethod().DeclaringType + "." + new System.Diagnostics.StackTrace().GetFrame(1).GetMethod().Name); return dbgS ?? ("#" + id);
+		return _messageTable.select(id);
 	}
 	/// <summary>
 	/// メッセージ取得（キー指定：message の key 属性）
