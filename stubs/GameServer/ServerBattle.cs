@@ -119,7 +119,7 @@ public partial class ServerProtocol
 			new[] { new ServerEnemy(1, 1, 4, 2), new ServerEnemy(1, 1, 4, 2) },
 			new[] { new ServerEnemy(1, 2, 6, 3) })));
 		harvest.m_aLevel.Add(new ServerEventLevel(1, 1, new ServerQuest("field01_bg_info.xml", "Guardian Gate", 2, 5,
-			new[] { new ServerEnemy(4, 3, 20, 15, true) })));
+			new[] { new ServerEnemy(4, 8, 40, 30, true) })));
 		return new List<ServerEvent> { harvest };
 	}
 
