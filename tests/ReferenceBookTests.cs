@@ -8,25 +8,25 @@ public class ReferenceBookTests
 	[Fact]
 	public void NewPlayerSeesTheSpeciesOfItsMonstersFoundAmongAllInTheBook()
 	{
-		using (PlayerRun run = PlayerRun.home()) {
-			// PlayerRun.home taps the push-notice window while it still comes in; tap it again once it stands.
-			if (run.tree().Contains("PushNoticeInfoMc")) run.commands("wait 60", "tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
-			run.commands("tap GrandMenuHomeMc/grandMenuTopMc/monstersBtn", "wait 60", "tap subMenuTopMc/subMenuBtn3");
-			Assert.True(run.until(() => PlayerRun.find<ListView2>() != null));
-			run.commands("wait 60");
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/monstersBtn", "wait 60", "tap subMenuTopMc/subMenuBtn3");
+				Assert.True(run.until(() => PlayerRun.find<ListView2>() != null));
+				run.commands("wait 60");
 
-			// A new player has met only the species of the monsters it starts with.
-			HashSet<int> found = new HashSet<int>();
-			foreach (ProfileMonster mons in ProfileSystem.m_profileUser.m_aMonsterList) found.Add(mons.m_speciesId);
-			int total = 0;
-			foreach (object id in ProfileMonsterSpeciesManager.getInstance().getAllSpeciesIdAry(true)) {
-				if (ProfileMonsterSpeciesManager.getInstance().getSpeciesData((int)id).isShowReferenceBook()) total++;
+				// A new player has met only the species of the monsters it starts with.
+				HashSet<int> found = new HashSet<int>();
+				foreach (ProfileMonster mons in ProfileSystem.m_profileUser.m_aMonsterList) found.Add(mons.m_speciesId);
+				int total = 0;
+				foreach (object id in ProfileMonsterSpeciesManager.getInstance().getAllSpeciesIdAry(true)) {
+					if (ProfileMonsterSpeciesManager.getInstance().getSpeciesData((int)id).isShowReferenceBook()) total++;
+				}
+				string tree = run.tree();
+				Assert.Contains("Ｆｏｕｎｄ：", tree);
+				Assert.Contains(ZnUtils.str2zenkaku(found.Count + " kinds"), tree);
+				Assert.Contains(ZnUtils.str2zenkaku(total + " kinds"), tree);
+				run.assertNoException();
 			}
-			string tree = run.tree();
-			Assert.Contains("Ｆｏｕｎｄ：", tree);
-			Assert.Contains(ZnUtils.str2zenkaku(found.Count + " kinds"), tree);
-			Assert.Contains(ZnUtils.str2zenkaku(total + " kinds"), tree);
-			run.assertNoException();
-		}
+		});
 	}
 }
