@@ -80,7 +80,7 @@ public partial class ServerProtocol
 
 		case ConstDefine.P_HOME:
 			res["epochTime"] = now;
-			res["mailBoxUnreadCount"] = 0;
+			res["mailBoxUnreadCount"] = player.unreadMailCount();
 			res["gem"] = player.m_gem;
 			res["informationUnreadCount"] = 0;
 			res["bPlantCompletion"] = false;
@@ -124,17 +124,7 @@ public partial class ServerProtocol
 			break;
 
 		case ConstDefine.P_FORMATION_END:
-			// Positions and strategies as ProfileMonster.getFormationObject sends them.
-			if (req["aMonster"] is ArrayList) {
-				foreach (Hashtable formation in (ArrayList)req["aMonster"]) {
-					ServerMonster mons = player.findMonster(AScomp.toInt(formation["id"]));
-					if (mons != null) {
-						mons.m_formationX = AScomp.toInt(formation["formationX"]);
-						mons.m_formationY = AScomp.toInt(formation["formationY"]);
-						mons.m_strategy = AScomp.toInt(formation["strategy"]);
-					}
-				}
-			}
+			player.setParty(req["aMonster"] as ArrayList);
 			break;
 
 		case ConstDefine.P_INN:
@@ -194,33 +184,14 @@ public partial class ServerProtocol
 			res["aBannerInfo"] = new ArrayList();
 			break;
 
-		case ConstDefine.P_MAIL:
-			// Nobody sends mail here.
-			res["aMails"] = new ArrayList();
-			break;
-
 		case ConstDefine.P_AREA_MAP:
-			res["userData"] = player.userData(now);
-			res["aWingMove"] = new ArrayList();
-			res["miniMap"] = new Hashtable { { "aRoad", new ArrayList() } };
-			res["aRecovery"] = new ArrayList();
-			res["aMonsterList"] = player.monsterList();
-			res["bNewMail"] = false;
+			_answerAreaMap(player, res, now);
 			_addScriptEvents(player, res);
 			_addAchievements(player, req, res);
 			break;
 
 		case ConstDefine.P_WING_MOVE:
-			// A destination of -1 stays where the carriage is.
-			if (AScomp.toInt(req["toWorld"]) >= 0) {
-				player.m_worldId = AScomp.toInt(req["toWorld"]);
-				player.m_areaId = AScomp.toInt(req["toArea"]);
-				player.m_baseId = AScomp.toInt(req["toBp"]);
-			}
-			res["userData"] = player.userData(now);
-			res["aMonsterList"] = player.monsterList();
-			res["aWingMove"] = new ArrayList();
-			res["miniMap"] = new Hashtable { { "aRoad", new ArrayList() } };
+			_answerWingMove(player, req, res, now);
 			break;
 
 		case ConstDefine.P_CHURCH_REVIVAL:
@@ -251,14 +222,7 @@ public partial class ServerProtocol
 
 		case ConstDefine.P_BREAKUP:
 			// The monsters said goodbye to leave the player.
-			if (req["aSellId"] is ArrayList) {
-				foreach (object id in (ArrayList)req["aSellId"]) {
-					ServerMonster mons = player.findMonster(AScomp.toInt(id));
-					if (mons != null) {
-						player.m_aMonster.Remove(mons);
-					}
-				}
-			}
+			player.bye(req["aSellId"] as ArrayList, res);
 			break;
 
 		case ConstDefine.P_EVENT_GET_LIST:
@@ -302,7 +266,11 @@ public partial class ServerProtocol
 		}
 
 		case ConstDefine.P_GEM_BUY_ITEM:
-			_payGems(player, req, GameServer.PRICE_EXPEDITION_COUPON, res);
+			// An expedition pass.
+			if (_payGems(player, req, GameServer.PRICE_EXPEDITION_COUPON, res)) {
+				player.m_numCoupon++;
+			}
+			res["expedition"] = _expeditionProfile(player);
 			break;
 
 		case ConstDefine.P_DEVICE_REGISTRATION:
@@ -320,6 +288,14 @@ public partial class ServerProtocol
 			break;
 
 		// area map
+		case ConstDefine.P_BOSS_BATTLE_CHECK:
+			_answerBossCheck(player, req, res);
+			break;
+
+		case ConstDefine.P_EQUEST_CLEAR_CHECK:
+			// No quest has been taken that the map could clear.
+			res["aQuestInfo"] = new ArrayList();
+			break;
 
 		// battle
 
@@ -346,12 +322,34 @@ public partial class ServerProtocol
 			break;
 
 		// expedition
+		case ConstDefine.P_EXPEDITION_TOP_INFO:
+			_expeditionTopInfo(player, res);
+			break;
+
+		case ConstDefine.P_EXPEDITION_START:
+			_expeditionDraw(player, req, res, now);
+			break;
 
 		// shop
 
 		// other menu
+		case ConstDefine.P_CODE_GETLIST:
+		case ConstDefine.P_CODE_REQUEST:
+		case ConstDefine.P_CODE_PRESENT_REQUEST:
+		case ConstDefine.P_INVITE_CODE_IN:
+		case ConstDefine.P_INVITE_CODE_INPUT:
+			_answerOtherMenu(player, protocolId, req, now, res);
+			break;
 
 		// mailbox
+		case ConstDefine.P_MAIL:
+		case ConstDefine.P_MAIL_OPEN:
+		case ConstDefine.P_MAIL_RECEIVE:
+		case ConstDefine.P_MAIL_DELETE:
+		case ConstDefine.P_MAIL_GET_MONSTER:
+		case ConstDefine.P_MAIL_ARRANGEMENT:
+			_answerMailbox(player, protocolId, req, res);
+			break;
 
 		// team
 
