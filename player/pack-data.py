@@ -308,6 +308,9 @@ def main():
 			if f.endswith(".cs"):
 				text = open(os.path.join(base, f), encoding="utf-8-sig", errors="replace").read()
 				art.update(re.findall(r'"([A-Za-z0-9_]+(?:/[A-Za-z0-9_]+)*\.(?:swf|png))"', text))
+				# a folder joined at run time with the class's own FILE ("main/" + FILE)
+				for file in re.findall(r'\bstring FILE = "([A-Za-z0-9_]+\.swf)"', text):
+					art.update(d + file for d in re.findall(r'"([A-Za-z0-9_]+/)" \+ FILE\b', text))
 	params = os.path.join(RES, "bin", "parameter")
 	monsters = open(os.path.join(params, "MonsterParameter.xml"), encoding="utf-8").read()
 	art.update("Monster/" + s for s in re.findall(r'\bswf="([^"]+\.swf)"', monsters))

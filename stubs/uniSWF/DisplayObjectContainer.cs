@@ -118,6 +118,11 @@ namespace pumpkin.display
 			return false;
 		}
 
+		// Of a numbered series of children (names alike but for one number: skill1Mc, skill2Mc, ...)
+		// a blank container holds this many at most, as drawn art holds a few of each; a lookup past
+		// them answers null, so that a walk "until one is missing" ends.
+		internal const int BLANK_SERIES_LENGTH = 10;
+
 		// A blank container (art missing) answers a lookup of an unknown name with a blank child
 		// that it creates once and keeps.
 		public override DisplayObject getChildByName(string childName)
@@ -132,11 +137,30 @@ namespace pumpkin.display
 				if (blankChild == null) blankChild = c;
 			}
 			if (blankChild != null) return blankChild;
-			if (_blank && !string.IsNullOrEmpty(childName))
+			if (_blank && !string.IsNullOrEmpty(childName) && !_seriesFull(childName))
 			{
 				return addChild(_createBlank(childName));
 			}
 			return null;
+		}
+
+		bool _seriesFull(string childName)
+		{
+			string series = _seriesOf(childName);
+			if (series == null) return false;
+			int count = 0;
+			foreach (var c in _children)
+			{
+				if (c._blank && c.name != null && _seriesOf(c.name) == series) count++;
+			}
+			return count >= BLANK_SERIES_LENGTH;
+		}
+
+		// The name with its last number left out ("skill#Mc"); null for a name without a number.
+		static string _seriesOf(string name)
+		{
+			var m = System.Text.RegularExpressions.Regex.Match(name, "[0-9]+(?=[^0-9]*$)");
+			return m.Success ? name.Substring(0, m.Index) + "#" + name.Substring(m.Index + m.Length) : null;
 		}
 
 		// Looks a child up by a dotted path of names ("a.b.c").
