@@ -1,6 +1,7 @@
 using Xunit;
 
-// The reinforce menu: monster synthesis of a new player's party monster with its spare farm monster.
+// The reinforce menu: monster synthesis of a new player's party monster with its spare farm monster,
+// breeding of its two level-10 Blue Jellies, and equipment synthesis of its two pieces of equipment.
 public class ReinforceTests
 {
 	[Fact]
@@ -20,6 +21,37 @@ public class ReinforceTests
 				Assert.Equal(6, ProfileSystem.m_profileUser.getMonsterProfile(1).m_level);
 				Assert.Equal(260, ProfileSystem.m_profileUser.getMonsterProfile(1).m_nowExp);
 				Assert.Null(ProfileSystem.m_profileUser.getMonsterProfile(6));
+				run.assertNoException();
+			}
+		});
+	}
+
+	[Fact]
+	public void BreedingTwoJelliesGivesOneChildOfTheirLevelAndNoPairIsLeft()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/reinforceBtn", "wait 60", "tap subMenuTopMc/subMenuBtn2", "wait 300");
+				// The parents: the farm's two Blue Jellies at level 10, first in the list.
+				run.commands("tap setMonsterBtn", "wait 100", "tap monster1Mc", "wait 30", "tap monster2Mc", "wait 30", "tap decisionBtn", "wait 200");
+				run.commands("tap fixBtn", "wait 100", "tap CharaWnd_largeR_Mc", "wait 100", "tap selectSexMc/sex2Mc", "wait 30", "tap baseMc/decideBtn", "wait 100");
+				Assert.Contains("Pair these two?", run.tree());
+				run.commands("tap yesBtn", "wait 400");
+				Assert.Contains("A child was born!", run.tree());
+				run.commands("tap CharaWnd_largeR_Mc", "wait 200", "tap statusWindowMc/titleBarMc/backBtn", "wait 300");
+
+				// The parents are gone; the child is a Blue Jelly of level 10 whose cap rose by one.
+				Assert.Null(ProfileSystem.m_profileUser.getMonsterProfile(4));
+				Assert.Null(ProfileSystem.m_profileUser.getMonsterProfile(5));
+				ProfileMonster child = ProfileSystem.m_profileUser.getMonsterProfile(8);
+				Assert.Equal(10, child.m_level);
+				Assert.Equal(1, child.m_numCouple);
+				Assert.Equal(5, ProfileSystem.m_profileUser.m_aMonsterList.Count);
+				Assert.Contains("GameServer: pairing, monsters 4 and 5 gone, monster 8 born at level 10", run.m_log.ToString());
+
+				// The list holds the child, and no other monster of its family at level 10 is left to pair.
+				run.commands("tap setMonsterBtn", "wait 100");
+				Assert.Contains("No two monsters can be paired", run.tree());
 				run.assertNoException();
 			}
 		});

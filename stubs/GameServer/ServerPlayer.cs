@@ -26,6 +26,7 @@ public class ServerMonster
 	public int m_strategy;
 	public int m_bornTime;
 	public int m_equipId = -1;
+	public int m_numCouple;
 	public ArrayList m_aPermit = new ArrayList();
 	public List<int> m_aSkillId = new List<int>();
 
@@ -42,9 +43,9 @@ public class ServerMonster
 		}
 		Hashtable data = new Hashtable {
 			{ "id", m_id }, { "speciesId", m_speciesId }, { "nick", m_nick },
-			{ "level", m_level }, { "maxLevel", ServerPlayer.MONSTER_LEVEL_MAX }, { "rank", 0 }, { "capRank", 0 },
+			{ "level", m_level }, { "maxLevel", ServerPlayer.MONSTER_LEVEL_MAX + m_numCouple }, { "rank", 0 }, { "capRank", 0 },
 			{ "cost", 1 + m_level / 10 }, { "sex", m_id % 2 }, { "familyId", m_speciesId },
-			{ "numCouple", 0 }, { "numSynthe", 0 }, { "bornTime", m_bornTime },
+			{ "numCouple", m_numCouple }, { "numSynthe", 0 }, { "bornTime", m_bornTime },
 			{ "exp", m_exp }, { "nextExp", ServerPlayer.expOfLevel(m_level + 1) }, { "preExp", ServerPlayer.expOfLevel(m_level) },
 			{ "HP", m_hp }, { "MP", m_mp }, { "Atk", m_atk }, { "Def", m_def }, { "Agl", m_agl }, { "Int", m_int },
 			{ "Crt", 0.0 }, { "Ddg", 0.0 },

@@ -370,6 +370,18 @@ public partial class ServerProtocol
 			_answerSynthesize(player, req, res);
 			break;
 
+		case ConstDefine.P_COUPLE_IN:
+			_answerCoupleIn(player, req, res);
+			break;
+
+		case ConstDefine.P_COUPLE_START:
+			_answerCouple(player, req, res, now);
+			break;
+
+		case ConstDefine.P_COUPLE_TRAIT:
+			_answerCoupleTrait(player, req, res);
+			break;
+
 		// expedition
 		case ConstDefine.P_EXPEDITION_TOP_INFO:
 			_expeditionTopInfo(player, res);

@@ -66,6 +66,74 @@ public partial class ServerProtocol
 		res["monster"] = mons.toProfile();
 		System.Console.WriteLine("GameServer: synthesis, monster " + mons.m_id + " +" + exp + " exp to level " + mons.m_level + ", " + aMaterial.Count + " material(s) gone");
 	}
+
+	/// <summary>
+	/// 5901: the monsters when asked (the pairing list reads the whole farm).
+	/// </summary>
+	private void _answerCoupleIn(ServerPlayer player, Hashtable req, Hashtable res)
+	{
+		if (AScomp.toBoolean(req["bAllMonster"])) {
+			res["aMonsterList"] = player.monsterList();
+		}
+		res["totalMonster"] = player.m_aMonster.Count;
+	}
+
+	/// <summary>
+	/// 5900: two parents of one family at level 10 or more, of either sex, become a child of the
+	/// one the client shows (baseId) at the higher level, with the parents' traits the client kept;
+	/// its level cap rises by one a pairing (maxLevel, numCouple). The parents are gone and their
+	/// equipment comes off. The level the client computed must be the higher one.
+	/// </summary>
+	private void _answerCouple(ServerPlayer player, Hashtable req, Hashtable res, int now)
+	{
+		ServerMonster female = player.findMonster(AScomp.toInt(req["breedId1"]));
+		ServerMonster male = player.findMonster(AScomp.toInt(req["breedId2"]));
+		ServerMonster look = player.findMonster(AScomp.toInt(req["baseId"]));
+		if (female == null || male == null || female == male || (look != female && look != male)
+				|| female.m_level < 10 || male.m_level < 10 || female.m_bLock || male.m_bLock
+				|| female.m_speciesId != male.m_speciesId) {
+			System.Console.WriteLine("GameServer: pairing refused");
+			return;
+		}
+		int level = System.Math.Max(female.m_level, male.m_level);
+		res["bAfterLevelValid"] = AScomp.toInt(req["afterLevel"]) == level;
+		if (!AScomp.toBoolean(res["bAfterLevelValid"])) {
+			System.Console.WriteLine("GameServer: pairing refused, level " + req["afterLevel"] + " is not " + level);
+			return;
+		}
+		res["aEquip"] = new ArrayList { female.m_equipId, male.m_equipId };
+		res["lastMaxLevel"] = _levelCapOf(female, male);
+		player.m_aMonster.Remove(female);
+		player.m_aMonster.Remove(male);
+		ServerMonster child = ServerPlayer.createMonster(player.m_nextMonsterId++, look.m_speciesId, level, now);
+		child.m_numCouple = System.Math.Max(female.m_numCouple, male.m_numCouple) + 1;
+		player.m_aMonster.Add(child);
+		res["newMonster"] = child.toProfile();
+		// The parents have no traits here, so none is inherited and none is new.
+		res["aInheritTrait"] = new ArrayList();
+		res["aNewTrait"] = new ArrayList();
+		res["bAwakeLatentTrait"] = false;
+		System.Console.WriteLine("GameServer: pairing, monsters " + female.m_id + " and " + male.m_id + " gone, monster " + child.m_id + " born at level " + level + ", level cap " + (ServerPlayer.MONSTER_LEVEL_MAX + child.m_numCouple));
+	}
+
+	private static int _levelCapOf(ServerMonster a, ServerMonster b)
+	{
+		return ServerPlayer.MONSTER_LEVEL_MAX + System.Math.Max(a.m_numCouple, b.m_numCouple);
+	}
+
+	/// <summary>
+	/// 5902: the traits fixed for a newborn; the parents had none, so it keeps none. The monster as it stands.
+	/// </summary>
+	private void _answerCoupleTrait(ServerPlayer player, Hashtable req, Hashtable res)
+	{
+		ServerMonster mons = player.findMonster(AScomp.toInt(req["monsId"]));
+		if (mons == null) {
+			System.Console.WriteLine("GameServer: pairing traits refused");
+			return;
+		}
+		res["mons"] = mons.toProfile();
+		System.Console.WriteLine("GameServer: pairing traits, monster " + mons.m_id + " keeps " + ((req["aFixTraitId"] as ArrayList) ?? new ArrayList()).Count + " trait(s)");
+	}
 }
 
 public partial class ServerPlayer
