@@ -20,6 +20,8 @@ using pumpkin.display;
 public class Player
 {
 	public const string BOOT_SCENE = "Boot";
+	/// <summary>The map preview tool's scene (MapPreviewMain), started on its own.</summary>
+	public const string MAP_PREVIEW_SCENE = "MapPreview";
 	public const string CONFIG_FILE = "config.txt";
 	/// <summary>Frames without any change on the screen after which a run counts as idle.</summary>
 	public const int IDLE_FRAMES = 150;
@@ -40,12 +42,15 @@ public class Player
 	public static int Main(string[] args)
 	{
 		Player player = new Player(Console.Out);
-		// A URL argument is the URL the system opened the app with ("app://open?team=100001").
-		if (args.Length > 0) {
+		// "MapPreview" starts the map preview tool's scene; another argument is the URL the system
+		// opened the app with ("app://open?team=100001").
+		bool preview = args.Length > 0 && args[0] == MAP_PREVIEW_SCENE;
+		if (args.Length > 0 && !preview) {
 			ExpandUIViewPlugin.launch(args[0]);
 		}
 		try {
-			player.boot();
+			if (preview) player.loadScene(MAP_PREVIEW_SCENE);
+			else player.boot();
 			player.run(Console.In);
 		} catch (InvalidOperationException e) {
 			Console.Error.WriteLine("player: " + e.Message);
@@ -128,9 +133,7 @@ public class Player
 			// The game's scene: the camera, the loader queue that NetSender's requests go through,
 			// and "ScreenAdjust/Main", which drives the stage (MainDriver in ObjMode: the stage is
 			// the behaviour's own), owns the movie clip behaviour and the sound engine's bridge.
-			GameObject cam = _inactive("Main Camera", null);
-			cam.tag = "MainCamera";
-			cam.AddComponent<Camera>();
+			GameObject cam = _mainCamera();
 			GameObject urlLoader = _inactive("URLLoader", null);
 			_add(urlLoader, "URLLoaderMgr");
 			GameObject adjust = _inactive("ScreenAdjust", null);
@@ -145,31 +148,78 @@ public class Player
 			_setField(driver, "mTimerEvent", timers);
 			main.AddComponent<InteractiveMovieClipBehaviour>();
 			main.AddComponent<SeadBridge>();
-			// The 3D map layer: "MapRoot" holds "MapObject", whose MapDriver loads the map prefabs under
-			// it and scrolls the map's shaders by its curves (serialized with the scene: one loop a
-			// second), and "MapCamera", the camera that looks at the map.
-			GameObject mapRoot = _inactive("MapRoot", null);
-			GameObject mapObject = _inactive("MapObject", mapRoot);
-			Component mapDriver = _add(mapObject, "MapDriver");
-			foreach (FieldInfo curve in mapDriver.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)) {
-				if (curve.FieldType != typeof(AnimationCurve)) continue;
-				AnimationCurve loop = new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f));
-				loop.preWrapMode = loop.postWrapMode = WrapMode.Loop;
-				curve.SetValue(mapDriver, loop);
-			}
-			GameObject mapCamera = _inactive("MapCamera", mapRoot);
-			mapCamera.AddComponent<Camera>();
+			GameObject mapRoot = _mapLayer();
 			cam.SetActive(true);
 			urlLoader.SetActive(true);
 			adjust.SetActive(true);
-			mapCamera.SetActive(true);
-			mapObject.SetActive(true);
 			mapRoot.SetActive(true);
+			break;
+
+		case MAP_PREVIEW_SCENE:
+			// The map preview tool's scene: the cameras and the 3D map layer as in "ModeA", the two
+			// capture cameras that copy the main and the map camera into the capture texture once a
+			// capture is asked for, "ScreenCaptureRoot" with ScreenCaptureDriver (its texture, the
+			// screen's size), and the tool (MapPreviewMain), which draws with the engine's GUI.
+			GameObject previewCam = _mainCamera();
+			GameObject previewMap = _mapLayer();
+			RenderTexture capture = new RenderTexture();
+			capture.width = Screen.width;
+			capture.height = Screen.height;
+			GameObject captureRoot = _inactive("ScreenCaptureRoot", null);
+			_setField(_add(captureRoot, "ScreenCaptureDriver"), "m_RenderTexture", capture);
+			List<GameObject> previewObjects = new List<GameObject> { previewCam, previewMap, captureRoot };
+			foreach (string captureName in new[] { "CaptureMainCamera", "CaptureMapCamera" }) {
+				GameObject captureCam = _inactive(captureName, null);
+				Camera captureCamera = captureCam.AddComponent<Camera>();
+				captureCamera.targetTexture = capture;
+				captureCamera.enabled = false;
+				_add(captureCam, "CameraCopyDriver");
+				previewObjects.Add(captureCam);
+			}
+			GameObject tool = _inactive("MapPreviewMain", null);
+			_add(tool, "MapPreviewMain");
+			previewObjects.Add(tool);
+			foreach (GameObject o in previewObjects) o.SetActive(true);
 			break;
 
 		default:
 			throw new InvalidOperationException("no scene named " + name);
 		}
+	}
+
+	/// <summary>Loads the named scene, as Application.LoadLevel does between frames.</summary>
+	public void loadScene(string name) { _loadScene(name); }
+
+	/// <summary>"Main Camera", the camera tagged as the main one (inactive).</summary>
+	private static GameObject _mainCamera()
+	{
+		GameObject cam = _inactive("Main Camera", null);
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		return cam;
+	}
+
+	/// <summary>
+	/// The 3D map layer (inactive): "MapRoot" holds "MapObject", whose MapDriver loads the map prefabs
+	/// under it and scrolls the map's shaders by its curves (serialized with the scene: one loop a
+	/// second), and "MapCamera", the camera that looks at the map.
+	/// </summary>
+	private GameObject _mapLayer()
+	{
+		GameObject mapRoot = _inactive("MapRoot", null);
+		GameObject mapObject = _inactive("MapObject", mapRoot);
+		Component mapDriver = _add(mapObject, "MapDriver");
+		foreach (FieldInfo curve in mapDriver.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public)) {
+			if (curve.FieldType != typeof(AnimationCurve)) continue;
+			AnimationCurve loop = new AnimationCurve(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f));
+			loop.preWrapMode = loop.postWrapMode = WrapMode.Loop;
+			curve.SetValue(mapDriver, loop);
+		}
+		GameObject mapCamera = _inactive("MapCamera", mapRoot);
+		mapCamera.AddComponent<Camera>();
+		mapCamera.SetActive(true);
+		mapObject.SetActive(true);
+		return mapRoot;
 	}
 
 	/// <summary>A scene object, inactive until its components and their values are in place.</summary>
@@ -297,7 +347,14 @@ public class Player
 			return;
 		}
 		DisplayObject found = null;
-		if (!_waitFor(() => (found = find(target)) != null)) throw new ArgumentException("nothing visible at " + target);
+		GUIControl control = null;
+		if (!_waitFor(() => (found = find(target)) != null || (control = _guiControl(target)) != null)) throw new ArgumentException("nothing visible at " + target);
+		if (found == null) {
+			// A GUI control with that label: a touch at its centre on the screen.
+			EngineLoop.MousePosition = new Vector3(control.rect.x + control.rect.width / 2, Screen.height - (control.rect.y + control.rect.height / 2), 0);
+			_touch();
+			return;
+		}
 		pumpkin.geom.Rectangle r = found.getBounds(null);
 		// A touch on that object: its art is blank, so the renderer's hit test answers for it there.
 		DisplayObject.tapTarget = found;
@@ -312,10 +369,24 @@ public class Player
 	public void tapAt(float stageX, float stageY)
 	{
 		_mouseAt(stageX, stageY);
+		_touch();
+	}
+
+	/// <summary>The mouse goes down where it is for one frame and up the next.</summary>
+	private void _touch()
+	{
 		EngineLoop.SetMouseButton(0, true, true, false);
 		step();
 		EngineLoop.SetMouseButton(0, false, false, true);
 		step();
+	}
+
+	/// <summary>The last GUI control drawn in the last frame with that label, or null.</summary>
+	private static GUIControl _guiControl(string label)
+	{
+		GUIControl found = null;
+		foreach (GUIControl control in GUI.drawn) if (control.text == label) found = control;
+		return found;
 	}
 
 	/// <summary>
@@ -425,6 +496,8 @@ public class Player
 		} else {
 			_tree(s, 0, sb);
 		}
+		// The engine's GUI controls drawn in the last frame, over the stage.
+		foreach (GUIControl control in GUI.drawn) sb.Append("GUI ").Append(control).Append('\n');
 		return sb.ToString();
 	}
 

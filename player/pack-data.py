@@ -14,6 +14,8 @@ as the project's build put them into the app (run it after changing a data file)
   WWWLoader.swapPow2's byte swap; the notice is the size of the screen;
 - every Resources/bin/quest/script/mb<id>.es (an event script's plain source) is compiled to
   mb<id>.mbb.bytes in the form that EventScriptByteCode reads (see compile_script);
+- each area of map/world_list.xml gets an empty Resources/Map/<name>.prefab (there is no 3D art:
+  the engine's stand-in loads a prefab as a blank object);
 - Resources/embeds.xml lists what is embedded (EmbedResources): the data files, the scripts, the sound banks,
   the blank images, and the SWF files that the client's code names by a fixed path and the data
   names (monsters, character windows). SWF art is not shipped: a missing symbol loads as a blank
@@ -327,10 +329,14 @@ def main():
 	# the carriage's parts (CarriageBase: "Carriage/" + the part's swf)
 	carts = open(os.path.join(RES, "bin", "item", "item_cart.xml"), encoding="utf-8").read()
 	art.update("Carriage/" + s for s in re.findall(r'\bswf="([^"]+\.swf)"', carts))
-	# each area of the world list: its 3D map prefab and its mini map (AreaMap._stepLoading)
+	# each area of the world list: its 3D map prefab and its mini map (AreaMap._stepLoading); the prefab
+	# is an empty file under Resources/Map (where the map preview tool lists them), as there is no art:
+	# the engine's stand-in loads it as a blank object
 	worlds = open(os.path.join(RES, "bin", "map", "world_list.xml"), encoding="utf-8").read()
+	os.makedirs(os.path.join(RES, "Map"), exist_ok=True)
 	for name in re.findall(r'\bname="([^"]+)"', worlds):
 		embeds.append("Map/%s.prefab" % name)
+		open(os.path.join(RES, "Map", name + ".prefab"), "wb").close()
 		art.add("map/miniAreaMap/%s.swf" % name)
 	# the art that the server's area content names (stubs/GameServer/ServerAreaMap.cs)
 	art.update(SERVER_ART)

@@ -107,6 +107,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in s_behaviours.ToArray())
 				if (Runnable(b) && b.enabled && s_states[b].Started && s_states[b].LateUpdate != null) Call(b, s_states[b].LateUpdate);
 			RenderCameras();
+			GUI.s_drawn.Clear();
 			foreach (MonoBehaviour b in s_behaviours.ToArray())
 				if (Runnable(b) && b.enabled && s_states[b].OnGUI != null) Call(b, s_states[b].OnGUI);
 			RunCoroutines();

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): GUI, GUILayout, GUIStyle, GUISkin, TextAnchor, Event (immediate-mode GUI).
-// Nothing is drawn: buttons report a click when the frame's mouse press lies inside them.
+// Nothing is drawn: buttons report a click when the frame's mouse press lies inside them, and each frame's
+// controls (kind, label, place on the screen) are kept for the host to show (GUI.drawn).
 using System;
 using System.Collections.Generic;
 
@@ -49,8 +50,27 @@ namespace UnityEngine
 		internal GUILayoutOption(string kind, float value) { m_kind = kind; m_value = value; }
 	}
 
+	/// <summary>A control drawn by OnGUI: its kind, its label and its place on the screen (from the top left).</summary>
+	public sealed class GUIControl
+	{
+		public readonly string kind, text;
+		public readonly Rect rect;
+		internal GUIControl(string kind, string text, Rect rect) { this.kind = kind; this.text = text ?? ""; this.rect = rect; }
+		public override string ToString() { return kind + " \"" + text + "\" " + rect.x + "," + rect.y + " " + rect.width + "x" + rect.height; }
+	}
+
 	public static class GUI
 	{
+		internal static readonly List<GUIControl> s_drawn = new List<GUIControl>();
+		/// <summary>The controls drawn in the last frame's OnGUI calls, in drawing order.</summary>
+		public static IList<GUIControl> drawn { get { return s_drawn.AsReadOnly(); } }
+		/// <summary>Keeps a control drawn this frame, at its place on the screen.</summary>
+		internal static void Drawn(string kind, string text, Rect position)
+		{
+			Vector3 a = matrix.MultiplyPoint(new Vector3(position.xMin, position.yMin, 0f)), b = matrix.MultiplyPoint(new Vector3(position.xMax, position.yMax, 0f));
+			s_drawn.Add(new GUIControl(kind, text, new Rect(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Abs(b.x - a.x), Math.Abs(b.y - a.y))));
+		}
+
 		private static GUISkin s_skin;
 		public static GUISkin skin { get { return s_skin ?? (s_skin = ScriptableObject.CreateInstance<GUISkin>()); } set { s_skin = value; } }
 		public static bool enabled { get; set; } = true;
@@ -64,9 +84,9 @@ namespace UnityEngine
 			Vector3 p = matrix.inverse.MultiplyPoint(new Vector3(m.x, Screen.height - m.y, 0f));
 			return position.Contains(new Vector2(p.x, p.y));
 		}
-		public static void Box(Rect position, string text) { }
-		public static bool Button(Rect position, string text) { return Clicked(position); }
-		public static void DrawTexture(Rect position, Texture image) { }
+		public static void Box(Rect position, string text) { Drawn("Box", text, position); }
+		public static bool Button(Rect position, string text) { Drawn("Button", text, position); return Clicked(position); }
+		public static void DrawTexture(Rect position, Texture image) { Drawn("Texture", image == null ? "" : image.name + " " + image.width + "x" + image.height, position); }
 	}
 
 	/// <summary>Automatic layout: items stack downward inside the current area; nothing is drawn.</summary>
@@ -107,9 +127,14 @@ namespace UnityEngine
 			float lineHeight = style != null && style.fontSize > 0 ? style.fontSize + 8f : LINE;
 			Rect r = Next(rows * lineHeight, options);
 			float cellW = r.width / Math.Max(xCount, 1);
+			int clicked = selected;
 			for (int i = 0; i < texts.Length; i++)
-				if (GUI.Clicked(new Rect(r.x + (i % xCount) * cellW, r.y + (i / xCount) * lineHeight, cellW, lineHeight))) return i;
-			return selected;
+			{
+				Rect cell = new Rect(r.x + (i % xCount) * cellW, r.y + (i / xCount) * lineHeight, cellW, lineHeight);
+				GUI.Drawn("Button", texts[i], cell);
+				if (clicked == selected && GUI.Clicked(cell)) clicked = i;
+			}
+			return clicked;
 		}
 	}
 

@@ -334,7 +334,13 @@ namespace UnityEngine
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			string file = FindFile(path);
-			if (file == null) return (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject)) ? BlankPrefab(path) : null;
+			// Art is not written: a prefab (missing, or a .prefab file that stands for one) is a blank
+			// object, and a missing shader a blank one named by its file.
+			if (file == null || file.EndsWith(".prefab", StringComparison.OrdinalIgnoreCase))
+			{
+				if (systemTypeInstance == typeof(Object) || systemTypeInstance == typeof(GameObject)) return BlankPrefab(path);
+				return file == null && systemTypeInstance == typeof(Shader) ? Shader.Find(Path.GetFileName(path)) : null;
+			}
 			Object o = LoadFile(file, systemTypeInstance == typeof(Object) ? null : systemTypeInstance);
 			return o != null && systemTypeInstance.IsInstanceOfType(o) ? o : null;
 		}
