@@ -86,7 +86,7 @@ namespace UnityEngine
 		}
 		public static void Box(Rect position, string text) { Drawn("Box", text, position); }
 		public static bool Button(Rect position, string text) { Drawn("Button", text, position); return Clicked(position); }
-		public static void DrawTexture(Rect position, Texture image) { Drawn("Texture", image == null ? "" : image.name + " " + image.width + "x" + image.height, position); }
+		public static void DrawTexture(Rect position, Texture image) { Drawn("Texture", image == null ? "" : (image.name + " " + image.width + "x" + image.height).Trim(), position); }
 	}
 
 	/// <summary>Automatic layout: items stack downward inside the current area; nothing is drawn.</summary>
