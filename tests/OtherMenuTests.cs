@@ -19,4 +19,25 @@ public class OtherMenuTests
 			}
 		});
 	}
+
+	// The options: a BGM choice is saved and its check mark has moved when the window opens again;
+	// once the window has closed, the list's entries answer taps again (the items open).
+	[Fact]
+	public void TheOptionsKeepTheBgmChoiceAndTheListAnswersAfterThem()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/etcBtn", "wait 60", "tap menuListMc/listPartsNull/#6/menuListTitleBtn", "wait 60",
+					"tap InformationWinMc/bgmBtn2", "wait 30", "tap OptionWinMc/TitleBarMc/backBtn", "wait 60",
+					"tap menuListMc/listPartsNull/#6/menuListTitleBtn", "wait 60");
+				Assert.Equal(1, SavedSetting.getInstance().m_bgmVolume);
+				Assert.Matches(@"bgmBtn1 \[TextField\]\n\s+selectBase \[TextField\]\n\s+checkIconMc \[TextField\] \(hidden\)\n", run.tree());
+				Assert.Matches(@"bgmBtn2 \[TextField\]\n\s+selectBase \[TextField\]\n\s+checkIconMc \[TextField\]\n", run.tree());
+
+				run.commands("tap OptionWinMc/TitleBarMc/backBtn", "wait 60", "tap menuListMc/listPartsNull/#1/menuListTitleBtn");
+				Assert.True(run.until(() => run.tree().Contains("otherListItemMc"), 300));
+				run.assertNoException();
+			}
+		});
+	}
 }

@@ -5,8 +5,8 @@ using pumpkin.events;
 using UnityEngine;
 
 // Owns a stage. Each Update runs as many ticks as 1/fps intervals have passed (times
-// accelerateFrame); a tick moves every timeline on the stage one frame and then calls every
-// ENTER_FRAME listener on it.
+// accelerateFrame); a tick moves each timeline on the stage one frame and calls that object's
+// ENTER_FRAME listeners, object by object from the stage down.
 public class MovieClipBehaviour : MonoBehaviour
 {
 	protected Stage _stage = new Stage();

@@ -57,8 +57,9 @@ namespace pumpkin.display
 
 		public Stage() { name = "stage"; }
 
-		// One tick: every timeline on the stage moves one frame, then every ENTER_FRAME listener
-		// on the stage is called.
+		// One tick: each object on the stage in turn, from the stage down, moves its timeline one
+		// frame and then calls its ENTER_FRAME listeners, so that a clip's listener sees its clip
+		// reach a label before the game's main loop (a listener on the stage) reads it next tick.
 		public void tick()
 		{
 			var all = new List<DisplayObject>();
@@ -66,9 +67,6 @@ namespace pumpkin.display
 			foreach (var o in all)
 			{
 				if (o.stage == this) o._advanceFrame();
-			}
-			foreach (var o in all)
-			{
 				if (o.stage == this) o._fireEnterFrame();
 			}
 		}
