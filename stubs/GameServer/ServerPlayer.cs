@@ -120,7 +120,10 @@ public partial class ServerPlayer
 	public int m_monsterExtend;
 	public int m_equipExtend;
 	public Dictionary<uint, int> m_hEndEvent = new Dictionary<uint, int>();
-	public int m_nextMonsterId = 1;
+	// Monster ids are the server's own, one sequence for all players as a database keeps them: a battle
+	// sets the player's party against a member's (CaravanBattle), and its monsters are told apart by id.
+	private static int s_nextMonsterId = 1;
+	public int m_nextMonsterId { get { return s_nextMonsterId; } set { s_nextMonsterId = value; } }
 	public bool[] m_aSystemSwitch = new bool[ConstDefine.NUM_SYSTEM_SWITCH];
 	public int[] m_carriage = { 1, 2, 3 };	// proof, carriar, wheel (item category CARRIAGE)
 	public List<ServerMonster> m_aMonster = new List<ServerMonster>();
@@ -179,8 +182,8 @@ public partial class ServerPlayer
 		mons.m_bParty = bParty;
 		// A place on the field (x before BattleMonster's tactical scaling, y between 317 and 512):
 		// the first three side by side at the front, the next rows behind them.
-		mons.m_formationX = 240 - 60 * ((mons.m_id - 1) / 3);
-		mons.m_formationY = 360 + 50 * ((mons.m_id - 1) % 3);
+		mons.m_formationX = 240 - 60 * (m_aMonster.Count / 3);
+		mons.m_formationY = 360 + 50 * (m_aMonster.Count % 3);
 		m_aMonster.Add(mons);
 		return mons;
 	}

@@ -24,6 +24,9 @@ public partial class GameServer
 		using (FileStream file = File.OpenRead(_playersPath)) {
 			_players = (Dictionary<string, ServerPlayer>)_formatter().Deserialize(file);
 		}
+		foreach (ServerPlayer player in _players.Values) {
+			player.m_aMonster.ForEach(m => player.m_nextMonsterId = System.Math.Max(player.m_nextMonsterId, m.m_id + 1));
+		}
 		Console.WriteLine("GameServer: " + _players.Count + " players read from " + _playersPath);
 	}
 

@@ -421,8 +421,8 @@ public partial class ServerProtocol
 			return true;
 
 		case ConstDefine.P_CARAVAN_BATTLE_END: {
-			// Result flag 1: the player's party won.
-			bool bWin = AScomp.toInt(req["result"]) == 1;
+			// Result flag 0 (HUMAN_DOWN_TYPE.UNKNOWN, the rival's party fell): the player's party won.
+			bool bWin = AScomp.toInt(req["result"]) == HUMAN_DOWN_TYPE.UNKNOWN;
 			player.m_memberBattleTotal++;
 			if (bWin) {
 				player.m_memberBattleWin++;
