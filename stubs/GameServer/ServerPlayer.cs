@@ -140,6 +140,9 @@ public partial class ServerPlayer
 		addMonster(1, 10, false, now);
 		addMonster(2, 1, false, now);
 		m_aItem.Add(new ServerItem(ConstDefine.ITEM_CATEGORY_CONSUME, 0, 3));	// the herb is item 0 (HpAlmostCommand)
+		// Two Leather Collars, which item_equip.xml lets combine.
+		addEquip(1, now);
+		addEquip(1, now);
 		// and the first character icons and title (parameter/IconList.xml, Title.xml).
 		m_hIcon[0] = m_hIcon[1] = m_hTitle[0] = now;
 		addWelcomeMails(now);
@@ -277,7 +280,7 @@ public partial class ServerPlayer
 		res["userId"] = m_userId;
 		res["userData"] = userData(now);
 		res["aItemList"] = itemList();
-		res["aEquipItem"] = new ArrayList();
+		res["aEquipItem"] = equipList();
 		res["aEquippedId"] = new ArrayList();
 		res["aMonsterList"] = monsterList();
 		res["totalMonster"] = m_aMonster.Count;

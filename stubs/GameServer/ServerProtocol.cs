@@ -382,6 +382,18 @@ public partial class ServerProtocol
 			_answerCoupleTrait(player, req, res);
 			break;
 
+		case ConstDefine.P_EQUIP_SYNTHESIZE:
+			_answerEquipSynthesize(player, req, res);
+			break;
+
+		case ConstDefine.P_EQUIP_SYNTHESIZE_RESET:
+			_answerEquipSynthesizeReset(player, req, res);
+			break;
+
+		case ConstDefine.P_EQUIP_SYNTHESIZE_RESUME:
+			_answerEquipSynthesizeResume(player, res);
+			break;
+
 		// expedition
 		case ConstDefine.P_EXPEDITION_TOP_INFO:
 			_expeditionTopInfo(player, res);

@@ -134,10 +134,172 @@ public partial class ServerProtocol
 		res["mons"] = mons.toProfile();
 		System.Console.WriteLine("GameServer: pairing traits, monster " + mons.m_id + " keeps " + ((req["aFixTraitId"] as ArrayList) ?? new ArrayList()).Count + " trait(s)");
 	}
+
+	// Equipment synthesis: which equipment (by its item id) may be the material of which bases, and
+	// the status that each piece raises (hp, mp, atk, def, agl, int), as item/item_equip.xml gives
+	// them (aSyntheEquipId; hpUp ... intUp).
+	public static readonly Dictionary<int, int[]> EQUIP_SYNTHE_BASES = new Dictionary<int, int[]> { { 1, new[] { 1 } } };
+	public static readonly Dictionary<int, int[]> EQUIP_STATUS_UP = new Dictionary<int, int[]> { { 1, new[] { 5, 0, 0, 3, 0, 0 } } };
+	public const int EQUIP_AUGMENT_MAX = 3;
+
+	/// <summary>
+	/// The price of a synthesis (EquipSynthesisItemSelect.phaseCheck): 500 gold below +3, 1000 from there.
+	/// </summary>
+	public static int equipSynthePrice(ServerEquip equip)
+	{
+		return equip.m_aAugment.Count < 3 ? 500 : 1000;
+	}
+
+	/// <summary>
+	/// 3300: the material goes into the base, which gains the material's highest status raise as an
+	/// augment (a +1); the price is paid. A fourth augment is held over (overAugId, overAugValue)
+	/// until 3301 says which one to drop.
+	/// </summary>
+	private void _answerEquipSynthesize(ServerPlayer player, Hashtable req, Hashtable res)
+	{
+		ServerEquip equip = player.findEquip(AScomp.toInt(req["baseId"]));
+		ServerEquip material = player.findEquip(AScomp.toInt(req["addId"]));
+		int[] aBase;
+		if (equip == null || material == null || equip == material || player.m_overAugment != null
+				|| !EQUIP_SYNTHE_BASES.TryGetValue(material.m_itemId, out aBase) || System.Array.IndexOf(aBase, equip.m_itemId) < 0
+				|| player.m_gold < equipSynthePrice(equip)) {
+			System.Console.WriteLine("GameServer: equipment synthesis refused");
+			return;
+		}
+		int price = equipSynthePrice(equip);
+		player.m_gold -= price;
+		player.m_aEquip.Remove(material);
+		foreach (ServerMonster mons in player.m_aMonster) {
+			if (mons.m_equipId == material.m_id) {
+				mons.m_equipId = -1;
+			}
+		}
+		int[] up = EQUIP_STATUS_UP[material.m_itemId];
+		int type = 0;
+		for (int i = 1; i < up.Length; i++) {
+			if (up[i] > up[type]) {
+				type = i;
+			}
+		}
+		int[] augment = { type, up[type] };
+		res["overAugId"] = -1;
+		res["overAugValue"] = -1;
+		if (equip.m_aAugment.Count < EQUIP_AUGMENT_MAX) {
+			equip.m_aAugment.Add(augment);
+		} else {
+			player.m_overAugment = augment;
+			player.m_overAugmentEquipId = equip.m_id;
+			res["overAugId"] = augment[0];
+			res["overAugValue"] = augment[1];
+		}
+		res["createEquip"] = equip.toProfile();
+		res["gold"] = player.m_gold;
+		System.Console.WriteLine("GameServer: equipment synthesis, equipment " + material.m_id + " gone into equipment " + equip.m_id + " (+" + equip.m_aAugment.Count + "), " + price + " gold spent, " + player.m_gold + " left");
+	}
+
+	/// <summary>
+	/// 3301: removes the augments at the given indexes from the base at 500 gold each; after a
+	/// synthesis with a fourth augment held over (bOverAug), the one index says which of the four
+	/// goes, free.
+	/// </summary>
+	private void _answerEquipSynthesizeReset(ServerPlayer player, Hashtable req, Hashtable res)
+	{
+		ServerEquip equip = player.findEquip(AScomp.toInt(req["baseId"]));
+		bool bOverAug = AScomp.toBoolean(req["bOverAug"]);
+		List<int> aIndex = new List<int>();
+		foreach (object index in (req["aDeleteIdx"] as ArrayList) ?? new ArrayList()) {
+			aIndex.Add(AScomp.toInt(index));
+		}
+		List<int[]> aAugment = equip == null ? null : new List<int[]>(equip.m_aAugment);
+		if (bOverAug && equip != null && player.m_overAugmentEquipId == equip.m_id && player.m_overAugment != null) {
+			aAugment.Add(player.m_overAugment);
+		}
+		int price = bOverAug ? 0 : 500 * aIndex.Count;
+		if (equip == null || aIndex.Count == 0 || (bOverAug && aAugment.Count <= EQUIP_AUGMENT_MAX) || player.m_gold < price
+				|| aIndex.Exists(i => i < 0 || i >= aAugment.Count)) {
+			System.Console.WriteLine("GameServer: equipment augment removal refused");
+			return;
+		}
+		aIndex.Sort();
+		for (int i = aIndex.Count - 1; i >= 0; i--) {
+			aAugment.RemoveAt(aIndex[i]);
+		}
+		equip.m_aAugment = aAugment;
+		player.m_overAugment = null;
+		player.m_gold -= price;
+		res["createEquip"] = equip.toProfile();
+		res["gold"] = player.m_gold;
+		System.Console.WriteLine("GameServer: equipment augment removal, equipment " + equip.m_id + " keeps " + aAugment.Count + " augment(s), " + price + " gold spent");
+	}
+
+	/// <summary>
+	/// 3302: the augment held over by the last synthesis, for the choice of the one to drop.
+	/// </summary>
+	private void _answerEquipSynthesizeResume(ServerPlayer player, Hashtable res)
+	{
+		if (player.m_overAugment == null) {
+			System.Console.WriteLine("GameServer: equipment synthesis resume refused, nothing held over");
+			return;
+		}
+		res["uniqId"] = player.m_overAugmentEquipId;
+		res["overAugId"] = player.m_overAugment[0];
+		res["overAugValue"] = player.m_overAugment[1];
+		System.Console.WriteLine("GameServer: equipment synthesis resume, equipment " + player.m_overAugmentEquipId);
+	}
+}
+
+/// <summary>
+/// A piece of equipment in the bag: its item id (item_equip.xml) and its augments (type, value).
+/// </summary>
+public class ServerEquip
+{
+	public int m_id;
+	public int m_itemId;
+	public int m_getDate;
+	public List<int[]> m_aAugment = new List<int[]>();
+
+	/// <summary>
+	/// The keys that ProfileEquip.setProfile reads.
+	/// </summary>
+	public Hashtable toProfile()
+	{
+		ArrayList aAugment = new ArrayList();
+		foreach (int[] augment in m_aAugment) {
+			aAugment.Add(new Hashtable { { "type", augment[0] }, { "value", augment[1] } });
+		}
+		return new Hashtable { { "uniqueId", m_id }, { "equipInfoId", m_itemId }, { "aAugments", aAugment }, { "getDate", m_getDate } };
+	}
 }
 
 public partial class ServerPlayer
 {
+	public List<ServerEquip> m_aEquip = new List<ServerEquip>();
+	public int m_nextEquipId = 1;
+	// The augment that the last synthesis could not fit, until 3301 says which one goes.
+	public int[] m_overAugment;
+	public int m_overAugmentEquipId;
+
+	public ServerEquip addEquip(int itemId, int now)
+	{
+		ServerEquip equip = new ServerEquip { m_id = m_nextEquipId++, m_itemId = itemId, m_getDate = now };
+		m_aEquip.Add(equip);
+		return equip;
+	}
+
+	public ServerEquip findEquip(int id)
+	{
+		return m_aEquip.Find(e => e.m_id == id);
+	}
+
+	public ArrayList equipList()
+	{
+		ArrayList list = new ArrayList();
+		foreach (ServerEquip equip in m_aEquip) {
+			list.Add(equip.toProfile());
+		}
+		return list;
+	}
+
 	/// <summary>
 	/// Adds exp to a monster and raises its level (and status) by each threshold it passes; the
 	/// level-up that ProfileMonsterLevelup.setNetData reads.
