@@ -56,4 +56,29 @@ public class ReinforceTests
 			}
 		});
 	}
+
+	[Fact]
+	public void EquipmentSynthesisForgesOneCollarIntoTheOtherForItsPrice()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/reinforceBtn", "wait 60", "tap subMenuTopMc/subMenuBtn3", "wait 300",
+					"tap CharaWnd_largeR_Mc", "wait 100", "tap SynthesizeBtn", "wait 200", "tap tab2Btn", "wait 60");
+				// A row takes a touch on its selectBase, which the row makes when it is first touched.
+				run.commands("tap listPartsNull/#2/itemListBtn/itemNull", "wait 30", "tap listPartsNull/#2/itemListBtn/selectBase", "wait 100",
+					"tap synthesizeListSetMc/listSetMc/listMc/listPartsNull/#3/itemListBtn/itemNull", "wait 30",
+					"tap synthesizeListSetMc/listSetMc/listMc/listPartsNull/#3/itemListBtn/selectBase", "wait 100",
+					"tap decideBtnSetMc/decideBtn", "wait 100");
+				Assert.Contains("Forge Leather Collar into Leather Collar?", run.tree());
+				run.commands("tap YesNoWindow2Mc/selectWindowMc/btnNullMc/btn1", "wait 200");
+
+				// One collar is left, with the other's bonus; the 500 gold price is paid.
+				Assert.Contains("GameServer: equipment synthesis, equipment 1 gone into equipment 2 (+1), 500 gold spent, 0 left", run.m_log.ToString());
+				Assert.Single(ProfileSystem.m_profileUser.m_aEquipItem);
+				Assert.Equal("Leather Collar+1", (ProfileSystem.m_profileUser.m_aEquipItem[0] as ProfileEquip).m_dispPlusName);
+				Assert.Equal(0, ProfileSystem.m_profileUser.m_gold);
+				run.assertNoException();
+			}
+		});
+	}
 }
