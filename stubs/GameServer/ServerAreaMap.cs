@@ -20,6 +20,7 @@ public class ServerCamp
 	public string m_icon;
 	public int[][] m_aConnect;
 	public ArrayList m_aFacilities = new ArrayList();
+	public int[] m_move;	// a field camp's way on to another area: world, area, camp (AreaCampInField)
 }
 
 /// <summary>
@@ -67,9 +68,9 @@ public class ServerArea
 				new ServerCamp { m_id = 1, m_name = "Harbor Town", m_type = ServerCamp.TYPE_TOWN, m_icon = "town01.swf",
 					m_aConnect = new[] { new[] { 2, 1 } }, m_aFacilities = ServerArea.townFacilities() },
 				new ServerCamp { m_id = 2, m_name = "Green Plains", m_type = ServerCamp.TYPE_FIELD, m_icon = "camp01.swf",
-					m_aConnect = new[] { new[] { 1, 1 }, new[] { 3, 2 } } },
+					m_aConnect = new[] { new[] { 1, 1 }, new[] { 3, 2 } }, m_move = new[] { 1, 2, 2 } },
 				new ServerCamp { m_id = 3, m_name = "Old Well", m_type = ServerCamp.TYPE_FIELD, m_icon = "camp01.swf",
-					m_aConnect = new[] { new[] { 2, 2 } } },
+					m_aConnect = new[] { new[] { 2, 2 } }, m_move = new[] { 1, 2, 2 } },
 			},
 			m_aRoute = {
 				new ServerRoute { m_id = 1, m_name = "Plains Road", m_level = 1, m_waveNum = 2, m_averageLv = 3 },
@@ -83,7 +84,7 @@ public class ServerArea
 				new ServerCamp { m_id = 1, m_name = "Hill Village", m_type = ServerCamp.TYPE_TOWN, m_icon = "town01.swf",
 					m_aConnect = new[] { new[] { 2, 1 } }, m_aFacilities = ServerArea.townFacilities() },
 				new ServerCamp { m_id = 2, m_name = "Misty Woods", m_type = ServerCamp.TYPE_FIELD, m_icon = "camp01.swf",
-					m_aConnect = new[] { new[] { 1, 1 } } },
+					m_aConnect = new[] { new[] { 1, 1 } }, m_move = new[] { 1, 1, 2 } },
 			},
 			m_aRoute = {
 				new ServerRoute { m_id = 1, m_name = "Woods Trail", m_level = 3, m_waveNum = 2, m_averageLv = 8 },
@@ -174,11 +175,22 @@ public class ServerArea
 			}
 			aRoute.Add(data);
 		}
+		// The field camps' ways on (AreaMoveProfile): the camp's id, where it leads, the arrow's label.
+		ArrayList aMove = new ArrayList();
+		foreach (ServerCamp camp in m_aCamp) {
+			if (camp.m_move != null) {
+				ServerArea to = ServerArea.find(camp.m_move[0], camp.m_move[1]);
+				aMove.Add(new Hashtable {
+					{ "id", camp.m_id }, { "worldId", camp.m_move[0] }, { "areaId", camp.m_move[1] }, { "campId", camp.m_move[2] },
+					{ "areaName", to.m_name }, { "icon", "next" }, { "title", to.m_name }, { "bSameBgm", to.m_bgm == m_bgm },
+				});
+			}
+		}
 		return new Hashtable {
 			{ "id", m_areaId }, { "name", m_name }, { "filename", m_fileName }, { "campImage", "areaMapCamp.swf" },
 			{ "bInit", false }, { "movePrev", player.m_baseId }, { "bgm", m_bgm }, { "bDestruct", false },
 			{ "areaType", m_areaType }, { "cameraType", 0 },
-			{ "aCamp", aCamp }, { "aRoute", aRoute }, { "aDungeon", new ArrayList() }, { "aMove", new ArrayList() },
+			{ "aCamp", aCamp }, { "aRoute", aRoute }, { "aDungeon", new ArrayList() }, { "aMove", aMove },
 			{ "aRecovery", new ArrayList() },
 		};
 	}

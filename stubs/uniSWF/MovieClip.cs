@@ -54,8 +54,8 @@ namespace pumpkin.swf
 		// Any other part that a blank clip plays runs on to its end label, where the art holds: a clip
 		// played from its start (the inner clip of a monster's motion, a one-shot effect) or from an
 		// inner label ("_..."), to "_end" (MCMonster.m_bEndMotion, EffectOneMc); a part that a label
-		// starts, to "end" (the battle result's "start"). The labels where the art holds (where the
-		// table's parts end, and the end labels) play on to nothing.
+		// starts, to "end". The labels where the art holds (where the table's parts end, and the end
+		// labels) play on to nothing.
 		public const string BLANK_END_LABEL = "_end";
 		public const string BLANK_PART_END_LABEL = "end";
 		// The motions of the monsters' timelines (MonsterCommon.LABEL_*): a blank symbol holds them
