@@ -138,7 +138,7 @@ public partial class ServerPlayer
 		addMonster(1, 10, false, now);
 		addMonster(1, 10, false, now);
 		addMonster(2, 1, false, now);
-		m_aItem.Add(new ServerItem(ConstDefine.ITEM_CATEGORY_CONSUME, 0, 3));	// the herb is item 0 (HpAlmostCommand)
+		m_aItem.Add(new ServerItem(ConstDefine.ITEM_CATEGORY_CONSUME, 1, 3));
 		// and the first character icons and title (parameter/IconList.xml, Title.xml).
 		m_hIcon[0] = m_hIcon[1] = m_hTitle[0] = now;
 		addWelcomeMails(now);
