@@ -10,8 +10,6 @@ public class ReferenceBookTests
 	{
 		PlayerRun.fresh(() => {
 			using (PlayerRun run = PlayerRun.home()) {
-				// PlayerRun.home taps the push-notice window while it still comes in; tap it again once it stands.
-				if (run.tree().Contains("PushNoticeInfoMc")) run.commands("wait 60", "tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
 				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/monstersBtn", "wait 60", "tap subMenuTopMc/subMenuBtn3");
 				Assert.True(run.until(() => PlayerRun.find<ListView2>() != null));
 				run.commands("wait 60");

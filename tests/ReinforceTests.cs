@@ -1,0 +1,59 @@
+using Xunit;
+
+// The reinforce menu: monster synthesis of a new player's party monster with its spare farm monster,
+// breeding of its two level-10 Blue Jellies, and equipment synthesis of its two pieces of equipment.
+public class ReinforceTests
+{
+	[Fact]
+	public void SynthesisGivesTheBaseTheMaterialsExpAndTakesTheMaterialAway()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/reinforceBtn", "wait 60", "tap subMenuTopMc/subMenuBtn1", "wait 200");
+				// The base: the party's Blue Jelly (level 5, sorted third); the material: the spare Bat Wing (level 1, fifth in the material list).
+				run.commands("tap setABtn", "wait 60", "tap monster3Mc", "wait 30", "tap decisionBtn", "wait 60");
+				run.commands("tap setBBtn", "wait 60", "tap monster5Mc", "wait 30", "tap decisionBtn", "wait 60");
+				Assert.Contains("Base EXP", run.tree());
+				run.commands("tap fixBtn", "wait 60", "tap YesNoWindow1Mc/selectWindowMc/btnNullMc/btn1", "wait 300", "tap cancelBtn", "wait 300");
+
+				// monsterSynth.xml: rank F gives 100 exp, the material's own 0 exp at half; 160 + 100 passes level 6's 250.
+				Assert.Contains("BlueJelly took in the power of BatWing!", run.tree());
+				Assert.Equal(6, ProfileSystem.m_profileUser.getMonsterProfile(1).m_level);
+				Assert.Equal(260, ProfileSystem.m_profileUser.getMonsterProfile(1).m_nowExp);
+				Assert.Null(ProfileSystem.m_profileUser.getMonsterProfile(6));
+				run.assertNoException();
+			}
+		});
+	}
+
+	[Fact]
+	public void BreedingTwoJelliesGivesOneChildOfTheirLevelAndNoPairIsLeft()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/reinforceBtn", "wait 60", "tap subMenuTopMc/subMenuBtn2", "wait 300");
+				// The parents: the farm's two Blue Jellies at level 10, first in the list.
+				run.commands("tap setMonsterBtn", "wait 100", "tap monster1Mc", "wait 30", "tap monster2Mc", "wait 30", "tap decisionBtn", "wait 200");
+				run.commands("tap fixBtn", "wait 100", "tap CharaWnd_largeR_Mc", "wait 100", "tap selectSexMc/sex2Mc", "wait 30", "tap baseMc/decideBtn", "wait 100");
+				Assert.Contains("Pair these two?", run.tree());
+				run.commands("tap yesBtn", "wait 400");
+				Assert.Contains("A child was born!", run.tree());
+				run.commands("tap CharaWnd_largeR_Mc", "wait 200", "tap statusWindowMc/titleBarMc/backBtn", "wait 300");
+
+				// The parents are gone; the child is a Blue Jelly of level 10 whose cap rose by one.
+				Assert.Null(ProfileSystem.m_profileUser.getMonsterProfile(4));
+				Assert.Null(ProfileSystem.m_profileUser.getMonsterProfile(5));
+				ProfileMonster child = ProfileSystem.m_profileUser.getMonsterProfile(8);
+				Assert.Equal(10, child.m_level);
+				Assert.Equal(1, child.m_numCouple);
+				Assert.Equal(5, ProfileSystem.m_profileUser.m_aMonsterList.Count);
+				Assert.Contains("GameServer: pairing, monsters 4 and 5 gone, monster 8 born at level 10", run.m_log.ToString());
+
+				// The list holds the child, and no other monster of its family at level 10 is left to pair.
+				run.commands("tap setMonsterBtn", "wait 100");
+				Assert.Contains("No two monsters can be paired", run.tree());
+				run.assertNoException();
+			}
+		});
+	}
+}
