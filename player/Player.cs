@@ -328,12 +328,13 @@ public class Player
 		switch (words[0]) {
 		case "tap": _tap(rest); break;
 		case "drag": _drag(rest); break;
+		case "hold": _hold(rest); break;
 		case "key": _key((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); break;
 		case "text": _text(rest); break;
 		case "wait": steps(int.Parse(rest, CultureInfo.InvariantCulture)); break;
 		case "tree": _out.Write(tree()); break;
 		case "quit": Application.Quit(); step(); break;
-		default: throw new ArgumentException("unknown command (tap NAME | tap X Y | drag FROM TO | key NAME | text STRING | wait N | tree | quit)");
+		default: throw new ArgumentException("unknown command (tap NAME | tap X Y | drag FROM TO | hold NAME FRAMES | key NAME | text STRING | wait N | tree | quit)");
 		}
 	}
 
@@ -420,6 +421,34 @@ public class Player
 	}
 
 	public const int DRAG_FRAMES = 10;
+
+	/// <summary>
+	/// A long press: the finger goes down on NAME (as tap takes it, a name or X Y), stays there
+	/// for FRAMES frames and lifts; while a named target is held, the hit test answers for it.
+	/// </summary>
+	private void _hold(string args)
+	{
+		string[] words = args.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+		int next = 0;
+		DisplayObject target;
+		Vector2 at = _dragPoint(words, ref next, out target);
+		int frames;
+		if (next != words.Length - 1 || !int.TryParse(words[next], NumberStyles.Integer, CultureInfo.InvariantCulture, out frames)) throw new ArgumentException("hold NAME FRAMES (NAME a name or X Y)");
+		DisplayObject.tapTarget = target;
+		try {
+			_mouseAt(at.x, at.y);
+			EngineLoop.SetMouseButton(0, true, true, false);
+			step();
+			for (int i = 1; i < frames; i++) {
+				EngineLoop.SetMouseButton(0, false, true, false);
+				step();
+			}
+			EngineLoop.SetMouseButton(0, false, false, true);
+			step();
+		} finally {
+			DisplayObject.tapTarget = null;
+		}
+	}
 
 	/// <summary>The stage point of a drag's end at words[next] (X Y, or the centre of a named object).</summary>
 	private Vector2 _dragPoint(string[] words, ref int next, out DisplayObject found)

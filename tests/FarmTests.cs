@@ -34,4 +34,35 @@ public class FarmTests
 			}
 		});
 	}
+
+	[Fact]
+	public void ALongPressOpensAMonsterStatusWindow()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				run.commands("wait 300");
+				if (run.tree().Contains("PushNoticeInfoMc")) run.commands("tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
+				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/monstersBtn");
+				run.until(() => run.tree().Contains("\"Monster Book\""), 300);
+				run.commands("wait 60", "tap subMenuTopMc/subMenuBtn2", "wait 200");
+
+				// A short touch opens no status window; a held one fills the meter and opens it.
+				run.commands("hold ListPartsFarm/monster6Mc 5", "wait 60");
+				Assert.DoesNotContain("statusWindowMc", run.tree());
+				run.commands("hold ListPartsFarm/monster6Mc 60");
+				Assert.True(run.until(() => run.tree().Contains("\"Ｓｐｅｃｉｅｓ：HornRabbit\""), 120), run.tree());
+				string tree = run.tree();
+				Assert.Contains("\"Monster status\"", tree);
+				Assert.Contains("\"Ｆａｍｉｌｙ：Beast\"", tree);
+				Assert.Contains("\"Ａｔｔａｃｋ：\"", tree);
+
+				// Closed, the farm's list is back.
+				run.commands("wait 60", "tap statusWindowMc/titleBarMc/backBtn", "wait 90");
+				tree = run.tree();
+				Assert.DoesNotContain("statusWindowMc", tree);
+				Assert.Contains("\"　　６/　２１\"", tree);
+				run.assertNoException();
+			}
+		});
+	}
 }

@@ -304,7 +304,7 @@ public class MonsterShortCutMenu
 	/*===========================================================================*/
 	private void _controlCountComplete()
 	{
-		if (AScomp.currentFrameLabel(_completeAnimMc) == "end")
+		if (AScomp.currentFrameLabel(_completeAnimMc) == "end" || !_completeAnimMc.isPlaying)
 		{
 			_step(_PHASE_CLOSE);
 		}
