@@ -28,4 +28,33 @@ public class StoryEventTests
 			}
 		});
 	}
+	[Fact]
+	public void TownScriptRunsOnceOnTheMapAndTheHomeScriptFollowsAtTheNextVisitHome()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/paradeBtn", "wait 60", "tap subMenuTopMc/paradeStoryBtn", "wait 300",
+					"tap InCampMc/inCityMc/baseMc/buttonMc", "wait 300");
+				Assert.Contains("This is the first town on the road.", run.tree());
+				run.commands("tap MessageWndMc", "wait 60", "tap MessageWndMc", "wait 100");
+				Assert.False(EventScriptManager.getInstance().isEnableEventId(1002));
+
+				// Home: the home script, its second answer.
+				run.commands("tap BaseBackMc/getBtn", "wait 200", "tap GrandMenuMc/seetInBtn", "wait 60", "tap GrandMenuMc/grandMenuTopMc/homeBtn", "wait 600");
+				Assert.Contains("Welcome home. Your monsters rest here between journeys.", run.tree());
+				run.commands("tap MessageWndMc", "wait 60", "tap ButtonBase:Stay at home", "wait 60");
+				Assert.Contains("Rest well.", run.tree());
+				run.commands("tap MessageWndMc", "wait 100");
+				Assert.False(EventScriptManager.getInstance().isEnableEventId(1003));
+
+				// The town again: its script ended, so the city menu opens without it.
+				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/paradeBtn", "wait 60", "tap subMenuTopMc/paradeStoryBtn", "wait 300",
+					"tap InCampMc/inCityMc/baseMc/buttonMc", "wait 300");
+				string tree = run.tree();
+				Assert.Contains("\"Leave\"", tree);
+				Assert.DoesNotContain("This is the first town on the road.", tree);
+				run.assertNoException();
+			}
+		});
+	}
 }

@@ -171,6 +171,7 @@ public partial class ServerProtocol
 		case ConstDefine.P_PAIRING_EVENT:
 			// An event script that ended: kept with its pairing value; it changes no monster here.
 			player.m_hEndEvent[AScomp.toUint(req["hash"])] = AScomp.toInt(req["value"]);
+			System.Console.WriteLine("GameServer: story event " + AScomp.toUint(req["hash"]) + " ended, value " + AScomp.toInt(req["value"]));
 			_addScriptEvents(player, res);
 			((Hashtable)res["scriptEv"])["aEndId"] = new ArrayList { AScomp.toInt(req["hash"]) };
 			res["aSystemSwitch"] = player.systemSwitchList();
