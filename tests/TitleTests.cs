@@ -36,4 +36,35 @@ public class TitleTests
 			}
 		});
 	}
+	[Fact]
+	public void ASecondVisitHomeReportsNothingAndTheProfileShowsTheAchievements()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = new PlayerRun()) {
+				try {
+					run.commands("wait 150", "tap googlePlayBtn", "wait 30");
+					run.commands(PlayerRun.NEW_PLAYER);
+					Assert.True(run.until(() => PlayerRun.find<HomeMenuProcess>() != null, 900));
+					run.commands("wait 200", "tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
+					Assert.Single(System.Text.RegularExpressions.Regex.Matches(run.m_log.ToString(), "protocol 3823 "));
+
+					// The map, the town (its script read through) and home again (its script answered).
+					run.commands("tap GrandMenuHomeMc/grandMenuTopMc/paradeBtn", "wait 60", "tap subMenuTopMc/paradeStoryBtn", "wait 300",
+						"tap InCampMc/inCityMc/baseMc/buttonMc", "wait 300", "tap MessageWndMc", "wait 60", "tap MessageWndMc", "wait 100",
+						"tap BaseBackMc/getBtn", "wait 200", "tap GrandMenuMc/seetInBtn", "wait 60", "tap GrandMenuMc/grandMenuTopMc/homeBtn", "wait 600",
+						"tap MessageWndMc", "wait 60", "tap ButtonBase:Stay at home", "wait 60", "tap MessageWndMc", "wait 100");
+					Assert.NotNull(PlayerRun.find<HomeMenuProcess>());
+					Assert.Single(System.Text.RegularExpressions.Regex.Matches(run.m_log.ToString(), "protocol 3823 "));
+
+					// The profile window's achievements button opens the games service's achievements.
+					run.commands("tap StatusBarMc/imageIconBtn", "wait 120", "tap achievementBtn", "wait 60");
+					Assert.Equal(1, PlayGamesPlatform.Instance.m_achievementsUICount);
+					Assert.Contains("PlayGames: achievements UI shown, unlocked: achievement_first_home, achievement_opening", run.m_log.ToString());
+					run.assertNoException();
+				} finally {
+					SocialWrapper.getInstance().SignOut();
+				}
+			}
+		});
+	}
 }

@@ -56,6 +56,7 @@ public partial class ServerProtocol
 		if (req["aViewId"] is ArrayList) {
 			foreach (object id in (ArrayList)req["aViewId"]) {
 				player.m_hViewedAchievement.Add(AScomp.toInt(id));
+				System.Console.WriteLine("GameServer: achievement " + AScomp.toInt(id) + " reported");
 			}
 		}
 	}

@@ -71,6 +71,7 @@ namespace GooglePlayGames
 				_bConsented = true;
 			}
 			_localUser.setAuthenticated(success);
+			Debug.Log("PlayGames: " + (silent ? "silent " : "") + "sign-in " + (success ? "succeeded" : "failed"));
 			if (callback != null) {
 				callback(success);
 			}
@@ -80,6 +81,7 @@ namespace GooglePlayGames
 		{
 			_bConsented = false;
 			_localUser.setAuthenticated(false);
+			Debug.Log("PlayGames: signed out");
 		}
 
 		/// <summary>
@@ -94,6 +96,7 @@ namespace GooglePlayGames
 					_achievements[achievementID] = progress;
 				}
 			}
+			Debug.Log("PlayGames: achievement " + achievementID + " progress " + progress + (success ? "" : " not taken (not signed in)"));
 			if (callback != null) {
 				callback(success);
 			}
@@ -103,6 +106,13 @@ namespace GooglePlayGames
 		{
 			if (IsAuthenticated()) {
 				_achievementsUICount++;
+				List<string> unlocked = new List<string>();
+				foreach (KeyValuePair<string, double> achievement in _achievements) {
+					if (achievement.Value >= 100.0) {
+						unlocked.Add(achievement.Key);
+					}
+				}
+				Debug.Log("PlayGames: achievements UI shown, unlocked: " + string.Join(", ", unlocked.ToArray()));
 			}
 		}
 	}
