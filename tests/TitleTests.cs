@@ -67,4 +67,16 @@ public class TitleTests
 			}
 		});
 	}
+	[Fact]
+	public void TheTitleMenusLinksOpenThePortalsStorePageAndTheServersNotice()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = new PlayerRun()) {
+				run.commands("wait 150", "tap linkPortalBtn", "wait 30", "tap eIconBtn", "wait 30");
+				Assert.Equal(new[] { "market://details?id=com.example.android.portalapp", run.m_server.m_baseUrl + "emark" }, UnityEngine.EngineLoop.OpenedUrls);
+				Assert.Contains("Application.OpenURL " + run.m_server.m_baseUrl + "emark", run.m_log.ToString());
+				run.assertNoException();
+			}
+		});
+	}
 }

@@ -88,7 +88,7 @@ namespace UnityEngine
 		/// <summary>Asks the frame loop to stop (EngineLoop.QuitRequested).</summary>
 		public static void Quit() { EngineLoop.QuitRequested = true; }
 		/// <summary>Records the URL (EngineLoop.OpenedUrls); no browser is started.</summary>
-		public static void OpenURL(string url) { EngineLoop.s_openedUrls.Add(url); }
+		public static void OpenURL(string url) { EngineLoop.s_openedUrls.Add(url); Debug.Log("Application.OpenURL " + url); }
 	}
 
 	/// <summary>Something that finishes later; yield it in a coroutine to wait for it.</summary>
