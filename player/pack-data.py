@@ -78,7 +78,8 @@ def embed_swf_name(path):
 
 
 # Event scripts. A source holds statements, one a line or more, each ending with ';':
-#   NAME(arg, ...);                   a command of EventScriptInternalCommand (its _CMD_ name)
+#   NAME(arg, ...);                   a command of EventScriptInternalCommand (its _CMD_ name), or one
+#                                     that a screen registers (ScriptCommand.CMD_NAME, as the bar's 317)
 #   i1 = expr;  s1 = expr;            an integer or string register takes a value
 #   if (expr) { ... } else { ... }    (else is optional)
 #   return expr;  exit;
@@ -94,7 +95,11 @@ TOKEN = re.compile(r'\s*(?:(#[^\n]*)|("(?:[^"\\]|\\.)*")|([0-9]+)|([A-Za-z_][A-Z
 
 def script_commands():
 	text = open(os.path.join(SRC, "EventScriptInternalCommand.cs"), encoding="utf-8-sig").read()
-	return {name: int(code) for code, name in re.findall(r'registerInternalCommandCallBack\(([0-9]+)u, [^;]*_CMD_([A-Z0-9_]+)\)', text)}
+	commands = {name: int(code) for code, name in re.findall(r'registerInternalCommandCallBack\(([0-9]+)u, [^;]*_CMD_([A-Z0-9_]+)\)', text)}
+	screens = open(os.path.join(SRC, "ScriptCommand.cs"), encoding="utf-8-sig").read()
+	for name, code in re.findall(r'const int CMD_([A-Z0-9_]+) = ([0-9]+);', screens):
+		commands.setdefault(name, int(code))
+	return commands
 
 
 class ScriptCompiler:

@@ -1,6 +1,7 @@
 using Xunit;
 
-// The town facilities: the item shop of the town the player starts in sells an herb at its price.
+// The town facilities: the item shop of the town the player starts in sells an herb at its price;
+// the town's bar lists the server's quests and takes one.
 public class FacilityTests
 {
 	[Fact]
@@ -23,6 +24,29 @@ public class FacilityTests
 				Assert.Equal(gold - 2 * 8, ProfileSystem.m_profileUser.m_gold);
 				Assert.Equal(herbs + 2, ProfileSystem.m_profileUser.getItemNum(ConstDefine.ITEM_CATEGORY_CONSUME, 0));
 				Assert.True(run.until(() => run.tree().Contains("Here is your Herb."), 300));
+				run.assertNoException();
+			}
+		});
+	}
+
+	[Fact]
+	public void TheTownsBarTakesAQuest()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/paradeBtn", "wait 60", "tap subMenuTopMc/paradeStoryBtn", "wait 300",
+					"tap InCampMc/inCityMc/baseMc/buttonMc", "wait 300", "tap MessageWndMc", "wait 60", "tap MessageWndMc", "wait 100",
+					"tap IconPubBtn", "wait 300", "tap menuMc/menuWindowMc/requestBtn", "wait 200");
+				// The server's two quests are on offer; the first is opened and accepted, and its script sends the order.
+				Assert.Contains("Jelly Trouble", run.tree());
+				run.commands("tap listPartsNull/#0/questBtn", "wait 200", "tap cancelBtn", "wait 200",
+					"tap MessageWndMc", "wait 100", "tap MessageWndMc", "wait 200");
+				Assert.True(run.until(() => EquestManager.getInstance().findAcceptEquest(1) != null, 300));
+
+				ServerPlayer player = run.m_server.findPlayer(p => p.m_name.Length > 0);
+				Assert.Equal(ConstDefine.EQUEST_STATE_ACCEPT, player.m_hQuestState[1]);
+				Assert.False(player.m_hQuestState.ContainsKey(2));
+				Assert.Null(EquestManager.getInstance().findDishonorEquest(1));
 				run.assertNoException();
 			}
 		});

@@ -1,7 +1,7 @@
 // Stands in for the game's server, which is not rebuilt: the story parade's area map. The game's
 // content (one world of two areas: towns and field camps joined by routes, one route with a boss) is
 // kept here in one place, with the answers that read it: the area the player stands in (1100), the wing
-// move (2700), the boss check (5300) and the quest clear check (3230).
+// move (2700) and the boss check (5300).
 using System.Collections;
 using System.Collections.Generic;
 

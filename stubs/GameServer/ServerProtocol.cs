@@ -295,8 +295,7 @@ public partial class ServerProtocol
 			break;
 
 		case ConstDefine.P_EQUEST_CLEAR_CHECK:
-			// No quest has been taken that the map could clear.
-			res["aQuestInfo"] = new ArrayList();
+			_answerQuestClearCheck(player, res, now);
 			break;
 
 		// battle
@@ -365,6 +364,14 @@ public partial class ServerProtocol
 
 		case ConstDefine.P_ITEM_DEALING:
 			_answerItemDealing(player, req, res);
+			break;
+
+		case ConstDefine.P_EQUEST_ORDER_ENTRY:
+			_answerQuestOrder(player, req, res, now);
+			break;
+
+		case ConstDefine.P_EQUEST_CLEAR:
+			_answerQuestClear(player, req, res, now);
 			break;
 
 
