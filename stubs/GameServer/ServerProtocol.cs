@@ -109,8 +109,7 @@ public partial class ServerProtocol
 			break;
 
 		case ConstDefine.P_DEPOSIT_LIST:
-			// No purchase was ever made here (billing answers unpaid), so there is nothing to hand out.
-			res["aDepositInfo"] = new ArrayList();
+			_answerDeposit(player, protocolId, req, res);
 			break;
 
 		case ConstDefine.P_TEAM_SEARCH:
@@ -418,6 +417,11 @@ public partial class ServerProtocol
 			break;
 
 		// shop
+		case ConstDefine.P_GET_AGE_LIMIT:
+		case ConstDefine.P_DEPOSIT_START:
+		case ConstDefine.P_DEPOSIT_END:
+			_answerDeposit(player, protocolId, req, res);
+			break;
 
 		// other menu
 		case ConstDefine.P_CODE_GETLIST:
