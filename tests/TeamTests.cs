@@ -23,4 +23,26 @@ public class TeamTests
 			}
 		});
 	}
+
+	// The member battle: a member of the content's team, from his home, fought to its result (5411,
+	// 5412); the two parties fight each other (their monsters' ids are the server's, each its own).
+	[Fact]
+	public void AMemberBattleRunsToItsResult()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				run.commands("tap StatusBarMc/teamBtn", "wait 200", "tap menu1Btn", "wait 100", "tap searchMenuMc/windowMc/menu1Btn", "wait 400",
+					"tap teamListBtnPickUpMc", "wait 150", "tap decideBtn", "wait 80", "tap selectWindowMc/btnNullMc/btn1", "wait 150",
+					"tap selectWindowMc/btnNullMc/btn1", "wait 250", "tap menu3Btn", "wait 200", "tap listPartsNull/#4/memberListBtnMc", "wait 200",
+					"tap battleBtn", "wait 200", "tap startBtn");
+				ServerPlayer player = run.m_server.findPlayer(p => p.m_name.Length > 0);
+				Assert.True(run.until(() => player.m_memberBattleTotal == 1, 6000), run.tree());
+				Assert.True(run.until(() => run.tree().Contains("\"Record against Mira\""), 300), run.tree());
+
+				run.commands("wait 120", "tap OneButtonMc/AnimBtn");
+				Assert.True(run.until(() => PlayerRun.find<TeamMain>() != null, 900));
+				run.assertNoException();
+			}
+		});
+	}
 }
