@@ -13,7 +13,7 @@ public class ParadeEventTests
 			if (run.tree().Contains("PushNoticeInfoMc")) run.commands("tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
 			run.commands("tap GrandMenuHomeMc/grandMenuTopMc/paradeBtn", "wait 60", "tap subMenuTopMc/paradeEventBtn");
 			Assert.True(run.until(() => run.tree().Contains("\"Harvest Parade\""), 900));
-			run.commands("wait 60", "tap eventSeedListBaseBtn");
+			run.commands("wait 60", "tap listPartsNull/#0/eventSeedListBaseBtn");
 			Assert.True(run.until(() => run.tree().Contains("\"Jelly Meadow\""), 300));
 			Assert.Contains("\"Guardian Gate\"", run.tree());
 			int move = ProfileSystem.m_profileUser.m_move;
@@ -32,6 +32,32 @@ public class ParadeEventTests
 			Assert.True(ProfileSystem.m_profileJourneyResult.m_exp > 0);
 			Assert.Empty(ProfileSystem.m_profileJourneyResult.m_deadMonster);
 			Assert.True(ProfileSystem.m_profileUser.m_gold > gold);
+			run.assertNoException();
+		}
+		});
+	}
+
+	[Fact]
+	public void ALevelOfAnEndedEventIsRefused()
+	{
+		PlayerRun.fresh(() => {
+		using (PlayerRun run = PlayerRun.home()) {
+			run.commands("wait 300");
+			if (run.tree().Contains("PushNoticeInfoMc")) run.commands("tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
+			run.commands("tap GrandMenuHomeMc/grandMenuTopMc/paradeBtn", "wait 60", "tap subMenuTopMc/paradeEventBtn");
+			Assert.True(run.until(() => run.tree().Contains("\"Spring Parade\""), 900));
+			Assert.Contains("\"The event has ended.\"", run.tree());
+			run.commands("wait 60", "tap listPartsNull/#1/eventSeedListBaseBtn");
+			Assert.True(run.until(() => run.tree().Contains("\"Blossom Path\""), 300));
+			int move = System.Linq.Enumerable.Single(run.m_server.m_aPlayer).m_move;
+
+			// The server refuses the ended event's level (2103): the code's message, no battle, no stamina spent.
+			run.commands("wait 60", "tap listPartsNull/#0/eventSeedListSubBtn", "wait 60", "tap windowSetMc/YesBtn");
+			Assert.True(run.until(() => run.tree().Contains("\"This event is no longer held.\""), 300));
+			run.commands("tap selectWindowMc/btnNullMc/btn1", "wait 200");
+			Assert.Null(PlayerRun.find<EventListNormalBattle>());
+			Assert.Equal(move, System.Linq.Enumerable.Single(run.m_server.m_aPlayer).m_move);
+			Assert.Contains("\"Harvest Parade\"", run.tree());
 			run.assertNoException();
 		}
 		});

@@ -120,7 +120,11 @@ public partial class ServerProtocol
 			new[] { new ServerEnemy(1, 2, 6, 3) })));
 		harvest.m_aLevel.Add(new ServerEventLevel(1, 1, new ServerQuest("field01_bg_info.xml", "Guardian Gate", 2, 5,
 			new[] { new ServerEnemy(4, 8, 40, 30, true) })));
-		return new List<ServerEvent> { harvest };
+		// An event that ended an hour ago: the list still shows it, and 2103 refuses its level.
+		ServerEvent spring = new ServerEvent { m_eventId = 2, m_name = "Spring Parade", m_eventKind = 2, m_startTime = now - EVENT_DAYS * 86400, m_endTime = now - 3600 };
+		spring.m_aLevel.Add(new ServerEventLevel(0, 1, new ServerQuest("field01_bg_info.xml", "Blossom Path", 1, 3,
+			new[] { new ServerEnemy(1, 1, 4, 2) })));
+		return new List<ServerEvent> { harvest, spring };
 	}
 
 	private ArrayList _eventList()
