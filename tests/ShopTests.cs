@@ -6,6 +6,7 @@ using Xunit;
 public class ShopTests
 {
 	const string CLOSE = "YesNoWindow2Mc/selectWindowMc/btnNullMc/btn1";
+	const string GEM_10 = "listPartsNull/#0/moneyListBtn/jembuyBtn/selectBase";
 
 	[Fact]
 	public void GemPurchaseIsRefusedUnpaidAndTheRanchExtensionSpendsTheServersGems()
@@ -49,6 +50,42 @@ public class ShopTests
 				run.commands("tap titleBarMc/backBtn", "wait 60", "tap 512 300", "wait 120");
 				Assert.Null(PlayerRun.find<pumpkin.display.MovieClip>(PlayerRun.find<ShopProcess>()));
 				Assert.NotNull(PlayerRun.find<HomeMenuProcess>());
+				run.assertNoException();
+			}
+		});
+	}
+
+	[Fact]
+	public void AGemPurchaseThatTheStoreSellsAddsTheGemsOnTheServer()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				// This test's own store lists both gem products and sells the 10-gem one once; the server knows
+				// the player's age, so the list opens without the age window.
+				GoogleIAB.setBillingAvailable(true);
+				GoogleIAB.addSku(new GoogleSkuInfo("gem_10", "10 gems (Game)", 120000000L));
+				GoogleIAB.addSku(new GoogleSkuInfo("gem_55", "55 gems (Game)", 600000000L));
+				GoogleIAB.setNextPurchase(new GooglePurchase("gem_10", "{\"orderId\":\"T-1\",\"productId\":\"gem_10\"}", "sign-1"));
+				ServerPlayer player = run.m_server.m_aPlayer.Single();
+				player.m_birthYear = 1990;
+				player.m_birthMonth = 1;
+				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/shopBtn", "wait 200", "tap shopList01Btn");
+				Assert.True(run.until(() => run.tree().Contains("\"55 gems \""), 600), run.tree());
+				Assert.Contains("\"10 gems \"", run.tree());
+
+				// The first row's buy button, yes: the server starts the purchase (2921), the store sells,
+				// the item is consumed and the server takes the receipt and adds the gems (2922).
+				run.commands("wait 200", "tap " + GEM_10, "wait 60");
+				Assert.Contains("\"Buy １２０?\"", run.tree());
+				run.commands("tap " + CLOSE);
+				Assert.True(run.until(() => run.tree().Contains("\"Thank you for your purchase!\""), 600), run.tree());
+				Assert.Equal(10, player.m_gem);
+				Assert.Equal(10, ProfileSystem.m_profileUser.m_gem);
+				Assert.Contains("GameServer: purchase of gem_10 started", run.m_log.ToString());
+				Assert.Contains("finished, gems 10", run.m_log.ToString());
+				Assert.Empty(GoogleIAB.m_ownedPurchases);
+				Assert.False(PrefLastReceipt.Has());
+				run.commands("tap " + CLOSE, "wait 120");
 				run.assertNoException();
 			}
 		});
