@@ -1,7 +1,8 @@
+using System.Linq;
 using Xunit;
 
 // The town facilities: the item shop of the town the player starts in sells an herb at its price;
-// the town's bar lists the server's quests and takes one.
+// the church revives a monster that fell; the town's bar lists the server's quests and takes one.
 public class FacilityTests
 {
 	[Fact]
@@ -47,6 +48,27 @@ public class FacilityTests
 				Assert.Equal(ConstDefine.EQUEST_STATE_ACCEPT, player.m_hQuestState[1]);
 				Assert.False(player.m_hQuestState.ContainsKey(2));
 				Assert.Null(EquestManager.getInstance().findDishonorEquest(1));
+				run.assertNoException();
+			}
+		});
+	}
+
+	[Fact]
+	public void TheChurchRevivesAFallenMonster()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				// A party monster fell (as in a lost battle).
+				ServerMonster fallen = run.m_server.findPlayer(p => p.m_name.Length > 0).m_aMonster.First(m => m.m_bParty);
+				fallen.m_bDead = true;
+				fallen.m_nowHp = 0;
+				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/paradeBtn", "wait 60", "tap subMenuTopMc/paradeStoryBtn", "wait 300",
+					"tap InCampMc/inCityMc/baseMc/buttonMc", "wait 300", "tap MessageWndMc", "wait 60", "tap MessageWndMc", "wait 100",
+					"tap IconChurchBtn", "wait 300", "tap menuMc/menuWindowMc/reviveBtn", "wait 200", "tap MessageWndMc");
+
+				Assert.True(run.until(() => run.tree().Contains(ProfileSystem.m_profileUser.getMonsterProfile(fallen.m_id).m_nick + " came back to life!"), 300));
+				Assert.False(fallen.m_bDead);
+				Assert.Equal(fallen.m_hp, ProfileSystem.m_profileUser.getMonsterProfile(fallen.m_id).m_nowHp);
 				run.assertNoException();
 			}
 		});
