@@ -60,16 +60,19 @@ public class ShopTests
 	{
 		PlayerRun.fresh(() => {
 			using (PlayerRun run = PlayerRun.home()) {
-				// This test's own store lists both gem products and sells the 10-gem one once; the server knows
-				// the player's age, so the list opens without the age window.
+				// This test's own store lists both gem products and sells the 10-gem one once.
 				GoogleIAB.setBillingAvailable(true);
 				GoogleIAB.addSku(new GoogleSkuInfo("gem_10", "10 gems (Game)", 120000000L));
 				GoogleIAB.addSku(new GoogleSkuInfo("gem_55", "55 gems (Game)", 600000000L));
 				GoogleIAB.setNextPurchase(new GooglePurchase("gem_10", "{\"orderId\":\"T-1\",\"productId\":\"gem_10\"}", "sign-1"));
 				ServerPlayer player = run.m_server.m_aPlayer.Single();
-				player.m_birthYear = 1990;
-				player.m_birthMonth = 1;
 				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/shopBtn", "wait 200", "tap shopList01Btn");
+
+				// No age is registered (2915): the age window shows the limits (2917); January 1990, decide, yes (2916).
+				Assert.True(run.until(() => run.tree().Contains("\"up to 5,000 yen a month\""), 300), run.tree());
+				run.commands("wait 60", "tap windowAnimMc/decisionBtn", "wait 60");
+				Assert.Contains("\"Born in １９９０, month １?\"", run.tree());
+				run.commands("tap " + CLOSE);
 				Assert.True(run.until(() => run.tree().Contains("\"55 gems \""), 600), run.tree());
 				Assert.Contains("\"10 gems \"", run.tree());
 
@@ -80,6 +83,7 @@ public class ShopTests
 				run.commands("tap " + CLOSE);
 				Assert.True(run.until(() => run.tree().Contains("\"Thank you for your purchase!\""), 600), run.tree());
 				Assert.Equal(10, player.m_gem);
+				Assert.Equal(1990, player.m_birthYear);
 				Assert.Equal(10, ProfileSystem.m_profileUser.m_gem);
 				Assert.Contains("GameServer: purchase of gem_10 started", run.m_log.ToString());
 				Assert.Contains("finished, gems 10", run.m_log.ToString());
