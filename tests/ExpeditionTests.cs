@@ -2,7 +2,8 @@ using System.Linq;
 using Xunit;
 
 // The expedition (the grand menu's gachaScoutBtn): the draws on offer for gold and for gems; a gold draw
-// pulled with the lever charges its price and adds the drawn monster; a gem draw without gems is refused.
+// pulled with the lever charges its price and adds the drawn monster, and the cart brings it back to the
+// offers; a gem draw without gems is refused.
 public class ExpeditionTests
 {
 	[Fact]
@@ -34,6 +35,10 @@ public class ExpeditionTests
 				Assert.Equal(monsters + 1, ProfileSystem.m_profileUser.m_totalMonster);
 				string drawn = ProfileMonsterSpeciesManager.getInstance().getSpeciesData(player.m_aMonster.Last().m_speciesId).m_name;
 				Assert.Contains("\"" + drawn.Replace(" ", string.Empty) + "\"", run.tree());
+
+				// Next: the cart comes back with the monster and the screen returns to the offers.
+				run.commands("tap infoMc/decideBtn");
+				Assert.True(run.until(() => run.tree().Contains("\"100 gold a scout\""), 600));
 
 				run.assertNoException();
 			}
