@@ -25,7 +25,7 @@ public partial class ServerPlayer
 			mons.m_strategy = AScomp.toInt(formation["strategy"]);
 			mons.m_equipId = AScomp.toInt(formation["equipId"]);
 			mons.m_aPermit = (formation["aPermit"] as ArrayList) ?? new ArrayList();
-			members.Add(mons.m_id);
+			members.Add(mons.m_id + " at " + mons.m_formationX + "," + mons.m_formationY);
 		}
 		System.Console.WriteLine("GameServer: party of monsters " + string.Join(", ", members.ToArray()));
 	}
