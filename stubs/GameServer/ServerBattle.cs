@@ -14,6 +14,10 @@ public class ServerEnemy
 	public int m_exp;
 	public int m_gold;
 	public bool m_bBoss;
+	/// <summary>
+	/// The chance in percent that it is scouted once defeated; 0 when it may not be scouted.
+	/// </summary>
+	public int m_scoutPer;
 
 	public ServerEnemy(int speciesId, int level, int exp, int gold, bool bBoss = false)
 	{
@@ -172,7 +176,7 @@ public partial class ServerProtocol
 		int level = System.Math.Max(1, found.m_averageLv - 2);
 		List<ServerEnemy[]> aWave = new List<ServerEnemy[]>();
 		for (int wave = 0; wave < found.m_waveNum; wave++) {
-			aWave.Add(new[] { new ServerEnemy(1 + wave % 2, level, 4 + level, 2 + level) });
+			aWave.Add(new[] { new ServerEnemy(1 + wave % 2, level, 4 + level, 2 + level) { m_scoutPer = SCOUT_PER_WILD } });
 		}
 		if (found.m_bossInfo != null && !player.m_aBeatenBoss.Contains(AScomp.toInt(found.m_bossInfo["bossId"]))) {
 			int bossLevel = AScomp.toInt(found.m_bossInfo["level"]);
@@ -316,6 +320,7 @@ public partial class ServerProtocol
 		}
 		aCartExp.Add(ServerPlayer.expOfLevel(player.m_level + 1));
 		player.m_gold += gold;
+		bool bScout = _offerScout(player, bWin, req);
 		player.m_battleQuest = null;
 		player.m_hBattleEnemy.Clear();
 
@@ -328,7 +333,7 @@ public partial class ServerProtocol
 			{ "entryMax", userData["entryMax"] }, { "move", player.m_limitMove },
 		};
 		res["rank"] = 0;
-		res["bScout"] = false;
+		res["bScout"] = bScout;
 		res["aLevelUpMonster"] = aLevelUpMonster;
 		res["aGetItem"] = new ArrayList();
 		res["aTreasure"] = new ArrayList();
@@ -336,7 +341,7 @@ public partial class ServerProtocol
 		res["aGetEquip"] = new ArrayList();
 		res["aDeadMonster"] = aDeadMonster;
 		res["aMonsterList"] = player.monsterList();
-		return (bWin ? "won" : "lost") + ", exp +" + exp + ", gold +" + gold + " (" + player.m_gold + "), level " + player.m_level + ", fallen " + aDeadMonster.Count;
+		return (bWin ? "won" : "lost") + ", exp +" + exp + ", gold +" + gold + " (" + player.m_gold + "), level " + player.m_level + ", fallen " + aDeadMonster.Count + (bScout ? ", scout offered" : string.Empty);
 	}
 
 	/// <summary>

@@ -312,6 +312,15 @@ public partial class ServerProtocol
 			break;
 		}
 
+		case ConstDefine.P_SCOUT_ST:
+			_scoutList(player, res, now);
+			System.Console.WriteLine("GameServer: scout list, " + ((ArrayList)res["aScoutList"]).Count + " offered");
+			break;
+
+		case ConstDefine.P_SCOUT_END:
+			System.Console.WriteLine("GameServer: scout, " + _scoutDone(player, req, res, now));
+			break;
+
 		case ConstDefine.P_JOURNEY_END: {
 			// A won journey reaches its camp, and beats the route's boss if it had one.
 			bool bWin = AScomp.toInt(req["questResult"]) == 0;

@@ -40,7 +40,8 @@ namespace pumpkin.swf
 		// "out" and waits for "end"; InStayOutClip plays "in" and waits for "stay", plays "out" and
 		// waits for "end"; the expedition's cart and the scout's title play "in" and wait for
 		// "stay1" on the way; the cart plays "pullEnd" and waits for "next", then for "stay_next";
-		// AreaMapCityMenu plays its base's "start" and waits for "stay".
+		// AreaMapCityMenu plays its base's "start" and waits for "stay"; the battle result turns to
+		// its scout: it plays "turn" and waits for "end2".
 		public const string BLANK_FIRST_LABEL = "stop";
 		public static readonly Dictionary<string, string> BLANK_FOLLOWING_LABEL = new Dictionary<string, string>
 		{
@@ -50,6 +51,7 @@ namespace pumpkin.swf
 			{ "pullEnd", "next" },
 			{ "next", "stay_next" },
 			{ "start", "stay" },
+			{ "turn", "end2" },
 		};
 		// Any other part that a blank clip plays runs on to its end label, where the art holds: a clip
 		// played from its start (the inner clip of a monster's motion, a one-shot effect) or from an
