@@ -1,7 +1,8 @@
 using Xunit;
 
 // The journey battle: from the area map's camp arrow and the briefing, the battle on the server's
-// quest of the route runs by the client's own rules to its result, which the server takes (1011).
+// quest of the route runs by the client's own rules to its result, which the server takes (1011),
+// and the win turns to the field scout of the defeated monsters.
 public class BattleTests
 {
 	[Fact]
@@ -29,6 +30,13 @@ public class BattleTests
 				Assert.Empty(ProfileSystem.m_profileJourneyResult.m_deadMonster);
 				Assert.True(ProfileSystem.m_profileUser.m_gold > gold);
 				Assert.Contains("\"　　　　　" + ZnUtils.str2zenkaku(ProfileSystem.m_profileUser.m_gold.ToString()) + "Ｇ\"", run.tree());
+
+				// The win offers a scout (bScout): the result turns to the field scout, which shows the
+				// two wild monsters that the server offers from the kills (3400).
+				Assert.True(ProfileSystem.m_profileJourneyResult.m_bScout);
+				run.commands("wait 600", "tap result/endBtn");
+				Assert.True(run.until(() => run.tree().Contains("\"BlueJellyLv１\"") && run.tree().Contains("\"BatWingLv１\""), 900));
+				Assert.Contains("GameServer: scout list, 2 offered", run.m_log.ToString());
 				run.assertNoException();
 			}
 		});
