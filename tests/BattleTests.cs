@@ -1,3 +1,5 @@
+using System.IO;
+using System.Net;
 using Xunit;
 
 // The journey battle: from the area map's camp arrow and the briefing, the battle on the server's
@@ -37,6 +39,51 @@ public class BattleTests
 				run.commands("wait 600", "tap result/endBtn");
 				Assert.True(run.until(() => run.tree().Contains("\"BlueJellyLv１\"") && run.tree().Contains("\"BatWingLv１\""), 900));
 				Assert.Contains("GameServer: scout list, 2 offered", run.m_log.ToString());
+				run.assertNoException();
+			}
+		});
+	}
+
+	// A start on saved files of its own (the client's and the server stand-in's), as the returning player's.
+	static readonly string SAVES = Path.Combine(Path.GetTempPath(), "battle-scout-resume-test");
+
+	static PlayerRun _start()
+	{
+		HttpListener listener;
+		GameServer server = GameServer.start(0, out listener, Path.Combine(SAVES, "server"));
+		return new PlayerRun(server, listener, SAVES);
+	}
+
+	[Fact]
+	public void AScoutLeftAfterAWonJourneyResumesAtTheNextLogin()
+	{
+		if (Directory.Exists(SAVES)) Directory.Delete(SAVES, true);
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = _start()) {
+				run.commands(PlayerRun.NEW_PLAYER);
+				Assert.True(run.until(() => PlayerRun.find<HomeMenuProcess>() != null, 900));
+				run.commands("wait 200", "tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 300");
+				if (run.tree().Contains("PushNoticeInfoMc")) run.commands("tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
+				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/paradeBtn", "wait 60", "tap subMenuTopMc/paradeStoryBtn");
+				Assert.True(run.until(() => run.tree().Contains("\"Old Well\""), 900));
+				run.commands("wait 120", "tap MoveCampMc/inCityMc/baseMc/buttonMc");
+				Assert.True(run.until(() => run.tree().Contains("\"Green Plains Road\""), 600));
+				run.commands("wait 60", "tap windowSetMc/YesBtn");
+				ProfileJourneyResult before = ProfileSystem.m_profileJourneyResult;
+				Assert.True(run.until(() => ProfileSystem.m_profileJourneyResult != before, 9000));
+				Assert.True(run.until(() => PlayerRun.find<BattleResult>() != null, 900));
+				Assert.True(ProfileSystem.m_profileJourneyResult.m_bScout);
+				run.assertNoException();
+			}
+		});
+		// The game stopped on the result: the login asks to go back (resume type 3), and the scout resumes.
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = _start()) {
+				run.commands("wait 150", "tap playBtn");
+				Assert.True(run.until(() => run.tree().Contains("Your quest has ended. Go back to it?"), 600));
+				run.commands("wait 60", "tap btn1");
+				Assert.True(run.until(() => PlayerRun.find<ScoutResumeProcess>() != null, 600));
+				Assert.True(run.until(() => run.tree().Contains("\"BlueJellyLv１\"") && run.tree().Contains("\"BatWingLv１\""), 900));
 				run.assertNoException();
 			}
 		});

@@ -92,7 +92,7 @@ public class ProcessBase : Sprite
 		public const int BATTLE_TUTORIAL		= PROCESS_ID_BATTLE_JOURNEY;
 		public const int ANIMA					= PROCESS_ID_BATTLE_JOURNEY;
 		public const int ANIMA_TUTORIAL			= PROCESS_ID_BATTLE_JOURNEY;
-		public const int PARADE					= PROCESS_ID_AREA_MAP;
+		public const int PARADE					= PROCESS_ID_SCOUT;				// 終わったクエストのスカウト (ScoutResumeProcess)
 		public const int GUEST					= PROCESS_ID_AREA_MAP;
 		public const int EXTRA_QUEST			= PROCESS_ID_EVENT_LIST_NORMAL;
 		public const int RESUME_CHARGE_RECOVERY	= PROCESS_ID_HOME_MENU;

@@ -1,6 +1,7 @@
 // Stands in for the game's server, which is not rebuilt: the field scout after a won battle. The
 // wild monsters of a route may be scouted (ServerEnemy.m_scoutPer); the defeated ones are offered
-// (3400), and the scout's catch (3410) is decided by a roll seeded from the player's state.
+// (3400), and the scout's catch (3410) is decided by a roll seeded from the player's state. A scout
+// not yet done is resumed at the next login (resume type 3, until 3410 or 1018).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -45,6 +46,10 @@ public partial class ServerProtocol
 				&& !player.m_aScoutOffer.Exists(o => o.Key == id)) {
 				player.m_aScoutOffer.Add(new KeyValuePair<int, ServerEnemy>(id, enemy));
 			}
+		}
+		// A login before the scout is done resumes it (the quest has ended; LoginProcess, ScoutResumeProcess).
+		if (player.m_aScoutOffer.Count > 0) {
+			player.m_resumeType = EquestType.JOURNEY_END;
 		}
 		return player.m_aScoutOffer.Count > 0;
 	}
@@ -109,6 +114,7 @@ public partial class ServerProtocol
 			res["scoutMons"] = mons.toProfile();
 		}
 		player.m_aScoutOffer.Clear();
+		player.m_resumeType = EquestType.NULL;
 		return "monster " + id + (bScout ? " caught" : " got away") + " (chance " + chance + ", roll " + roll + "), monsters " + player.m_aMonster.Count;
 	}
 }
