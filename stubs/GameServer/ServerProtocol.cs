@@ -109,8 +109,7 @@ public partial class ServerProtocol
 			break;
 
 		case ConstDefine.P_DEPOSIT_LIST:
-			// No purchase was ever made here (billing answers unpaid), so there is nothing to hand out.
-			res["aDepositInfo"] = new ArrayList();
+			_answerDeposit(player, protocolId, req, res);
 			break;
 
 		case ConstDefine.P_TEAM_SEARCH:
@@ -171,6 +170,7 @@ public partial class ServerProtocol
 		case ConstDefine.P_PAIRING_EVENT:
 			// An event script that ended: kept with its pairing value; it changes no monster here.
 			player.m_hEndEvent[AScomp.toUint(req["hash"])] = AScomp.toInt(req["value"]);
+			System.Console.WriteLine("GameServer: story event " + AScomp.toUint(req["hash"]) + " ended, value " + AScomp.toInt(req["value"]));
 			_addScriptEvents(player, res);
 			((Hashtable)res["scriptEv"])["aEndId"] = new ArrayList { AScomp.toInt(req["hash"]) };
 			res["aSystemSwitch"] = player.systemSwitchList();
@@ -295,8 +295,7 @@ public partial class ServerProtocol
 			break;
 
 		case ConstDefine.P_EQUEST_CLEAR_CHECK:
-			// No quest has been taken that the map could clear.
-			res["aQuestInfo"] = new ArrayList();
+			_answerQuestClearCheck(player, res, now);
 			break;
 
 		// battle
@@ -376,6 +375,14 @@ public partial class ServerProtocol
 			_answerItemDealing(player, req, res);
 			break;
 
+		case ConstDefine.P_EQUEST_ORDER_ENTRY:
+			_answerQuestOrder(player, req, res, now);
+			break;
+
+		case ConstDefine.P_EQUEST_CLEAR:
+			_answerQuestClear(player, req, res, now);
+			break;
+
 
 		// farm
 
@@ -427,6 +434,11 @@ public partial class ServerProtocol
 			break;
 
 		// shop
+		case ConstDefine.P_GET_AGE_LIMIT:
+		case ConstDefine.P_DEPOSIT_START:
+		case ConstDefine.P_DEPOSIT_END:
+			_answerDeposit(player, protocolId, req, res);
+			break;
 
 		// other menu
 		case ConstDefine.P_CODE_GETLIST:
