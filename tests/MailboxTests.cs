@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 // The mailbox: a new player's welcome mails are listed from the server's mailbox, and receiving them
@@ -21,6 +22,30 @@ public class MailboxTests
 				Assert.Contains("\"" + (gold + 1000) + "\"", tree);
 				Assert.Contains("\"There is no mail.\"", tree);
 				Assert.Equal(0, ProfileSystem.m_profileUser.m_mailBoxUnreadCount);
+				run.assertNoException();
+			}
+		});
+	}
+
+	[Fact]
+	public void AMonsterPresentIsRefusedWhileTheFarmIsFull()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = new PlayerRun()) {
+				// A new player whose farm the server fills before home loads.
+				run.commands(PlayerRun.NEW_PLAYER.Take(PlayerRun.NEW_PLAYER.Length - 1).ToArray());
+				ServerPlayer player = run.m_server.m_aPlayer.Single();
+				while (player.m_aMonster.Count < player.monsterMax()) player.addMonster(2, 1, false, GameServer.now());
+				run.commands(PlayerRun.NEW_PLAYER.Last());
+				Assert.True(run.until(() => PlayerRun.find<HomeMenuProcess>() != null, 900));
+				run.commands("wait 200", "tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60", "tap homeMc/mailBtn");
+				Assert.True(run.until(() => run.tree().Contains("\"１０００ Gold\""), 300));
+				run.commands("wait 60", "tap mailBoxMc/allOpenBtn", "wait 120");
+
+				// The gold and the herbs are taken; the monster stays in the box, listed as refused.
+				Assert.Equal(player.monsterMax(), player.m_aMonster.Count);
+				Assert.Equal(1, player.unreadMailCount());
+				Assert.Contains(MessageManager.getInstance().getMessage(1224), run.tree());
 				run.assertNoException();
 			}
 		});
