@@ -403,21 +403,7 @@ public class Player
 		Vector2 from = _dragPoint(words, ref next, out fromObject);
 		Vector2 to = _dragPoint(words, ref next, out toObject);
 		if (next != words.Length) throw new ArgumentException("drag FROM TO (each a name or X Y)");
-		DisplayObject.tapTarget = fromObject;
-		try {
-			_mouseAt(from.x, from.y);
-			EngineLoop.SetMouseButton(0, true, true, false);
-			step();
-			for (int i = 1; i <= DRAG_FRAMES; i++) {
-				_mouseAt(from.x + (to.x - from.x) * i / DRAG_FRAMES, from.y + (to.y - from.y) * i / DRAG_FRAMES);
-				EngineLoop.SetMouseButton(0, false, true, false);
-				step();
-			}
-			EngineLoop.SetMouseButton(0, false, false, true);
-			step();
-		} finally {
-			DisplayObject.tapTarget = null;
-		}
+		_press(fromObject, from, to, DRAG_FRAMES);
 	}
 
 	public const int DRAG_FRAMES = 10;
@@ -434,12 +420,22 @@ public class Player
 		Vector2 at = _dragPoint(words, ref next, out target);
 		int frames;
 		if (next != words.Length - 1 || !int.TryParse(words[next], NumberStyles.Integer, CultureInfo.InvariantCulture, out frames)) throw new ArgumentException("hold NAME FRAMES (NAME a name or X Y)");
+		_press(target, at, at, frames - 1);
+	}
+
+	/// <summary>
+	/// The finger goes down at FROM, is held for STEPS frames while it moves to TO, and lifts there;
+	/// while a named target is held, the renderer's hit test answers for it, as for a tap.
+	/// </summary>
+	private void _press(DisplayObject target, Vector2 from, Vector2 to, int steps)
+	{
 		DisplayObject.tapTarget = target;
 		try {
-			_mouseAt(at.x, at.y);
+			_mouseAt(from.x, from.y);
 			EngineLoop.SetMouseButton(0, true, true, false);
 			step();
-			for (int i = 1; i < frames; i++) {
+			for (int i = 1; i <= steps; i++) {
+				_mouseAt(from.x + (to.x - from.x) * i / steps, from.y + (to.y - from.y) * i / steps);
 				EngineLoop.SetMouseButton(0, false, true, false);
 				step();
 			}
