@@ -9,9 +9,7 @@ public class AreaMapTests
 	{
 		PlayerRun.fresh(() => {
 			using (PlayerRun run = PlayerRun.home()) {
-				// The push-notice window may still be coming in when home() taps it.
-				run.commands("wait 300");
-				if (run.tree().Contains("PushNoticeInfoMc")) run.commands("tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
+				run.closeLatePushNotice();
 				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/paradeBtn", "wait 60", "tap subMenuTopMc/paradeStoryBtn");
 				Assert.True(run.until(() => run.tree().Contains("\"Old Well\""), 900));
 

@@ -12,8 +12,7 @@ public class BattleTests
 	{
 		PlayerRun.fresh(() => {
 			using (PlayerRun run = PlayerRun.home()) {
-				run.commands("wait 300");
-				if (run.tree().Contains("PushNoticeInfoMc")) run.commands("tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
+				run.closeLatePushNotice();
 				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/paradeBtn", "wait 60", "tap subMenuTopMc/paradeStoryBtn");
 				Assert.True(run.until(() => run.tree().Contains("\"Old Well\""), 900));
 				int gold = ProfileSystem.m_profileUser.m_gold;
@@ -62,8 +61,8 @@ public class BattleTests
 			using (PlayerRun run = _start()) {
 				run.commands(PlayerRun.NEW_PLAYER);
 				Assert.True(run.until(() => PlayerRun.find<HomeMenuProcess>() != null, 900));
-				run.commands("wait 200", "tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 300");
-				if (run.tree().Contains("PushNoticeInfoMc")) run.commands("tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
+				run.commands("wait 200", "tap PushNoticeInfoMc/windowAnimMc/yesBtn");
+				run.closeLatePushNotice();
 				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/paradeBtn", "wait 60", "tap subMenuTopMc/paradeStoryBtn");
 				Assert.True(run.until(() => run.tree().Contains("\"Old Well\""), 900));
 				run.commands("wait 120", "tap MoveCampMc/inCityMc/baseMc/buttonMc");

@@ -8,9 +8,7 @@ public class FarmTests
 	{
 		PlayerRun.fresh(() => {
 			using (PlayerRun run = PlayerRun.home()) {
-				// The push-notice window may still be coming in when home() taps it.
-				run.commands("wait 300");
-				if (run.tree().Contains("PushNoticeInfoMc")) run.commands("tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
+				run.closeLatePushNotice();
 				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/monstersBtn");
 				run.until(() => run.tree().Contains("\"Monster Book\""), 300);
 				run.commands("wait 60", "tap subMenuTopMc/subMenuBtn2", "wait 200");
@@ -40,8 +38,7 @@ public class FarmTests
 	{
 		PlayerRun.fresh(() => {
 			using (PlayerRun run = PlayerRun.home()) {
-				run.commands("wait 300");
-				if (run.tree().Contains("PushNoticeInfoMc")) run.commands("tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
+				run.closeLatePushNotice();
 				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/monstersBtn");
 				run.until(() => run.tree().Contains("\"Monster Book\""), 300);
 				run.commands("wait 60", "tap subMenuTopMc/subMenuBtn2", "wait 200");

@@ -31,14 +31,11 @@ public class MailboxTests
 	public void AMonsterPresentIsRefusedWhileTheFarmIsFull()
 	{
 		PlayerRun.fresh(() => {
-			using (PlayerRun run = new PlayerRun()) {
-				// A new player whose farm the server fills before home loads.
-				run.commands(PlayerRun.NEW_PLAYER.Take(PlayerRun.NEW_PLAYER.Length - 1).ToArray());
+			// A new player whose farm the server fills before home loads.
+			using (PlayerRun run = PlayerRun.home(p => { while (p.m_aMonster.Count < p.monsterMax()) p.addMonster(2, 1, false, GameServer.now()); })) {
 				ServerPlayer player = run.m_server.m_aPlayer.Single();
-				while (player.m_aMonster.Count < player.monsterMax()) player.addMonster(2, 1, false, GameServer.now());
-				run.commands(PlayerRun.NEW_PLAYER.Last());
-				Assert.True(run.until(() => PlayerRun.find<HomeMenuProcess>() != null, 900));
-				run.commands("wait 200", "tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60", "tap homeMc/mailBtn");
+				Assert.NotNull(PlayerRun.find<HomeMenuProcess>());
+				run.commands("tap homeMc/mailBtn");
 				Assert.True(run.until(() => run.tree().Contains("\"１０００ Gold\""), 300));
 				run.commands("wait 60", "tap mailBoxMc/allOpenBtn", "wait 120");
 

@@ -9,8 +9,7 @@ public class ParadeEventTests
 	{
 		PlayerRun.fresh(() => {
 		using (PlayerRun run = PlayerRun.home()) {
-			run.commands("wait 300");
-			if (run.tree().Contains("PushNoticeInfoMc")) run.commands("tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
+			run.closeLatePushNotice();
 			run.commands("tap GrandMenuHomeMc/grandMenuTopMc/paradeBtn", "wait 60", "tap subMenuTopMc/paradeEventBtn");
 			Assert.True(run.until(() => run.tree().Contains("\"Harvest Parade\""), 900));
 			run.commands("wait 60", "tap listPartsNull/#0/eventSeedListBaseBtn");
@@ -42,8 +41,7 @@ public class ParadeEventTests
 	{
 		PlayerRun.fresh(() => {
 		using (PlayerRun run = PlayerRun.home()) {
-			run.commands("wait 300");
-			if (run.tree().Contains("PushNoticeInfoMc")) run.commands("tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
+			run.closeLatePushNotice();
 			run.commands("tap GrandMenuHomeMc/grandMenuTopMc/paradeBtn", "wait 60", "tap subMenuTopMc/paradeEventBtn");
 			Assert.True(run.until(() => run.tree().Contains("\"Spring Parade\""), 900));
 			Assert.Contains("\"The event has ended.\"", run.tree());

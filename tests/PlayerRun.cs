@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -89,13 +90,26 @@ public class PlayerRun : IDisposable
 	}
 
 	/// <summary>A new player through the title and name input to the home screen, its push-notice window closed.</summary>
-	public static PlayerRun home()
+	/// <param name="beforeHome">Changes the server's player after the name is typed, before home loads.</param>
+	public static PlayerRun home(Action<ServerPlayer> beforeHome = null)
 	{
 		PlayerRun run = new PlayerRun();
-		run.commands(NEW_PLAYER);
+		run.commands(NEW_PLAYER.Take(NEW_PLAYER.Length - 1).ToArray());
+		if (beforeHome != null) beforeHome(run.m_server.m_aPlayer.Single());
+		run.commands(NEW_PLAYER.Last());
 		run.until(() => find<HomeMenuProcess>() != null, 900);
 		run.commands("wait 200", "tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
 		return run;
+	}
+
+	/// <summary>
+	/// The push-notice window may still be coming in when home() taps it (a tap during its "in" is
+	/// lost): after a while, closes it if it is there.
+	/// </summary>
+	public void closeLatePushNotice()
+	{
+		commands("wait 300");
+		if (tree().Contains("PushNoticeInfoMc")) commands("tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
 	}
 
 	public void commands(params string[] lines)

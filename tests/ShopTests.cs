@@ -12,15 +12,11 @@ public class ShopTests
 	public void GemPurchaseIsRefusedUnpaidAndTheRanchExtensionSpendsTheServersGems()
 	{
 		PlayerRun.fresh(() => {
-			using (PlayerRun run = new PlayerRun()) {
-				// A new player to the name's decide button; the server gives 15 gems before home loads.
-				run.commands(PlayerRun.NEW_PLAYER.Take(PlayerRun.NEW_PLAYER.Length - 1).ToArray());
+			// A new player to whom the server gives 15 gems before home loads.
+			using (PlayerRun run = PlayerRun.home(p => p.m_gem = 15)) {
 				ServerPlayer player = run.m_server.m_aPlayer.Single();
-				player.m_gem = 15;
 				int serverMax = player.monsterMax();
-				run.commands(PlayerRun.NEW_PLAYER.Last());
-				Assert.True(run.until(() => PlayerRun.find<HomeMenuProcess>() != null, 900));
-				run.commands("wait 200", "tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
+				Assert.NotNull(PlayerRun.find<HomeMenuProcess>());
 				Assert.Equal(15, ProfileSystem.m_profileUser.m_gem);
 
 				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/shopBtn", "wait 200");
