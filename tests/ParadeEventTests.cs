@@ -1,7 +1,8 @@
 using Xunit;
 
 // The parade events: the list shows the server's events and levels by name; a normal level's battle
-// runs by the client's own rules from the briefing to its result, which the server takes (2102).
+// runs by the client's own rules from the briefing to its result, which the server takes (2102); a
+// boss level left before the boss falls is lost.
 public class ParadeEventTests
 {
 	[Fact]
@@ -31,6 +32,36 @@ public class ParadeEventTests
 			Assert.True(ProfileSystem.m_profileJourneyResult.m_exp > 0);
 			Assert.Empty(ProfileSystem.m_profileJourneyResult.m_deadMonster);
 			Assert.True(ProfileSystem.m_profileUser.m_gold > gold);
+			run.assertNoException();
+		}
+		});
+	}
+
+	[Fact]
+	public void ABossLevelLeftWithTheBossAliveIsLost()
+	{
+		PlayerRun.fresh(() => {
+		using (PlayerRun run = PlayerRun.home()) {
+			run.closeLatePushNotice();
+			run.commands("tap GrandMenuHomeMc/grandMenuTopMc/paradeBtn", "wait 60", "tap subMenuTopMc/paradeEventBtn");
+			Assert.True(run.until(() => run.tree().Contains("\"Harvest Parade\""), 900));
+			run.commands("wait 60", "tap listPartsNull/#0/eventSeedListBaseBtn");
+			Assert.True(run.until(() => run.tree().Contains("\"Guardian Gate\""), 300));
+
+			// The boss level; before the Stone Guard falls, the pause menu's retreat and its question (432).
+			run.commands("wait 60", "tap listPartsNull/#1/eventSeedListSubBtn", "wait 60", "tap windowSetMc/YesBtn");
+			Assert.True(run.until(() => run.tree().Contains("\"StoneGuard appears!\""), 900));
+			run.commands("wait 150", "tap menuMc/menuBtn", "wait 100", "tap MenuSelectBtn3", "wait 100");
+			Assert.Contains("Retreat from the event battle?", run.tree());
+			ProfileJourneyResult before = ProfileSystem.m_profileJourneyResult;
+			run.commands("tap YesNoWindow1Mc/selectWindowMc/btnNullMc/btn1");
+
+			// The server takes a lost battle with nothing defeated; the result closes back to the list.
+			Assert.True(run.until(() => ProfileSystem.m_profileJourneyResult != before, 900));
+			Assert.Contains("GameServer: event battle end, lost, exp +0, gold +0", run.m_log.ToString());
+			Assert.True(run.until(() => PlayerRun.find<BattleResultBase>() != null, 900));
+			run.commands("wait 200", "tap endBtn");
+			Assert.True(run.until(() => run.tree().Contains("\"Harvest Parade\""), 900));
 			run.assertNoException();
 		}
 		});

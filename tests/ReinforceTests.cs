@@ -27,6 +27,22 @@ public class ReinforceTests
 	}
 
 	[Fact]
+	public void SynthesisRefusesEveryPartyMonsterAsMaterial()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/reinforceBtn", "wait 60", "tap subMenuTopMc/subMenuBtn1", "wait 200");
+				// The base: a farm Blue Jelly (level 10, first); the materials: both party monsters (third and fourth).
+				run.commands("tap setABtn", "wait 60", "tap monster1Mc", "wait 30", "tap decisionBtn", "wait 60");
+				run.commands("tap setBBtn", "wait 60", "tap monster3Mc", "wait 30", "tap monster4Mc", "wait 30", "tap decisionBtn", "wait 60");
+				Assert.Contains("You cannot use every party monster as material.", run.tree());
+				Assert.DoesNotContain("Base EXP", run.tree());
+				run.assertNoException();
+			}
+		});
+	}
+
+	[Fact]
 	public void BreedingTwoJelliesGivesOneChildOfTheirLevelAndNoPairIsLeft()
 	{
 		PlayerRun.fresh(() => {
@@ -70,13 +86,18 @@ public class ReinforceTests
 					"tap synthesizeListSetMc/listSetMc/listMc/listPartsNull/#3/itemListBtn/selectBase", "wait 100",
 					"tap decideBtnSetMc/decideBtn", "wait 100");
 				Assert.Contains("Forge Leather Collar into Leather Collar?", run.tree());
-				run.commands("tap YesNoWindow2Mc/selectWindowMc/btnNullMc/btn1", "wait 200");
+				run.commands("tap YesNoWindow2Mc/selectWindowMc/btnNullMc/btn1", "wait 300");
+				Assert.Contains("It gained ＨＰ＋５!", run.tree());
 
 				// One collar is left, with the other's bonus; the 500 gold price is paid.
 				Assert.Contains("GameServer: equipment synthesis, equipment 1 gone into equipment 2 (+1), 500 gold spent, 0 left", run.m_log.ToString());
 				Assert.Single(ProfileSystem.m_profileUser.m_aEquipItem);
 				Assert.Equal("Leather Collar+1", (ProfileSystem.m_profileUser.m_aEquipItem[0] as ProfileEquip).m_dispPlusName);
 				Assert.Equal(0, ProfileSystem.m_profileUser.m_gold);
+
+				// The forge's result closes back to its menu, where one piece is left and nothing can be forged.
+				run.commands("tap resultWindowMc/windowSetMc/decideBtn", "wait 200", "tap endBtn", "wait 200", "tap SynthesizeBtn", "wait 200");
+				Assert.Contains("You have no equipment that can be forged.", run.tree());
 				run.assertNoException();
 			}
 		});

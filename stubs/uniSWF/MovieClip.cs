@@ -41,7 +41,9 @@ namespace pumpkin.swf
 		// waits for "end"; the expedition's cart and the scout's title play "in" and wait for
 		// "stay1" on the way; the cart plays "pullEnd" and waits for "next", then for "stay_next";
 		// AreaMapCityMenu plays its base's "start" and waits for "stay"; the battle result turns to
-		// its scout: it plays "turn" and waits for "end2".
+		// its scout: it plays "turn" and waits for "end2"; the equipment forge plays "synthesize" and
+		// waits for "synthesize_end", plays "close" and waits for "close_end" (the team's treasure box
+		// plays "close" and waits for "end", which follows).
 		public const string BLANK_FIRST_LABEL = "stop";
 		public static readonly Dictionary<string, string> BLANK_FOLLOWING_LABEL = new Dictionary<string, string>
 		{
@@ -52,6 +54,9 @@ namespace pumpkin.swf
 			{ "next", "stay_next" },
 			{ "start", "stay" },
 			{ "turn", "end2" },
+			{ "synthesize", "synthesize_end" },
+			{ "close", "close_end" },
+			{ "close_end", "end" },
 		};
 		// Any other part that a blank clip plays runs on to its end label, where the art holds: a clip
 		// played from its start (the inner clip of a monster's motion, a one-shot effect) or from an
