@@ -1,7 +1,8 @@
 using Xunit;
 
 // The reinforce menu: monster synthesis of a new player's party monster with its spare farm monster,
-// breeding of its two level-10 Blue Jellies, and equipment synthesis of its two pieces of equipment.
+// breeding of its two level-10 Blue Jellies, and equipment synthesis of its two pieces of equipment
+// and the removal of the bonus gained.
 public class ReinforceTests
 {
 	[Fact]
@@ -74,10 +75,10 @@ public class ReinforceTests
 	}
 
 	[Fact]
-	public void EquipmentSynthesisForgesOneCollarIntoTheOtherForItsPrice()
+	public void EquipmentSynthesisForgesOneCollarIntoTheOtherAndABonusIsRemovedForItsPrice()
 	{
 		PlayerRun.fresh(() => {
-			using (PlayerRun run = PlayerRun.home()) {
+			using (PlayerRun run = PlayerRun.home(p => p.m_gold = 1000)) {
 				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/reinforceBtn", "wait 60", "tap subMenuTopMc/subMenuBtn3", "wait 300",
 					"tap CharaWnd_largeR_Mc", "wait 100", "tap SynthesizeBtn", "wait 200", "tap tab2Btn", "wait 60");
 				// A row takes a touch on its selectBase, which the row makes when it is first touched.
@@ -90,14 +91,24 @@ public class ReinforceTests
 				Assert.Contains("It gained ＨＰ＋５!", run.tree());
 
 				// One collar is left, with the other's bonus; the 500 gold price is paid.
-				Assert.Contains("GameServer: equipment synthesis, equipment 1 gone into equipment 2 (+1), 500 gold spent, 0 left", run.m_log.ToString());
+				Assert.Contains("GameServer: equipment synthesis, equipment 1 gone into equipment 2 (+1), 500 gold spent, 500 left", run.m_log.ToString());
 				Assert.Single(ProfileSystem.m_profileUser.m_aEquipItem);
 				Assert.Equal("Leather Collar+1", (ProfileSystem.m_profileUser.m_aEquipItem[0] as ProfileEquip).m_dispPlusName);
-				Assert.Equal(0, ProfileSystem.m_profileUser.m_gold);
+				Assert.Equal(500, ProfileSystem.m_profileUser.m_gold);
 
 				// The forge's result closes back to its menu, where one piece is left and nothing can be forged.
 				run.commands("tap resultWindowMc/windowSetMc/decideBtn", "wait 200", "tap endBtn", "wait 200", "tap SynthesizeBtn", "wait 200");
 				Assert.Contains("You have no equipment that can be forged.", run.tree());
+
+				// Its bonus removed (3301) for 500 gold: the plain collar is left.
+				run.commands("tap CharaWnd_largeR_Mc", "wait 100", "tap deleteBtn", "wait 200", "tap tab2Btn", "wait 60",
+					"tap itemDeleteMc/windowSetMc/itemListSetMc/listMc/listPartsNull/#1/itemListBtn/itemNull", "wait 30",
+					"tap itemDeleteMc/windowSetMc/itemListSetMc/listMc/listPartsNull/#1/itemListBtn/selectBase", "wait 100",
+					"tap delete1Btn", "wait 60", "tap itemDeleteMc/windowSetMc/decideBtnSetMc/decideBtn", "wait 100",
+					"tap YesNoWindow2Mc/selectWindowMc/btnNullMc/btn1", "wait 400");
+				Assert.Contains("GameServer: equipment augment removal, equipment 2 keeps 0 augment(s), 500 gold spent", run.m_log.ToString());
+				Assert.Contains("\"Leather Collar\"", run.tree());
+				Assert.Equal(0, ProfileSystem.m_profileUser.m_gold);
 				run.assertNoException();
 			}
 		});

@@ -43,7 +43,8 @@ namespace pumpkin.swf
 		// AreaMapCityMenu plays its base's "start" and waits for "stay"; the battle result turns to
 		// its scout: it plays "turn" and waits for "end2"; the equipment forge plays "synthesize" and
 		// waits for "synthesize_end", plays "close" and waits for "close_end" (the team's treasure box
-		// plays "close" and waits for "end", which follows).
+		// plays "close" and waits for "end", which follows); it plays "delete" and waits for
+		// "delete_end", plays "deleteClose" and waits for "deleteClose_end".
 		public const string BLANK_FIRST_LABEL = "stop";
 		public static readonly Dictionary<string, string> BLANK_FOLLOWING_LABEL = new Dictionary<string, string>
 		{
@@ -57,6 +58,8 @@ namespace pumpkin.swf
 			{ "synthesize", "synthesize_end" },
 			{ "close", "close_end" },
 			{ "close_end", "end" },
+			{ "delete", "delete_end" },
+			{ "deleteClose", "deleteClose_end" },
 		};
 		// Any other part that a blank clip plays runs on to its end label, where the art holds: a clip
 		// played from its start (the inner clip of a monster's motion, a one-shot effect) or from an
