@@ -71,11 +71,7 @@ public class Player
 			Hashtable config = readConfig(File.ReadAllText(configPath, Encoding.UTF8));
 			// GAMESERVER_PORT (run.sh) moves the stand-in's addresses to the port it listens on.
 			string port = Environment.GetEnvironmentVariable("GAMESERVER_PORT");
-			if (!string.IsNullOrEmpty(port)) {
-				foreach (object key in new ArrayList(config.Keys)) {
-					config[key] = System.Text.RegularExpressions.Regex.Replace((string)config[key], "^(http://127\\.0\\.0\\.1:)[0-9]+/", "${1}" + port + "/");
-				}
-			}
+			if (!string.IsNullOrEmpty(port)) pointAt(config, "http://127.0.0.1:" + port + "/");
 			boot(config);
 			return;
 		}
@@ -113,6 +109,14 @@ public class Player
 			config[key] = value;
 		}
 		return config;
+	}
+
+	/// <summary>Points the settings' addresses of this machine's server (http://127.0.0.1:PORT/) at baseUrl.</summary>
+	public static void pointAt(Hashtable config, string baseUrl)
+	{
+		foreach (object key in new ArrayList(config.Keys)) {
+			config[key] = System.Text.RegularExpressions.Regex.Replace((string)config[key], "^http://127\\.0\\.0\\.1:[0-9]+/", baseUrl);
+		}
 	}
 
 	private void _loadScene(string name)
@@ -358,12 +362,8 @@ public class Player
 		}
 		pumpkin.geom.Rectangle r = found.getBounds(null);
 		// A touch on that object: its art is blank, so the renderer's hit test answers for it there.
-		DisplayObject.tapTarget = found;
-		try {
-			tapAt(r.x + r.width / 2, r.y + r.height / 2);
-		} finally {
-			DisplayObject.tapTarget = null;
-		}
+		Vector2 at = new Vector2(r.x + r.width / 2, r.y + r.height / 2);
+		_press(found, at, at, 0);
 	}
 
 	/// <summary>A touch at a stage point: the mouse goes down there for one frame and up the next.</summary>

@@ -1,5 +1,4 @@
 using System.IO;
-using System.Net;
 using Xunit;
 
 // The journey battle: from the area map's camp arrow and the briefing, the battle on the server's
@@ -46,19 +45,12 @@ public class BattleTests
 	// A start on saved files of its own (the client's and the server stand-in's), as the returning player's.
 	static readonly string SAVES = Path.Combine(Path.GetTempPath(), "battle-scout-resume-test");
 
-	static PlayerRun _start()
-	{
-		HttpListener listener;
-		GameServer server = GameServer.start(0, out listener, Path.Combine(SAVES, "server"));
-		return new PlayerRun(server, listener, SAVES);
-	}
-
 	[Fact]
 	public void AScoutLeftAfterAWonJourneyResumesAtTheNextLogin()
 	{
 		if (Directory.Exists(SAVES)) Directory.Delete(SAVES, true);
 		PlayerRun.fresh(() => {
-			using (PlayerRun run = _start()) {
+			using (PlayerRun run = new PlayerRun(SAVES)) {
 				run.commands(PlayerRun.NEW_PLAYER);
 				Assert.True(run.until(() => PlayerRun.find<HomeMenuProcess>() != null, 900));
 				run.commands("wait 200", "tap PushNoticeInfoMc/windowAnimMc/yesBtn");
@@ -77,7 +69,7 @@ public class BattleTests
 		});
 		// The game stopped on the result: the login asks to go back (resume type 3), and the scout resumes.
 		PlayerRun.fresh(() => {
-			using (PlayerRun run = _start()) {
+			using (PlayerRun run = new PlayerRun(SAVES)) {
 				run.commands("wait 150", "tap playBtn");
 				Assert.True(run.until(() => run.tree().Contains("Your quest has ended. Go back to it?"), 600));
 				run.commands("wait 60", "tap btn1");

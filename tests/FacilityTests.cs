@@ -10,10 +10,8 @@ public class FacilityTests
 	{
 		PlayerRun.fresh(() => {
 			using (PlayerRun run = PlayerRun.home()) {
-				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/paradeBtn", "wait 60", "tap subMenuTopMc/paradeStoryBtn", "wait 300",
-					// The town's icon; the town's welcome (its story event) is read through.
-					"tap InCampMc/inCityMc/baseMc/buttonMc", "wait 300", "tap MessageWndMc", "wait 60", "tap MessageWndMc", "wait 100",
-					"tap IconItemShopBtn", "wait 300", "tap ItemShopMenuMc/baseMc/MenuBtn1", "wait 200");
+				run.commands(PlayerRun.TO_TOWN);
+				run.commands("tap IconItemShopBtn", "wait 300", "tap ItemShopMenuMc/baseMc/MenuBtn1", "wait 200");
 				int gold = ProfileSystem.m_profileUser.m_gold;
 				int herbs = ProfileSystem.m_profileUser.getItemNum(ConstDefine.ITEM_CATEGORY_CONSUME, 0);
 
@@ -35,9 +33,8 @@ public class FacilityTests
 	{
 		PlayerRun.fresh(() => {
 			using (PlayerRun run = PlayerRun.home()) {
-				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/paradeBtn", "wait 60", "tap subMenuTopMc/paradeStoryBtn", "wait 300",
-					"tap InCampMc/inCityMc/baseMc/buttonMc", "wait 300", "tap MessageWndMc", "wait 60", "tap MessageWndMc", "wait 100",
-					"tap IconPubBtn", "wait 300", "tap menuMc/menuWindowMc/requestBtn", "wait 200");
+				run.commands(PlayerRun.TO_TOWN);
+				run.commands("tap IconPubBtn", "wait 300", "tap menuMc/menuWindowMc/requestBtn", "wait 200");
 				// The server's two quests are on offer; the first is opened and accepted, and its script sends the order.
 				Assert.Contains("Jelly Trouble", run.tree());
 				run.commands("tap listPartsNull/#0/questBtn", "wait 200", "tap cancelBtn", "wait 200",
@@ -62,9 +59,8 @@ public class FacilityTests
 				ServerMonster fallen = run.m_server.findPlayer(p => p.m_name.Length > 0).m_aMonster.First(m => m.m_bParty);
 				fallen.m_bDead = true;
 				fallen.m_nowHp = 0;
-				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/paradeBtn", "wait 60", "tap subMenuTopMc/paradeStoryBtn", "wait 300",
-					"tap InCampMc/inCityMc/baseMc/buttonMc", "wait 300", "tap MessageWndMc", "wait 60", "tap MessageWndMc", "wait 100",
-					"tap IconChurchBtn", "wait 300", "tap menuMc/menuWindowMc/reviveBtn", "wait 200", "tap MessageWndMc");
+				run.commands(PlayerRun.TO_TOWN);
+				run.commands("tap IconChurchBtn", "wait 300", "tap menuMc/menuWindowMc/reviveBtn", "wait 200", "tap MessageWndMc");
 
 				Assert.True(run.until(() => run.tree().Contains(ProfileSystem.m_profileUser.getMonsterProfile(fallen.m_id).m_nick + " came back to life!"), 300));
 				Assert.False(fallen.m_bDead);

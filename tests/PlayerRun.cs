@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
-using System.Text.RegularExpressions;
 using pumpkin.display;
 using UnityEngine;
 using Xunit;
@@ -20,6 +19,9 @@ public class PlayerRun : IDisposable
 	public static readonly string[] NEW_PLAYER = { "wait 150", "tap playBtn", "wait 150", "tap yesBtn", "text Rowan", "wait 30", "tap btn1", "wait 200",
 		"tap MessageWndMc", "wait 60", "tap MessageWndMc", "wait 60", "tap MessageWndMc", "wait 60",
 		"tap YesNoWindow1Mc/selectWindowMc/btnNullMc/btn1", "wait 60", "tap MessageWndMc" };
+	/// <summary>From home to the town the player starts in, through the map; the town's welcome (its story event) read through.</summary>
+	public static readonly string[] TO_TOWN = { "tap GrandMenuHomeMc/grandMenuTopMc/paradeBtn", "wait 60", "tap subMenuTopMc/paradeStoryBtn", "wait 300",
+		"tap InCampMc/inCityMc/baseMc/buttonMc", "wait 300", "tap MessageWndMc", "wait 60", "tap MessageWndMc", "wait 100" };
 
 	public readonly GameServer m_server;
 	public readonly Player m_player;
@@ -36,10 +38,9 @@ public class PlayerRun : IDisposable
 	private static readonly string[] FOLDERS = { "s_persistentDataPath", "s_temporaryCachePath" };
 
 	/// <summary>Boots the client against a server of its own; saves: a folder for the saved files, or null for fresh ones.</summary>
-	public PlayerRun(GameServer server = null, HttpListener listener = null, string saves = null)
+	public PlayerRun(string saves = null)
 	{
-		m_server = server ?? GameServer.start(0, out _listener);
-		if (server != null) _listener = listener;
+		m_server = GameServer.start(0, out _listener, saves == null ? null : Path.Combine(saves, "server"));
 		_ownSaves = saves == null;
 		m_saves = saves ?? Path.Combine(Path.GetTempPath(), "player-test-" + Guid.NewGuid().ToString("N"));
 		for (int i = 0; i < FOLDERS.Length; i++) {
@@ -52,9 +53,7 @@ public class PlayerRun : IDisposable
 		Console.SetError(m_log);
 		Console.SetOut(m_log);
 		Hashtable settings = Player.readConfig(File.ReadAllText(Path.Combine(Application.dataPath, Player.CONFIG_FILE)));
-		foreach (object key in new ArrayList(settings.Keys)) {
-			settings[key] = Regex.Replace((string)settings[key], "^http://127\\.0\\.0\\.1:[0-9]+/", m_server.m_baseUrl);
-		}
+		Player.pointAt(settings, m_server.m_baseUrl);
 		m_player = new Player(m_output);
 		m_player.boot(settings);
 	}
@@ -93,13 +92,18 @@ public class PlayerRun : IDisposable
 	/// <param name="beforeHome">Changes the server's player after the name is typed, before home loads.</param>
 	public static PlayerRun home(Action<ServerPlayer> beforeHome = null)
 	{
-		PlayerRun run = new PlayerRun();
-		run.commands(NEW_PLAYER.Take(NEW_PLAYER.Length - 1).ToArray());
-		if (beforeHome != null) beforeHome(run.m_server.m_aPlayer.Single());
-		run.commands(NEW_PLAYER.Last());
-		run.until(() => find<HomeMenuProcess>() != null, 900);
-		run.commands("wait 200", "tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
-		return run;
+		return new PlayerRun().toHome(beforeHome);
+	}
+
+	/// <summary>This run's new player through the title and name input to the home screen, as home() takes it.</summary>
+	public PlayerRun toHome(Action<ServerPlayer> beforeHome = null)
+	{
+		commands(NEW_PLAYER.Take(NEW_PLAYER.Length - 1).ToArray());
+		if (beforeHome != null) beforeHome(m_server.m_aPlayer.Single());
+		commands(NEW_PLAYER.Last());
+		until(() => find<HomeMenuProcess>() != null, 900);
+		commands("wait 200", "tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
+		return this;
 	}
 
 	/// <summary>

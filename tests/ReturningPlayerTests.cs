@@ -1,5 +1,4 @@
 using System.IO;
-using System.Net;
 using Xunit;
 
 // A returning player: a second start on the same saved files (the client's and the server stand-in's)
@@ -9,22 +8,13 @@ public class ReturningPlayerTests
 	// The same folder in each start's domain (a body captures nothing).
 	static readonly string SAVES = Path.Combine(Path.GetTempPath(), "returning-player-test");
 
-	static PlayerRun _start()
-	{
-		HttpListener listener;
-		GameServer server = GameServer.start(0, out listener, Path.Combine(SAVES, "server"));
-		return new PlayerRun(server, listener, SAVES);
-	}
-
 	[Fact]
 	public void TheSecondStartOnTheSameSavesReachesHomeAsTheSamePlayer()
 	{
 		if (Directory.Exists(SAVES)) Directory.Delete(SAVES, true);
 		PlayerRun.fresh(() => {
-			using (PlayerRun run = _start()) {
-				run.commands(PlayerRun.NEW_PLAYER);
-				Assert.True(run.until(() => PlayerRun.find<HomeMenuProcess>() != null, 900), run.tree());
-				run.commands("wait 200", "tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
+			using (PlayerRun run = new PlayerRun(SAVES).toHome()) {
+				Assert.True(PlayerRun.find<HomeMenuProcess>() != null, run.tree());
 				// The options window's BGM button "２" stores its index (OptionWindow._cbChangeBgm).
 				SavedSetting.getInstance().m_bgmVolume = 1;
 				File.WriteAllText(Path.Combine(SAVES, "userId.txt"), ProfileSystem.m_profileUser.m_userId);
@@ -32,7 +22,7 @@ public class ReturningPlayerTests
 			}
 		});
 		PlayerRun.fresh(() => {
-			using (PlayerRun run = _start()) {
+			using (PlayerRun run = new PlayerRun(SAVES)) {
 				run.commands("wait 150", "tap playBtn");
 				Assert.True(run.until(() => PlayerRun.find<HomeMenuProcess>() != null, 900), run.tree());
 				run.commands("wait 200");

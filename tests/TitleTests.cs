@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Linq;
 using GooglePlayGames;
 using Xunit;
 
@@ -15,9 +16,7 @@ public class TitleTests
 					run.commands("wait 150", "tap googlePlayBtn", "wait 30");
 					Assert.True(SocialWrapper.getInstance().isAuthenticated);
 
-					run.commands("tap playBtn", "wait 150", "tap yesBtn", "text Rowan", "wait 30", "tap btn1", "wait 200",
-						"tap MessageWndMc", "wait 60", "tap MessageWndMc", "wait 60", "tap MessageWndMc", "wait 60",
-						"tap YesNoWindow1Mc/selectWindowMc/btnNullMc/btn1", "wait 60", "tap MessageWndMc");
+					run.commands(PlayerRun.NEW_PLAYER.Skip(1).ToArray());
 					Assert.True(run.until(() => PlayerRun.find<HomeMenuProcess>() != null, 900));
 					run.commands("wait 60");
 					Assert.Equal(100.0, PlayGamesPlatform.Instance.GetAchievementProgress("achievement_first_home"));
@@ -43,15 +42,13 @@ public class TitleTests
 			using (PlayerRun run = new PlayerRun()) {
 				try {
 					run.commands("wait 150", "tap googlePlayBtn", "wait 30");
-					run.commands(PlayerRun.NEW_PLAYER);
-					Assert.True(run.until(() => PlayerRun.find<HomeMenuProcess>() != null, 900));
-					run.commands("wait 200", "tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
+					run.toHome();
+					Assert.NotNull(PlayerRun.find<HomeMenuProcess>());
 					Assert.Single(System.Text.RegularExpressions.Regex.Matches(run.m_log.ToString(), "protocol 3823 "));
 
 					// The map, the town (its script read through) and home again (its script answered).
-					run.commands("tap GrandMenuHomeMc/grandMenuTopMc/paradeBtn", "wait 60", "tap subMenuTopMc/paradeStoryBtn", "wait 300",
-						"tap InCampMc/inCityMc/baseMc/buttonMc", "wait 300", "tap MessageWndMc", "wait 60", "tap MessageWndMc", "wait 100",
-						"tap BaseBackMc/getBtn", "wait 200", "tap GrandMenuMc/seetInBtn", "wait 60", "tap GrandMenuMc/grandMenuTopMc/homeBtn", "wait 600",
+					run.commands(PlayerRun.TO_TOWN);
+					run.commands("tap BaseBackMc/getBtn", "wait 200", "tap GrandMenuMc/seetInBtn", "wait 60", "tap GrandMenuMc/grandMenuTopMc/homeBtn", "wait 600",
 						"tap MessageWndMc", "wait 60", "tap ButtonBase:Stay at home", "wait 60", "tap MessageWndMc", "wait 100");
 					Assert.NotNull(PlayerRun.find<HomeMenuProcess>());
 					Assert.Single(System.Text.RegularExpressions.Regex.Matches(run.m_log.ToString(), "protocol 3823 "));
