@@ -140,6 +140,8 @@ public partial class GameServer
 			body = ms.ToArray();
 		}
 		string path = context.Request.Url.AbsolutePath;
+		string title = _pageTitle(path);
+		string contentType = "application/octet-stream";
 		byte[] answer;
 		if (path.EndsWith("/guide")) {
 			answer = answerUrlList(body);
@@ -147,25 +149,17 @@ public partial class GameServer
 			answer = answerSessionCreate(body);
 		} else if (path == "/") {
 			answer = answerProtocol(body);
-		} else if (_pageTitle(path) != null) {
+		} else if (title != null) {
 			// The web pages of the URL list (terms of use, help, contact, documents, data transfer),
 			// shown in the client's web views.
-			answer = Encoding.UTF8.GetBytes(page(_pageTitle(path)));
+			answer = Encoding.UTF8.GetBytes(page(title));
 			Console.WriteLine("GameServer: page " + path);
-			context.Response.ContentType = "text/html; charset=utf-8";
-			context.Response.ContentLength64 = answer.Length;
-			context.Response.OutputStream.Write(answer, 0, answer.Length);
-			context.Response.Close();
-			return;
+			contentType = "text/html; charset=utf-8";
 		} else if (path.EndsWith("/info") || path.EndsWith("/backup/")) {
 			// The contact page ("info": the title's inquiry posts its form there) and the data
 			// take-over page ("bku"), plain pages in the title's web view.
 			answer = Encoding.UTF8.GetBytes(path.EndsWith("/info") ? CONTACT_PAGE : TAKE_OVER_PAGE);
-			context.Response.ContentType = "text/html; charset=utf-8";
-			context.Response.ContentLength64 = answer.Length;
-			context.Response.OutputStream.Write(answer, 0, answer.Length);
-			context.Response.Close();
-			return;
+			contentType = "text/html; charset=utf-8";
 		} else {
 			// Nothing else (resource bundles, web pages) is served here.
 			Console.WriteLine("GameServer: not found " + path);
@@ -173,7 +167,7 @@ public partial class GameServer
 			context.Response.Close();
 			return;
 		}
-		context.Response.ContentType = "application/octet-stream";
+		context.Response.ContentType = contentType;
 		context.Response.ContentLength64 = answer.Length;
 		context.Response.OutputStream.Write(answer, 0, answer.Length);
 		context.Response.Close();

@@ -156,18 +156,6 @@ public class ServerArea
 			}
 			aCamp.Add(data);
 		}
-		ArrayList aRoute = new ArrayList();
-		foreach (ServerRoute route in m_aRoute) {
-			bool bBoss = route.m_bossInfo != null && !player.m_aBeatenBoss.Contains(AScomp.toInt(route.m_bossInfo["bossId"]));
-			Hashtable data = new Hashtable {
-				{ "id", route.m_id }, { "name", route.m_name }, { "level", route.m_level },
-				{ "bEvent", false }, { "waveNum", route.m_waveNum }, { "averageLv", route.m_averageLv },
-			};
-			if (bBoss) {
-				data["bossInfo"] = route.m_bossInfo;
-			}
-			aRoute.Add(data);
-		}
 		// The field camps' ways on (AreaMoveProfile): the camp's id, where it leads, the arrow's label.
 		ArrayList aMove = new ArrayList();
 		foreach (ServerCamp camp in m_aCamp) {
@@ -183,9 +171,26 @@ public class ServerArea
 			{ "id", m_areaId }, { "name", m_name }, { "filename", m_fileName }, { "campImage", "areaMapCamp.swf" },
 			{ "bInit", false }, { "movePrev", player.m_baseId }, { "bgm", m_bgm }, { "bDestruct", false },
 			{ "areaType", m_areaType }, { "cameraType", 0 },
-			{ "aCamp", aCamp }, { "aRoute", aRoute }, { "aDungeon", new ArrayList() }, { "aMove", aMove },
+			{ "aCamp", aCamp }, { "aRoute", routeList(player) }, { "aDungeon", new ArrayList() }, { "aMove", aMove },
 			{ "aRecovery", new ArrayList() },
 		};
+	}
+
+	/// <summary>The area's routes, each with its boss while the player has not beaten it.</summary>
+	public ArrayList routeList(ServerPlayer player)
+	{
+		ArrayList aRoute = new ArrayList();
+		foreach (ServerRoute route in m_aRoute) {
+			Hashtable data = new Hashtable {
+				{ "id", route.m_id }, { "name", route.m_name }, { "level", route.m_level },
+				{ "bEvent", false }, { "waveNum", route.m_waveNum }, { "averageLv", route.m_averageLv },
+			};
+			if (player.bossStands(route)) {
+				data["bossInfo"] = route.m_bossInfo;
+			}
+			aRoute.Add(data);
+		}
+		return aRoute;
 	}
 }
 
@@ -193,6 +198,12 @@ public partial class ServerPlayer
 {
 	/// <summary>The bosses (bossId) that the player has beaten: their routes are open roads.</summary>
 	public List<int> m_aBeatenBoss = new List<int>();
+
+	/// <summary>Whether the route has a boss that the player has not beaten.</summary>
+	public bool bossStands(ServerRoute route)
+	{
+		return route.m_bossInfo != null && !m_aBeatenBoss.Contains(AScomp.toInt(route.m_bossInfo["bossId"]));
+	}
 
 	/// <summary>
 	/// The places the wing takes the carriage to: every town of the world.
@@ -219,14 +230,8 @@ public partial class ServerProtocol
 	private void _answerAreaMap(ServerPlayer player, Hashtable res, int now)
 	{
 		ServerArea area = ServerArea.find(player.m_worldId, player.m_areaId);
-		foreach (DictionaryEntry entry in area.toProfile(player)) {
-			res[entry.Key] = entry.Value;
-		}
-		res["userData"] = player.userData(now);
-		res["aWingMove"] = player.wingMoveList();
-		res["miniMap"] = new Hashtable { { "aRoad", new ArrayList() } };
-		res["aMonsterList"] = player.monsterList();
-		res["bNewMail"] = false;
+		_addArea(player, res, now);
+		_addWingMove(player, res);
 		System.Console.WriteLine("GameServer: area map " + player.m_worldId + "-" + player.m_areaId + " (" + area.m_name + "), at camp " + player.m_baseId + " (" + area.findCamp(player.m_baseId).m_name + ")");
 	}
 
@@ -253,12 +258,24 @@ public partial class ServerProtocol
 			System.Console.WriteLine("GameServer: wing move stays at " + player.m_worldId + "-" + player.m_areaId + " camp " + player.m_baseId);
 		}
 		if (bSameArea) {
-			foreach (DictionaryEntry entry in ServerArea.find(player.m_worldId, player.m_areaId).toProfile(player)) {
-				res[entry.Key] = entry.Value;
-			}
-			res["userData"] = player.userData(now);
-			res["aMonsterList"] = player.monsterList();
+			_addArea(player, res, now);
 		}
+		_addWingMove(player, res);
+	}
+
+	/// <summary>The area the player stands in, with the player's carriage and monsters.</summary>
+	private static void _addArea(ServerPlayer player, Hashtable res, int now)
+	{
+		foreach (DictionaryEntry entry in ServerArea.find(player.m_worldId, player.m_areaId).toProfile(player)) {
+			res[entry.Key] = entry.Value;
+		}
+		res["userData"] = player.userData(now);
+		res["aMonsterList"] = player.monsterList();
+	}
+
+	/// <summary>The wing's places, the mini map's roads and the mail flag.</summary>
+	private static void _addWingMove(ServerPlayer player, Hashtable res)
+	{
 		res["aWingMove"] = player.wingMoveList();
 		res["miniMap"] = new Hashtable { { "aRoad", new ArrayList() } };
 		res["bNewMail"] = false;
@@ -273,7 +290,7 @@ public partial class ServerProtocol
 		int bossId = AScomp.toInt(req["bossId"]);
 		bool bStands = !player.m_aBeatenBoss.Contains(bossId);
 		res["status"] = bStands;
-		res["aRoute"] = bStands ? new ArrayList() : (ArrayList)ServerArea.find(player.m_worldId, player.m_areaId).toProfile(player)["aRoute"];
+		res["aRoute"] = bStands ? new ArrayList() : ServerArea.find(player.m_worldId, player.m_areaId).routeList(player);
 		System.Console.WriteLine("GameServer: boss check, boss " + bossId + (bStands ? " stands" : " beaten") + ", to camp " + AScomp.toInt(req["toId"]));
 	}
 }

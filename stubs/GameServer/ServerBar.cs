@@ -4,7 +4,6 @@
 // and pays a quest's reward when it is cleared (3250).
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 
 /// <summary>One bar quest: its id, definition file, the town that offers it, its goal and reward.</summary>
 public class ServerBarQuest
@@ -21,6 +20,12 @@ public class ServerBarQuest
 		new ServerBarQuest { m_id = 2, m_fileName = "eq0002.xml", m_place = new[] { 1, 1, 1 }, m_gold = 80 },
 	};
 
+	/// <summary>Whether the player's town offers the quest and the player has not taken it.</summary>
+	public bool isOfferedTo(ServerPlayer player)
+	{
+		return !player.m_hQuestState.ContainsKey(m_id) && player.isAt(m_place);
+	}
+
 	/// <summary>The quest info that Equest.setEquestInfo reads.</summary>
 	public Hashtable info(int state, int now)
 	{
@@ -36,6 +41,12 @@ public partial class ServerPlayer
 {
 	/// <summary>The quests taken at a bar, by id: their state (ConstDefine.EQUEST_STATE_*).</summary>
 	public Dictionary<int, int> m_hQuestState = new Dictionary<int, int>();
+
+	/// <summary>Whether the player stands at the camp (world, area, camp); false for none.</summary>
+	public bool isAt(int[] camp)
+	{
+		return camp != null && camp[0] == m_worldId && camp[1] == m_areaId && camp[2] == m_baseId;
+	}
 }
 
 public partial class ServerProtocol
@@ -45,8 +56,7 @@ public partial class ServerProtocol
 	{
 		ArrayList aQuest = new ArrayList();
 		foreach (ServerBarQuest quest in ServerBarQuest.ALL) {
-			if (!player.m_hQuestState.ContainsKey(quest.m_id) && quest.m_place[0] == player.m_worldId
-				&& quest.m_place[1] == player.m_areaId && quest.m_place[2] == player.m_baseId) {
+			if (quest.isOfferedTo(player)) {
 				aQuest.Add(quest.info(ConstDefine.EQUEST_STATE_PRE_ACCEPT, now));
 			}
 		}
@@ -65,8 +75,7 @@ public partial class ServerProtocol
 			if (!player.m_hQuestState.TryGetValue(quest.m_id, out state)) {
 				continue;
 			}
-			if (state == ConstDefine.EQUEST_STATE_ACCEPT && quest.m_goalCamp != null && quest.m_goalCamp[0] == player.m_worldId
-				&& quest.m_goalCamp[1] == player.m_areaId && quest.m_goalCamp[2] == player.m_baseId) {
+			if (state == ConstDefine.EQUEST_STATE_ACCEPT && player.isAt(quest.m_goalCamp)) {
 				state = player.m_hQuestState[quest.m_id] = ConstDefine.EQUEST_STATE_ATTAIN;
 				System.Console.WriteLine("GameServer: quest " + quest.m_id + " attained");
 			}
@@ -81,7 +90,7 @@ public partial class ServerProtocol
 	{
 		int id = AScomp.toInt(req["questId"]);
 		ServerBarQuest quest = ServerBarQuest.ALL.Find(q => q.m_id == id);
-		bool ok = quest != null && _offeredQuests(player, now).Cast<Hashtable>().Any(q => AScomp.toInt(q["id"]) == id);
+		bool ok = quest != null && quest.isOfferedTo(player);
 		if (ok) {
 			player.m_hQuestState[id] = ConstDefine.EQUEST_STATE_ACCEPT;
 			res["equest"] = quest.info(ConstDefine.EQUEST_STATE_ACCEPT, now);

@@ -182,7 +182,7 @@ public partial class ServerProtocol
 		for (int wave = 0; wave < found.m_waveNum; wave++) {
 			aWave.Add(new[] { new ServerEnemy(1 + wave % 2, level, 4 + level, 2 + level) { m_scoutPer = SCOUT_PER_WILD } });
 		}
-		if (found.m_bossInfo != null && !player.m_aBeatenBoss.Contains(AScomp.toInt(found.m_bossInfo["bossId"]))) {
+		if (player.bossStands(found)) {
 			int bossLevel = AScomp.toInt(found.m_bossInfo["level"]);
 			aWave[aWave.Count - 1] = new[] { new ServerEnemy(AScomp.toInt(found.m_bossInfo["speciesId"]), bossLevel, 10 * bossLevel, 5 * bossLevel, true) };
 		}
@@ -266,9 +266,10 @@ public partial class ServerProtocol
 		res["aLevelup"] = aLevelup;
 		res["effectBG"] = 0;
 		res["aMonsterList"] = player.monsterList();
-		res["userData"] = player.userData(now);
+		Hashtable userData = player.userData(now);
+		res["userData"] = userData;
 		res["move"] = player.m_move;
-		res["moveRecoverTime"] = now + (player.m_limitMove - player.m_move) * 300;
+		res["moveRecoverTime"] = userData["moveRecoverTime"];
 	}
 
 	/// <summary>

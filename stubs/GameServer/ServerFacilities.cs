@@ -60,11 +60,11 @@ public partial class ServerProtocol
 		int[] price;
 		ServerItem owned = ServerShop.find(player, category, id);
 		int have = (owned != null) ? owned.m_num : 0;
-		bool ok = num > 0 && ServerShop.PRICES.TryGetValue(ServerShop.key(category, id), out price)
+		bool known = ServerShop.PRICES.TryGetValue(ServerShop.key(category, id), out price);
+		bool ok = num > 0 && known
 			&& (bSell ? have >= num && player.m_gold + price[1] * num <= ServerShop.GOLD_MAX
 				: player.m_gold >= price[0] * num && have + num <= ServerShop.ITEM_NUM_MAX);
 		if (ok) {
-			price = ServerShop.PRICES[ServerShop.key(category, id)];
 			player.m_gold += bSell ? price[1] * num : -price[0] * num;
 			have = ServerShop.add(player, category, id, bSell ? -num : num);
 		}

@@ -45,7 +45,7 @@ public partial class ServerProtocol
 	{
 		switch (protocolId) {
 		case ConstDefine.P_PLAYER_PROFILE:
-			foreach (DictionaryEntry field in player.profile(session.m_sessionId & 0x7FFFFFFF)) {
+			foreach (DictionaryEntry field in player.profile(_inquiryId(session))) {
 				res[field.Key] = field.Value;
 			}
 			break;

@@ -103,12 +103,7 @@ public partial class ServerPlayer
 		}
 		switch (mail.m_presentCategory) {
 		case ConstDefine.MAIL_CATEGORY_ITEM:
-			ServerItem item = m_aItem.Find(i => i.m_category == mail.m_itemCategory && i.m_id == mail.m_itemId);
-			if (item != null) {
-				item.m_num += mail.m_itemNum;
-			} else {
-				m_aItem.Add(new ServerItem(mail.m_itemCategory, mail.m_itemId, mail.m_itemNum));
-			}
+			ServerShop.add(this, mail.m_itemCategory, mail.m_itemId, mail.m_itemNum);
 			break;
 		case ConstDefine.MAIL_CATEGORY_GOLD:
 			m_gold += mail.m_itemNum;

@@ -79,13 +79,7 @@ public partial class ServerProtocol
 	/// </summary>
 	private static string _halfWidth(string text)
 	{
-		char[] chars = (text ?? string.Empty).Trim().ToCharArray();
-		for (int i = 0; i < chars.Length; i++) {
-			if (chars[i] >= '\uFF01' && chars[i] <= '\uFF5E') {
-				chars[i] = (char)(chars[i] - 0xFEE0);
-			}
-		}
-		return new string(chars);
+		return (ZnUtils.str2hankaku(text) ?? string.Empty).Trim();
 	}
 
 	/// <summary>

@@ -123,7 +123,10 @@ public partial class ServerPlayer
 	// Monster ids are the server's own, one sequence for all players as a database keeps them: a battle
 	// sets the player's party against a member's (CaravanBattle), and its monsters are told apart by id.
 	private static int s_nextMonsterId = 1;
-	public int m_nextMonsterId { get { return s_nextMonsterId; } set { s_nextMonsterId = value; } }
+	/// <summary>A new monster's id: the next of the one sequence.</summary>
+	public static int newMonsterId() { return s_nextMonsterId++; }
+	/// <summary>Moves the sequence past an id that a saved monster holds.</summary>
+	public static void keepMonsterId(int id) { s_nextMonsterId = System.Math.Max(s_nextMonsterId, id + 1); }
 	public bool[] m_aSystemSwitch = new bool[ConstDefine.NUM_SYSTEM_SWITCH];
 	public int[] m_carriage = { 1, 2, 3 };	// proof, carriar, wheel (item category CARRIAGE)
 	public List<ServerMonster> m_aMonster = new List<ServerMonster>();
@@ -181,7 +184,7 @@ public partial class ServerPlayer
 
 	public ServerMonster addMonster(int speciesId, int level, bool bParty, int now)
 	{
-		ServerMonster mons = createMonster(m_nextMonsterId++, speciesId, level, now);
+		ServerMonster mons = createMonster(newMonsterId(), speciesId, level, now);
 		mons.m_bParty = bParty;
 		// A place on the field (x before BattleMonster's tactical scaling, y between 317 and 512):
 		// the first three side by side at the front, the next rows behind them.
@@ -290,6 +293,5 @@ public partial class ServerPlayer
 		res["miniMap"] = new Hashtable { { "aRoad", new ArrayList() } };
 		// The menus this game offers (ProfileUser.getGameSetting): invitation, gift codes, licences, credits, help.
 		res["aGameSetting"] = new ArrayList { true, true, true, true, true };
-		res["aEventBanner"] = new ArrayList();
 	}
 }

@@ -59,7 +59,7 @@ public partial class ServerProtocol
 			res["aEventBanner"] = eventBannerList();
 			res["aWingMove"] = new ArrayList();
 			res["bid"] = player.m_userId;
-			res["inquiryId"] = (int)(session.m_sessionId & 0x7FFFFFFF);
+			res["inquiryId"] = (int)_inquiryId(session);
 			res["aPeriodWorldArea"] = new ArrayList();
 			res["battleOptionSpeed"] = player.m_battleSpeed;
 			res["bBattleOptionMp"] = player.m_bBattleMpFull;
@@ -326,7 +326,7 @@ public partial class ServerProtocol
 			ServerRoute route = player.m_journeyRoute;
 			if (bWin && player.m_journeyToBaseId >= 0) {
 				player.m_baseId = player.m_journeyToBaseId;
-				if (route != null && route.m_bossInfo != null && !player.m_aBeatenBoss.Contains(AScomp.toInt(route.m_bossInfo["bossId"]))) {
+				if (route != null && player.bossStands(route)) {
 					player.m_aBeatenBoss.Add(AScomp.toInt(route.m_bossInfo["bossId"]));
 				}
 			}

@@ -62,7 +62,9 @@ public partial class ServerProtocol
 			exp += (int)System.Math.Ceiling(System.Math.Round(gain, 3));
 			player.m_aMonster.Remove(material);
 		}
-		res["levelUpMonster"] = player.gainExp(mons, exp);
+		res["levelUpMonster"] = _gainExp(mons, exp);
+		mons.m_nowHp = mons.m_hp;
+		mons.m_nowMp = mons.m_mp;
 		res["monster"] = mons.toProfile();
 		System.Console.WriteLine("GameServer: synthesis, monster " + mons.m_id + " +" + exp + " exp to level " + mons.m_level + ", " + aMaterial.Count + " material(s) gone");
 	}
@@ -105,7 +107,7 @@ public partial class ServerProtocol
 		res["lastMaxLevel"] = _levelCapOf(female, male);
 		player.m_aMonster.Remove(female);
 		player.m_aMonster.Remove(male);
-		ServerMonster child = ServerPlayer.createMonster(player.m_nextMonsterId++, look.m_speciesId, level, now);
+		ServerMonster child = ServerPlayer.createMonster(ServerPlayer.newMonsterId(), look.m_speciesId, level, now);
 		child.m_numCouple = System.Math.Max(female.m_numCouple, male.m_numCouple) + 1;
 		player.m_aMonster.Add(child);
 		res["newMonster"] = child.toProfile();
@@ -298,36 +300,5 @@ public partial class ServerPlayer
 			list.Add(equip.toProfile());
 		}
 		return list;
-	}
-
-	/// <summary>
-	/// Adds exp to a monster and raises its level (and status) by each threshold it passes; the
-	/// level-up that ProfileMonsterLevelup.setNetData reads.
-	/// </summary>
-	public Hashtable gainExp(ServerMonster mons, int exp)
-	{
-		int level = mons.m_level;
-		ArrayList aExpNext = new ArrayList { expOfLevel(level) };
-		mons.m_exp += exp;
-		while (mons.m_level < MONSTER_LEVEL_MAX && mons.m_exp >= expOfLevel(mons.m_level + 1)) {
-			mons.m_level++;
-			aExpNext.Add(expOfLevel(mons.m_level));
-		}
-		aExpNext.Add(expOfLevel(mons.m_level + 1));
-		int up = mons.m_level - level;
-		// The same growth a level as addMonster's.
-		mons.m_hp += up * 6;
-		mons.m_mp += up * 2;
-		mons.m_atk += up * 3;
-		mons.m_def += up * 2;
-		mons.m_agl += up * 2;
-		mons.m_int += up * 2;
-		mons.m_nowHp = mons.m_hp;
-		mons.m_nowMp = mons.m_mp;
-		return new Hashtable {
-			{ "id", mons.m_id }, { "exp", exp }, { "aExpNext", aExpNext }, { "level", up },
-			{ "HP", up * 6 }, { "MP", up * 2 }, { "Atk", up * 3 }, { "Def", up * 2 }, { "Int", up * 2 }, { "Agl", up * 2 },
-			{ "rank", 0 }, { "maxLevel", 0 }, { "synthe", 0 },
-		};
 	}
 }

@@ -25,7 +25,7 @@ public partial class GameServer
 			_players = (Dictionary<string, ServerPlayer>)_formatter().Deserialize(file);
 		}
 		foreach (ServerPlayer player in _players.Values) {
-			player.m_aMonster.ForEach(m => player.m_nextMonsterId = System.Math.Max(player.m_nextMonsterId, m.m_id + 1));
+			player.m_aMonster.ForEach(m => ServerPlayer.keepMonsterId(m.m_id));
 		}
 		Console.WriteLine("GameServer: " + _players.Count + " players read from " + _playersPath);
 	}

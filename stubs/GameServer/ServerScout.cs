@@ -92,7 +92,7 @@ public partial class ServerProtocol
 		int chance = (offer.Value != null) ? offer.Value.m_scoutPer : 0;
 		if (req["aItem"] is ArrayList) {
 			foreach (Hashtable food in (ArrayList)req["aItem"]) {
-				ServerItem item = player.m_aItem.Find(it => it.m_category == AScomp.toInt(food["category"]) && it.m_id == AScomp.toInt(food["id"]));
+				ServerItem item = ServerShop.find(player, AScomp.toInt(food["category"]), AScomp.toInt(food["id"]));
 				if (item == null) {
 					continue;
 				}

@@ -21,8 +21,7 @@ public partial class ServerProtocol
 		}
 		if (!player.m_hEndEvent.ContainsKey(EVENT_TOWN)) {
 			// PlaceSpec.m_placeId of the town the caravan sets out from
-			int placeId = ((player.m_worldId & 0xff) << 16) | ((player.m_areaId & 0xff) << 8) | (player.m_baseId & 0xff);
-			list.Add(_eventInfo(EVENT_TOWN, EventTriggerID.TOWN_IN, placeId));
+			list.Add(_eventInfo(EVENT_TOWN, EventTriggerID.TOWN_IN, ServerArea.placeId(player.m_worldId, player.m_areaId, player.m_baseId)));
 		} else if (!player.m_hEndEvent.ContainsKey(EVENT_HOME)) {
 			list.Add(_eventInfo(EVENT_HOME, EventTriggerID.FIRST_HOME_IN));
 		}
