@@ -1,5 +1,5 @@
 // Stands in for the game's server, which is not rebuilt: the reference book's answer (4100), the
-// species the player has met, from its monsters and the battles it reported.
+// species the player has met, from its monsters (no battle records its kills here yet).
 using System.Collections;
 using System.Collections.Generic;
 
