@@ -1,17 +1,26 @@
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
-// The farm: the farewell of a monster (5905) pays its price and lowers the farm's count.
+// The farm: the farewell of a monster (5905) pays its price and lowers the farm's count; the sort
+// window orders the list.
 public class FarmTests
 {
+	// From home: the monsters menu, then the farm.
+	static void _open(PlayerRun run)
+	{
+		run.commands("tap GrandMenuHomeMc/grandMenuTopMc/monstersBtn");
+		run.until(() => run.tree().Contains("\"Monster Book\""), 300);
+		run.commands("wait 60", "tap subMenuTopMc/subMenuBtn2", "wait 200");
+	}
+
 	[Fact]
 	public void AFarewellLowersTheCount()
 	{
 		PlayerRun.fresh(() => {
 			using (PlayerRun run = PlayerRun.home()) {
 				run.closeLatePushNotice();
-				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/monstersBtn");
-				run.until(() => run.tree().Contains("\"Monster Book\""), 300);
-				run.commands("wait 60", "tap subMenuTopMc/subMenuBtn2", "wait 200");
+				_open(run);
 				Assert.Contains("\"　　６/　２１\"", run.tree());
 				int gold = ProfileSystem.m_profileUser.m_gold;
 
@@ -34,14 +43,31 @@ public class FarmTests
 	}
 
 	[Fact]
+	public void TheSortWindowOrdersTheListByLevel()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				run.closeLatePushNotice();
+				_open(run);
+				run.commands("tap monsterListMc/sortAndNarrowMc/sortBtn", "wait 100");
+				Assert.Contains("\"Date caught\"", run.tree());
+				run.commands("tap MmultiWin5BtnMc/WindowMc/Btn3", "wait 60", "tap MmultiOrderWinMc/WindowMc/Btn1", "wait 100");
+				string tree = run.tree();
+				Assert.Contains("\"Level (high)\"", tree);
+				Assert.Equal(new[] { "１０", "１０", "５", "４", "３", "１" },
+					Regex.Matches(tree, "\"Lv：([^\"]*)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToArray());
+				run.assertNoException();
+			}
+		});
+	}
+
+	[Fact]
 	public void ALongPressOpensAMonsterStatusWindow()
 	{
 		PlayerRun.fresh(() => {
 			using (PlayerRun run = PlayerRun.home()) {
 				run.closeLatePushNotice();
-				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/monstersBtn");
-				run.until(() => run.tree().Contains("\"Monster Book\""), 300);
-				run.commands("wait 60", "tap subMenuTopMc/subMenuBtn2", "wait 200");
+				_open(run);
 
 				// A short touch opens no status window; a held one fills the meter and opens it.
 				run.commands("hold ListPartsFarm/monster6Mc 5", "wait 60");
