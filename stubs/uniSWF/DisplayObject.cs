@@ -13,6 +13,24 @@ namespace pumpkin.display
 		// Half the side of the box that a blank (art-less) object answers hit tests and bounds with.
 		public const float BLANK_HALF_SIZE = 16f;
 
+		// The placeholder art's size of the parts whose size the code reads, keyed by the part's name:
+		// a blank part so named has this box (in its own space) for the blank square, and keeps it
+		// beside a tapped object, as drawn art does (the code measures it while a monster is dragged).
+		// The formation's table (balanceTop.tableMc): the code's dish is the table less 32 at each side
+		// and 16 above and below (a 400-wide table leaves 336; a 336 x 200 dish), whose left edge is at
+		// 110, where MonsterFormation's coordinates put it (resetPosition adds 110,
+		// FormationDrag.calcFormationPos takes it off).
+		static readonly Dictionary<string, Rectangle> BLANK_PART_BOX = new Dictionary<string, Rectangle>
+		{
+			{ "tableMc", new Rectangle(78, 244, 400, 232) },
+		};
+
+		// Whether this is a blank part that the table above sizes.
+		internal bool _sized()
+		{
+			return _blank && name != null && BLANK_PART_BOX.ContainsKey(name);
+		}
+
 		// An object that nothing named has no name (null), as in uniSWF: ButtonBase keeps only named children.
 		public string name;
 		internal DisplayObjectContainer _parent;
@@ -128,6 +146,7 @@ namespace pumpkin.display
 		internal virtual Rectangle _localBounds()
 		{
 			if (!_blank) return null;
+			if (_sized()) return BLANK_PART_BOX[name].clone();
 			Rectangle square = new Rectangle(-BLANK_HALF_SIZE, -BLANK_HALF_SIZE, BLANK_HALF_SIZE * 2, BLANK_HALF_SIZE * 2);
 			if (_clipsTapTarget()) return _merge(square, tapTarget.getBounds(this));
 			return _besideTapTarget() ? null : square;
@@ -136,7 +155,7 @@ namespace pumpkin.display
 		// The display object that the host's touch is meant for: set around a touch on a named object,
 		// null otherwise. Art is missing, so blank objects overlap at their parents' origins; while a
 		// target is set, a blank object that is neither the target, its ancestor nor its descendant
-		// has no bounds and takes no hits, nor adds the bounds of what it holds (a blank button's
+		// has no bounds and takes no hits (unless BLANK_PART_BOX sizes it), nor adds the bounds of what it holds (a blank button's
 		// text) to its parent's, and the renderer's hit test answers for the target there.
 		// A blank mask that clips the target or an ancestor (a list's area) spans the target too.
 		public static DisplayObject tapTarget;

@@ -186,8 +186,9 @@ namespace pumpkin.display
 
 		internal override Rectangle _localBounds()
 		{
-			// A blank container beside the tapped object has no bounds, nor has the text it holds.
-			if (_blank && _besideTapTarget() && !_clipsTapTarget()) return null;
+			// A blank container beside the tapped object has no bounds, nor has the text it holds;
+			// a sized part keeps its box.
+			if (_blank && _besideTapTarget() && !_clipsTapTarget() && !_sized()) return null;
 			Rectangle r = _ownBounds();
 			foreach (var c in _children)
 			{
