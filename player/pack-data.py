@@ -318,6 +318,10 @@ def main():
 				# a folder joined at run time with the class's own FILE ("main/" + FILE)
 				for file in re.findall(r'\bstring FILE = "([A-Za-z0-9_]+\.swf)"', text):
 					art.update(d + file for d in re.findall(r'"([A-Za-z0-9_]+/)" \+ FILE\b', text))
+				# the how-to-play topics' pages, which TutorialGuideWindow loads from "Event/" + the list's swf
+				for file in re.findall(r'\{"swf","([A-Za-z0-9_]+\.swf)"\}', text):
+					art.discard(file)
+					art.add("Event/" + file)
 	params = os.path.join(RES, "bin", "parameter")
 	monsters = open(os.path.join(params, "MonsterParameter.xml"), encoding="utf-8").read()
 	art.update("Monster/" + s for s in re.findall(r'\bswf="([^"]+\.swf)"', monsters))
