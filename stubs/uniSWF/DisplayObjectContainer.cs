@@ -156,10 +156,13 @@ namespace pumpkin.display
 			return count >= BLANK_SERIES_LENGTH;
 		}
 
+		// The last number of a name, which numbers it in its series.
+		internal const string SERIES_NUMBER = "[0-9]+(?=[^0-9]*$)";
+
 		// The name with its last number left out ("skill#Mc"); null for a name without a number.
-		static string _seriesOf(string name)
+		internal static string _seriesOf(string name)
 		{
-			var m = System.Text.RegularExpressions.Regex.Match(name, "[0-9]+(?=[^0-9]*$)");
+			var m = System.Text.RegularExpressions.Regex.Match(name, SERIES_NUMBER);
 			return m.Success ? name.Substring(0, m.Index) + "#" + name.Substring(m.Index + m.Length) : null;
 		}
 

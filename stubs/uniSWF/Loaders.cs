@@ -29,6 +29,27 @@ namespace pumpkin.swf
 		public List<AssetBundle> bundles = new List<AssetBundle>();
 		protected readonly List<IUniSwfLoader> _swfLoaders = new List<IUniSwfLoader>();
 
+		// The numbered series of symbols (names alike but for their last number, as a blank
+		// container's series of children) that the code asks for until one is missing, and the last
+		// number of each that the missing art holds. The how-to-play pages (TutorialGuideWindow):
+		// the first page's image and banner are unnumbered ("howToImageMc"), the next ones numbered
+		// from 2; the missing art holds the first page of each topic. A symbol past its series is
+		// missing: a clip made from it has no movieClipInfo.
+		public static readonly Dictionary<string, int> BLANK_SYMBOL_SERIES = new Dictionary<string, int>
+		{
+			{ "howToImage#Mc", 1 },
+			{ "howToBannerImage#Mc", 1 },
+		};
+
+		// Whether the missing art of a swf holds the symbol: every symbol but one past its series.
+		internal static bool _holdsBlank(string linkage)
+		{
+			string series = pumpkin.display.DisplayObjectContainer._seriesOf(linkage);
+			int last;
+			return series == null || !BLANK_SYMBOL_SERIES.TryGetValue(series, out last)
+				|| int.Parse(System.Text.RegularExpressions.Regex.Match(linkage, pumpkin.display.DisplayObjectContainer.SERIES_NUMBER).Value) <= last;
+		}
+
 		public void removeAssetBundle(AssetBundle bundle)
 		{
 			bundles.Remove(bundle);

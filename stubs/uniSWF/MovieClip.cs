@@ -314,7 +314,7 @@ namespace pumpkin.display
 			_openBlank();
 			foreach (string motion in BLANK_MOTION_LABELS) getFrameLabel(motion);
 			swfUri = new SwfURI(symbolName);
-			movieClipInfo = new MovieClipInfo(swfUri);
+			movieClipInfo = BuiltinResourceLoader._holdsBlank(swfUri.linkage) ? new MovieClipInfo(swfUri) : null;
 			if (swfUri.swf != null) _loadedSwfs.Add(swfUri.swf);
 			if (!string.IsNullOrEmpty(swfUri.linkage)) name = swfUri.linkage;
 		}
