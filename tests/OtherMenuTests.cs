@@ -1,7 +1,7 @@
 using Xunit;
 
 // The other menu: a gift code typed on the gift code screen goes to the server (6001), the reply
-// window names its present, and the present waits in the mailbox.
+// window names its present, and the present waits in the mailbox; items are sold from Items.
 public class OtherMenuTests
 {
 	[Fact]
@@ -15,6 +15,31 @@ public class OtherMenuTests
 
 				ServerPlayer player = run.m_server.findPlayer(p => p.m_name.Length > 0);
 				Assert.Contains(player.m_aMail, m => m.m_subject == "Caravan gold" && m.m_itemNum == 100);
+				run.assertNoException();
+			}
+		});
+	}
+
+	// Items, Sell: two herbs sold (2900) at the price the shop names, the gold up by it on both sides.
+	[Fact]
+	public void ItemsSellTwoHerbs()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/etcBtn", "wait 60", "tap menuListMc/listPartsNull/#1/menuListTitleBtn", "wait 150",
+					"tap otherListItemMc/titleBarMc/itemSellBtn", "wait 150");
+				Assert.Contains("Welcome! What would you like to sell?", run.tree());
+				int herbs = ProfileSystem.m_profileUser.getItemNum(ConstDefine.ITEM_CATEGORY_CONSUME, 0);
+
+				run.commands("tap ItemSellShopMenuMc/baseMc/MenuBtn1", "wait 150", "tap ItemShopMc/baseMc/listMc/listPartsNull/#1/ItemListBtn", "wait 100",
+					"tap NumberSelectPopupMc/numberSelectMc/arrowUp1Btn", "wait 30", "tap NumberSelectPopupMc/numberSelectMc/buyBtn", "wait 150");
+				Assert.Contains("I will give ８ gold for Herb x２.", run.tree());
+				run.commands("tap YesNoWindow1Mc/selectWindowMc/btnNullMc/btn1");
+				Assert.True(run.until(() => run.tree().Contains("Thank you. Here is your gold."), 300));
+
+				Assert.Equal(508, ProfileSystem.m_profileUser.m_gold);
+				Assert.Equal(508, run.m_server.findPlayer(p => p.m_name.Length > 0).m_gold);
+				Assert.Equal(herbs - 2, ProfileSystem.m_profileUser.getItemNum(ConstDefine.ITEM_CATEGORY_CONSUME, 0));
 				run.assertNoException();
 			}
 		});
