@@ -65,13 +65,19 @@ public class TitleTests
 		});
 	}
 	[Fact]
-	public void TheTitleMenusLinksOpenThePortalsStorePageAndTheServersNotice()
+	public void TheTitleMenusLinksOpenThePortalsStorePageTheServersNoticeAndTheTakeOverPage()
 	{
 		PlayerRun.fresh(() => {
 			using (PlayerRun run = new PlayerRun()) {
 				run.commands("wait 150", "tap linkPortalBtn", "wait 30", "tap eIconBtn", "wait 30");
 				Assert.Equal(new[] { "market://details?id=com.example.android.portalapp", run.m_server.m_baseUrl + "emark" }, UnityEngine.EngineLoop.OpenedUrls);
 				Assert.Contains("Application.OpenURL " + run.m_server.m_baseUrl + "emark", run.m_log.ToString());
+
+				// The data take-over page, at the login id; closed without a transfer, nothing is taken over.
+				run.commands("tap takeOverBtn", "wait 60");
+				Assert.Contains("/backup/" + Preference.getInstance().m_uuid + " \"Data take-over\" (0)", run.m_log.ToString());
+				run.commands("tap WindowWebMc/windowAnimMc/closeBtn", "wait 100");
+				Assert.Contains("The data was not taken over.", run.tree());
 				run.assertNoException();
 			}
 		});

@@ -7,6 +7,7 @@
 //   http://127.0.0.1:<port>/       "gateway": the protocol (NetSender)
 //   http://127.0.0.1:<port>/agree  the terms of use page ("agree" in the URL list), a plain HTML page,
 //                                  and so the other pages of the URL list (help, info, license, ...)
+//   http://127.0.0.1:<port>/backup/<login id>  the data take-over page ("bku" and the client's login id)
 // The client's settings (Preference, from AsMain.m_loadParameters, which the player fills from
 // config.txt) name these three; the URL list then points the client's gateway here too. In config.txt
 // a "//" starts a comment only at a line's start or after a blank:   guideurl = "http://127.0.0.1:18080/guide"
@@ -151,14 +152,19 @@ public partial class GameServer
 			answer = answerProtocol(body);
 		} else if (title != null) {
 			// The web pages of the URL list (terms of use, help, contact, documents, data transfer),
-			// shown in the client's web views.
+			// shown in the client's web views; the title's contact page ("info") is posted the player's
+			// id (the login's "bid", decrypted).
 			answer = Encoding.UTF8.GetBytes(page(title));
-			Console.WriteLine("GameServer: page " + path);
+			Console.WriteLine("GameServer: page " + path + ((body.Length > 0) ? ", posted " + Encoding.UTF8.GetString(body) : ""));
 			contentType = "text/html; charset=utf-8";
-		} else if (path.EndsWith("/info") || path.EndsWith("/backup/")) {
-			// The contact page ("info": the title's inquiry posts its form there) and the data
-			// take-over page ("bku"), plain pages in the title's web view.
-			answer = Encoding.UTF8.GetBytes(path.EndsWith("/info") ? CONTACT_PAGE : TAKE_OVER_PAGE);
+		} else if (path.StartsWith(TAKE_OVER_PATH) && path.Length > TAKE_OVER_PATH.Length) {
+			// The data take-over page ("bku" with the client's login id after it), in the title's web view.
+			string uuid = path.Substring(TAKE_OVER_PATH.Length);
+			ServerPlayer player;
+			answer = Encoding.UTF8.GetBytes(page("Data take-over", _players.TryGetValue(uuid, out player)
+				? "The data of player " + player.m_userId + " is kept for login id " + uuid + "."
+				: "No data is kept for login id " + uuid + "."));
+			Console.WriteLine("GameServer: take-over page " + uuid + ((player != null) ? ": player " + player.m_userId : ": no player"));
 			contentType = "text/html; charset=utf-8";
 		} else {
 			// Nothing else (resource bundles, web pages) is served here.
@@ -195,16 +201,13 @@ public partial class GameServer
 	}
 
 	// A plain page, as the stand-in's own.
-	public static string page(string title)
+	public static string page(string title, string text = "This page is served by the game server stand-in for local runs.")
 	{
 		return "<!DOCTYPE html>\n<html><head><meta charset=\"utf-8\"><title>" + title + "</title></head>\n"
-			+ "<body><h1>" + title + "</h1><p>This page is served by the game server stand-in for local runs.</p></body></html>\n";
+			+ "<body><h1>" + title + "</h1><p>" + WebUtility.HtmlEncode(text) + "</p></body></html>\n";
 	}
 
-	public const string CONTACT_PAGE = "<!DOCTYPE html>\n<html><head><meta charset=\"utf-8\"><title>Contact</title></head>\n"
-		+ "<body><h1>Contact</h1><p>Questions about the game are answered here on the game server stand-in.</p></body></html>\n";
-	public const string TAKE_OVER_PAGE = "<!DOCTYPE html>\n<html><head><meta charset=\"utf-8\"><title>Data take-over</title></head>\n"
-		+ "<body><h1>Data take-over</h1><p>No saved data is kept on the game server stand-in to take over.</p></body></html>\n";
+	public const string TAKE_OVER_PATH = "/backup/";
 
 	/// <summary>
 	/// NetSender's request: session id, packet key and the crypted protocol data.

@@ -58,7 +58,7 @@ public partial class ServerProtocol
 			player.addProfile(res, now);
 			res["aEventBanner"] = eventBannerList();
 			res["aWingMove"] = new ArrayList();
-			res["bid"] = player.m_userId;
+			res["bid"] = AES.encrypt(player.m_userId);
 			res["inquiryId"] = (int)_inquiryId(session);
 			res["aPeriodWorldArea"] = new ArrayList();
 			res["battleOptionSpeed"] = player.m_battleSpeed;
