@@ -33,8 +33,10 @@ public class ExpeditionTests
 				Assert.Equal(monsters + 1, player.m_aMonster.Count);
 				Assert.Equal(player.m_gold, ProfileSystem.m_profileUser.m_gold);
 				Assert.Equal(monsters + 1, ProfileSystem.m_profileUser.m_totalMonster);
-				string drawn = ProfileMonsterSpeciesManager.getInstance().getSpeciesData(player.m_aMonster.Last().m_speciesId).m_name;
-				Assert.Contains("\"" + drawn.Replace(" ", string.Empty) + "\"", run.tree());
+				ProfileMonsterSpecies drawn = ProfileMonsterSpeciesManager.getInstance().getSpeciesData(player.m_aMonster.Last().m_speciesId);
+				Assert.Contains("\"" + drawn.m_name.Replace(" ", string.Empty) + "\"", run.tree());
+				// Its skills are those its species names in the data.
+				foreach (object skillId in drawn.m_aDefaultSkillIds) Assert.Contains("\"" + SkillManager.getInstance().getSkillParam(skillId).m_name + "\"", run.tree());
 
 				// Next: the cart comes back with the monster and the screen returns to the offers.
 				run.commands("tap infoMc/decideBtn");

@@ -4,6 +4,11 @@ using Xunit;
 // home shows that name as the server stand-in answered it (6300, then 6302).
 public class TeamTests
 {
+	/// <summary>From home, the pick-up search to the content's team, Wanderers, joined; its home.</summary>
+	static readonly string[] JOIN_WANDERERS = { "tap StatusBarMc/teamBtn", "wait 200", "tap menu1Btn", "wait 100", "tap searchMenuMc/windowMc/menu1Btn", "wait 400",
+		"tap teamListBtnPickUpMc", "wait 150", "tap decideBtn", "wait 80", "tap selectWindowMc/btnNullMc/btn1", "wait 150",
+		"tap selectWindowMc/btnNullMc/btn1", "wait 250" };
+
 	[Fact]
 	public void ACreatedTeamsNameIsOnItsHome()
 	{
@@ -31,16 +36,38 @@ public class TeamTests
 	{
 		PlayerRun.fresh(() => {
 			using (PlayerRun run = PlayerRun.home()) {
-				run.commands("tap StatusBarMc/teamBtn", "wait 200", "tap menu1Btn", "wait 100", "tap searchMenuMc/windowMc/menu1Btn", "wait 400",
-					"tap teamListBtnPickUpMc", "wait 150", "tap decideBtn", "wait 80", "tap selectWindowMc/btnNullMc/btn1", "wait 150",
-					"tap selectWindowMc/btnNullMc/btn1", "wait 250", "tap menu3Btn", "wait 200", "tap listPartsNull/#4/memberListBtnMc", "wait 200",
-					"tap battleBtn", "wait 200", "tap startBtn");
+				run.commands(JOIN_WANDERERS);
+				run.commands("tap menu3Btn", "wait 200", "tap listPartsNull/#4/memberListBtnMc", "wait 200", "tap battleBtn", "wait 200", "tap startBtn");
 				ServerPlayer player = run.m_server.findPlayer(p => p.m_name.Length > 0);
 				Assert.True(run.until(() => player.m_memberBattleTotal == 1, 6000), run.tree());
 				Assert.True(run.until(() => run.tree().Contains("\"Record against Mira\""), 300), run.tree());
 
 				run.commands("wait 120", "tap OneButtonMc/AnimBtn");
 				Assert.True(run.until(() => PlayerRun.find<TeamMain>() != null, 900));
+				run.assertNoException();
+			}
+		});
+	}
+
+	// The team home's Quests (6327): the quests of teamQuest.xml with what Wanderers' members did for
+	// them, and a quest's details name those who joined it; back to the team home.
+	[Fact]
+	public void TheTeamsQuestsListTheirProgressAndWhoJoined()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				run.commands(JOIN_WANDERERS);
+				run.commands("tap windowMc/menu1Btn");
+				Assert.True(run.until(() => run.tree().Contains("\"Moves: ６５ of １００\""), 300), run.tree());
+				Assert.Contains("\"Defeated: １２ of ５０\"", run.tree());
+
+				run.commands("wait 60", "tap listPartsNull/#0/questListBtnMc", "wait 200");
+				Assert.Contains("\"Move 100 times as a team.\"", run.tree());
+				Assert.Contains("\"Mira\"", run.tree());
+				Assert.Contains("\"Oswin\"", run.tree());
+
+				run.commands("tap questDetailMc/windowMc/cancelBtn", "wait 200", "tap titleBarMc/backBtn", "wait 300");
+				Assert.Contains("questMainMc [MovieClip] (hidden)", run.tree());
 				run.assertNoException();
 			}
 		});

@@ -194,6 +194,14 @@ public partial class ServerPlayer
 		return mons;
 	}
 
+	/// <summary>
+	/// The skills of each species, as parameter/MonsterParameter.xml names them (defSkillIds); a species
+	/// that names none (the carriage, the treasure box) is not here.
+	/// </summary>
+	public static readonly Dictionary<int, int[]> SPECIES_SKILLS = new Dictionary<int, int[]> {
+		{ 1, new[] { 1 } }, { 2, new[] { 2 } }, { 3, new[] { 3 } }, { 4, new[] { 3 } }, { 445, new[] { 1 } },
+	};
+
 	public static ServerMonster createMonster(int id, int speciesId, int level, int now)
 	{
 		ServerMonster mons = new ServerMonster();
@@ -211,7 +219,10 @@ public partial class ServerPlayer
 		mons.m_nowHp = mons.m_hp;
 		mons.m_nowMp = mons.m_mp;
 		mons.m_bornTime = now;
-		mons.m_aSkillId.Add(speciesId);
+		int[] aSkillId;
+		if (SPECIES_SKILLS.TryGetValue(speciesId, out aSkillId)) {
+			mons.m_aSkillId.AddRange(aSkillId);
+		}
 		return mons;
 	}
 

@@ -324,6 +324,7 @@ public partial class ServerProtocol
 			// A won journey reaches its camp, and beats the route's boss if it had one.
 			bool bWin = AScomp.toInt(req["questResult"]) == 0;
 			ServerRoute route = player.m_journeyRoute;
+			string teamQuests = _countTeamQuests(player, req, bWin && player.m_journeyToBaseId >= 0);
 			if (bWin && player.m_journeyToBaseId >= 0) {
 				player.m_baseId = player.m_journeyToBaseId;
 				if (route != null && player.bossStands(route)) {
@@ -332,7 +333,7 @@ public partial class ServerProtocol
 			}
 			player.m_journeyToBaseId = -1;
 			player.m_journeyRoute = null;
-			System.Console.WriteLine("GameServer: journey end, " + _endBattle(player, req, res, now) + ", at camp " + player.m_baseId);
+			System.Console.WriteLine("GameServer: journey end, " + _endBattle(player, req, res, now) + ", at camp " + player.m_baseId + teamQuests);
 			break;
 		}
 
@@ -357,9 +358,11 @@ public partial class ServerProtocol
 			}
 			break;
 
-		case ConstDefine.P_EVENT_PARADE_END:
-			System.Console.WriteLine("GameServer: event battle end, " + _endBattle(player, req, res, now));
+		case ConstDefine.P_EVENT_PARADE_END: {
+			string teamQuests = _countTeamQuests(player, req, false);
+			System.Console.WriteLine("GameServer: event battle end, " + _endBattle(player, req, res, now) + teamQuests);
 			break;
+		}
 
 		// facilities
 		case ConstDefine.P_CHURCH_PRAY:

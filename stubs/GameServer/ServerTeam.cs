@@ -1,6 +1,7 @@
 // Stands in for the game's server, which is not rebuilt: the teams (protocols 6300-6332) and the
 // member battle (5411, 5412). The teams are the server's own, shared by every player: one team of
-// the game's content ("Wanderers", led by Mira) and those that players found.
+// the game's content ("Wanderers", led by Mira) and those that players found. Each team works at the
+// team quests (parameter/teamQuest.xml): its members' journeys count towards them.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -10,6 +11,7 @@ public class ServerTeamMember
 	public uint m_inquiryId;
 	public int m_role;
 	public int m_joinTime;
+	public Dictionary<int, int> m_hQuestCount = new Dictionary<int, int>();	// what the member did for each team quest
 
 	/// <summary>
 	/// The keys that TeamMemberInfo.setData reads.
@@ -24,9 +26,27 @@ public class ServerTeamMember
 	}
 }
 
+/// <summary>
+/// A team quest of parameter/teamQuest.xml: the count that clears it and the team exp it gives.
+/// </summary>
+public class ServerTeamQuest
+{
+	public int m_id;
+	public string m_name;
+	public int m_maxCount;
+	public int m_exp;
+}
+
 public class ServerTeam
 {
 	public const int MEMBER_MAX = 20;
+	public const int QUEST_MOVE = 1;
+	public const int QUEST_DEFEAT = 2;
+	/// <summary>The game's content: the team quests of parameter/teamQuest.xml.</summary>
+	public static readonly ServerTeamQuest[] QUESTS = {
+		new ServerTeamQuest { m_id = QUEST_MOVE, m_name = "Walk together", m_maxCount = 100, m_exp = 30 },
+		new ServerTeamQuest { m_id = QUEST_DEFEAT, m_name = "Hunt together", m_maxCount = 50, m_exp = 50 },
+	};
 
 	public string m_id;
 	public string m_name;
@@ -38,6 +58,8 @@ public class ServerTeam
 	public int m_level = 1;
 	public int m_exp;
 	public int m_createTime;
+	public int m_clearQuest;
+	public Dictionary<int, int> m_hQuestCount = new Dictionary<int, int>();
 	public List<ServerTeamMember> m_aMember = new List<ServerTeamMember>();
 	public List<Hashtable> m_aBoard = new List<Hashtable>();
 	public int m_nextBoardId = 1;
@@ -87,7 +109,7 @@ public class ServerTeam
 		info["exp"] = m_exp;
 		info["prevExp"] = ServerPlayer.expOfLevel(m_level);
 		info["nextExp"] = ServerPlayer.expOfLevel(m_level + 1);
-		info["clearQuest"] = 0;
+		info["clearQuest"] = m_clearQuest;
 		info["maxSubLeader"] = ConstDefine.TEAM_SUB_LEADER_NUM;
 		info["comment"] = m_comment;
 		ArrayList aMember = new ArrayList();
@@ -96,6 +118,61 @@ public class ServerTeam
 		}
 		info["aMemberList"] = aMember;
 		return info;
+	}
+
+	private static int _count(Dictionary<int, int> hCount, int questId)
+	{
+		int count;
+		return hCount.TryGetValue(questId, out count) ? count : 0;
+	}
+
+	/// <summary>
+	/// What a member did for a quest; the team's count reaching the quest's clears it, which gives
+	/// the team its exp.
+	/// </summary>
+	public void countQuest(ServerTeamMember member, int questId, int count)
+	{
+		ServerTeamQuest quest = System.Array.Find(QUESTS, q => q.m_id == questId);
+		int before = _count(m_hQuestCount, questId);
+		m_hQuestCount[questId] = before + count;
+		member.m_hQuestCount[questId] = _count(member.m_hQuestCount, questId) + count;
+		if (before < quest.m_maxCount && before + count >= quest.m_maxCount) {
+			m_clearQuest++;
+			m_exp += quest.m_exp;
+			while (m_exp >= ServerPlayer.expOfLevel(m_level + 1)) {
+				m_level++;
+			}
+		}
+	}
+
+	/// <summary>
+	/// The keys that TeamQuestInfo.setData reads: the team's count, the members who worked at it
+	/// and, once it is cleared, those who did the most (by their ids in aAlterName, the members'
+	/// inquiry ids).
+	/// </summary>
+	public Hashtable questInfo(ServerTeamQuest quest)
+	{
+		int count = _count(m_hQuestCount, quest.m_id);
+		int best = 0;
+		ArrayList aJoin = new ArrayList();
+		foreach (ServerTeamMember member in m_aMember) {
+			int done = _count(member.m_hQuestCount, quest.m_id);
+			if (done > 0) {
+				aJoin.Add((int)member.m_inquiryId);
+				best = System.Math.Max(best, done);
+			}
+		}
+		ArrayList aMvp = new ArrayList();
+		foreach (ServerTeamMember member in m_aMember) {
+			if (count >= quest.m_maxCount && best > 0 && _count(member.m_hQuestCount, quest.m_id) == best) {
+				aMvp.Add((int)member.m_inquiryId);
+			}
+		}
+		return new Hashtable {
+			{ "id", quest.m_id }, { "name", quest.m_name }, { "exp", quest.m_exp }, { "count", count }, { "maxCount", quest.m_maxCount },
+			{ "targetId", -1 }, { "targetValue", quest.m_maxCount }, { "targetArea", -1 }, { "targetRaffleId", -1 }, { "targetRaffleType", -1 },
+			{ "aJoinMemberNameId", aJoin }, { "aMvp", aMvp }, { "replaceStr", string.Empty },
+		};
 	}
 }
 
@@ -144,6 +221,10 @@ public partial class ServerProtocol
 			team.m_exp = ServerPlayer.expOfLevel(3);
 			_addContentMember(team, "Mira", 0x100001, ConstDefine.TEAM_LEADER_AUTH_TYPE_LEADER, 12, now);
 			_addContentMember(team, "Oswin", 0x100002, ConstDefine.TEAM_LEADER_AUTH_TYPE_SUB_LEADER, 8, now);
+			// What they did for the team quests: Mira walked 40 times and defeated 12, Oswin walked 25 times.
+			team.countQuest(team.m_aMember[0], ServerTeam.QUEST_MOVE, 40);
+			team.countQuest(team.m_aMember[0], ServerTeam.QUEST_DEFEAT, 12);
+			team.countQuest(team.m_aMember[1], ServerTeam.QUEST_MOVE, 25);
 		}
 		return _teams;
 	}
@@ -365,11 +446,36 @@ public partial class ServerProtocol
 			_log("team mvp: none named yet");
 			return true;
 
-		case ConstDefine.P_TEAM_GET_QUEST_LIST:
+		case ConstDefine.P_TEAM_GET_QUEST_LIST: {
+			// The team's quests, its members' ids and names (aAlterName), the player's own id, and the
+			// team's level, exp and cleared quests (ProfileTeamInfo.verifyTeamInfo).
 			res["result"] = (self == null) ? ConstDefine.RES_TEAM_NO_EXIST : ConstDefine.RES_TEAM_SUCCESS;
-			res["aQuestList"] = new ArrayList();
-			_log("team quests: none running");
+			ArrayList aQuestInfo = new ArrayList();
+			ArrayList aAlterName = new ArrayList();
+			string progress = string.Empty;
+			if (self != null) {
+				ServerTeam team = player.m_team;
+				foreach (ServerTeamQuest quest in ServerTeam.QUESTS) {
+					Hashtable info = team.questInfo(quest);
+					aQuestInfo.Add(info);
+					progress += ", " + quest.m_name + " " + info["count"] + "/" + quest.m_maxCount;
+				}
+				foreach (ServerTeamMember member in team.m_aMember) {
+					aAlterName.Add(new Hashtable { { "id", (int)member.m_inquiryId }, { "name", member.m_player.m_name } });
+				}
+				res["alterNameMyId"] = (int)self.m_inquiryId;
+				res["teamLevel"] = team.m_level;
+				res["teamExp"] = team.m_exp;
+				res["teamPrevExp"] = ServerPlayer.expOfLevel(team.m_level);
+				res["teamNextExp"] = ServerPlayer.expOfLevel(team.m_level + 1);
+				res["clearQuest"] = team.m_clearQuest;
+				res["startTime"] = team.m_createTime;
+			}
+			res["aQuestInfo"] = aQuestInfo;
+			res["aAlterName"] = aAlterName;
+			_log("team quests: result " + res["result"] + progress);
 			return true;
+		}
 
 		case ConstDefine.P_TEAM_OPEN_TREASURE:
 			res["result"] = ConstDefine.RES_TEAM_NG;
@@ -436,6 +542,28 @@ public partial class ServerProtocol
 		}
 		}
 		return false;
+	}
+
+	/// <summary>
+	/// A battle's end counts for the player's team quests: the enemies of the battle that the client
+	/// reports defeated, and a journey that reached its camp as a move. What was counted, for the log.
+	/// </summary>
+	private static string _countTeamQuests(ServerPlayer player, Hashtable req, bool bMoved)
+	{
+		ServerTeam team = player.m_team;
+		if (team == null) {
+			return string.Empty;
+		}
+		int defeated = 0;
+		if (req["aMonsKillInfo"] is ArrayList) {
+			foreach (Hashtable kill in (ArrayList)req["aMonsKillInfo"]) {
+				defeated += player.m_hBattleEnemy.ContainsKey(AScomp.toInt(kill["uniqId"])) ? 1 : 0;
+			}
+		}
+		ServerTeamMember self = team.m_aMember.Find(m => m.m_player == player);
+		team.countQuest(self, ServerTeam.QUEST_MOVE, bMoved ? 1 : 0);
+		team.countQuest(self, ServerTeam.QUEST_DEFEAT, defeated);
+		return ", team quests: moves +" + (bMoved ? 1 : 0) + ", defeated +" + defeated;
 	}
 
 	private static void _addMemberBattleCounts(ServerPlayer player, Hashtable res)
