@@ -3,7 +3,7 @@
 /// </summary>
 public static class AIConsts
 {
-	public const int AI_COM_NORMAL	= ConstDefine.MONS_STRATEGY_BATCHIRI_GANBARE;	// ガンバレ
+	public const int AI_COM_NORMAL	= ConstDefine.MONS_STRATEGY_SUPPORT_TANOMUZE;	// 支援たのむぜ
 	public const int AI_COM_GANGAN	= ConstDefine.MONS_STRATEGY_GANGAN_IKOUZE;		// いこうぜ
 	public const int AI_COM_HEAL	= ConstDefine.MONS_STRATEGY_INOCHI_DAIJINI;		// 大事に
 	public const int AI_COM_ESCAPE	= ConstDefine.MONS_STRATEGY_MP_TSUKAUNA;		// MP使うな (蘇生しない)

@@ -501,9 +501,8 @@ public class AIManager2 {
 				_numSkyEnemy++;
 			}
 			
-			// Commands 0, 2 and 3 do not count as attackers. Every other command does: a side of
-			// command 0 (AIBase2.isAttackCommand refuses it while its side has an attacker) fights.
-			if ( monst.m_aiProf.m_aiCommand != 0 && monst.m_aiProf.m_aiCommand != 2 &&
+			// Commands 2 and 3 do not count as attackers. Every other command does.
+			if ( monst.m_aiProf.m_aiCommand != 2 &&
 			    monst.m_aiProf.m_aiCommand != 3 ) {
 				_bExistAttackerMonster = true;
 			}
