@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using Xunit;
 
 // The journey battle: from the area map's camp arrow and the briefing, the battle on the server's
@@ -23,8 +25,29 @@ public class BattleTests
 				Assert.True(run.until(() => PlayerRun.find<BattleJourney>() != null, 600));
 
 				// Its two waves fall to the party; the result screen shows what the server returned.
+				// Both sides strike, each at the pace of its attack delay, which outlasts the wait of one
+				// that closes in again (AIManager2: half of MONSTER_DELAY_MAX_WAIT), so that one side's
+				// blows do not keep the other out of reach: the level-1 wild monsters hit the party (levels
+				// 5 and 3), less often than it hits them.
 				ProfileJourneyResult before = ProfileSystem.m_profileJourneyResult;
-				Assert.True(run.until(() => ProfileSystem.m_profileJourneyResult != before, 9000));
+				int[] hits = new int[2];
+				int delay = int.MaxValue;
+				Dictionary<BattleMonster, int> hp = new Dictionary<BattleMonster, int>();
+				FieldInfo creatures = typeof(BattleBase).GetField("_creatureManager", BindingFlags.Instance | BindingFlags.NonPublic);
+				Assert.True(run.until(() => {
+					BattleJourney battle = PlayerRun.find<BattleJourney>();
+					CreatureManager manager = battle != null ? (CreatureManager)creatures.GetValue(battle) : null;
+					for (int side = 0; manager != null && side < 2; side++) {
+						foreach (BattleMonster mons in manager.getAliveMonsters(side)) {
+							if (hp.ContainsKey(mons) && mons.m_hp < hp[mons]) hits[side]++;
+							hp[mons] = mons.m_hp;
+							delay = System.Math.Min(delay, mons.m_status.m_attackDelay);
+						}
+					}
+					return ProfileSystem.m_profileJourneyResult != before;
+				}, 9000));
+				Assert.True(delay > Config.MONSTER_DELAY_MAX_WAIT / 2);
+				Assert.InRange(hits[CreatureManager.ALIVE_PLAYER], 1, hits[CreatureManager.ALIVE_ENEMY] - 1);
 				Assert.True(run.until(() => PlayerRun.find<BattleResult>() != null, 900));
 				Assert.True(ProfileSystem.m_profileJourneyResult.m_exp > 0);
 				Assert.Empty(ProfileSystem.m_profileJourneyResult.m_deadMonster);
