@@ -1,33 +1,41 @@
 using System.IO;
+using System.Linq;
 using Xunit;
 
 // The journey battle: from the area map's camp arrow and the briefing, the battle on the server's
 // quest of the route runs by the client's own rules to its result, which the server takes (1011),
-// and the win turns to the field scout of the defeated monsters.
+// and the win turns to the field scout of the defeated monsters. A journey left in battle is resumed
+// at the next login.
 public class BattleTests
 {
+	// From home: the map, Harbor Town's arrow to Green Plains, the Plains Road's briefing and Depart (1010).
+	static void _depart(PlayerRun run)
+	{
+		run.closeLatePushNotice();
+		run.commands("tap GrandMenuHomeMc/grandMenuTopMc/paradeBtn", "wait 60", "tap subMenuTopMc/paradeStoryBtn");
+		Assert.True(run.until(() => run.tree().Contains("\"Old Well\""), 900));
+		run.commands("wait 120", "tap MoveCampMc/inCityMc/baseMc/buttonMc");
+		Assert.True(run.until(() => run.tree().Contains("\"Green Plains Road\""), 600));
+		run.commands("wait 60", "tap windowSetMc/YesBtn");
+		Assert.True(run.until(() => PlayerRun.find<BattleJourney>() != null, 600));
+	}
+
 	[Fact]
 	public void AJourneyBattleRunsFromTheMapToItsResult()
 	{
 		PlayerRun.fresh(() => {
 			using (PlayerRun run = PlayerRun.home()) {
-				run.closeLatePushNotice();
-				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/paradeBtn", "wait 60", "tap subMenuTopMc/paradeStoryBtn");
-				Assert.True(run.until(() => run.tree().Contains("\"Old Well\""), 900));
 				int gold = ProfileSystem.m_profileUser.m_gold;
+				_depart(run);
 
-				// Harbor Town's arrow to Green Plains, and the briefing of the Plains Road.
-				run.commands("wait 120", "tap MoveCampMc/inCityMc/baseMc/buttonMc");
-				Assert.True(run.until(() => run.tree().Contains("\"Green Plains Road\""), 600));
-				run.commands("wait 60", "tap windowSetMc/YesBtn");
-				Assert.True(run.until(() => PlayerRun.find<BattleJourney>() != null, 600));
-
-				// Its two waves fall to the party; the result screen shows what the server returned.
+				// Its two waves fall to the party; the result screen shows what the server returned: the
+				// jelly and the bat defeated, the cart's level gained (the player's exp passes level 2's mark).
 				ProfileJourneyResult before = ProfileSystem.m_profileJourneyResult;
 				Assert.True(run.until(() => ProfileSystem.m_profileJourneyResult != before, 9000));
 				Assert.True(run.until(() => PlayerRun.find<BattleResult>() != null, 900));
 				Assert.True(ProfileSystem.m_profileJourneyResult.m_exp > 0);
-				Assert.Empty(ProfileSystem.m_profileJourneyResult.m_deadMonster);
+				Assert.Equal(new[] { 1, 2 }, ProfileSystem.m_profileJourneyResult.m_deadMonster.Cast<BattleMonsterInfo>().Select(m => m.m_speciesId));
+				Assert.Equal(1, ProfileSystem.m_profileJourneyResult.m_carriageLevel);
 				Assert.True(ProfileSystem.m_profileUser.m_gold > gold);
 				Assert.Contains("\"　　　　　" + ZnUtils.str2zenkaku(ProfileSystem.m_profileUser.m_gold.ToString()) + "Ｇ\"", run.tree());
 
@@ -43,7 +51,15 @@ public class BattleTests
 	}
 
 	// A start on saved files of its own (the client's and the server stand-in's), as the returning player's.
-	static readonly string SAVES = Path.Combine(Path.GetTempPath(), "battle-scout-resume-test");
+	static readonly string SAVES = Path.Combine(Path.GetTempPath(), "battle-resume-test");
+
+	// The second start on the saves: the login asks to go back (LoginProcess, ResumeChecker), and Yes.
+	static void _goBack(PlayerRun run, string question)
+	{
+		run.commands("wait 150", "tap playBtn");
+		Assert.True(run.until(() => run.tree().Contains(question), 600));
+		run.commands("wait 60", "tap btn1");
+	}
 
 	[Fact]
 	public void AScoutLeftAfterAWonJourneyResumesAtTheNextLogin()
@@ -51,15 +67,7 @@ public class BattleTests
 		if (Directory.Exists(SAVES)) Directory.Delete(SAVES, true);
 		PlayerRun.fresh(() => {
 			using (PlayerRun run = new PlayerRun(SAVES)) {
-				run.commands(PlayerRun.NEW_PLAYER);
-				Assert.True(run.until(() => PlayerRun.find<HomeMenuProcess>() != null, 900));
-				run.commands("wait 200", "tap PushNoticeInfoMc/windowAnimMc/yesBtn");
-				run.closeLatePushNotice();
-				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/paradeBtn", "wait 60", "tap subMenuTopMc/paradeStoryBtn");
-				Assert.True(run.until(() => run.tree().Contains("\"Old Well\""), 900));
-				run.commands("wait 120", "tap MoveCampMc/inCityMc/baseMc/buttonMc");
-				Assert.True(run.until(() => run.tree().Contains("\"Green Plains Road\""), 600));
-				run.commands("wait 60", "tap windowSetMc/YesBtn");
+				_depart(run.toHome());
 				ProfileJourneyResult before = ProfileSystem.m_profileJourneyResult;
 				Assert.True(run.until(() => ProfileSystem.m_profileJourneyResult != before, 9000));
 				Assert.True(run.until(() => PlayerRun.find<BattleResult>() != null, 900));
@@ -70,11 +78,33 @@ public class BattleTests
 		// The game stopped on the result: the login asks to go back (resume type 3), and the scout resumes.
 		PlayerRun.fresh(() => {
 			using (PlayerRun run = new PlayerRun(SAVES)) {
-				run.commands("wait 150", "tap playBtn");
-				Assert.True(run.until(() => run.tree().Contains("Your quest has ended. Go back to it?"), 600));
-				run.commands("wait 60", "tap btn1");
+				_goBack(run, "Your quest has ended. Go back to it?");
 				Assert.True(run.until(() => PlayerRun.find<ScoutResumeProcess>() != null, 600));
 				Assert.True(run.until(() => run.tree().Contains("\"BlueJellyLv１\"") && run.tree().Contains("\"BatWingLv１\""), 900));
+				run.assertNoException();
+			}
+		});
+	}
+
+	[Fact]
+	public void AJourneyLeftInBattleResumesAtTheNextLogin()
+	{
+		if (Directory.Exists(SAVES)) Directory.Delete(SAVES, true);
+		PlayerRun.fresh(() => {
+			// A new player departs; the game stops with the party on the field (the quest's answer taken).
+			using (PlayerRun run = new PlayerRun(SAVES)) {
+				_depart(run.toHome());
+				Assert.True(run.until(() => PlayerRun.find<MCBattleMonster>() != null, 900));
+				run.assertNoException();
+			}
+		});
+		// The game stopped in the battle: the login asks to go back (resume type 1), and Yes returns to
+		// the journey's battle (1010 again), its stamina not spent twice.
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = new PlayerRun(SAVES)) {
+				_goBack(run, "A battle is under way. Go back to it?");
+				Assert.True(run.until(() => run.m_log.ToString().Contains("GameServer: journey resumed on Plains Road to camp 2 from wave 0, stamina 29"), 600));
+				Assert.NotNull(PlayerRun.find<BattleJourney>());
 				run.assertNoException();
 			}
 		});

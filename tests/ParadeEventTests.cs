@@ -1,8 +1,9 @@
+using System.Linq;
 using Xunit;
 
 // The parade events: the list shows the server's events and levels by name; a normal level's battle
 // runs by the client's own rules from the briefing to its result, which the server takes (2102); a
-// boss level left before the boss falls is lost.
+// boss level left before the boss falls is lost (the pause menu lists a fallen member as fallen).
 public class ParadeEventTests
 {
 	[Fact]
@@ -30,7 +31,7 @@ public class ParadeEventTests
 			Assert.True(run.until(() => ProfileSystem.m_profileJourneyResult != before, 9000));
 			Assert.True(run.until(() => PlayerRun.find<BattleResultBase>() != null, 900));
 			Assert.True(ProfileSystem.m_profileJourneyResult.m_exp > 0);
-			Assert.Empty(ProfileSystem.m_profileJourneyResult.m_deadMonster);
+			Assert.Equal(new[] { 1, 1, 1 }, ProfileSystem.m_profileJourneyResult.m_deadMonster.Cast<BattleMonsterInfo>().Select(m => m.m_speciesId));
 			Assert.True(ProfileSystem.m_profileUser.m_gold > gold);
 			run.assertNoException();
 		}
@@ -41,7 +42,8 @@ public class ParadeEventTests
 	public void ABossLevelLeftWithTheBossAliveIsLost()
 	{
 		PlayerRun.fresh(() => {
-		using (PlayerRun run = PlayerRun.home()) {
+		// The party's second monster fell in an earlier battle.
+		using (PlayerRun run = PlayerRun.home(p => { ServerMonster fallen = p.m_aMonster.Last(m => m.m_bParty); fallen.m_bDead = true; fallen.m_nowHp = 0; })) {
 			run.closeLatePushNotice();
 			run.commands("tap GrandMenuHomeMc/grandMenuTopMc/paradeBtn", "wait 60", "tap subMenuTopMc/paradeEventBtn");
 			Assert.True(run.until(() => run.tree().Contains("\"Harvest Parade\""), 900));
@@ -51,7 +53,9 @@ public class ParadeEventTests
 			// The boss level; before the Stone Guard falls, the pause menu's retreat and its question (432).
 			run.commands("wait 60", "tap listPartsNull/#1/eventSeedListSubBtn", "wait 60", "tap windowSetMc/YesBtn");
 			Assert.True(run.until(() => run.tree().Contains("\"StoneGuard appears!\""), 900));
-			run.commands("wait 150", "tap menuMc/menuBtn", "wait 100", "tap MenuSelectBtn3", "wait 100");
+			run.commands("wait 150", "tap menuMc/menuBtn", "wait 100");
+			Assert.Contains("\"Fallen\"", run.tree());
+			run.commands("tap MenuSelectBtn3", "wait 100");
 			Assert.Contains("Retreat from the event battle?", run.tree());
 			ProfileJourneyResult before = ProfileSystem.m_profileJourneyResult;
 			run.commands("tap YesNoWindow1Mc/selectWindowMc/btnNullMc/btn1");

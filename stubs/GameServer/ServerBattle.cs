@@ -215,11 +215,13 @@ public partial class ServerProtocol
 
 	/// <summary>
 	/// The answer that starts a battle on the quest (ProfileJourney.setQuestProfile, BattleParam.setupJourney):
-	/// the stamina is spent, and the enemies are kept by id for the result.
+	/// the stamina is spent (not again when the battle is resumed), and the enemies are kept by id for the result.
 	/// </summary>
-	private void _startBattle(ServerPlayer player, ServerQuest quest, Hashtable res, int now)
+	private void _startBattle(ServerPlayer player, ServerQuest quest, Hashtable res, int now, bool bResume = false)
 	{
-		player.m_move -= quest.m_stamina;
+		if (!bResume) {
+			player.m_move -= quest.m_stamina;
+		}
 		player.m_battleQuest = quest;
 		player.m_hBattleEnemy.Clear();
 		ArrayList aArea = new ArrayList();
@@ -274,26 +276,33 @@ public partial class ServerProtocol
 
 	/// <summary>
 	/// Takes the result that the client reports (monsters' HP, MP and death, the kills, the gold) and
-	/// answers what ProfileJourneyResult reads: exp of the defeated enemies to the player and to each
-	/// party monster that stands, the player's new state. Logs what changed.
+	/// answers what ProfileJourneyResult reads: the enemies defeated (aDeadMonster, the result's kill
+	/// count and icons), exp of the defeated enemies to the player and to each party monster that
+	/// stands, what the cart gained (ProfileUser.setCarriageLevelup adds it), the player's new state.
+	/// Logs what changed.
 	/// </summary>
 	private string _endBattle(ServerPlayer player, Hashtable req, Hashtable res, int now)
 	{
 		bool bWin = AScomp.toInt(req["questResult"]) == 0;
 		int exp = 0;
 		int gold = 0;
+		ArrayList aDeadMonster = new ArrayList();
+		string defeated = string.Empty;
 		if (req["aMonsKillInfo"] is ArrayList) {
 			foreach (Hashtable kill in (ArrayList)req["aMonsKillInfo"]) {
 				ServerEnemy enemy;
-				if (player.m_hBattleEnemy.TryGetValue(AScomp.toInt(kill["uniqId"]), out enemy)) {
+				int id = AScomp.toInt(kill["uniqId"]);
+				if (player.m_hBattleEnemy.TryGetValue(id, out enemy)) {
 					exp += enemy.m_exp;
 					gold += enemy.m_gold;
+					aDeadMonster.Add(new Hashtable { { "uniqueId", id }, { "speciesId", enemy.m_speciesId } });
+					defeated += " " + enemy.m_speciesId;
 				}
 			}
 		}
 		// The client reports the gold it picked up; no more than its kills can give.
 		gold = System.Math.Min(System.Math.Max(AScomp.toInt(req["gold"]), 0), gold);
-		ArrayList aDeadMonster = new ArrayList();
+		int fallen = 0;
 		List<ServerMonster> aStanding = new List<ServerMonster>();
 		if (req["aMonsBattleResult"] is ArrayList) {
 			foreach (Hashtable status in (ArrayList)req["aMonsBattleResult"]) {
@@ -305,7 +314,7 @@ public partial class ServerProtocol
 				mons.m_nowMp = System.Math.Min(System.Math.Max(AScomp.toInt(status["MP"]), 0), mons.m_mp);
 				mons.m_bDead = AScomp.toBoolean(status["bDead"]);
 				if (mons.m_bDead) {
-					aDeadMonster.Add(new Hashtable { { "uniqueId", mons.m_id }, { "speciesId", mons.m_speciesId } });
+					fallen++;
 				} else {
 					aStanding.Add(mons);
 				}
@@ -317,6 +326,8 @@ public partial class ServerProtocol
 				aLevelUpMonster.Add(_gainExp(mons, exp));
 			}
 		}
+		// The cart's figures before the player's exp (the party's exp is in already).
+		Hashtable before = player.userData(now);
 		ArrayList aCartExp = new ArrayList { ServerPlayer.expOfLevel(player.m_level) };
 		player.m_exp += exp;
 		while (player.m_exp >= ServerPlayer.expOfLevel(player.m_level + 1)) {
@@ -326,16 +337,19 @@ public partial class ServerProtocol
 		aCartExp.Add(ServerPlayer.expOfLevel(player.m_level + 1));
 		player.m_gold += gold;
 		bool bScout = _offerScout(player, bWin, req);
-		player.m_battleQuest = null;
-		player.m_hBattleEnemy.Clear();
+		_dropBattle(player);
 
 		Hashtable userData = player.userData(now);
 		res["userData"] = userData;
 		res["exp"] = exp;
 		res["stamina"] = player.m_move;
+		int[] gain = new int[4];
+		string[] aKey = { "level", "cost", "entryMax", "limitMove" };
+		for (int i = 0; i < aKey.Length; i++) {
+			gain[i] = AScomp.toInt(userData[aKey[i]]) - AScomp.toInt(before[aKey[i]]);
+		}
 		res["cart"] = new Hashtable {
-			{ "aExpNext", aCartExp }, { "level", player.m_level }, { "cost", userData["cost"] },
-			{ "entryMax", userData["entryMax"] }, { "move", player.m_limitMove },
+			{ "aExpNext", aCartExp }, { "level", gain[0] }, { "cost", gain[1] }, { "entryMax", gain[2] }, { "move", gain[3] },
 		};
 		res["rank"] = 0;
 		res["bScout"] = bScout;
@@ -346,7 +360,19 @@ public partial class ServerProtocol
 		res["aGetEquip"] = new ArrayList();
 		res["aDeadMonster"] = aDeadMonster;
 		res["aMonsterList"] = player.monsterList();
-		return (bWin ? "won" : "lost") + ", exp +" + exp + ", gold +" + gold + " (" + player.m_gold + "), level " + player.m_level + ", fallen " + aDeadMonster.Count + (bScout ? ", scout offered" : string.Empty);
+		return (bWin ? "won" : "lost") + ", exp +" + exp + ", gold +" + gold + " (" + player.m_gold + "), defeated " + aDeadMonster.Count + " (species" + defeated + "), level " + player.m_level
+			+ " (cart +" + gain[0] + ", cost +" + gain[1] + ", entries +" + gain[2] + ", stamina cap +" + gain[3] + "), fallen " + fallen + (bScout ? ", scout offered" : string.Empty);
+	}
+
+	/// <summary>
+	/// The battle under way is over: its quest, enemies and journey are forgotten.
+	/// </summary>
+	private static void _dropBattle(ServerPlayer player)
+	{
+		player.m_battleQuest = null;
+		player.m_hBattleEnemy.Clear();
+		player.m_journeyToBaseId = -1;
+		player.m_journeyRoute = null;
 	}
 
 	/// <summary>

@@ -253,7 +253,8 @@ public partial class ServerPlayer
 	}
 
 	/// <summary>
-	/// The keys that ProfileUser.setCarriageProfile reads.
+	/// The keys that ProfileUser.setCarriageProfile reads; toBaseId is where a journey under way heads
+	/// (the journey that a login resumes sets out for it again).
 	/// </summary>
 	public Hashtable userData(int now)
 	{
@@ -270,7 +271,7 @@ public partial class ServerPlayer
 			{ "moveRecoverTime", now + (m_limitMove - m_move) * 300 },
 			{ "equipMax", equipMax() }, { "gold", m_gold }, { "exp", m_exp },
 			{ "nextExp", expOfLevel(m_level + 1) }, { "prevExp", expOfLevel(m_level) },
-			{ "toBaseId", m_baseId }, { "totalDays", (now - m_createTime) / 86400 + 1 },
+			{ "toBaseId", (m_journeyToBaseId >= 0) ? m_journeyToBaseId : m_baseId }, { "totalDays", (now - m_createTime) / 86400 + 1 },
 			{ "characterIconId", m_characterIconId }, { "titleId", m_titleId }, { "createTime", m_createTime },
 			{ "toolCarriage", 0 }, { "churchCarriage", 0 },
 			{ "carriage", new Hashtable { { "proof", _part(m_carriage[0]) }, { "carriar", _part(m_carriage[1]) }, { "wheel", _part(m_carriage[2]) } } },

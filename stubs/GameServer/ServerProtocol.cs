@@ -105,6 +105,11 @@ public partial class ServerProtocol
 			break;
 
 		case ConstDefine.P_RESUME_BATTLE_CLEAR:
+			// The login's offer to go back was refused: a journey left in battle is dropped (its stamina stays spent).
+			System.Console.WriteLine("GameServer: resume (type " + player.m_resumeType + ") refused" + (player.m_resumeType == EquestType.JOURNEY ? ", journey to camp " + player.m_journeyToBaseId + " dropped" : string.Empty));
+			if (player.m_resumeType == EquestType.JOURNEY) {
+				_dropBattle(player);
+			}
 			player.m_resumeType = 0;
 			break;
 
@@ -300,12 +305,21 @@ public partial class ServerProtocol
 
 		// battle
 		case ConstDefine.P_JOURNEY_START: {
+			// A journey begun and not ended is resumed at the next login (resume type 1): the same quest
+			// again, its stamina not spent twice.
+			int toBaseId = AScomp.toInt(req["toBaseId"]);
+			if (player.m_resumeType == EquestType.JOURNEY && player.m_battleQuest != null && player.m_journeyToBaseId == toBaseId) {
+				_startBattle(player, player.m_battleQuest, res, now, true);
+				System.Console.WriteLine("GameServer: journey resumed on " + player.m_battleQuest.m_name + " to camp " + toBaseId + " from wave " + AScomp.toInt(req["startIdx"]) + ", stamina " + player.m_move);
+				break;
+			}
 			ServerRoute route;
-			ServerQuest quest = routeQuest(player, AScomp.toInt(req["toBaseId"]), out route);
+			ServerQuest quest = routeQuest(player, toBaseId, out route);
 			if (quest != null) {
 				_startBattle(player, quest, res, now);
-				player.m_journeyToBaseId = AScomp.toInt(req["toBaseId"]);
+				player.m_journeyToBaseId = toBaseId;
 				player.m_journeyRoute = route;
+				player.m_resumeType = EquestType.JOURNEY;
 				System.Console.WriteLine("GameServer: journey on " + route.m_name + " to camp " + player.m_journeyToBaseId + ", stamina " + player.m_move);
 			}
 			break;
@@ -330,8 +344,7 @@ public partial class ServerProtocol
 					player.m_aBeatenBoss.Add(AScomp.toInt(route.m_bossInfo["bossId"]));
 				}
 			}
-			player.m_journeyToBaseId = -1;
-			player.m_journeyRoute = null;
+			player.m_resumeType = EquestType.NULL;
 			System.Console.WriteLine("GameServer: journey end, " + _endBattle(player, req, res, now) + ", at camp " + player.m_baseId);
 			break;
 		}
