@@ -5,7 +5,7 @@ using Xunit;
 // The journey battle: from the area map's camp arrow and the briefing, the battle on the server's
 // quest of the route runs by the client's own rules to its result, which the server takes (1011),
 // and the win turns to the field scout of the defeated monsters. A journey left in battle is resumed
-// at the next login.
+// at the next login; the story's event boss is fought from its place on the map (5500, 5501).
 public class BattleTests
 {
 	// From home: the map, Harbor Town's arrow to Green Plains, the Plains Road's briefing and Depart (1010).
@@ -105,6 +105,25 @@ public class BattleTests
 				_goBack(run, "A battle is under way. Go back to it?");
 				Assert.True(run.until(() => run.m_log.ToString().Contains("GameServer: journey resumed on Plains Road to camp 2 from wave 0, stamina 29"), 600));
 				Assert.NotNull(PlayerRun.find<BattleJourney>());
+				run.assertNoException();
+			}
+		});
+	}
+
+	[Fact]
+	public void TheEventBossIsFoughtFromItsPlaceOnTheMap()
+	{
+		PlayerRun.fresh(() => {
+			// The caravan stands at Old Well, the Well Path's boss beaten: the map's script calls up the event boss.
+			using (PlayerRun run = PlayerRun.home(p => { p.m_baseId = 3; p.m_aBeatenBoss.Add(1); })) {
+				run.closeLatePushNotice();
+				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/paradeBtn", "wait 60", "tap subMenuTopMc/paradeStoryBtn");
+				Assert.True(run.until(() => run.tree().Contains("A Stone Guard rises to bar the way!"), 900));
+				run.commands("tap MessageWndMc", "wait 100", "tap YesNoWindow1Mc/selectWindowMc/btnNullMc/btn1", "wait 100", "tap MessageWndMc");
+				Assert.True(run.until(() => run.m_log.ToString().Contains("GameServer: event boss battle at Old Well, stamina 28"), 900));
+				Assert.NotNull(PlayerRun.find<EventBossBattle>());
+				Assert.True(run.until(() => run.m_log.ToString().Contains("GameServer: event boss battle end, won, exp +30"), 9000));
+				Assert.True(run.until(() => PlayerRun.find<EventBossResult>() != null, 900));
 				run.assertNoException();
 			}
 		});

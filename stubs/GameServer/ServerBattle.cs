@@ -1,6 +1,7 @@
 // Stands in for the game's server, which is not rebuilt: the battles. The game's quests (the enemy
-// waves of a route or of a parade event's level) and parade events; the quest answer that starts a
-// battle (journey 1010, event 2101) and the result that ends it (1011, 2102).
+// waves of a route, of a parade event's level or of the story's event boss) and parade events; the
+// quest answer that starts a battle (journey 1010, event 2101, event boss 5500) and the result that
+// ends it (1011, 2102, 5501).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -110,6 +111,14 @@ public partial class ServerProtocol
 	/// What a monster gains with each level (ServerPlayer.addMonster's growth).
 	/// </summary>
 	public const int LEVELUP_HP = 6, LEVELUP_MP = 2, LEVELUP_ATK = 3, LEVELUP_DEF = 2, LEVELUP_INT = 2, LEVELUP_AGL = 2;
+
+	/// <summary>
+	/// The story's event boss (EVENT_BOSS, mb1004): its place on the map (Old Well, 1-1 camp 3, beyond
+	/// the Well Path's boss) and its quest, one wave led by the boss.
+	/// </summary>
+	public static readonly int EVENT_BOSS_PLACE = ServerArea.placeId(1, 1, 3);
+	public static readonly ServerQuest EVENT_BOSS_QUEST = new ServerQuest("field01_bg_info.xml", "Old Well", 3, 2,
+		new[] { new ServerEnemy(4, 6, 30, 20, true) });
 
 	/// <summary>
 	/// The parade events held on this server (ServerProtocol is made once a server).

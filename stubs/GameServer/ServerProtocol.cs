@@ -349,6 +349,26 @@ public partial class ServerProtocol
 			break;
 		}
 
+		case ConstDefine.P_EVENT_BOSS_BATTLE_START:
+			// The story's event boss, fought where it stands (the map's script, mb1004).
+			if (ServerArea.placeId(player.m_worldId, player.m_areaId, player.m_baseId) == EVENT_BOSS_PLACE) {
+				_startBattle(player, EVENT_BOSS_QUEST, res, now);
+				System.Console.WriteLine("GameServer: event boss battle at " + EVENT_BOSS_QUEST.m_name + ", stamina " + player.m_move);
+			}
+			break;
+
+		case ConstDefine.P_EVENT_BOSS_BATTLE_END: {
+			// The boss that falls ends its story event: the map's script is not offered again.
+			string ended = _endBattle(player, req, res, now);
+			if (AScomp.toInt(req["questResult"]) == 0) {
+				player.m_hEndEvent[EVENT_BOSS] = 1;
+				_addScriptEvents(player, res);
+				((Hashtable)res["scriptEv"])["aEndId"] = new ArrayList { (int)EVENT_BOSS };
+			}
+			System.Console.WriteLine("GameServer: event boss battle end, " + ended);
+			break;
+		}
+
 		// formation
 
 		// parade events
