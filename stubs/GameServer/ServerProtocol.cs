@@ -66,6 +66,7 @@ public partial class ServerProtocol
 			res["shopUrl"] = _server.m_baseUrl + "shop";
 			player.m_deviceToken = req["token"] as string;
 			_addScriptEvents(player, res);
+			_answerHome(session, player, protocolId, req, res, now);
 			break;
 
 		case ConstDefine.P_SET_USER_NAME: {
@@ -178,12 +179,6 @@ public partial class ServerProtocol
 			res["aDelMons"] = new ArrayList();
 			break;
 
-		case ConstDefine.P_BRIDGE_INFOMATION:
-			// This server posts no news and no banners.
-			res["aBridgeInfomation"] = new ArrayList();
-			res["aBannerInfo"] = new ArrayList();
-			break;
-
 		case ConstDefine.P_AREA_MAP:
 			_answerAreaMap(player, res, now);
 			_addScriptEvents(player, res);
@@ -286,7 +281,9 @@ public partial class ServerProtocol
 		case ConstDefine.P_SET_CHARACTER_ICON:
 		case ConstDefine.P_SET_TITLE:
 		case ConstDefine.P_PROFILE_INTRODUCTION:
-			_answerProfile(session, player, protocolId, req, res, now);
+		case ConstDefine.P_BRIDGE_INFOMATION:
+		case ConstDefine.P_MISSION_CLEAR:
+			_answerHome(session, player, protocolId, req, res, now);
 			break;
 
 		// area map
@@ -504,6 +501,7 @@ public partial class ServerProtocol
 
 		// returning player
 		}
+		_addHomeUpdates(player, protocolId, req, res, now);
 		return res;
 	}
 
