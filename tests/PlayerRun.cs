@@ -103,7 +103,23 @@ public class PlayerRun : IDisposable
 		commands(NEW_PLAYER.Last());
 		until(() => find<HomeMenuProcess>() != null, 900);
 		commands("wait 200", "tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
+		passLoginBonus();
 		return this;
+	}
+
+	/// <summary>
+	/// The first login of a day shows the login bonus after the push-notice window, and the news after
+	/// it: reads the bonus's message through and closes the news (nothing while no bonus is due or the
+	/// push-notice window still stands).
+	/// </summary>
+	public void passLoginBonus()
+	{
+		if (!ProfileSystem.getInstance().m_profileLoginBonus.m_bChange || !until(() => tree().Contains("systemMessageMc"), 400)) return;
+		commands("wait 30", "tap 512 300");
+		until(() => tree().Contains("InformationWinMc"), 300);
+		commands("wait 30", "tap InformationWinMc/TitleBarMc/CloseBtn");
+		until(() => !tree().Contains("InformationWinMc"), 300);
+		commands("wait 30");
 	}
 
 	/// <summary>
@@ -114,6 +130,7 @@ public class PlayerRun : IDisposable
 	{
 		commands("wait 300");
 		if (tree().Contains("PushNoticeInfoMc")) commands("tap PushNoticeInfoMc/windowAnimMc/yesBtn", "wait 60");
+		passLoginBonus();
 	}
 
 	public void commands(params string[] lines)
