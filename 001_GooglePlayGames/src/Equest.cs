@@ -68,7 +68,6 @@ public class Equest
 	{
 		// The previous phase is reset only when data was held.
 		if (_data != null) {
-			_data.release();
 			_data = null;
 			_phasePrevious = 0;
 		}

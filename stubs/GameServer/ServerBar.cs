@@ -1,7 +1,8 @@
 // Stands in for the game's server, which is not rebuilt: the towns' bar quests. The quests are the
 // game's content (their definitions are quest/eq*.xml); the server offers each at its town's bar
-// (aAddEquest), takes the order (3200), reports the taken quests' state in the clear check (3230)
-// and pays a quest's reward when it is cleared (3250).
+// (aAddEquest), takes the order (3200), lists the taken quests at login (aEquest), finds a move quest
+// attained where the player stands at its goal (a journey's end, the clear check), reports the attained
+// quests in the clear check (3230) and pays a quest's reward when it is cleared (3250).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -63,26 +64,47 @@ public partial class ServerProtocol
 		return aQuest;
 	}
 
+	/// <summary>The quests that the player has taken, with their state (the login's aEquest); only those in onlyState unless -1.</summary>
+	private static ArrayList _takenQuests(ServerPlayer player, int now, int onlyState = -1)
+	{
+		ArrayList aQuest = new ArrayList();
+		foreach (ServerBarQuest quest in ServerBarQuest.ALL) {
+			int state;
+			if (player.m_hQuestState.TryGetValue(quest.m_id, out state) && (onlyState == -1 || state == onlyState)) {
+				aQuest.Add(quest.info(state, now));
+			}
+		}
+		return aQuest;
+	}
+
 	/// <summary>
-	/// 3230: a taken move quest is attained once the player stands at its goal camp; the answer lists
-	/// the taken quests with their state and offers the town's quests not yet taken (aAddEquest).
+	/// A taken move quest is attained once the player stands at its goal camp (a journey's end there,
+	/// or the clear check there); the log's words for those attained now ("" for none).
+	/// </summary>
+	private static string _attainQuests(ServerPlayer player)
+	{
+		string log = "";
+		foreach (ServerBarQuest quest in ServerBarQuest.ALL) {
+			int state;
+			if (player.m_hQuestState.TryGetValue(quest.m_id, out state) && state == ConstDefine.EQUEST_STATE_ACCEPT && player.isAt(quest.m_goalCamp)) {
+				player.m_hQuestState[quest.m_id] = ConstDefine.EQUEST_STATE_ATTAIN;
+				log += ", quest " + quest.m_id + " attained";
+			}
+		}
+		return log;
+	}
+
+	/// <summary>
+	/// 3230: the attained quests (aQuestInfo: the client marks each as cleared and runs its end, whose
+	/// script sends 3250) and the town's quests not yet taken (aAddEquest).
 	/// </summary>
 	private void _answerQuestClearCheck(ServerPlayer player, Hashtable res, int now)
 	{
-		ArrayList aInfo = new ArrayList();
-		foreach (ServerBarQuest quest in ServerBarQuest.ALL) {
-			int state;
-			if (!player.m_hQuestState.TryGetValue(quest.m_id, out state)) {
-				continue;
-			}
-			if (state == ConstDefine.EQUEST_STATE_ACCEPT && player.isAt(quest.m_goalCamp)) {
-				state = player.m_hQuestState[quest.m_id] = ConstDefine.EQUEST_STATE_ATTAIN;
-				System.Console.WriteLine("GameServer: quest " + quest.m_id + " attained");
-			}
-			aInfo.Add(quest.info(state, now));
-		}
+		string log = _attainQuests(player);
+		ArrayList aInfo = _takenQuests(player, now, ConstDefine.EQUEST_STATE_ATTAIN);
 		res["aQuestInfo"] = aInfo;
 		res["aAddEquest"] = _offeredQuests(player, now);
+		System.Console.WriteLine("GameServer: quest check, " + aInfo.Count + " attained, " + ((ArrayList)res["aAddEquest"]).Count + " offered" + log);
 	}
 
 	/// <summary>3200: takes a quest that the player's town offers; bResult false for any other.</summary>

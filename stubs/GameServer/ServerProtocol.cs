@@ -50,7 +50,7 @@ public partial class ServerProtocol
 			// A player without a name resumes at name input (resume type 14, ResumeChecker).
 			res["resumeType"] = (player.m_name.Length == 0) ? 14 : player.m_resumeType;
 			res["aSystemSwitch"] = player.systemSwitchList();
-			res["aEquest"] = new ArrayList();
+			res["aEquest"] = _takenQuests(player, now);
 			res["resourceVersion"] = GameServer.RESOURCE_VERSION;
 			res["gem"] = player.m_gem;
 			res["urlSchemeLauncherUrl"] = string.Empty;
@@ -332,7 +332,7 @@ public partial class ServerProtocol
 			}
 			player.m_journeyToBaseId = -1;
 			player.m_journeyRoute = null;
-			System.Console.WriteLine("GameServer: journey end, " + _endBattle(player, req, res, now) + ", at camp " + player.m_baseId);
+			System.Console.WriteLine("GameServer: journey end, " + _endBattle(player, req, res, now) + ", at camp " + player.m_baseId + _attainQuests(player));
 			break;
 		}
 

@@ -1,0 +1,6 @@
+# The end of the bar's quest 1 (quest/eq0001.xml, its phase's endScriptC): QuestFinishTask starts it
+# once the server reports the letter delivered at the Old Well; the quest is cleared (3250), which pays
+# its reward.
+MESPRINT("Barkeeper", -1, "The Old Well's keeper got your letter. Here is your reward.");
+i1 = EQUESTFINISHDELIVERY(1);
+MESCLOSE();
