@@ -77,7 +77,8 @@ public partial class ServerProtocol
 
 /// <summary>
 /// The towns' lottery: one kind of draw (type 1, paid with a lottery ticket, LotteryUtils) and its
-/// prizes, which go to the mailbox. Prize 1 is the consolation prize (LotteryMenu).
+/// prizes, which go to the mailbox. Prize 1 is the consolation prize, prizes 2 to 7 the grades 1 to 6
+/// (LotteryMenu); the prize list shows all seven (LotteryPrizeList), each with its chance in percent.
 /// </summary>
 public static class ServerLottery
 {
@@ -85,10 +86,15 @@ public static class ServerLottery
 	public const int TICKET_ID = 6;	// item_consumed.xml: Lottery Ticket
 	private static readonly System.Random _random = new System.Random();
 
-	// id, title, name, ratio, item id, count
+	// id, title, name, ratio (percent), item id, count
 	private static readonly object[][] PRIZES = {
-		new object[] { 1, "Consolation", "Herb", 0.7, 0, 1 },
-		new object[] { 2, "2nd Prize", "Magic Water x3", 0.3, 2, 3 },
+		new object[] { 1, "Consolation", "Herb", 50.0, 0, 1 },
+		new object[] { 2, "Grade 1", "Magic Water x3", 20.0, 2, 3 },
+		new object[] { 3, "Grade 2", "Herb x5", 12.0, 0, 5 },
+		new object[] { 4, "Grade 3", "Lottery Ticket x2", 8.0, 6, 2 },
+		new object[] { 5, "Grade 4", "Magic Water x5", 5.0, 2, 5 },
+		new object[] { 6, "Grade 5", "Red Lottery Ticket", 3.0, 1, 1 },
+		new object[] { 7, "Grade 6", "Magic Water x10", 2.0, 2, 10 },
 	};
 
 	/// <summary>lotoInfo of the lottery facility: aaLoto by draw type, aSchedule (no time limits).</summary>
@@ -113,7 +119,7 @@ public static class ServerLottery
 
 	public static object[] draw()
 	{
-		double roll = _random.NextDouble();
+		double roll = _random.NextDouble() * 100;
 		foreach (object[] prize in PRIZES) {
 			roll -= (double)prize[3];
 			if (roll < 0) {
