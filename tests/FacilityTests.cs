@@ -2,7 +2,8 @@ using System.Linq;
 using Xunit;
 
 // The town facilities: the item shop of the town the player starts in sells an herb at its price;
-// the church revives a monster that fell; the town's bar lists the server's quests and takes one.
+// the church revives a monster that fell; the town's bar lists the server's quests and takes one, which
+// ends back in town once its goal is reached; the inn's Yes rests and its No leaves.
 public class FacilityTests
 {
 	[Fact]
@@ -29,7 +30,7 @@ public class FacilityTests
 	}
 
 	[Fact]
-	public void TheTownsBarTakesAQuest()
+	public void TheTownsBarTakesAQuestThatEndsInTownOnceItsGoalIsReached()
 	{
 		PlayerRun.fresh(() => {
 			using (PlayerRun run = PlayerRun.home()) {
@@ -45,6 +46,51 @@ public class FacilityTests
 				Assert.Equal(ConstDefine.EQUEST_STATE_ACCEPT, player.m_hQuestState[1]);
 				Assert.False(player.m_hQuestState.ContainsKey(2));
 				Assert.Null(EquestManager.getInstance().findDishonorEquest(1));
+
+				// Out of the bar: the taken quest keeps its definition, the city menu's clear check ends
+				// nothing, and Leave answers (the map).
+				run.commands("tap topBarMc/titleBarMc/backBtn", "wait 200", "tap topBarMc/titleBarMc/backBtn", "wait 100", "tap MessageWndMc", "wait 300");
+				Assert.Equal(1, EquestManager.getInstance().findAcceptEquest(1).m_data.m_numPhase);
+				run.commands("tap BaseBackMc/getBtn");
+				Assert.True(run.until(() => run.tree().Contains("\"Choose where to go.\""), 600));
+				Assert.DoesNotContain("GameServer: quest clear", run.m_log.ToString());
+
+				// Once the letter has reached the Old Well (attained, as a journey's end there makes it), the
+				// town's clear check ends the quest: its end script clears it (3250), which pays 50 gold.
+				player.m_hQuestState[1] = ConstDefine.EQUEST_STATE_ATTAIN;
+				run.commands("tap InCampMc/inCityMc/baseMc/buttonMc");
+				Assert.True(run.until(() => run.tree().Contains("The Old Well's keeper got your letter."), 600));
+				run.commands("tap MessageWndMc", "wait 300");
+				Assert.Equal(ConstDefine.EQUEST_STATE_CLEAR, player.m_hQuestState[1]);
+				Assert.Equal(500 + 50, player.m_gold);
+				run.assertNoException();
+			}
+		});
+	}
+
+	[Fact]
+	public void TheInnsYesRestsAndItsNoLeaves()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				ServerMonster hurt = run.m_server.findPlayer(p => p.m_name.Length > 0).m_aMonster.First(m => m.m_bParty);
+				hurt.m_nowHp = 1;
+				run.commands(PlayerRun.TO_TOWN);
+				string[] toTheQuestion = { "tap IconInnBtn", "wait 300", "tap MessageWndMc", "wait 100" };
+				run.commands(toTheQuestion);
+				run.commands("tap YesNoWindow1Mc/selectWindowMc/btnNullMc/btn2", "wait 100");
+				Assert.Contains("Safe travels!", run.tree());
+				Assert.Equal(1, hurt.m_nowHp);
+
+				run.commands("tap MessageWndMc", "wait 300");
+				run.commands(toTheQuestion);
+				// The first button, which rests, reads "Yes" (its label lies between btn1 and btn2).
+				string tree = run.tree();
+				int window = tree.IndexOf("YesNoWindow1Mc");
+				Assert.InRange(tree.IndexOf("\"Yes\"", window), tree.IndexOf("btn1 [", window), tree.IndexOf("btn2 [", window));
+				run.commands("tap YesNoWindow1Mc/selectWindowMc/btnNullMc/btn1", "wait 100", "tap MessageWndMc");
+				Assert.True(run.until(() => run.tree().Contains("Good morning!"), 600));
+				Assert.Equal(hurt.m_hp, hurt.m_nowHp);
 				run.assertNoException();
 			}
 		});
