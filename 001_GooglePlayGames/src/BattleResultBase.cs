@@ -851,9 +851,9 @@ public class BattleResultBase : MovieClip {
 	// オープン
 	//--------------------------------------------------------
 	protected	virtual void	_controlOpen() {
-		// The BGM and the defeated enemy list both wait until the open animation has played out: on
-		// its "end" label, or stopped where its art holds.
-		if (_resultBaseMc.currentLabel == "end" || !_resultBaseMc.isPlaying) {
+		// The BGM and the defeated enemy list both wait until the open animation reaches its "end"
+		// label.
+		if (_resultBaseMc.currentLabel == "end") {
 			_playResultBgm();
 			_step(STEP_DEAD_MONSTER);
 

@@ -632,8 +632,7 @@ public class BattleResultCarriageLvup : MovieClip
 			{
 				// The non-short-circuit & is needed so that both counters advance every frame.
 				bool animEnd = !m_upNumMc.control() & !m_downNumMc.control();
-				// The ticket clip has played out: on its end label, or stopped where its art holds.
-				return animEnd && (((pumpkin.swf.MovieClipPlayer)m_iveNumMc).currentLabel == "end" || !((pumpkin.swf.MovieClipPlayer)m_iveNumMc).isPlaying);
+				return animEnd && ((pumpkin.swf.MovieClipPlayer)m_iveNumMc).currentLabel == "end";
 			});
 			_directList.Add(() =>
 			{

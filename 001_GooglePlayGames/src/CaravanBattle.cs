@@ -547,9 +547,8 @@ public class CaravanBattle : BattleBase
 	protected void _controlStartStartCaption()
 	{
 		// A null caption effect also ends the intro, so a missing start caption cannot stall the
-		// battle before it starts. The caption has played out on its end label, or stopped where its
-		// art holds.
-		if(_effectStartCaption == null || _effectStartCaption.m_bRequestRelease || !_effectStartCaption.m_mcEffect.isPlaying) {
+		// battle before it starts.
+		if(_effectStartCaption == null || _effectStartCaption.m_bRequestRelease) {
 			_setStartPhase(_START_PHASE_NONE);
 			_setStep(BATTLE_STEP.BATTLE);
 

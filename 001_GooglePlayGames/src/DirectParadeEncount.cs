@@ -253,9 +253,9 @@ public class DirectParadeEncount : DirectBase {
 	 */
 	private	void	_controlStay()
 	{
-		// Stay ends when the wave banner has played out: on its end label, or stopped where its
-		// art holds.
-		if (_effectWaveMessage.isEndLabel() || !_effectWaveMessage.m_mcEffect.isPlaying) {
+		// The wave banner's end label is the only way out of Stay, so a banner clip that never
+		// reaches that label keeps the sequence here.
+		if (_effectWaveMessage.isEndLabel()) {
 			_setPhase( _Phase.FocusOut );
 		}
 	}

@@ -87,8 +87,8 @@ public class EffectCaptionBoss : EffectOneMc
 		//--------------------------------
 		
 		var helpWindowMc = _mcEffect.getChildByTree ("helpWindowMc") as MovieClip;
-		// The help window is optional in the clip, and holds a hint only for a failure.
-		if( helpWindowMc != null && failedStatus != BattleFailedCaption.FAIL_STATE.NONE )
+		// The help window is optional in the clip.
+		if( helpWindowMc != null )
 		{
 			// The hint text comes from the failure reason passed in.
 			var	helpXml = ResourceManager.getInstance().createXml( BattleFailedCaption.m_xmlPath );

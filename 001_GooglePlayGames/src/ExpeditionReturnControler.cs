@@ -114,8 +114,8 @@ public class ExpeditionReturnControler {
 		}
 
 		// The end is reached at "1out" for a single scout, at "10out" for ten, and at "end" for
-		// any count, or where the clip has stopped, its art holding.
-		if ((this._mcAction.currentLabel == "1out" && this._scoutCount == 1 ) || (this._mcAction.currentLabel == "10out" && this._scoutCount == 10) || (this._mcAction.currentLabel == "end") || !this._mcAction.isPlaying) {
+		// any count.
+		if ((this._mcAction.currentLabel == "1out" && this._scoutCount == 1 ) || (this._mcAction.currentLabel == "10out" && this._scoutCount == 10) || (this._mcAction.currentLabel == "end")) {
 			this._bEnd = true;
 			this._retMessage.close();
 		}

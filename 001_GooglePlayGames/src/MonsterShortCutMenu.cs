@@ -304,7 +304,7 @@ public class MonsterShortCutMenu
 	/*===========================================================================*/
 	private void _controlCountComplete()
 	{
-		if (AScomp.currentFrameLabel(_completeAnimMc) == "end" || !_completeAnimMc.isPlaying)
+		if (AScomp.currentFrameLabel(_completeAnimMc) == "end")
 		{
 			_step(_PHASE_CLOSE);
 		}

@@ -137,12 +137,15 @@ namespace pumpkin.display
 				if (blankChild == null) blankChild = c;
 			}
 			if (blankChild != null) return blankChild;
-			if (_blank && !string.IsNullOrEmpty(childName) && !_seriesFull(childName))
+			if (_blank && !string.IsNullOrEmpty(childName) && !_seriesFull(childName) && !_lacks(childName))
 			{
 				return addChild(_createBlank(childName));
 			}
 			return null;
 		}
+
+		// A part that this blank container's art has not got (MovieClipPlayer.BLANK_ART).
+		internal virtual bool _lacks(string childName) { return false; }
 
 		bool _seriesFull(string childName)
 		{
@@ -180,7 +183,7 @@ namespace pumpkin.display
 		{
 			var blank = new pumpkin.text.TextField();
 			blank.name = childName;
-			blank._openBlank();
+			blank._openBlank(childName);
 			return blank;
 		}
 

@@ -31,6 +31,7 @@ namespace pumpkin.swf
 	// (plays on, where that label's part is one that the table names too).
 	// Any other part runs on to its end label (BLANK_END_LABEL). A blank clip made from a symbol,
 	// and a blank child of one, opens on BLANK_FIRST_LABEL; a symbol holds the monsters' motions.
+	// Where one symbol's (or part's) art runs otherwise, BLANK_ART holds its own order.
 	public class MovieClipPlayer : Sprite
 	{
 		// The order of labels in the timelines of the missing art, as the project's clip classes
@@ -72,6 +73,44 @@ namespace pumpkin.swf
 		// after its first label, as the art does, so that a clip class that reads the labels a clip
 		// has (MCMonster.isValidMotion) finds each motion it plays.
 		public static readonly string[] BLANK_MOTION_LABELS = { "stay", "walk", "fight", "attack", "damage", "dead", "skill", "sleep", "catch", "down", "remote" };
+		// The missing art that runs otherwise than the common table, or has not got a part that the
+		// code looks up, keyed by the symbol's name (or the named part's name) that the code creates
+		// the clip from: its own order of labels, read before BLANK_FOLLOWING_LABEL (an entry for
+		// BLANK_FIRST_LABEL names the label that the art opens on), and the parts that it lacks,
+		// where a lookup answers null.
+		// The battle result plays "start" and waits for "end", and the field scout shakes it
+		// ("shake") and waits for "pause"; the carriage level-up's ticket (iveNumMc), the
+		// expedition's return (tramEndMc), the long-press meter (meterSetMc), the scout's gaze
+		// (camzoomMc) and a monster's reaction (monsAnimMc) play "in" and wait for "end"; the
+		// battle's wave banner plays "in" through "stay" to "end"; the scout's status clip plays
+		// "in" and waits for "shake", then for "stay"; the battle's start caption, never played, is
+		// waited for on "end"; the trail from a camp's earlier place (BeforeCouseMc's animeMc) is
+		// waited for on "stay" before it is played; the won boss's caption has no hint window (the
+		// hint is a failure's: BattleFailedCaption.getFailMessage).
+		public static readonly Dictionary<string, BlankArt> BLANK_ART = new Dictionary<string, BlankArt>
+		{
+			{ "ResultMc", new BlankArt { { "start", "end" }, { "shake", "pause" } } },
+			{ "iveNumMc", new BlankArt { { "in", "end" } } },
+			{ "WaveMessageMc", new BlankArt { { "in", "stay" }, { "stay", "end" } } },
+			{ "tramEndMc", new BlankArt { { "in", "end" } } },
+			{ "meterSetMc", new BlankArt { { "in", "end" } } },
+			{ "camzoomMc", new BlankArt { { "in", "end" } } },
+			{ "monsAnimMc", new BlankArt { { "in", "end" } } },
+			{ "selectMonsMc", new BlankArt { { "in", "shake" }, { "shake", "stay" } } },
+			{ "BattleStartMc", new BlankArt { { BLANK_FIRST_LABEL, "end" } } },
+			{ "animeMc", new BlankArt { { BLANK_FIRST_LABEL, "stay" } } },
+			{ "BossDefeat1", new BlankArt { lacks = { "helpWindowMc" } } },
+		};
+
+		// One symbol's (or part's) missing art: the label that follows each part it names, and the
+		// parts it lacks.
+		public class BlankArt : Dictionary<string, string>
+		{
+			public readonly List<string> lacks = new List<string>();
+		}
+
+		// This blank clip's entry in BLANK_ART, or null.
+		internal BlankArt _art;
 
 		protected int _totalFrames = 1;
 		protected int _currentFrame = 1;
@@ -116,11 +155,26 @@ namespace pumpkin.swf
 			return swfUri != null && _loadedSwfs.Remove(swfUri);
 		}
 
-		// A blank clip (a symbol or a named child of one) stands on its timeline's first label.
-		internal void _openBlank()
+		// A blank clip (a symbol or a named child of one) stands on its timeline's first label, or
+		// on the one that its art opens on.
+		internal void _openBlank(string artName)
 		{
 			_blank = true;
 			if (_labels.Count == 0) _labels.Add(new FrameLabel(BLANK_FIRST_LABEL, 1));
+			string opening;
+			if (artName != null && BLANK_ART.TryGetValue(artName, out _art) && _art.TryGetValue(BLANK_FIRST_LABEL, out opening)) gotoAndStop(opening);
+		}
+
+		// The label that follows a part of this blank clip: its art's own order, then the common table.
+		bool _following(string label, out string following)
+		{
+			following = null;
+			return (_art != null && _art.TryGetValue(label, out following)) || BLANK_FOLLOWING_LABEL.TryGetValue(label, out following);
+		}
+
+		internal override bool _lacks(string childName)
+		{
+			return _art != null && _art.lacks.Contains(childName);
 		}
 
 		public int totalFrames { get { return _totalFrames; } }
@@ -270,14 +324,14 @@ namespace pumpkin.swf
 					_playing = false;
 					string following;
 					string label = currentLabel;
-					if (label == null || !BLANK_FOLLOWING_LABEL.TryGetValue(label, out following)) {
-						bool bHold = label != null && (BLANK_FOLLOWING_LABEL.ContainsValue(label) || label == BLANK_END_LABEL);
+					if (label == null || !_following(label, out following)) {
+						bool bHold = label != null && (BLANK_FOLLOWING_LABEL.ContainsValue(label) || (_art != null && _art.ContainsValue(label)) || label == BLANK_END_LABEL);
 						bool bMotion = label == null || label == BLANK_FIRST_LABEL || label.StartsWith("_");
 						following = bHold ? null : (bMotion ? BLANK_END_LABEL : BLANK_PART_END_LABEL);
 					}
 					if (following != null) {
 						_setFrame(getFrameLabel(following));
-						_playing = BLANK_FOLLOWING_LABEL.ContainsKey(following);
+						_playing = _following(following, out _);
 					}
 					return;
 				}
@@ -311,9 +365,9 @@ namespace pumpkin.display
 		// A blank clip made from a symbol stands on its timeline's first label.
 		internal void _loadBlank(string symbolName)
 		{
-			_openBlank();
-			foreach (string motion in BLANK_MOTION_LABELS) getFrameLabel(motion);
 			swfUri = new SwfURI(symbolName);
+			_openBlank(swfUri.linkage);
+			foreach (string motion in BLANK_MOTION_LABELS) getFrameLabel(motion);
 			movieClipInfo = new MovieClipInfo(swfUri);
 			if (swfUri.swf != null) _loadedSwfs.Add(swfUri.swf);
 			if (!string.IsNullOrEmpty(swfUri.linkage)) name = swfUri.linkage;
