@@ -3,7 +3,7 @@ using Xunit;
 
 // The journey battle: from the area map's camp arrow and the briefing, the battle on the server's
 // quest of the route runs by the client's own rules to its result, which the server takes (1011),
-// and the win turns to the field scout of the defeated monsters.
+// and the win turns to the field scout of the defeated monsters, whose catch joins the player.
 public class BattleTests
 {
 	[Fact]
@@ -37,6 +37,16 @@ public class BattleTests
 				run.commands("wait 600", "tap result/endBtn");
 				Assert.True(run.until(() => run.tree().Contains("\"BlueJellyLv１\"") && run.tree().Contains("\"BatWingLv１\""), 900));
 				Assert.Contains("GameServer: scout list, 2 offered", run.m_log.ToString());
+
+				// The jelly, scouted with no meat held: the server's roll catches it (3410), the catch is
+				// told and the screen goes back to the map.
+				int monsters = ProfileSystem.m_profileUser.m_aMonsterList.Count;
+				run.commands("wait 300", "tap selectMonsMc/monsSelectBtn", "wait 200", "tap scoutBtnAnimMc/scoutBtn");
+				Assert.True(run.until(() => run.tree().Contains("BlueJelly joined you!"), 900));
+				Assert.Contains("GameServer: protocol 3410", run.m_log.ToString());
+				Assert.Equal(monsters + 1, ProfileSystem.m_profileUser.m_aMonsterList.Count);
+				run.commands("wait 60", "tap CharaWnd_largeR_Mc");
+				Assert.True(run.until(() => PlayerRun.find<AreaMap>() != null, 900));
 				run.assertNoException();
 			}
 		});

@@ -2,7 +2,8 @@ using System.Linq;
 using Xunit;
 
 // The town facilities: the item shop of the town the player starts in sells an herb at its price;
-// the church revives a monster that fell; the town's bar lists the server's quests and takes one.
+// the church revives a monster that fell; the town's bar lists the server's quests and takes one; the
+// port sails to the next area.
 public class FacilityTests
 {
 	[Fact]
@@ -45,6 +46,22 @@ public class FacilityTests
 				Assert.Equal(ConstDefine.EQUEST_STATE_ACCEPT, player.m_hQuestState[1]);
 				Assert.False(player.m_hQuestState.ContainsKey(2));
 				Assert.Null(EquestManager.getInstance().findDishonorEquest(1));
+				run.assertNoException();
+			}
+		});
+	}
+
+	[Fact]
+	public void ThePortSailsToTheNextArea()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				run.commands(PlayerRun.TO_TOWN);
+				// The port's crossing, yes to it (2700), and the ship's arrival on the next area's map (1100).
+				run.commands("tap IconPortBtn", "wait 300", "tap SelectMenuMc_1Btn/menuMc/SelectBtn1", "wait 100",
+					"tap YesNoWindow1Mc/selectWindowMc/btnNullMc/btn1", "wait 100", "tap MessageWndMc");
+				Assert.True(run.until(() => run.tree().Contains("\"Hill Village\"") && run.tree().Contains("Choose where to go."), 1200));
+				Assert.Contains("GameServer: wing move to 1-2 camp 1 (Hill Village)", run.m_log.ToString());
 				run.assertNoException();
 			}
 		});
