@@ -6,8 +6,9 @@ using Xunit;
 
 // The journey battle: from the area map's camp arrow and the briefing, the battle on the server's
 // quest of the route runs by the client's own rules to its result, which the server takes (1011),
-// and the win turns to the field scout of the defeated monsters. A journey left in battle is resumed
-// at the next login; the story's event boss is fought from its place on the map (5500, 5501).
+// and the win turns to the field scout of the defeated monsters, whose catch joins the player. A journey
+// left in battle is resumed at the next login; the story's event boss is fought from its place on the
+// map (5500, 5501).
 public class BattleTests
 {
 	// From home: the map, Harbor Town's arrow to Green Plains, the Plains Road's briefing and Depart (1010).
@@ -68,6 +69,16 @@ public class BattleTests
 				run.commands("wait 600", "tap result/endBtn");
 				Assert.True(run.until(() => run.tree().Contains("\"BlueJellyLv１\"") && run.tree().Contains("\"BatWingLv１\""), 900));
 				Assert.Contains("GameServer: scout list, 2 offered", run.m_log.ToString());
+
+				// The jelly, scouted with no meat held: the server's roll catches it (3410), the catch is
+				// told and the screen goes back to the map.
+				int monsters = ProfileSystem.m_profileUser.m_aMonsterList.Count;
+				run.commands("wait 300", "tap selectMonsMc/monsSelectBtn", "wait 200", "tap scoutBtnAnimMc/scoutBtn");
+				Assert.True(run.until(() => run.tree().Contains("BlueJelly joined you!"), 900));
+				Assert.Contains("GameServer: protocol 3410", run.m_log.ToString());
+				Assert.Equal(monsters + 1, ProfileSystem.m_profileUser.m_aMonsterList.Count);
+				run.commands("wait 60", "tap CharaWnd_largeR_Mc");
+				Assert.True(run.until(() => PlayerRun.find<AreaMap>() != null, 900));
 				run.assertNoException();
 			}
 		});
