@@ -18,7 +18,7 @@ public class FacilityTests
 				int herbs = ProfileSystem.m_profileUser.getItemNum(ConstDefine.ITEM_CATEGORY_CONSUME, 0);
 
 				// The first ware (an herb, 8 gold; the list holds a blank row for each ware before them), two of them, and yes to the shopkeeper's price.
-				run.commands("tap listPartsNull/#3/ItemListBtn", "wait 120", "tap numberSelectMc/arrowUp1Btn", "wait 30",
+				run.commands("tap listPartsNull/#4/ItemListBtn", "wait 120", "tap numberSelectMc/arrowUp1Btn", "wait 30",
 					"tap numberSelectMc/buyBtn", "wait 120", "tap YesNoWindow1Mc/selectWindowMc/btnNullMc/btn1");
 				Assert.True(run.until(() => ProfileSystem.m_profileUser.m_gold != gold, 300));
 

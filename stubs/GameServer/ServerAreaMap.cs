@@ -104,6 +104,7 @@ public class ServerArea
 				new Hashtable { { "category", ConstDefine.ITEM_CATEGORY_CONSUME }, { "id", 0 }, { "price", -1 } },
 				new Hashtable { { "category", ConstDefine.ITEM_CATEGORY_CONSUME }, { "id", 2 }, { "price", -1 } },
 				new Hashtable { { "category", ConstDefine.ITEM_CATEGORY_CONSUME }, { "id", ServerLottery.TICKET_ID }, { "price", -1 } },
+				new Hashtable { { "category", ConstDefine.ITEM_CATEGORY_MEAT }, { "id", 0 }, { "price", -1 } },
 			} } }),
 			_facility(2, "EventBG_Church001.swf", "Priest.swf", "Priest", null),
 			_facility(4, "Pub.swf", "Bartender.swf", "Bartender", null),

@@ -4,7 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// The prices of the wares that the towns' shops deal in, as item/item_consumed.xml gives them
+/// The prices of the wares that the towns' shops deal in, as item/item_consumed.xml and item/item_meat.xml give them
 /// (buy, sell), by item category and id.
 /// </summary>
 public static class ServerShop
@@ -13,6 +13,7 @@ public static class ServerShop
 		{ key(ConstDefine.ITEM_CATEGORY_CONSUME, 0), new[] { 8, 4 } },	// Herb
 		{ key(ConstDefine.ITEM_CATEGORY_CONSUME, 2), new[] { 30, 15 } },	// Magic Water
 		{ key(ConstDefine.ITEM_CATEGORY_CONSUME, 6), new[] { 50, 25 } },	// Lottery Ticket
+		{ key(ConstDefine.ITEM_CATEGORY_MEAT, 0), new[] { 10, 5 } },	// Field Meat (item_meat.xml)
 	};
 	public const int ITEM_NUM_MAX = 99;
 	public const int GOLD_MAX = 99999999;
