@@ -3,8 +3,10 @@
 // (http, https or file) in the background and keeps its text; the component's next Update waits
 // for it to end, so a frame loop sees the same order on every run, and calls back with 0 for a
 // loaded page, 1 when the server or file answered with an error, or 2 when the server could not
-// be reached. Scripts it is asked to run are kept, not run. Each load that ends is logged with the
-// page's address and its title (the text of its <title> element), so a run shows which page opened.
+// be reached. The app's own pages (file:///android_asset/...) are read from the project's
+// StreamingAssets folder, which the Android build packs as those assets. Scripts it is asked to
+// run are kept, not run. Each load that ends is logged with the page's address and its title (the
+// text of its <title> element), so a run shows which page opened.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,6 +23,7 @@ public class WebViewObject : MonoBehaviour
 	public const int LOAD_ERROR_CONNECTION = 2;
 
 	private const int _TIMEOUT_MS = 30000;
+	private const string _ANDROID_ASSET_URL = "file:///android_asset/";
 
 	private bool _bInitialized = false;
 	private bool _bVisibility = false;
@@ -133,6 +136,9 @@ public class WebViewObject : MonoBehaviour
 	private void _startLoad()
 	{
 		string url = _url;
+		if (url != null && url.StartsWith(_ANDROID_ASSET_URL)) {
+			url = new Uri(Path.Combine(Application.dataPath, "StreamingAssets", url.Substring(_ANDROID_ASSET_URL.Length))).AbsoluteUri;
+		}
 		string postData = _postData;
 		// A new load replaces one still running; only the newest calls back.
 		_loading = Task.Run(() => _fetch(url, postData));
