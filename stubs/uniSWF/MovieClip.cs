@@ -86,7 +86,8 @@ namespace pumpkin.swf
 		// "in" and waits for "shake", then for "stay"; the battle's start caption, never played, is
 		// waited for on "end"; the trail from a camp's earlier place (BeforeCouseMc's animeMc) is
 		// waited for on "stay" before it is played; the won boss's caption has no hint window (the
-		// hint is a failure's: BattleFailedCaption.getFailMessage).
+		// hint is a failure's: BattleFailedCaption.getFailMessage); the lottery's draw of more than one
+		// ball (LotteryCore) plays "in2" and waits for "stay2".
 		public static readonly Dictionary<string, BlankArt> BLANK_ART = new Dictionary<string, BlankArt>
 		{
 			{ "ResultMc", new BlankArt { { "start", "end" }, { "shake", "pause" } } },
@@ -100,6 +101,7 @@ namespace pumpkin.swf
 			{ "BattleStartMc", new BlankArt { { BLANK_FIRST_LABEL, "end" } } },
 			{ "animeMc", new BlankArt { { BLANK_FIRST_LABEL, "stay" } } },
 			{ "BossDefeat1", new BlankArt { lacks = { "helpWindowMc" } } },
+			{ "fukubikiTeamMc", new BlankArt { { "in2", "stay2" } } },
 		};
 
 		// One symbol's (or part's) missing art: the label that follows each part it names, and the
