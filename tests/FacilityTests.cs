@@ -4,7 +4,7 @@ using Xunit;
 // The town facilities: the item shop of the town the player starts in sells an herb at its price;
 // the church revives a monster that fell; the town's bar lists the server's quests and takes one, which
 // ends back in town once its goal is reached; the inn's Yes rests and its No leaves; the port sails to
-// the next area.
+// the next area; the lottery draws several tickets at once.
 public class FacilityTests
 {
 	[Fact]
@@ -128,6 +128,31 @@ public class FacilityTests
 				Assert.True(run.until(() => run.tree().Contains(ProfileSystem.m_profileUser.getMonsterProfile(fallen.m_id).m_nick + " came back to life!"), 300));
 				Assert.False(fallen.m_bDead);
 				Assert.Equal(fallen.m_hp, ProfileSystem.m_profileUser.getMonsterProfile(fallen.m_id).m_nowHp);
+				run.assertNoException();
+			}
+		});
+	}
+
+	[Fact]
+	public void TheLotteryDrawsThreeTicketsAtOnce()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				run.commands(PlayerRun.TO_TOWN);
+				// Three lottery tickets (the shop's sixth ware, 50 gold each), drawn together on the counter.
+				run.commands("tap IconItemShopBtn", "wait 300", "tap ItemShopMenuMc/baseMc/MenuBtn1", "wait 200",
+					"tap listPartsNull/#6/ItemListBtn", "wait 120", "tap numberSelectMc/arrowUp1Btn", "wait 30", "tap numberSelectMc/arrowUp1Btn", "wait 30",
+					"tap numberSelectMc/buyBtn", "wait 120", "tap YesNoWindow1Mc/selectWindowMc/btnNullMc/btn1", "wait 200", "tap MessageWndMc", "wait 120",
+					"tap TopBarMc/titleBarMc/backBtn", "wait 200", "tap TopBarMc/titleBarMc/backBtn", "wait 100", "tap MessageWndMc", "wait 300",
+					"tap IconFukubikBtn", "wait 300", "tap fukubikiWindowBtnMc/select1Btn", "wait 200", "tap fukubikiselectBtn", "wait 200",
+					"tap counterMc/numberSelectMc/arrowUp1Btn", "wait 30", "tap counterMc/numberSelectMc/arrowUp1Btn", "wait 30",
+					"tap counterMc/numberSelectMc/buyBtn", "wait 200", "tap YesNoWindow1Mc/selectWindowMc/btnNullMc/btn1", "wait 300",
+					"tap MessageWndMc", "wait 100", "tap fukubikiTeamMc/startBtn", "wait 300", "tap fukubikiTeamMc/nextBtn", "wait 300");
+				// The balls' draw ends on the results (a row for each prize won), then the counter asks again.
+				Assert.Contains("Prizes wait in your mailbox.", run.tree());
+				Assert.Contains("GameServer: lottery draw x3:", run.m_log.ToString());
+				run.commands("tap windowMc/getBtn", "wait 300", "tap MessageWndMc");
+				Assert.True(run.until(() => run.tree().Contains("Another draw?"), 300));
 				run.assertNoException();
 			}
 		});
