@@ -1,7 +1,8 @@
 using Xunit;
 
 // The other menu: a gift code typed on the gift code screen goes to the server (6001), the reply
-// window names its present, and the present waits in the mailbox; items are sold from Items.
+// window names its present, and the present waits in the mailbox; items are sold from Items; the Team
+// guide of How to play pages on to its second page.
 public class OtherMenuTests
 {
 	[Fact]
@@ -61,6 +62,24 @@ public class OtherMenuTests
 
 				run.commands("tap OptionWinMc/TitleBarMc/backBtn", "wait 60", "tap menuListMc/listPartsNull/#1/menuListTitleBtn");
 				Assert.True(run.until(() => run.tree().Contains("otherListItemMc"), 300));
+				run.assertNoException();
+			}
+		});
+	}
+
+	// How to play, the Team guide: its first page's Next turns to the second page (its title, 1827),
+	// whose Close ends the guide back on the list of guides.
+	[Fact]
+	public void TheTeamGuidePagesOnToItsSecondPage()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/etcBtn", "wait 200", "tap menuListMc/listPartsNull/#0/menuListTitleBtn", "wait 150",
+					"tap MenuListMc/tutorialBtn", "wait 100", "tap tutorialListMc/listPartsNull/#12/tutorialWindowBtn", "wait 150",
+					"tap howToWindowMc/windowSetMc/closeBtn", "wait 150");
+				Assert.Contains("\"Team battles\"", run.tree());
+				run.commands("tap howToWindowMc/windowSetMc/closeBtn");
+				Assert.True(run.until(() => !run.tree().Contains("howToWindowMc"), 300));
 				run.assertNoException();
 			}
 		});

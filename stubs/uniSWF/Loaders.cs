@@ -31,23 +31,27 @@ namespace pumpkin.swf
 
 		// The numbered series of symbols (names alike but for their last number, as a blank
 		// container's series of children) that the code asks for until one is missing, and the last
-		// number of each that the missing art holds. The how-to-play pages (TutorialGuideWindow):
-		// the first page's image and banner are unnumbered ("howToImageMc"), the next ones numbered
-		// from 2; the missing art holds the first page of each topic. A symbol past its series is
-		// missing: a clip made from it has no movieClipInfo.
+		// number of each that the missing art holds, keyed by the series ("howToImage#Mc") or, where
+		// one swf file holds another count, by the file as the clip's uri names it and the series.
+		// The how-to-play pages (TutorialGuideWindow): the first page's image and banner are
+		// unnumbered ("howToImageMc"), the next ones numbered from 2; the missing art holds a page
+		// for each title that OtherHowToPlay gives the topic: one, and two in the Team topic's file
+		// (Event/howToImage_Team.swf). A symbol past its series is missing: a clip made from it has
+		// no movieClipInfo.
 		public static readonly Dictionary<string, int> BLANK_SYMBOL_SERIES = new Dictionary<string, int>
 		{
 			{ "howToImage#Mc", 1 },
 			{ "howToBannerImage#Mc", 1 },
+			{ "Swf/Event/Swf_Event_howToImage_Team.swf:howToImage#Mc", 2 },
 		};
 
 		// Whether the missing art of a swf holds the symbol: every symbol but one past its series.
-		internal static bool _holdsBlank(string linkage)
+		internal static bool _holdsBlank(pumpkin.display.SwfURI uri)
 		{
-			string series = pumpkin.display.DisplayObjectContainer._seriesOf(linkage);
+			string series = pumpkin.display.DisplayObjectContainer._seriesOf(uri.linkage);
 			int last;
-			return series == null || !BLANK_SYMBOL_SERIES.TryGetValue(series, out last)
-				|| int.Parse(System.Text.RegularExpressions.Regex.Match(linkage, pumpkin.display.DisplayObjectContainer.SERIES_NUMBER).Value) <= last;
+			return series == null || !(BLANK_SYMBOL_SERIES.TryGetValue(uri.swf + ":" + series, out last) || BLANK_SYMBOL_SERIES.TryGetValue(series, out last))
+				|| int.Parse(System.Text.RegularExpressions.Regex.Match(uri.linkage, pumpkin.display.DisplayObjectContainer.SERIES_NUMBER).Value) <= last;
 		}
 
 		public void removeAssetBundle(AssetBundle bundle)

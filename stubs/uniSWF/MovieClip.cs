@@ -87,7 +87,8 @@ namespace pumpkin.swf
 		// waited for on "end"; the trail from a camp's earlier place (BeforeCouseMc's animeMc) is
 		// waited for on "stay" before it is played; the won boss's caption has no hint window (the
 		// hint is a failure's: BattleFailedCaption.getFailMessage); the lottery's draw of more than one
-		// ball (LotteryCore) plays "in2" and waits for "stay2".
+		// ball (LotteryCore) plays "in2" and waits for "stay2"; the how-to-play window's pages
+		// (TutorialGuideWindow's windowSetMc) play "in" and wait for "change", then for "end".
 		public static readonly Dictionary<string, BlankArt> BLANK_ART = new Dictionary<string, BlankArt>
 		{
 			{ "ResultMc", new BlankArt { { "start", "end" }, { "shake", "pause" } } },
@@ -102,6 +103,7 @@ namespace pumpkin.swf
 			{ "animeMc", new BlankArt { { BLANK_FIRST_LABEL, "stay" } } },
 			{ "BossDefeat1", new BlankArt { lacks = { "helpWindowMc" } } },
 			{ "fukubikiTeamMc", new BlankArt { { "in2", "stay2" } } },
+			{ "windowSetMc", new BlankArt { { "in", "change" }, { "change", "end" } } },
 		};
 
 		// One symbol's (or part's) missing art: the label that follows each part it names, and the
@@ -370,7 +372,7 @@ namespace pumpkin.display
 			swfUri = new SwfURI(symbolName);
 			_openBlank(swfUri.linkage);
 			foreach (string motion in BLANK_MOTION_LABELS) getFrameLabel(motion);
-			movieClipInfo = BuiltinResourceLoader._holdsBlank(swfUri.linkage) ? new MovieClipInfo(swfUri) : null;
+			movieClipInfo = BuiltinResourceLoader._holdsBlank(swfUri) ? new MovieClipInfo(swfUri) : null;
 			if (swfUri.swf != null) _loadedSwfs.Add(swfUri.swf);
 			if (!string.IsNullOrEmpty(swfUri.linkage)) name = swfUri.linkage;
 		}
