@@ -89,6 +89,7 @@ public partial class ServerProtocol
 		int id = AScomp.toInt(req["id"]);
 		KeyValuePair<int, ServerEnemy> offer = player.m_aScoutOffer.Find(o => o.Key == id);
 		ArrayList aItem = new ArrayList();
+		string eaten = "";
 		int chance = (offer.Value != null) ? offer.Value.m_scoutPer : 0;
 		if (req["aItem"] is ArrayList) {
 			foreach (Hashtable food in (ArrayList)req["aItem"]) {
@@ -103,6 +104,7 @@ public partial class ServerProtocol
 					chance += av * num;
 				}
 				aItem.Add(item.toProfile());
+				eaten += ", food " + item.m_category + "/" + item.m_id + " x" + num + " (" + item.m_num + " left)";
 			}
 		}
 		int roll = new System.Random(id * 31 + player.m_aMonster.Count).Next(100);
@@ -115,6 +117,6 @@ public partial class ServerProtocol
 		}
 		player.m_aScoutOffer.Clear();
 		player.m_resumeType = EquestType.NULL;
-		return "monster " + id + (bScout ? " caught" : " got away") + " (chance " + chance + ", roll " + roll + "), monsters " + player.m_aMonster.Count;
+		return "monster " + id + (bScout ? " caught" : " got away") + " (chance " + chance + ", roll " + roll + ")" + eaten + ", monsters " + player.m_aMonster.Count;
 	}
 }
