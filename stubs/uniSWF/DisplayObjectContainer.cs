@@ -21,7 +21,9 @@ namespace pumpkin.display
 
 		public DisplayObject addChildAt(DisplayObject child, int index)
 		{
-			if (child == null) throw new ArgumentNullException("child");
+			// A null child adds nothing: ProcessMain adds the quit's process, which is null, once it has
+			// asked the application to quit.
+			if (child == null) return null;
 			if (child == this) throw new ArgumentException("a container cannot hold itself");
 			if (child._parent == this)
 			{
