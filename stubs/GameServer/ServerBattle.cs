@@ -297,17 +297,11 @@ public partial class ServerProtocol
 		int gold = 0;
 		ArrayList aDeadMonster = new ArrayList();
 		string defeated = string.Empty;
-		if (req["aMonsKillInfo"] is ArrayList) {
-			foreach (Hashtable kill in (ArrayList)req["aMonsKillInfo"]) {
-				ServerEnemy enemy;
-				int id = AScomp.toInt(kill["uniqId"]);
-				if (player.m_hBattleEnemy.TryGetValue(id, out enemy)) {
-					exp += enemy.m_exp;
-					gold += enemy.m_gold;
-					aDeadMonster.Add(new Hashtable { { "uniqueId", id }, { "speciesId", enemy.m_speciesId } });
-					defeated += " " + enemy.m_speciesId;
-				}
-			}
+		foreach (KeyValuePair<int, ServerEnemy> kill in _kills(player, req)) {
+			exp += kill.Value.m_exp;
+			gold += kill.Value.m_gold;
+			aDeadMonster.Add(new Hashtable { { "uniqueId", kill.Key }, { "speciesId", kill.Value.m_speciesId } });
+			defeated += " " + kill.Value.m_speciesId;
 		}
 		// The client reports the gold it picked up; no more than its kills can give.
 		gold = System.Math.Min(System.Math.Max(AScomp.toInt(req["gold"]), 0), gold);
@@ -371,6 +365,25 @@ public partial class ServerProtocol
 		res["aMonsterList"] = player.monsterList();
 		return (bWin ? "won" : "lost") + ", exp +" + exp + ", gold +" + gold + " (" + player.m_gold + "), defeated " + aDeadMonster.Count + " (species" + defeated + "), level " + player.m_level
 			+ " (cart +" + gain[0] + ", cost +" + gain[1] + ", entries +" + gain[2] + ", stamina cap +" + gain[3] + "), fallen " + fallen + (bScout ? ", scout offered" : string.Empty);
+	}
+
+	/// <summary>
+	/// The enemies of the battle under way that the client reports defeated (aMonsKillInfo), in its
+	/// order, by their ids.
+	/// </summary>
+	private static List<KeyValuePair<int, ServerEnemy>> _kills(ServerPlayer player, Hashtable req)
+	{
+		List<KeyValuePair<int, ServerEnemy>> aKill = new List<KeyValuePair<int, ServerEnemy>>();
+		if (req["aMonsKillInfo"] is ArrayList) {
+			foreach (Hashtable kill in (ArrayList)req["aMonsKillInfo"]) {
+				ServerEnemy enemy;
+				int id = AScomp.toInt(kill["uniqId"]);
+				if (player.m_hBattleEnemy.TryGetValue(id, out enemy)) {
+					aKill.Add(new KeyValuePair<int, ServerEnemy>(id, enemy));
+				}
+			}
+		}
+		return aKill;
 	}
 
 	/// <summary>

@@ -335,8 +335,9 @@ public partial class ServerProtocol
 			// A won journey reaches its camp, and beats the route's boss if it had one.
 			bool bWin = AScomp.toInt(req["questResult"]) == 0;
 			ServerRoute route = player.m_journeyRoute;
-			string teamQuests = _countTeamQuests(player, req, bWin && player.m_journeyToBaseId >= 0);
-			if (bWin && player.m_journeyToBaseId >= 0) {
+			bool bArrived = bWin && player.m_journeyToBaseId >= 0;
+			string teamQuests = _countTeamQuests(player, req, bArrived);
+			if (bArrived) {
 				player.m_baseId = player.m_journeyToBaseId;
 				if (route != null && player.bossStands(route)) {
 					player.m_aBeatenBoss.Add(AScomp.toInt(route.m_bossInfo["bossId"]));

@@ -35,16 +35,14 @@ public partial class ServerProtocol
 	private static bool _offerScout(ServerPlayer player, bool bWin, Hashtable req)
 	{
 		player.m_aScoutOffer.Clear();
-		if (!bWin || !(req["aMonsKillInfo"] is ArrayList)) {
+		if (!bWin) {
 			return false;
 		}
-		ArrayList aKill = (ArrayList)req["aMonsKillInfo"];
+		List<KeyValuePair<int, ServerEnemy>> aKill = _kills(player, req);
 		for (int i = aKill.Count - 1; i >= 0 && player.m_aScoutOffer.Count < SCOUT_OFFER_MAX; i--) {
-			int id = AScomp.toInt(((Hashtable)aKill[i])["uniqId"]);
-			ServerEnemy enemy;
-			if (player.m_hBattleEnemy.TryGetValue(id, out enemy) && enemy.m_scoutPer > 0 && !enemy.m_bBoss
-				&& !player.m_aScoutOffer.Exists(o => o.Key == id)) {
-				player.m_aScoutOffer.Add(new KeyValuePair<int, ServerEnemy>(id, enemy));
+			KeyValuePair<int, ServerEnemy> kill = aKill[i];
+			if (kill.Value.m_scoutPer > 0 && !kill.Value.m_bBoss && !player.m_aScoutOffer.Exists(o => o.Key == kill.Key)) {
+				player.m_aScoutOffer.Add(kill);
 			}
 		}
 		// A login before the scout is done resumes it (the quest has ended; LoginProcess, ScoutResumeProcess).

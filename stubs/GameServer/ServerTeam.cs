@@ -554,12 +554,7 @@ public partial class ServerProtocol
 		if (team == null) {
 			return string.Empty;
 		}
-		int defeated = 0;
-		if (req["aMonsKillInfo"] is ArrayList) {
-			foreach (Hashtable kill in (ArrayList)req["aMonsKillInfo"]) {
-				defeated += player.m_hBattleEnemy.ContainsKey(AScomp.toInt(kill["uniqId"])) ? 1 : 0;
-			}
-		}
+		int defeated = _kills(player, req).Count;
 		ServerTeamMember self = team.m_aMember.Find(m => m.m_player == player);
 		team.countQuest(self, ServerTeam.QUEST_MOVE, bMoved ? 1 : 0);
 		team.countQuest(self, ServerTeam.QUEST_DEFEAT, defeated);

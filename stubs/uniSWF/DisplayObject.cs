@@ -155,8 +155,9 @@ namespace pumpkin.display
 		// The display object that the host's touch is meant for: set around a touch on a named object,
 		// null otherwise. Art is missing, so blank objects overlap at their parents' origins; while a
 		// target is set, a blank object that is neither the target, its ancestor nor its descendant
-		// has no bounds and takes no hits (unless BLANK_PART_BOX sizes it), nor adds the bounds of what it holds (a blank button's
-		// text) to its parent's, and the renderer's hit test answers for the target there.
+		// has no bounds and takes no hits (unless BLANK_PART_BOX sizes it), nor adds the bounds of
+		// what it holds (a blank button's text) to its parent's, and the renderer's hit test answers
+		// for the target there.
 		// A blank mask that clips the target or an ancestor (a list's area) spans the target too.
 		public static DisplayObject tapTarget;
 
