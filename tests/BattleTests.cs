@@ -84,6 +84,34 @@ public class BattleTests
 		});
 	}
 
+	[Fact]
+	public void AScoutedMonsterThatGetsAwayLeavesTheScoutForTheMap()
+	{
+		PlayerRun.fresh(() => {
+			// A seventh monster: the server's roll for the jelly then fails (ServerProtocol._scoutDone).
+			using (PlayerRun run = PlayerRun.home(p => p.addMonster(2, 1, false, GameServer.now()))) {
+				_depart(run);
+				Assert.True(run.until(() => PlayerRun.find<BattleResult>() != null, 9000));
+				run.commands("wait 600", "tap result/endBtn");
+				Assert.True(run.until(() => run.tree().Contains("\"BlueJellyLv１\""), 900));
+
+				// The jelly's smoke plays to its end (EffectSmokeProf), and the screen tells that it got away.
+				int monsters = ProfileSystem.m_profileUser.m_aMonsterList.Count;
+				run.commands("wait 300", "tap selectMonsMc/monsSelectBtn", "wait 200", "tap scoutBtnAnimMc/scoutBtn");
+				Assert.True(run.until(() => run.tree().Contains("BlueJelly got away."), 900));
+				Assert.Contains("GameServer: scout, monster 100000 got away", run.m_log.ToString());
+				Assert.Equal(monsters, ProfileSystem.m_profileUser.m_aMonsterList.Count);
+
+				// Back on the map, the next route's journey departs.
+				run.commands("wait 60", "tap CharaWnd_largeR_Mc");
+				Assert.True(run.until(() => PlayerRun.find<AreaMap>() != null, 900));
+				run.commands("wait 300", "tap prio_10/#1/MoveCampMc/inCityMc/baseMc/buttonMc", "wait 200", "tap windowSetMc/YesBtn");
+				Assert.True(run.until(() => PlayerRun.find<BattleJourney>() != null, 600));
+				run.assertNoException();
+			}
+		});
+	}
+
 	// A start on saved files of its own (the client's and the server stand-in's), as the returning player's.
 	static readonly string SAVES = Path.Combine(Path.GetTempPath(), "battle-resume-test");
 

@@ -57,13 +57,16 @@ public class FacilityTests
 				Assert.DoesNotContain("GameServer: quest clear", run.m_log.ToString());
 
 				// Once the letter has reached the Old Well (attained, as a journey's end there makes it), the
-				// town's clear check ends the quest: its end script clears it (3250), which pays 50 gold.
+				// town's clear check ends the quest: its end script clears it (3250), which pays 50 gold,
+				// and the town shows the server's gold after the reward's message.
 				player.m_hQuestState[1] = ConstDefine.EQUEST_STATE_ATTAIN;
 				run.commands("tap InCampMc/inCityMc/baseMc/buttonMc");
 				Assert.True(run.until(() => run.tree().Contains("The Old Well's keeper got your letter."), 600));
 				run.commands("tap MessageWndMc", "wait 300");
 				Assert.Equal(ConstDefine.EQUEST_STATE_CLEAR, player.m_hQuestState[1]);
 				Assert.Equal(500 + 50, player.m_gold);
+				Assert.Equal(player.m_gold, ProfileSystem.m_profileUser.m_gold);
+				Assert.Contains("\"550\"", run.tree());
 				run.assertNoException();
 			}
 		});

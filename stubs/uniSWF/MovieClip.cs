@@ -88,7 +88,10 @@ namespace pumpkin.swf
 		// waited for on "stay" before it is played; the won boss's caption has no hint window (the
 		// hint is a failure's: BattleFailedCaption.getFailMessage); the lottery's draw of more than one
 		// ball (LotteryCore) plays "in2" and waits for "stay2"; the how-to-play window's pages
-		// (TutorialGuideWindow's windowSetMc) play "in" and wait for "change", then for "end".
+		// (TutorialGuideWindow's windowSetMc) play "in" and wait for "change", then for "end"; the
+		// smoke of a monster that gets away from the field scout (EffectSmokeProf's wrap_front) plays
+		// from its first frame and is waited for on "damage", then on "end" (built hidden, it opens
+		// on "damage" until it plays).
 		public static readonly Dictionary<string, BlankArt> BLANK_ART = new Dictionary<string, BlankArt>
 		{
 			{ "ResultMc", new BlankArt { { "start", "end" }, { "shake", "pause" } } },
@@ -104,6 +107,7 @@ namespace pumpkin.swf
 			{ "BossDefeat1", new BlankArt { lacks = { "helpWindowMc" } } },
 			{ "fukubikiTeamMc", new BlankArt { { "in2", "stay2" } } },
 			{ "windowSetMc", new BlankArt { { "in", "change" }, { "change", "end" } } },
+			{ "wrap_front", new BlankArt { { BLANK_FIRST_LABEL, "damage" }, { "damage", "end" } } },
 		};
 
 		// One symbol's (or part's) missing art: the label that follows each part it names, and the
