@@ -23,6 +23,15 @@ public class BattleTests
 		Assert.True(run.until(() => PlayerRun.find<BattleJourney>() != null, 600));
 	}
 
+	// On the field scout: the jelly scouted with no food (3410), its outcome told, and on to the map.
+	static void _scoutTheJelly(PlayerRun run, string told)
+	{
+		run.commands("wait 300", "tap selectMonsMc/monsSelectBtn", "wait 200", "tap scoutBtnAnimMc/scoutBtn");
+		Assert.True(run.until(() => run.tree().Contains(told), 900));
+		run.commands("wait 60", "tap CharaWnd_largeR_Mc");
+		Assert.True(run.until(() => PlayerRun.find<AreaMap>() != null, 900));
+	}
+
 	[Fact]
 	public void AJourneyBattleRunsFromTheMapToItsResult()
 	{
@@ -73,12 +82,9 @@ public class BattleTests
 				// The jelly, scouted with no meat held: the server's roll catches it (3410), the catch is
 				// told and the screen goes back to the map.
 				int monsters = ProfileSystem.m_profileUser.m_aMonsterList.Count;
-				run.commands("wait 300", "tap selectMonsMc/monsSelectBtn", "wait 200", "tap scoutBtnAnimMc/scoutBtn");
-				Assert.True(run.until(() => run.tree().Contains("BlueJelly joined you!"), 900));
+				_scoutTheJelly(run, "BlueJelly joined you!");
 				Assert.Contains("GameServer: protocol 3410", run.m_log.ToString());
 				Assert.Equal(monsters + 1, ProfileSystem.m_profileUser.m_aMonsterList.Count);
-				run.commands("wait 60", "tap CharaWnd_largeR_Mc");
-				Assert.True(run.until(() => PlayerRun.find<AreaMap>() != null, 900));
 				run.assertNoException();
 			}
 		});
@@ -95,16 +101,14 @@ public class BattleTests
 				run.commands("wait 600", "tap result/endBtn");
 				Assert.True(run.until(() => run.tree().Contains("\"BlueJellyLv１\""), 900));
 
-				// The jelly's smoke plays to its end (EffectSmokeProf), and the screen tells that it got away.
+				// The jelly's smoke plays to its end (EffectSmokeProf), the screen tells that it got away
+				// and goes back to the map.
 				int monsters = ProfileSystem.m_profileUser.m_aMonsterList.Count;
-				run.commands("wait 300", "tap selectMonsMc/monsSelectBtn", "wait 200", "tap scoutBtnAnimMc/scoutBtn");
-				Assert.True(run.until(() => run.tree().Contains("BlueJelly got away."), 900));
+				_scoutTheJelly(run, "BlueJelly got away.");
 				Assert.Contains("GameServer: scout, monster 100000 got away", run.m_log.ToString());
 				Assert.Equal(monsters, ProfileSystem.m_profileUser.m_aMonsterList.Count);
 
-				// Back on the map, the next route's journey departs.
-				run.commands("wait 60", "tap CharaWnd_largeR_Mc");
-				Assert.True(run.until(() => PlayerRun.find<AreaMap>() != null, 900));
+				// The next route's journey departs.
 				run.commands("wait 300", "tap prio_10/#1/MoveCampMc/inCityMc/baseMc/buttonMc", "wait 200", "tap windowSetMc/YesBtn");
 				Assert.True(run.until(() => PlayerRun.find<BattleJourney>() != null, 600));
 				run.assertNoException();
