@@ -36,7 +36,7 @@ public static class AScomp
 
 		int result;
 		try {
-			Int64 iLongValue = Convert.ToInt64(toDouble(_Var));
+			Int64 iLongValue = Convert.ToInt64(Math.Truncate(toDouble(_Var)));
 			// Keeping only the low 32 bits wraps instead of throwing: 4294967297 becomes 1 and
 			// 2147483648 becomes -2147483648.
 			result = (int) (iLongValue & 0x00000000ffffffff);
@@ -545,12 +545,13 @@ public static class AScomp
 
 	public static bool intersects(Rectangle _ThisRect, Rectangle _ToIntersect)
 	{
-		// Only the corners of _ToIntersect are tested, so a rectangle crossing this one without a
-		// corner inside reports false.
+		// The corners of _ToIntersect are tested first, then overlap on both axes, edges included.
 		if ( _ThisRect.contains(_ToIntersect.x, _ToIntersect.y)) return true;
 		if ( _ThisRect.contains(_ToIntersect.x + _ToIntersect.width, _ToIntersect.y)) return true;
 		if ( _ThisRect.contains(_ToIntersect.x, _ToIntersect.y + _ToIntersect.height)) return true;
 		if ( _ThisRect.contains(_ToIntersect.x + _ToIntersect.width, _ToIntersect.y + _ToIntersect.height)) return true;
+		if ( _ToIntersect.x <= _ThisRect.x + _ThisRect.width && _ThisRect.x <= _ToIntersect.x + _ToIntersect.width
+			&& _ToIntersect.y <= _ThisRect.y + _ThisRect.height && _ThisRect.y <= _ToIntersect.y + _ToIntersect.height) return true;
 		return false;
 	}
 
