@@ -230,9 +230,8 @@ public static class ASutil
 		{
 			ans = "[\n";
 			ArrayList hash = _Val as ArrayList;
-			// Each element is cast to a Unity object as it is read, so lists holding other types
-			// throw here.
-			foreach( UnityEngine.Object val in hash) 
+			// Each element is read as a plain object, so lists of any element type can be printed.
+			foreach( object val in hash) 
 			{
 				ans += XMLNode.printNode(val, _Depth + 1) + ",\n";
 			}
@@ -437,10 +436,18 @@ public static class ASutil
 	{
 		Vector2 aAB = _LineA1 - _LineA0;
 		
-		// Opposite signs or zero mean the second segment's endpoints straddle or touch the line
-		// through the first segment. Only that one side is tested, so the test covers the infinite
-		// line, not the segment.
-		if( (crossProduct(_LineB0 - _LineA0, aAB) * crossProduct(_LineB1 - _LineA0, aAB)) <= 0)
+		// Opposite signs or zero mean the endpoints of each segment straddle or touch the line
+		// through the other segment. Collinear segments are checked for overlap along the line.
+		float d1 = crossProduct(_LineB0 - _LineA0, aAB);
+		float d2 = crossProduct(_LineB1 - _LineA0, aAB);
+		if( d1 == 0 && d2 == 0 )
+		{
+			float t0 = Vector2.Dot(_LineB0 - _LineA0, aAB);
+			float t1 = Vector2.Dot(_LineB1 - _LineA0, aAB);
+			return Mathf.Max(t0, t1) >= 0 && Mathf.Min(t0, t1) <= aAB.sqrMagnitude;
+		}
+		Vector2 aCD = _LineB1 - _LineB0;
+		if( (d1 * d2) <= 0 && (crossProduct(_LineA0 - _LineB0, aCD) * crossProduct(_LineA1 - _LineB0, aCD)) <= 0)
 		{
 			return true;
 		}
