@@ -131,7 +131,7 @@ public class AbilityParam
 		// Any nonzero value marks the skill enemy-only.
 		_bEnemyOnly				= AScomp.toInt(skillXml["@enemyOnly"]) != 0;
 		// A "[br]" in the text becomes a newline, so "A[br]B" shows as two lines.
-		_explanation			= (skillXml["@explanation"] as string).Replace("[br]", "\n");
+		_explanation			= ((skillXml["@explanation"] as string) ?? "").Replace("[br]", "\n");
 
 		// Always false here. Subclasses that override setXmlData decide their own value.
 		_bTraitHierarchy		= false;
