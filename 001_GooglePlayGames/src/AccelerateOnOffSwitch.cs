@@ -182,6 +182,7 @@ internal sealed class AccelerateOnOffSwitch
 	{
 		private Stopwatch _sw = new Stopwatch();
 		private AsPoint _moved = new AsPoint();
+		private bool _bPressed = false;
 		
 		
 		public void mouseMove()
@@ -191,6 +192,7 @@ internal sealed class AccelerateOnOffSwitch
 		}
 		public void mouseUp()
 		{
+			_bPressed = _sw.IsRunning;
 			_sw.Stop();
 		}
 
@@ -204,7 +206,7 @@ internal sealed class AccelerateOnOffSwitch
 		public bool isTouched()
 		{
 			// A tap is a press under 300 ms that moved less than 10 units in total.
-			return _sw.ElapsedMilliseconds < 300 && _moved.length < 10;
+			return _bPressed && _sw.ElapsedMilliseconds < 300 && _moved.length < 10;
 		}
 		
 	}
