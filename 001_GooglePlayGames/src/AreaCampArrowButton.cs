@@ -460,10 +460,10 @@ public class AreaCampArrowButton
 		// Stop is ignored when the animation has already ended or the arrow is not running.
 		if( _arrowMc.currentFrameLabel() != "end" && _bRunning == true )
 		{
-			_bRunning = false;
 			
 			_bOut = true;
 			enable( false );
+			_bRunning = false;
 		}
 	}
 	
