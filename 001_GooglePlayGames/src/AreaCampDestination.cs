@@ -71,6 +71,7 @@ public class AreaCampDestination {
 	/// </summary>
 	public virtual void release()
 	{
+		_enableButton(false);
 		if( _guideSpr.parent != null )
 			_guideSpr.parent.removeChild( _guideSpr );
 		_guideSpr = null;
