@@ -110,6 +110,7 @@ public class AreaIconExtra : AreaIconBase
     _nextIx = ix;
     _nextIy = iy;
     _frame = frame;
+    _count = 0;
     _cbMoveEnd = cbEnd;
     _bMove = true;
   }
@@ -165,8 +166,8 @@ public class AreaIconExtra : AreaIconBase
     _orgPoint.y = pos.y;
     _orgPoint.z = pos.z;
 
-    // Finishes after _frame calls to control; _count is never reset here, so a later move starts
-    // at the count already reached.
+    // Finishes after _frame calls to control; _count is reset by move, so each movement starts
+    // from zero.
     if (_count >= _frame)
     {
       _bMove = false;
