@@ -115,7 +115,7 @@ if (itemData.m_damage != -1 && iMax > 1)
 {
 // Each use covers m_damage points, so the count is rounded up, e.g. 7 points left and m_damage 3
 // give a maximum of 3 uses.
-iMax = AScomp.toInt(Mathf.Ceil(((float)iMax / itemData.m_damage)));
+iMax = Mathf.Min(AScomp.toInt(Mathf.Ceil(((float)(ProfileSystem.m_profileUser.m_limitMove - ProfileSystem.m_profileUser.m_move) / itemData.m_damage))), ProfileSystem.m_profileUser.getItemNumBySpec(_selectItem.m_spec));
 
 _numMenu = new WindowMenu(null, 0, null);
 _parent.addChild(_numMenu);
