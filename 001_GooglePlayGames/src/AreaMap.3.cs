@@ -14,11 +14,11 @@ public partial class AreaMap : ProcessBase
 		// 出現イベント
 		if (EventScriptManager.getInstance().checkStart(null, 201, delegate (uint eventId, ArrayList aParam) {
 			// Appearance events fire only once per map session, because the id is recorded in
-			// _aInitEventId before the place check; a non-matching event is still marked as seen.
+			// _aInitEventId once the place matches; a non-matching event is not marked as seen.
 			PlaceSpec spec = PlaceSpec.getSpecFromId(AScomp.toInt(aParam[0]));
 			if (_aInitEventId.IndexOf(eventId) == -1) {
-				_aInitEventId.Add(eventId);
 				if (spec.world == ProfileSystem.m_profileUser.m_worldId && spec.area == ProfileSystem.m_profileUser.m_areaId) {
+					_aInitEventId.Add(eventId);
 					return true;
 				}
 			}
