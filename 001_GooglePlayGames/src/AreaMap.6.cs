@@ -91,9 +91,8 @@ public partial class AreaMap : ProcessBase
 		// reached by a path no longer than its own.
 		_aAdjacentCheck.Add(new System.Collections.ArrayList(new int[]{camp.m_id, num}));
 		// Once a route is found its length becomes cutNum, and any branch at least that deep is
-		// abandoned. With cutNum 0 from _getAdjacentBase, only a start camp that is itself the
-		// home base yields a result.
-		if (num >= cutNum) {
+		// abandoned. A cutNum of 0 or less sets no limit.
+		if (cutNum > 0 && num >= cutNum) {
 			return new System.Collections.ArrayList(new int[]{-1,0});
 		}
 		System.Collections.ArrayList aResult = new System.Collections.ArrayList();
