@@ -603,6 +603,7 @@ public class AreaMapCityMenu {
 		if( _cbClick ( 1 ) ) {
 			if( result == 0 ) {
 				_createCityMenu();
+				_campMenuBackBtn.enable( true );
 			}
 			else {
 				_step( PHASE_OUT );
