@@ -1182,9 +1182,8 @@ public class AreaMapField
 				_linearLook.z = ( _prevLook.z - _nextLook.z ) / 4f;
 				break;
 			case MOVE_TYPE_SUB:
-				// SUB writes y rather than x, and _controlMove reads only x and z, so its x term
-				// comes from whatever value was left before.
-				_linearLook.y = -( _prevLook.x - _nextLook.x ) / 4f;
+				// SUB uses the negated ADD terms for x and z.
+				_linearLook.x = -( _prevLook.x - _nextLook.x ) / 4f;
 				_linearLook.z = -( _prevLook.z - _nextLook.z ) / 4f;
 			break;
 		}
