@@ -127,6 +127,12 @@ public class AreaWingMoveMenu
 			_baseMc = null;
 		}
 		
+		if(_areaMc != null && _areaMc.parent != null)
+		{
+			_areaMc.parent.removeChild(_areaMc);
+			_areaMc = null;
+		}
+		
 		if(_scrollMenu != null)
 		{
 			_scrollMenu.release();
