@@ -34,7 +34,7 @@ public class AsDate
 	/// </summary>
 	public AsDate(double _Time) { mDateTime = UnixEpoch.AddSeconds(_Time/1000); }
 	public AsDate(int _Year, int _Month, int _Day, int _Hour, int _Minute) {
-		mDateTime = new DateTime(_Year, _Month, _Day, _Hour, _Minute, 0, DateTimeKind.Utc);
+		mDateTime = new DateTime(_Year, _Month + 1, _Day, _Hour, _Minute, 0, DateTimeKind.Utc);
 		// Treats the arguments as local time and shifts them to UTC; for example, 9:00 at UTC+9 is
 		// stored as 0:00.
 		mDateTime = mDateTime.AddSeconds(timezoneOffset * 60);
