@@ -168,11 +168,11 @@ public class BGInfo
     }
 
     /// <summary>
-    /// Paths that split into more than three parts at underscores count as scenario courses.
+    /// File names that split into more than three parts at underscores count as scenario courses.
     /// </summary>
     private bool _isScenarioCourse(string path)
     {
-        return (3 < path.Split('_').Length) ? true : false;
+        return (3 < path.Substring(path.LastIndexOf('/') + 1).Split('_').Length) ? true : false;
     }
 
     private string _safeConvPathToScenarioCoursePath(string path)
