@@ -54,9 +54,9 @@ public class BGParamData
         _width = 0f;
         foreach (BGParamSlice slice in _aSlice)
         {
-            // The strict comparison means a slice at index 0 never counts, so a layer whose only
-            // slice is at 0 keeps a width of 0.
-            if (maxIndex < slice.m_index)
+            // The comparison includes equality, so a slice at index 0 also counts and a layer whose
+            // only slice is at 0 takes that slice's width.
+            if (maxIndex <= slice.m_index)
             {
                 maxIndex = slice.m_index;
                 _width = slice.m_width;
