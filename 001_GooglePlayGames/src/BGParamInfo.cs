@@ -170,7 +170,7 @@ public class BGParamInfo {
     //=======================================================================================//
     public ArrayList getSubData()
     {
-        if (_aBgData[1] != null)
+        if (_aBgData.Count > 1 && _aBgData[1] != null)
         {
             return (_aBgData[1] as ArrayList);
         }
