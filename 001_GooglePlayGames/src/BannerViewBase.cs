@@ -224,7 +224,7 @@ public class BannerViewBase : EventDispatcherEx
 	{
 		// A duplicate item is ignored, but the page icons are still refreshed.
 		if ( AScomp.indexOf( _aItem, item ) == -1 ){
-			item.setTouchCallback( _cbTouchStart, _cbLongTouch, _cbTouchEnd );
+			item.setTouchCallback( _cbTouchStart, _cbLongTouchStart, _cbTouchEnd );
 			_aItem.Add( item );
 			// 表示.
 			m_itemParent.addChild( item.m_sprite );
@@ -242,6 +242,9 @@ public class BannerViewBase : EventDispatcherEx
 		}
 
 		_aItem.Remove( item );
+		if ( _itemPos >= _aItem.Count ){
+			_itemPos = 0;
+		}
 		// 表示removek.
 		if ( item.m_sprite.parent != null ){
 			item.m_sprite.parent.removeChild( item.m_sprite );
