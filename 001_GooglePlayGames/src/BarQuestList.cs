@@ -60,6 +60,7 @@ public class BarQuestList
     bool _bCanAcceptQuest;
     bool _bCanCancelQuest;
     bool _bReselect;
+    bool _bCancelWasYes;
     string _message;
 
     ArrayList _aUnacceptedEquest;
@@ -1126,9 +1127,9 @@ public class BarQuestList
                 {
                     if (_bCanCancelQuest)
                     {
-                        if (_yesNoWindow.m_bClosed)
+                        if (_yesNoWindow == null)
                         {
-                            if (_yesNoWindow.m_bWasYes)
+                            if (_bCancelWasYes)
                             {
                                 string message = MessageManager.getInstance().getMessage(856);
 								message	= Printf.printf( message, _currentEquest.m_currentPhaseData.m_title);
@@ -1206,6 +1207,7 @@ public class BarQuestList
         // イベントとる
 
         _yesNoWindow.removeEventListener("APPEVENT_WND_END_CLOSE", _onEndCloseQuestCancelYN);
+        _bCancelWasYes = _yesNoWindow.m_bWasYes;
         _yesNoWindow.release();
         _yesNoWindow = null;
         _charWindow.close(null);
