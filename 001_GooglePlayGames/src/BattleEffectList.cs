@@ -366,13 +366,12 @@ public class EffectFbg : EffectBase
 	
 	public override void addScrollPos(AsPoint pos)
 	{
-		// Indexes 0..Count-1 line up with EFF_IDX_FRONT/BACK/GROUND only while all three clips
-		// exist; with a missing layer, Count shrinks and a higher index is never reached.
-		for(int i=0; i<_aEffectMc.Count; i++){
+		// Indexes 0..NUM_EFF-1 line up with EFF_IDX_FRONT/BACK/GROUND; a missing layer reads as null.
+		for(int i=0; i<NUM_EFF; i++){
 			MovieClip mc = _aEffectMc[i] as MovieClip;
-			// _abAdjustScroll holds boxed bools, so this test checks only that a flag was stored,
-			// not its value; every clip created by _createFbgClip gets an entry.
-			if(mc != null && _abAdjustScroll[i] != null){
+			// _abAdjustScroll holds boxed bools; every clip created by _createFbgClip gets an entry,
+			// and only clips whose flag is true are shifted.
+			if(mc != null && _abAdjustScroll[i] is bool && (bool)_abAdjustScroll[i]){
 				mc.x += pos.x;
 				mc.y += pos.y;
 			}
