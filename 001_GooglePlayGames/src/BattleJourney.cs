@@ -241,12 +241,14 @@ public class BattleJourney : BattleParadeBase
 
 		target = _aDispHuntEquest[0] as Equest;
 		
-		// Only monster-hunting targets play the destroy effect; other types stay at the head of
+		// Only monster-hunting targets play the destroy effect; other types are removed from
 		// the queue.
 		if(target.m_currentPhaseData.m_attainData.m_attainType == ConstEquest.EQUEST_ATTAIN_HUNT){
 			//再生
 			_effDestroyComplete = new EffectDestroyComplete(_priority.getPriorityMc(PARADE_PRIORITY.INFO_TOP), target);
 			_effectManager.addEffect(_effDestroyComplete);
+		} else {
+			_aDispHuntEquest.RemoveAt(0);
 		}
 	}
 
