@@ -1299,8 +1299,8 @@ public class BattleMonster : CreatureBase, IItemUsable, IMonsterHp, IMonsterMp, 
   }
   /// <summary>
   /// Maps a raw formation x to tactical space (pos * scale + adjust). bReverse applies the inverse.
-  /// For example, tactic 0 turns 100 into 100*0.65+300 = 365. This reverse inverse maps 365 back to
-  /// 365/0.65-300 ≈ 261.5, not to 100.
+  /// For example, tactic 0 turns 100 into 100*0.65+300 = 365. The reverse maps 365 back to
+  /// (365-300)/0.65 = 100.
   /// </summary>
   private float _getTacticalPos( float pos, bool bReverse ) {
     float adjust = 300;
@@ -1316,8 +1316,8 @@ public class BattleMonster : CreatureBase, IItemUsable, IMonsterHp, IMonsterMp, 
         break;
       default: break;
     }
-    if( bReverse ) scale = 1 / scale;
-    return pos * scale + ( ( bReverse ) ? -adjust : adjust );
+    if( bReverse ) return ( pos - adjust ) / scale;
+    return pos * scale + adjust;
   }
   public AsPoint getOriginalFormationPos() {
     AsPoint tmpFormationPos = _formationPos.clone();
@@ -1693,7 +1693,7 @@ public class BattleMonster : CreatureBase, IItemUsable, IMonsterHp, IMonsterMp, 
             ret.m_frame = targetMons.reflectEffect( this, 1 );
             return ret;
           }
-          dmg = calcDamageAttack( targetMons, tension, criticalType, numCombo );
+          dmg = calcDamageAttack( targetMons, tension, criticalType, numCombo, ratio );
         }
 
         if ( _hitComboNum == 1 ) {//2回目以降は、コンディションは無し
@@ -2283,8 +2283,8 @@ public class BattleMonster : CreatureBase, IItemUsable, IMonsterHp, IMonsterMp, 
   }
 
   /// <summary>
-  /// HP is forced to 0 and the damage total is set to max HP. dmgInfo is optional, but _checkDead
-  /// clones it and needs it non-null.
+  /// HP is forced to 0 and the damage total is set to max HP. dmgInfo is optional; _checkDead
+  /// clones it only when it is given.
   /// </summary>
   public void dieInstantly( int killType, DamageInfo dmgInfo = null, BattleMonster fromMons = null ) {
     int se_id = m_bDivPlayer ? 18 : 19;
@@ -4249,7 +4249,7 @@ public class BattleMonster : CreatureBase, IItemUsable, IMonsterHp, IMonsterMp, 
   /// removed. Player slots are capped at x 800.
   /// </summary>
   protected void _setTacticalFomation( AsPoint pos ) {
-    AsPoint tmpPos = _pos.clone();
+    AsPoint tmpPos = pos.clone();
     tmpPos.x -= _manager.m_battleParam.m_bgInfo.m_scrollPos;
     tmpPos.x -= Mathf.Sin( ZnUtils.deg2rad( _moveFluctuationX ) ) * _mcMons.m_moveXAmplitude;
     tmpPos.y -= Mathf.Sin( ZnUtils.deg2rad( _moveFluctuationY ) ) * _mcMons.m_moveYAmplitude;
@@ -4413,8 +4413,7 @@ public class BattleMonster : CreatureBase, IItemUsable, IMonsterHp, IMonsterMp, 
   protected int _autoReviveType;
   /// <summary>
   /// Runs only once per death. _bCheckDead blocks re-entry until revival clears it. Rocket deaths
-  /// are for PvE enemies only, and only when enabled. dmgInfo must be non-null because it is
-  /// cloned.
+  /// are for PvE enemies only, and only when enabled. dmgInfo is cloned when it is non-null.
   /// </summary>
   protected bool _checkDead( DamageInfo dmgInfo, int killType, bool bDeadRocket, bool bDeadMsg = true ) {
     if ( _status.m_hp == 0 ) {
@@ -4425,7 +4424,7 @@ public class BattleMonster : CreatureBase, IItemUsable, IMonsterHp, IMonsterMp, 
       _killType = killType;
       _autoReviveType = _checkAutoReviveType( dmgInfo );
       _bSlainMessage = bDeadMsg;
-      _deadDmgInfo = dmgInfo.clone();
+      _deadDmgInfo = ( dmgInfo != null ) ? dmgInfo.clone() : null;
       _bCheckDead = true;
       _setMode( _MODE_DEAD );
       return true;
@@ -5567,7 +5566,7 @@ public class BattleMonster : CreatureBase, IItemUsable, IMonsterHp, IMonsterMp, 
 
     int addHpMax = _status.m_hpmax - hpmax;
     if( addHpMax > 0 ) {
-      _status.m_hp = Mathf.Min( _status.m_hp + addHpMax, _status.m_hpmax );
+      _status.m_hp = Mathf.Min( hp + addHpMax, _status.m_hpmax );
     }
     else {
       _status.m_hp = hp;
@@ -5575,7 +5574,7 @@ public class BattleMonster : CreatureBase, IItemUsable, IMonsterHp, IMonsterMp, 
 
     int addMpMax = _status.m_mpmax - mpmax;
     if( addMpMax > 0 ) {
-      _status.m_mp = Mathf.Min( _status.m_mp + addMpMax, _status.m_mpmax );
+      _status.m_mp = Mathf.Min( mp + addMpMax, _status.m_mpmax );
     }
     else {
       _status.m_mp = mp;
