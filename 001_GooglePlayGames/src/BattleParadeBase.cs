@@ -3024,7 +3024,7 @@ public class BattleParadeBase : BattleBase
 
         // The monster is created only after its art has loaded. The script sleeps meanwhile, and a
         // unique id already on the field is ignored.
-        ResourceManager.getInstance().load(MonsterCommon.getMonsterSwfPathBySpeciesId(profile.m_uniqId), (ResourceManager.IResourceLoader swf) =>
+        ResourceManager.getInstance().load(MonsterCommon.getMonsterSwfPathBySpeciesId(profile.m_speciesId), (ResourceManager.IResourceLoader swf) =>
         {
             CreatureCarriage carriage = _creatureManager.getCarriage();
 
