@@ -147,10 +147,14 @@ public class BattleParadeRule : IBattleParadeRule
 
             if( _isoClip.m_bCanOutAnim ){
                 // Releasing in the out-animation callback also drops the views' event handlers. A
-                // later startIn then rebuilds the clip, but _paradeRule and _parent are null by
-                // then.
+                // later startIn then rebuilds the clip from the kept _paradeRule and _parent.
                 _isoClip.startOut( (iso) => {
-                    release();
+                    _views.ForEach( (a) => { a.release(); } );
+                    _views.Clear();
+                    if( _isoClip != null ){
+                        _isoClip.release();
+                    }
+                    _isoClip = null;
                 } );
             }
         }
