@@ -240,6 +240,7 @@ public class BattlePauseMenu : MovieClip
         // restored here so other buttons stay usable.
         if (_bPauseMenu)
         {
+            InputManager.getInstance().delMouseCallback(this);
             ButtonManager.getInstance().resumeTag();
             _bPauseMenu = false;
         }
@@ -681,6 +682,13 @@ public class BattlePauseMenu : MovieClip
                         _effectManager.clearEffect();
                         _bPauseMenu = false;
                         ButtonManager.getInstance().resumeTag();
+                        if (_aEnemy != null)
+                        {
+                            foreach (BattlePauseMenuStatus enemy in _aEnemy)
+                            {
+                                enemy.release();
+                            }
+                        }
                         _aEnemy = null;
                         // After a confirmed retreat the pause button stays blocked and is hidden,
                         // so the battle cannot be paused again on the way out.
@@ -1291,9 +1299,12 @@ public class BattlePauseMenu : MovieClip
             status.control();
         }
 
-        foreach (BattlePauseMenuStatus enemy in _aEnemy)
+        if (_aEnemy != null)
         {
-            enemy.control();
+            foreach (BattlePauseMenuStatus enemy in _aEnemy)
+            {
+                enemy.control();
+            }
         }
 
         // The panel row is laid out only while selecting allies.
