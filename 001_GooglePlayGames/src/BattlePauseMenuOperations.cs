@@ -73,6 +73,13 @@ public class BattlePauseMenuOperations
 			ButtonManager.getInstance().delButton(this._allOperation, true);
 		}
 		this._allOperation = null;
+		if (null != this._aMonsterBtn)
+		{
+			foreach (ButtonBase btn in this._aMonsterBtn)
+			{
+				ButtonManager.getInstance().delButton(btn, true);
+			}
+		}
 		if (this._isoMc != null)
 		{
 			this._isoMc.release();
