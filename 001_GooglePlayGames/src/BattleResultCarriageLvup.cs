@@ -638,6 +638,7 @@ public class BattleResultCarriageLvup : MovieClip
 			{
 				// The current count is never shown lower than it was. When it exceeds the new max,
 				// the counter switches to the surplus label.
+				m_maxTicket = m_nextTicket;
 				_updateDispTicketNum(true, m_nowTicket < m_nextTicket ? m_nextTicket : m_nowTicket, true);
 				_updateDispTicketNum(false, m_nextTicket, false);
 				return true;
