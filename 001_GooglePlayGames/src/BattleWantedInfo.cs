@@ -389,6 +389,7 @@ public class BattleWantedInfo
 
     // _updateDisp sets _tempIdx only when it draws (it returns early with no quests), so an
     // unchanged value means nothing was drawn and the animation is skipped.
+    _tempIdx = -1;
     int nTempIdx = _tempIdx;
 
     _updateDisp(true, mcChangeAnim, _CHANGE_ICON);
