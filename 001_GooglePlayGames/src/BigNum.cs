@@ -43,7 +43,7 @@ public class BigNum
 
 	public void SetNumber(double num)
 	{
-		_low = AScomp.toInt(num) % FIGURE_MAX;
+		_low = AScomp.toInt(num % FIGURE_MAX);
 		_high = UnityEngine.Mathf.FloorToInt(AScomp.toFloat(num / FIGURE_MAX));
 	}
 
