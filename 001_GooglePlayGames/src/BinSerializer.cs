@@ -130,6 +130,12 @@ public class BinSerializer
 				_writeSerialize(out_, (val as Hashtable)[key], bInstertDummy);
 				ct++;
 			}
+
+			if (dummy != null)
+			{
+				out_.writeUTF(string.Empty);
+				_writeSerialize(out_, dummy, bInstertDummy);
+			}
 		}
 		else
 		{
