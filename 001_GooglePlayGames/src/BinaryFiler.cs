@@ -86,10 +86,11 @@ public class BinaryFiler{
     try {
       // ファイルリトライ
       byte[] bytes = null;
+      bool fromPrimary = false;
       for ( int i = 0; i < RETRY_COUNT; i ++ ) {         
         try {
           bytes = File.ReadAllBytes(filePath);
-          File.Copy( filePath, _toMirrorFilePath(filePath), true );
+          fromPrimary = true;
         }
         catch ( System.Exception e ) {
           continue;
@@ -119,9 +120,27 @@ public class BinaryFiler{
       byteArray.Set(bytes);
       Hashtable result = _byteArrayToResult(byteArray,decryptKey);
       if(AScomp.toInt(result["error"] ) == 0){
+        if ( fromPrimary ) {
+          try {
+            File.Copy( filePath, _toMirrorFilePath(filePath), true );
+          }
+          catch ( System.Exception e ) {
+          }
+        }
         return result["body"];
       }
       else {
+        string mirrorPath = _toMirrorFilePath(filePath);
+        if ( fromPrimary && File.Exists(mirrorPath) ) {
+          ByteArray mirrorArray = new ByteArray();
+          mirrorArray.Set(File.ReadAllBytes(mirrorPath));
+          Hashtable mirrorResult = _byteArrayToResult(mirrorArray,decryptKey);
+          if(AScomp.toInt(mirrorResult["error"] ) == 0){
+            // ミラーファイルからのリカバーに成功
+            File.Copy( mirrorPath, filePath, true );
+            return mirrorResult["body"];
+          }
+        }
         return null;
       }
     }
