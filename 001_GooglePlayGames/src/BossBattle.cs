@@ -494,7 +494,7 @@ public class BossBattle : BattleJourney
 		if (_encountTime > 0 && !_bPause) {
 			_encountTime -= ASutil.GetProgressFrame() * _SECONDPF;
 			
-			if (_encountTime < 0) {
+			if (_encountTime <= 0) {
 				// Set to -1 so the encounter fires once and the check stays off after that.
 				_encountTime = -1;
 				return true;
