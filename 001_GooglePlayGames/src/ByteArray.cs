@@ -122,14 +122,14 @@ public class ByteArray
 	}
 	public void readBytes( ByteArray _Bytes, uint _Offset, uint _Length )
 	{
+		if ( _Length == 0 ) {
+			_Length = ( mPosition < mLength ) ? mLength - mPosition : 0;
+		}
 		for ( int i = 0; i < _Length; i++ ) {
 			if ( mPosition >= mData.Length ) {
 				throw( new Exception( "EOFError" ) );
 			}
-			if ( _Bytes.position >= _Bytes.length ) {
-				throw( new Exception( "RangeError" ) );
-			}
-			_Bytes.mData[ _Bytes.position + _Offset + i ] = mData[ mPosition ];
+			_Bytes.writeData( _Bytes.position + _Offset + (uint)i, mData[ mPosition ] );
 			mPosition++;
 		}
 	}
