@@ -101,9 +101,9 @@ public class CalcPageTouchScroll : CalcTouchScroll
 			_accelStopPos = _scrollPos - mod ;
 		}else if ( accel * _displaySizeRatio >= _PAGE_SCROLL_FLICK_ACCEL_LENGTH ){
 			_accelStopPos = _scrollPos + (_columnSize -mod) ;
-		}else if (pageAdd + _scrollPos <= -accelLimit ){
+		}else if (_scrollPos - pageAdd <= -accelLimit ){
 			_accelStopPos = _scrollPos - mod ;
-		}else if (pageAdd + _scrollPos >= accelLimit ){
+		}else if (_scrollPos - pageAdd >= accelLimit ){
 			_accelStopPos = _scrollPos + (_columnSize -mod) ;
 		}
 
