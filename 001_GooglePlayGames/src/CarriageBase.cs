@@ -136,9 +136,9 @@ public class CarriageBase : MovieClip
     {
         get
         {
-            // The origin of the damage shape is converted with globalToLocal, so the result is in
-            // that shape's local space.
-            AsPoint pos = new AsPoint(_baseMc.getChildByName("damage").globalToLocal(new AsPoint().v));	// 範囲指定図形のグローバル座標
+            // The origin of the damage shape is converted with localToGlobal, so the result is in
+            // global coordinates.
+            AsPoint pos = new AsPoint(_baseMc.getChildByName("damage").localToGlobal(new AsPoint().v));	// 範囲指定図形のグローバル座標
             return pos;
         }
     }
@@ -463,7 +463,7 @@ public class CarriageBase : MovieClip
 
             // addChild moves a child out of shadowA into the copy, so the next child to take is
             // always at index 0 again.
-            for (int i = 0; i < shadowA.numChildren; i++)
+            while (0 < shadowA.numChildren)
             {
                 _shadow.addChild(shadowA.getChildAt(0));
             }
@@ -480,7 +480,7 @@ public class CarriageBase : MovieClip
             }
 
             // This works the same as above: each addChild takes index 0 out of shadowB.
-            for (int i = 0; i < shadowB.numChildren; i++)
+            while (0 < shadowB.numChildren)
             {
                 _cartShadow.addChild(shadowB.getChildAt(0));
             }
@@ -612,7 +612,7 @@ public class CarriageBase : MovieClip
         }
         if (ProfileSystem.m_profileUser.m_carriage.m_horse.m_id != -1)
         {
-            _addParts((string)getRegistFileNameArray()[5]);
+            _addParts((string)getRegistFileNameArray()[ProfileSystem.m_profileUser.m_carriage.m_extra.m_id != -1 ? HORSE : EXTRA]);
         }
     }
 
@@ -692,7 +692,7 @@ public class CarriageBase : MovieClip
         // 馬
         if (ProfileSystem.m_profileUser.m_carriage.m_horse.m_id != -1)
         {
-            MovieClip horse_parts = _getParts(HORSE);
+            MovieClip horse_parts = _getParts(ProfileSystem.m_profileUser.m_carriage.m_extra.m_id != -1 ? HORSE : EXTRA);
             _addMovieClip((int)PARTS_NO.PARTS_HORSE, horse_parts.getChildByName("cart_horse") as MovieClip);
         }
 
