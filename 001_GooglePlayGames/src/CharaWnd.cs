@@ -705,7 +705,7 @@ public class CharaWnd
 		// With _bMessageWait false, the loop feeds the whole page in one frame; with it true, text
 		// advances one step per frame.
 		bool bLoop = !_bMessageWait;
-		if ( !bLoop )
+		if ( bLoop )
 		{
 			do
 			{
@@ -765,7 +765,7 @@ public class CharaWnd
 		}
 		else
 		{
-			_bWork = true;
+			_bWork = false;
 			// メッセージが終了
 			if ( _bWaitKey )
 			{
