@@ -4,6 +4,7 @@ using System.Collections.Generic;
 public class CharaWndData
 {
 	private static CharaWndData _instance;
+	private bool _isLoaded = false;
 	private CharaWndData()
 	{
 		A_CHAR_DATA = new ArrayList();
@@ -30,9 +31,8 @@ public class CharaWndData
 	
 	public bool isLoaded()
 	{
-		// The constructor already sets a non-null empty list, so this returns true even before the
-		// XML has been read.
-		return A_CHAR_DATA != null ? true : false;
+		// Returns true only once the load callback has read the XML and filled the table.
+		return _isLoaded;
 	}
 	
 	private void _initialize()
@@ -94,6 +94,7 @@ public class CharaWndData
 		{
 			A_CHAR_DATA.Add( swfTable[i] );
 		}
+		_isLoaded = true;
 	}
 	
 	public ArrayList A_CHAR_DATA
