@@ -371,7 +371,7 @@ public class ConditionManager
 		// [s0,i0,s1,i1,....]  成長・阻害の互いの状態変化ID。　s0=12 i0=21
 
 		int invCond = this._getInvCondition(conditionId, _A_RANK_CONDITION_ID_STAGE);
-		if(invCond < 0 )
+		if(AScomp.indexOf(_A_RANK_CONDITION_ID_STAGE, conditionId) < 0 )
 		{
 			return false;
 		}
