@@ -48,7 +48,7 @@ public class Cookie
 					continue;
 				}
 				// Cookie情報分割
-				var vals = part.Split( "="[ 0 ] );
+				var vals = part.Split( new char[] { "="[ 0 ] }, 2 );
 				// Spaces are removed from the name only, so " id=5" gives the name "id".
 				vals[ 0 ] = vals[ 0 ].Replace( " ", string.Empty );
 				if ( vals.Length < 2 ) {
