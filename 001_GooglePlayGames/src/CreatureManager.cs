@@ -811,7 +811,7 @@ public class CreatureManager : EventDispatcherMc {
 	    maxX	= offset - (150 + maxX);
 	    foreach (BattleMonster mons in _aaMonsters[0] as System.Collections.ArrayList) {
 		    mons.m_posX += maxX;
-		    mons.addFormationPos(- maxX - _battleParam.m_bgInfo.m_scrollPos, 0f);
+		    mons.addFormationPos(maxX - _battleParam.m_bgInfo.m_scrollPos, 0f);
 	    }
 	    //--------------------
 	    maxX		= offset + 1024f;
