@@ -131,6 +131,11 @@ public class DamageInfo
 		m_totalNumCombo = 1;
 		
 		m_bSlayerDamage = false;
+		_slayerDamageRatio = 1.0f;
+		_resistDamageRatio = 1.0f;
+		_bSlipDamage = false;
+		_bAreaOfEffect = false;
+		m_bExtendMahotoraAbsorbMp = 0;
 	}
 	
 	
@@ -318,7 +323,7 @@ public class DamageInfo
 	public int m_totalNumCombo { private get; set; }
 
 	/** 通常攻撃かどうか */
-	public bool m_bNormalAttack { get { return ( _type == TYPE_HP_DAMAGE && _useSkillId == -1 && _useTraitId == -1 && _bReflect == false && _bSlipDamage == false ); } }
+	public bool m_bNormalAttack { get { return ( _type == TYPE_HP_DAMAGE && _useSkillId == -1 && _useTraitId == -1 && m_bReflect == false && _bSlipDamage == false ); } }
 
 
 	/** ザキを加味 */
