@@ -85,7 +85,7 @@ public class DirectDamageCarriage : DirectBaseFade {
                 if (AScomp.currentFrameLabel(_hitPointMc.getChildByName("HP_point")) == "end") {
                     ZnUtils.playLabel(_hitPointMc.getChildByName("HP_point"), "stop");
                     // Counting stops once the value reaches the target or zero.
-                    if (_count >= _nextHp || _count <= 0) {
+                    if (_count <= _nextHp || _count <= 0) {
                         _execPhase = CD_WAIT;
                         _count = 0;
                     } else {
