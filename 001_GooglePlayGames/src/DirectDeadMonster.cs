@@ -11,6 +11,7 @@ public class DirectDeadMonster : DirectBaseFade {
         _inoutFrame = Config.MONSTER_FINISH_INOUT_FRAME;
         _waitFrame = Config.MONSTER_FINISH_STOP_FRAME;
         _bPause = true;
+        addMonster(deadMonster, attackMonster);
     }
     
     //モンスター追加
