@@ -121,7 +121,7 @@ public class DirectManager : EventDispatcherEx {
         } else {
             // With an empty queue, pause mode stays on only while a running effect still needs it.
             _bPauseMode = false;
-            foreach (DirectBase direct in _aList) {
+            foreach (DirectBase direct in aList) {
                 if (direct.m_bPause) { //ポーズが必要なものがまだある場合
                     _bPauseMode = true;
                     break;
