@@ -142,8 +142,7 @@ public class DirectQuestEncount : DirectBase {
 			MovieClip mcWin = _aIcon[i] as MovieClip;
 
 			// A clip is removed only once its out animation has reached "_end" and it has a
-			// parent. A clip that was never attached never meets this and stays in the list, so
-			// the sequence cannot end.
+			// parent. A clip that was never attached is dropped from the list without removal.
 			if ((mcWin.getChildByName("MonsLvNameMc") as MovieClip).currentLabel == "_end" && mcWin.parent != null) {
 				mcWin.parent.removeChild( mcWin );
 
@@ -154,7 +153,7 @@ public class DirectQuestEncount : DirectBase {
 				if (mons != null) {
 					mons.m_bDispEncountName = false;
 				}
-			} else {
+			} else if (mcWin.parent != null) {
 				aNext.Add( mcWin );
 			}
 		}
