@@ -66,11 +66,13 @@ public	class	DirectQuestOutBreak : DirectBaseFade {
 	
 	public override	void	release()
 	{
-		// The monsters are looked up again here with no null check, unlike the end handling in
+		// The monsters are looked up again here, with the same null check as the end handling in
 		// _exec.
 		foreach (ProfileMonster profile in _aProfile) {
 			BattleMonster mons = _creatureManager.getMonster( profile.m_uniqId );
-			mons.setDirectMode( false );
+			if (mons != null) {
+				mons.setDirectMode( false );
+			}
 		}
 
 		base.release();
