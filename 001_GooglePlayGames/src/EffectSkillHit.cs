@@ -27,7 +27,7 @@ public class EffectSkillHit : EffectFbg
 		_mons	= mons;
 		_skill	= skill;
 
-		_hitPosOfs	= (bRandom ? mons.calcRandomDamageGlobalPos() : hitPosOfs);
+		_hitPosOfs	= (bRandom ? mons.globalToLayer(mons.calcRandomDamageGlobalPos()).subtract(mons.m_pos) : hitPosOfs);
 		
 		
 
