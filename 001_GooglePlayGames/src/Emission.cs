@@ -907,9 +907,8 @@ public class EmissionSkillAction : EmissionSkill
 			foreach (BattleMonster mons in aTarget) {
 				action = new EffectSkillActionOne( _mons, _skill.m_skillParam, mons );
 				_mons.m_effectManager.addEffect( action );
-				// The action frame starts at -1, so this check never matches and the frame stays
-				// -1 until clamped below.
-				if ( _actionHitFrame == 2 ) {
+				// The action frame starts at -1, so the first action's hit frame is taken.
+				if ( _actionHitFrame == -1 ) {
 					_actionHitFrame = action.m_hitFrame;
 				}
 			}
