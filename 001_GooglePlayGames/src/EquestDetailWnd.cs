@@ -391,6 +391,10 @@ public class EquestDetailWnd : WindowInStayOut
             _closeButtonMC = _baseMc.getChildByName("closeBtn") as MovieClip;
             // A rebuild drops any earlier close-button wiring; call enableCloseButton again after
             // each setEquest(0, ...).
+            if (_closeButtonBase != null)
+            {
+                _closeButtonBase.release();
+            }
             _closeButtonBase = null;
 
             _cbCloseButton = null;
@@ -581,13 +585,17 @@ public class EquestDetailWnd : WindowInStayOut
             ButtonManager.getInstance().updateOnMouse();
             _bCallButtonManagerPush = true;
 
+            if (_backkey != null)
+            {
+                _backkey.release();
+            }
             _backkey = new AndroidBackKey(this, AndroidBackKey.PRI_WND);
             _backkey.addBackKeyButton(_closeButtonBase);
         }
     }
 
     /// <summary>
-    /// Leaves _backkey alive; it is released only in release().
+    /// Leaves _backkey alive; it is released by the next beginButtonSelect or in release().
     /// </summary>
     public void endButtonSelect()
     {
