@@ -104,10 +104,10 @@ public class EquestManager {
 
 		// 古い依頼からこっちのリストに無い物を消す
 		foreach ( Equest eq in aOldEquest ) {
-			// Old accepted quests that were not reused in the new list are released. Reused ones
-			// stay in the list and are kept alive.
+			// Old accepted quests that were not reused in either new table are released. Reused
+			// ones stay in a table and are kept alive.
 			int fun = AScomp.indexOf( _aAcceptEquest, eq );
-			if ( fun == -1 ) {
+			if ( fun == -1 && findDishonorEquest( eq.m_id ) != eq ) {
 				eq.release();
 			}
 		}
