@@ -149,7 +149,7 @@ public class EquestUtil
 			return false;
 		}
 		
-		return false;
+		return true;
 	}
 	
 	/// <summary>
