@@ -111,9 +111,8 @@ public class EquipRemoveList
 	
 	private void _controlResourceLoad ()
 	{
-		// Polls every frame until loaded. The check passes an empty string instead of
-		// RESOURCE_PATH.
-		if (!ResourceManager.getInstance ().isLoaded (string.Empty)) {
+		// Polls every frame until loaded. The check passes RESOURCE_PATH.
+		if (!ResourceManager.getInstance ().isLoaded (RESOURCE_PATH)) {
 			return;
 		}
 
