@@ -280,8 +280,7 @@ public class EquipSelectWindow : WindowInStayOut
         string sortLabel = MessageManager.getInstance().getMessage(MessageManager.MESSAGE_2052);
         sortLabel = sortLabel.Replace("/param/", MessageManager.getInstance().getMessage(MessageManager.MESSAGE_0037));
         _setSortDisplay(sortLabel);
-		// _setTab must run before _updateEquipList because it fills _aDispEquip. _setupNewMark
-		// also reads that list.
+		// _setTab must run before _updateEquipList because it fills _aDispEquip.
 		_setTab (EquipSorter.SORT_WEAPON);
 		_updateEquipList();
 
@@ -403,12 +402,12 @@ public class EquipSelectWindow : WindowInStayOut
         (base1Mc.getChildByTree("tabSetBaseMc.tab2NewMc") as MovieClip).visible = false;
         (base1Mc.getChildByTree("tabSetBaseMc.tab3NewMc") as MovieClip).visible = false;
 
-        // NEW marks come only from the items in _aDispEquip. At open that is the weapon tab, so
-        // only type 0 items can light a mark here. Types other than 0 to 2 are ignored.
-        int iSize = _aDispEquip.Count;
+        // NEW marks come from every owned item, whatever tab is shown. Types other than 0 to 2
+        // are ignored.
+        int iSize = ProfileSystem.m_profileUser.m_aEquipItem.Count;
         for (int i = 0; i < iSize; i++)
         {
-            ProfileEquip profEquip = _aDispEquip[i] as ProfileEquip;
+            ProfileEquip profEquip = ProfileSystem.m_profileUser.m_aEquipItem[i] as ProfileEquip;
             if (profEquip.m_isNew == false) continue;
 
             switch (profEquip.m_equip.m_type)
@@ -656,7 +655,7 @@ public class EquipSelectWindow : WindowInStayOut
         // Rows are rebuilt completely, and the current selection is passed in so its mark carries
         // over.
         _equipList.reset();
-        _equipList.setItem(_aDispEquip, _nowProfEquip, _selectProfEquip, _selectProfMons, 0);
+        _equipList.setItem(_aDispEquip, _nowProfEquip, _selectProfEquip, _selectProfMons, _sortStatusId);
 
         // 	「このカテゴリの装備を持っていません」　テキストの切替
         if (_aDispEquip.Count != 0)
