@@ -22,8 +22,7 @@ public class EquipSorter
 	public	const	int		NUM_FILTER_ID					= 5;
 
 	/// <summary>
-	/// SORT_ID_NEW and SORT_ID_OLD have no case in sortEquip, so those ids return the list
-	/// unsorted, just like ids outside 0 to 24.
+	/// Sort ids outside 0 to 24 make sortEquip return the list unsorted.
 	/// </summary>
 	public	const	int		SORT_ID_NEW						= 0;
 	public	const	int		SORT_ID_OLD						= 1;
@@ -104,6 +103,12 @@ public class EquipSorter
 		ArrayList					aSorted =	aSrcEquip.Clone() as ArrayList;
 		switch (sortId)
 		{
+							case SORT_ID_NEW:
+								fncSort =	cbSortNew;
+								break;
+							case SORT_ID_OLD:
+								fncSort =	cbSortOld;
+								break;
 							case SORT_ID_NUMBER:
 								fncSort =	cbSortNumber;
 								break;
