@@ -714,7 +714,7 @@ public class EquipSynthesisItemSelect
         // In strip mode _selectAddEquip is null, so this must not fall through to the second
         // lookup unless a fusion pair is selected.
         ProfileMonster monster = ProfileSystem.m_profileUser.equipMountCheck(_selectBaseEquip.m_uniqueId);
-        if(monster == null)
+        if(monster == null && _bSynthesis == true && _selectAddEquip != null)
         {
             monster = ProfileSystem.m_profileUser.equipMountCheck(_selectAddEquip.m_uniqueId);
         }
