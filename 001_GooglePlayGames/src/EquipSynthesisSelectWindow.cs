@@ -644,6 +644,7 @@ public class EquipSynthesisSelectWindow : EquipSynthesisBaseSelectWindow
             TextControl.setText(mc.getChildByTree("nameMc.textDt"), setEquip.m_equip.m_name + text, false, true, null);
             TextControl.setIdText(mc.getChildByTree("subtitleMc.textDt"), 1975, false, true);
             ItemIcon itemIcon = new ItemIcon(setEquip.m_equip.m_spec, 0);
+            (mc.getChildByTree("itemNull") as MovieClip).removeAllChildren();
             (mc.getChildByTree("itemNull") as MovieClip).addChild(itemIcon);
             mc.getChildByTree("itemKiraMc").visible = false;
             if ((int)setEquip.m_equip.m_spType != -1)
