@@ -63,6 +63,7 @@ public class EventListBossBattle : BossBattle
 
     protected override void _cbRecieveBattleEnd(NetResult res)
     {
+        _aEndPartyMons = res.data[ "aMonsterList" ] as ArrayList ;
         base._cbRecieveBattleEnd(res);
     }
 
@@ -79,7 +80,7 @@ public class EventListBossBattle : BossBattle
     protected override void _stepDone()
     {
         base._stepDone();
-        // This runs after the base has finished its done step, using the list saved from the start
+        // This runs after the base has finished its done step, using the list saved from the end
         // response.
         ProfileSystem.m_profileUser.verifyMonster(this._aEndPartyMons);
     }
