@@ -587,8 +587,7 @@ public class EventScriptManager
 	{
 		_VM.reset();
 		_internalCommand.reset();
-		_clipManager = null;
-		_advSysManager = null;
+		_teardown();
 		_cbShutdown = null;
 		
 		_byteCode = null;
