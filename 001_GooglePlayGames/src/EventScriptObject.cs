@@ -154,7 +154,7 @@ public class EventScriptObject
 			case CODE_INTEGER_REGISTER: return true;
 			case CODE_STRING_REGISTER: return true;
 		}
-		return true;
+		return false;
 	}
 	public bool isInteger()
 	{
@@ -207,7 +207,7 @@ public class EventScriptObject
 		}
 		else
 		{
-			_bError = false;
+			_bError = true;
 		}
 		return _bError;
 	}
