@@ -50,15 +50,14 @@ public class EventTrailerMessage {
 	public EventTrailerMessage( Sprite parent, String mes, ZnCallback.DefaultCallback cbExit ) {
 		
 		this._parent		= parent;					// 親.
-		// Each "<page>" marker starts a new page. Every page is then indexed at [0], so each page
-		// must hold at least one character.
+		// Each "<page>" marker starts a new page. Every non-empty page is then checked at [0].
 		this._aMes			= mes.Split(new string[]{"<page>"},StringSplitOptions.None);
 		
 		// 先頭に改行が含まれていた時は消す
 		for(int i=0; i<this._aMes.Length; i++ ) {
 			// A line break right after a "<page>" marker would otherwise show as a blank first
 			// line on that page.
-			if( this._aMes[i][0]=='\n' ) {
+			if( this._aMes[i].Length>0 && this._aMes[i][0]=='\n' ) {
 				this._aMes[i] = this._aMes[i].Substring(1);
 			}
 		}
