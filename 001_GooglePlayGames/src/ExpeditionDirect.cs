@@ -113,6 +113,11 @@ public class ExpeditionDirect
 			meat.release();
 		}
 		_aMeatIcon = null;
+		foreach (var monsterIcon in _aMonsterIcon)
+		{
+			monsterIcon.release();
+		}
+		_aMonsterIcon.Clear();
 		if (_layer != null && _layer.parent != null)
 		{
 			_layer.parent.removeChild(_layer);
