@@ -201,6 +201,7 @@ public class FestivalBanner
 	{
 		_bannerCount	-= ASutil.GetProgressFrame();
 		if (_bannerCount < 0 || 
+			_currentIdx >= _aBannerInfo.Count ||
 			_aBannerInfo[_currentIdx].m_bInSession == false) {
 			_step(_PHASE.NEXT);
 		}
@@ -225,7 +226,7 @@ public class FestivalBanner
 		}
 		// Also moves on early if the shown banner has ended, so the next one is picked without
 		// waiting for the parts.
-		if (bAll || !_aBannerInfo[_currentIdx].m_bInSession) {
+		if (bAll || _currentIdx >= _aBannerInfo.Count || !_aBannerInfo[_currentIdx].m_bInSession) {
 			_step(_PHASE.STAY);
 		}
 	}
@@ -238,6 +239,9 @@ public class FestivalBanner
 		}
 
 		FestivalBannerInfo oNextBanner		= null;
+		if (_currentIdx >= aBannerInfo.Count) {
+			_currentIdx		= aBannerInfo.Count - 1;
+		}
 		// Walks forward with wraparound. Only _currentIdx is assigned, so when no other banner is
 		// in session it stays put, and null is returned if the current one has ended too.
 		for(var i = _currentIdx + 1; ; ++i) {
