@@ -222,6 +222,8 @@ public class FestivalBannerImg : IFestivalBannerParts{
 
 	private void _controlOut()
 	{
-		_step(_PHASE.STAY);
+		if (!_bannerImgMc.isPlaying) {
+			_step(_PHASE.STAY);
+		}
 	}
 }
