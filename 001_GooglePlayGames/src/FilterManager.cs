@@ -147,9 +147,8 @@ public class FilterManager
 
 	public FilterBase GetFilterClass( string filtername )
 	{
-		// GetType().Name never contains "::", so this comparison can match only a type whose name
-		// has that form.
-		string name_s = "Filter::"+filtername;
+		// Matches the runtime type name, the same way DeleteFilter does.
+		string name_s = filtername;
 		foreach( FilterBase fb in _aFilterClass )
 		{
 			string name_t = fb.GetType().Name;
