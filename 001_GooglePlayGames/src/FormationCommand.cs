@@ -78,7 +78,7 @@ public class FormationCommand
    */
   public void setCommand(int command)
 	{
-		if (command == _POS_FRONT)
+		if ((command == _POS_FRONT) == _bDashMode)
 		{										  // まえへ or あつまれ？
       if (_backBtn != null)
       {                                   // ボタンあり？
