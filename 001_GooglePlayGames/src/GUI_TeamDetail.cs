@@ -589,7 +589,7 @@ public class TeamQuestDetailWindow : ScrollViewBase  {
 	}
 
 	private void _setQuest(ProfileTeamQuest profQuest, TeamQuestInfo questInfo, ProfileTeamQuestManager questMgr) {
-		if (profQuest == null || questInfo == null && questMgr == null) {
+		if (profQuest == null || questInfo == null) {
 			return;
 		}
 		
