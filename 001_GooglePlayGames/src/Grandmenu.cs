@@ -496,7 +496,7 @@ public sealed class Grandmenu
 	private class EnableExpeditionButtonCommand : ICommand
 	{
 		private readonly bool _bEnable;
-		private MovieClip _mcExpeditionArrow;
+		private static MovieClip _mcExpeditionArrow;
 
 		public EnableExpeditionButtonCommand( bool bEnable)
 		{
