@@ -441,6 +441,7 @@ public class HomeMonsterIcon : MonsterIconProf {
 				// AsPoint is added by reference; the second entry is only a separate point if the
 				// negated x below does not also change the first.
 				moveList.Add( vec );			// 左右反転で二つ登録.	
+				vec = vec.clone();
 				vec.x *= -1.0f;
 				moveList.Add( vec );
 
