@@ -360,9 +360,10 @@ public class InputManager
         MouseCallback cback = _getMouseCallback(obj, _aMouseCallback) as MouseCallback;
         if (cback == null)
         {
-            // A new callback created here is not added to the list, so the functions only take
-            // effect for an owner that is already registered.
+            // A new callback created here is added to the list with the given type and priority.
             cback = new MouseCallback(obj, type, priority, null, null, null, null);
+            _addMouseCallback(cback, _aMouseCallback);
+            _typeCallbackUpdate();
         }
         cback.setFlickCallback(cbRight, cbLeft);
     }
@@ -373,6 +374,8 @@ public class InputManager
         if (cback == null)
         {
             cback = new MouseCallback(obj, type, priority, null, null, null, null);
+            _addMouseCallback(cback, _aMouseCallback);
+            _typeCallbackUpdate();
         }
         cback.setPinchCallback(cbPinch);
     }
