@@ -63,7 +63,7 @@ public class Interpolate {
 			float vda = vd < 0f ? -vd : vd;
 			if( vda > diffMin ) {
 				float vm;
-				if( speedMax > 0f && vda > speedMax ) {
+				if( speedMax > 0f && vda * ratio > speedMax ) {
 					vm = ( vd > 0f ) ? speedMax : -speedMax;
 				} else {
 					vm = vd * ratio;
