@@ -124,7 +124,7 @@ public class ItemBase : EventDispatcherEx, IDepthObject, IScrollObject {
 	}
 
 	protected virtual MovieClip _getShadowMc() {
-		return _itemMc;
+		return _itemMc.getChildByName( "shadow" ) as MovieClip;
 	}
 
 	/// <summary>
