@@ -467,7 +467,7 @@ public class ItemNumberSelect
 			ButtonBase downBtn = this._aDownButtonBase[i] as ButtonBase;
 			// Up is disabled at the maximum and down at 1, whatever bEnable is; indexes 0 and 1
 			// match the ones and tens arrows.
-			if( this._itemNum != this._itemMax )
+			if( this._itemNum < this._itemMax )
 			{
 				upBtn.enable( bEnable );
 			}
@@ -627,9 +627,9 @@ public class ItemNumberSelect
 			if( btn == button )
 			{
 				int num = getDigitValue( i );
-				// When adding would exceed the limit, the count is clamped to _itemMax (the
-				// expression simplifies to _itemMax).
-				this._itemNum = this._itemNum + num <= this._itemMax ? this._itemNum + num : this._itemMax - this._itemNum + this._itemNum;
+				// When adding would exceed the limit, the count is clamped to _itemMax, but never
+				// lowered below the current count.
+				this._itemNum = this._itemNum + num <= this._itemMax ? this._itemNum + num : ( this._itemMax > this._itemNum ? this._itemMax : this._itemNum );
 				this.setSelectNum();
 				break;
 			}
