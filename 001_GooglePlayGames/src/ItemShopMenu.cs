@@ -212,6 +212,7 @@ public class ItemShopMenu : CampFacilities
 		_parent.removeChild(_parentBackChar);
 		_parent.removeChild(_paretItemMenu);
 		_parent.removeChild(_parentItemList);
+		_parent.removeChild(_parentUI);
 		_parent.removeChild(_parentMesWnd);
 		_parent.removeChild(_parentTitleDisp);
 		
@@ -1347,9 +1348,9 @@ public class ItemShopMenu : CampFacilities
 				}
 				else
 				{
-					// The list refused to go back, so the menu buttons that were disabled above
-					// are enabled again.
-					setMenuButtonEnable(true);
+					// The list refused to go back, so the back button that was disabled above
+					// is enabled again.
+					_itemMenuPrice.backButtonEnable(true);
 				}
 			break;
 		}
