@@ -260,7 +260,7 @@ public class ListView2 : ListBaseView2
 	private void _controlMonsterProfile()
 	{
 		// The profile view marks itself destroyed; this view detaches and releases it.
-		if (_profileView.m_bIsDestroy)
+		if (_profileView != null && _profileView.m_bIsDestroy)
 		{
 			if (_profileView.parent != null)
 			{
@@ -338,10 +338,12 @@ public class ListView2 : ListBaseView2
 		if(info.isMonster()){
 			_profileView = new DetailMonsterView(_catalog, _catalog.selectIndexByInfo(info));
 		}else{
-			// Entries that are not monsters open no view and leave _profileView null for addChild
-			// and _controlMonsterProfile.
+			// Entries that are not monsters open no view; the list goes back to idle.
+			_catalog.setNotHatena(false);
 			_selectItem.touchEnd();
 			_selectItem = null;
+			_step(3);
+			return;
 		}
 
 		addChild(_profileView);
