@@ -16,8 +16,8 @@ public class LoadErrorDialog
 		// 入力スタート
 		//----------------------
 		InputManager inputManager = InputManager.getInstance();
-		// Raises input to the load-error level. Only the title button's click handler ends this
-		// level; release() does not.
+		// Raises input to the load-error level. The title button's click handler or release()
+		// ends this level.
 		inputManager.startTypeLevel( (int)InputManager.INPUT_TYPE.LOAD_ERROR_WINDOW );
 		_buttonManager = new ButtonManager();
 		_buttonManager.initialize( (int)InputManager.INPUT_TYPE.LOAD_ERROR_WINDOW );
@@ -62,6 +62,12 @@ public class LoadErrorDialog
 
 	public void release()
 	{
+		if( _inputLevelActive )
+		{
+			InputManager.getInstance().endTypeLevel( (int)InputManager.INPUT_TYPE.LOAD_ERROR_WINDOW );
+			_inputLevelActive = false;
+		}
+
 		if( _titleButton != null )
 		{
 			// The button is removed from the manager and released before the manager is finalized.
@@ -97,6 +103,7 @@ public class LoadErrorDialog
 		// The input level is ended before the window is released and the game returns to the
 		// title.
 		inputManager.endTypeLevel( (int)InputManager.INPUT_TYPE.LOAD_ERROR_WINDOW );
+		_inputLevelActive = false;
 
 		// ウインドウ削除
 		release();
@@ -108,4 +115,5 @@ public class LoadErrorDialog
 	private MovieClip 				_wndMc;		// エラーダイアログ
 	private ButtonBase				_titleButton = null;		// ボタン
 	private ButtonManager			_buttonManager;
+	private bool					_inputLevelActive = true;
 }
