@@ -83,8 +83,8 @@ public class LotUtil {
 	public static bool lotNumberDigit( float percent, int num ) {
 		// Uses the low 24 bits as a fraction in [0,1), scaled by num.
 		int lotVal = AScomp.toInt( ZnRandom.globalInstance().get32() ) & 0x00ffffff;
-		double d = ( (double)lotVal / 0x01000000 ) * num;
-		return d < percent;
+		double d = System.Math.Floor( ( (double)lotVal / 0x01000000 ) * num );
+		return d < (double)percent * num;
 	}
 	
 	/// <summary>
