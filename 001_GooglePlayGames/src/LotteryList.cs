@@ -160,11 +160,11 @@ public class LotteryList : ScrollViewBase {
 	 * フェーズ：選択
 	 */
 	private void _changeSelect() {
-		// Every item is disabled on entering select; it walks _aItem, so each entry must be a
+		// Every item is enabled on entering select; it walks _aItem, so each entry must be a
 		// LotteryListItem.
 		foreach (LotteryListItem item in _aItem)
 		{
-			item.enable(false);
+			item.enable(true);
 		}
 	}
 	
