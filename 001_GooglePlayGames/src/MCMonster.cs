@@ -481,6 +481,9 @@ public class MCMonster : MovieClip {
         // on; a gap ends the count.
         ZnUtils.StopLabel(_mcMons, "attack");
         _numAttackHit = 1;
+        _attakHitFrame = 0;
+        _attackRotStartFrame = 0;
+        _attackRotEndFrame = 0;
         foreach (FrameLabel label in (_mcMons.getChildByName("monster") as MovieClip).currentLabels) {
             if (label.name == "_attack") {
                 _attakHitFrame = label.frame;
@@ -496,6 +499,8 @@ public class MCMonster : MovieClip {
         // As with attack, the drop frames are read from the "dead" motion, and stay 0 if the
         // labels are absent.
         ZnUtils.StopLabel(_mcMons, "dead");
+        _deadDropStartFrame = 0;
+        _deadDropEndFrame = 0;
         foreach (FrameLabel label in (_mcMons.getChildByName("monster") as MovieClip).currentLabels) {
             if (label.name == "_drop") {
                 _deadDropStartFrame = label.frame;
