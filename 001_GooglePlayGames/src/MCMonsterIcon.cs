@@ -273,6 +273,7 @@ public class MCMonsterIcon : MCMonster
 				_iconImageSpr.visible	= false;
 			}
 			_bIconImage = false;
+			_calcIconScale();
 		}
 	}
 
