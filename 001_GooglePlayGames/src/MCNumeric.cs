@@ -194,7 +194,7 @@ public class MCNumeric {
 				}
 				string strNum = num.ToString();
 				i = 0;
-				for ( ; i < strNum.Length; i++) {
+				for ( ; i < strNum.Length && count >= 0; i++) {
 					MovieClip e = _aNumeric[count] as MovieClip;
 					e.visible = true;
 					int inum = AScomp.toInt( AScomp.charAt( strNum, strNum.Length - i - 1 ) );
