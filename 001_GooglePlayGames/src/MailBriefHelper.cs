@@ -263,7 +263,10 @@ public class MailBriefHelper : ScrollViewItemBase
 			}
 		}
 		// コンテナにいれておく
-		_iconParent.addChild (_loader);
+		if (_loader != null)
+		{
+			_iconParent.addChild (_loader);
+		}
 
 		// 表示
 		if (_mailInfo.m_isImportant)
