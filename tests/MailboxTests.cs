@@ -15,6 +15,10 @@ public class MailboxTests
 				Assert.True(run.until(() => run.tree().Contains("\"１０００ Gold\""), 300));
 
 				run.commands("wait 60", "tap mailBoxMc/allOpenBtn", "wait 60");
+				// The presents are listed for the player to confirm; nothing is received before Yes.
+				Assert.Contains("\"" + MessageManager.getInstance().getMessage(1222) + "\"", run.tree());
+				Assert.Equal(gold, ProfileSystem.m_profileUser.m_gold);
+				run.commands("tap popupAllOpenMc/endBtn", "wait 60", "tap YesNoWindow2Mc/selectWindowMc/btnNullMc/btn1", "wait 60");
 				Assert.True(run.until(() => ProfileSystem.m_profileUser.m_gold == gold + 1000));
 				run.commands("tap popupAllOpenMc/endBtn", "wait 60");
 
@@ -37,7 +41,7 @@ public class MailboxTests
 				Assert.NotNull(PlayerRun.find<HomeMenuProcess>());
 				run.commands("tap homeMc/mailBtn");
 				Assert.True(run.until(() => run.tree().Contains("\"１０００ Gold\""), 300));
-				run.commands("wait 60", "tap mailBoxMc/allOpenBtn", "wait 120");
+				run.commands("wait 60", "tap mailBoxMc/allOpenBtn", "wait 60", "tap popupAllOpenMc/endBtn", "wait 60", "tap YesNoWindow2Mc/selectWindowMc/btnNullMc/btn1", "wait 120");
 
 				// The gold and the herbs are taken; the monster stays in the box, listed as refused.
 				Assert.Equal(player.monsterMax(), player.m_aMonster.Count);

@@ -149,7 +149,7 @@ public class MailBundleReceiveHelperList : ScrollViewBase
 
     /// <summary>
     /// Only acts from IDLE and returns false on every later call. In preCheck with nothing fitting,
-    /// it goes straight to NO_ITEM. With something fitting, it goes to DONE without showing the
+    /// it goes straight to NO_ITEM. With something fitting, it goes to OPEN to show the
     /// list, and LOAD_DATA is skipped.
     /// </summary>
     public bool run()
@@ -168,7 +168,7 @@ public class MailBundleReceiveHelperList : ScrollViewBase
                 }
                 else
                 {
-                    _changePhase(_PHASE_DONE);
+                    _changePhase(_PHASE_OPEN);
                 }
             }
             else
