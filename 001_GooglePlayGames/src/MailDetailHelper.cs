@@ -108,9 +108,8 @@ public class MailDetailHelper : ScrollViewBase
             break;
         
          default:
-            // Mail types without an attachment icon hide this child. Here getChildByName is used
-            // on the root instead of getChildByTree.
-            _popupMc.getChildByName("popupMailMc").visible=false;
+            // Mail types without an attachment icon hide the icon placeholder.
+            _popupMc.getChildByTree("popupMailMc.IconNull").visible=false;
             break;
        }
         
