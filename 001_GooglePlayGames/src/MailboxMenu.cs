@@ -694,13 +694,18 @@ public class MailboxMenu : EventDispatcherEx
 		}
 	}
 	/// <summary>
-	/// Closed callback for the missing-team notice: it drops the window and reloads, leaving
-	/// _mailDetailHelper in place, which the later RELOAD does not release.
+	/// Closed callback for the missing-team notice: it drops the window and the detail helper,
+	/// then reloads.
 	/// </summary>
 	private void cbTeamInfoError( WindowYesNoWindow wnd )
 	{
 		_confirmWindow.release();
 		_confirmWindow = null;
+		if(_mailDetailHelper != null)
+		{
+			_mailDetailHelper.release();
+		}
+		_mailDetailHelper = null;
 		_changePhase( _PHASE_RELOAD );
 	}
 
