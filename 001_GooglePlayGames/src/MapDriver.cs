@@ -285,9 +285,13 @@ public class MapDriver : MonoBehaviour
 	{
 		Debug.Log("[MAP]MapDriver.LoadMapPrehabFromResources : " + filename);
 
-		// A missing resource or a non-GameObject asset makes the cast yield null, which is then
-		// passed on to instantiate.
+		// A missing resource or a non-GameObject asset makes the cast yield null, and the load
+		// then fails.
 		GameObject gameObject = Resources.Load(filename) as GameObject;
+		if (gameObject == null)
+		{
+			return false;
+		}
         bool bRes = LoadMapPrehabFromGameObject(gameObject);
 		if (bRes)
 		{
@@ -398,6 +402,10 @@ public class MapDriver : MonoBehaviour
         if (path != string.Empty)
 		{
 			gameObject = GetMapObject(path);
+		}
+		if (gameObject == null)
+		{
+			return string.Empty;
 		}
 
 		string foundPath = _findMapObject(gameObject, path, name);
@@ -720,6 +728,7 @@ public class MapDriver : MonoBehaviour
 
 		// Named clips take priority; fade marker names are only handled when no clip matches the
 		// name.
+		if (animation != null)
 		foreach (AnimationState state in animation)
 		{
 			if (state.name == name)
@@ -813,6 +822,10 @@ public class MapDriver : MonoBehaviour
 		
 		// アニメーションの停止
 		Animation animation = gameObject.GetComponent<Animation>();
+		if (animation == null)
+		{
+			return false;
+		}
 		if (name == null)
 		{
 			animation.Stop();
