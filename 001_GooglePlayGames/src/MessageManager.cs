@@ -1286,7 +1286,7 @@ public sealed class MessageManager {
 		
 		public AsPoint getFieldSize() {
 			string	trcName		= _textField.name + "_trc";
-			MovieClip	trcMc	= _baseMc.getChildByName(trcName) as MovieClip;
+			Sprite	trcMc	= _baseMc.getChildByName(trcName) as Sprite;
 			return new AsPoint(trcMc.width , trcMc.height);
 		}
 		
