@@ -139,7 +139,7 @@ public class MiniAreaMap: Sprite
 			{
 				// Flag icons are looked up as obj plus the flag ID formatted by Printf; a flag
 				// with no matching child is ignored.
-				var name = Printf.printf("obj%3d", data.m_flagId);
+				var name = Printf.printf("obj%03d", data.m_flagId);
 				var childMc = _baseMc.getChildByTree("iconMc").getChildByName(name) as MovieClip;
 				if (childMc != null)
 				{
@@ -474,7 +474,10 @@ public class MiniAreaMap: Sprite
 		var point = this.getBasePoint(baseId, type);
 
 		// 座標を指定するversionを呼ぶ
-		addSymbolByPoint(point, symbolType, type);
+		if (point != null)
+		{
+			addSymbolByPoint(point, symbolType, type);
+		}
     }
 
     /*
