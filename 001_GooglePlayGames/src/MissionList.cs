@@ -138,8 +138,8 @@ public class MissionList
 	//! インスタンスが生成されるのを待つcontrol
 	private void _controlLoad()
 	{
-		// The loader is polled with an empty name, not with m_swfFile.
-		if (ResourceManager.getInstance().isLoaded(string.Empty))
+		// The loader is polled with m_swfFile.
+		if (ResourceManager.getInstance().isLoaded(m_swfFile))
 		{
 			_setPhase(_PHASE.INIT);
 		}
