@@ -88,6 +88,7 @@ public class MonsterCarriageAttack : MonsterCloseAttack
 		if( (null != _carriage) )
 		{
 			_carriage.addDamage( _mons, true );
+			_step( _PHASE_COUNTER );
 		}
 	}
 
