@@ -428,11 +428,11 @@ public class MonsterCommon
 	}
 
 	/// <summary>
-	/// This uses the same message table as getRankName, not A_LABEL_RANK.
+	/// This returns the frame label from A_LABEL_RANK, not the message used by getRankName.
 	/// </summary>
 	public static string getRankLabel(int rank)
 	{
-		return MessageManager.getInstance().getMessage(AScomp.toInt(A_RANK_MSG_ID[rank]));
+		return A_LABEL_RANK[rank];
 	}
 
 	public static int getNumSkillSlotByRank(int rank)
@@ -672,10 +672,9 @@ public class MonsterCommon
 		parent.addChild(bmp);
 		bmp.scaleX = num;
 		bmp.scaleY = num;
-		// The offset divides the scaled size back by the scale, which centres the bitmap on the
-		// parent's origin using its unscaled size.
-		bmp.x = (0f - bmp.width) / num / 2f;
-		bmp.y = (0f - bmp.height) / num / 2f;
+		// The offset uses half the scaled size, which centres the bitmap on the parent's origin.
+		bmp.x = (0f - bmp.width) / 2f;
+		bmp.y = (0f - bmp.height) / 2f;
 	}
 
 	public static float calcMonsterIconBmpScale(float width, float height)
