@@ -809,6 +809,7 @@ public class MonsterCoupleProcess : ProcessBase {
 				case PHASE_COUPLE_YESNO:	_stepCoupleYesNo();		break;
 				case PHASE_DECIDE_OUT:		_stepDecideOut();		break;
 				case PHASE_COUPLE_RECIEVE:	_stepCoupleRecieve();	break;
+				case PHASE_COUPLE_CHECK_WARNING:	_stepCoupleCheckWarning();	break;
 				case PHASE_COUPLE_LOADING:	_stepCoupleLoading();	break;
 				case PHASE_COUPLE_ANIME:	_stepCoupleAnime();	break;
 				case PHASE_SUCCESS_MESSAGE:	_stepSuccessMessage();	break;
@@ -1662,6 +1663,20 @@ public class MonsterCoupleProcess : ProcessBase {
 	/// </summary>
 	private void _controlCoupleRecieve() {
 		// DO NOTHING
+	}
+
+	/// <summary>
+	/// 配合失敗からの選択復帰.
+	/// </summary>
+	private void _stepCoupleCheckWarning() {
+		_newsEnableController.enableNews( true );
+		ProcessMain.getInstance().m_grandmenu.enable( true );
+
+		_maleMonsterParam.m_monster.m_bDispRank = true;
+		_femaleMonsterParam.m_monster.m_bDispRank = true;
+
+		_nextPhase = PHASE_SELECT_BASE;
+		_step( PHASE_LIST_IN );
 	}
 	
 	/// <summary>
