@@ -96,6 +96,16 @@ public class MonsterCoupleSelectWindow : MonsterSelectWindowBase
 		_femaleMonster = null;
 		_maleMonster = null;
 
+		if ( _charaWnd != null ) {
+			_charaWnd.release();
+		}
+		_charaWnd = null;
+
+		if ( _wndSpr != null && _wndSpr.parent != null ) {
+			_wndSpr.parent.removeChild( _wndSpr );
+		}
+		_wndSpr = null;
+
 		base.release();
 	}
 
