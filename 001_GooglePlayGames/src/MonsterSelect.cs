@@ -197,6 +197,7 @@ public class MonsterPreTraitSelect : MonsterSelectBase
 		_setCount(_mc.getChildByTree("baseMc.TraitCount3Mc") as MovieClip, total);
 
 		int i;
+		_selectMax = Mathf.Min(_selectMax, SELECT_MAX);
 		//選択された子
 		for ( i = 0; i < _selectMax; i++ )
 		{
