@@ -402,9 +402,9 @@ public class MonsterStatus
 		// みちづれ状態なら、1/16で必ずミス
 		if (_mons.isCondition(ConditionID.RESCUE_DOWN) == true)
 		{
-			// 625 per mille (62.5%) misses straight away; if not missed here, the normal checks
+			// 1 in 16 misses straight away; if not missed here, the normal checks
 			// below continue.
-			if (LotUtil.lotIntPermillage(625) == true)
+			if (ZnRandom.globalInstance().getRange16(0, 15) == 0)
 			{
 				return true;
 			}
