@@ -97,7 +97,10 @@ public class MonsterSyntheExpGauge
 	{
 		_skipButton = null;
 		
-		_lvupEffect.release();
+		if( _lvupEffect != null )
+		{
+			_lvupEffect.release();
+		}
 		_lvupEffect = null;
 		_lvupMc = null;
 		
