@@ -43,6 +43,23 @@ public class ReinforceTests
 		});
 	}
 
+	// With every party monster dead, a farm monster is taken as material without the party's warning.
+	[Fact]
+	public void SynthesisWithTheWholePartyDeadTakesAFarmMaterial()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home(p => p.m_aMonster.ForEach(m => m.m_bDead |= m.m_bParty))) {
+				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/reinforceBtn", "wait 60", "tap subMenuTopMc/subMenuBtn1", "wait 200");
+				// The base: a farm Blue Jelly (level 10, first); the material: the spare Bat Wing (fifth).
+				run.commands("tap setABtn", "wait 60", "tap monster1Mc", "wait 30", "tap decisionBtn", "wait 60");
+				run.commands("tap setBBtn", "wait 60", "tap monster5Mc", "wait 30", "tap decisionBtn", "wait 60");
+				Assert.DoesNotContain("You cannot use every living party monster as material.", run.tree());
+				Assert.Contains("Base EXP", run.tree());
+				run.assertNoException();
+			}
+		});
+	}
+
 	[Fact]
 	public void BreedingTwoJelliesGivesOneChildOfTheirLevelAndNoPairIsLeft()
 	{

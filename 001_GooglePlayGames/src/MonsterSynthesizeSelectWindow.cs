@@ -247,7 +247,7 @@ public class MonsterSynthesizeSelectWindow : MonsterSelectWindowBase
             // Using every living party member blocks the choice outright. Example: 4 party, 1
             // dead: picking 3 party members hits 3 >= 3. Message 397 instead of 396 when some are
             // dead.
-            if (stamemCnt >= _stamemNum - _stamemDeadNum)
+            if (stamemCnt > 0 && stamemCnt >= _stamemNum - _stamemDeadNum)
             {
                 int texId = _stamemDeadNum > 0 ? 397 : 396;
                 WindowYesNoWindowConfig yesNoConfig = new WindowYesNoWindowConfig();
