@@ -344,9 +344,17 @@ public class MonsterTraitSelect : MonsterSelectBase
         // 取得した特性で選択中の特性数がマックスでなかったらすべてのスキルを有効にする
         _checkSelectButton();
 
-        // Only player-chosen traits are cleared from the preview. The locked ones are not re-added
-        // here.
-        _monster.updateTrait(new ArrayList());
+        // Only player-chosen traits are cleared from the preview. The locked ones are kept in the
+        // rebuilt list.
+        ArrayList aTrait = new ArrayList();
+        foreach (ProfileMonsterTrait traitcheck in _aSelect)
+        {
+            if (traitcheck != null && traitcheck.m_type != _TRAIT_TYPE_FIX)
+            {
+                aTrait.Add(traitcheck.m_id);
+            }
+        }
+        _monster.updateTrait(aTrait);
     }
 
     protected override void _resetSelectMc(int num)
