@@ -51,6 +51,7 @@ public class NetErrorBannedUserDialog : WindowInterface
 			}
 		}
 		this._dispLayer = null;
+		InputManager.getInstance().endTypeLevel(10);
 		base.release();
 	}
 
