@@ -110,7 +110,9 @@ public class NetSender{
 		//	protocolIdを追加する
 		ByteArray sendData = new ByteArray();
 		if(aSendParam != null){
-			(aSendParam as System.Collections.Hashtable)["protocolId"] = pid;
+			if(aSendParam is System.Collections.Hashtable){
+				((System.Collections.Hashtable)aSendParam)["protocolId"] = pid;
+			}
 
 			//	送信データ作成
 			sendData = BinSerializer.serialize(aSendParam, true);
