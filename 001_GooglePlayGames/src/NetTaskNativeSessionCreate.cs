@@ -55,9 +55,9 @@ public class NetTaskNativeSessionCreate : NetTask
             }
 
             string plainText = System.Text.Encoding.UTF8.GetString(bytes.bytes);
-            // This drops the closing brace and anything after it when at least one character
-            // follows. For example, {"a":"1","b":"2"}x becomes a:1,b:2 after the next two steps.
-            plainText = System.Text.RegularExpressions.Regex.Replace(plainText, "}.+$", string.Empty);
+            // This drops the closing brace and anything after it.
+            // For example, {"a":"1","b":"2"}x becomes a:1,b:2 after the next two steps.
+            plainText = System.Text.RegularExpressions.Regex.Replace(plainText, "}.*$", string.Empty);
             plainText = plainText.Replace("{", string.Empty);
             plainText = plainText.Replace("\"", string.Empty);
             // The text splits on every comma, so a value containing a comma splits into extra
