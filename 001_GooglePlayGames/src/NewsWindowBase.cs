@@ -139,6 +139,11 @@ public abstract class NewsWindowBase : INewsWindow {
 			else if (_wndMc.currentLabel == "end") {
 			_step(_PHASE.CLOSE);
 		}
+		else if (_wndMc.currentLabel == "out") {
+			if( ( DateTime.Now - _newsOpenTime ).TotalSeconds >= _DISPLAY_MIN_SECOND ) {
+				_wndMc.play();
+			}
+		}
 	}
 
 	private void _stepOut() {
