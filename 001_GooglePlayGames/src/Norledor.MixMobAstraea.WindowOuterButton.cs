@@ -101,6 +101,8 @@
 					break;
 				case WindowOuterButton.POS_ABS:
 					pos = new AsPoint(this._buttonMc.globalToLocal(this._pos.v));
+					pos.x += this.x;
+					pos.y += this.y;
 					break;
 				}
 			
