@@ -21,6 +21,21 @@ public class OtherMenuTests
 		});
 	}
 
+	// The invitation: a code typed in full-width digits passes as its half-width form and goes to the server.
+	[Fact]
+	public void AFullWidthInvitationCodeIsSentInItsHalfWidthForm()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/etcBtn", "wait 200", "tap menuListMc/listPartsNull/#4/menuListTitleBtn", "wait 100",
+					"tap invitationMc/FriendCordBtn", "wait 30", "text ００００００９９", "wait 60", "tap invitationMc/DecisionBtn", "wait 100");
+				Assert.Contains("GameServer: invite code 00000099 refused", run.m_log.ToString());
+				Assert.Contains("This code was not found.", run.tree());
+				run.assertNoException();
+			}
+		});
+	}
+
 	// Items, Sell: two herbs sold (2900) at the price the shop names, the gold up by it on both sides.
 	[Fact]
 	public void ItemsSellTwoHerbs()

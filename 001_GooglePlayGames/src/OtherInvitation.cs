@@ -342,7 +342,7 @@ public class OtherInvitation
                     // 自分のコードは入力できない
                     openYesNoWindow( MessageManager.getInstance().getMessage( 1843 ) );
                 }
-                else if( errorCheck( _inputCode.m_inputText.Clone() as string) == false )
+                else if( errorCheck( strInputCode ) == false )
                 {
                     // 記号入っている
                     openYesNoWindow( MessageManager.getInstance().getMessage( 1844 ) );
