@@ -281,6 +281,7 @@ public class OtherWriteList : ScrollViewBase
 		}
 		else
 		{
+			_closeBtn.enable(true);
 			item.closeItem();
 		}
 	}
