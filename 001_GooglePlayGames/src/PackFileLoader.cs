@@ -143,9 +143,16 @@ public abstract class PackFileLoader : AbstractWWWLoader
 
 		// Later loaders of the same pack wait here on the shared core, so every one of them gets
 		// its completion callback even if it did not start the download.
-		while (!m_packLoader.m_isDone)
+		PackFileLoaderCore core = m_packLoader;
+		while (!core.m_isDone)
 		{
 			yield return null;
+
+			// Purged while loading: the released core never finishes, and nothing is reported.
+			if (core != m_packLoader)
+			{
+				yield break;
+			}
 		}
 
 
@@ -153,7 +160,7 @@ public abstract class PackFileLoader : AbstractWWWLoader
 		// themselves.
 		if (null != m_errorDelegate)
 		{
-			if (m_isError)
+			if (core.m_isError)
 			{
 				m_errorDelegate(this);
 			}
