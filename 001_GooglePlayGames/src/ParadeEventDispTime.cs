@@ -59,6 +59,7 @@ class ParadeEventDispTime {
     {
       // イベント終了後.
       _setRestTimeText(mm.getMessage(1879), true);
+      _time = 0;
       return;
     }
     else 
@@ -71,7 +72,10 @@ class ParadeEventDispTime {
     if(_time != restTime)
     {
       _setRestTimeText(Printf.printf(mm.getMessage(1877), _restDay(restTime)));
-      _setRestTimeText(string.Empty, false);
+      if(_mc.getChildByTree("time2Mc.textDt") != null)
+      {
+        _setRestTimeText(string.Empty, false);
+      }
       _time = restTime;
     }
 
