@@ -702,7 +702,7 @@ public class ParadeEventListView : EventDispatcherEx {
 		_selectEvent.touchEnd();
 		_selectEvent = null;
 
-		_step( _PHASE_SELECT );
+		_step( _PHASE_SELECT_SUB );
 	}
 
 	// リセット開始
