@@ -972,6 +972,7 @@ public class Patcher
 						using ( System.IO.MemoryStream cMemoryStream = new System.IO.MemoryStream( btr ) )
 						{
 							var binaryFormatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+							binaryFormatter.Binder = new BundleInfoBinder();
 							m_restOutputBundleInfos = binaryFormatter.Deserialize( cMemoryStream ) as List<BundleInfo>;
 						}
 					}
@@ -1059,6 +1060,37 @@ public class Patcher
 				}
 
 				return sb.ToString().Substring( 0, 16 );
+			}
+
+			//パッチバンドルに含まれる型だけを許可する
+			private sealed class BundleInfoBinder : System.Runtime.Serialization.SerializationBinder
+			{
+				public override Type BindToType( string assemblyName, string typeName )
+				{
+					Type type = Type.GetType( typeName + ", " + assemblyName );
+					if ( type == null || _isAllowed( type ) == false )
+					{
+						throw new System.Runtime.Serialization.SerializationException( "unexpected type:" + typeName );
+					}
+					return type;
+				}
+
+				static bool _isAllowed( Type type )
+				{
+					if ( type.IsPrimitive || type == typeof( string ) || type == typeof( List<BundleInfo> )
+						|| type == typeof( BundleInfo ) || type == typeof( BundleInfo[] ) )
+					{
+						return true;
+					}
+					foreach ( var field in typeof( BundleInfo ).GetFields( System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic ) )
+					{
+						if ( field.FieldType == type )
+						{
+							return true;
+						}
+					}
+					return false;
+				}
 			}
 		}
 	}
