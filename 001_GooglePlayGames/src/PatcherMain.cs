@@ -56,6 +56,7 @@ public class PatcherMain
 	private WindowYesNoWindow _yesno;
 	private MessageWindow2 _messageWindow;
 	private bool _bTutorial;
+	private IEnumerator _patcherUpdate;
 
 	public PatcherMain(bool bTutorial)
 	{
@@ -130,7 +131,8 @@ public class PatcherMain
 		if (m_bSuccessed == false)
 		{
 			// exit中断の時だけ
-			ASutil.GetMainDriver().StopCoroutine(ResourceManager.getInstance().m_patcher.update());
+			if (_patcherUpdate != null) ASutil.GetMainDriver().StopCoroutine(_patcherUpdate);
+			_patcherUpdate = null;
 		}
 
 		_parent = null;
@@ -296,7 +298,8 @@ public class PatcherMain
 
 		// Listeners must be assigned before the coroutine starts so the first progress callback is
 		// not lost.
-		ASutil.GetMainDriver().StartCoroutine(patcher.update());
+		_patcherUpdate = patcher.update();
+		ASutil.GetMainDriver().StartCoroutine(_patcherUpdate);
 	}
 	bool _controlExec()
 	{
