@@ -475,6 +475,9 @@ public class PerfMenuLRButton : PerfMenuButton
 	{
 		_bRight = bRight;
 		_arrowSpr = new Sprite();
+		UnityEngine.Color ac = ASutil.As2UnColor(0xFFFFFF, 1.0f);
+		_arrowSpr.graphics.drawSolidRectangle(ac, -1f, -0.25f, 0.5f, 0.5f);
+		_arrowSpr.graphics.drawSolidRectangle(ac, -0.5f, -0.5f, 0.5f, 1f);
 		base.addChild(_arrowSpr);
 		// A negative X scale mirrors the arrow shape to point left; both arrows are vertically
 		// centred on size / 2.
