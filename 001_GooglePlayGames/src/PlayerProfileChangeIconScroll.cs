@@ -84,6 +84,7 @@ public class PlayerProfileChangeIconScroll : ScrollViewBase
 			List<PlayerProfileCharacterIconData> aRowImage =new List<PlayerProfileCharacterIconData>();
 			
 			float height = listItemMc.height;
+			int rowButtonStart = _aItemButton.Count;
 						
 			for (int j = 0; j < ITEM_MAX_IMAGE; j++)
 			{
@@ -119,11 +120,11 @@ public class PlayerProfileChangeIconScroll : ScrollViewBase
             item.m_height = height;
             _selectItem = item;
             
-            // Each row receives every button created so far, not only its own, since the list
+            // Each row receives only the buttons created for its own slots, since the list
             // accumulates across rows.
-            foreach (ButtonBase element in _aItemButton)
+            for (int k = rowButtonStart; k < _aItemButton.Count; k++)
             {
-                item.addItemButton(element);
+                item.addItemButton(_aItemButton[k] as ButtonBase);
             }
 	
 			_addItem(item);
