@@ -28,6 +28,7 @@ public class PortMenu : CampFacilities
 	protected pumpkin.display.MovieClip	_menuMc;
 	
 	protected System.Collections.ArrayList	_aMenuTitle;
+	private	System.Collections.ArrayList	_aMenuMove;
 	protected	System.Collections.ArrayList	_aMenuButton;
 	protected ButtonBase					_backBtn;
 	
@@ -214,6 +215,7 @@ public class PortMenu : CampFacilities
 	{
 		_profFac		= profFac;
 		_aMenuTitle		= new System.Collections.ArrayList();
+		_aMenuMove		= new System.Collections.ArrayList();
 		_setPhase(_PHASE_LOAD);
 	}
 	
@@ -358,6 +360,7 @@ public class PortMenu : CampFacilities
 				// Each title gets message 6 appended. The Hashtable "title" itself is left
 				// unchanged, because _cbReplTarget still reads the raw title.
 				_aMenuTitle.Add( (_profFac.m_aMove[i] as System.Collections.Hashtable)["title"] + _messageSet.getMessage(6) );
+				_aMenuMove.Add( moveData );
 			}
 			System.Collections.ArrayList	aMessageLabel = _createMessageLabelAryByMsgId(0, "");
 			_startMessage(aMessageLabel, false, _PHASE_MENU);
@@ -458,10 +461,9 @@ public class PortMenu : CampFacilities
 		_backBtn.enable(false);
 		setEnableMenuButton(false);
 
-		// btn.m_id indexes the full m_aMove list, but the buttons were built from the filtered
-		// _aMenuTitle. If any earlier destination was skipped, the button and the destination it
-		// picks can differ.
-		_selectedMoveTarget = _profFac.m_aMove[btn.m_id] as System.Collections.Hashtable;
+		// btn.m_id indexes the filtered list, so it is looked up in _aMenuMove, which was built
+		// alongside _aMenuTitle.
+		_selectedMoveTarget = _aMenuMove[btn.m_id] as System.Collections.Hashtable;
 		
 		// The area is checked again at click time. This can reject a destination that was listed
 		// when the menu was built.
