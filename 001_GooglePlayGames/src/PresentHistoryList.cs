@@ -206,7 +206,7 @@ public class PresentHistoryList
   void _changePhase_OPEN()
   {
     _itemPageList.changeCurrentPageAndPageNumberOfPage( _currentPage, _numPage );
-    _setupListByPage( 0 );
+    _setupListByPage( _currentPage );
     
     _parent.addChild( _listMenu );
     // This centers the menu on a 1024-wide layout: a 400-wide menu gives posx 312.
