@@ -447,7 +447,7 @@ public class ProcessMain : EventDispatcherSpr
 			this._currentProcess = null;
 			
 			// プッシュしたボタンマネージャを消す
-			while(this._bDefaultPush > ButtonManager.getInstance().pushNum()) {
+			while(this._bDefaultPush < ButtonManager.getInstance().pushNum()) {
 				ButtonManager.getInstance().pop();
 			}
 			
