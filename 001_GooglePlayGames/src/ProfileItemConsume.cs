@@ -16,6 +16,8 @@ public class ProfileItemConsume : ProfileItemData
 	private ArrayList	_aConditionId;					// 治療ID
 	private int			_damage;						// 回復スキル計算値（固定）
 	private int			_damageMax;						// 回復スキル計算値（最大）
+	private float		_damageNumber;					// 回復スキル計算値（固定）
+	private float		_damageMaxNumber;				// 回復スキル計算値（最大）
 	/// <summary>
 	/// Read by useItem as 0 for a random range between damage and damageMax, 3 and 4 for a fraction
 	/// of maximum HP or MP.
@@ -33,8 +35,8 @@ public class ProfileItemConsume : ProfileItemData
 	public ArrayList	m_aConditionId		{ get { return _aConditionId; } }	// 治療ID
 	public int			m_damage			{ get { return _damage; } }			// 回復スキル計算値（固定）
 	public int			m_damageMax			{ get { return _damageMax; } }		// 回復スキル計算値（最大）
-	public float		m_damageNumber		{ get { return (float)_damage; } }			// 回復スキル計算値（固定）
-	public float		m_damageMaxNumber	{ get { return (float)_damageMax; } }		// 回復スキル計算値（最大）
+	public float		m_damageNumber		{ get { return _damageNumber; } }			// 回復スキル計算値（固定）
+	public float		m_damageMaxNumber	{ get { return _damageMaxNumber; } }		// 回復スキル計算値（最大）
 	public int			m_damageType		{ get { return _damageType; } }		// 回復タイプ；Ｒａｎｄｏｍ、Ｆｉｘｅｄ
 	
 	public bool	m_bUseCourse { get { return _bUseCourse; } } // コースで使用できる
@@ -61,6 +63,8 @@ public class ProfileItemConsume : ProfileItemData
 		
 		_damage = AScomp.toInt(dataXml["@damage"]); // 回復スキル計算値（固定）
 		_damageMax = AScomp.toInt(dataXml["@damageMax"]); // 回復スキル計算値（最大）
+		_damageNumber = AScomp.toFloat(dataXml["@damage"]); // 回復スキル計算値（固定）
+		_damageMaxNumber = AScomp.toFloat(dataXml["@damageMax"]); // 回復スキル計算値（最大）
 		_damageType = AScomp.toInt(dataXml["@damageType"]); // 回復タイプ；Ｒａｎｄｏｍ、Ｆｉｘｅｄ
 		// Any nonzero value counts as true, including negative numbers.
 		_bUseCourse         = AScomp.toInt( dataXml["@useCourse"]         ) == 0 ? false : true; // コースで使用できる
@@ -116,7 +120,7 @@ public class ProfileItemConsume : ProfileItemData
 			break;
 		case 6:	//ITEM_CONSUME_CONDITION_CURE
 			// A damage of zero or less passes -1, meaning cure only with no heal.
-			if (m_damage > 0) {
+			if (m_damageNumber > 0) {
 				if (m_damageType == 0) {
 					val = m_damage;
 				}
