@@ -83,9 +83,13 @@ public class ProfileRewardItem
                 name = CharacterIconTable.GetCharacterIcon( _id ).m_name + MessageManager.getInstance().getMessage( 1211 );
                 break;
             case (int)ItemType.CHARACTER:
-                // Needs _monster, which is set only when the reward data included "monster";
-                // otherwise this throws.
-                name = _monster.m_nick;
+                // _monster is set only when the reward data included "monster"; otherwise the
+                // species name of _id is used, as createPng does for the icon.
+                if ( _monster != null ) {
+                    name = _monster.m_nick;
+                } else {
+                    name = ProfileMonsterSpeciesManager.getInstance().getSpeciesData( _id ).m_name;
+                }
                 break;
             case (int)ItemType.GEM:
                 name = m_num + MessageManager.getInstance().getMessage( 1210 );
