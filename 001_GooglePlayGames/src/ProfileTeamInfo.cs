@@ -346,6 +346,9 @@ public ProfileTeamInfo() : base()
 	 */
 	override public void reset()
 	{
+		m_teamId            = string.Empty;
+		m_teamName          = string.Empty;
+		_aBoardMessage      = null;
 		_teamExecutive      = -1;
 		_teamInfo           = null;
 		_levelDiff          = -1;
