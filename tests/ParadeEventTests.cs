@@ -19,11 +19,15 @@ public class ParadeEventTests
 			Assert.Contains("\"Guardian Gate\"", run.tree());
 			int move = ProfileSystem.m_profileUser.m_move;
 			int gold = ProfileSystem.m_profileUser.m_gold;
+			// The bar has been full for an hour: its last refill deadline is long past.
+			ProfileSystem.m_profileUser.m_moveRecoverTime -= 3600;
 
 			// The normal level (stamina 3): its briefing, then the battle on the server's quest.
 			run.commands("wait 60", "tap listPartsNull/#0/eventSeedListSubBtn", "wait 60", "tap windowSetMc/YesBtn");
 			Assert.True(run.until(() => PlayerRun.find<EventListNormalBattle>() != null, 600));
 			Assert.Equal(move - 3, ProfileSystem.m_profileUser.m_move);
+			// Spent from the full bar, the refill runs from now: 3 points at 300 s each.
+			Assert.InRange(ProfileSystem.m_profileUser.getStaminaRestTimeAll(), 3 * 300 - 30, 3 * 300);
 
 			// Two waves of jellies fall to the party; the server's result (2102) gives the exp and the
 			// gold they dropped, and the result screen opens.

@@ -1812,10 +1812,10 @@ public void clearAllMonsterProfLvup()
 			_move += sub;
 			_bMoveRecover = false;
 		} else {
-			// Stamina above the cap has no running deadline, so the deadline is restarted from now
+			// Stamina at or above the cap has no running deadline, so the deadline is restarted from now
 			// and only the points that drop below the cap count. Example: cap 50, move 60, sub
 			// -15, heal 300 s: sub becomes -5 and the deadline is now + 1500 s.
-			if (_move > _limitMove) {
+			if (_move >= _limitMove) {
 				sub += _move - _limitMove;
 				_moveRecoverTime = ProfileSystem.getInstance().getNowEpochTime();
 			}
