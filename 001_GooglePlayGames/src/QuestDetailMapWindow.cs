@@ -224,6 +224,8 @@ public class QuestDetailMapWindow
 			DebugUtil.assert(_miniAreaMap != null, "QuestDetailMapWindow.as:289");
 			DebugUtil.assert(_baseMc.getChildByName("mapMc") != null, "QuestDetailMapWindow.as:290");
 			// Android back key acts as the close button.
+			if (_backkey != null)
+				_backkey.release();
 			_backkey = new AndroidBackKey(this, 0);
 			_backkey.addBackKeyButton(_closeButtonBb);
 		}
@@ -238,6 +240,16 @@ public class QuestDetailMapWindow
 		// Calls while the window is loading, open or closing are ignored.
 		if (_phase == _PHASE_IDLE || _phase == _PHASE_DONE)
 		{
+			// Without data the layout cannot be chosen yet; load first, then open again.
+			if (bottomEquest.m_data == null)
+			{
+				_baseMc = null;
+				_bottomEquest = bottomEquest;
+				_topEquest = topEquest;
+				_buttonType = buttonType;
+				_changePhase(_PHASE_LOAD);
+				return;
+			}
 			// _build runs before _buttonType is stored, so its _setupEquest call still sees the
 			// previous button type; _changePhase_OPEN calls _setupEquest again with the new type.
 			_build(bottomEquest);
@@ -394,7 +406,15 @@ public class QuestDetailMapWindow
 	void _control_LOAD()
 	{
 		if (_bEquestDataLoadDone)
-			_changePhase(_PHASE_OPEN);
+		{
+			if (_baseMc == null)
+			{
+				_phase = _PHASE_IDLE;
+				open(_bottomEquest, _topEquest, _buttonType);
+			}
+			else
+				_changePhase(_PHASE_OPEN);
+		}
 	}
 
 	/// <summary>
