@@ -903,7 +903,9 @@ public class	QuestDetailWindow
 			
 		} else {
 			// 文字送りはOFF
-			_charWindow.setVisiblePage(true);
+			if (_charWindow != null) {
+				_charWindow.setVisiblePage(true);
+			}
 			
 			// キー・ウエイトを開始
 			_bScreenClick		= false;
@@ -915,7 +917,9 @@ public class	QuestDetailWindow
 	{
 		if (_bScreenClick) {
 			// 文字送りはOFF
-			_charWindow.setVisiblePage(false);
+			if (_charWindow != null) {
+				_charWindow.setVisiblePage(false);
+			}
 			
 			_delMouseCallback();
 			_changePhase(_PHASE_CLOSE_CALL_WAIT);
