@@ -238,8 +238,8 @@ public class Raster
 		float bottom = Convert.ToSingle(576) + adjustY;
 		float areaWidth = right - left;
 		float areaHeight = bottom - top;
-		// One strip per physical screen row. Strips are made once per capture and never freed
-		// here, so a changing Screen.height is not picked up until the next capture.
+		// One strip per physical screen row. Strips are made once per capture and replace the
+		// previous set, so a changing Screen.height is not picked up until the next capture.
 		int screenHeight = Screen.height;
 		float lineCount = Convert.ToSingle(screenHeight);
 		// UV x runs from -1 to 2, three widths that match destWidth, so the texture repeats on
@@ -252,6 +252,13 @@ public class Raster
 		float destY = top;
 		float destWidth = areaWidth * 3f;
 		float destLineHeight = areaHeight / lineCount;
+		if (this._lines != null)
+		{
+			foreach (Bitmap line in this._lines)
+			{
+				this._layer.removeChild(line);
+			}
+		}
 		this._lines = new Bitmap[screenHeight];
 		for (int i = 0; i < screenHeight; i++)
 		{
