@@ -161,10 +161,10 @@ public class ReferenceBookInfoMonster : ReferenceBookInfoBase
 		
 		foreach( Hashtable wholeDetail in wholeArea ) {
 			foreach( Hashtable detail in _aEncountDetail ) {
-				// Compares boxed values with != on object, which checks references, not numeric
+				// Compares boxed values with object.Equals, which checks numeric
 				// equality.
-				if( (detail["worldId"] != wholeDetail["worldId"]) ||
-					(detail["areaId"] != wholeDetail["areaId"] ) ) {
+				if( !object.Equals( detail["worldId"], wholeDetail["worldId"] ) ||
+					!object.Equals( detail["areaId"], wholeDetail["areaId"] ) ) {
 					continue;
 				}
 				return true;
