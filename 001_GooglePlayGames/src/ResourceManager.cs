@@ -890,6 +890,8 @@ public class ResourceManager
 				
 				if(_assetBundleServer.isError( _bundleName ))
 				{
+					m_bLoaded = true;
+					m_bLoading = false;
 					_localErrorHandler(_assetBundleServer.error( _bundleName ) + "\n _bundleName:" + _bundleName + "(" + _fileName + ")", this);
 					m_bErrorFinished = true;
 				}
