@@ -145,7 +145,7 @@ public class ScoutItemStock {
         _placeMc.getChildByName("foodBackIconMc").visible = bVisible && _profile.m_num > 0;
         _stockMc.visible = bVisible;
         _button.visible(bVisible);
-        enable(_bEnable && bVisible);
+        _button.enable(_bEnable && bVisible);
     }
     //!<ヒット判定
     public bool isHit() {
