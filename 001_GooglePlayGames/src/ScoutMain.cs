@@ -1146,6 +1146,7 @@ public class ScoutMain{
 		
 		//ソロでのキャンセルはアイテムを返却
 		if(_aScoutList.Count == 1){
+			_endFoodScout();
 			//アイテムを返す
 			ArrayList aItem = _selectMons.getUseItem();
 			foreach(ProfileItemMeat pItem in aItem){
