@@ -251,11 +251,12 @@ public class ScoutMonster {
 
         // Windowの開閉.
         if ( _bWindowVisible != bWindowVisible ) {
-            if ( bVisible ) {
+            if ( bWindowVisible ) {
                 ZnUtils.playLabel( _statusMc.getChildByName( "miniInfoMc" ), "in" );
             } else {
                 ZnUtils.playLabel( _statusMc.getChildByName( "miniInfoMc" ), "out" );
             }
+            _bWindowVisible = bWindowVisible;
         }
     }
 
