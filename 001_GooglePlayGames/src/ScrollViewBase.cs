@@ -168,7 +168,7 @@ public class ScrollViewBase : EventDispatcherEx {
 	protected virtual void _addItem(ScrollViewItemBase item) {
 		// Adding the same item twice is ignored.
 		if(AScomp.indexOf(_aItem, item) == -1) {
-			item.setTouchCallback(_cbTouchStart, _cbLongTouch, _cbTouchDown, _cbTouchEnd);
+			item.setTouchCallback(_cbTouchStart, _cbLongTouchStart, _cbTouchDownStart, _cbTouchEnd);
 			_aItem.Add(item);
 			(_baseMc.getChildByName("listPartsNull") as DisplayObjectContainer).addChild(item.m_sprite);
 			_updateItemList();
@@ -186,10 +186,12 @@ public class ScrollViewBase : EventDispatcherEx {
 			return;
 		}
 		_aItem.Remove(item);
+		item.removeParent();
 
 		if(bRelease) {
 			item.release();
 		}
+		_updateItemList();
 	}
 
 	/// <summary>
