@@ -503,7 +503,7 @@ public class SellShopList
             }
         }
 
-        // Orders by category then id; the comparer returns true when a should come before b.
+        // Orders by category then id; the comparer returns true when a should come after b.
         AScomp.sort(_aSellItemData, (object a, object b) => {
             int itemCategoryA = (a as ProfileItemData).m_category;
             int itemCategoryB = (b as ProfileItemData).m_category;
@@ -511,6 +511,11 @@ public class SellShopList
             if (itemCategoryA < itemCategoryB)
             {
                 return false;
+            }
+
+            if (itemCategoryA > itemCategoryB)
+            {
+                return true;
             }
 
             int itemIdA = (a as ProfileItemData).m_id;
