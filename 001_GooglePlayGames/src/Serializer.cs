@@ -14,7 +14,7 @@ public class Serializer
 	/// </summary>
 	private static uint c;
 
-	private static RegexPack pattern = new RegexPack("[A-Z][a-z]{2}, \\d{2} [A-Z][a-z]{2} \\d{4} \\d{2} \\d{2} \\d{2} \\+|\\-\\d{4}", "g");
+	private static RegexPack pattern = new RegexPack("[A-Z][a-z]{2}, \\d{2} [A-Z][a-z]{2} \\d{4} \\d{2} \\d{2} \\d{2} (\\+|\\-)\\d{4}", "g");
 
 	private static Dictionary<string, int> aie;
 
