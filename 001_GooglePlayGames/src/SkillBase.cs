@@ -717,8 +717,8 @@ public class SkillBase : AbilityBase
 				if( (_mons.m_bDivPlayer && targetPos.x < mons.m_posX) ||
 					(_mons.m_bDivEnemy && targetPos.x > mons.m_posX) )
 				{
-					float subPosY =Mathf.Abs(_mons.m_posY - targetPos.y);
-                	if( subPosY - targetPos.y < distance){
+					float subPosY =Mathf.Abs(mons.m_posY - targetPos.y);
+                	if( subPosY < distance){
                 	    outMons.Add(mons);
                 	}
 				}
@@ -946,8 +946,8 @@ public class SkillBase : AbilityBase
          }
 
 		ret.parent = this;
-		// This reads targetMons without a null check, although targetMons may be null above.
-		ret.targetId = targetMons.m_uniqId;
+		// targetId is set only when a target monster was given.
+		if (targetMons != null) ret.targetId = targetMons.m_uniqId;
 		ret.calcRatio();
 		ret.totalHp = _mons.m_hp;
 		return ret;
