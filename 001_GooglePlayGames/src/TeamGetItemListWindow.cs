@@ -270,7 +270,7 @@ public class TeamGetItemListWindow : WindowInStayOut, ITeamWindowComponent {
 			if( profTeam.isNewBoughtItem( bid.m_itemId ) ) {
 				_aEndNewItem.Add( bid.m_itemId );
 				ProfileTeamItem profItem = _profTeamItemMgr.getItemData( bid.m_itemId );
-				if( !aNewCategory.Contains( profItem.m_categoryId ) ) {
+				if( profItem != null && !aNewCategory.Contains( profItem.m_categoryId ) ) {
 					aNewCategory.Add( profItem.m_categoryId );
 				}
 			}
