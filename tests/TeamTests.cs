@@ -24,6 +24,11 @@ public class TeamTests
 
 				Assert.Equal("Ｌｉｏｎｓ", ProfileSystem.m_profileUser.m_team.m_teamName);
 				Assert.Contains("[BitmapTextField] \"Ｌｉｏｎｓ\"", run.tree());
+
+				// The leader's empty new name: the naming rules, closed; the team screen is then left.
+				run.commands("wait 300", "tap windowMc/change1Btn", "wait 60", "text", "wait 100");
+				Assert.Contains("\"That team name cannot be used.\"", run.tree());
+				run.commands("tap YesNoWindow2Mc/selectWindowMc/btnNullMc/btn1", "wait 60", "tap titleBarMc/backBtn", "wait 300");
 				run.assertNoException();
 			}
 		});

@@ -885,6 +885,7 @@ public class TeamInfoTopWindow : TeamSelectMenuWindowBase , ITeamWindowComponent
 	{
 		wnd.release();
 		wnd = null;
+		_confirmWindow = null;
 		
 		enable(true);
 		_backBtn.enable(true);
@@ -1143,6 +1144,7 @@ public class TeamInfoTopWindow : TeamSelectMenuWindowBase , ITeamWindowComponent
 	{
 		wnd.release();
 		wnd = null;
+		_confirmWindow = null;
 		
 		enable(true);
 	}
