@@ -25,7 +25,7 @@ public class TeamInputSimple : TeamInputBase
 
 	protected ZnCallback.DefaultCallback _cbClosed;
 
-    private int _phase;
+    private int _phase = -1;
 	private pumpkin.display.MovieClip _baseMc;
     private string _inputLabel;
     /// <summary>
