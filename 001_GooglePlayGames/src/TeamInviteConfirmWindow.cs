@@ -221,7 +221,7 @@ void _stepLoading()
 
 void _controlLoading()
 {
-	string path = "";
+	string path = SWF_RESOURCE_PATH;
 	
 	if (ResourceManager.getInstance().isLoaded(path))
 	{
