@@ -91,37 +91,37 @@ public class TeamMessageIndex
   {
     if (c1._bNull || c2._bNull)
       return false;
-    // Casting to int makes values of 2^31 and above compare as negative, so they order below small
+    // Values are compared unsigned, so values of 2^31 and above order above small
     // values.
-    if ((int) c1._high < (int) c2._high)
+    if (c1._high < c2._high)
       return true;
-    return (int) c1._high == (int) c2._high && (int) c1._low < (int) c2._low;
+    return c1._high == c2._high && c1._low < c2._low;
   }
 
   public static bool operator >(TeamMessageIndex c1, TeamMessageIndex c2)
   {
     if (c1._bNull || c2._bNull)
       return false;
-    if ((int) c1._high > (int) c2._high)
+    if (c1._high > c2._high)
       return true;
-    return (int) c1._high == (int) c2._high && (int) c1._low > (int) c2._low;
+    return c1._high == c2._high && c1._low > c2._low;
   }
 
   public static bool operator <=(TeamMessageIndex c1, TeamMessageIndex c2)
   {
     if (c1._bNull || c2._bNull)
       return false;
-    if ((int) c1._high < (int) c2._high)
+    if (c1._high < c2._high)
       return true;
-    return (int) c1._high == (int) c2._high && (int) c1._low <= (int) c2._low;
+    return c1._high == c2._high && c1._low <= c2._low;
   }
 
   public static bool operator >=(TeamMessageIndex c1, TeamMessageIndex c2)
   {
     if (c1._bNull || c2._bNull)
       return false;
-    if ((int) c1._high > (int) c2._high)
+    if (c1._high > c2._high)
       return true;
-    return (int) c1._high == (int) c2._high && (int) c1._low >= (int) c2._low;
+    return c1._high == c2._high && c1._low >= c2._low;
   }
 }
