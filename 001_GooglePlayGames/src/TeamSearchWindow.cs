@@ -488,12 +488,15 @@ public class TeamSearchWindow : TeamSelectMenuWindowBase, ITeamWindowComponent
 		// 検索結果表示
 		List<TeamBasicInfo> aTeamInfo = new List<TeamBasicInfo>();
 		ArrayList aTeamHash = res.data["aTeamInfo"] as ArrayList;
-		// Unlike the pickup path, this loop assumes the reply always contains a list.
-		foreach (Hashtable teamHash in aTeamHash)
+		// Like the pickup path, a missing list shows an empty result.
+		if (aTeamHash != null)
 		{
-			TeamBasicInfo teamInfo = new TeamBasicInfo();
-			teamInfo.setData(teamHash);
-			aTeamInfo.Add(teamInfo);
+			foreach (Hashtable teamHash in aTeamHash)
+			{
+				TeamBasicInfo teamInfo = new TeamBasicInfo();
+				teamInfo.setData(teamHash);
+				aTeamInfo.Add(teamInfo);
+			}
 		}
 
 		// 制御開始
