@@ -742,8 +742,12 @@ public class TeamShopWindow : WindowInStayOut, ITeamWindowComponent
 		List<ProfileTeamItem> aItems = new List<ProfileTeamItem>();
 		foreach (TeamItemBidData bidData in aFromBidData)
 		{
-			// getItemData is not checked for null here, unlike _getBidDataListFromCategory.
-			aItems.Add( _profTeamItemMgr.getItemData(bidData.m_itemId) );
+			// Items with no profile data are left out, as in _getBidDataListFromCategory.
+			ProfileTeamItem profItem = _profTeamItemMgr.getItemData(bidData.m_itemId);
+			if (profItem != null)
+			{
+				aItems.Add( profItem );
+			}
 		}
 		
 		HashSet<int> hashSetCategory = new HashSet<int>();
