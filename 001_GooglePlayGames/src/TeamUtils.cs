@@ -299,7 +299,7 @@ public class TeamUtils
 			retText += strLists[lineNum];
 
 			// 改行する
-			if(length >= lineMax && lineNum < length - 1)
+			if(lineNum < length - 1)
 			{
 				retText += REPLACE_ENTER_N;
 			}
