@@ -186,6 +186,11 @@ public class WindowMenu : WindowBase
 				continue;
 
 			// A single-horizontal item always starts a new row at column 0.
+			if (item.m_bSingleHorz == true && num > 0)
+			{
+				pos.y += ys + _windowStyle.m_vertMargin;
+				num = 0;
+			}
 			if (item.m_bSingleHorz == true || num == 0)
 			{
 				xs = ys = 0;
