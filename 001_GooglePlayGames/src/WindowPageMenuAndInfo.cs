@@ -33,11 +33,13 @@ public class WindowPageMenuAndInfo : WindowPageMenu {
 		_informationText = null;
 		_currentInformationItem = null;
 		
-		// The base construct already calls _initialize, and it is called again below, so the
-		// windows are built twice.
+		// The base construct already calls _initialize, so it is only called again below if the
+		// windows were not built.
 		construct(aItems, numPageItem, cbNotify, parent, position, noItemMessage);
 		
-		_initialize();
+		if (_informationWindowMenu == null) {
+			_initialize();
+		}
 	}
 	public override void release() {
 		if (_informationWindowMenu != null) {
