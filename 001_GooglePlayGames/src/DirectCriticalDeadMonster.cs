@@ -18,6 +18,7 @@ public class DirectCriticalDeadMonster : DirectBaseFade {
         }
         _startAlpha = 0.1f;
         _endAlpha = 0.3f;
+        addMonster(deadMonster, attackMonster);
     }
     
     //モンスター追加
