@@ -160,7 +160,7 @@ public abstract class PackFileLoader : AbstractWWWLoader
 		// themselves.
 		if (null != m_errorDelegate)
 		{
-			if (core.m_isError)
+			if (m_isError)
 			{
 				m_errorDelegate(this);
 			}
