@@ -74,8 +74,8 @@ public class WindowText : WindowItem
 			else
 				_size.y = _textControl.getHeight();
 			
-			// The field width is set to 0 and the row width comes from the measured text.
-			mc.getChildByName("TextMc").width = 0;
+			// The field width and the row width come from the measured text.
+			mc.getChildByName("TextMc").width = _size.x;
 			mc.getChildByName("TextMc").height = _size.y;
 		}
 		_textFieldMc = mc;
