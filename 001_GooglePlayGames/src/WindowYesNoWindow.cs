@@ -411,8 +411,8 @@ public class WindowYesNoWindow : WindowInStayOut
         _wndMc.y += ((_is4Choice() ? this.m_defaultSelectWindowMcHeight : this.m_defaultWindowMcHeight) - totalHeight);
         _wndMc.x += m_config.m_offsetX;
         _wndMc.y += m_config.m_offsetY;
-        // This reset discards the y computed above, but the x offset added above stays and is
-        // added a second time below.
+        // This reset discards the x and y computed above, so each offset is applied once below.
+        _wndMc.x = 512f;
         _wndMc.y = 288f;
         _wndMc.y -= totalHeight / 2f;
         _wndMc.y += this.m_defaultWindowMcHeight / 2f;
