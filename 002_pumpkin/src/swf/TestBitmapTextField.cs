@@ -178,18 +178,18 @@ namespace pumpkin.swf
             // colour the field was built with.
             m_Format.color = _defaultColor;
 
-            // Space width comes from m_FontInfo even when a different fontInfo is passed in.
-            spaceWidth = m_FontInfo.size + m_FontInfo.letterSpacing;
-
             m_TextContainer.graphics.clear();
 
             isFirstCharInLine = true;
 
 
-            if (fontInfo == null)
+            if (fontInfo == null || m_FontInfo == null)
             {
                 return;
             }
+
+            // Space width comes from m_FontInfo even when a different fontInfo is passed in.
+            spaceWidth = m_FontInfo.size + m_FontInfo.letterSpacing;
 
 
             bool wordWrap = m_Format.wordWrap;
@@ -255,11 +255,11 @@ namespace pumpkin.swf
                 }
                 else if (chrData == '<') //<color></color>처리추가
                 {
-                    // Reads up to the next '>'; an unclosed tag runs past the end of the text and
-                    // throws. Tag bodies other than "color" are skipped without effect.
+                    // Reads up to the next '>'; an unclosed tag reads to the end of the text.
+                    // Tag bodies other than "color" are skipped without effect.
                     string fontColor = string.Empty;
                     int j = i + 1;
-                    for (; m_Text[j] != '>'; ++j)
+                    for (; j < m_Text.Length && m_Text[j] != '>'; ++j)
                     {
                         fontColor += m_Text[j];
                     }
@@ -345,7 +345,7 @@ namespace pumpkin.swf
                     for (int j = i; j < m_Text.Length; ++j)
                     {
                         char char_tmp = m_Text[j];
-                        if (char_tmp == ' ' || char_tmp == '\n')
+                        if (char_tmp == ' ' || char_tmp == '\n' || char_tmp == '<')
                         {
                             break;
                         }
@@ -376,6 +376,11 @@ namespace pumpkin.swf
                             for (int j = i; j < m_Text.Length; ++j)
                             {
                                 char char_tmp = m_Text[j];
+                                if (char_tmp == '<')
+                                {
+                                    i--;
+                                    break;
+                                }
                                 if (char_tmp == ' ' || char_tmp == '\n')
                                 {
                                     lastX += spaceWidth;
@@ -409,6 +414,11 @@ namespace pumpkin.swf
                             for (int j = i; j < m_Text.Length; ++j)
                             {
                                 char char_tmp = m_Text[j];
+                                if (char_tmp == '<')
+                                {
+                                    i--;
+                                    break;
+                                }
                                 if (char_tmp == ' ' || char_tmp == '\n')
                                 {
                                     lastX += spaceWidth;
@@ -453,6 +463,11 @@ namespace pumpkin.swf
                         for (int j = i; j < m_Text.Length; ++j)
                         {
                             char char_tmp = m_Text[j];
+                            if (char_tmp == '<')
+                            {
+                                i--;
+                                break;
+                            }
                             if (char_tmp == ' ' || char_tmp == '\n')
                             {
                                 lastX += spaceWidth;
@@ -546,7 +561,7 @@ namespace pumpkin.swf
 
         public override TextField clone()
         {
-            // The copy is built without a font and without _defaultColor, so it draws through the
+            // The copy is built without a font, so it draws through the
             // base bitmap path until setTTFfont is called.
             TestBitmapTextField textField = new TestBitmapTextField();
 
@@ -554,6 +569,7 @@ namespace pumpkin.swf
             textField.srcWidth = srcWidth;
             textField.srcHeight = srcHeight;
             textField.textFormat = textFormat.clone();
+            textField._defaultColor = _defaultColor;
             textField.setAssetInfo(assetContext, m_FontInfo, textField.textFormat);
 
             textField.text = this.text;
