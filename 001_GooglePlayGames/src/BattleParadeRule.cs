@@ -111,13 +111,7 @@ public class BattleParadeRule : IBattleParadeRule
 
         public void release()
         {
-            _views.ForEach( (a) => { a.release(); } );
-            _views.Clear();
-
-            if( _isoClip != null ){
-                _isoClip.release();
-            }
-            _isoClip = null;
+            _releaseClip();
             _parent = null;
 
             _battleParam = null;
@@ -149,12 +143,7 @@ public class BattleParadeRule : IBattleParadeRule
                 // Releasing in the out-animation callback also drops the views' event handlers. A
                 // later startIn then rebuilds the clip from the kept _paradeRule and _parent.
                 _isoClip.startOut( (iso) => {
-                    _views.ForEach( (a) => { a.release(); } );
-                    _views.Clear();
-                    if( _isoClip != null ){
-                        _isoClip.release();
-                    }
-                    _isoClip = null;
+                    _releaseClip();
                 } );
             }
         }
@@ -204,6 +193,18 @@ public class BattleParadeRule : IBattleParadeRule
                     _views.Add( new BattleParadeRuleView( _battleParam, ruleEffect, a ) );
                     ++index;
                 } );
+        }
+
+        // The views and the clip go; the rule and the parent stay for a later startIn.
+        private void _releaseClip()
+        {
+            _views.ForEach( (a) => { a.release(); } );
+            _views.Clear();
+
+            if( _isoClip != null ){
+                _isoClip.release();
+            }
+            _isoClip = null;
         }
         #endregion /*method*/
 

@@ -682,13 +682,7 @@ public class BattlePauseMenu : MovieClip
                         _effectManager.clearEffect();
                         _bPauseMenu = false;
                         ButtonManager.getInstance().resumeTag();
-                        if (_aEnemy != null)
-                        {
-                            foreach (BattlePauseMenuStatus enemy in _aEnemy)
-                            {
-                                enemy.release();
-                            }
-                        }
+                        _releaseEnemyStatus();
                         _aEnemy = null;
                         // After a confirmed retreat the pause button stays blocked and is hidden,
                         // so the battle cannot be paused again on the way out.
@@ -1179,6 +1173,14 @@ public class BattlePauseMenu : MovieClip
             }
         }
 
+        _releaseEnemyStatus();
+
+        _aStatus = new ArrayList();
+        _aEnemy = new ArrayList();
+    }
+
+    private void _releaseEnemyStatus()
+    {
         if (_aEnemy != null)
         {
             foreach (BattlePauseMenuStatus enemy in _aEnemy)
@@ -1186,9 +1188,6 @@ public class BattlePauseMenu : MovieClip
                 enemy.release();
             }
         }
-
-        _aStatus = new ArrayList();
-        _aEnemy = new ArrayList();
     }
 
     /// <summary>
