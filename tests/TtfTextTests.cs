@@ -6,7 +6,7 @@ using pumpkin.text;
 using UnityEngine;
 using Xunit;
 
-// 002_pumpkin's TTF bitmap text: a TestBitmapTextField with a TTF font, drawn by TestFontManager.
+// The TTF bitmap text of 001_GooglePlayGames/src/pumpkin: a TestBitmapTextField with a TTF font, drawn by TestFontManager.
 public class TtfTextTests
 {
 	class GlyphField : TestBitmapTextField
