@@ -381,7 +381,7 @@ public class BarMenu2 : CampFacilities
 				},
 				delegate()
 				{
-					if(EquestManager.getInstance().isEndLoadEeuqstData()){
+					if(EquestManager.getInstance().isEndLoadEquestData()){
                         ArrayList aMes = new ArrayList();
                         
                         // The greeting plays only on the first list load after start; later

@@ -1171,7 +1171,7 @@ public class EquestManager {
 		_checkEquestDataLoadEnd();
 	}
 	// 依頼ロード終了判定
-	public bool isEndLoadEeuqstData() {
+	public bool isEndLoadEquestData() {
 		// This is true before any load has started as well as after all loads are done.
 		return ( _aLoadingData == null ) ? true : false ;
 	}
@@ -1237,7 +1237,7 @@ public class EquestManager {
 	}
 	protected void _checkEquestDataLoadEnd() {
 		if ( _aLoadingData.Count == 0 ) {
-			// A null _aLoadingData is the "all loaded" signal that isEndLoadEeuqstData reads, so
+			// A null _aLoadingData is the "all loaded" signal that isEndLoadEquestData reads, so
 			// it is set before the callback runs.
 			_aLoadingData = null;
 			// すべて読み込んだのでコールバック

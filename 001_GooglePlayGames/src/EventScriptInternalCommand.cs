@@ -2180,7 +2180,7 @@ public class EventScriptInternalCommand
 	{
 		// Both conditions are required. The reload starts only after the reply, so checking the
 		// load state alone could pass on stale data.
-		if (this._bRecieve && EquestManager.getInstance().isEndLoadEeuqstData())
+		if (this._bRecieve && EquestManager.getInstance().isEndLoadEquestData())
 		{
 			this._activeCommand = -1;
 			this._VM.wakeup(EventScriptReturnObject.CreateInteger(0));

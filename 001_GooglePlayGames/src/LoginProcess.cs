@@ -759,7 +759,7 @@ public class LoginProcess : ProcessBase
 			EquestManager.getInstance().loadEquestData(null);
 		}
 		private bool _controlEquest() {
-			if(EquestManager.getInstance().isEndLoadEeuqstData()) {
+			if(EquestManager.getInstance().isEndLoadEquestData()) {
 				return true;
 			}
 			return false;

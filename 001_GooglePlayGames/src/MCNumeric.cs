@@ -70,7 +70,7 @@ public class MCNumeric {
 	
 	public MovieClip m_lpMC { get { return _mcNumeric; } }
 	
-	public long m_sdouble { get { return _numeric; } }
+	public long m_numeric { get { return _numeric; } }
 	
 	public void destruct() {
 		_aNumeric = null;

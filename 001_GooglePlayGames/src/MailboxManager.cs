@@ -501,11 +501,11 @@ public class MailboxManager
     public System.Collections.ArrayList getMailbox(int divtype = 0)
     {
         System.Collections.ArrayList retAry = new System.Collections.ArrayList();
-        foreach (MailInfo pii in _aMail)
+        foreach (MailInfo mailinfo in _aMail)
         {
-            if (divtype == MailInfo.DIVTYPE_NONE || pii.m_divtype == divtype)
+            if (divtype == MailInfo.DIVTYPE_NONE || mailinfo.m_divtype == divtype)
             {
-                retAry.Add(pii);
+                retAry.Add(mailinfo);
             }
         }
         return retAry;
@@ -516,11 +516,11 @@ public class MailboxManager
     public System.Collections.ArrayList getMailboxReceived(bool bReceived)
     {
 		System.Collections.ArrayList retAry = new System.Collections.ArrayList();
-		foreach (MailInfo pii in _aMail)
+		foreach (MailInfo mailinfo in _aMail)
 		{
-			if (pii.m_isReceived == bReceived)
+			if (mailinfo.m_isReceived == bReceived)
 			{
-				retAry.Add(pii);
+				retAry.Add(mailinfo);
 			}
 		}
 		return retAry;

@@ -2974,29 +2974,29 @@ public class MonsterCoupleProcess : ProcessBase {
 	/// </summary>
 	private void _executeInfo( bool bEnable = true ) {
 		if( bEnable && _isMonsterSelected() ) {
-			MonsterCoupleIcon male = _femaleMonsterParam.m_monster;
-			MonsterCoupleIcon female = _maleMonsterParam.m_monster;
+			MonsterCoupleIcon female = _femaleMonsterParam.m_monster;
+			MonsterCoupleIcon male = _maleMonsterParam.m_monster;
 
-			_newLevel		= ZnUtils.max( male.m_profMons.m_level, female.m_profMons.m_level );
+			_newLevel		= ZnUtils.max( female.m_profMons.m_level, male.m_profMons.m_level );
 
-			bool bMaxLevelUp= MonsterCoupleProcess.testMaxLevelUp( male.m_profMons, female.m_profMons );
+			bool bMaxLevelUp= MonsterCoupleProcess.testMaxLevelUp( female.m_profMons, male.m_profMons );
 
-			// The cost starts from the default cost of the monster in `male` and subtracts both
+			// The cost starts from the default cost of the monster in `female` and subtracts both
 			// parents' reductions from their species defaults. For example, with defaults 100 and
 			// 80 and current costs 90 and 70, the result is 100 - (10 + 10) = 80.
-			int cost = male.m_profMons.m_profSpecies.m_defaultCost
-				- (male.m_profMons.m_profSpecies.m_defaultCost - male.m_profMons.m_cost
-					+ (female.m_profMons.m_profSpecies.m_defaultCost - female.m_profMons.m_cost) );
-			ProfileMonster	basyo	= ( male.m_profMons.m_rank > female.m_profMons.m_rank ) ? male.m_profMons : female.m_profMons;
+			int cost = female.m_profMons.m_profSpecies.m_defaultCost
+				- (female.m_profMons.m_profSpecies.m_defaultCost - female.m_profMons.m_cost
+					+ (male.m_profMons.m_profSpecies.m_defaultCost - male.m_profMons.m_cost) );
+			ProfileMonster	basyo	= ( female.m_profMons.m_rank > male.m_profMons.m_rank ) ? female.m_profMons : male.m_profMons;
 			int rank = basyo.m_rank;
 
 			// Egg and slarin flags override the rank-based choice of the displayed base. The first
 			// branch takes priority when both branches could apply. `rank` was already taken from
 			// the higher-ranked parent and is not changed here.
-			if( male.m_profMons.m_bEggMons || female.m_profMons.m_bSlarin ) {
-				basyo	= female.m_profMons;
-			} else if( female.m_profMons.m_bEggMons || male.m_profMons.m_bSlarin ) {
+			if( female.m_profMons.m_bEggMons || male.m_profMons.m_bSlarin ) {
 				basyo	= male.m_profMons;
+			} else if( male.m_profMons.m_bEggMons || female.m_profMons.m_bSlarin ) {
+				basyo	= female.m_profMons;
 			}
 
 			ZnUtils.playLabel( _titleMc.getChildByName( "haigouMonsTopMc" ), "in" );

@@ -456,17 +456,17 @@ public class MonsterCoupleSelectWindow : MonsterSelectWindowBase
 		if(count > 1) {
 			return false;
 		} else if(count > 0) {
-			ProfileMonster profask = _aSelectMons[0] as ProfileMonster;
+			ProfileMonster selectedProf = _aSelectMons[0] as ProfileMonster;
 			// どちらも卵か.
-			if(profask.m_bEggMons && profMons.m_bEggMons) {
+			if(selectedProf.m_bEggMons && profMons.m_bEggMons) {
 				return false;
 			}
 			// どちらか片方が卵か.
-			if(profask.m_bEggMons != profMons.m_bEggMons) {
+			if(selectedProf.m_bEggMons != profMons.m_bEggMons) {
 				return true;
 			}
 			// ファミリーが等しいか.
-			if(profask.m_familyId != profMons.m_familyId) {
+			if(selectedProf.m_familyId != profMons.m_familyId) {
 				return false;
 			}
 		}

@@ -412,19 +412,19 @@ public class MonsterPreTraitSelect : MonsterSelectBase
 	
 		// Reuses the first empty slot in _aSelect, or appends a new one. The returned index picks
 		// both the row and the button slot.
-		int set_ = _addSelect(trait);
+		int selectIndex = _addSelect(trait);
 		
-		MovieClip traitMc = _getTraicMc(_mc.getChildByTree("baseMc.getSkillMc") as MovieClip, set_);
+		MovieClip traitMc = _getTraicMc(_mc.getChildByTree("baseMc.getSkillMc") as MovieClip, selectIndex);
 		_setTrait(traitMc, trait);
 		
 		if ( _monster.canRemoveTrait(trait.m_id) && !(ProfileMonster.MonsterTraitType.FIX == trait.m_type) )
 		{//生まれつき変わらない特性は選択禁止ですよ ※潜在解放は変える
 			ButtonBase button = new ButtonBase(traitMc, _cbRemoveClick);
-			_aSelectButton[set_] = button;
+			_aSelectButton[selectIndex] = button;
 
 			ButtonManager.getInstance().addButton(button, 0);
 		} else {
-			_aSelectButton[set_] = null;
+			_aSelectButton[selectIndex] = null;
 			ZnUtils.StopLabel(traitMc, "disable");
 		}
 
@@ -434,7 +434,7 @@ public class MonsterPreTraitSelect : MonsterSelectBase
 		ButtonBase buttonSelectDetail = new ButtonBase( traitMc.getChildByName("DetailsBtnMc"));
 		buttonSelectDetail.setId(trait.m_id);
 		buttonSelectDetail.visible(true);
-		_aSelectDetailBtn[set_]= buttonSelectDetail;
+		_aSelectDetailBtn[selectIndex]= buttonSelectDetail;
 	}
 	
 	//選択ボタンの確認

@@ -132,8 +132,8 @@ public class MonsterSorter
 	/// </summary>
 	protected static ProfileMonster _cbChangeIconProf(object data)
 	{
-		MonsterIconProf icfv = data as MonsterIconProf;
-		return icfv.m_profMons;
+		MonsterIconProf iconProf = data as MonsterIconProf;
+		return iconProf.m_profMons;
 	}
 
 	/// <summary>

@@ -59,9 +59,9 @@ public class NetTaskEquipDealing : NetTask
 			}
 			if( _type == 1 )
 			{
-				foreach( int uusId in _aUniqId )
+				foreach( int uniqId in _aUniqId )
 				{
-					ProfileSystem.m_profileUser.removeEquipProfile( uusId );
+					ProfileSystem.m_profileUser.removeEquipProfile( uniqId );
 				}	
 			}
 			

@@ -67,9 +67,9 @@ public class NetTaskGetIndexes : NetTask
 				cpsdec					= new byte[length];
 				System.Array.Copy(orgdec, cpsdec, length);
 
-				byte[] unzipDecmbz		= Compress.ZlibDeCompress(cpsdec);
+				byte[] unzipped		= Compress.ZlibDeCompress(cpsdec);
 
-				res.data[ "result" ]		= System.Text.Encoding.UTF8.GetString( unzipDecmbz );
+				res.data[ "result" ]		= System.Text.Encoding.UTF8.GetString( unzipped );
 
 			} else {
 

@@ -28,11 +28,11 @@ public class NetTaskMailSellMulti : NetTask
     {
         if (res.errorCode == ERROR_CODE.ERR_NONE)
         {
-            int gem = AScomp.toInt(res.data["gold"]);
+            int gold = AScomp.toInt(res.data["gold"]);
 
             // The "gold" value in the reply overwrites local gold outright rather than adding to
             // it.
-            ProfileSystem.m_profileUser.m_gold = gem;
+            ProfileSystem.m_profileUser.m_gold = gold;
 
             _receiveCommon(res);
             return true;

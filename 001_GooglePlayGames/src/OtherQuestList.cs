@@ -317,7 +317,7 @@ public class OtherQuestList
 	{
 		// Checked every frame; the screen waits here until EquestManager reports the load is
 		// finished.
-		if( EquestManager.getInstance().isEndLoadEeuqstData() )
+		if( EquestManager.getInstance().isEndLoadEquestData() )
 		{
 			setPhase( PHASE_OPEN );
 		}

@@ -83,10 +83,10 @@ public class Patcher
 				_checkList.Add( target );
 			}
 		}
-		_checkList.ForEach( ( PatchBundle mab ) =>
+		_checkList.ForEach( ( PatchBundle bundle ) =>
 		{
-			totalSize += mab.m_size;
-			totalNum += mab.m_aFilePath.Count;
+			totalSize += bundle.m_size;
+			totalNum += bundle.m_aFilePath.Count;
 		} );
 
 		PatchResumeMarker resumeMarker = new PatchResumeMarker( this._checkVersion );
