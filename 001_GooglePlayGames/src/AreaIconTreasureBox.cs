@@ -57,7 +57,7 @@ public class AreaIconTreasureBox : AreaIconExtra
 	{
 		// The button and labels need _iconMc, so verify() can only run after this load. _bLoad
 		// gates every later touch of the clip.
-		_iconMc = ResourceManager.getInstance().createResource("IconMc", _filename) as MovieClip;
+		_iconMc = ResourceManager.getInstance().createResource("IconMc", _filename);
 		_bLoad = true;
 		verify();
 		// Reapplies the enable state requested before loading finished, since no button existed to

@@ -191,7 +191,7 @@ public partial class AreaMap : ProcessBase
 	/// </summary>
 	private EventScriptReturnObject _cbAreaMapOpenCapiton(ArrayList aParam)
 	{
-		MovieClip caption = ResourceManager.getInstance().createResource("openCaptionMc", (string)_aRegistFileName[5]) as MovieClip;
+		MovieClip caption = ResourceManager.getInstance().createResource("openCaptionMc", (string)_aRegistFileName[5]);
 		(caption.getChildByTree("routeSeatMc") as MovieClip).setMask(caption.getChildByTree("MaskMc"));
 		TextControl.setText(caption.getChildByTree("routeSeatMc.routeTiitleMc.textDt") as MovieClip,
 		                    (string)aParam[0], false, true, null);

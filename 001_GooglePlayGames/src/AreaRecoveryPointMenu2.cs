@@ -33,7 +33,7 @@ public class AreaRecoveryPointMenu2
 	public AreaRecoveryPointMenu2( Sprite parent )
 	{
 		//--<表示開始
-		_baseMc = (MovieClip)ResourceManager.getInstance().createResource( "dungeonReturnListMc", SWF_FILE_PATH );
+		_baseMc = ResourceManager.getInstance().createResource( "dungeonReturnListMc", SWF_FILE_PATH );
 		parent.addChild( _baseMc );
 		_isoMc = new InStayOutClip( _baseMc, false );
 

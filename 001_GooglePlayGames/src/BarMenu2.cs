@@ -898,7 +898,7 @@ public class BarMenu2 : CampFacilities
 
     private void createMenu()
     {
-        _menuMc = ResourceManager.getInstance().createResource("menuMc", "main/UI_QuestList.swf") as MovieClip;
+        _menuMc = ResourceManager.getInstance().createResource("menuMc", "main/UI_QuestList.swf");
         _mainMenuEffector.addChild(_menuMc);
 		_isoMenu = new InStayOutClip(_menuMc);
 

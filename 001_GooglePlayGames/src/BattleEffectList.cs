@@ -100,7 +100,7 @@ public class EffectCaptionVictoryCount : EffectOneMc
 {
 	public EffectCaptionVictoryCount(DisplayObject parent, string name, int win, int continuous, int total)
 	{
-		_mcEffect = (MovieClip)ResourceManager.getInstance().createResource("VictoryCountMc", getSwfPath);
+		_mcEffect = ResourceManager.getInstance().createResource("VictoryCountMc", getSwfPath);
 
         (parent as DisplayObjectContainer).addChild(_mcEffect);
 
@@ -492,7 +492,7 @@ public class EffectFbg : EffectBase
 		// Called before each lookup because any of the three clip names may be absent from the
 		// swf.
 		McManager.NoErrorCheck();
-		mc = (MovieClip)ResourceManager.getInstance().createResource(mcName, swfPath);
+		mc = ResourceManager.getInstance().createResource(mcName, swfPath);
 		if(mc != null){
 			parentF.addChild(mc);
 			_aEffectMc[EFF_IDX_FRONT] = mc;
@@ -501,7 +501,7 @@ public class EffectFbg : EffectBase
 
 		mcName = baseName + "_back";
 		McManager.NoErrorCheck();
-		mc = (MovieClip)ResourceManager.getInstance().createResource(mcName, swfPath);
+		mc = ResourceManager.getInstance().createResource(mcName, swfPath);
 		if(mc != null){
 			parentB.addChild(mc);
 			_aEffectMc[EFF_IDX_BACK] = mc;
@@ -510,7 +510,7 @@ public class EffectFbg : EffectBase
 		
 		mcName = baseName + "_ground";
 		McManager.NoErrorCheck();
-		mc = (MovieClip)ResourceManager.getInstance().createResource(mcName, swfPath);
+		mc = ResourceManager.getInstance().createResource(mcName, swfPath);
 		if(mc != null){
 			parentG.addChild(mc);
 			_aEffectMc[EFF_IDX_GROUND] = mc;

@@ -21,7 +21,7 @@ public class BattlePauseMenuStatus : pumpkin.display.MovieClip {
 
     public BattlePauseMenuStatus() {
         // Only one file is registered, so index 0 is the only valid entry of the array.
-        _mcStatus = ResourceManager.getInstance().createResource("StatusMc", (string)getRegistFileNameArray()[0]) as pumpkin.display.MovieClip;
+        _mcStatus = ResourceManager.getInstance().createResource("StatusMc", (string)getRegistFileNameArray()[0]);
         _textName = (object)((pumpkin.display.DisplayObjectContainer)_mcStatus).getChildByTree("MonsterNameMC.TextDt") as pumpkin.text.TextField;
         _textLV = (object)((pumpkin.display.DisplayObjectContainer)_mcStatus).getChildByTree("Lv.LvDt") as pumpkin.text.TextField;
         _textHP = (object)((pumpkin.display.DisplayObjectContainer)_mcStatus).getChildByTree("HP.HPDt") as pumpkin.text.TextField;

@@ -781,7 +781,7 @@ public class BattleResultBase : MovieClip {
 	//--------------------------------------------------------
 	protected	virtual void	_initialize() {
 		// 初期化
-		_resultBaseMc = ResourceManager.getInstance().createResource("ResultMc", "UserInterface/UI_result.swf") as MovieClip;
+		_resultBaseMc = ResourceManager.getInstance().createResource("ResultMc", "UserInterface/UI_result.swf");
 
 		// イベントスコアを取得する
 		ProfileJourneyResult.EventParadeScore	eventParadeScore = ProfileSystem.m_profileJourneyResult.m_eventParadeScore;

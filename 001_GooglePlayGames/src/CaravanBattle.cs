@@ -535,7 +535,7 @@ public class CaravanBattle : BattleBase
 	protected void _changeStartStartCaption()
 	{
 		var effectMc = _priority.getPriorityMc(113);
-		var boss = ResourceManager.getInstance().createResource(_captionName(_CAPTION_START), _captionSwfPath) as MovieClip;
+		var boss = ResourceManager.getInstance().createResource(_captionName(_CAPTION_START), _captionSwfPath);
 		_effectStartCaption = new EffectOneMc(boss, effectMc, Config.SCREEN_CENTER_POS, false);
 		_effectManager.addEffect(_effectStartCaption);
 
@@ -859,7 +859,7 @@ public class CaravanBattle : BattleBase
 		var effectMc 	= _battleParam.getPrioritySpr(113);
 		var captionStr 	= MessageManager.getInstance().getMessage(2383);
 		
-		var boss		= ResourceManager.getInstance().createResource(_captionName(_CAPTION_DRAW), _captionSwfPath) as MovieClip;
+		var boss		= ResourceManager.getInstance().createResource(_captionName(_CAPTION_DRAW), _captionSwfPath);
 		
 		// The caption text is written into a child the draw clip is expected to have, named
 		// defeatTextMc.textDt.
@@ -1206,7 +1206,7 @@ public class CaravanBattleTimerDisp : BattleTimerBase
 	/// タイマー用クリップを生成
 	protected override MovieClip _createTimerMc()
 	{
-		return ResourceManager.getInstance().createResource("TimeLimitMc", _timerSwfPath) as MovieClip;
+		return ResourceManager.getInstance().createResource("TimeLimitMc", _timerSwfPath);
 	}
 	
 	/// リタイアボタンコールバック

@@ -24,7 +24,7 @@ public class DeviceState
 		_minute = -1;
 
 		// 端末情報ステータスSWF生成
-		_mc = ResourceManager.getInstance().createResource("FunctionMc", "UserInterface/UI_Function.swf") as pumpkin.display.MovieClip;
+		_mc = ResourceManager.getInstance().createResource("FunctionMc", "UserInterface/UI_Function.swf");
 		if (_mc == null) return;
 		ProcessMain.getInstance().getPriority(8).addChild(_mc);
 		(_mc as pumpkin.display.DisplayObject).x = 948.0f;

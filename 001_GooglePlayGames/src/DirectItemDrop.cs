@@ -18,7 +18,7 @@ public class DirectItemDrop
 		_directDrop = new DirectDrop( new AsPoint(-prevX / 2 + UnityEngine.Random.value * prevX / 2, prevY) );
 
 		_smokeMc = ResourceManager.getInstance().createResource("MystifyEffectMc", "Effect/mystifyEffect.swf");
-		_helpMc = (MovieClip)ResourceManager.getInstance().createResource("ItmeExBalloonMc", "UserInterface/UI_result.swf");
+		_helpMc = ResourceManager.getInstance().createResource("ItmeExBalloonMc", "UserInterface/UI_result.swf");
 
 		var itemProf = ProfileSystem.m_pItemDataManager.getItemObject(profile);
 

@@ -13,7 +13,7 @@ public class EffectPraise : EffectOneMc{
 	public EffectPraise(MCMonster mcMons, DisplayObjectContainer parent) {
 		_mcMons = mcMons;
         string symbol = "goodjobEffectMc";
-        MovieClip mc = ResourceManager.getInstance().createResource(symbol, getSwfPath()) as MovieClip;
+        MovieClip mc = ResourceManager.getInstance().createResource(symbol, getSwfPath());
 		construct(mc, parent);
 
         _updateMonsFollowPos();

@@ -87,7 +87,7 @@ public class EquipSelectWindow : WindowInStayOut
         _windowSpr = new Sprite();
         _sortSpr = new Sprite();
 
-        MovieClip mc = ResourceManager.getInstance().createResource("equipItemListMc", "UserInterface/UI_Equip.swf") as MovieClip;
+        MovieClip mc = ResourceManager.getInstance().createResource("equipItemListMc", "UserInterface/UI_Equip.swf");
         _setWndMc(mc);
         _baseSpr.addChild(_wndMc);
 

@@ -132,7 +132,7 @@ public class EventClipManager
 		// next make reuses the id. Ids are never reused after a deletion.
 		int id = _clipid;
 		// リソースから生成する。
-		pumpkin.display.MovieClip clip = ResourceManager.getInstance().createResource(clipname, _eventpath + filename) as pumpkin.display.MovieClip;
+		pumpkin.display.MovieClip clip = ResourceManager.getInstance().createResource(clipname, _eventpath + filename);
 		// Runs before the null check.
 		ZnUtils.setAutoMask(clip);
 		DebugUtil.assert(clip != null, "EventClipManager.as:139");

@@ -23,7 +23,7 @@ public class FestivalButton : ButtonBase
 	/// </summary>
 	public FestivalButton(DisplayObjectContainer parent, ZnCallback.ButtonCallback cbClickFunc)
 	{
-		MovieClip mc = ResourceManager.getInstance().createResource("EventBtnMc", m_swfPath) as MovieClip;
+		MovieClip mc = ResourceManager.getInstance().createResource("EventBtnMc", m_swfPath);
 		parent.addChild(mc);
 		construct(mc, cbClickFunc, null, null, null);
 		// The same mask clips both the banner and the list parts, so they scroll inside one

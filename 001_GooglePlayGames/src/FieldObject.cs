@@ -33,7 +33,7 @@ public class FieldObject : EventDispatcherEx , IDepthObject , IScrollObject
 	
 		ResourceManager.getInstance().load("Event/"+file, (ResourceManager.IResourceLoader resLoader) =>
 			{
-				var rwEventMc = ResourceManager.getInstance().createResource(write, "Event/"+file) as MovieClip;
+				var rwEventMc = ResourceManager.getInstance().createResource(write, "Event/"+file);
 				_objectMc.addChild(rwEventMc);
 			}, null, false);
 	}

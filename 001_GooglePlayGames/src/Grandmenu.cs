@@ -529,7 +529,7 @@ public sealed class Grandmenu
 				// ガラスアイコン表示用のＭＣを作る
 				if ( root._bEnableExpeditionOnly)
 				{
-					_mcExpeditionArrow = (MovieClip)ResourceManager.getInstance().createResource( "directionArrowMc", "Event/howToWindow.swf");
+					_mcExpeditionArrow = ResourceManager.getInstance().createResource( "directionArrowMc", "Event/howToWindow.swf");
 					ZnUtils.StopLabel( _mcExpeditionArrow, "right");
 
 					DisplayObject arrow = _mcExpeditionArrow.getChildByName( "arrowAnimMc");
@@ -764,7 +764,7 @@ public sealed class Grandmenu
 		protected override void _initialize()
 		{
 			//外見読み込み
-			this._mc = (MovieClip)ResourceManager.getInstance().createResource("ParadeSubMenuMc", UI_GrandMenuSwf);
+			this._mc = ResourceManager.getInstance().createResource("ParadeSubMenuMc", UI_GrandMenuSwf);
 			((DisplayObjectContainer)((DisplayObjectContainer)_grandmenu.m_grandMenuMc).getChildByTree("paradeSubMenuNull")).removeAllChildren();
 			((DisplayObjectContainer)((DisplayObjectContainer)_grandmenu.m_grandMenuMc).getChildByTree("paradeSubMenuNull")).addChild((DisplayObject)this._mc);
 
@@ -850,7 +850,7 @@ public sealed class Grandmenu
 		protected override void _initialize()
 		{
 			//外見読み込み
-			this._mc = (MovieClip)ResourceManager.getInstance().createResource("SubMenuMc", UI_GrandMenuSwf);
+			this._mc = ResourceManager.getInstance().createResource("SubMenuMc", UI_GrandMenuSwf);
 			((DisplayObjectContainer)((DisplayObjectContainer)_grandmenu.m_grandMenuMc).getChildByTree((_type == MenuTypes.Monster) ? "subMenuNull1" : "subMenuNull2")).
 				removeAllChildren();
 			((DisplayObjectContainer)((DisplayObjectContainer)_grandmenu.m_grandMenuMc).getChildByTree((_type == MenuTypes.Monster) ? "subMenuNull1" : "subMenuNull2")).
@@ -1440,7 +1440,7 @@ public sealed class Grandmenu
 	/// </summary>
 	private void _createMenu() {
 		// 表示モードによって表示MCを切り替
-		m_grandMenuMc = (MovieClip)ResourceManager.getInstance().createResource((_menuMode == DispMode.Home) ? "GrandMenuHomeMc" : "GrandMenuMc", UI_GrandMenuSwf);
+		m_grandMenuMc = ResourceManager.getInstance().createResource((_menuMode == DispMode.Home) ? "GrandMenuHomeMc" : "GrandMenuMc", UI_GrandMenuSwf);
 
 		m_inStayOut = new InStayOutClip( m_grandMenuMc, false);
 		m_inStayOut.m_bOffVisible = true;

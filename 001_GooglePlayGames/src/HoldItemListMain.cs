@@ -240,7 +240,7 @@ public class HoldItemListMain {
             return;
         }
 
-        _mc = (MovieClip)ResourceManager.getInstance().createResource( "otherListItemMc", RESOURCE_PATH );
+        _mc = ResourceManager.getInstance().createResource( "otherListItemMc", RESOURCE_PATH );
         _parent.addChild( _mc );
 
         _isoMc = new InStayOutClip( _mc, false );

@@ -500,7 +500,7 @@ public class HomeMenuProcess : ProcessBase
 		addChild( _priority );
 		
 		// ステータスバーの読み込み
-		_mcStatusBar = ResourceManager.getInstance().createResource("StatusBarMc", "UserInterface/UI_Function.swf") as MovieClip;
+		_mcStatusBar = ResourceManager.getInstance().createResource("StatusBarMc", "UserInterface/UI_Function.swf");
 		_priority.getPriorityMc(PriorityHomeMenu.PRIO_STATUSBAR).addChild(_mcStatusBar);
         ProcessMain.getInstance().openStatusBar(_mcStatusBar);
 		ProcessMain.getInstance().setTeamBtnCallBack( _cbTeamOpen );

@@ -170,7 +170,7 @@ public class HpAlmostCommand
 
 			_bUse = bUse;
 
-			pumpkin.display.MovieClip	mcWork = ResourceManager.getInstance().createResource( "FullHpBtnMc", "UserInterface/UI_ParadeMenu.swf" ) as pumpkin.display.MovieClip;
+			pumpkin.display.MovieClip	mcWork = ResourceManager.getInstance().createResource( "FullHpBtnMc", "UserInterface/UI_ParadeMenu.swf" );
 
 			// 全回復ボタン
 			_fullHpButton = new ButtonBase( mcWork.getChildByName( "FullHpBtn" ) as pumpkin.display.MovieClip, _cbFullHpButton, null, null, null );

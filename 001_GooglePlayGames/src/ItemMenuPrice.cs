@@ -118,12 +118,12 @@ public class ItemMenuPrice {
 		_cbBackButton		= cbBackButton;
 
 		////////////////////////////////////
-		_baseMc				= (MovieClip)ResourceManager.getInstance().createResource("ItemShopMc", ItemShopMenu.getFileName);
+		_baseMc				= ResourceManager.getInstance().createResource("ItemShopMc", ItemShopMenu.getFileName);
  		_isoBaseMc			= new InStayOutClip(_baseMc, false);
 		_parent.addChild(_baseMc);
 
 		////////////////////////////////////
-		_titleMc			= (MovieClip)ResourceManager.getInstance().createResource("TopBarMc", ItemShopMenu.getFileName);
+		_titleMc			= ResourceManager.getInstance().createResource("TopBarMc", ItemShopMenu.getFileName);
 		_sortParent.addChild(_titleMc);
 		_isoTitle			= new InStayOutClip(_titleMc, false);
 		_isoTitle.startIn();
@@ -145,12 +145,12 @@ public class ItemMenuPrice {
 		_scrollView			= new ScrollItemMenu((MovieClip)_baseMc.getChildByTree("baseMc.listMc"), new ScrollViewBase.CallbackFunc(cbItemShopClick));
 
 		////////////////////////////////////
-		MovieClip	target	= (MovieClip)ResourceManager.getInstance().createResource("ItemListBtn", ItemShopMenu.getFileName);
+		MovieClip	target	= ResourceManager.getInstance().createResource("ItemListBtn", ItemShopMenu.getFileName);
 		// Only the heights of these template clips are kept; they size the rows made in
 		// createItemButton and createEquipButton.
 		_height				= target.height;
 
-		target				= (MovieClip)ResourceManager.getInstance().createResource("ItemSellListBtn", ItemShopMenu.getFileName);
+		target				= ResourceManager.getInstance().createResource("ItemSellListBtn", ItemShopMenu.getFileName);
 		_height2			= target.height;
 
 		////////////////////////////////////

@@ -30,7 +30,7 @@ public class LoadErrorDialog
 
 		Sprite wnd = ProcessMain.getInstance().getPriority( (int)ProcessMain.PRIORITY.ERROR );
 
-		_wndMc = ResourceManager.getInstance().createResource("ErrorDialogLightMc","UserInterface/UI_ErrorDialog.swf") as MovieClip;
+		_wndMc = ResourceManager.getInstance().createResource("ErrorDialogLightMc","UserInterface/UI_ErrorDialog.swf");
 
 		wnd.addChild(_wndMc);
 

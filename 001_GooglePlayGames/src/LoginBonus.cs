@@ -153,7 +153,7 @@ public class LoginBonus : EventDispatcherEx
 	 */
 	private void _stepIn()
 	{
-		_baseMc = ResourceManager.getInstance().createResource( "loginBonusMc", _swfFile ) as pumpkin.display.MovieClip;
+		_baseMc = ResourceManager.getInstance().createResource( "loginBonusMc", _swfFile );
 		_parent.addChild( _baseMc );
 
 		int day = ProfileSystem.getInstance().m_profileLoginBonus.m_getDay;
@@ -244,8 +244,8 @@ public class LoginBonus : EventDispatcherEx
 		pumpkin.display.MovieClip sheetMc = _baseMc.getChildByTree("baseMc.itemListMc.stamp" + ProfileSystem.getInstance().m_profileLoginBonus.m_getDay + "Mc") as pumpkin.display.MovieClip;
 
 		// アニメ表示
-		_stampMc = ResourceManager.getInstance().createResource("stampAnimeMc", _swfFile) as pumpkin.display.MovieClip;
-		pumpkin.display.MovieClip smokeMc = ResourceManager.getInstance().createResource("stampSmokeMc", _swfFile) as pumpkin.display.MovieClip;
+		_stampMc = ResourceManager.getInstance().createResource("stampAnimeMc", _swfFile);
+		pumpkin.display.MovieClip smokeMc = ResourceManager.getInstance().createResource("stampSmokeMc", _swfFile);
 		sheetMc.addChild(_stampMc);
 		sheetMc.addChild(smokeMc);
 

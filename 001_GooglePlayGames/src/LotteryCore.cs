@@ -254,7 +254,7 @@ public class LotteryCore {
 	{
 		if (_lotterySymbol.Length > 0)
 		{
-			_mainMc = ResourceManager.getInstance().createResource( _lotterySymbol, "main/fukubiki.swf" ) as pumpkin.display.MovieClip;
+			_mainMc = ResourceManager.getInstance().createResource( _lotterySymbol, "main/fukubiki.swf" );
 		}
 		else
 		{
@@ -265,7 +265,7 @@ public class LotteryCore {
 		_mainMc.visible = false;
 		
 		
-		_blackMc   = ResourceManager.getInstance().createResource( "blackInOutMc", "main/fukubiki.swf" ) as pumpkin.display.MovieClip;
+		_blackMc   = ResourceManager.getInstance().createResource( "blackInOutMc", "main/fukubiki.swf" );
 		DebugUtil.assert( _blackMc != null, "LotteryCore.as:240" );
 		_blackEffector.addChild( _blackMc );
 		_blackMc.visible   = false;

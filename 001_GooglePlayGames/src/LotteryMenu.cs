@@ -595,7 +595,7 @@ public class LotteryMenu : CampFacilities
 		_backChar.startFadeIn(_BACKCHAR_FADE_FRAME);
 		
 		//----------------
-		_titleBarMc = ResourceManager.getInstance().createResource("fukubikiWindowMc", RESOURCE_SWF_PATH) as MovieClip;
+		_titleBarMc = ResourceManager.getInstance().createResource("fukubikiWindowMc", RESOURCE_SWF_PATH);
 		_titleBarEffector.addChild(_titleBarMc);
 		_dispTitle(true);
 		
@@ -617,7 +617,7 @@ public class LotteryMenu : CampFacilities
 
 		_lotteryMenuList = new LotteryList(_subMenuEffector, new ScrollViewBase.CallbackFunc(_cbLotteryMenuList), _messageSet);
 		
-		_menuBtnMc = ResourceManager.getInstance().createResource("fukubikiWindowBtnMc", RESOURCE_SWF_PATH) as MovieClip;
+		_menuBtnMc = ResourceManager.getInstance().createResource("fukubikiWindowBtnMc", RESOURCE_SWF_PATH);
 		_mainMenuEffector.addChild( _menuBtnMc );
 		
 		_lotteryBtn = ButtonManager.getInstance().createButton( _menuBtnMc.getChildByName("select1Btn"), new ZnCallback.ButtonCallback( _cbLotteryBtn));

@@ -55,7 +55,7 @@ public class LotterySellWindow
 	{
 		//----データ初期化
 		// リソース読み込み
-		_baseMc = (MovieClip)ResourceManager.getInstance().createResource("ItemSellWinMc", "main/fukubiki.swf");
+		_baseMc = ResourceManager.getInstance().createResource("ItemSellWinMc", "main/fukubiki.swf");
 		// 表示コンテナにいれておく
 		parent.addChild(_baseMc);
 

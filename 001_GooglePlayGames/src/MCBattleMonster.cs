@@ -564,7 +564,7 @@ public class MCBattleMonster : MCMonster
 			PosScale	posScale = calcBottomPosScale(_mcStatusEffectGround.parent);
 			_mcStatusEffectGround.x		= posScale.pos.x;
 			_mcStatusEffectGround.y		= posScale.pos.y;
-			_mcStatusEffectGround.scaleY = _mcStatusEffectGround.scaleX = (float)posScale.scale;
+			_mcStatusEffectGround.scaleY = _mcStatusEffectGround.scaleX = posScale.scale;
 		}
 	}
 

@@ -573,7 +573,7 @@ public class MCMonsterIconProf : MCMonsterIcon
 			// the caption Y scaled by the final draw scale.
 			return (0f - _iconSize);
 		}
-		return (float)m_captionY * calcDrawFinishScale();
+		return m_captionY * calcDrawFinishScale();
 	}
 
 	protected float _calcFootInfoFinishY()

@@ -126,7 +126,7 @@ public class MiniAreaMap: Sprite
 			}
 
 			// 新しい地図を設定
-			_baseMc = ResourceManager.getInstance().createResource(uniqueName , "map/" + _pathSwf) as MovieClip;
+			_baseMc = ResourceManager.getInstance().createResource(uniqueName , "map/" + _pathSwf);
 			
 			DebugUtil.assert(_baseMc != null , "MiniAreaMap.as:110");
 			DebugUtil.assert(_baseMc.getChildByName("iconMc") != null , "MiniAreaMap.as:111");

@@ -47,7 +47,7 @@ public class MonsterCollisionHitParam
 		// The reported size is 80% of the given size but never below 32. The rectangle uses the
 		// full width and 80% of the size as its height, centred on (ix, iy). For example, size 100
 		// gives a rect 100 by 80 and m_size 80.
-		_size = Mathf.Max((float)AScomp.toFloat(size * 0.8f), (float)AScomp.toFloat(32f));
+		_size = Mathf.Max(AScomp.toFloat(size * 0.8f), AScomp.toFloat(32f));
 		float height = size * 0.8f;
 		_rect = new Rectangle(ix - size / 2f, iy - height / 2f, size, height);
 	}

@@ -1037,7 +1037,7 @@ public class MonsterCoupleProcess : ProcessBase {
 	/// タイトルアニメーション制御.
 	/// </summary>
 	private void _controlTitle() {
-		if( (string)_titleMc.currentFrameLabel() == "stay" ) {
+		if( _titleMc.currentFrameLabel() == "stay" ) {
 			ButtonManager.getInstance().pop();
 			_step(PHASE_START);
 		}
@@ -1433,7 +1433,7 @@ public class MonsterCoupleProcess : ProcessBase {
 	/// 性別選択開始.
 	/// </summary>
 	private void _stepSexSelect() {
-		_openCharacterWindowId( 1508, (int)CharaWnd.B_OK, new ZnCallback.CharWndCallback( ( CharaWnd charWnd ) => {
+		_openCharacterWindowId( 1508, CharaWnd.B_OK, new ZnCallback.CharWndCallback( ( CharaWnd charWnd ) => {
 			// メッセージの決定を選択すると終了する
 			charWnd.close( null );
 			
@@ -1489,7 +1489,7 @@ public class MonsterCoupleProcess : ProcessBase {
 		} else {
 			string mes = MessageManager.getInstance().getMessage( 1534 );
 
-			_openCharacterWindow( mes, (int)CharaWnd.B_OK, new ZnCallback.CharWndCallback( ( CharaWnd charWnd ) => {
+			_openCharacterWindow( mes, CharaWnd.B_OK, new ZnCallback.CharWndCallback( ( CharaWnd charWnd ) => {
 				// メッセージの決定を選択すると終了する
 				charWnd.close( null );
 				
@@ -1528,7 +1528,7 @@ public class MonsterCoupleProcess : ProcessBase {
 	/// 遺伝警告.
 	/// </summary>
 	private void _cbPreTraitSelectWarning() {
-		_openCharacterWindowId( 1572, (int)CharaWnd.B_YESNO, new ZnCallback.CharWndCallback( ( CharaWnd charWnd ) => {
+		_openCharacterWindowId( 1572, CharaWnd.B_YESNO, new ZnCallback.CharWndCallback( ( CharaWnd charWnd ) => {
 			// メッセージの決定を選択すると終了する
 			charWnd.close( null );
 			
@@ -1558,7 +1558,7 @@ public class MonsterCoupleProcess : ProcessBase {
 
 		_decideInfo = new MonsterCoupleDecideInfo( _prioUI, basyo, _aSelectTrait, MonsterCoupleProcess.testMaxLevelUp( female,male ));
 
-		_openCharacterWindowId( mesId, (int)CharaWnd.B_YESNO_NODECIDE, _cbMessageWindowDecideConfirm, false, PHASE_MONSTER_ENTRY );
+		_openCharacterWindowId( mesId, CharaWnd.B_YESNO_NODECIDE, _cbMessageWindowDecideConfirm, false, PHASE_MONSTER_ENTRY );
 	}
 	
 	/// <summary>
@@ -2031,7 +2031,7 @@ public class MonsterCoupleProcess : ProcessBase {
 				}
 			}
 			string mes = Printf.printf( MessageManager.getInstance().getMessage( 1562 ) );
-			_openCharacterWindow( mes, (int)CharaWnd.B_OK, ( CharaWnd charWnd ) => {
+			_openCharacterWindow( mes, CharaWnd.B_OK, ( CharaWnd charWnd ) => {
 				// メッセージの決定を選択すると終了する
 				NetMediator.getInstance().request( new NetTaskMonsterCoupleTrait(
 					( NetResult res ) => {
@@ -2047,7 +2047,7 @@ public class MonsterCoupleProcess : ProcessBase {
 			// traits shows 4.
 			string mes = Printf.printf( MessageManager.getInstance().getMessage( 1560 ), Mathf.Min( (_newMonsterData.m_aInheritTrait.Count + _newMonsterData.m_aNewTrait.Count), 4 ) );
 
-			_openCharacterWindow( mes, (int)CharaWnd.B_OK, ( CharaWnd charWnd ) => {
+			_openCharacterWindow( mes, CharaWnd.B_OK, ( CharaWnd charWnd ) => {
 				// メッセージの決定を選択すると終了する
 				charWnd.close( null );
 				
@@ -2077,7 +2077,7 @@ public class MonsterCoupleProcess : ProcessBase {
 	/// 遺伝警告.
 	/// </summary>
 	private void _cbTraitSelectWarning() {
-		_openCharacterWindowId( 1572, (int)CharaWnd.B_YESNO, ( CharaWnd charWnd ) => {
+		_openCharacterWindowId( 1572, CharaWnd.B_YESNO, ( CharaWnd charWnd ) => {
 			// メッセージの決定を選択すると終了する
 			charWnd.close( null );
 			
@@ -2094,9 +2094,9 @@ public class MonsterCoupleProcess : ProcessBase {
 		// When nothing was selected, only a notice is shown and the flow closes without asking yes
 		// or no.
 		if( ! _traitSelect.m_bNoneSelect ){
-			_openCharacterWindowId( 1561, (int)CharaWnd.B_YESNO, _cbMessageWindowDecideTrait, false, PHASE_MONSTER_ENTRY );
+			_openCharacterWindowId( 1561, CharaWnd.B_YESNO, _cbMessageWindowDecideTrait, false, PHASE_MONSTER_ENTRY );
 		} else {
-			_openCharacterWindowId( 1563, (int)CharaWnd.B_OK, ( CharaWnd charWnd ) => {
+			_openCharacterWindowId( 1563, CharaWnd.B_OK, ( CharaWnd charWnd ) => {
 				charWnd.close( null );
 				
 				_step( PHASE_TRAIT_CLOSE );

@@ -15,7 +15,7 @@ public class MonsterImageIconCoffin : MonsterImageIcon
 	{
 		if( _coffinMc == null )
 		{
-			_coffinMc = (pumpkin.display.MovieClip)ResourceManager.getInstance().createResource( "MonsterMc", MonsterCommon.getCoffinSwfPath() );
+			_coffinMc = ResourceManager.getInstance().createResource( "MonsterMc", MonsterCommon.getCoffinSwfPath() );
 			// The clip's collision child is hidden so only the coffin shows.
 			_coffinMc.getChildByName("collision").visible = false;
 			_spr.addChild( _coffinMc );

@@ -38,7 +38,7 @@ public class MonsterLevelupParam
 	{
 		m_addExp = m_pLevelupProfile.addedExp;
 		
-		m_pExpAnime = (pumpkin.display.MovieClip)ResourceManager.getInstance().createResource( "ExpNumMc", "UserInterface/UI_ParadeMenu.swf" );
+		m_pExpAnime = ResourceManager.getInstance().createResource( "ExpNumMc", "UserInterface/UI_ParadeMenu.swf" );
 		m_numericExp = new MCNumeric( m_pExpAnime.getChildByName( "ExpNam" ), 0, true, 0 );
 		m_numericExp.SetShowZero( 2 );
 		// Zero or negative gain hides the number; skipAnimation also leaves it alone.

@@ -559,7 +559,7 @@ public class MonsterStatus
 			int randomWidth = m_atk / 16;
 
 			// 左右上限ランダム幅
-			int randomWidth2 = (int)(balanceFactor / 16);//CI8でバランス再調整
+			int randomWidth2 = balanceFactor / 16;//CI8でバランス再調整
 
 			// ダメージがない場合は0〜1のダメージを与える
 			if (balanceFactor <= 0)

@@ -395,7 +395,7 @@ public class MonsterStatusWindow : WindowInStayOut
 		//==================================
 		//SeedシステムフラグがONならSeedボタンと、装備ボタンを表示しない
 		//==================================
-		if( ProfileSystem.getInstance().isSystemSwitch( (int)ProfileSystem.SYSTEM_SWITCH_ID_SEED ) == true)
+		if( ProfileSystem.getInstance().isSystemSwitch( ProfileSystem.SYSTEM_SWITCH_ID_SEED ) == true)
 		{
 			bEnableSeedButton	= false;
 			bEquipChange		= false;
@@ -443,7 +443,7 @@ public class MonsterStatusWindow : WindowInStayOut
 			mons.resetUpdateFlag();
 		}
 
-		bool bReleaseTutorial = ProfileSystem.getInstance().isSystemSwitch( (int)ProfileSystem.SYSTEM_SWITCH_ID_RELEASE_TUTORIAL );
+		bool bReleaseTutorial = ProfileSystem.getInstance().isSystemSwitch( ProfileSystem.SYSTEM_SWITCH_ID_RELEASE_TUTORIAL );
 		if( ( bReleaseTutorial == false ) &&
 		   !ProfileSystem.getInstance().isClearMission((int)ProfileUser.ClearId.ID_OPEN_PROF_STATUS) )
 		{
@@ -1952,9 +1952,9 @@ public class MonsterStatusWindow : WindowInStayOut
 									mm.getMessage(88) };
 		
 		_aTabId = new ArrayList();
-		_aTabId.Add( (int)_TAB_ID_STATUS );
-		_aTabId.Add( (int)_TAB_ID_SKILL );
-		_aTabId.Add( (int)_TAB_ID_RESIST );
+		_aTabId.Add( _TAB_ID_STATUS );
+		_aTabId.Add( _TAB_ID_SKILL );
+		_aTabId.Add( _TAB_ID_RESIST );
 		
 		_tabNo = 0;
 		
@@ -2206,7 +2206,7 @@ public class MonsterStatusWindow : WindowInStayOut
 		_setStatusNumber( tabMc.getChildByName("status7Mc"), profMons.m_totalCrt, bPassiveOfsCrt, ofsCrt, profMons.m_maxCrt, profMons.m_bonusCrt, fMAX );
 		_setStatusNumber( tabMc.getChildByName("status8Mc"), profMons.m_totalDdg, bPassiveOfsDdg, ofsDdg, profMons.m_maxDdg, profMons.m_bonusDdg, fMAX );
 		// The cap of 999 is fixed here rather than taken from the profile.
-		_setStatusInt( tabMc.getChildByName("status9Mc"), (int)profMons.m_numCouple, false, 0, 999 );		// 999は課題のためハードコーディング
+		_setStatusInt( tabMc.getChildByName("status9Mc"), profMons.m_numCouple, false, 0, 999 );		// 999は課題のためハードコーディング
 		_setStatusInt( tabMc.getChildByName("status10Mc"), profMons.m_levelMax, false, ofsMaxLev, profMons.m_levelMax );		// タイトル設定
 		TextControl.setText( tabMc.getChildByTree("status10Mc.plusDt"), "" );		// タイトルはカラー化しない
 		
@@ -2738,7 +2738,7 @@ public class MonsterStatusWindow : WindowInStayOut
 	protected void _cbClickStrategyMenu( int ResultFlag, int ResultId )
 	{
 		_strategySystemMenu.close();
-		if( ResultFlag != (int)WindowMenu.RESULT_CANCEL )
+		if( ResultFlag != WindowMenu.RESULT_CANCEL )
 		{
 			var profMon = _aProfMons[_dispMonsIdx];
 			profMon.m_strategy = ResultId;
@@ -2793,7 +2793,7 @@ public class MonsterStatusWindow : WindowInStayOut
 	{
 		if( _charWnd == null )
 		{
-			_charWnd = new CharaWnd( (int)CharaWnd.IMAGE_TYPE_LOCAL_FILE, 745, null );
+			_charWnd = new CharaWnd( CharaWnd.IMAGE_TYPE_LOCAL_FILE, 745, null );
 			_charWnd.setParentAndPos( _parent, new AsPoint() );
 		}
 		_charWnd.changeCharacter( 42 );

@@ -1558,8 +1558,8 @@ public class MonsterSynthesizeProcess : ProcessBase {
 		_prioUI = new pumpkin.display.Sprite();
 		_prioMes = new pumpkin.display.Sprite();
 		
-		_baseMc = ResourceManager.getInstance().createResource( "SynthesizeMc", getRegistFileNameArray()[0] as string ) as MovieClip;
-		_titleBarMc = ResourceManager.getInstance().createResource( "titlebarMc", getRegistFileNameArray()[0] as string ) as MovieClip;
+		_baseMc = ResourceManager.getInstance().createResource( "SynthesizeMc", getRegistFileNameArray()[0] as string );
+		_titleBarMc = ResourceManager.getInstance().createResource( "titlebarMc", getRegistFileNameArray()[0] as string );
 		_titlebackBtn = _titleBarMc.getChildByName( "backBtn" ) as MovieClip;
 		
 		addChild( _baseMc );
@@ -1601,7 +1601,7 @@ public class MonsterSynthesizeProcess : ProcessBase {
 		
 		
 		
-		_menuMc = ResourceManager.getInstance().createResource( "menuMc", getRegistFileNameArray()[0] as string ) as MovieClip;
+		_menuMc = ResourceManager.getInstance().createResource( "menuMc", getRegistFileNameArray()[0] as string );
 		
 		(_baseMc.getChildByName( "menuMc" ) as MovieClip).addChild( _menuMc );
 		

@@ -176,7 +176,7 @@ public class NameInputProcess : ProcessBase
 		ResourceManager rcMng = ResourceManager.getInstance();
 
 		if( rcMng.isLoaded() ) {
-			_mc = rcMng.createResource("NameInputMc", "UserInterface/UI_NameInput.swf" ) as MovieClip;
+			_mc = rcMng.createResource("NameInputMc", "UserInterface/UI_NameInput.swf" );
 			base.addChild( _mc );
 			TextControl.setIdText( _mc.getChildByName("nameTitleDt"), 129 );
 

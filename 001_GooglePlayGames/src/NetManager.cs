@@ -15,7 +15,7 @@ public class NetManager  {
 	/// <summary>
 	/// uint.MaxValue marks the key as unset, so initialize can tell whether a key was already set.
 	/// </summary>
-	private uint		_cryptkey32 = (uint)uint.MaxValue;
+	private uint		_cryptkey32 = uint.MaxValue;
 	private const uint _INITIAL_CRYPT_KEY = 0x3273;
 	private const int _MAX_RELOAD_ERROR_CODE = 10;
 	private int			_deviceType;

@@ -284,7 +284,7 @@ public class NetSender{
 			recvData.Set(_loader.data as byte[]);
 			break;
 		default:
-			_stream.readBytes(recvData, 0, (uint)_stream.bytesAvailable);
+			_stream.readBytes(recvData, 0, _stream.bytesAvailable);
 			break;
 		}
 		

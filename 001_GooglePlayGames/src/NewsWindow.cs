@@ -25,7 +25,7 @@ public sealed class NewsWindow : NewsWindowBase{
 
 		_parent = ProcessMain.getInstance().getPriority((int)ProcessMain.eForeground.POPUP);
 
-		_wndMc = ResourceManager.getInstance().createResource("noticeMc", NewsManager.SWF_CAPTION_RESOURCE_PATH) as MovieClip;
+		_wndMc = ResourceManager.getInstance().createResource("noticeMc", NewsManager.SWF_CAPTION_RESOURCE_PATH);
 		_parent.addChild(_wndMc);
 
 		// 背景とBT

@@ -62,7 +62,7 @@ public class OtherGiftCodeList
 	public OtherGiftCodeList( Sprite parent )
 	{
 		// ベースMC読み込み
-		_baseMc = (MovieClip)ResourceManager.getInstance().createResource("otherGiftCodeMc", OtherScrollMenu.FILE_PATH);
+		_baseMc = ResourceManager.getInstance().createResource("otherGiftCodeMc", OtherScrollMenu.FILE_PATH);
 		// Created before the clip is added to parent, and released before the clip is removed in
 		// release().
 		_isoMc  = new InStayOutClip( _baseMc );

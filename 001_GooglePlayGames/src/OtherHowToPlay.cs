@@ -99,13 +99,13 @@ public class OtherHowToPlay : ScrollViewBase
 		parent.addChild(_guidParent);
 
 		//メインインスタンス生成
-		_mc = ResourceManager.getInstance().createResource("MenuListMc", FILE_PATH) as MovieClip;
+		_mc = ResourceManager.getInstance().createResource("MenuListMc", FILE_PATH);
 		_baseParent.addChild(_mc);
 
 		//表示管理インスタンス生成
 		_isoMc = new InStayOutClip(_mc, false);
 
-		_guidListMc = ResourceManager.getInstance().createResource("tutorialWindowMc", FILE_PATH) as MovieClip;
+		_guidListMc = ResourceManager.getInstance().createResource("tutorialWindowMc", FILE_PATH);
 		_tutorialListParent.addChild(_guidListMc);
 		_isoListMc = new InStayOutClip(_guidListMc, false);
 
@@ -114,7 +114,7 @@ public class OtherHowToPlay : ScrollViewBase
 		construct(_mc.getChildByTree("windowMc.menuListMc"), null, null, null, 0);
 
 		//ボタンパーツ取得
-		MovieClip mc = ResourceManager.getInstance().createResource("howToPlayBtn", FILE_PATH) as MovieClip;
+		MovieClip mc = ResourceManager.getInstance().createResource("howToPlayBtn", FILE_PATH);
 		// The button stays on its "page02" frame only when no event with trigger id 2201 exists.
 		if(!EventScriptManager.getInstance().hasEventByTriggerId(2201)) {
 			ZnUtils.StopLabel(mc, "page02");
@@ -129,7 +129,7 @@ public class OtherHowToPlay : ScrollViewBase
 
 		for(int i = 0; i < _A_TUTORIAL_GUIDE_LIST.Count; i++) {
 			Hashtable ht 	= _A_TUTORIAL_GUIDE_LIST[i];
-			MovieClip mc1	= ResourceManager.getInstance().createResource("tutorialWindowBtn", FILE_PATH) as MovieClip;
+			MovieClip mc1	= ResourceManager.getInstance().createResource("tutorialWindowBtn", FILE_PATH);
 			OtherScrollItem m_item	= new OtherScrollItem(mc1, true);
 			// The id is the list index, not the entry's "id" value, so _phaseTutorialLoad can
 			// index the list with it directly.

@@ -11,7 +11,7 @@ public class OtherInputCode
 	
 	public OtherInputCode(DisplayObjectContainer parent, string startText, int codeType)
 	{
-		_textMc = ResourceManager.getInstance().createResource("presentInputMc", OtherScrollMenu.FILE_PATH) as MovieClip;
+		_textMc = ResourceManager.getInstance().createResource("presentInputMc", OtherScrollMenu.FILE_PATH);
 		parent.addChild(_textMc);
 		
 		int id = 517;

@@ -268,7 +268,7 @@ public class OtherQuestList
 		//! 外部ファイル読込
 		if( _titleMc == null )
 		{
-			_titleMc = ResourceManager.getInstance().createResource( "topBarMc", FILE_PATH_NAME ) as MovieClip;
+			_titleMc = ResourceManager.getInstance().createResource( "topBarMc", FILE_PATH_NAME );
 			_titleSpr.addChild( _titleMc );
 			_isoTitle = new InStayOutClip( _titleMc );
 
@@ -277,7 +277,7 @@ public class OtherQuestList
 		
 		if( _menuMc == null )
 		{
-			_menuMc = ResourceManager.getInstance().createResource( "menuOtherMc", FILE_PATH_NAME ) as MovieClip;
+			_menuMc = ResourceManager.getInstance().createResource( "menuOtherMc", FILE_PATH_NAME );
 			_menuSpr.addChild( _menuMc );
 			_isoMenu = new InStayOutClip( _menuMc );
 
@@ -286,7 +286,7 @@ public class OtherQuestList
 
 		if( _listMc == null )
 		{
-			_listMc = ResourceManager.getInstance().createResource( "questWindowOtherMc", FILE_PATH_NAME ) as MovieClip;
+			_listMc = ResourceManager.getInstance().createResource( "questWindowOtherMc", FILE_PATH_NAME );
 			_listSpr.addChild( _listMc );
 			_isoList = new InStayOutClip( _listMc );
 

@@ -24,11 +24,11 @@ public class OtherScrollMenu : ScrollViewBase
 	{
 		//背景
 		_parent = parent;
-		_bgMc = ResourceManager.getInstance().createResource("OtherBgMc", FILE_PATH) as MovieClip;
+		_bgMc = ResourceManager.getInstance().createResource("OtherBgMc", FILE_PATH);
 		_parent.addChild(_bgMc);
 
 		//ベース.
-		_baseMc      = ResourceManager.getInstance().createResource("otherMenuListBtntMc", FILE_PATH) as MovieClip;
+		_baseMc      = ResourceManager.getInstance().createResource("otherMenuListBtntMc", FILE_PATH);
 		// The clip starts hidden; open() plays its in-animation, and bOpen/bClose report its
 		// state.
 		_isoMc       = new InStayOutClip(_baseMc, false);
@@ -353,7 +353,7 @@ public class OtherScrollMenu : ScrollViewBase
 			if (false == checkListOn(1) && _OTHER_MENU_NAME[i] == (int)Constant.TextList.OtherMenu.OTHER_TEXT_ID_GIFTCODE)       continue;
 			if (false == checkListOn(4) && _OTHER_MENU_NAME[i] == (int)Constant.TextList.OtherMenu.OTHER_TEXT_ID_HELP)           continue;
 
-			MovieClip mc = ResourceManager.getInstance().createResource("menuListTitleBtn", FILE_PATH) as MovieClip;
+			MovieClip mc = ResourceManager.getInstance().createResource("menuListTitleBtn", FILE_PATH);
 			OtherScrollItem item = new OtherScrollItem(mc, true);
 			item.setId(_OTHER_MENU_NAME[i]);
 			_addItem(item);

@@ -40,7 +40,7 @@ public class OtherWriteList : ScrollViewBase
 		// The window is built from the shared menu file, which is already loaded by
 		// OtherScrollMenu.
 		MovieClip base1 = ResourceManager.getInstance().
-			createResource("WriteListWinMc", OtherScrollMenu.FILE_PATH) as MovieClip;
+			createResource("WriteListWinMc", OtherScrollMenu.FILE_PATH);
 		construct(base1.getChildByTree("WriteListMc.listMc") as DisplayObjectContainer, 
 		          new CallbackFunc(cbTachMenu),
 		          null,
@@ -190,7 +190,7 @@ public class OtherWriteList : ScrollViewBase
 			if (i + 1 == _MENU_ITEM_LICENSE && !ProfileSystem.m_profileUser.getGameSetting(2)) {continue;}
 			if (i + 1 == _MENU_ITEM_CREDIT && !ProfileSystem.m_profileUser.getGameSetting(3)) {continue;}
 
-			MovieClip mc = ResourceManager.getInstance().createResource("ListBordBtn", OtherScrollMenu.FILE_PATH) as MovieClip;
+			MovieClip mc = ResourceManager.getInstance().createResource("ListBordBtn", OtherScrollMenu.FILE_PATH);
 			OtherScrollItem item = new OtherScrollItem(mc, true);
 			item.setId(i + 1);
 			_addItem(item);

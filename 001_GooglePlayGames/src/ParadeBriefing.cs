@@ -512,7 +512,7 @@ public class ParadeBriefing : EventDispatcherEx
 	/// </summary>
 	private void _init()
 	{
-		_baseMc			= (MovieClip)ResourceManager.getInstance().createResource( "BriefingWindowMc", "UserInterface/UI_BriefingWindow.swf" );
+		_baseMc			= ResourceManager.getInstance().createResource( "BriefingWindowMc", "UserInterface/UI_BriefingWindow.swf" );
 		_parent.addChild( _baseMc );
 
 		_mcBossEffect	= _baseMc.getChildByName( "enemyEffecMc" ) as MovieClip;

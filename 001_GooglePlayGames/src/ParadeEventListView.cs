@@ -358,7 +358,7 @@ public class ParadeEventListView : EventDispatcherEx {
 	// 初期化
 	void _init(){
 		//メインウィンドウ作成
-		_baseMc = ResourceManager.getInstance().createResource( "eventListMc", RESOURCE_PATH ) as MovieClip;
+		_baseMc = ResourceManager.getInstance().createResource( "eventListMc", RESOURCE_PATH );
 		_parent.addChild( _baseMc );
 
 		// テキスト設定

@@ -8,7 +8,7 @@ public class ParadeRuleMenu {
     private ButtonBase _closeButton;
 
     public ParadeRuleMenu(pumpkin.display.DisplayObjectContainer parent, System.Collections.Generic.List<IParadeRule> dispInfoList) {
-        pumpkin.display.MovieClip target = ResourceManager.getInstance().createResource("ParardeRuleWinMc", "UserInterface/UI_ParadeMenu.swf") as pumpkin.display.MovieClip;
+        pumpkin.display.MovieClip target = ResourceManager.getInstance().createResource("ParardeRuleWinMc", "UserInterface/UI_ParadeMenu.swf");
         _inStayOut = new InStayOutClip((pumpkin.display.MovieClip)target, false);
         parent.addChild((pumpkin.display.DisplayObject)_inStayOut.m_mc);
         // The window frame is labelled by the rule count, so the number of rows matches the list.

@@ -604,7 +604,7 @@ public class ScoutMain{
 	}
 	
 	protected void _setMons(ScoutMonster mons){
-		MovieClip monsMc = ResourceManager.getInstance().createResource("selectMonsMc", "Scout/scout.swf") as MovieClip;
+		MovieClip monsMc = ResourceManager.getInstance().createResource("selectMonsMc", "Scout/scout.swf");
 		_scoutMc.addChild(monsMc);
 		mons.setup(monsMc, _resultMc, _scoutMeter, new ScoutMonster.SelectCallback(_cbSelectMons), new ScoutMonster.PropatyCallback(_cbPropatyMons));
 		(monsMc.getChildByName("monster_pos") as MovieClip).addChild(mons.m_mc);
@@ -867,7 +867,7 @@ public class ScoutMain{
 		// Waits for the stock's item animation to finish before the monster reacts and input is
 		// allowed again.
 		if(!_stockFood.m_bAnime){
-			MovieClip anime = ResourceManager.getInstance().createResource("monsAnimMc", "Scout/scout.swf") as MovieClip;
+			MovieClip anime = ResourceManager.getInstance().createResource("monsAnimMc", "Scout/scout.swf");
 			ASutil.GetMainDriver().AddInvisible(anime);
 			_selectMons.setAnime(anime);
 			_selectMons.setMotion("stay");
@@ -899,7 +899,7 @@ public class ScoutMain{
 	}
 	
 	protected void _stepScoutStart(){
-		_neturetuMc = ResourceManager.getInstance().createResource("neturetuMc", "Scout/scout.swf") as MovieClip;
+		_neturetuMc = ResourceManager.getInstance().createResource("neturetuMc", "Scout/scout.swf");
 		_neturetuMc.x = 512;
 		_neturetuMc.y = 288;
 		ZnUtils.playLabel(_neturetuMc, "in");
@@ -921,7 +921,7 @@ public class ScoutMain{
 		//お知らせ表示を隠す
 		_newsEnableController.enableNews( false );
 
-		_scoutGazeLineMc = ResourceManager.getInstance().createResource("camzoomMc", "Scout/scout.swf") as MovieClip;
+		_scoutGazeLineMc = ResourceManager.getInstance().createResource("camzoomMc", "Scout/scout.swf");
 		_scoutGazeLineMc.x = 512;
 		_scoutGazeLineMc.y = 288;
 		_parent.addChild(_scoutGazeLineMc);
@@ -1021,12 +1021,12 @@ public class ScoutMain{
 	}
 	
 	private void _stepSuccessIn(){
-		MovieClip mons = ResourceManager.getInstance().createResource("monsAnimMc", "Scout/scout.swf") as MovieClip;
+		MovieClip mons = ResourceManager.getInstance().createResource("monsAnimMc", "Scout/scout.swf");
 		ASutil.GetMainDriver().AddInvisible(mons);
 		_selectMons.setAnime(mons);
 		
 		_selectMons.setMotion("stay");
-		_telopMc = ResourceManager.getInstance().createResource("successMc", "Scout/scout.swf") as MovieClip;
+		_telopMc = ResourceManager.getInstance().createResource("successMc", "Scout/scout.swf");
 		ZnUtils.playLabel(mons, "in");
 		ZnUtils.playLabel(_telopMc.getChildByName("baseMc"), "in");
 		
@@ -1075,7 +1075,7 @@ public class ScoutMain{
 	}
 	
 	private void _stepFailedIn(){
-		_telopMc = ResourceManager.getInstance().createResource("failedMc", "Scout/scout.swf") as MovieClip;
+		_telopMc = ResourceManager.getInstance().createResource("failedMc", "Scout/scout.swf");
 		ZnUtils.playLabel(_telopMc.getChildByName("baseMc"), "in");
 		_parent.addChild(_telopMc);
 		_selectMons.startSmoke();

@@ -200,7 +200,7 @@ public class ScoutResumeProcess : ProcessBase
 		base.addChild(_shape);
 		
 		//リザルトMc
-		_resultMc = rcMng.createResource("ResultMc", "UserInterface/UI_result.swf" ) as MovieClip;
+		_resultMc = rcMng.createResource("ResultMc", "UserInterface/UI_result.swf" );
 		base.addChild(_resultMc);
 		//リザルトMc非表示
 		ZnUtils.StopLabel(_resultMc,"end2");

@@ -209,7 +209,7 @@ public class SellShopList
 
     void init()
     {
-        _baseMc = ResourceManager.getInstance().createResource("ItemShopMc", ItemShopMenu.getFileName) as MovieClip;
+        _baseMc = ResourceManager.getInstance().createResource("ItemShopMc", ItemShopMenu.getFileName);
         _iso = new InStayOutClip(_baseMc);
 
         _parent.addChild(_baseMc);
@@ -220,11 +220,11 @@ public class SellShopList
 
         setListButton();
 
-        MovieClip btn = ResourceManager.getInstance().createResource("ItemListBtn", ItemShopMenu.getFileName) as MovieClip;
+        MovieClip btn = ResourceManager.getInstance().createResource("ItemListBtn", ItemShopMenu.getFileName);
 
         _height = btn.height;
 
-        MovieClip btn2 = ResourceManager.getInstance().createResource("ItemSellListBtn", ItemShopMenu.getFileName) as MovieClip;
+        MovieClip btn2 = ResourceManager.getInstance().createResource("ItemSellListBtn", ItemShopMenu.getFileName);
 
         _height2 = btn2.height;
 

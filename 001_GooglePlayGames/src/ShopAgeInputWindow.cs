@@ -43,7 +43,7 @@ public class ShopAgeInputWindow:WindowInStayOut
 	//--constructor-------------------------------
 	public ShopAgeInputWindow (DisplayObjectContainer parent,int cbtType, ButtonManager buttonMgr):base(cbtType)
 	{
-		_mc = ResourceManager.getInstance().createResource("ageConfirmationWinMc", "main/Shop.swf") as MovieClip;
+		_mc = ResourceManager.getInstance().createResource("ageConfirmationWinMc", "main/Shop.swf");
 		parent.addChild( _mc );
 		_parent=parent;
 		_buttonManager=buttonMgr;

@@ -36,7 +36,7 @@ public class TeamBidWindow : WindowInStayOut
 	public TeamBidWindow(DisplayObjectContainer parent, int max, ProfileTeamItem profTeamItem, TeamItemBidData bidData)
 		: base(0)
 	{
-		MovieClip window = ResourceManager.getInstance().createResource("shopPriceBoardMc", "Team/UI_team.swf") as MovieClip;
+		MovieClip window = ResourceManager.getInstance().createResource("shopPriceBoardMc", "Team/UI_team.swf");
 		_setWndMc(window);
 
 		_parent = parent;

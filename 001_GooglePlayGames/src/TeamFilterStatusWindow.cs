@@ -41,7 +41,7 @@ public class TeamFilterStatusWindow: TeamSelectMenuWindowBase
 
     override protected void _setup()
     {
-        _setWndMc((ResourceManager.getInstance().createResource("filterStatusMc", "Team/UI_team.swf") as MovieClip));
+        _setWndMc((ResourceManager.getInstance().createResource("filterStatusMc", "Team/UI_team.swf")));
         var windowMc = _wndMc.getChildByName("windowMc") as MovieClip;
         var textDt = windowMc.getChildByTree("textMc.textDt");
         TextControl.setIdText(textDt, 2183);

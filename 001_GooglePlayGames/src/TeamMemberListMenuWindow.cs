@@ -179,7 +179,7 @@ public class TeamMemberListMenuWindow : TeamSelectMenuWindowBase, ITeamWindowCom
 
 	protected override void _setup()
 	{
-		MovieClip mc = ResourceManager.getInstance().createResource("memberMenuMc", "Team/UI_team.swf") as MovieClip;
+		MovieClip mc = ResourceManager.getInstance().createResource("memberMenuMc", "Team/UI_team.swf");
 		this._setWndMc(mc);
 	}
 

@@ -317,7 +317,7 @@ public class TeamSearchWindow : TeamSelectMenuWindowBase, ITeamWindowComponent
 	// セットアップ
 	protected override void _setup()
 	{
-		MovieClip wnd = ResourceManager.getInstance().createResource("searchMenuMc", "Team/UI_team.swf") as MovieClip;
+		MovieClip wnd = ResourceManager.getInstance().createResource("searchMenuMc", "Team/UI_team.swf");
 		// The window must be set before the slogan label can be written, since that label is
 		// looked up from the window movie clip.
 		_setWndMc(wnd);

@@ -313,7 +313,7 @@ public class TeamShopCategoryWindow : WindowInStayOut
 	
 	private void _showDetailWindow( ProfileTeamItem profTeamItem )
 	{
-		MovieClip mcWin = ResourceManager.getInstance().createResource( "teamSkillDetailWinMc", "Team/UI_team.swf" ) as MovieClip;
+		MovieClip mcWin = ResourceManager.getInstance().createResource( "teamSkillDetailWinMc", "Team/UI_team.swf" );
 		TextControl.setIdText( mcWin.getChildByTree( "subtitleMc.textDt" ), 2290 );	// アイテム効果
 		
 		TextControl.setText( mcWin.getChildByTree( "titleMc.textDt" ), profTeamItem.m_name );
@@ -482,7 +482,7 @@ public class TeamShopCategoryWindow : WindowInStayOut
 	//================================================
 	private void _setup()
 	{
-		MovieClip mcBase = ResourceManager.getInstance().createResource( "shopSubListMc", "Team/UI_team.swf" ) as MovieClip;
+		MovieClip mcBase = ResourceManager.getInstance().createResource( "shopSubListMc", "Team/UI_team.swf" );
 		_setWndMc( mcBase );
 		_parent.addChild( _wndMc );
 

@@ -556,7 +556,7 @@ public class TeamShopWindow : WindowInStayOut, ITeamWindowComponent
 	/// <param name="profCategory">カテゴリープロフィール.</param>
 	protected virtual void _showDetailWindow(ProfileTeamItemCategory profCategory)
 	{
-		MovieClip mcPanel = ResourceManager.getInstance().createResource("teamSkillDetailWinMc", "Team/UI_team.swf") as MovieClip;
+		MovieClip mcPanel = ResourceManager.getInstance().createResource("teamSkillDetailWinMc", "Team/UI_team.swf");
 
 		TextControl.setIdText(mcPanel.getChildByTree("subtitleMc.textDt"), 2290, false, true);
 		TextControl.setText(mcPanel.getChildByTree("titleMc.textDt"), profCategory.m_name, false, true);

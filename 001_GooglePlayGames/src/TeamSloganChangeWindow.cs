@@ -30,7 +30,7 @@ public class TeamSloganChangeWindow : TeamSelectMenuWindowBase
 
 	protected override void _setup()
 	{
-		_setWndMc(ResourceManager.getInstance().createResource("sloganChangeMc", "Team/UI_team.swf") as MovieClip);
+		_setWndMc(ResourceManager.getInstance().createResource("sloganChangeMc", "Team/UI_team.swf"));
 		TextControl.setIdText(_wndMc.getChildByTree("windowMc.textMc.textDt"), 2153, false, true);
 	}
 

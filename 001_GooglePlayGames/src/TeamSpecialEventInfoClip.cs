@@ -44,7 +44,7 @@ public class TeamSpecialEventInfoClip
 	public TeamSpecialEventInfoClip(DisplayObjectContainer parent, TeamEventParadeGradeInfo info)
 	{
 		_parent = parent;
-		_symbolMc = ResourceManager.getInstance().createResource(_SYMBOL_NAME, "Team/UI_team.swf") as MovieClip;
+		_symbolMc = ResourceManager.getInstance().createResource(_SYMBOL_NAME, "Team/UI_team.swf");
         _parent.addChild(_symbolMc);
 
 		// The clip is created hidden and shown only once data has been set successfully.

@@ -68,7 +68,7 @@ public class TeamSubMenuWindow : TeamSelectMenuWindowBase
 	/// </summary>
 	protected override void _setup()
 	{
-		MovieClip mc = ResourceManager.getInstance().createResource("subMenuMc", "Team/UI_team.swf") as MovieClip;
+		MovieClip mc = ResourceManager.getInstance().createResource("subMenuMc", "Team/UI_team.swf");
 		_setWndMc(mc);
 	}
 	

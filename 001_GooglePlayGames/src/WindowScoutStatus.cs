@@ -13,7 +13,7 @@ public class WindowScoutStatus : WindowItem
     /// </summary>
     public WindowScoutStatus(int mesId, int num, int nextNum, bool bMargin, int cap)
     {
-        MovieClip child = ResourceManager.getInstance().createResource("statusSubMc", "UserInterface/UI_Window.swf") as MovieClip;
+        MovieClip child = ResourceManager.getInstance().createResource("statusSubMc", "UserInterface/UI_Window.swf");
 
         TextControl.setText(child.getChildByName("textDt"), MessageManager.getInstance().getMessage(mesId));
         TextControl.setText(child.getChildByName("prevDt"), ZnUtils.str2zenkaku(Printf.printf("%5d", num)));

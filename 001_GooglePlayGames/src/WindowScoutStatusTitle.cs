@@ -12,7 +12,7 @@ public class WindowScoutStatusTitle : WindowItem
     /// </summary>
     public WindowScoutStatusTitle(bool bNext, bool bMargin)
     {
-        MovieClip child = ResourceManager.getInstance().createResource("statusSubTitleMc", "UserInterface/UI_Window.swf") as MovieClip;
+        MovieClip child = ResourceManager.getInstance().createResource("statusSubTitleMc", "UserInterface/UI_Window.swf");
 
         TextControl.setText(child.getChildByName("prevDt"), MessageManager.getInstance().getMessage(66));
 
