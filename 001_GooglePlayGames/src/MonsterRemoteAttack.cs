@@ -19,8 +19,7 @@ public class MonsterRemoteAttack : MonsterAttack
 	/// With waiting on, the action also lasts until the remote emission asks to be released.
 	/// </summary>
 	public override bool		m_bEnd			{ get {
-			bool		bEnd = true;
-			return( (_mons.m_mcMons.m_bEndMotion) && ((null == _emission) || (bEnd == _emission.m_bRequestRelease)) );
+			return( (_mons.m_mcMons.m_bEndMotion) && ((null == _emission) || _emission.m_bRequestRelease) );
 		} }
 	
 	

@@ -365,9 +365,7 @@ public class OtherScrollMenu : ScrollViewBase
 
 	private bool checkListOn(int index)
 	{
-		bool bErr = ProfileSystem.m_profileUser.getGameSetting(index);
-
-		return bErr;
+		return ProfileSystem.m_profileUser.getGameSetting(index);
 	}
 	/**
 	 * フェイズ変更.

@@ -390,8 +390,7 @@ public class PlayerProfileManager
 		XMLNodeList list = node.elements();
 
 		foreach( XMLNode el in list ){
-			XMLNode n = el;
-			TitleInfo titleInfo = new TitleInfo(n);
+			TitleInfo titleInfo = new TitleInfo(el);
 			_aTitleInfo.Add( titleInfo );
 		}
 	}

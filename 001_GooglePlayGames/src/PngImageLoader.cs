@@ -114,9 +114,7 @@ public class PngImageLoader : Sprite
 	// 読み込み完了.
 	protected virtual void _cbLoaded( ResourceManager.IResourceLoader swfloader )
 	{
-		BitmapArk ark = ResourceManager.getInstance().createBitmap( _filePath );
-
-		m_bmp = ark;
+		m_bmp = ResourceManager.getInstance().createBitmap( _filePath );
 		// If no bitmap can be made, the loading mark stays and the callback is not called.
 		if ( m_bmp == null ){
 			return;

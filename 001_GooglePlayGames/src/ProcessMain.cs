@@ -1520,9 +1520,8 @@ public class ProcessMain : EventDispatcherSpr
 			{
 				get
 				{
-					bool bJoin = true;
 					// The joined state is read live from the profile each time, not cached.
-					return ProfileSystem.m_profileUser.m_team.m_bTeamJoined == bJoin;
+					return ProfileSystem.m_profileUser.m_team.m_bTeamJoined;
 				}
 			}
 
