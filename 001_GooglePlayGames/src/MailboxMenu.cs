@@ -349,7 +349,7 @@ public class MailboxMenu : EventDispatcherEx
 		_mesWnd = new MessageWindow2(this._windowEffector);
 
 		//  -----------------------------
-		_changeTab(0);
+		_changeTab(_TAB_UN_RECEIVED);
 	}
 
 	//  -----------------------------
@@ -689,7 +689,7 @@ public class MailboxMenu : EventDispatcherEx
 				_confirmWindow = new WindowYesNoWindow( config );
 				// Phase -1 matches no case in control(), so the detail helper stops being driven
 				// while the error window is up; only cbTeamInfoError moves the menu on, to RELOAD.
-				_changePhase(-1);
+				_changePhase(_PHASE_INVALID);
 			}
 		}
 	}
@@ -763,7 +763,7 @@ public class MailboxMenu : EventDispatcherEx
 				_confirmWindow = new WindowYesNoWindow( config );
 				// Same parking in phase -1 as the preview path; the closed callback set on the
 				// config is the only way out of this state.
-				_changePhase(-1);
+				_changePhase(_PHASE_INVALID);
 			}
 		}
 	}

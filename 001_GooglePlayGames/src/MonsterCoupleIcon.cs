@@ -26,6 +26,6 @@ public class MonsterCoupleIcon : MonsterIconProf
         public void landingMotion()
         {
                 // 着地モーション
-                _setDragPhase(2, false);
+                _setDragPhase(_DRAG_PHASE_DROP, false);
         }
 }

@@ -336,7 +336,7 @@ public class MonsterFormation : MonsterIconProf
 	            startEffect("Effect/passiveEffect.swf", "effect");
 			}
 			
-			_setDragPhase(2);
+			_setDragPhase(_DRAG_PHASE_DROP);
 			AsSoundManager.getInstance().playSe(35);//フィーバー
 		}
     }

@@ -2855,7 +2855,7 @@ public class MonsterStatusWindow : WindowInStayOut
 		}
 		
 		// スキルタブでないなら終了
-		if( _tabNo != 1 )
+		if( _tabNo != _TAB_ID_SKILL )
 		{
 			return false;
 		}
@@ -2902,7 +2902,7 @@ public class MonsterStatusWindow : WindowInStayOut
 		}
 		
 		// スキルタブでないなら終了
-		if( _tabNo != 1 )
+		if( _tabNo != _TAB_ID_SKILL )
 		{
 			return false;
 		}
@@ -3024,7 +3024,7 @@ public class MonsterStatusWindow : WindowInStayOut
 		}
 		
 		// スキルタブでないなら終了
-		if( _tabNo != 1 )
+		if( _tabNo != _TAB_ID_SKILL )
 		{
 			return false;
 		}

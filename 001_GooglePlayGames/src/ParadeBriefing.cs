@@ -28,7 +28,7 @@ public class ParadeBriefing : EventDispatcherEx
 	private bool			_bCancel		;
 	private bool			_bEventStartNg	= false;
 	private ProfileBriefing	_profile		;
-	private int				_exitCommand	= 0;
+	private int				_exitCommand	= NEXT_NOT_SELECT;
 	private AreaCampInfo	_campInfo		;
 	private bool			_bWingMode		;
 	private bool			_bInfoBoardSet	= false;
@@ -137,7 +137,7 @@ public class ParadeBriefing : EventDispatcherEx
 		_bDecided = false;
 		_bInfoBoardSet = false;
 		_bEventStartNg = false;
-		_exitCommand = 0;
+		_exitCommand = NEXT_NOT_SELECT;
 		_bSuccesClose = true;
 		_noticeText = string.Empty;
 		_paradeBriefingNotice = null;

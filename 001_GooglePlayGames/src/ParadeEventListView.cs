@@ -393,11 +393,10 @@ public class ParadeEventListView : EventDispatcherEx {
 	}
 	
 	bool _returnBriefing(){
-		// This compares the process id with _PHASE_OUT (100) and with 6, the same numbers as the
-		// view's own phase constants; any other process id returns false and the list opens
-		// normally.
-		if( ProcessMain.getInstance().m_currentProcess.m_processId != _PHASE_OUT 
-         && ProcessMain.getInstance().m_currentProcess.m_processId != 6){
+		// Only over the home menu or the area map does the list go back to a stored briefing; over
+		// any other process this returns false and the list opens normally.
+		if( ProcessMain.getInstance().m_currentProcess.m_processId != ProcessBase.PROCESS_ID_HOME_MENU 
+         && ProcessMain.getInstance().m_currentProcess.m_processId != ProcessBase.PROCESS_ID_AREA_MAP){
 			return false;
 		}
 		ProfileEventBriefing profileBrief = ProfileSystem.getInstance().m_paradeBriefingInfo as ProfileEventBriefing;
@@ -667,7 +666,7 @@ public class ParadeEventListView : EventDispatcherEx {
 				}
 			} else {
 				//メインシナリオ開催ならBGMフェードアウト
-				if (_exitCommand == 1) AsSoundManager.getInstance().fadeOutBgm(21);
+				if (_exitCommand == ParadeBriefing.NEXT_START) AsSoundManager.getInstance().fadeOutBgm(21);
 				_bCancel = false;
 				// With m_bSuccesClose false the "out" animation is skipped and the view ends at
 				// once, leaving _baseMc on screen for the caller.
