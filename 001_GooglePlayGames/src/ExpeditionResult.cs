@@ -278,9 +278,9 @@ public class ExpeditionResultMany : ExpeditionResultBase{
 	}
 
 	/* ボタン */
-	private void _enableButton(bool bPause) {
+	private void _enableButton(bool bEnable) {
 		if (this._closeButton != null) {
-			this._closeButton.enable(bPause);
+			this._closeButton.enable(bEnable);
 		}
 	}
 

@@ -80,9 +80,9 @@ public class ExpeditionScoutGet
 		ZnUtils.StopLabel( _mc.getChildByName( LUCKY_ICON_MC ) , "stop");//演出を消しておく
 		
 		// ---<< 詳細ステータスの比較 >>----------
-		int dict = scoutMons.m_monster.compareDetailStatus();
+		int count = scoutMons.m_monster.compareDetailStatus();
 		DisplayObject bonus1 = _mc.getChildByName("bonusIconSet1Mc");
-		if( 0 < dict ) 
+		if( 0 < count ) 
 		{
 			//	ステータスが大きい時は増加アニメーションを再生
 			ZnUtils.StopLabel(bonus1.getChildByName("bonusIconMc"), "statusUp");

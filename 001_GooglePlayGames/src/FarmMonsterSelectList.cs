@@ -189,17 +189,17 @@ public class FarmMonsterSelectList : MonsterSelectListBase
 		ret					= 0;
 
 		int		num;
-		bool	bSelect;
-		bool	bFavorite;
+		bool	bDisable;
+		bool	bRare;
 		num					= 0;
-		bSelect				= false;
-		bFavorite			= false;
+		bDisable				= false;
+		bRare			= false;
 		foreach(ProfileMonster profMons in _aSelectMons) {
 			if (!_checkSelect(profMons)) {
-				bSelect		= true;
+				bDisable		= true;
 			}
 			if (profMons.m_rank >= 4) {
-				bFavorite	= true;
+				bRare	= true;
 			}
 			num++;
 		}
@@ -207,10 +207,10 @@ public class FarmMonsterSelectList : MonsterSelectListBase
 		if (num >= ProfileSystem.m_profileUser.m_totalMonster) {
 			ret				= 2;
 		} else
-		if (bSelect) {
+		if (bDisable) {
 			ret				= 3;
 		} else
-		if (bFavorite) {
+		if (bRare) {
 			ret				= 1;
 		}
 

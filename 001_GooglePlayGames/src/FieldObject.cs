@@ -7,7 +7,7 @@ public class FieldObject : EventDispatcherEx , IDepthObject , IScrollObject
 	// コンストラクタ
 	// ------------------------------------------------------------
 
-	public FieldObject(string file, string write, DepthField depthField, AsPoint pos)
+	public FieldObject(string file, string mcName, DepthField depthField, AsPoint pos)
 	{
 		_depthField = depthField;
 
@@ -33,7 +33,7 @@ public class FieldObject : EventDispatcherEx , IDepthObject , IScrollObject
 	
 		ResourceManager.getInstance().load("Event/"+file, (ResourceManager.IResourceLoader resLoader) =>
 			{
-				var rwEventMc = ResourceManager.getInstance().createResource(write, "Event/"+file);
+				var rwEventMc = ResourceManager.getInstance().createResource(mcName, "Event/"+file);
 				_objectMc.addChild(rwEventMc);
 			}, null, false);
 	}

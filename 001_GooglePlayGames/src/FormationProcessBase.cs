@@ -895,16 +895,16 @@ protected virtual void _controlMonsterEntry()
 	bool	isWaitEntry			= false ;
 	// A monster's status is revealed as soon as its own entry ends, even while others are still
 	// falling.
-	foreach( MonsterFormation profile in _aEntryMonsIcon )
+	foreach( MonsterFormation monsIcon in _aEntryMonsIcon )
 	{
-		if( profile.m_bEntry )
+		if( monsIcon.m_bEntry )
 		{
 			isWaitEntry			= true ;
 		}
 		else
 		{
 			// 登場演出が終わったインスタンスは表示させる
-			_formationStatus.setArrangeMonsterStatusVisible( profile, true, false);
+			_formationStatus.setArrangeMonsterStatusVisible( monsIcon, true, false);
 		}
 	}
 
@@ -1239,19 +1239,19 @@ protected virtual void _stepConnect()
 	ProcessMain.getInstance().m_grandmenu.enable( false ) ;
 
 	// ステータス更新があるか確認
-	bool	isSpecial	= false ;
+	bool	bUpdateExist	= false ;
 	// The status update is sent only when some monster has changed status; otherwise the screen
 	// finishes without contacting the server.
 	foreach( ProfileMonster profile in ProfileSystem.m_profileUser.m_aMonsterList )
 	{
 		if( profile.m_bUpdateStatus )
 		{
-			isSpecial	= true ;
+			bUpdateExist	= true ;
 			break ;
 		}
 	}
 	
-	if( isSpecial != false )
+	if( bUpdateExist != false )
 	{
 		// 通信
 		InputManager.getInstance().inputEnable(false,0);
@@ -1553,11 +1553,11 @@ protected virtual void _checkCostBalance(int monsterMax)
 	MovieClip balance = ((_formationMc as MovieClip).getChildByName("balanceTop") as MovieClip);
 	int currentFrame = balance.currentFrame;
 	int switchFrame = 0;
-	bool bDarag = (_bCostMax || _formationDrag.m_numArrengement > monsterMax);
+	bool bDown = (_bCostMax || _formationDrag.m_numArrengement > monsterMax);
 
 	// コスト状態から
-	_bDown = bDarag;
-	if (bDarag == true && AScomp.indexOf(balance.currentLabel, "down", 0) == -1)	// 非オーバーから
+	_bDown = bDown;
+	if (bDown == true && AScomp.indexOf(balance.currentLabel, "down", 0) == -1)	// 非オーバーから
 	{
 		if (AScomp.currentFrameLabel(balance) == "up")
 		{
@@ -1565,7 +1565,7 @@ protected virtual void _checkCostBalance(int monsterMax)
 		}
 		switchFrame = 1;
 	}
-	else if(bDarag == false && AScomp.indexOf(balance.currentLabel, "up", 0) == -1)				// オーバーから
+	else if(bDown == false && AScomp.indexOf(balance.currentLabel, "up", 0) == -1)				// オーバーから
 	{		
 		if (AScomp.currentFrameLabel(balance) == "down")
 		{

@@ -130,46 +130,46 @@ internal class FormationProcessBriefing : FormationProcessCarriage
 		// Every later step reads _profile, so the briefing must be set in ProfileSystem before
 		// this process starts.
 		DebugUtil.assert(this._profile != null, "ブリーフィング情報がない - FormationProcessBriefing");
-		MovieClip movieClip = this._formationMc.getChildByName("titleBarAnimMc") as MovieClip;
-		movieClip.visible = true;
-		TextControl.setText(movieClip.getChildByTree("titleBarMc.titleMc.textDt"), this._profile.m_title, false, true, null);
-		(movieClip.getChildByTree("titleBarMc.questItemMc") as MovieClip).visible = false;
-		(movieClip.getChildByTree("titleBarMc.questEffecMc") as MovieClip).visible = false;
-		(movieClip.getChildByTree("titleBarMc.enemyTitleMc") as MovieClip).visible = false;
-		MovieClip movieClip2 = movieClip.getChildByTree("titleBarMc.levelMc") as MovieClip;
+		MovieClip titleBarAnimMc = this._formationMc.getChildByName("titleBarAnimMc") as MovieClip;
+		titleBarAnimMc.visible = true;
+		TextControl.setText(titleBarAnimMc.getChildByTree("titleBarMc.titleMc.textDt"), this._profile.m_title, false, true, null);
+		(titleBarAnimMc.getChildByTree("titleBarMc.questItemMc") as MovieClip).visible = false;
+		(titleBarAnimMc.getChildByTree("titleBarMc.questEffecMc") as MovieClip).visible = false;
+		(titleBarAnimMc.getChildByTree("titleBarMc.enemyTitleMc") as MovieClip).visible = false;
+		MovieClip levelMc = titleBarAnimMc.getChildByTree("titleBarMc.levelMc") as MovieClip;
 		ProfileEventBriefing profileEventBriefing = this._profile as ProfileEventBriefing;
 		if (profileEventBriefing != null)
 		{
-			ZnUtils.StopLabel(movieClip2, "event");
-			TextControl.setText(movieClip2.getChildByTree("levelMc.levelDt") as TextField, profileEventBriefing.m_name, false, true, null);
-			this._dispTime = new ParadeEventDispTime(profileEventBriefing.m_startTime, profileEventBriefing.m_endTime, movieClip2);
+			ZnUtils.StopLabel(levelMc, "event");
+			TextControl.setText(levelMc.getChildByTree("levelMc.levelDt") as TextField, profileEventBriefing.m_name, false, true, null);
+			this._dispTime = new ParadeEventDispTime(profileEventBriefing.m_startTime, profileEventBriefing.m_endTime, levelMc);
 			this._costCounter = new FestivalCostCounter(this._formationMc.getChildByTree("ticketNumMc.numMc.uNumMc"), this._formationMc.getChildByTree("ticketNumMc.numMc.dNumMc"), this._formationMc.getChildByTree("ticketNumMc.numMc.uNum3dMc"), this._formationMc.getChildByTree("ticketNumMc.numMc.dNum3dMc"), this._formationMc.getChildByTree("ticketNumMc.timeMc.textDt"), this._formationMc.getChildByTree("ticketNumMc.timeMc"), this._formationMc.getChildByTree("ticketNumMc.timeBgMc"));
 			(this._formationMc.getChildByName("ticketNumMc") as MovieClip).visible = true;
-			MovieClip movieClip3 = this._formationMc.getChildByName("captionSetMc") as MovieClip;
+			MovieClip captionSetMc = this._formationMc.getChildByName("captionSetMc") as MovieClip;
 			// Caption layout follows the comments: both empty hides it, both set uses "two", one
 			// set uses "one" with just that caption.
 			if (profileEventBriefing.m_partyComment == string.Empty && profileEventBriefing.m_enemyComment == string.Empty)
 			{
-				movieClip3.visible = false;
+				captionSetMc.visible = false;
 			}
 			else
 			{
-				movieClip3.visible = true;
+				captionSetMc.visible = true;
 				if (profileEventBriefing.m_partyComment != string.Empty && profileEventBriefing.m_enemyComment != string.Empty)
 				{
-					ZnUtils.StopLabel(movieClip3, "two");
-					this._setCommnet(movieClip3.getChildByName("caption2Mc") as MovieClip, TextControl.createColorTag(43775u) + MessageManager.getInstance().getMessage(1869), profileEventBriefing.m_partyComment);
-					this._setCommnet(movieClip3.getChildByName("caption1Mc") as MovieClip, TextControl.createColorTag(16711680u) + MessageManager.getInstance().getMessage(1868), profileEventBriefing.m_enemyComment);
+					ZnUtils.StopLabel(captionSetMc, "two");
+					this._setCommnet(captionSetMc.getChildByName("caption2Mc") as MovieClip, TextControl.createColorTag(43775u) + MessageManager.getInstance().getMessage(1869), profileEventBriefing.m_partyComment);
+					this._setCommnet(captionSetMc.getChildByName("caption1Mc") as MovieClip, TextControl.createColorTag(16711680u) + MessageManager.getInstance().getMessage(1868), profileEventBriefing.m_enemyComment);
 				}
 				else
 				{
-					ZnUtils.StopLabel(movieClip3, "one");
+					ZnUtils.StopLabel(captionSetMc, "one");
 					string comment = (profileEventBriefing.m_partyComment != string.Empty) ? profileEventBriefing.m_partyComment : profileEventBriefing.m_enemyComment;
 					// Party and enemy captions differ in color and message id: 43775/1869 for
 					// party, 16711680/1868 for enemy.
 					uint color = (profileEventBriefing.m_partyComment != string.Empty) ? 43775u : 16711680u;
 					int num = (profileEventBriefing.m_partyComment != string.Empty) ? 1869 : 1868;
-					this._setCommnet(movieClip3.getChildByName("caption1Mc") as MovieClip, TextControl.createColorTag(color) + MessageManager.getInstance().getMessage(num), comment);
+					this._setCommnet(captionSetMc.getChildByName("caption1Mc") as MovieClip, TextControl.createColorTag(color) + MessageManager.getInstance().getMessage(num), comment);
 				}
 			}
 			this._paradeRuleInOut = new ParadeRuleInOut(this._formationMc.getChildByName("parardeRuleMc") as MovieClip, profileEventBriefing.m_paradeRule);
@@ -178,26 +178,26 @@ internal class FormationProcessBriefing : FormationProcessCarriage
 		}
 		else if (this._profile.m_bossData != null)
 		{
-			(movieClip.getChildByTree("titleBarMc.enemyTitleMc") as MovieClip).visible = true;
-			ZnUtils.StopLabel(movieClip2, "enemy");
-			TextControl.setIdText(movieClip2.getChildByTree("levelMc.levelDt") as TextField, 1848, false, true);
-			TextControl.setText(movieClip2.getChildByTree("enemyNameMc.textDt"), this._profile.m_bossData.m_bossName, false, true, null);
+			(titleBarAnimMc.getChildByTree("titleBarMc.enemyTitleMc") as MovieClip).visible = true;
+			ZnUtils.StopLabel(levelMc, "enemy");
+			TextControl.setIdText(levelMc.getChildByTree("levelMc.levelDt") as TextField, 1848, false, true);
+			TextControl.setText(levelMc.getChildByTree("enemyNameMc.textDt"), this._profile.m_bossData.m_bossName, false, true, null);
 		}
 		else
 		{
-			ZnUtils.StopLabel(movieClip2, "parade");
-			TextControl.setIdText(movieClip2.getChildByTree("titleMc.textDt") as TextField, 1847, false, true);
-			ParadeBriefing.setLevelStar(movieClip2, this._profile.m_level);
+			ZnUtils.StopLabel(levelMc, "parade");
+			TextControl.setIdText(levelMc.getChildByTree("titleMc.textDt") as TextField, 1847, false, true);
+			ParadeBriefing.setLevelStar(levelMc, this._profile.m_level);
 			if (this._profile.m_DeliveryHunt != null)
 			{
-				(movieClip.getChildByTree("titleBarMc.questItemMc") as MovieClip).visible = true;
+				(titleBarAnimMc.getChildByTree("titleBarMc.questItemMc") as MovieClip).visible = true;
 			}
 			else if (this._profile.m_huntData != null)
 			{
-				(movieClip.getChildByTree("titleBarMc.questEffecMc") as MovieClip).visible = true;
+				(titleBarAnimMc.getChildByTree("titleBarMc.questEffecMc") as MovieClip).visible = true;
 			}
 		}
-		ZnUtils.playLabel(movieClip, "in");
+		ZnUtils.playLabel(titleBarAnimMc, "in");
 	}
 
 	private void _setCommnet(MovieClip mc, string title, string comment)

@@ -31,18 +31,18 @@ public class FormationSelectItem : MonsterSelectItemBase
         {
             return;
         }
-        MovieClip movieClip = this._itemMc.getChildByName(MonsterSelectItemBase.getMonsterInfoMcName(monsterIndex)) as MovieClip;
-        if (movieClip == null)
+        MovieClip infoMc = this._itemMc.getChildByName(MonsterSelectItemBase.getMonsterInfoMcName(monsterIndex)) as MovieClip;
+        if (infoMc == null)
         {
             return;
         }
-        this._setPassive(movieClip, bPassive);
+        this._setPassive(infoMc, bPassive);
     }
 
     private void _setPassive(MovieClip infoMc, bool bPassive)
     {
-        MovieClip movieClip = infoMc.getChildByName("passiveMc") as MovieClip;
-        movieClip.visible = bPassive;
+        MovieClip passiveMc = infoMc.getChildByName("passiveMc") as MovieClip;
+        passiveMc.visible = bPassive;
     }
 
     public void setMonster(MovieClip infoMc, ProfileMonster profMons, int selectIndex)

@@ -104,31 +104,31 @@ public class FormationSelectWindow : FormationSelectWindowBase
     /// </summary>
     protected override ArrayList _sortMonster(ArrayList aMonster, int sortId)
     {
-        ArrayList arrayList = new ArrayList();
-        arrayList.AddRange(this._aSelectMons);
-        arrayList = MonsterSorter.sortMons(arrayList, sortId, false);
-        ArrayList arrayList2 = new ArrayList();
+        ArrayList aSelectSorted = new ArrayList();
+        aSelectSorted.AddRange(this._aSelectMons);
+        aSelectSorted = MonsterSorter.sortMons(aSelectSorted, sortId, false);
+        ArrayList aOther = new ArrayList();
         foreach (object obj in aMonster)
         {
             ProfileMonster profileMonster = (ProfileMonster)obj;
-            bool flag = false;
-            foreach (object obj2 in arrayList)
+            bool bSelected = false;
+            foreach (object selectObj in aSelectSorted)
             {
-                ProfileMonster profileMonster2 = (ProfileMonster)obj2;
-                if (profileMonster.m_uniqId == profileMonster2.m_uniqId)
+                ProfileMonster selectMons = (ProfileMonster)selectObj;
+                if (profileMonster.m_uniqId == selectMons.m_uniqId)
                 {
-                    flag = true;
+                    bSelected = true;
                     break;
                 }
             }
-            if (!flag)
+            if (!bSelected)
             {
-                arrayList2.Add(profileMonster);
+                aOther.Add(profileMonster);
             }
         }
-        arrayList2 = MonsterSorter.sortMons(arrayList2, sortId, false);
-        arrayList.AddRange(arrayList2);
-        return arrayList;
+        aOther = MonsterSorter.sortMons(aOther, sortId, false);
+        aSelectSorted.AddRange(aOther);
+        return aSelectSorted;
     }
 
     protected void _cbFilterBtn(ButtonBase btn, AsPoint pos)

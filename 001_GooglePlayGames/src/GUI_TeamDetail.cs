@@ -99,7 +99,7 @@ public class TeamOtherStatusBar {
 	public void control() {
 	}
 
-	public void bEnable(bool bEnable) {
+	public void enable(bool bEnable) {
 		if (_backBtn != null) {
 			_backBtn.enable(bEnable);
 		}
@@ -192,26 +192,26 @@ public class TeamOtherStatusBar {
 	{
 		// All four buttons are disabled before the callback runs, so a second tap during the
 		// transition cannot fire another action. The caller must re-enable them through
-		// bEnable(true).
-		bEnable(false);
+		// enable(true).
+		enable(false);
 		_cbBackBtn.Invoke();
 	}
 
 	private	void	_cbBattleButton(ButtonBase btn, AsPoint pos)
 	{
-		bEnable(false);
+		enable(false);
 		_cbBattleFunc.Invoke();
 	}
 
 	private	void	_cbPrevButton(ButtonBase btn, AsPoint pos)
 	{
-		bEnable(false);
+		enable(false);
 		_cbPrevFunc.Invoke();
 	}
 	
 	private	void	_cbNextButton(ButtonBase btn, AsPoint pos)
 	{
-		bEnable(false);
+		enable(false);
 		_cbNextFunc.Invoke();
 	}
 	

@@ -651,8 +651,7 @@ public class GameStartMain : Sprite
 	/// </summary>
 	private void _StepOut()
 	{
-		// _PHASE_BACKUP_PRELOGIN (21) is passed here as the first BGM fade-out argument.
-		AsSoundManager.getInstance().fadeOutBgm( _PHASE_BACKUP_PRELOGIN , false );
+		AsSoundManager.getInstance().fadeOutBgm( 21 , false );
 		_titleMc.playLabel("out");
 		_setButtonEnable(false);
 	}

@@ -187,9 +187,7 @@ public class GemRequestBase {
 			WindowYesNoWindowConfig config = new WindowYesNoWindowConfig();
 			config.addInputLevel(this._cbtType);
 			config.addTexts(new string[]{this._limitWarningMsg});
-			// The close-button label reads message id 10, which is the value of _PHASE_NEED_GEM,
-			// not a phase.
-			config.addCloseButton(mm.getMessage(_PHASE_NEED_GEM));
+			config.addCloseButton(mm.getMessage(10));
 			this._confirmWnd = new WindowYesNoWindow(config);
 		}
 	}

@@ -452,14 +452,14 @@ public class HoldItemListMain {
         }
         // All three list clips are toggled here, including ones whose scroll was never created, so
         // only the current page is visible.
-        MovieClip trade = _mc.getChildByTree("tabBaseMc.itemListMc") as MovieClip;
-        trade.visible = ( _tabId == _TAB_ID_ITEM );
+        MovieClip itemListMc = _mc.getChildByTree("tabBaseMc.itemListMc") as MovieClip;
+        itemListMc.visible = ( _tabId == _TAB_ID_ITEM );
 
-        MovieClip important = _mc.getChildByTree("tabBaseMc.equipListMc") as MovieClip;
-        important.visible = ( _tabId == _TAB_ID_EQUIP );
+        MovieClip equipListMc = _mc.getChildByTree("tabBaseMc.equipListMc") as MovieClip;
+        equipListMc.visible = ( _tabId == _TAB_ID_EQUIP );
 
-        MovieClip grow = _mc.getChildByTree("tabBaseMc.importantListMc") as MovieClip;
-        grow.visible = ( _tabId == _TAB_ID_IMPORTANT );
+        MovieClip importantListMc = _mc.getChildByTree("tabBaseMc.importantListMc") as MovieClip;
+        importantListMc.visible = ( _tabId == _TAB_ID_IMPORTANT );
 
         // str stays empty only for an unknown tab id, in which case the tab window frame is left
         // as it is.

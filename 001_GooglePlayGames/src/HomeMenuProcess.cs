@@ -465,9 +465,9 @@ public class HomeMenuProcess : ProcessBase
 		AsSoundManager.getInstance().loadBgmResource(BGM_RESOURCES.BGM_HOME); // BGM
 		
 		// MBスクリプト再生直前に再生するウィッキイ関係のSE
-		AsSoundManager.getInstance().loadSeResource( _PHASE_SCRIPT_AFTER, false );
+		AsSoundManager.getInstance().loadSeResource( 34, false );
 		
-		AsSoundManager.getInstance().loadSeResource( _PHASE_PUSH_CHECK, false );
+		AsSoundManager.getInstance().loadSeResource( 35, false );
 
 		// パレード開始ボタンを押した際のSE
 		foreach(int seId in ParadeBriefing.getSoundResourceList()){
@@ -508,10 +508,10 @@ public class HomeMenuProcess : ProcessBase
 		ProcessMain.getInstance().visibleDeviceStatus(true);
 
 		// ホームメイン
-		DisplayObjectContainer mcMissingInfoNull = _mcStatusBar.getChildByName( "missionInfoNull" ) as DisplayObjectContainer;
+		DisplayObjectContainer mcMissionInfoNull = _mcStatusBar.getChildByName( "missionInfoNull" ) as DisplayObjectContainer;
 		// The home UI must exist before _enableHomeMenuUi and the parade power badge use it. This
 		// is why the status bar is created first: its "missionInfoNull" child is passed in here.
-		_homeMenuMain = new HomeMenuMain(_priority.getPriorityMc(PriorityHomeMenu.PRIO_BG_BACK), _aMonsterProf, mcMissingInfoNull, false);
+		_homeMenuMain = new HomeMenuMain(_priority.getPriorityMc(PriorityHomeMenu.PRIO_BG_BACK), _aMonsterProf, mcMissionInfoNull, false);
 
 		// The parade power badge is placed at the screen position of the "paradePowerNull" marker
 		// in the home movie clip.

@@ -11,7 +11,7 @@ using pumpkin.display;
 /// </summary>
 public class InOutWnd
 {
-	public delegate void		CallbackFunc( InOutWnd getinfowindow );
+	public delegate void		CallbackFunc( InOutWnd wnd );
 	public delegate UnityEngine.Object	Close_cbClosedCallback( InOutWnd target );
 
 	protected const int			_STEP_NONE	= 0;

@@ -1264,37 +1264,37 @@ public class ItemMenuPrice {
 			//	リストは装備品ですか？
 			DebugUtil.assert(_priceType == 3, "表示タブと作成されたリストアイテムが一致しません。");
 			
-			ItemMenuEquipListItem		buyItem		= (itemBase as ItemMenuEquipListItem);
+			ItemMenuEquipListItem		sellItem		= (itemBase as ItemMenuEquipListItem);
 			// The row toggles its check state first, so m_bCheck below already shows the new
 			// state.
-			buyItem.touchEnd(buyItem);
+			sellItem.touchEnd(sellItem);
 
 			/// モノがあれば
-			if(buyItem.m_bEnable) {
+			if(sellItem.m_bEnable) {
 				/// チェック状態
-				if(buyItem.m_bCheck) {
+				if(sellItem.m_bCheck) {
 					/// 抜け番を探して同じものがなければ追加
-					int		flag	= _aSellEquips.IndexOf(buyItem.m_itemData);
+					int		index	= _aSellEquips.IndexOf(sellItem.m_itemData);
 					// IndexOf guards against adding the same piece twice, so _allSellPrice grows
 					// only once per piece even if a checked row is clicked again.
-					if(flag == -1) {
-						_allSellPrice	+= buyItem.m_itemData.m_equip.m_sell;
+					if(index == -1) {
+						_allSellPrice	+= sellItem.m_itemData.m_equip.m_sell;
 
 
 						
-						_aSellEquips.Add(buyItem.m_itemData);
+						_aSellEquips.Add(sellItem.m_itemData);
 					}
 				}
 				/// 解除
 				else {
 					/// 抜け番を探してヒットしたのを削除
-					int		flag	= _aSellEquips.IndexOf(buyItem.m_itemData);
+					int		index	= _aSellEquips.IndexOf(sellItem.m_itemData);
 					
 					// Only pieces actually in the list are taken off, keeping _allSellPrice equal
 					// to the sum of m_sell over _aSellEquips.
-					if(flag >= 0) {
-						_allSellPrice	-= buyItem.m_itemData.m_equip.m_sell;
-						_aSellEquips.RemoveAt(flag);
+					if(index >= 0) {
+						_allSellPrice	-= sellItem.m_itemData.m_equip.m_sell;
+						_aSellEquips.RemoveAt(index);
 					}
 				}
 

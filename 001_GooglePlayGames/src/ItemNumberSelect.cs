@@ -433,19 +433,19 @@ public class ItemNumberSelect
 
 	private void setSelectNum()
 	{
-		// Two digits are shown: tens and ones. Example: 37 gives one = 3 and two = 7. Counts of
+		// Two digits are shown: tens and ones. Example: 37 gives tens = 3 and ones = 7. Counts of
 		// 100 or more show only their last two digits in the ones place and a larger number in the
 		// tens place.
-		int one = this._itemNum / PHASE_NOT_GOLD_MESSAGE;
-		int two = this._itemNum / 1 % PHASE_NOT_GOLD_MESSAGE;
+		int tens = this._itemNum / 10;
+		int ones = this._itemNum / 1 % 10;
 
 		int money = (this._tabType == (int)CommonItemEquipWindow.TabType.BUY) ? this._selectItem.m_buy : this._selectItem.m_sell;
 		// The total is the unit price times the count; with m_buy 120 and count 5, 600G is shown.
 		money *= this._itemNum;
 		string cost = ZnUtils.str2zenkaku( Printf.printf( "%5dG" , money ) );
 
-		TextControl.setText( this._baseMc.getChildByTree( "numberSelectMc.SelectNum0Mc.textDt" ), "" + two  , false , true );
-		TextControl.setText( this._baseMc.getChildByTree( "numberSelectMc.SelectNum1Mc.textDt" ), "" + one  , false , true );
+		TextControl.setText( this._baseMc.getChildByTree( "numberSelectMc.SelectNum0Mc.textDt" ), "" + ones  , false , true );
+		TextControl.setText( this._baseMc.getChildByTree( "numberSelectMc.SelectNum1Mc.textDt" ), "" + tens  , false , true );
 		TextControl.setText( this._baseMc.getChildByTree( "numberSelectMc.totalCostNumMc.textDt" ), cost     , false , true );
 	}
 	#endregion
@@ -506,7 +506,7 @@ public class ItemNumberSelect
 
 		for( int i=0; i<digit; ++i )
 		{
-			dd *= PHASE_NOT_GOLD_MESSAGE;
+			dd *= 10;
 		}
 
 		return dd;

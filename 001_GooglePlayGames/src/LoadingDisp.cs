@@ -272,8 +272,8 @@ public class LoadingTipsManager
 		}
 
 		// Both bounds are passed as the first and last index into the filtered list, 0 to num-1.
-		int get = ZnRandom.globalInstance().getRange16(0, num - 1);
-		return (string)aTips[get];
+		int index = ZnRandom.globalInstance().getRange16(0, num - 1);
+		return (string)aTips[index];
 	}
 
 
@@ -329,45 +329,45 @@ public class LoadingTipsManager
 		XMLNode node = loader.m_xml;
 		_aTipsMessage = new ArrayList();
 		_aTipsMessageOption = new ArrayList();
-		XMLNodeList writeList = node["Tips"] as XMLNodeList;
-		foreach (XMLNode writeNode in writeList)
+		XMLNodeList tipsList = node["Tips"] as XMLNodeList;
+		foreach (XMLNode tipNode in tipsList)
 		{
 			int option = 0;
-			string s = ((string)writeNode["@message"]);
+			string s = ((string)tipNode["@message"]);
 			s = s.Replace("[br]", "\n");
 			_aTipsMessage.Add(s);
 
 			// Each filterN attribute maps to a bit, filter1 to 1 up to filter9 to 256, and filter4
 			// has no bit; these bits must match the ones set by updateFilterStatus.
-			if ((string)writeNode["@filter1"] == "true")
+			if ((string)tipNode["@filter1"] == "true")
 			{
 				option |= 1;
 			}
-			if ((string)writeNode["@filter2"] == "true")
+			if ((string)tipNode["@filter2"] == "true")
 			{
 				option |= 2;
 			}
-			if ((string)writeNode["@filter3"] == "true")
+			if ((string)tipNode["@filter3"] == "true")
 			{
 				option |= 4;
 			}
-			if ((string)writeNode["@filter5"] == "true")
+			if ((string)tipNode["@filter5"] == "true")
 			{
 				option |= 16;
 			}
-			if ((string)writeNode["@filter6"] == "true")
+			if ((string)tipNode["@filter6"] == "true")
 			{
 				option |= 32;
 			}
-			if ((string)writeNode["@filter7"] == "true")
+			if ((string)tipNode["@filter7"] == "true")
 			{
 				option |= 64;
 			}
-			if ((string)writeNode["@filter8"] == "true")
+			if ((string)tipNode["@filter8"] == "true")
 			{
 				option |= 128;
 			}
-			if ((string)writeNode["@filter9"] == "true")
+			if ((string)tipNode["@filter9"] == "true")
 			{
 				option |= 256;
 			}
