@@ -125,7 +125,7 @@ public class Fade {
 				if(_sFadeCount < _sFadeCountMax){					
 					//Flash標準fps
 					_sFadeCount += ASutil.GetProgressFrame();
-					_amount = (float)(_maxAlpha - _maxAlpha * AScomp.toFloat(_sFadeCount) / AScomp.toFloat(_sFadeCountMax));
+					_amount = _maxAlpha - _maxAlpha * AScomp.toFloat(_sFadeCount) / AScomp.toFloat(_sFadeCountMax);
 					
 					_sprFade.alpha = _amount;
 				}else{

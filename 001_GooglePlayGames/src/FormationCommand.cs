@@ -283,7 +283,7 @@ public class FormationCommand
       if (_commandNum != _POS_FRONT)
       {
         // 1.5 seconds at 60 frames, i.e. 90.
-        _commandTime = AScomp.toInt((float)1.5f * 60.0f); // １．５秒間
+        _commandTime = AScomp.toInt(1.5f * 60.0f); // １．５秒間
         _commandNum = _POS_FRONT;
         _cbUpdateFunk(_POS_FRONT);
 
@@ -294,7 +294,7 @@ public class FormationCommand
     {
       if (_commandNum != _POS_BACK)
       {                                   // 違う？
-        _commandTime = AScomp.toInt((float)1.5f * 60.0f); // １．５秒間
+        _commandTime = AScomp.toInt(1.5f * 60.0f); // １．５秒間
         _commandNum = _POS_BACK;
         _cbUpdateFunk(_POS_BACK);
 

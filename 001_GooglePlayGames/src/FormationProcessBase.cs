@@ -1114,7 +1114,7 @@ protected virtual void _controlDecideAnime()
 	if (isEndAnim)
 	{
 		// 強めのアニメ待ちを抜けたら
-		_countFrame += (int)ASutil.GetProgressFrame() ;
+		_countFrame += ASutil.GetProgressFrame() ;
 		// After everyone is standing, a further DECIDE_ANIME_FRAME frames pass before the screen
 		// leaves.
 		if( _countFrame > DECIDE_ANIME_FRAME )
@@ -1211,7 +1211,7 @@ protected virtual void _controlLandingWait()
 {
 	// アニメーション進行
 
-	_landingWait -= (int)ASutil.GetProgressFrame();
+	_landingWait -= ASutil.GetProgressFrame();
 	if(_landingWait <= 0)
 	{
 		_pauseButton(false);

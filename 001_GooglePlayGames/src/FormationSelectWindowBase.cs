@@ -289,8 +289,8 @@ public class FormationSelectWindowBase : MonsterSelectWindowBase {
 			n0.visible = false ;
 			n1.visible = true ;
 			n2.visible = true ;
-			ZnUtils.StopLabel( n2, ( number / 10 ).toInt() + 1 ) ;
-			int num = ( number % 10 ).toInt() ;
+			ZnUtils.StopLabel( n2, ( number / 10 ) + 1 ) ;
+			int num = ( number % 10 ) ;
 			if( num != 0 ) {
 				num++ ;
 			}

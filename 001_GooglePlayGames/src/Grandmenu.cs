@@ -1341,10 +1341,9 @@ public sealed class Grandmenu
 	private void _cbOpenCloseButton( ButtonBase button, AsPoint pt)
 	{
 		// 表示位置
-		bool bStay = true;
 		// Open means the bar is at its stay position; anything else, including mid animation,
 		// queues an open.
-		bool bInEnd = m_inStayOut.m_bStay == bStay;
+		bool bInEnd = m_inStayOut.m_bStay;
 		if ( bInEnd == true)
 		{
 			_commandController.add( new CloseCommand());

@@ -29,7 +29,7 @@ public class HoldItemListEquipScroll : ScrollViewBase
 	{
 		_callbackEquipDetail = callbackEquipDetail;
 
-		MovieClip itemMc = ResourceManager.getInstance().createResource("otherListEquipBtn", (string) ("OtherMenu/UI_OtherItem.swf"));
+		MovieClip itemMc = ResourceManager.getInstance().createResource("otherListEquipBtn", "OtherMenu/UI_OtherItem.swf");
 		// Every row is a placeholder of this height; the real row clip is only built once the row
 		// is loaded.
 		_itemHeight = itemMc.height;

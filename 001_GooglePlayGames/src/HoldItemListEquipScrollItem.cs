@@ -42,7 +42,7 @@ public class HoldItemListEquipScrollItem : ScrollViewItemBase
 		// Swaps the sizing placeholder for the real row clip.
 		_baseSpr.removeChild(_mc);
 
-		MovieClip itemMc = ResourceManager.getInstance().createResource("otherListEquipBtn", (string) ("OtherMenu/UI_OtherItem.swf"));
+		MovieClip itemMc = ResourceManager.getInstance().createResource("otherListEquipBtn", "OtherMenu/UI_OtherItem.swf");
 		this.construct(itemMc);
 
 		// m_rank is used as an index into A_LABEL_RANK, so it has to be a valid index into that

@@ -17,7 +17,7 @@ public class HoldItemListItemScroll : ScrollViewBase
 		this.construct(mc, new ScrollViewBase.CallbackFunc(this._cbTouchScroll), null, null, 0);
 		_cbItemClick = cbItemClick;
 		// Made only so its height can be read; every row's placeholder uses the same height.
-		MovieClip itemMc = ResourceManager.getInstance().createResource("otherListItemBtn", (string) ("OtherMenu/UI_OtherItem.swf"));
+		MovieClip itemMc = ResourceManager.getInstance().createResource("otherListItemBtn", "OtherMenu/UI_OtherItem.swf");
 		foreach (ProfileItemData data2 in aItemData)
 		{
 			MovieClip clip = new MovieClip();

@@ -38,7 +38,7 @@ public class HoldItemListItemScrollItem : ScrollViewItem
 	{
 		_baseSpr.removeChild(_mc);
 
-		MovieClip itemMc = ResourceManager.getInstance().createResource("otherListItemBtn", (string) ("OtherMenu/UI_OtherItem.swf"));
+		MovieClip itemMc = ResourceManager.getInstance().createResource("otherListItemBtn", "OtherMenu/UI_OtherItem.swf");
 		this.construct(itemMc);
 
 		// The count is read from the profile when the row loads rather than taken from _itemData,

@@ -503,7 +503,7 @@ public class InputManager
     {
         // A type is enabled only when its disable count is zero and it is at or above the current
         // type level.
-        return (AScomp.toInt(_aDisableCount[type]) == 0 && (_typeLevel <= type));
+        return (_aDisableCount[type] == 0 && (_typeLevel <= type));
     }
     public int m_typeLevel
     {
@@ -512,14 +512,14 @@ public class InputManager
     //	レベル操作
     public void startTypeLevel(int type)
     {
-        _aTypeLevel[type] = AScomp.toInt(_aTypeLevel[type]) + 1;
+        _aTypeLevel[type] = _aTypeLevel[type] + 1;
         _typeCallbackUpdate();
     }
     public void endTypeLevel(int type)
     {
-        _aTypeLevel[type] = AScomp.toInt(_aTypeLevel[type]) - 1;
+        _aTypeLevel[type] = _aTypeLevel[type] - 1;
         // The level counter is clamped at zero so that extra end calls cannot push it negative.
-        if (AScomp.toInt(_aTypeLevel[type]) < 0)
+        if (_aTypeLevel[type] < 0)
         {
             _aTypeLevel[type] = 0;
         }
@@ -533,7 +533,7 @@ public class InputManager
         _typeLevel = 0;
         for (int i = 0; i < NUM_CBT; i++)
         {
-            if (AScomp.toInt(_aTypeLevel[i]) > 0)
+            if (_aTypeLevel[i] > 0)
             {
                 _typeLevel = i;
             }
@@ -553,7 +553,7 @@ public class InputManager
                     _aUseMouseCallback.Add(cb);
                 }
             }
-            else if ((cb.m_type >= _typeLevel) && (AScomp.toInt(_aDisableCount[_typeLevel]) == 0))
+            else if ((cb.m_type >= _typeLevel) && (_aDisableCount[_typeLevel] == 0))
             {
                 _aUseMouseCallback.Add(cb);
             }
@@ -577,7 +577,7 @@ public class InputManager
         _aUseAndroidCallback = new ArrayList();
         foreach (AndroidCallback cb in _aAndroidCallback)
         {
-            if ((cb.m_type >= _typeLevel) && (AScomp.toInt(_aDisableCount[_typeLevel]) == 0))
+            if ((cb.m_type >= _typeLevel) && (_aDisableCount[_typeLevel] == 0))
             {
                 _aUseAndroidCallback.Add(cb);
             }

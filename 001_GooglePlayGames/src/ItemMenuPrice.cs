@@ -1325,9 +1325,9 @@ public class ItemMenuPrice {
 	/// </summary>
 	private void cbTouchTab(ButtonBase btn, AsPoint pos) {
 		// Pressing the current tab again does nothing, so the list is not rebuilt for no reason.
-		if(_priceType == 3 && _equipFilterId != (int)btn.m_id) {
+		if(_priceType == 3 && _equipFilterId != btn.m_id) {
 
-			_equipFilterId	= (int)btn.m_id;
+			_equipFilterId	= btn.m_id;
 
 			changeTab();
 
