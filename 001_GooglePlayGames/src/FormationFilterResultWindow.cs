@@ -386,8 +386,9 @@ public class FormationFilterResultWindow : FormationSelectWindowBase
 			true
 		);
 		
-		// Phase 20 stays on while the status window is open; _onEndCloseStatusWnd returns to 2.
-		this._setPhase( 20 );
+		// The status phase stays on while the status window is open; _onEndCloseStatusWnd returns to
+		// the stay phase.
+		this._setPhase( _PHASE_STATUS );
 	}
 	protected override void _onEndCloseStatusWnd( pumpkin.events.CEvent cevent )
 	{
@@ -399,7 +400,7 @@ public class FormationFilterResultWindow : FormationSelectWindowBase
 		this._statusWindow = null;
 
 		// 通常に戻す
-		this._setPhase( 2 );
+		this._setPhase( _PHASE_STAY );
 	}
 	
 	protected override ProfileMonster _getProfile(MonsterSelectItemBase item, int monsterIndex)

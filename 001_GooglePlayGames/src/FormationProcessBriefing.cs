@@ -284,20 +284,20 @@ internal class FormationProcessBriefing : FormationProcessCarriage
 
 	/// <summary>
 	/// _nextProcess is the value set by _checkNextProcess; boss battles start with the boss check,
-	/// and every target except 7 starts with the formation send.
+	/// and every target except the battle journey starts with the formation send.
 	/// </summary>
 	protected override void _stepFormationEnd()
 	{
-		if (this._nextProcess == 31)
+		if (this._nextProcess == ProcessBase.PROCESS_ID_BOSS_BATTLE)
 		{
-			this._firstExtraPhase = 34;
-			this._step(24);
+			this._firstExtraPhase = PHASE_EXTRA_BOSS_CEHCK;
+			this._step(PHASE_EXTRA);
 			return;
 		}
-		if (this._nextProcess != 7)
+		if (this._nextProcess != ProcessBase.PROCESS_ID_BATTLE_JOURNEY)
 		{
-			this._firstExtraPhase = 25;
-			this._step(24);
+			this._firstExtraPhase = PHASE_EXTRA_FORMATION_SEND;
+			this._step(PHASE_EXTRA);
 			return;
 		}
 		base._stepFormationEnd();
@@ -321,28 +321,28 @@ internal class FormationProcessBriefing : FormationProcessCarriage
 		this._extraPhase = phase;
 		switch (phase)
 		{
-		case 25:
+		case PHASE_EXTRA_FORMATION_SEND:
 			this._stepExtraFormationSend();
 			break;
-		case 26:
+		case PHASE_EXTRA_NOTICE:
 			this._stepExtraNotice();
 			break;
-		case 27:
+		case PHASE_EXTRA_STAMINA_CHECK:
 			this._stepExtraStaminaCheck();
 			break;
-		case 28:
+		case PHASE_EXTRA_NO_STAMINA:
 			this._stepExtraNoStamina();
 			break;
-		case 29:
+		case PHASE_EXTRA_HEAL_STAMINA:
 			this._stepExtraHealStamina();
 			break;
-		case 30:
+		case PHASE_EXTRA_CHECK_TIME:
 			this._stepExtraCheckTime();
 			break;
-		case 31:
+		case PHASE_EXTRA_DONE:
 			this._stepExtraDone();
 			break;
-		case 34:
+		case PHASE_EXTRA_BOSS_CEHCK:
 			this._stepExtraBossCheck();
 			break;
 		}
@@ -355,16 +355,16 @@ internal class FormationProcessBriefing : FormationProcessCarriage
 	{
 		switch (this._extraPhase)
 		{
-		case 26:
+		case PHASE_EXTRA_NOTICE:
 			this._controlExtraNotice();
 			break;
-		case 28:
+		case PHASE_EXTRA_NO_STAMINA:
 			this._controlExtraNoStamina();
 			break;
-		case 29:
+		case PHASE_EXTRA_HEAL_STAMINA:
 			this._controlExtraHealStamina();
 			break;
-		case 30:
+		case PHASE_EXTRA_CHECK_TIME:
 			this._controlExtraCheckTime();
 			break;
 		}
@@ -381,7 +381,7 @@ internal class FormationProcessBriefing : FormationProcessCarriage
 	/// </summary>
 	protected void _cbReceiveExtraFormationSend(NetResult rsult)
 	{
-		this._setExtraPhase(26);
+		this._setExtraPhase(PHASE_EXTRA_NOTICE);
 	}
 
 	/// <summary>
@@ -399,7 +399,7 @@ internal class FormationProcessBriefing : FormationProcessCarriage
 			this._briefingNotice.open();
 			return;
 		}
-		this._setExtraPhase(27);
+		this._setExtraPhase(PHASE_EXTRA_STAMINA_CHECK);
 	}
 
 	protected void _controlExtraNotice()
@@ -408,7 +408,7 @@ internal class FormationProcessBriefing : FormationProcessCarriage
 		{
 			if (this._briefingNotice.m_bYes)
 			{
-				this._setExtraPhase(27);
+				this._setExtraPhase(PHASE_EXTRA_STAMINA_CHECK);
 				return;
 			}
 			// Declining the notice restarts the formation step rather than starting the battle.
@@ -426,15 +426,15 @@ internal class FormationProcessBriefing : FormationProcessCarriage
 		{
 			if (this._profile.m_bCheck)
 			{
-				this._setExtraPhase(30);
+				this._setExtraPhase(PHASE_EXTRA_CHECK_TIME);
 				return;
 			}
-			this._setExtraPhase(31);
+			this._setExtraPhase(PHASE_EXTRA_DONE);
 			return;
 		}
 		else
 		{
-			this._setExtraPhase(28);
+			this._setExtraPhase(PHASE_EXTRA_NO_STAMINA);
 		}
 	}
 
@@ -458,7 +458,7 @@ internal class FormationProcessBriefing : FormationProcessCarriage
 	{
 		if (this._commonWindow.m_bWasYes)
 		{
-			this._setExtraPhase(29);
+			this._setExtraPhase(PHASE_EXTRA_HEAL_STAMINA);
 		}
 		else
 		{
@@ -510,7 +510,7 @@ internal class FormationProcessBriefing : FormationProcessCarriage
 		if (AScomp.toInt(cevent.data["result"]) == 0)
 		{
 			ProfileSystem.m_profileUser.m_move -= this._profile.m_stamina;
-			this._setExtraPhase(31);
+			this._setExtraPhase(PHASE_EXTRA_DONE);
 			return;
 		}
 		this._commonWindow = new WindowYesNoWindow(new WindowYesNoWindowConfig().addTitle(1884).addTexts(new int[]
@@ -520,19 +520,19 @@ internal class FormationProcessBriefing : FormationProcessCarriage
 	}
 
 	/// <summary>
-	/// On a time error the player is sent back as if cancelling, through step 19.
+	/// On a time error the player is sent back as if cancelling, through the stage-out phase.
 	/// </summary>
 	protected void _cbCloseCheckTimeError(WindowYesNoWindow window)
 	{
 		this._commonWindow.release();
 		this._commonWindow = null;
 		this._nextProcess = this._checkNextProcess(false);
-		this._step(19);
+		this._step(PHASE_STAGE_OUT);
 	}
 
 	/// <summary>
 	/// The briefing is saved to the user profile for the battle, and each placed monster gets the
-	/// attack motion before step 18.
+	/// attack motion before the decide animation.
 	/// </summary>
 	protected void _stepExtraDone()
 	{
@@ -542,7 +542,7 @@ internal class FormationProcessBriefing : FormationProcessCarriage
 			monsterFormation.setMotion("attack", false, false);
 			monsterFormation.m_shadowLayer = this._mcDishShadow;
 		}
-		this._step(18);
+		this._step(PHASE_DECIDE_ANIME);
 	}
 
 	protected void _stepExtraBossCheck()
@@ -566,7 +566,7 @@ internal class FormationProcessBriefing : FormationProcessCarriage
 		}
 		if (ProfileSystem.m_profileUser.m_move < this._profile.m_stamina)
 		{
-			this._setExtraPhase(28);
+			this._setExtraPhase(PHASE_EXTRA_NO_STAMINA);
 			return;
 		}
 		string title = MessageManager.getInstance().getMessage(1118);
@@ -583,11 +583,11 @@ internal class FormationProcessBriefing : FormationProcessCarriage
 		{
 			this._profile.clearBossData();
 			this._nextProcess = this._checkNextProcess(true);
-			this._step(17);
+			this._step(PHASE_FORMATION_SEND);
 			return;
 		}
 		this._nextProcess = this._checkNextProcess(false);
-		this._step(19);
+		this._step(PHASE_STAGE_OUT);
 	}
 
 	protected const int PHASE_EXTRA_FORMATION_SEND = 25;

@@ -65,10 +65,10 @@ public class FormationProcessCarriage : FormationProcessBase
     }
 
     /// <summary>
-    /// Once the formation is sent the process moves to step 18 whatever the reply.
+    /// Once the formation is sent the process moves to the decide animation whatever the reply.
     /// </summary>
     protected void _cbReceiveNetworkSend(NetResult rsult)
     {
-        this._step(18);
+        this._step(PHASE_DECIDE_ANIME);
     }
 }

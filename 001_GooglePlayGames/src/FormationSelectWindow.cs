@@ -133,7 +133,7 @@ public class FormationSelectWindow : FormationSelectWindowBase
 
     protected void _cbFilterBtn(ButtonBase btn, AsPoint pos)
     {
-        this._setPhase(11);
+        this._setPhase(_PHASE_FILTER);
     }
 
     protected override void _stepFilter()
@@ -149,10 +149,10 @@ public class FormationSelectWindow : FormationSelectWindowBase
     {
         switch (this._filterPhase)
         {
-            case 0:
+            case _FILTER_PHASE_BASE:
                 this._controlFilterBase();
                 break;
-            case 1:
+            case _FILTER_PHASE_SELECT:
                 this._controlFilterSelect();
                 break;
         }
@@ -160,7 +160,7 @@ public class FormationSelectWindow : FormationSelectWindowBase
 
     protected void _openFilterBase()
     {
-        this._filterPhase = 0;
+        this._filterPhase = _FILTER_PHASE_BASE;
         this._filter = new MonsterFilterSelect(this._parent);
     }
 
@@ -181,7 +181,7 @@ public class FormationSelectWindow : FormationSelectWindowBase
             }
             else
             {
-                this._setPhase(2);
+                this._setPhase(_PHASE_STAY);
             }
         }
     }
@@ -193,7 +193,7 @@ public class FormationSelectWindow : FormationSelectWindowBase
         // The display list is passed as a clone so the result window cannot reorder this window's
         // list.
         this._filterResultWnd.open(this._aSelectMons, this._aDispMons.Clone() as ArrayList);
-        this._filterPhase = 1;
+        this._filterPhase = _FILTER_PHASE_SELECT;
     }
 
     protected void _controlFilterSelect()
@@ -213,7 +213,7 @@ public class FormationSelectWindow : FormationSelectWindowBase
             this._filterResultWnd = null;
             this._updateCost();
             this._updateEntryNum();
-            this._setPhase(2);
+            this._setPhase(_PHASE_STAY);
             if (bCancel)
             {
                 this.enable(true);

@@ -99,9 +99,8 @@ public class GameStartMain : Sprite
 		// デバイス状態は最初見せない
 		ProcessMain.getInstance().visibleDeviceStatus(false);
 		ProcessMain.getInstance().firstPreload();
-		// A phase of 1 is _PHASE_LOADING. Because _phase starts at 0, this call does not get
-		// skipped by the equality check in _Step.
-		_Step( 1 );
+		// Because _phase starts at 0, this call does not get skipped by the equality check in _Step.
+		_Step( _PHASE_LOADING );
 	}
 
 	/// <summary>
@@ -587,7 +586,7 @@ public class GameStartMain : Sprite
 	{
 		_confirmWnd.release();
 		_confirmWnd = null;
-		_setGameStart( 1 );
+		_setGameStart( SELECT_PHASE_GAMESTART );
 	}
 	private void _cbBackupFailed( WindowYesNoWindow wnd )
 	{
@@ -617,7 +616,7 @@ public class GameStartMain : Sprite
 					MemberNamePref lpLocalPref = new MemberNamePref();
 					lpLocalPref.confirmed();
 
-					_setGameStart(1);
+					_setGameStart(SELECT_PHASE_GAMESTART);
 				}
 				else {
 					_Step( _PHASE_SELECT );
@@ -682,7 +681,7 @@ public class GameStartMain : Sprite
 		// 利用規約の承認確認
 		if ( lpLocalPref.isConfirmed() )
 		{
-			_setGameStart( 1 );
+			_setGameStart( SELECT_PHASE_GAMESTART );
 		}
 		else
 		{
@@ -695,7 +694,7 @@ public class GameStartMain : Sprite
 	/// </summary>
 	private void _setGameStart( int nextPhase )
 	{
-		// The owner reads m_selectPhase after m_bExit turns true; 1 means SELECT_PHASE_GAMESTART.
+		// The owner reads m_selectPhase after m_bExit turns true.
 		_selectPhase = nextPhase;
 		_Step( _PHASE_OUT );
 	}

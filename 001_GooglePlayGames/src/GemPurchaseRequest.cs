@@ -15,7 +15,7 @@ public class GemPurchaseRequest : GemRequestBase
 	// ジェム使用時の不足メッセージ削除待ち
 	override protected void _waitNeedGemMessage()
 	{
-		// With nothing to show on a shortage, the base sequence moves straight on to phase 11.
-		base._setPhase(11);
+		// With nothing to show on a shortage, the base sequence moves straight on to the purchase.
+		base._setPhase(_PHASE_PURCHASE_IN);
 	}
 }

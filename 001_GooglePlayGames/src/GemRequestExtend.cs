@@ -32,8 +32,8 @@ public class GemRequestExtend : GemRequestBase {
 		switch (this._extendType) {
 		// Both stores are capped at 500 slots; this figure matches the maximum shown in the
 		// confirmation text.
-		case 0:		bChk = ProfileSystem.m_profileUser.m_monsterMax < 500;		break;
-		case 2:		bChk = ProfileSystem.m_profileUser.m_equipMax < 500;		break;
+		case ConstDefine.EXTEND_TYPE_FARM:		bChk = ProfileSystem.m_profileUser.m_monsterMax < 500;		break;
+		case ConstDefine.EXTEND_TYPE_EQUIP:		bChk = ProfileSystem.m_profileUser.m_equipMax < 500;		break;
 		}
 		return (bChk);
 	}
@@ -48,8 +48,8 @@ public class GemRequestExtend : GemRequestBase {
 	protected void _cbGemPrice(NetResult res) {
 		switch (this._extendType) {
 		// One price response carries every price; the key is chosen by the extend type.
-		case 0:	this._cost = AScomp.toInt(res.data["farmExtendPrice"]);		break;
-		case 2:	this._cost = AScomp.toInt(res.data["equipExtendPrice"]);	break;
+		case ConstDefine.EXTEND_TYPE_FARM:	this._cost = AScomp.toInt(res.data["farmExtendPrice"]);		break;
+		case ConstDefine.EXTEND_TYPE_EQUIP:	this._cost = AScomp.toInt(res.data["equipExtendPrice"]);	break;
 		}
 		this._bConnect = false;
 	}
@@ -60,8 +60,8 @@ public class GemRequestExtend : GemRequestBase {
 			switch (this._extendType) {
 			// Format arguments: cost, the step size 5, current max and the cap 500, all converted
 			// to full-width characters.
-			case 0:	text = ZnUtils.str2zenkaku(Printf.printf(MessageManager.getInstance().getMessage(1943), this._cost, 5, ProfileSystem.m_profileUser.m_monsterMax, 500));	break;
-			case 2:	text = ZnUtils.str2zenkaku(Printf.printf(MessageManager.getInstance().getMessage(1944), this._cost, 5, ProfileSystem.m_profileUser.m_equipMax, 500));	break;
+			case ConstDefine.EXTEND_TYPE_FARM:	text = ZnUtils.str2zenkaku(Printf.printf(MessageManager.getInstance().getMessage(1943), this._cost, 5, ProfileSystem.m_profileUser.m_monsterMax, 500));	break;
+			case ConstDefine.EXTEND_TYPE_EQUIP:	text = ZnUtils.str2zenkaku(Printf.printf(MessageManager.getInstance().getMessage(1944), this._cost, 5, ProfileSystem.m_profileUser.m_equipMax, 500));	break;
 			}
 			return (text);
 		}
@@ -90,8 +90,8 @@ public class GemRequestExtend : GemRequestBase {
 				this._config = new WindowYesNoWindowConfig();
 				this._config.addInputLevel(this._cbtType);
 				switch (this._extendType) {
-				case 0:	this._config.addTexts(new string[]{ZnUtils.str2zenkaku(Printf.printf(mm.getMessage(1949), 5, this._resultMax))});	break;
-				case 2:	this._config.addTexts(new string[]{ZnUtils.str2zenkaku(Printf.printf(mm.getMessage(1950), 5, this._resultMax))});	break;
+				case ConstDefine.EXTEND_TYPE_FARM:	this._config.addTexts(new string[]{ZnUtils.str2zenkaku(Printf.printf(mm.getMessage(1949), 5, this._resultMax))});	break;
+				case ConstDefine.EXTEND_TYPE_EQUIP:	this._config.addTexts(new string[]{ZnUtils.str2zenkaku(Printf.printf(mm.getMessage(1950), 5, this._resultMax))});	break;
 				}
 				this._config.addCloseButton(mm.getMessage(10));	// とじる
 			} else {
@@ -120,8 +120,8 @@ public class GemRequestExtend : GemRequestBase {
 	protected override void _setResult() {
 		if (this._bSuccess) {
 			switch (this._extendType) {
-			case 0:	ProfileSystem.m_profileUser.m_monsterMax = this._resultMax;	break;
-			case 2:	ProfileSystem.m_profileUser.m_equipMax = this._resultMax;	break;
+			case ConstDefine.EXTEND_TYPE_FARM:	ProfileSystem.m_profileUser.m_monsterMax = this._resultMax;	break;
+			case ConstDefine.EXTEND_TYPE_EQUIP:	ProfileSystem.m_profileUser.m_equipMax = this._resultMax;	break;
 			}
 		}
 		if (this._config != null) {

@@ -312,11 +312,10 @@ public class InnMenu : CampFacilities
 		{	
 			CommonIndicator.getInstance().hide();
 
-			// 792 and the fade length of 6 repeat the values of _CHAR_X and _BACKCHAR_FADE_FRAME.
-			AsPoint pos = new AsPoint(792, 288);
+			AsPoint pos = new AsPoint(_CHAR_X, 288);
 			_backChar.setBack(_profFac.m_backSwf);
 			_backChar.setChar(_profFac.m_charSwf, pos);
-			_backChar.startFadeIn(6, null);
+			_backChar.startFadeIn(_BACKCHAR_FADE_FRAME, null);
 
 			//上の画面
 			_titleMc = ResourceManager.getInstance().createResource("campTopBarMc", "map/AreaMap/areamap_campMenu.swf");
@@ -493,7 +492,7 @@ public class InnMenu : CampFacilities
 	{
 		_mesWnd.close();
 		//上のウインドウ、背景キャラ／メッセージウインドウ／フキダシクローズ
-		_backChar.startFadeOut(6, null);
+		_backChar.startFadeOut(_BACKCHAR_FADE_FRAME, null);
 		ZnUtils.playLabel(_titleMc, "out");
 	}
 	protected void _controlClose()

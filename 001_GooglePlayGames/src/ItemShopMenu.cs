@@ -1197,7 +1197,7 @@ public class ItemShopMenu : CampFacilities
 		_itemMenuPrice = new ItemMenuPrice(_parentItemList, _parentUI, _aBuyItemList, new ZnCallback.ButtonCallback(_cbBackButton), _messageSet);
 		
 		// いきなり立ち絵も出さずに表示していい項目なのでそのまま開く。
-		_itemMenuPrice.open(1); // 1は購入モード。
+		_itemMenuPrice.open(PRICE_BUY);
 	}
 
 	public void removeItemList()

@@ -114,8 +114,8 @@ public class ListBaseView2 : BaseView
 	// 操作受け付け開始.
 	protected override void _controlNone()
 	{
-		// Phase 2 plays "in", then moves to idle (3) when the "stay" label is reached.
-		_step(2);
+		// The in phase plays "in", then moves to idle when the "stay" label is reached.
+		_step(_PHASE_IN);
 	}
 	// In.
 	protected override void _stepIn()
@@ -126,7 +126,7 @@ public class ListBaseView2 : BaseView
 	{
 		if (AScomp.currentFrameLabel(_baseMc) == "stay")
 		{
-			_step(3);
+			_step(_PHASE_IDLE);
 		}
 	}
 	// Out.
@@ -135,8 +135,8 @@ public class ListBaseView2 : BaseView
 	}
 	protected override void _controlOut()
 	{
-		// Out does no animation and goes straight to phase 5.
-		_step(5);
+		// Out does no animation and goes straight to the destroy wait.
+		_step(_PHASE_DESTROY_WAIT);
 	}
 
 
@@ -162,7 +162,7 @@ public class ListBaseView2 : BaseView
 	{
 		// ボタンを使用不可にする.
 		ProcessMain.getInstance().m_grandmenu.enable(false);
-		// Phase 4 is the Out phase; the grand menu stays off after leaving.
-		_step(4);
+		// The grand menu stays off after leaving.
+		_step(_PHASE_OUT);
 	}
 }

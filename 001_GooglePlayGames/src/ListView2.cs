@@ -213,8 +213,8 @@ public class ListView2 : ListBaseView2
 			// システムボタンを有効状態に戻す.
 			setEnableSystemButton(true);
 
-			// Back to idle (3) whether or not a sort was picked.
-			_step(3);
+			// Back to idle whether or not a sort was picked.
+			_step(_PHASE_IDLE);
 		}
 	}
 
@@ -247,7 +247,7 @@ public class ListView2 : ListBaseView2
 			// システムボタンを有効状態に戻す.
 			setEnableSystemButton(true);
 
-			_step(3);
+			_step(_PHASE_IDLE);
 		}
 	}
 
@@ -275,7 +275,7 @@ public class ListView2 : ListBaseView2
 			_restartFromDetailView();
 
 			// プロフィールを閉じて、アイドル状態に戻す.
-			_step(3);
+			_step(_PHASE_IDLE);
 		}
 	}
 
@@ -342,7 +342,7 @@ public class ListView2 : ListBaseView2
 			_catalog.setNotHatena(false);
 			_selectItem.touchEnd();
 			_selectItem = null;
-			_step(3);
+			_step(_PHASE_IDLE);
 			return;
 		}
 
