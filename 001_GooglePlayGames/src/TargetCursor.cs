@@ -855,7 +855,7 @@ public class TargetCursor : MovieClip
 		_charaCursorMc.rotation = rot;
 	}
 
-	private double _getRotaticon()
+	private double _getRotation()
 	{
 		return _charaCursorMc.rotation;
 	}

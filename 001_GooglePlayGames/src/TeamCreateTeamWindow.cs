@@ -390,23 +390,23 @@ public class TeamCreateTeamWindow : ITeamWindowComponent
 	//テキスト入力
 	private void _phaseInput()
 	{
-		// Any change type other than name or password opens the input with empty text and a limit
+		// Any change type other than name or password opens the input with empty text and an input type
 		// of 0.
 		string		text	= string.Empty;
-		int			limit	= 0;
+		int			inputType	= 0;
 		if ( _changeType == BUTTON_CHANGE_NAME )
 		{
 			text	= _teamName;
-			limit	= 0;
+			inputType	= 0;
 		}
 
 		if ( _changeType == BUTTON_CHANGE_PASSWARD )
 		{
 			text	= _passward;
-			limit	= 3;
+			inputType	= 3;
 		}
 
-		_inputSimple = new TeamInputSimple(_popSpr, limit, text);
+		_inputSimple = new TeamInputSimple(_popSpr, inputType, text);
 	}
 
 	private void _controlInput()
@@ -941,15 +941,15 @@ public class TeamCreateTeamWindow : ITeamWindowComponent
 		//デフォルト入力	
 
 		// チーム名は入力済み（先頭７文字＋「チーム」）
-		string					deffTxt2	=  ProfileSystem.m_profileUser.m_name.Clone() as string;
+		string					defText	=  ProfileSystem.m_profileUser.m_name.Clone() as string;
 		// The default name is the first seven characters of the player name plus a fixed suffix.
 		// Example: a ten-character name keeps 7 characters. A shorter name is used whole.
-		int 					nameLen		= Mathf.Min( deffTxt2.Length , 7 );
-		this._teamName		= deffTxt2.Substring( 0 , nameLen )  + "チーム";
+		int 					nameLen		= Mathf.Min( defText.Length , 7 );
+		this._teamName		= defText.Substring( 0 , nameLen )  + "チーム";
 		//スローガンデフォルト入力
-		deffTxt2			= TeamUtils.checkTextLength(_getDefaultTeamCommentBySlogan(), 15, 2);
+		defText			= TeamUtils.checkTextLength(_getDefaultTeamCommentBySlogan(), 15, 2);
 		// デフォルトは入力済み（スローガンから持ってくる）
-		this._introduction	= deffTxt2;
+		this._introduction	= defText;
 		//加入許可状態初期化
 		this._statusId			= 0;
 		//パスワード初期化

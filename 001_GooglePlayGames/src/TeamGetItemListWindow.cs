@@ -327,25 +327,25 @@ public class TeamGetItemListWindow : WindowInStayOut, ITeamWindowComponent {
 	/** アイテム詳細表示 */
 	protected void _showItemDetailWindow( ProfileTeamItem profTeamItem ) {
 		// 画像xmlをロード
-		MovieClip gaosMc = ResourceManager.getInstance().createResource( "teamSkillDetailWinMc", "Team/UI_team.swf" );
-		TextControl.setIdText( gaosMc.getChildByTree( "subtitleMc.textDt" ), 2290 );
-		TextControl.setText( gaosMc.getChildByTree( "titleMc.textDt" ), profTeamItem.m_name );
-		TextControl.setText( gaosMc.getChildByTree( "textMc.textDt" ), profTeamItem.m_explanation );
+		MovieClip detailMc = ResourceManager.getInstance().createResource( "teamSkillDetailWinMc", "Team/UI_team.swf" );
+		TextControl.setIdText( detailMc.getChildByTree( "subtitleMc.textDt" ), 2290 );
+		TextControl.setText( detailMc.getChildByTree( "titleMc.textDt" ), profTeamItem.m_name );
+		TextControl.setText( detailMc.getChildByTree( "textMc.textDt" ), profTeamItem.m_explanation );
 
 		// ここから共通の動作
-		_showDetailWindow( gaosMc );
+		_showDetailWindow( detailMc );
 	}
 
 	/** 総効果詳細表示 */
 	protected void _showCategoryDetailWindow( ProfileTeamItemCategory profCategory ) {
 		// 画像xmlをロード
-		MovieClip gaosMc = ResourceManager.getInstance().createResource( "teamSkillDetailWinMc", "Team/UI_team.swf" );
-		TextControl.setIdText( gaosMc.getChildByTree( "subtitleMc.textDt" ), 2290 );
-		TextControl.setText( gaosMc.getChildByTree( "titleMc.textDt" ), profCategory.m_name );
-		TextControl.setText( gaosMc.getChildByTree( "textMc.textDt" ), profCategory.m_explanation );
+		MovieClip detailMc = ResourceManager.getInstance().createResource( "teamSkillDetailWinMc", "Team/UI_team.swf" );
+		TextControl.setIdText( detailMc.getChildByTree( "subtitleMc.textDt" ), 2290 );
+		TextControl.setText( detailMc.getChildByTree( "titleMc.textDt" ), profCategory.m_name );
+		TextControl.setText( detailMc.getChildByTree( "textMc.textDt" ), profCategory.m_explanation );
 
 		// ここから共通の動作
-		_showDetailWindow( gaosMc );
+		_showDetailWindow( detailMc );
 	}
 
 	/** 詳細表示 */
@@ -379,9 +379,9 @@ public class TeamGetItemListWindow : WindowInStayOut, ITeamWindowComponent {
 	/** 画面の作成 */
 	protected void _setup() {
 		// 画像xmlをロード
-		MovieClip gaosMc = ResourceManager.getInstance().createResource( "teamSkillListMc", "Team/UI_team.swf" );
+		MovieClip wndMc = ResourceManager.getInstance().createResource( "teamSkillListMc", "Team/UI_team.swf" );
 		// _wndMc is unusable before this call, so the list and title below depend on it.
-		_setWndMc( gaosMc );	// これでwndMcが使えるようになる
+		_setWndMc( wndMc );	// これでwndMcが使えるようになる
 
 		// リスト
 		_scrollList = new TeamItemScrollView( _wndMc.getChildByTree( "baseMc.listMc" ) as MovieClip );

@@ -464,7 +464,7 @@ public class TeamInfoTopWindow : TeamSelectMenuWindowBase , ITeamWindowComponent
 		
 		// Members get the one-line invite label; sub leaders and leaders switch it to the sub
 		// label, which selects the two-line text frame below.
-		int fukubikiLabel = MessageLabel.LABEL_TEAM_MENU_INVITE;
+		int memberBtnLabel = MessageLabel.LABEL_TEAM_MENU_INVITE;
 		// Each role jumps the window to its own frame before its buttons are looked up, since the
 		// buttons for that role exist only on that frame.
 		switch( ProfileSystem.m_profileUser.m_team.m_teamExecutive ){
@@ -480,7 +480,7 @@ public class TeamInfoTopWindow : TeamSelectMenuWindowBase , ITeamWindowComponent
 			
 			case TeamUtils.EXECUTIVE_SUB_LEADER:
 			{
-				fukubikiLabel = MessageLabel.LABEL_TEAM_MENU_INVITE_SUB;
+				memberBtnLabel = MessageLabel.LABEL_TEAM_MENU_INVITE_SUB;
 				ZnUtils.StopLabel( wndMc, _LABEL_MENU_SUB_LEADER );
 				
 				pumpkin.display.DisplayObject menu5 = wndMc.getChildByTree( "menu5Btn" );
@@ -496,7 +496,7 @@ public class TeamInfoTopWindow : TeamSelectMenuWindowBase , ITeamWindowComponent
 			case TeamUtils.EXECUTIVE_LEADER:
 			{
 				ZnUtils.StopLabel( wndMc, _LABEL_MENU_LEADER );
-				fukubikiLabel = MessageLabel.LABEL_TEAM_MENU_INVITE_SUB;
+				memberBtnLabel = MessageLabel.LABEL_TEAM_MENU_INVITE_SUB;
 				
 				pumpkin.display.DisplayObject menu5 = wndMc.getChildByTree( "menu5Btn" );
 				TextControl.setIdText( menu5.getChildByTree( "textMc.textDt" ), 2180 ,false, true );
@@ -534,8 +534,8 @@ public class TeamInfoTopWindow : TeamSelectMenuWindowBase , ITeamWindowComponent
 		ZnUtils.StopLabel( menu2.getChildByName( "iconMc" ), _LABEL_BOARD );
 		
 		pumpkin.display.DisplayObject menu3 = wndMc.getChildByTree( "menu3Btn" );
-		ZnUtils.StopLabel( menu3.getChildByName( "textMc" ), fukubikiLabel == MessageLabel.LABEL_TEAM_MENU_INVITE ? "oneLine" : "twoLine" );
-		TextControl.setIdText( menu3.getChildByTree( "textMc.textDt" ), fukubikiLabel ,false, true );
+		ZnUtils.StopLabel( menu3.getChildByName( "textMc" ), memberBtnLabel == MessageLabel.LABEL_TEAM_MENU_INVITE ? "oneLine" : "twoLine" );
+		TextControl.setIdText( menu3.getChildByTree( "textMc.textDt" ), memberBtnLabel ,false, true );
 		_addBtn(menu3, _cbClickMemberBtn);
 		ZnUtils.StopLabel( menu3.getChildByName( "iconMc" ), _LABEL_MEMBER );
 		
@@ -546,8 +546,8 @@ public class TeamInfoTopWindow : TeamSelectMenuWindowBase , ITeamWindowComponent
 		// Keeps the shop badge clip so _setNewShopItem can toggle it without a lookup.
 		this._newIconShop = menu4.getChildByName( "newMc" ) as pumpkin.display.MovieClip;
 		
-		pumpkin.display.DisplayObject teamskillListBtnMc = wndMc.getChildByTree( "fukubikiBtn" );
-		_addBtn( teamskillListBtnMc, _cbClickLotteryBtn );
+		pumpkin.display.DisplayObject lotteryBtnMc = wndMc.getChildByTree( "fukubikiBtn" );
+		_addBtn( lotteryBtnMc, _cbClickLotteryBtn );
 		
 		// Buttons stay disabled while an MVP honor or a level up is pending.
 		if( ProfileSystem.m_profileUser.m_team.m_bMvpHoner || ProfileSystem.m_profileUser.m_team.m_bHasLevelUp ){
@@ -1398,16 +1398,16 @@ public class TeamInfoTopWindow : TeamSelectMenuWindowBase , ITeamWindowComponent
 		int nowEpochTime = ProfileSystem.getInstance().getNowEpochTime();
 		// The epoch time in seconds is turned into milliseconds for AsDate; 1000 seconds become
 		// 1000000.
-		AsDate epochTime = new AsDate( AScomp.toDouble(nowEpochTime) * 1000.0 );
+		AsDate nowDate = new AsDate( AScomp.toDouble(nowEpochTime) * 1000.0 );
 		
 		TeamAnniversaryCalculator calc = new TeamAnniversaryCalculator( teamCreateDate );
-		TeamAnniversaryCalculator.ANNIVERSARY_TYPE type = calc.createAniversaryType( epochTime );
+		TeamAnniversaryCalculator.ANNIVERSARY_TYPE type = calc.createAniversaryType( nowDate );
 		
 		// The banner is built once per window and played out once the anniversary has passed; a
 		// new type on a later day does not replace it.
 		if( _anniversaryIsoMc == null && type != TeamAnniversaryCalculator.ANNIVERSARY_TYPE.NONE ) {
 			// is not instanced, and it is anniversary.
-			_anniversaryMc = _createTeamAnnivesaryMc(teamCreateDate, epochTime, type);
+			_anniversaryMc = _createTeamAnnivesaryMc(teamCreateDate, nowDate, type);
 			(_anniversarySpr as pumpkin.display.DisplayObjectContainer).addChild(_anniversaryMc);
 			_anniversaryIsoMc = new InStayOutClip( _anniversaryMc, false );
 			_anniversaryIsoMc.startIn();

@@ -242,24 +242,24 @@ public class TeamItemScroll : TeamItemScrollViewItemBase
             _bExpire = true;
         }
 
-        // Despite the names, these are seconds, minutes and hours: 5400 s gives 0, 30, 1 and shows
+        // Seconds, minutes and hours: 5400 s gives 0, 30, 1 and shows
         // "1" plus the hour-level unit; only the largest nonzero unit is shown.
-        int leftMinutes = AScomp.toInt(leftTimeSec % _ONE_MINUTE);
-        int leftHour = AScomp.toInt((leftTimeSec % _ONE_HOUR) / _ONE_MINUTE);
-        int leftDay = AScomp.toInt(leftTimeSec / _ONE_HOUR);
+        int leftSec = AScomp.toInt(leftTimeSec % _ONE_MINUTE);
+        int leftMin = AScomp.toInt((leftTimeSec % _ONE_HOUR) / _ONE_MINUTE);
+        int leftHour = AScomp.toInt(leftTimeSec / _ONE_HOUR);
 
         string num = string.Empty;
-        if (leftDay > 0)
+        if (leftHour > 0)
         {
-            num = ZnUtils.int2zen(leftDay) + msgMng.getMessage(121);
+            num = ZnUtils.int2zen(leftHour) + msgMng.getMessage(121);
         }
-        else if (leftHour > 0)
+        else if (leftMin > 0)
         {
-            num = ZnUtils.int2zen(leftHour) + msgMng.getMessage(120);
+            num = ZnUtils.int2zen(leftMin) + msgMng.getMessage(120);
         }
         else
         {
-            num = ZnUtils.int2zen(leftMinutes) + msgMng.getMessage(119);
+            num = ZnUtils.int2zen(leftSec) + msgMng.getMessage(119);
         }
 
         string msg = Printf.printf(msgMng.getMessage(1877), num);

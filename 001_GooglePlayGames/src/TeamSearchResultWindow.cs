@@ -253,9 +253,9 @@ public class TeamSearchResultWindow : TeamListWindowBase
 		// calls resetSelect.
 		enable( false );
 		
-		TeamSearchListItem wantObItem = _scrollView.m_selectedItem as TeamSearchListItem;
+		TeamSearchListItem selectedItem = _scrollView.m_selectedItem as TeamSearchListItem;
 		
-		_selectedTeamInfo = wantObItem.m_teamInfo;
+		_selectedTeamInfo = selectedItem.m_teamInfo;
 	}
 	
 }

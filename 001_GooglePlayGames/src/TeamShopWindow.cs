@@ -787,7 +787,7 @@ public class TeamShopWindow : WindowInStayOut, ITeamWindowComponent
 		// An empty category would count as sold out, since 0 == 0.
 		bool bSoldOut = _getSoldOutNum(bidDatas) == bidDatas.Count;
 		bool bNextLevel = _isDisplayNextLevel(bidDatas, ProfileSystem.m_profileUser.m_team.m_teamInfo.m_level);
-		int nextLevelItemBuyRequireLevel = _getNextLevelItemBuyable(bidDatas, ProfileSystem.m_profileUser.m_team.m_teamInfo.m_level);
+		int nextLevelItemBuyRequireLevel = _getNextItemRequireLevel(bidDatas, ProfileSystem.m_profileUser.m_team.m_teamInfo.m_level);
 		return new TeamCategoryListItemScroll.TeamCategoryItemParameter(profCategory.m_name, profCategory.m_iconType, bNew, bSoldOut, bNextLevel, nextLevelItemBuyRequireLevel);
 	}
 
@@ -868,7 +868,7 @@ public class TeamShopWindow : WindowInStayOut, ITeamWindowComponent
 	/// <summary>
 	/// 次に購入可能なアイテムの必用レベル
 	/// </summary>
-	private int _getNextLevelItemBuyable(ArrayList aBidData, int currentLevel)
+	private int _getNextItemRequireLevel(ArrayList aBidData, int currentLevel)
 	{
 		int minRequireLevel = int.MaxValue;
 

@@ -155,10 +155,9 @@ public class WindowItem : Sprite
 		return this._bEnable;
 	}
 
-	// 停止しているか
-	virtual public bool isStop()
+	// 内部の入力が有効か
+	virtual public bool isInnerEnable()
 	{
-		// Despite its name, this returns true while inner input is on.
 		return this._bInnerEnable;
 	}
 

@@ -148,20 +148,18 @@ public class WindowPageMenuAndInfo : WindowPageMenu {
 				}
 				if (expire > 0) {
 					string final;
-					// The name is misleading: this value is the seconds left until expire, in
-					// epoch seconds.
-					int elapsed_time = expire - ProfileSystem.getInstance().getNowEpochTime();
-					if (elapsed_time <= 0) {
+					int leftSec = expire - ProfileSystem.getInstance().getNowEpochTime();
+					if (leftSec <= 0) {
 						final = itemData.m_explanation + "\n" + "(利用期限切れ)";
 					} else {
 						string mess;
 						// Shows the largest whole unit, e.g. 90000 s gives 1 day, 7200 s gives 2
 						// hours, and 3599 s gives 59 minutes.
-						int days = elapsed_time / 60/60/24;
+						int days = leftSec / 60/60/24;
 						if (days < 1 ) {
-							int h = elapsed_time / 3600;
+							int h = leftSec / 3600;
 							if( h < 1) {
-								int m = elapsed_time / 60;
+								int m = leftSec / 60;
 								mess = "(" + Printf.printf(MessageManager.getInstance().getMessage(1292), m) + ")";
 							} else {
 								mess = "(" + Printf.printf(MessageManager.getInstance().getMessage(1291), h) + ")";

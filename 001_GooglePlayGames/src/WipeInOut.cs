@@ -325,10 +325,10 @@ public class WipeInOut
 		_mcRoot.addChild( _mcWipe );
 
 		Texture2D	texBlack = new Texture2D( 8, 8, TextureFormat.RGB565, false );
-		Color		atsambasiBlack = new Color( 0.0f, 0.0f, 0.0f, 1.0f );
+		Color		colBlack = new Color( 0.0f, 0.0f, 0.0f, 1.0f );
 		for ( int x = 0; x < texBlack.width; x++ ) {
 			for ( int y = 0; y < texBlack.height; y++ ) {
-				texBlack.SetPixel( x, y, atsambasiBlack );
+				texBlack.SetPixel( x, y, colBlack );
 			}
 		}
 		texBlack.Apply();
@@ -352,13 +352,13 @@ public class WipeInOut
 
 		// 画面の外側も黒くする
 		Texture2D	texWhite = new Texture2D( (int)Config.SCREEN_WIDTH+_PAD*2, (int)Config.SCREEN_HEIGHT+_PAD*2, TextureFormat.Alpha8, false );	// 内容的には Alphaのみ.
-		Color		atsambasiWhite = new Color( 0.0f, 0.0f, 0.0f, 0.0f );
+		Color		colClear = new Color( 0.0f, 0.0f, 0.0f, 0.0f );
 		for ( int x = 0; x < texWhite.width; x++ ) {
 			for ( int y = 0; y < texWhite.height; y++ ) {
 				if ( x == 0  ||  y == 0  ||  x == texWhite.width-1  ||  y == texWhite.height-1 ) {
-					texWhite.SetPixel( x, y, atsambasiWhite );
+					texWhite.SetPixel( x, y, colClear );
 				} else {
-					texWhite.SetPixel( x, y, atsambasiBlack );
+					texWhite.SetPixel( x, y, colBlack );
 				}
 			}
 		}
