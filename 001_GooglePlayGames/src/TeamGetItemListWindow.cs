@@ -354,7 +354,7 @@ public class TeamGetItemListWindow : WindowInStayOut, ITeamWindowComponent {
 		_confirmWindow = new WindowYesNoWindow( new WindowYesNoWindowConfig()
 			.addParent( _parent )
 			.addImage( detailMc )
-			.addCloseButton( _PHASE_STAY ) );
+			.addCloseButton( 10 ) );
 
 		_step( _PHASE_DETAIL );
 	}
@@ -396,7 +396,7 @@ public class TeamGetItemListWindow : WindowInStayOut, ITeamWindowComponent {
 		_backBtn = new ButtonBase( _wndMc.getChildByTree( "baseMc.cancelBtn" ),
 			new ZnCallback.ButtonCallback( this._cbCloseButton ) );
 		ButtonManager.getInstance().addButton( _backBtn, 0, false );
-		TextControl.setIdText( _backBtn.getMc().getChildByTree( "textMc.textDt" ), _PHASE_STAY );
+		TextControl.setIdText( _backBtn.getMc().getChildByTree( "textMc.textDt" ), 10 );
 
 		// AndroidBackKey
 		_backkey = new AndroidBackKey( this, 0 );

@@ -1511,7 +1511,7 @@ public class TeamInfoTopWindow : TeamSelectMenuWindowBase , ITeamWindowComponent
 		_confirmWindow = new WindowYesNoWindow( new WindowYesNoWindowConfig()
 			.addParent( _windowParent )
 			.addTexts( new String[]{ msg } )
-			.addCloseButton( MENU_ID_CLOSE )
+			.addCloseButton( 10 )
 			.addClosedCallback( cbClosed ) );
 	}
 	
@@ -1519,7 +1519,7 @@ public class TeamInfoTopWindow : TeamSelectMenuWindowBase , ITeamWindowComponent
 		_confirmWindow = new WindowYesNoWindow( new WindowYesNoWindowConfig()
 			.addParent( _windowParent )
 			.addTexts( new int[] { msgId } )
-			.addCloseButton( MENU_ID_CLOSE )
+			.addCloseButton( 10 )
 			.addClosedCallback( cbClosed ) );
 	}
 	/// <summary>

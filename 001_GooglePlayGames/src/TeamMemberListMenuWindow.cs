@@ -694,11 +694,10 @@ public class TeamMemberListMenuWindow : TeamSelectMenuWindowBase, ITeamWindowCom
 	// 確認のみを表示
 	private void _showConfirmWindow(string msg, WindowYesNoWindowConfig.CallbackFunc cbClosed)
 	{
-		// The single close button carries MENU_ID_UPDATE_TEAM_INFO as its id.
 		_confirmWindow = new WindowYesNoWindow(new WindowYesNoWindowConfig()
 														.addParent(_parent)
 														.addTexts(msg)
-														.addCloseButton(MENU_ID_UPDATE_TEAM_INFO)
+														.addCloseButton(10)
 														.addClosedCallback(cbClosed));
 	}
 

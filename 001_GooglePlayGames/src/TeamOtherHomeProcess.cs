@@ -259,7 +259,7 @@ public class TeamOtherHomeProcess : ProcessBase
 			return;
 		}
 
-		AsSoundManager.getInstance().playBgm( 3, PROCESS_ID_DEBUG_MENU );
+		AsSoundManager.getInstance().playBgm( 3, 1000 );
 		_priority = new PriorityHomeMenu();
 		addChild( _priority );
 

@@ -91,11 +91,11 @@ public class TeamSearchWindow : TeamSelectMenuWindowBase, ITeamWindowComponent
 	{
 		// The back button is disabled until opening finishes; the stay phase enables it.
 		_backBtn = new ButtonBase(backBtnMc, _cbClickBackBtn);
-		ButtonManager.getInstance().addButton(_backBtn, MENU_ID_CLOSE, false);
+		ButtonManager.getInstance().addButton(_backBtn, 0, false);
 		_backBtn.enable(false); // 初期操作は禁止
 
 		// 戻るキー
-		_backkey = new AndroidBackKey(this, MENU_ID_CLOSE);
+		_backkey = new AndroidBackKey(this, 0);
 		_backkey.addBackKeyButton(_backBtn);
 		
 		// ポップアップ用ボタン登録
@@ -574,9 +574,7 @@ public class TeamSearchWindow : TeamSelectMenuWindowBase, ITeamWindowComponent
 			var config = new WindowYesNoWindowConfig();
 			config.addParent(_parent);
 			config.addTexts(new int[] { 2350 });
-			// The close button ID reuses the pickup phase value. The callback below ignores it and
-			// always returns to stay.
-			config.addCloseButton(_PHASE_PICKUP_RECEIVE);
+			config.addCloseButton(10);
 			config.addClosedCallback(_cbConfirm);
 			_confirmWindow = new WindowYesNoWindow(config);
 		}

@@ -43,7 +43,7 @@ public class TeamShopCategoryWindow : WindowInStayOut
 	
 	private ZnCallback.DefaultCallback		_cbBought;
 
-	public TeamShopCategoryWindow( DisplayObjectContainer parent, ProfileTeamItemManager profTeamItemMgr, ButtonBase backBtn, ZnCallback.DefaultCallback cbBought ) : base( _PHASE_NONE )
+	public TeamShopCategoryWindow( DisplayObjectContainer parent, ProfileTeamItemManager profTeamItemMgr, ButtonBase backBtn, ZnCallback.DefaultCallback cbBought ) : base( 0 )
 	{
 		_parent = parent;
 		_profTeamItemMgr = profTeamItemMgr;
@@ -323,7 +323,7 @@ public class TeamShopCategoryWindow : WindowInStayOut
 				new WindowYesNoWindowConfig()
 					.addParent( _parent )
 					.addImage( mcWin )
-					.addCloseButton( _PHASE_DETAIL )
+					.addCloseButton( 10 )
 			);
 		
 		_step( _PHASE_DETAIL );
@@ -454,7 +454,7 @@ public class TeamShopCategoryWindow : WindowInStayOut
 				new WindowYesNoWindowConfig()
 					.addParent( _parent )
 					.addTexts( new string[]{ str } )
-					.addCloseButton( _PHASE_DETAIL )
+					.addCloseButton( 10 )
 					.addClosedCallback( _cbBidConfirmClose )
 			);
 	}

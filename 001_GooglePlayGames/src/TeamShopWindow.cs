@@ -564,7 +564,7 @@ public class TeamShopWindow : WindowInStayOut, ITeamWindowComponent
 
 		// The close button carries _PHASE_CATEGORY as its value; closing is detected in
 		// _controlDetail through m_bClosed.
-		WindowYesNoWindowConfig yesnoConfig = new WindowYesNoWindowConfig().addParent(_parent).addImage(mcPanel).addCloseButton(_PHASE_CATEGORY);
+		WindowYesNoWindowConfig yesnoConfig = new WindowYesNoWindowConfig().addParent(_parent).addImage(mcPanel).addCloseButton(10);
 		_confirmWindow = new WindowYesNoWindow(yesnoConfig);
 
 		_step(_PHASE_DETAIL);
