@@ -21,7 +21,7 @@ public class TargetCursorParticle  {
 		_particleMc.y = pos.y + rand.getRange16(0,32)-16;
 
 		// Random scale of about 0.2 to 0.7.
-		_particleMc.scaleX = _particleMc.scaleY = (float)(rand.getRange16(20,70)/100.0f);
+		_particleMc.scaleX = _particleMc.scaleY = rand.getRange16(20,70)/100.0f;
 		ZnUtils.playLabel(_particleMc, "start");
 		
 		_bControl = true;

@@ -98,7 +98,7 @@ public class TeamInfoBase
   {
     get
     {
-      return new AsDate((double) AScomp.toDouble((object) this._createdTime) * 1000.0);
+      return new AsDate(AScomp.toDouble((object) this._createdTime) * 1000.0);
     }
   }
 

@@ -1451,15 +1451,15 @@ public class TeamInfoTopWindow : TeamSelectMenuWindowBase , ITeamWindowComponent
 		int messageId = -1;
 		switch( type ) {
 		case TeamAnniversaryCalculator.ANNIVERSARY_TYPE.WEEK:
-			messageId = (int)MessageLabel.LABEL_TEAM_ANNIVESARY_SIGN_WEER;
+			messageId = MessageLabel.LABEL_TEAM_ANNIVESARY_SIGN_WEER;
 			break;
 		case TeamAnniversaryCalculator.ANNIVERSARY_TYPE.MONTH_1:
 		case TeamAnniversaryCalculator.ANNIVERSARY_TYPE.MONTH_3:
 		case TeamAnniversaryCalculator.ANNIVERSARY_TYPE.MONTH_6:
-			messageId = (int)MessageLabel.LABEL_TEAM_ANNIVESARY_SIGN_MONTH;
+			messageId = MessageLabel.LABEL_TEAM_ANNIVESARY_SIGN_MONTH;
 			break;
 		case TeamAnniversaryCalculator.ANNIVERSARY_TYPE.YEAR:
-			messageId = (int)MessageLabel.LABEL_TEAM_ANNIVESARY_SIGN_YEAR;
+			messageId = MessageLabel.LABEL_TEAM_ANNIVESARY_SIGN_YEAR;
 			break;
 		default:
 			break;

@@ -130,7 +130,7 @@ public class TeamSelectMemberListItem : TeamListScrollItem
 				Printf.printf(
 					"%s%s",
 					MessageManager.getInstance().getMessage(32),
-					ZnUtils.int2zen((int)_memberInfo.m_level)
+					ZnUtils.int2zen(_memberInfo.m_level)
 					)
 			);
 		TextControl.setText( textMc.getChildByTree("titleDt"), PlayerProfileManager.getInstance().getTitleInfoById( _memberInfo.m_titleId ).m_title );

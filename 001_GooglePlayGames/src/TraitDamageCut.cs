@@ -96,11 +96,11 @@ public class TraitDamageCut : TraitBase
 		}
 		else if(m_id == 296) // 二刀流
 		{
-			bRet = (_skill.m_id == (int)SkillID.NORMAL_ATTACK_R);
+			bRet = (_skill.m_id == SkillID.NORMAL_ATTACK_R);
 		}
 		else if(m_id == 297) // 二刀流
 		{
-			bRet = (_skill.m_id == (int)SkillID.NORMAL_ATTACK_L);			
+			bRet = (_skill.m_id == SkillID.NORMAL_ATTACK_L);			
 		}
 		else
 		{

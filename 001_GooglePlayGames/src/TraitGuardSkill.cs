@@ -29,9 +29,9 @@ public class TraitGuardSkill : TraitBase
 		switch(m_param.m_id)
 		{
 			case TraitID.SURI_ACTION:
-				return skillId == (int)SkillID.BODY_PRESS;
+				return skillId == SkillID.BODY_PRESS;
 			case TraitID.BISMARCK_ACTION:
-				return skillId == (int)SkillID.BISMARCK;
+				return skillId == SkillID.BISMARCK;
 		}
 		return false;
 	}

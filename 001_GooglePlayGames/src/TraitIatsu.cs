@@ -42,7 +42,7 @@ public class TraitIatsu : TraitBase
 				{
 					// Applies each condition at least once, and m_conditionPower times when that
 					// is higher.
-					int count = (int)Mathf.Max(1, m_param.m_conditionPower);
+					int count = Mathf.Max(1, m_param.m_conditionPower);
 					while(0 < count--)
 					{
 						// 属性を考慮しないで付与.

@@ -9,7 +9,7 @@ public class TraitKyosenshi : TraitUseSkill
 	public TraitKyosenshi(int traitId, BattleMonster mons, AbilityFactory factory) : base(traitId, mons)
 	{
 		// ガードスキル
-		_skill = factory.createSkill((int)SkillID.GUARD, _mons);
+		_skill = factory.createSkill(SkillID.GUARD, _mons);
 	}
 
 	public override int getTargetId()

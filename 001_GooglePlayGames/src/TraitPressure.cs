@@ -63,7 +63,7 @@ public class TraitPressure : TraitBase
 				bSetCondition = true;
 				foreach(int conditionId in m_param.m_aConditionId)
 				{
-					int count = (int)Mathf.Max(1, m_param.m_conditionPower);
+					int count = Mathf.Max(1, m_param.m_conditionPower);
 					while(0 < count--)
 					{
 						// 属性を考慮しないで付与.

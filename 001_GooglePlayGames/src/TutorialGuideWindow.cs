@@ -291,7 +291,7 @@ public class TutorialGuideWindow
 		public PageViewItem(MovieClip mc)
 		{
 			// The width of the clip is passed as the item's size when the item is built.
-			this.construct(mc, (float)(mc as DisplayObject).width);
+			this.construct(mc, mc.width);
 		}
 	}
 }

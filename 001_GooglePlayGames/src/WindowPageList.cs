@@ -81,7 +81,7 @@ public class WindowPageList : WindowPageItem {
 		// Centres the field when the window is wider than this list, e.g. width 300 and _size.x
 		// 200 give x = 50.
 		if (width > _size.x) {
-			_fieldSpr.x = (float)((width - _size.x)/2);
+			_fieldSpr.x = (width - _size.x)/2;
 		} else {
 			_fieldSpr.x = 0;
 		}
@@ -229,7 +229,7 @@ public class WindowPageList : WindowPageItem {
 			_size.y = needSize.y + _pageMc.height;
 
 			if (_size.x > _pageMc.width) {
-				_pageMc.x = (float)(_size.x - _pageMc.width)/2f;
+				_pageMc.x = (_size.x - _pageMc.width)/2f;
 			}
 		} else {
 			_size.y = needSize.y;

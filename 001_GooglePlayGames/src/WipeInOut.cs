@@ -351,7 +351,7 @@ public class WipeInOut
 		}
 
 		// 画面の外側も黒くする
-		Texture2D	texWhite = new Texture2D( (int)Config.SCREEN_WIDTH+_PAD*2, (int)Config.SCREEN_HEIGHT+_PAD*2, TextureFormat.Alpha8, false );	// 内容的には Alphaのみ.
+		Texture2D	texWhite = new Texture2D( Config.SCREEN_WIDTH+_PAD*2, Config.SCREEN_HEIGHT+_PAD*2, TextureFormat.Alpha8, false );	// 内容的には Alphaのみ.
 		Color		colClear = new Color( 0.0f, 0.0f, 0.0f, 0.0f );
 		for ( int x = 0; x < texWhite.width; x++ ) {
 			for ( int y = 0; y < texWhite.height; y++ ) {
