@@ -53,15 +53,14 @@ public class TeamFilterStatusWindow: TeamSelectMenuWindowBase
         var windowMc = _wndMc.getChildByName("windowMc") as MovieClip;
 
         var menu1Btn = windowMc.getChildByTree("menu1Btn");
-        TextControl.setText(menu1Btn.getChildByTree("textMc.textDt"), TeamUtils.getAcceptTypeString(0));
+        TextControl.setText(menu1Btn.getChildByTree("textMc.textDt"), TeamUtils.getAcceptTypeString(MENU_ID_ANYONE));
         menu1Btn.getChildByTree("checkIconMc").visible = _putFrameMenuId == MENU_ID_ANYONE;
 
         _addBtn(menu1Btn, _cbClickAnyoneBtn);
 
 
         var menu2Btn = windowMc.getChildByTree("menu2Btn");
-        // Passes 2 to match MENU_ID_PASSWORD, even though this is the second button.
-        TextControl.setText(menu2Btn.getChildByTree("textMc.textDt"), TeamUtils.getAcceptTypeString(2));
+        TextControl.setText(menu2Btn.getChildByTree("textMc.textDt"), TeamUtils.getAcceptTypeString(MENU_ID_PASSWORD));
         // With no password set, the search text field keeps whatever the movie clip already holds.
         if (ProfileSystem.m_profileUser.m_team.m_teamInfo.m_password != null)
         {
@@ -72,10 +71,9 @@ public class TeamFilterStatusWindow: TeamSelectMenuWindowBase
 
         _addBtn(menu2Btn, _cbClickPasswordBtn);
 
-        // The menu order on screen (anyone, password, block) differs from the id order;
-        // getAcceptTypeString is passed 1 here to match MENU_ID_BLOCK, not the button position.
+        // The menu order on screen (anyone, password, block) differs from the id order.
         var menu3Btn = windowMc.getChildByTree("menu3Btn");
-        TextControl.setText(menu3Btn.getChildByTree("textMc.textDt"), TeamUtils.getAcceptTypeString(1));
+        TextControl.setText(menu3Btn.getChildByTree("textMc.textDt"), TeamUtils.getAcceptTypeString(MENU_ID_BLOCK));
         menu3Btn.getChildByTree("checkIconMc").visible = _putFrameMenuId == MENU_ID_BLOCK;
 
         _addBtn(menu3Btn, _cbClickBlockBtn);

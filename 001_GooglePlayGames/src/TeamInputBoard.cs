@@ -61,8 +61,7 @@ public class TeamInputBoard
   {
     get
     {
-      // 4 is PHASE_NUMBER.END.
-      return this._phase == 4;
+      return this._phase == (int)PHASE_NUMBER.END;
     }
   }
 

@@ -664,8 +664,8 @@ public class TeamSearchWindow : TeamSelectMenuWindowBase, ITeamWindowComponent
 		TextControl.setIdText(button.getChildByTree("textMc.textDt"), 2165, false, true);
 		_addBtn(button, _cbClickSearchUniqueBtn, 0);
 		
-		// 0 clears every check mark, because no search type has been chosen yet.
-		_setSelectButton(0);
+		// Clears every check mark, because no search type has been chosen yet.
+		_setSelectButton(SEARCH_TYPE_NONE);
 	}
 
 

@@ -2,7 +2,7 @@ public class TraitSplit : TraitBase
 {
     public TraitSplit(int traitId, BattleMonster mons) : base(traitId, mons)
     {
-        _classType = 3;
+        _classType = TRAIT_TYPE_SPLIT;
     }
 
     public override void release()

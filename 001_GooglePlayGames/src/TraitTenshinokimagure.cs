@@ -10,7 +10,7 @@ public class TraitTenshinokimagure : TraitBase
 
     public TraitTenshinokimagure(int traitId, BattleMonster mons) : base(traitId, mons)
     { 
-        _executeType = 2;
+        _executeType = _EXECUTE_TYPE_ALL;
         resetCount();
     }
 

@@ -21,7 +21,7 @@ public class WipeInOut
 	/// </summary>
 	private const int _PAD				= 4;
 
-	private int _phase				= 0;
+	private int _phase				= WIPE_NONE;
 	private Sprite _layer;
 	private	int _frameCount			= 0;			// アニメーションフレーム.
 	private	int _frameCountMax		= 0;
