@@ -22,10 +22,8 @@ public class StatusTeamButton
     //************************************************************************
     public StatusTeamButton(MovieClip dispObjParent)
     {
-        MovieClip parent = dispObjParent;
-
         _mc = ResourceManager.getInstance().createResource("teamBtnMc", StatusBar.m_swfPath);
-        parent.addChild(_mc);
+        dispObjParent.addChild(_mc);
 
         _btn = ButtonManager.getInstance().createButton(_mc, _cbClick, null, null);
 

@@ -716,11 +716,9 @@ public class TeamCreateTeamWindow : ITeamWindowComponent
 	//送受信
 	private void _phaseCreateRecive(  )
 	{
-		// サーバーに送る為に切り替える
-		string str = _introduction;
 		// Sends the untruncated introduction together with the current status, passphrase and
 		// slogan.
-		NetMediator.getInstance().request(new NetTaskTeamCreate(_cbCreateRecive,_teamName,str, _statusId,_passward,_sloganId) );
+		NetMediator.getInstance().request(new NetTaskTeamCreate(_cbCreateRecive,_teamName,_introduction, _statusId,_passward,_sloganId) );
 	}
 
 	//チーム作成受信

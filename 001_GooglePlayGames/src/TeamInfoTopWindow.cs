@@ -214,9 +214,6 @@ public class TeamInfoTopWindow : TeamSelectMenuWindowBase , ITeamWindowComponent
 	 */
 	public override void control()
 	{
-		// Always true, so bEnableGrand holds only while the grand menu itself is enabled.
-		bool bControl = true;
-		
 		if( _filterStatusWindow != null ){
 			_filterStatusWindow.control();
 		}
@@ -245,7 +242,7 @@ public class TeamInfoTopWindow : TeamSelectMenuWindowBase , ITeamWindowComponent
 		
 		bool bEnableInput = this._bEnable && InputManager.getInstance().isEnable( InputManager.TYPE.MENU );
 		bool bEnableGrand = !ProcessMain.getInstance().m_grandmenu.isExecuteSubmenu()
-							&& ProcessMain.getInstance().m_grandmenu.isEnable() == bControl;
+							&& ProcessMain.getInstance().m_grandmenu.isEnable();
 		// A pending team reload is turned into MENU_ID_RELOAD only while this window and the grand
 		// menu both accept input, so it never interrupts a popup or a running sub menu.
 		if( ProfileSystem.m_profileUser.m_team.m_bReload && bEnableInput && bEnableGrand ){

@@ -231,9 +231,8 @@ public class WindowWebViewScreen
 		_setVisibleWebView(false);
 		_webViewObject.SetUseExternalBrowser(true);//外部ブラウザ
 
-		string js = jsSrc;
 		_webViewObject.SetLoadURLFinishedCallback( (int e) => {
-			if(js != null){_webViewObject.EvaluateJS(js);}
+			if(jsSrc != null){_webViewObject.EvaluateJS(jsSrc);}
 			_setVisibleWebView(true);
 		});
 		
