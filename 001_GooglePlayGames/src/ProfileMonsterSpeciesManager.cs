@@ -84,9 +84,8 @@ public class ProfileMonsterSpeciesManager
 		_oSpeciesData = new Hashtable();
 		
  		foreach( XMLNode node in xml.GetNodeList("Monster") ){
-			XMLNode AnodeiMonster = node ;
 			ProfileMonsterSpecies prof = new ProfileMonsterSpecies();
-			prof.setXml( AnodeiMonster );
+			prof.setXml( node );
 			
 			//swf名無しはSKIP(カバーページ用は除く)
 			if( prof.m_swfName != string.Empty  || prof.m_speciesId == 0 ){

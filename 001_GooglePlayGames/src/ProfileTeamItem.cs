@@ -198,9 +198,8 @@ public class ProfileTeamItemManager {
         _oItemData = new Hashtable();
         // A repeated id overwrites the earlier entry, so the last one in the file wins.
         foreach( XMLNode xml in parentXml.GetNodeList( "TeamItem") ) {
-            XMLNode xmlTmp=xml;
             ProfileTeamItem data = new ProfileTeamItem();
-            data.setXml( xmlTmp );
+            data.setXml( xml );
 
             _oItemData[ data.m_itemId ] = data;
         }
@@ -208,9 +207,8 @@ public class ProfileTeamItemManager {
         // アイテムカテゴリデータの作成
         _oItemCategoryData = new Hashtable();
         foreach( XMLNode xml in parentXml.GetNodeList("ItemCategory") ) {
-            XMLNode xmlTmp=xml;
             ProfileTeamItemCategory data = new ProfileTeamItemCategory();
-            data.setXml( xmlTmp );
+            data.setXml( xml );
 
             _oItemCategoryData[ data.m_categoryId ] = data;
         }

@@ -142,9 +142,8 @@ public class ProfileTeamQuestManager {
         _oQuestData = new Hashtable();
         foreach ( XMLNode xml in parentXml.GetNodeList("TeamQuest") )
         {
-            XMLNode xmlTmp=xml;
             ProfileTeamQuest data = new ProfileTeamQuest();
-            data.setXml(xmlTmp);
+            data.setXml(xml);
 
             _oQuestData[data.m_questId] = data;
         }
@@ -153,9 +152,8 @@ public class ProfileTeamQuestManager {
 		_oAreaName = new Hashtable();
         foreach ( XMLNode xml in parentXml.GetNodeList("AreaName") )
         {
-            XMLNode xmlTmp=xml;
             // Area names are keyed by integer id; a repeated id overwrites the earlier one.
-            _oAreaName[ AScomp.toInt(xmlTmp["@id"]) ] = AScomp.toString(xmlTmp["@name"]);
+            _oAreaName[ AScomp.toInt(xml["@id"]) ] = AScomp.toString(xml["@name"]);
         }
 
         // 初期化完了

@@ -57,8 +57,7 @@ public class Shake
 
 	public void control()
 	{
-		int shakeStep = this._shakeStep;
-		if (shakeStep != 1)
+		if (this._shakeStep != 1)
 		{
 			return;
 		}
