@@ -10,7 +10,7 @@ public class ProfileCaravanBattle
 
     public ProfileCaravanBattle()
     {
-        this._aPlayerMons = (ArrayList)null;
+        this._aPlayerMons = null;
     }
 
     /// <summary>
@@ -31,7 +31,7 @@ public class ProfileCaravanBattle
     {
         get
         {
-            return new ArrayList((ICollection)this.m_status.m_aMonsterProf);
+            return new ArrayList(this.m_status.m_aMonsterProf);
         }
     }
 

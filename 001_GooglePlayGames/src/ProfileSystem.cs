@@ -313,8 +313,8 @@ public class ProfileSystem
         int offsetSec = _timezoneOffsetSec;
 
         // Subtracting the offset moves both times into local days before the division.
-        int base_num = ((int)((time - offsetSec) / dayInSec)).toInt();
-        int now_num = ((int)((this.getNowEpochTime() - offsetSec) / dayInSec)).toInt();
+        int base_num = (time - offsetSec) / dayInSec;
+        int now_num = (this.getNowEpochTime() - offsetSec) / dayInSec;
         int res = now_num - base_num;
 
         return res;

@@ -1367,7 +1367,7 @@ public ProfileTeamInfo() : base()
 
 	public ArrayList getMemberMvpId(uint inquiryId)
 	{
-		if(_oMemberMvpId != null && _oMemberMvpId.ContainsKey((uint)inquiryId))
+		if(_oMemberMvpId != null && _oMemberMvpId.ContainsKey(inquiryId))
 		{
 			return _oMemberMvpId[inquiryId] as ArrayList;
 		}

@@ -595,7 +595,7 @@ public class ScoutMonster {
     private int _getPer( ArrayList aItem, ScoutItemMeat itemAdd = null, bool bMinus = false ) {
         // Always recomputed from the starting percent, with item effects applied in the order
         // given, so the result depends on that order.
-        float per = (float)_per;
+        float per = _per;
         ArrayList aItemTmp = aItem.Clone() as ArrayList;
 
         // 上げる場合の次の増減値.

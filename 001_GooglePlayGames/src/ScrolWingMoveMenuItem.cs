@@ -28,7 +28,7 @@ public class ScrolWingMoveMenuItem : ScrollViewItemBase
 	{
 		get
 		{
-			return ((int)_id);
+			return _id;
 		}
 	}
 
@@ -115,9 +115,9 @@ public class ScrolWingMoveMenuItem : ScrollViewItemBase
 	{
 		if (_mc != null && AScomp.hitTestPoint(_mc, pos.x, pos.y))
 		{
-			return ((bool)true);
+			return true;
 		}
-		return ((bool)false);
+		return false;
 	}
 
 	//======================================================================
@@ -137,9 +137,9 @@ public class ScrolWingMoveMenuItem : ScrollViewItemBase
 		// refused.
 		if (_bEnable)
 		{
-			return ((bool)true);
+			return true;
 		}
-		return ((bool)false);
+		return false;
 	}
 
 	//======================================================================
@@ -147,7 +147,7 @@ public class ScrolWingMoveMenuItem : ScrollViewItemBase
 	//======================================================================
 	protected override bool _longTouch()
 	{
-		return ((bool)false);
+		return false;
 	}
 
 	//======================================================================
@@ -155,6 +155,6 @@ public class ScrolWingMoveMenuItem : ScrollViewItemBase
 	//======================================================================
 	protected override bool _touchDown()
 	{
-		return ((bool)false);
+		return false;
 	}
 }

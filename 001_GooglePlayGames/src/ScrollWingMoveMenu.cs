@@ -119,9 +119,9 @@ public class ScrollWingMoveMenu : ScrollViewBase
 			ScrolWingMoveMenuItem item = _aItem[i] as ScrolWingMoveMenuItem;
 			if (item.checkTouchItem(pos))
 			{
-				return ((bool)true);
+				return true;
 			}
 		}
-		return ((bool)false);
+		return false;
 	}
 }
