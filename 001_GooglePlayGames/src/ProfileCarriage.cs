@@ -78,18 +78,18 @@ public class ProfileCarriage : ProfileBase
     public override void setProfile(Hashtable objectData)
     {
         // proof, carriar and wheel must be present; horse and extra may be missing.
-        Hashtable hashtable1 = objectData["proof"] as Hashtable;
-        Hashtable hashtable2 = objectData["carriar"] as Hashtable;
-        Hashtable hashtable3 = objectData["wheel"] as Hashtable;
-        Hashtable hashtable4 = objectData["horse"] as Hashtable;
-        Hashtable hashtable5 = objectData["extra"] as Hashtable;
-        this.m_proof = ProfileSystem.m_pItemDataManager.getItemObjectFromId(AScomp.toInt(hashtable1["category"]), AScomp.toInt(hashtable1["id"])) as ProfileItemCarriage;
-        this.m_carriar = ProfileSystem.m_pItemDataManager.getItemObjectFromId(AScomp.toInt(hashtable2["category"]), AScomp.toInt(hashtable2["id"])) as ProfileItemCarriage;
-        this.m_wheel = ProfileSystem.m_pItemDataManager.getItemObjectFromId(AScomp.toInt(hashtable3["category"]), AScomp.toInt(hashtable3["id"])) as ProfileItemCarriage;
-        if (hashtable4 != null)
-            this.m_horse = ProfileSystem.m_pItemDataManager.getItemObjectFromId(AScomp.toInt(hashtable4["category"]), AScomp.toInt(hashtable4["id"])) as ProfileItemCarriage;
-        if (hashtable5 != null)
-            this.m_extra = ProfileSystem.m_pItemDataManager.getItemObjectFromId(AScomp.toInt(hashtable5["category"]), AScomp.toInt(hashtable5["id"])) as ProfileItemCarriage;
+        Hashtable proofData = objectData["proof"] as Hashtable;
+        Hashtable carriarData = objectData["carriar"] as Hashtable;
+        Hashtable wheelData = objectData["wheel"] as Hashtable;
+        Hashtable horseData = objectData["horse"] as Hashtable;
+        Hashtable extraData = objectData["extra"] as Hashtable;
+        this.m_proof = ProfileSystem.m_pItemDataManager.getItemObjectFromId(AScomp.toInt(proofData["category"]), AScomp.toInt(proofData["id"])) as ProfileItemCarriage;
+        this.m_carriar = ProfileSystem.m_pItemDataManager.getItemObjectFromId(AScomp.toInt(carriarData["category"]), AScomp.toInt(carriarData["id"])) as ProfileItemCarriage;
+        this.m_wheel = ProfileSystem.m_pItemDataManager.getItemObjectFromId(AScomp.toInt(wheelData["category"]), AScomp.toInt(wheelData["id"])) as ProfileItemCarriage;
+        if (horseData != null)
+            this.m_horse = ProfileSystem.m_pItemDataManager.getItemObjectFromId(AScomp.toInt(horseData["category"]), AScomp.toInt(horseData["id"])) as ProfileItemCarriage;
+        if (extraData != null)
+            this.m_extra = ProfileSystem.m_pItemDataManager.getItemObjectFromId(AScomp.toInt(extraData["category"]), AScomp.toInt(extraData["id"])) as ProfileItemCarriage;
         // An empty part stands in for a missing or unfound horse or extra, so those getters never
         // give null after setProfile.
         if (this.m_horse == null)
@@ -101,9 +101,9 @@ public class ProfileCarriage : ProfileBase
     /// <summary>
     /// The index follows the slot order above; values outside 0 to 4 throw.
     /// </summary>
-    public ProfileItemCarriage getParts(int name)
+    public ProfileItemCarriage getParts(int slot)
     {
-        return this._aParts[name];
+        return this._aParts[slot];
     }
 
     /// <summary>

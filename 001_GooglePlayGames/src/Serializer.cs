@@ -16,7 +16,7 @@ public class Serializer
 
 	private static RegexPack pattern = new RegexPack("[A-Z][a-z]{2}, \\d{2} [A-Z][a-z]{2} \\d{4} \\d{2} \\d{2} \\d{2} (\\+|\\-)\\d{4}", "g");
 
-	private static Dictionary<string, int> aie;
+	private static Dictionary<string, int> switchMap;
 
 	public Serializer()
 	{

@@ -118,11 +118,11 @@ public class SkillBase : AbilityBase
     }
 
     protected bool _isCriticalGuard(BattleMonster targetMons){
-        var penalty = targetMons.getTrait(TraitData.ID_CRIT_GUARD);
-        if (penalty != null) {
+        var critGuard = targetMons.getTrait(TraitData.ID_CRIT_GUARD);
+        if (critGuard != null) {
             // The guard trait fires its own effect every time it is queried, so each call to
             // _isCriticalGuard counts as a use.
-            penalty.execute();	// 必ずクリティカルガードする
+            critGuard.execute();	// 必ずクリティカルガードする
             return true;
         }
         return false;
