@@ -10,7 +10,7 @@ public class ProfileCarriage : ProfileBase
 
     public ProfileCarriage()
     {
-        this._aParts = new ProfileItemCarriage[5];
+        this._aParts = new ProfileItemCarriage[MAX_CARRIAGE_PARTS_SLOT];
     }
 
     public ProfileItemCarriage m_proof

@@ -18,8 +18,8 @@ public class Raster
 	public const int RASTER_ACCEL = 3;
 
 	/// <summary>
-	/// Phase values match the RASTER_ constants: 0 idle, 1 steady wave, 2 interpolating to new
-	/// parameters, 3 accelerating.
+	/// One of the RASTER_ constants: RASTER_NONE idle, RASTER_EXEC steady wave, RASTER_CHANGE
+	/// interpolating to new parameters, RASTER_ACCEL accelerating.
 	/// </summary>
 	private int _phase;
 
@@ -65,7 +65,7 @@ public class Raster
 		this._amp = 0f;
 		this._cycle = 1f;
 		this._now = 0f;
-		this._phase = 0;
+		this._phase = RASTER_NONE;
 		this._capflag = false;
 		this._reqflag = false;
 		this._skipflag = false;
@@ -94,7 +94,7 @@ public class Raster
 
 	/// <summary>
 	/// Blends amp and cycle from their current values to the targets over the given frames, then
-	/// settles into phase 1. A fresh capture is requested first.
+	/// settles into RASTER_EXEC. A fresh capture is requested first.
 	/// </summary>
 	public void change(float amp, float cycle, int frame)
 	{
@@ -106,7 +106,7 @@ public class Raster
 		this._totalFrame = frame;
 		this._reqflag = true;
 		this._skipflag = false;
-		this._phase = 2;
+		this._phase = RASTER_CHANGE;
 	}
 
 	/// <summary>
@@ -119,12 +119,12 @@ public class Raster
 		this._accelCycle = cycle;
 		this._reqflag = true;
 		this._skipflag = false;
-		this._phase = 3;
+		this._phase = RASTER_ACCEL;
 	}
 
 	public bool m_bChange()
 	{
-		return this._phase == 2;
+		return this._phase == RASTER_CHANGE;
 	}
 
 	public void setRequest(bool sw, bool sw2 = false)
@@ -171,24 +171,24 @@ public class Raster
 		}
 		switch (this._phase)
 		{
-		case 0:
+		case RASTER_NONE:
 			break;
-		case 1:
+		case RASTER_EXEC:
 			this._updateSprites();
 			break;
-		case 2:
+		case RASTER_CHANGE:
 			this._frame += ASutil.GetProgressFrame();
 			// Interpolation runs on elapsed frames, so a large frame step can overshoot
-			// _totalFrame. The phase then switches to 1 on the same frame.
+			// _totalFrame. The phase then switches to RASTER_EXEC on the same frame.
 			this._cycle = Interpolate.GetF(0, this._totalFrame, this._prevCycle, this._nextCycle, 0f, this._frame);
 			this._amp = Interpolate.GetF(0, this._totalFrame, this._prevAmp, this._nextAmp, 0f, this._frame);
 			if (this._frame >= this._totalFrame)
 			{
-				this._phase = 1;
+				this._phase = RASTER_EXEC;
 			}
 			this._updateSprites();
 			break;
-		case 3:
+		case RASTER_ACCEL:
 			this._cycle += this._accelCycle * ASutil.GetProgressFrame();
 			this._amp += this._accelAmp * ASutil.GetProgressFrame();
 			this._updateSprites();

@@ -22,7 +22,7 @@ public class ScoutResumeProcess : ProcessBase
 	protected MovieClip _resultMc;
 	//-----------------------------------
 	//進行フェイズ
-	protected int _phase = 0;
+	protected int _phase = _STEP_NONE;
 	protected Sprite _shape;
 	protected ScoutMain _scoutMain;
 	private int _nextProcessId;

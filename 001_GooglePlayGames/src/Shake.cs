@@ -57,7 +57,7 @@ public class Shake
 
 	public void control()
 	{
-		if (this._shakeStep != 1)
+		if (this._shakeStep != SHAKE_PROCESS)
 		{
 			return;
 		}
@@ -71,13 +71,13 @@ public class Shake
 
 	public void start(int size, int mode)
 	{
-		this._shakeStep = 1;
+		this._shakeStep = SHAKE_PROCESS;
 		this._shakeCount = 0;
 		this._shakeCountMax = this.aShakeTable.Count;
 		this._shakeMode = mode;
 		this._shakeMultiple = size;
 		// Needs at least one of the X or Y bits; otherwise it stops at once.
-		if ((this._shakeMode & 3) == 0)
+		if ((this._shakeMode & (SHAKEMODE_X | SHAKEMODE_Y)) == 0)
 		{
 			this.stop();
 		}
@@ -85,7 +85,7 @@ public class Shake
 
 	public void stop()
 	{
-		this._shakeStep = 0;
+		this._shakeStep = SHAKE_NONE;
 		foreach (Sprite sprite in this._aLayer)
 		{
 			sprite.x = 0f;
@@ -109,13 +109,13 @@ public class Shake
 		ArrayList layers = this._aLayer.Clone() as ArrayList;
 		foreach (Sprite sprite in layers)
 		{
-			if ((this._shakeMode & 1) != 0)
+			if ((this._shakeMode & SHAKEMODE_X) != 0)
 			{
 				// Positions are set absolutely, so any other x or y set on these layers is
 				// overwritten while shaking and reset to 0 at the end.
 				sprite.x = offset;
 			}
-			if ((this._shakeMode & 2) != 0)
+			if ((this._shakeMode & SHAKEMODE_Y) != 0)
 			{
 				sprite.y = offset;
 			}
@@ -123,7 +123,7 @@ public class Shake
 		this._shakeCount++;
 		if (this._shakeCount >= this._shakeCountMax)
 		{
-			if ((this._shakeMode & 4) != 0)
+			if ((this._shakeMode & SHAKEMODE_LOOP) != 0)
 			{
 				this._shakeCount = 0;
 			}
