@@ -734,7 +734,7 @@ public class ProfileUser : ProfileBase
 	{
 		_name = objectData["name"] != null ? (string)objectData["name"] : string.Empty;
 		_level = AScomp.toInt(objectData["level"]);
-		_levelMax = 999; //PD-355 修正前の値
+		_levelMax = 999; //修正前の値
 		_honor = AScomp.toInt(objectData["honor"]);
 		_entryMax = AScomp.toInt(objectData["entryMax"]);
 		_monsterMax = AScomp.toInt(objectData["monsterMax"]);
@@ -1261,7 +1261,7 @@ public void clearAllMonsterProfLvup()
 	{
 		_level = 1;
 		_entryMax = 3;
-		_monsterMax = 100; //PD-355　モンスター所持最大数。 全員一律にする
+		_monsterMax = 100; //モンスター所持最大数。 全員一律にする
 		_costMax = 0;
 		_equipMax = 0;
 		_gold = 0;
