@@ -1066,15 +1066,15 @@ public class BattleMonster : CreatureBase, IItemUsable, IMonsterHp, IMonsterMp, 
   /// enemies face -x.
   /// </summary>
   public bool isBackward( BattleMonster mons ) {
-    bool is_outset = false;
+    bool bBackward = false;
     float dx = m_pos.x - mons.m_pos.x;
     if( m_bDivEnemy ) {
-      if( dx < 0 ) is_outset = true;
+      if( dx < 0 ) bBackward = true;
     }
     else {
-      if( dx > 0 ) is_outset = true;
+      if( dx > 0 ) bBackward = true;
     }
-    return is_outset;
+    return bBackward;
   }
 
   public int getResistVal( int resistId ) {
@@ -2146,7 +2146,7 @@ public class BattleMonster : CreatureBase, IItemUsable, IMonsterHp, IMonsterMp, 
       }
 
       if( dmg.m_bExtendMahotora ) {
-        int mp =  dmg.m_bExtendMahotoraAbsorbMp;
+        int mp =  dmg.m_extendMahotoraAbsorbMp;
         _doMahotoraAttackDamage( mp, fromMons, this );
       }
 
@@ -5555,14 +5555,14 @@ public class BattleMonster : CreatureBase, IItemUsable, IMonsterHp, IMonsterMp, 
 
     System.Collections.ArrayList aPartyMons = _manager.getAliveMonsters( _division );
 
-    System.Collections.ArrayList aCliqueMataPerson = new System.Collections.ArrayList();
+    System.Collections.ArrayList aAliveProfMons = new System.Collections.ArrayList();
     foreach( BattleMonster partyMons in aPartyMons ) {
       if( !partyMons.m_bFriend ) {
-        aCliqueMataPerson.Add( partyMons.m_profMons );
+        aAliveProfMons.Add( partyMons.m_profMons );
       }
     }
 
-    _status.addSkillStatusOffset( _abilityManager, aCliqueMataPerson, m_division );
+    _status.addSkillStatusOffset( _abilityManager, aAliveProfMons, m_division );
 
     int addHpMax = _status.m_hpmax - hpmax;
     if( addHpMax > 0 ) {

@@ -1883,9 +1883,9 @@ public class BattleParadeBase : BattleBase
         pumpkin.display.Sprite priority = _priority.getPriorityMc(101);
         pumpkin.display.MovieClip tactMc = ResourceManager.getInstance().createResource(tactName, (string)_getNormalSwfPath()[ID_BATTLE_FORMATION]);
 
-        float localX = 9999f;
-        float localY = 0f;
-        float sumY = 9999f;
+        float minX = 9999f;
+        float maxY = 0f;
+        float minY = 9999f;
         ArrayList aPos = new ArrayList();
 
         int num = 1;
@@ -1901,19 +1901,19 @@ public class BattleParadeBase : BattleBase
                 pos.x = pattern.x;
                 pos.y = pattern.y;
 
-                // sumY ends as the smallest y, localY as the largest y, and localX as the smallest
+                // minY ends as the smallest y, maxY as the largest y, and minX as the smallest
                 // x of the pattern. These normalise the shape to its own top-left corner.
-                if (pos.y < sumY)
+                if (pos.y < minY)
                 {
-                    sumY = pos.y;
+                    minY = pos.y;
                 }
-                if (pos.y > localY)
+                if (pos.y > maxY)
                 {
-                    localY = pos.y;
+                    maxY = pos.y;
                 }
-                if (pos.x < localX)
+                if (pos.x < minX)
                 {
-                    localX = pos.x;
+                    minX = pos.x;
                 }
 
                 aPos.Add(pos);
@@ -1921,14 +1921,14 @@ public class BattleParadeBase : BattleBase
             num++;
         }
 
-        float scaleY = localY - sumY;
+        float scaleY = maxY - minY;
 
         AsPoint right = new AsPoint(priority.globalToLocal(
             new AsPoint(1024f, 317f).v));
         right.x += 100;
-        // Moving by -localX puts the leftmost pattern point at the same spawn x as the other
+        // Moving by -minX puts the leftmost pattern point at the same spawn x as the other
         // layouts.
-        right.x -= localX;
+        right.x -= minX;
 
         int roop = profileGroup.m_aMonster.Count;
         for (int count = 0; count < roop; count++)
@@ -1938,13 +1938,13 @@ public class BattleParadeBase : BattleBase
 
             // Patterns up to 195 tall keep their size below y 317. Taller ones are squashed into
             // 195: a pattern 390 tall maps a point 100 below its top to 317 + 50.
-            if ((localY - sumY) <= 195)
+            if ((maxY - minY) <= 195)
             {
-                pos.y = pos.y - sumY + 317f;
+                pos.y = pos.y - minY + 317f;
             }
             else
             {
-                pos.y = (((pos.y - sumY) / scaleY) * 195 + 317f);
+                pos.y = (((pos.y - minY) / scaleY) * 195 + 317f);
             }
         }
         return aPos;
@@ -2003,8 +2003,8 @@ public class BattleParadeBase : BattleBase
         case 1:
             // バトル終了時：新規にキルしたモンスターを表示
             ArrayList aKillInfoList = _battleParam.m_aNowEncountMonsKillInfo;
-            ArrayList treasureList = _monsKillInfoEncod(aKillInfoList);
-            string encountName = _decideEncountName(treasureList);
+            ArrayList aKilledProfMons = _monsKillInfoEncod(aKillInfoList);
+            string encountName = _decideEncountName(aKilledProfMons);
             _creatureManager.m_encountName = encountName;
 
             _setDestroyEnemyPhase(_DESTROY_ENEMY_PHASE_WIN_JINGLE);

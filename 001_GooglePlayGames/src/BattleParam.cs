@@ -849,9 +849,9 @@ public class BjMonsKillInfo
     }
 	}
 
-	public void setKillerId( ArrayList aMons )
+	public void setKillerId( ArrayList aMonsId )
 	{
-		foreach( int id in aMons ) {
+		foreach( int id in aMonsId ) {
       _aKillerUniqId.Add( id );
     }
 	}

@@ -919,13 +919,13 @@ public class BattlePauseMenu : MovieClip
         // null check never fails after new.
         foreach (BattleMonster mons in enemies)
         {
-            BattlePauseMenuStatus qpms = new BattlePauseMenuStatus();
-            if (qpms != null)
+            BattlePauseMenuStatus status = new BattlePauseMenuStatus();
+            if (status != null)
             {
-                qpms.SetMonster(mons);
+                status.SetMonster(mons);
                 _numStatusEnemy++;
             }
-            _aEnemy.Add(qpms);
+            _aEnemy.Add(status);
         }
     }
 
@@ -945,9 +945,9 @@ public class BattlePauseMenu : MovieClip
             var enemy = _creatureManager.getAliveMonsters((int)CreatureManager.STANCE.ENEMY);
             foreach (BattleMonster mons in enemy)
             {
-                MonsterOnStatus qpms = new MonsterOnStatus(_mouseOnBaseEnemy, _creatureManager, true);
-                qpms.setMonster(mons);
-                _aEnemyStatus.Add(qpms);
+                MonsterOnStatus onStatus = new MonsterOnStatus(_mouseOnBaseEnemy, _creatureManager, true);
+                onStatus.setMonster(mons);
+                _aEnemyStatus.Add(onStatus);
             }
         }
     }
@@ -976,9 +976,9 @@ public class BattlePauseMenu : MovieClip
 
             if (_activeStatusIdx >= 0)
             {
-                BattlePauseMenuStatus qpms = (!_bSelectEnemy) ? (_aStatus[_activeStatusIdx] as BattlePauseMenuStatus) : (_aEnemy[_activeStatusIdx] as BattlePauseMenuStatus) as BattlePauseMenuStatus;
+                BattlePauseMenuStatus status = (!_bSelectEnemy) ? (_aStatus[_activeStatusIdx] as BattlePauseMenuStatus) : (_aEnemy[_activeStatusIdx] as BattlePauseMenuStatus) as BattlePauseMenuStatus;
 
-                if (qpms != null)
+                if (status != null)
                 {
                     AsSoundManager.getInstance().playSe(17, 1f, 2, 0);
                     _bEnableStatusMouse = false;
@@ -1108,16 +1108,16 @@ public class BattlePauseMenu : MovieClip
     /// </summary>
     protected void _openStatusWnd(int monsIdx)
     {
-        BattlePauseMenuStatus qpms = _aStatus[monsIdx] as BattlePauseMenuStatus;
-        if (qpms != null)
+        BattlePauseMenuStatus status = _aStatus[monsIdx] as BattlePauseMenuStatus;
+        if (status != null)
         {
-            ProfileMonster profMons = qpms.m_mons.m_profMons;
+            ProfileMonster profMons = status.m_mons.m_profMons;
             _activeStatusIdxByStatusWnd = monsIdx;
             List<ProfileMonster> aProfMons = new List<ProfileMonster>();
             for (int i = 0; i < _numStatus; i++)
             {
-                BattlePauseMenuStatus qpmsTmp = _aStatus[i] as BattlePauseMenuStatus;
-                aProfMons.Add(qpmsTmp.m_mons.m_profMons);
+                BattlePauseMenuStatus allyStatus = _aStatus[i] as BattlePauseMenuStatus;
+                aProfMons.Add(allyStatus.m_mons.m_profMons);
             }
             TargetCursor.getInstance().setLookCursor(false);
             TargetCursor.getInstance().setPickupObject(null, 0, true);
@@ -1155,8 +1155,8 @@ public class BattlePauseMenu : MovieClip
         _aStatus = new ArrayList();
         for (int i = 0; i < _STATUS_MAX; i++)
         {
-            BattlePauseMenuStatus qpms = new BattlePauseMenuStatus();
-            _aStatus.Add(qpms);
+            BattlePauseMenuStatus status = new BattlePauseMenuStatus();
+            _aStatus.Add(status);
         }
 
         _activeStatusIdx = -1;
@@ -1201,14 +1201,14 @@ public class BattlePauseMenu : MovieClip
         _numStatus = 0;
         foreach (BattleMonster mons in creatures)
         {
-            BattlePauseMenuStatus qpms = _aStatus[_numStatus] as BattlePauseMenuStatus;
-            if (qpms != null)
+            BattlePauseMenuStatus status = _aStatus[_numStatus] as BattlePauseMenuStatus;
+            if (status != null)
             {
-                qpms.SetMonster(mons);
+                status.SetMonster(mons);
                 if (!mons.m_bExclude)
                 {
-                    qpms.scaleY = qpms.scaleX = _STATUS_NOT_SELECTED_SCALE;
-                    _pauseMenuMc.addChild(qpms);
+                    status.scaleY = status.scaleX = _STATUS_NOT_SELECTED_SCALE;
+                    _pauseMenuMc.addChild(status);
                 }
                 _numStatus++;
             }
@@ -1324,8 +1324,8 @@ public class BattlePauseMenu : MovieClip
         {
             for (int i = 0; i < _numStatus; i++)
             {
-                BattlePauseMenuStatus qpms = _aStatus[i] as BattlePauseMenuStatus;
-                if (qpms.m_mons.m_uniqId == profMons.m_uniqId)
+                BattlePauseMenuStatus status = _aStatus[i] as BattlePauseMenuStatus;
+                if (status.m_mons.m_uniqId == profMons.m_uniqId)
                 {
                     _activeStatusIdxByStatusWnd = i;
                 }
@@ -1389,30 +1389,30 @@ public class BattlePauseMenu : MovieClip
             return;
         }
 
-        BattlePauseMenuStatus qpms = (!_bSelectEnemy) ? (_aStatus[idx] as BattlePauseMenuStatus) : (_aEnemy[idx] as BattlePauseMenuStatus) as BattlePauseMenuStatus;
-        if (qpms != null)
+        BattlePauseMenuStatus status = (!_bSelectEnemy) ? (_aStatus[idx] as BattlePauseMenuStatus) : (_aEnemy[idx] as BattlePauseMenuStatus) as BattlePauseMenuStatus;
+        if (status != null)
         {
             switch (_selectMode)
             {
                 case _SELECT_MODE_STATUS:
-                    _setStatusSelectedStatus(qpms, bSelected);
+                    _setStatusSelectedStatus(status, bSelected);
                     break;
             }
-            _monStatus.setMonster((bSelected) ? qpms.m_mons : null);
+            _monStatus.setMonster((bSelected) ? status.m_mons : null);
         }
     }
 
-    protected void _setStatusSelectedStatus(BattlePauseMenuStatus qpms, bool bSelected)
+    protected void _setStatusSelectedStatus(BattlePauseMenuStatus status, bool bSelected)
     {
         if (bSelected)
         {
-            qpms.setMonsterParent(_mcMonster);
-            qpms.m_mons.m_bSelectedPauseMenu = true;
+            status.setMonsterParent(_mcMonster);
+            status.m_mons.m_bSelectedPauseMenu = true;
         }
         else
         {
-            qpms.setMonsterParent(null);
-            qpms.m_mons.m_bSelectedPauseMenu = false;
+            status.setMonsterParent(null);
+            status.m_mons.m_bSelectedPauseMenu = false;
         }
     }
 
@@ -1456,11 +1456,11 @@ public class BattlePauseMenu : MovieClip
     protected int _getOnStatusWindow(AsPoint mousePos)
     {
         int nowOn = -1;
-        BattlePauseMenuStatus qpms;
+        BattlePauseMenuStatus status;
         for (int i = 0; i < _numStatus; i++)
         {
-            qpms = _aStatus[i] as BattlePauseMenuStatus;
-            if (AScomp.hitTestPoint(qpms, mousePos.x, mousePos.y))
+            status = _aStatus[i] as BattlePauseMenuStatus;
+            if (AScomp.hitTestPoint(status, mousePos.x, mousePos.y))
             {
                 nowOn = i;
                 break;
@@ -1501,15 +1501,15 @@ public class BattlePauseMenu : MovieClip
     {
         int i;
         ArrayList aAlive = new ArrayList();
-        foreach (BattlePauseMenuStatus qpms in _aStatus)
+        foreach (BattlePauseMenuStatus status in _aStatus)
         {
-            if ((qpms.m_mons != null) && (!qpms.m_mons.m_bExclude))
+            if ((status.m_mons != null) && (!status.m_mons.m_bExclude))
             {
-                aAlive.Add(qpms);
+                aAlive.Add(status);
             }
             else
             {
-                qpms.y = -288f;
+                status.y = -288f;
             }
         }
 
@@ -1517,21 +1517,21 @@ public class BattlePauseMenu : MovieClip
 
         for (i = 0; i < num; i++)
         {
-            BattlePauseMenuStatus qpms;
-            qpms = aAlive[i] as BattlePauseMenuStatus;
+            BattlePauseMenuStatus status;
+            status = aAlive[i] as BattlePauseMenuStatus;
             // Compares _activeStatusIdx with the position among visible panels, so the two agree
             // only when no ally before it is excluded.
             float targetScale = ((i == _activeStatusIdx)) ? _STATUS_SELECTED_SCALE : _STATUS_NOT_SELECTED_SCALE;
-            qpms.scaleX = Interpolate.getDeceleration2N(qpms.scaleX, targetScale, 0.5f, 0.2f, -1f);
-            qpms.scaleY = qpms.scaleX;
+            status.scaleX = Interpolate.getDeceleration2N(status.scaleX, targetScale, 0.5f, 0.2f, -1f);
+            status.scaleY = status.scaleX;
         }
 
         float widthSum = 0f;
         for (i = 0; i < num; i++)
         {
-            BattlePauseMenuStatus qpms;
-            qpms = aAlive[i] as BattlePauseMenuStatus;
-            widthSum += qpms.width;
+            BattlePauseMenuStatus status;
+            status = aAlive[i] as BattlePauseMenuStatus;
+            widthSum += status.width;
             if (i < (_numStatus - 1))
             {
                 widthSum += _STATUS_MARGIN_X;
@@ -1543,11 +1543,11 @@ public class BattlePauseMenu : MovieClip
 
         for (i = 0; i < num; i++)
         {
-            BattlePauseMenuStatus qpms;
-            qpms = aAlive[i] as BattlePauseMenuStatus;
-            qpms.x = Mathf.Round(posX);
-            qpms.y = posY;
-            posX += (qpms.width + _STATUS_MARGIN_X);
+            BattlePauseMenuStatus status;
+            status = aAlive[i] as BattlePauseMenuStatus;
+            status.x = Mathf.Round(posX);
+            status.y = posY;
+            posX += (status.width + _STATUS_MARGIN_X);
         }
     }
 

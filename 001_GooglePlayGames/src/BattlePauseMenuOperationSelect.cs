@@ -122,16 +122,16 @@ public class BattlePauseMenuOperationSelect
 		int num = MonsterCommon.A_STRATEGY_ID.Length;
 		for (int i = 0; i < num; i++)
 		{
-			int num2 = MonsterCommon.A_STRATEGY_ID[i];
-			string message = MessageManager.getInstance().getMessage(MonsterCommon.A_STRATEGY_MSG_ID[num2]);
+			int strategyId = MonsterCommon.A_STRATEGY_ID[i];
+			string message = MessageManager.getInstance().getMessage(MonsterCommon.A_STRATEGY_MSG_ID[strategyId]);
 			// SelectBtn1..N must exist in the clip for every entry in A_STRATEGY_ID.
 			string childName = "SelectBtn" + (i + 1);
 			MovieClip movieClip = this._baseMc.getChildByTree(childName) as MovieClip;
 			ButtonBase buttonBase = new ButtonBase(movieClip, new ZnCallback.ButtonCallback(this.cbSelectMonsterOperation), null, null, null);
 			// The button id is the strategy id, not the slot index.
-			buttonBase.setId(num2);
+			buttonBase.setId(strategyId);
 			TextControl.setText(movieClip.getChildByTree("TextDt.textDt"), message, false, true, null);
-			ZnUtils.StopLabel(movieClip.getChildByTree("iconMc"), MonsterCommon.A_STRATEGY_ICON_LABEL[num2]);
+			ZnUtils.StopLabel(movieClip.getChildByTree("iconMc"), MonsterCommon.A_STRATEGY_ICON_LABEL[strategyId]);
 			this._aButton.Add(buttonBase);
 		}
 	}

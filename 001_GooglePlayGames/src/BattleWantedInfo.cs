@@ -445,8 +445,8 @@ public class BattleWantedInfo
     Equest e = _aEquest[_iconIdx] as Equest;
     EquestPhaseData p = e.m_currentPhaseData;
 
-    DisplayObject guildMc = mc.getChildByTree("wantedMonsMc.symbolMc.guideMc");
-    guildMc.visible = false;
+    DisplayObject guideMc = mc.getChildByTree("wantedMonsMc.symbolMc.guideMc");
+    guideMc.visible = false;
 
     // The previous icon in this slot is released before the new one is made, so each slot holds at
     // most one icon.
@@ -462,7 +462,7 @@ public class BattleWantedInfo
       icon.setIconCenter();
       // The icon is sized to the guide's width and the guide itself is hidden, so it serves only
       // as a layout marker.
-      icon.setIconSize((int)(guildMc.width));
+      icon.setIconSize((int)(guideMc.width));
 
       _aIcon[idx] = icon;
       icon.setParent(mc.getChildByTree("wantedMonsMc.symbolMc") as DisplayObjectContainer);

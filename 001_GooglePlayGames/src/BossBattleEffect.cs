@@ -391,9 +391,9 @@ class BossBattleEffect
 		int txt1 = _bEscapeBoss ? 1116 : 1115;
 		int txt2 = _bEscapeBoss ? 1119 : 1120;
 
-		string swf = _bEscapeBoss ? "BossEscapeMc" : "BossLeave1";
+		string symbol = _bEscapeBoss ? "BossEscapeMc" : "BossLeave1";
 
-		_effectCapBoss = new EffectCaptionBoss(ResourceManager.getInstance().createResource(swf, m_capMiddleBossNameSwfPath) , _manager.m_battleParam.getPrioritySpr(113) 
+		_effectCapBoss = new EffectCaptionBoss(ResourceManager.getInstance().createResource(symbol, m_capMiddleBossNameSwfPath) , _manager.m_battleParam.getPrioritySpr(113) 
 		                                       ,_bossName ,msgMng.getMessage(1578)+_bossLv ,msgMng.getMessage(txt1)
 		                                       ,msgMng.getMessage(txt2) ,-1 , _failedStatus, null
 		                                       );

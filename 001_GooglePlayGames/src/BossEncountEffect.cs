@@ -48,12 +48,12 @@ public class BossEncountEffect {
 		}
 	}
 
-	public void ScaleAndOffset(float offset)
+	public void setOffsetAccel(float offset)
 	{
 		_offsetAccel = offset;
 	}
 
-	public bool m_ActionMode{
+	public bool m_bIdle{
 		get{ return _actionMode == MOVE_NONE; }
 	}
 

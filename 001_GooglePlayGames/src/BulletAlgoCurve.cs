@@ -27,7 +27,7 @@ public class BulletAlgoCurve : BulletAlgo
 
 	//============================================================
 	
-	public BulletAlgoCurve( AsPoint shootPos, AsPoint targetPos, float z0, float moveFrameAdj, int moveFrameMin, float fadeOutRatio ) : base( shootPos, targetPos )
+	public BulletAlgoCurve( AsPoint shootPos, AsPoint targetPos, float z0, float moveFrameCf, int moveFrameMin, float speedRatio ) : base( shootPos, targetPos )
 	{
 		//--------------------------------
 		// 弾の山の高さの計算
@@ -41,7 +41,7 @@ public class BulletAlgoCurve : BulletAlgo
 		//--------------------------------
 		// 移動終了フレーム数の計算
 
-		_moveEndFrame = ZnUtils.max( ( dist_x * moveFrameAdj / 1024.0f * fadeOutRatio ).toInt(), moveFrameMin );
+		_moveEndFrame = ZnUtils.max( ( dist_x * moveFrameCf / 1024.0f * speedRatio ).toInt(), moveFrameMin );
 
 		//--------------------------------
 		// 現在までの経過フレーム数

@@ -535,8 +535,8 @@ public class CaravanBattle : BattleBase
 	protected void _changeStartStartCaption()
 	{
 		var effectMc = _priority.getPriorityMc(113);
-		var boss = ResourceManager.getInstance().createResource(_captionName(_CAPTION_START), _captionSwfPath);
-		_effectStartCaption = new EffectOneMc(boss, effectMc, Config.SCREEN_CENTER_POS, false);
+		var captionMc = ResourceManager.getInstance().createResource(_captionName(_CAPTION_START), _captionSwfPath);
+		_effectStartCaption = new EffectOneMc(captionMc, effectMc, Config.SCREEN_CENTER_POS, false);
 		_effectManager.addEffect(_effectStartCaption);
 
 		// 「スタートアナウンス」時の叫びSE再生
@@ -859,12 +859,12 @@ public class CaravanBattle : BattleBase
 		var effectMc 	= _battleParam.getPrioritySpr(113);
 		var captionStr 	= MessageManager.getInstance().getMessage(2383);
 		
-		var boss		= ResourceManager.getInstance().createResource(_captionName(_CAPTION_DRAW), _captionSwfPath);
+		var captionMc		= ResourceManager.getInstance().createResource(_captionName(_CAPTION_DRAW), _captionSwfPath);
 		
 		// The caption text is written into a child the draw clip is expected to have, named
 		// defeatTextMc.textDt.
-		TextControl.setText(boss.getChildByTree("defeatTextMc.textDt"), captionStr);
-		_effectCaptionGameEnd = new EffectCaption(boss, effectMc, Config.SCREEN_CENTER_POS, -1);
+		TextControl.setText(captionMc.getChildByTree("defeatTextMc.textDt"), captionStr);
+		_effectCaptionGameEnd = new EffectCaption(captionMc, effectMc, Config.SCREEN_CENTER_POS, -1);
 		_effectManager.addEffect(_effectCaptionGameEnd);
 		
 		_directManager.exitChild();

@@ -135,7 +135,7 @@ public class DamageInfo
 		_resistDamageRatio = 1.0f;
 		_bSlipDamage = false;
 		_bAreaOfEffect = false;
-		m_bExtendMahotoraAbsorbMp = 0;
+		m_extendMahotoraAbsorbMp = 0;
 	}
 	
 	
@@ -171,7 +171,7 @@ public class DamageInfo
 		damage.m_bExtendZaki = m_bExtendZaki;
 		
 		damage.m_bExtendMahotora = m_bExtendMahotora;
-		damage.m_bExtendMahotoraAbsorbMp = m_bExtendMahotoraAbsorbMp;
+		damage.m_extendMahotoraAbsorbMp = m_extendMahotoraAbsorbMp;
 		
 		damage.m_totalNumCombo = m_totalNumCombo;
 
@@ -335,10 +335,10 @@ public class DamageInfo
 	public void addMahotoraAttack( bool bMahotoraAttack, int absorbMp ) {
 		this.m_bExtendMahotora |= bMahotoraAttack;
 		// The absorbed MP adds up over repeated calls.
-		this.m_bExtendMahotoraAbsorbMp += absorbMp;
+		this.m_extendMahotoraAbsorbMp += absorbMp;
 	}
 	public bool m_bExtendMahotora { get; private set; }
-	public int m_bExtendMahotoraAbsorbMp { get; private set; }
+	public int m_extendMahotoraAbsorbMp { get; private set; }
 
 
 	/** 属性などダメージ割合(/Config.A_PERFECT_RESIST_VALUE) */

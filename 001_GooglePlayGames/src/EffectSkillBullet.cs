@@ -72,18 +72,18 @@ public class EffectSkillBullet : EffectBulletBattle
 			{
 				_bulletAlgo	= new BulletAlgoCurve(_nowStartPos, _nowEndPos,
 													z0 : 0.3f,
-													moveFrameAdj : Config.BULLET_MOVE_FRAME_CF,
+													moveFrameCf : Config.BULLET_MOVE_FRAME_CF,
 													moveFrameMin : _MOVE_FRAME_MIN,
-													fadeOutRatio : 1f);
+													speedRatio : 1f);
 				break;
 			}
 			default :
 			{
 				_bulletAlgo	= new BulletAlgoCurve(_nowStartPos, _nowEndPos,
 													z0 : 0.3f,
-													moveFrameAdj : Config.BULLET_MOVE_FRAME_CF,
+													moveFrameCf : Config.BULLET_MOVE_FRAME_CF,
 													moveFrameMin : _MOVE_FRAME_MIN,
-													fadeOutRatio : 1f);
+													speedRatio : 1f);
 				break;
 			}
 		}
