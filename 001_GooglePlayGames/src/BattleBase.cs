@@ -1813,7 +1813,7 @@ public class BattleBase : ProcessBase
 
 		DebugUtil.assert(monster != null, "復帰モンスターの情報が無い - BattleBase._cbReturnExclude");
 
-		string	message	= MessageManager.getInstance().getMessage(PROCESS_ID_DEBUG_MAKE_DRAQUETTER_XML);
+		string	message	= MessageManager.getInstance().getMessage(1018);
 
 		EffectMonsMessage	eff	= new EffectMonsMessage(	// 解説
 			monster,

@@ -1599,7 +1599,7 @@ public class BattleParadeBase : BattleBase
             asSoundMng.recordResumeBgm();
         }
 
-        asSoundMng.playBgm(bgmId, PROCESS_ID_DEBUG_MENU);
+        asSoundMng.playBgm(bgmId, 1000);
     }
 
     /// <summary>ローカルY座標の算出</summary>

@@ -544,7 +544,7 @@ public class BattleResultBase : MovieClip {
 	// イベントトリガーになるアイテムかどうか
 	protected	virtual void	_stepItemGetEvent() {
 		// カテゴリ順に
-		while (_eventTrigerItemCategory < STEP_NEW_TITLE) {
+		while (_eventTrigerItemCategory < ConstDefine.NUM_ITEM_CATEGORY) {
 			if (_battleResultItem.isExistCategoryInTreasure(_eventTrigerItemCategory)) {
 				// Only the first matching category starts an event. The rest are checked after
 				// _cbEndEventScriptGetItem resumes this loop.
@@ -792,7 +792,7 @@ public class BattleResultBase : MovieClip {
 		TextControl.setIdText(_resultBaseMc.getChildByTree("result.itemTitle.itemTitle.textMc.textDt"), 712/*TID_3key_159515_HASIRU_MEMBOR_L*/);
 
 		// NEXTボタン
-		TextControl.setIdText(_dialogMc.getChildByTree("endBtn.textMc.textDt"), STEP_OPEN_WAIT/*TID_3key_0003_NEXT_00308795*/);
+		TextControl.setIdText(_dialogMc.getChildByTree("endBtn.textMc.textDt"), 14/*TID_3key_0003_NEXT_00308795*/);
 		_btNext	= new ButtonBase(_dialogMc.getChildByName("endBtn") as MovieClip,
 				_cbClickNext, null, null, null);
 		TextControl.setIdText(_dialogMc.getChildByTree("nextBtn.textMc.textDt"), 17/*TID_3key_0759_021_00341642*/);

@@ -197,7 +197,7 @@ public class CaravanBattle : BattleBase
 	
 	protected virtual int _getMapScrollX()
 	{
-		return PROCESS_ID_DEBUG_MONSTER_LIST;
+		return 1024;
 	}
 	
 	protected bool _getEnablePickup()
@@ -382,7 +382,7 @@ public class CaravanBattle : BattleBase
 	protected override void _start()
 	{
 		// ゴースト戦　とBGM
-		AsSoundManager.getInstance().playBgm(10, PROCESS_ID_DEBUG_MENU);
+		AsSoundManager.getInstance().playBgm(10, 1000);
 
 		// 背景のカウントをあげておく
 		_battleParam.StopScroll();

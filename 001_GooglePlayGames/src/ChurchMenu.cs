@@ -480,9 +480,7 @@ public class ChurchMenu : CampFacilities
 		// message 13 is chosen only if the flag is true on entry.
 		_bHopeFirst = false;
 		
-		// The message number here is the value of _PHASE_END (12), so renumbering the phase
-		// constants changes which text is shown.
-		string mes = _messageSet.getMessage(_PHASE_END);
+		string mes = _messageSet.getMessage(12);
 		mes = MessageUtil.keywordReplace(mes, null);
 		_systemWnd.startMessage(new AsPoint(),  false, string.Empty, new ArrayList(new string[]{mes}), _profFac.m_seMessage, false, null, null);
 	}
@@ -507,9 +505,9 @@ public class ChurchMenu : CampFacilities
 			id = 13;
 		}
 		
-		// Shares message number _PHASE_END (12) with _changeHope; the result line is appended
+		// Shares message number 12 with _changeHope; the result line is appended
 		// after a newline so both texts show together.
-		string mes = _messageSet.getMessage(_PHASE_END);
+		string mes = _messageSet.getMessage(12);
 		mes += "\n";
 		mes += _messageSet.getMessage(id);
 		mes = MessageUtil.keywordReplace(mes, null);
@@ -573,9 +571,7 @@ public class ChurchMenu : CampFacilities
 	//---------------------------------------------
 	private void _setRevive()
 	{
-		// The message number is the value of _PHASE_RESTART (10); renumbering the phase constants
-		// changes which text is shown.
-		ArrayList aML = _createMessageLabelAryByMsgNo(_PHASE_RESTART, _CHAR_LABEL_SP);
+		ArrayList aML = _createMessageLabelAryByMsgNo(10, _CHAR_LABEL_SP);
 		_startMessage(aML, true, _PHASE_REVIVE_SE);
 	}
 	

@@ -807,7 +807,7 @@ public class Config {
 	// 戦法モンスイン・アウトーフレーム
 	//---------------------------------------------------------------------------
 	public readonly static float MONSTER_TACTICAL_CHANGE_MOVE		= ASutil.Calc15FrameRateToFloat2( 20.0f );
-	public readonly static float MONSTER_TACTICAL_RETURN_MOVE		= ASutil.Calc15FrameRateToFloat2( Config.MONSTER_OUTBREAK_ANIME_RAND );
+	public readonly static float MONSTER_TACTICAL_RETURN_MOVE		= ASutil.Calc15FrameRateToFloat2( 10.0f );
 	
 	//---------------------------------------------------------------------------
 	// 覚醒モンスター褒めメッセージを表示するフレーム
@@ -837,7 +837,7 @@ public class Config {
 																																				  { "prob", 63 } },
 																								 new System.Collections.Hashtable(){ { "diff", 150 }, 
 																																				  { "prob", 83 } },
-																								 new System.Collections.Hashtable(){ { "diff", Config.MONSTER_TENSION_DEAD_ADD_HEIGHT }, 
+																								 new System.Collections.Hashtable(){ { "diff", 200 }, 
 																																				  { "prob", 125 } },
 																								 new System.Collections.Hashtable(){ { "diff", 300 }, 
 																																				  { "prob", 250 } },
