@@ -108,7 +108,7 @@ public class BattleBase : ProcessBase
 		p.addEventListener(AppEvent.APPEVENT_BATTLE_OPTION_WND_END_CLOSE,	_onBattleOptWndEndClose);
 
 
-		TargetCursor.getInstance().setCharCursorVisible(true, (int)TargetCursor.USER_APP_ID.BASE);
+		TargetCursor.getInstance().setCharCursorVisible(true, TargetCursor.USER_APP_ID.BASE);
 
 		// Speed is 2 when the saved setting is on, otherwise 1. The force-off flag is one-shot: it
 		// is cleared here and only this battle runs at speed 1.
@@ -165,8 +165,8 @@ public class BattleBase : ProcessBase
 			p.removeEventListener(AppEvent.APPEVENT_BATTLE_OPTION_WND_END_CLOSE,	_onBattleOptWndEndClose);
 		}
 
-		TargetCursor.getInstance().setPickupObject(null, (int)TargetCursor.USER_APP_ID.BASE, true, null);
-		TargetCursor.getInstance().setCatchStandby(false, (int)TargetCursor.USER_APP_ID.BASE);
+		TargetCursor.getInstance().setPickupObject(null, TargetCursor.USER_APP_ID.BASE, true, null);
+		TargetCursor.getInstance().setCatchStandby(false, TargetCursor.USER_APP_ID.BASE);
 
 
 		_removeClass();
@@ -732,7 +732,7 @@ public class BattleBase : ProcessBase
 		// creates the UI.
 		_setupEventSystem();
 
-		TargetCursor.getInstance().setCatchStandby(true, (int)TargetCursor.USER_APP_ID.BASE);
+		TargetCursor.getInstance().setCatchStandby(true, TargetCursor.USER_APP_ID.BASE);
 
 		_preInitialize();
 
@@ -910,7 +910,7 @@ public class BattleBase : ProcessBase
 		_adjustBBSPauseCount();
 
 		_bKeyboard = false;
-		TargetCursor.getInstance().setCatchStandby(false, (int)TargetCursor.USER_APP_ID.BASE);
+		TargetCursor.getInstance().setCatchStandby(false, TargetCursor.USER_APP_ID.BASE);
 		_creatureManager.procGameEnd();
 		_directManager.stopAll();
 		_setUiShow(false);
@@ -997,8 +997,8 @@ public class BattleBase : ProcessBase
 			MouseEvent	me	= cevent as MouseEvent;
 			// The position is clamped to the 1024x576 stage.
 			AsPoint	mousePos	= new AsPoint(
-				Mathf.Max(0.0f, Mathf.Min(1024.0f, (float)me.stageX)),
-				Mathf.Max(0.0f, Mathf.Min(576.0f, (float)me.stageY)));
+				Mathf.Max(0.0f, Mathf.Min(1024.0f, me.stageX)),
+				Mathf.Max(0.0f, Mathf.Min(576.0f, me.stageY)));
 
 			_creatureManager.mouseMove(mousePos);
 
@@ -1049,13 +1049,13 @@ public class BattleBase : ProcessBase
 	virtual protected bool	_cbMouseUP(CEvent cevent) {
 		MouseEvent	me	= cevent as MouseEvent;
 		AsPoint	mousePos	= new AsPoint(
-			Mathf.Max(0.0f, Mathf.Min(1024.0f, (float)me.stageX)),
-			Mathf.Max(0.0f, Mathf.Min(576.0f, (float)me.stageY)));
+			Mathf.Max(0.0f, Mathf.Min(1024.0f, me.stageX)),
+			Mathf.Max(0.0f, Mathf.Min(576.0f, me.stageY)));
 
 		_creatureManager.mouseUp(mousePos);
 
 		if(!_bEventMode) {
-			(_itemManager as ItemManager).mouseUp(mousePos);
+			_itemManager.mouseUp(mousePos);
 
 			if(_phase == STEP_EXEC && _battleRingStrategy != null) {
 				return _battleRingStrategy.mouseUp(_creatureManager);

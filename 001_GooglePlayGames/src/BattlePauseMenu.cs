@@ -483,7 +483,7 @@ public class BattlePauseMenu : MovieClip
 
     protected ArrayList _getMyMonster()
     {
-        return _creatureManager.getCreatures((int)CreatureManager.STANCE.ALLY);
+        return _creatureManager.getCreatures(CreatureManager.STANCE.ALLY);
     }
 
     /// <summary>
@@ -912,7 +912,7 @@ public class BattlePauseMenu : MovieClip
         _bSelectEnemy = false;
 
         _aEnemy = new ArrayList();
-        ArrayList enemies = _creatureManager.getCreatures((int)CreatureManager.STANCE.ENEMY);
+        ArrayList enemies = _creatureManager.getCreatures(CreatureManager.STANCE.ENEMY);
         _numStatusEnemy = 0;
 
         // Every enemy gets a panel, alive or not, so panel indexes match getCreatures order. The
@@ -942,7 +942,7 @@ public class BattlePauseMenu : MovieClip
         _aEnemyStatus.Clear();
         if (sw)
         {
-            var enemy = _creatureManager.getAliveMonsters((int)CreatureManager.STANCE.ENEMY);
+            var enemy = _creatureManager.getAliveMonsters(CreatureManager.STANCE.ENEMY);
             foreach (BattleMonster mons in enemy)
             {
                 MonsterOnStatus onStatus = new MonsterOnStatus(_mouseOnBaseEnemy, _creatureManager, true);
@@ -976,7 +976,7 @@ public class BattlePauseMenu : MovieClip
 
             if (_activeStatusIdx >= 0)
             {
-                BattlePauseMenuStatus status = (!_bSelectEnemy) ? (_aStatus[_activeStatusIdx] as BattlePauseMenuStatus) : (_aEnemy[_activeStatusIdx] as BattlePauseMenuStatus) as BattlePauseMenuStatus;
+                BattlePauseMenuStatus status = (!_bSelectEnemy) ? (_aStatus[_activeStatusIdx] as BattlePauseMenuStatus) : (_aEnemy[_activeStatusIdx] as BattlePauseMenuStatus);
 
                 if (status != null)
                 {
@@ -1389,7 +1389,7 @@ public class BattlePauseMenu : MovieClip
             return;
         }
 
-        BattlePauseMenuStatus status = (!_bSelectEnemy) ? (_aStatus[idx] as BattlePauseMenuStatus) : (_aEnemy[idx] as BattlePauseMenuStatus) as BattlePauseMenuStatus;
+        BattlePauseMenuStatus status = (!_bSelectEnemy) ? (_aStatus[idx] as BattlePauseMenuStatus) : (_aEnemy[idx] as BattlePauseMenuStatus);
         if (status != null)
         {
             switch (_selectMode)

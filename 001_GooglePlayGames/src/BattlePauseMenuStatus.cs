@@ -22,14 +22,14 @@ public class BattlePauseMenuStatus : pumpkin.display.MovieClip {
     public BattlePauseMenuStatus() {
         // Only one file is registered, so index 0 is the only valid entry of the array.
         _mcStatus = ResourceManager.getInstance().createResource("StatusMc", (string)getRegistFileNameArray()[0]);
-        _textName = (object)((pumpkin.display.DisplayObjectContainer)_mcStatus).getChildByTree("MonsterNameMC.TextDt") as pumpkin.text.TextField;
-        _textLV = (object)((pumpkin.display.DisplayObjectContainer)_mcStatus).getChildByTree("Lv.LvDt") as pumpkin.text.TextField;
-        _textHP = (object)((pumpkin.display.DisplayObjectContainer)_mcStatus).getChildByTree("HP.HPDt") as pumpkin.text.TextField;
-        _textHPMax = (object)((pumpkin.display.DisplayObjectContainer)_mcStatus).getChildByTree("HP.maxHPDt") as pumpkin.text.TextField;
-        _textMP = (object)((pumpkin.display.DisplayObjectContainer)_mcStatus).getChildByTree("MP.MpDt") as pumpkin.text.TextField;
-        _textMPMax = (object)((pumpkin.display.DisplayObjectContainer)_mcStatus).getChildByTree("MP.maxMpDt") as pumpkin.text.TextField;
+        _textName = _mcStatus.getChildByTree("MonsterNameMC.TextDt") as pumpkin.text.TextField;
+        _textLV = _mcStatus.getChildByTree("Lv.LvDt") as pumpkin.text.TextField;
+        _textHP = _mcStatus.getChildByTree("HP.HPDt") as pumpkin.text.TextField;
+        _textHPMax = _mcStatus.getChildByTree("HP.maxHPDt") as pumpkin.text.TextField;
+        _textMP = _mcStatus.getChildByTree("MP.MpDt") as pumpkin.text.TextField;
+        _textMPMax = _mcStatus.getChildByTree("MP.maxMpDt") as pumpkin.text.TextField;
         _aStatus = new System.Collections.ArrayList();
-        base.addChild((pumpkin.display.DisplayObject)_mcStatus);
+        base.addChild(_mcStatus);
     }
 
     public BattleMonster m_mons {
@@ -39,32 +39,32 @@ public class BattlePauseMenuStatus : pumpkin.display.MovieClip {
     }
 
     public static System.Collections.ArrayList getRegistFileNameArray() {
-        return new System.Collections.ArrayList((System.Collections.ICollection)new string[1]{
+        return new System.Collections.ArrayList(new string[1]{
             "main/UI_monster_gauge.swf"
         });
     }
 
     public void release() {
-        _mons = (BattleMonster)null;
-        _monsOrgParent = (pumpkin.display.DisplayObjectContainer)null;
+        _mons = null;
+        _monsOrgParent = null;
     }
 
     public void SetMonster(BattleMonster lpMonster) {
         _mons = lpMonster;
         // Remember the monster clip's parent and index so setMonsterParent(null) can put the clip
         // back where it was. The clip must already have a parent, or the next line throws.
-        _monsOrgParent = ((pumpkin.display.DisplayObject)_mons.getMc()).parent;
-        _monsOrgChildIdx = ((pumpkin.display.DisplayObject)_mons.getMc()).parent.getChildIndex((pumpkin.display.DisplayObject)_mons.getMc());
+        _monsOrgParent = _mons.getMc().parent;
+        _monsOrgChildIdx = _mons.getMc().parent.getChildIndex(_mons.getMc());
         updateMonsParam();
     }
 
     public void updateMonsParam() {
-        TextControl.setText((pumpkin.display.DisplayObject)_textName, _mons.m_nick, false, true, (pumpkin.geom.ColorTransform)null);
-        TextControl.setText((pumpkin.display.DisplayObject)_textLV, _mons.m_dispLevel, false, true, (pumpkin.geom.ColorTransform)null);
-        TextControl.setText((pumpkin.display.DisplayObject)_textHP, AScomp.toString((object)_mons.m_hp), false, true, (pumpkin.geom.ColorTransform)null);
-        TextControl.setText((pumpkin.display.DisplayObject)_textMP, AScomp.toString((object)_mons.m_mp), false, true, (pumpkin.geom.ColorTransform)null);
-        TextControl.setText((pumpkin.display.DisplayObject)_textHPMax, AScomp.toString((object)_mons.m_hpMax), false, true, (pumpkin.geom.ColorTransform)null);
-        TextControl.setText((pumpkin.display.DisplayObject)_textMPMax, AScomp.toString((object)_mons.m_mpMax), false, true, (pumpkin.geom.ColorTransform)null);
+        TextControl.setText(_textName, _mons.m_nick, false, true, null);
+        TextControl.setText(_textLV, _mons.m_dispLevel, false, true, null);
+        TextControl.setText(_textHP, AScomp.toString((object)_mons.m_hp), false, true, null);
+        TextControl.setText(_textMP, AScomp.toString((object)_mons.m_mp), false, true, null);
+        TextControl.setText(_textHPMax, AScomp.toString((object)_mons.m_hpMax), false, true, null);
+        TextControl.setText(_textMPMax, AScomp.toString((object)_mons.m_mpMax), false, true, null);
         // Clear the list before rebuilding it, so repeated refreshes never pile up duplicate
         // ailments.
         AScomp.splice(_aStatus, 0, -1, (System.Collections.Generic.IEnumerable<object>)null);
@@ -85,28 +85,28 @@ public class BattlePauseMenuStatus : pumpkin.display.MovieClip {
                 _aStatus.Add((object)494);
         }
         if (_aStatus.Count > 0) {
-            TextControl.setIdText(((pumpkin.display.DisplayObjectContainer)_mcStatus).getChildByTree("conditionMc.TextDt"), AScomp.toInt(_aStatus[0]), false, true);
-            ((pumpkin.display.DisplayObjectContainer)_mcStatus).getChildByName("conditionMc").visible = true;
+            TextControl.setIdText(_mcStatus.getChildByTree("conditionMc.TextDt"), AScomp.toInt(_aStatus[0]), false, true);
+            _mcStatus.getChildByName("conditionMc").visible = true;
             _showStatusIdx = 0;
             // Restart the cycle at the first ailment with a full delay, so a refresh never resumes
             // partway through the old list.
             _countChange = STATUS_CHANGE_FRAME;
         } else
-            ((pumpkin.display.DisplayObjectContainer)_mcStatus).getChildByName("conditionMc").visible = false;
+            _mcStatus.getChildByName("conditionMc").visible = false;
 
-        if (((pumpkin.display.DisplayObjectContainer)_mcStatus).getChildByName("onpuNumMc") != null)
-            ((pumpkin.display.DisplayObjectContainer)_mcStatus).getChildByName("onpuNumMc").visible = false;
+        if (_mcStatus.getChildByName("onpuNumMc") != null)
+            _mcStatus.getChildByName("onpuNumMc").visible = false;
 
         // Order sets priority: dead beats low HP, which beats conditions 1 and 2; only one label
         // is ever shown.
         if (!_mons.m_bAlive)
-            ZnUtils.StopLabel((pumpkin.display.DisplayObject)_mcStatus, "damage2");
+            ZnUtils.StopLabel(_mcStatus, "damage2");
         else if (_mons.calcHpCautition() >= 3)
-            ZnUtils.StopLabel((pumpkin.display.DisplayObject)_mcStatus, "damage1");
+            ZnUtils.StopLabel(_mcStatus, "damage1");
         else if (_mons.isCondition(1) || _mons.isCondition(2))
-            ZnUtils.StopLabel((pumpkin.display.DisplayObject)_mcStatus, "damage3");
+            ZnUtils.StopLabel(_mcStatus, "damage3");
         else
-            ZnUtils.StopLabel((pumpkin.display.DisplayObject)_mcStatus, "normal");
+            ZnUtils.StopLabel(_mcStatus, "normal");
     }
 
     /// <summary>
@@ -118,14 +118,14 @@ public class BattlePauseMenuStatus : pumpkin.display.MovieClip {
             return;
 
         if (parent != null)
-            parent.addChild((pumpkin.display.DisplayObject)_mons.getMc());
-        else if (((pumpkin.display.DisplayObject)_mons.getMc()).parent != _monsOrgParent) {
+            parent.addChild(_mons.getMc());
+        else if (_mons.getMc().parent != _monsOrgParent) {
             // The old index may exceed the child count if siblings were removed meanwhile; then
             // the clip goes on top instead.
             if (_monsOrgChildIdx <= _monsOrgParent.numChildren)
-                _monsOrgParent.addChildAt((pumpkin.display.DisplayObject)_mons.getMc(), _monsOrgChildIdx);
+                _monsOrgParent.addChildAt(_mons.getMc(), _monsOrgChildIdx);
             else
-                _monsOrgParent.addChild((pumpkin.display.DisplayObject)_mons.getMc());
+                _monsOrgParent.addChild(_mons.getMc());
         }
     }
 
@@ -148,7 +148,7 @@ public class BattlePauseMenuStatus : pumpkin.display.MovieClip {
         if (_showStatusIdx == _aStatus.Count)
             _showStatusIdx = 0;
 
-        TextControl.setIdText(((pumpkin.display.DisplayObjectContainer)_mcStatus).getChildByTree("conditionMc.TextDt"), AScomp.toInt(_aStatus[_showStatusIdx]), false, true);
+        TextControl.setIdText(_mcStatus.getChildByTree("conditionMc.TextDt"), AScomp.toInt(_aStatus[_showStatusIdx]), false, true);
         _countChange = STATUS_CHANGE_FRAME;
     }
 }

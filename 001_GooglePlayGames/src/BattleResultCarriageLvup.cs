@@ -632,7 +632,7 @@ public class BattleResultCarriageLvup : MovieClip
 			{
 				// The non-short-circuit & is needed so that both counters advance every frame.
 				bool animEnd = !m_upNumMc.control() & !m_downNumMc.control();
-				return animEnd && ((pumpkin.swf.MovieClipPlayer)m_iveNumMc).currentLabel == "end";
+				return animEnd && m_iveNumMc.currentLabel == "end";
 			});
 			_directList.Add(() =>
 			{
@@ -658,7 +658,7 @@ public class BattleResultCarriageLvup : MovieClip
 			if (bUpNum)
 			{
 				string label = m_maxTicket < num ? "surplus" : "normal";
-				if (bPlaySurplus && ((pumpkin.swf.MovieClipPlayer)showMc).currentLabel == "normal")
+				if (bPlaySurplus && showMc.currentLabel == "normal")
 				{
 					ZnUtils.playLabel(showMc, label);
 				}
@@ -679,7 +679,7 @@ public class BattleResultCarriageLvup : MovieClip
 
 		public void skip()
 		{
-			if (((pumpkin.swf.MovieClipPlayer)m_iveNumMc).currentLabel == "stop" && _directList.Count > 0)
+			if (m_iveNumMc.currentLabel == "stop" && _directList.Count > 0)
 			{
 				_directList.Remove(_directList[0]);
 			}

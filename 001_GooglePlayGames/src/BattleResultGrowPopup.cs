@@ -349,7 +349,7 @@ public class BattleResultGrowPopup : MovieClip
 				TextControl.setText(targetMc.getChildByTree("levelMc.TextDt"), levelColor+prof.m_level);
 
 				// 経験値表示
-				int nNRank = (int)proLv.aExpNext.Count - 1;  // 経験値の領域番号
+				int nNRank = proLv.aExpNext.Count - 1;  // 経験値の領域番号
 				// The last two entries of aExpNext bound the bar; e.g. counts of 3 use entries 1
 				// and 2. At least two entries are needed, or nNRank-1 is out of range.
 				SetExpBar(targetMc, AScomp.toInt(prof.m_nowExp), AScomp.toInt(proLv.aExpNext[nNRank-1]), AScomp.toInt(proLv.aExpNext[nNRank]));
@@ -359,8 +359,8 @@ public class BattleResultGrowPopup : MovieClip
 				MonsterCommon.updateHpMpMc(targetMc.getChildByName("HpMpBarMc"), prof.m_nowHp, prof.m_totalHp, prof.m_nowMp, prof.m_totalMp);
 
 				// 表示場所をNext（MC）に保存
-				param.m_nextPt.x = (float)_GrowListMc.getChildByTree("monsGrowListMc.monsters.monster" + Printf.printf("%02d",index)).x;
-				param.m_nextPt.y = (float)_GrowListMc.getChildByTree("monsGrowListMc.monsters.monster" + Printf.printf("%02d",index)).y;
+				param.m_nextPt.x = _GrowListMc.getChildByTree("monsGrowListMc.monsters.monster" + Printf.printf("%02d",index)).x;
+				param.m_nextPt.y = _GrowListMc.getChildByTree("monsGrowListMc.monsters.monster" + Printf.printf("%02d",index)).y;
 
 				// Rank
 				targetMc.getChildByName("rankMc").StopLabel(MonsterCommon.A_LABEL_RANK[prof.m_rank]);
@@ -420,7 +420,7 @@ public class BattleResultGrowPopup : MovieClip
 		float fNowGraph = sNow - sStart;
 		// Whole percent into the current level band, used as the frame label; e.g. now 150, start
 		// 100, end 300 gives 25. If start equals end this divides by zero.
-		float fNext = Mathf.Floor((float)fNowGraph / (float)(sEnd - sStart)*100);
+		float fNext = Mathf.Floor(fNowGraph / (float)(sEnd - sStart)*100);
 		mc.getChildByName("ExpMater").StopLabel((int)fNext);
 	}
 

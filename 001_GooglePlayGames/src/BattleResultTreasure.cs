@@ -30,7 +30,7 @@ public class BattleResultTreasure : MovieClip
 	public static ArrayList getRegistFileNameArray() {
 		ArrayList arFileName = new ArrayList(new string[] {
 			"main/UI_ItemGet.swf",
-			(string)string.Format("%seid%{0}", 124),
+			string.Format("%seid%{0}", 124),
 		});
 		return arFileName;
 	}

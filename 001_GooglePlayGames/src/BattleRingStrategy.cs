@@ -449,7 +449,7 @@ public class BattleRingStrategy
 			this.m_monsLayerHigh.scaleY = this.m_monsLayerLow.scaleY = posScale.scale;
 
 			// 背景フェードは画面全部に出す
-			Vector2 v2 = ((DisplayObject)this.m_monsLayerFade.parent).globalToLocal(new Vector2(0.0f, 0.0f));
+			Vector2 v2 = this.m_monsLayerFade.parent.globalToLocal(new Vector2(0.0f, 0.0f));
 			this.m_monsLayerFade.x = v2.x;
 			this.m_monsLayerFade.y = v2.y;
 			this.m_monsLayerFade.scaleX = posScale.scale;

@@ -149,7 +149,7 @@ public class BinSerializer
 	{
 		object ret = null;
 		bool bInvalid = false;
-		int type = data.readByte() & (int)0xFF;
+		int type = data.readByte() & 0xFF;
 
 		switch (type)
 		{

@@ -249,7 +249,7 @@ public class ButtonBase
 			// during the click motion.
 			InputManager.getInstance().m_bSystemEnable = false;
 			InputManager.getInstance().inputEnable( false, CLICK_WAIT_INPUT_LEVEL );
-			int appFrame = (int)UnityEngine.Application.targetFrameRate;
+			int appFrame = UnityEngine.Application.targetFrameRate;
 			// A negative target frame rate, meaning unlimited, is treated as 30.
 			appFrame = ( appFrame < 0 ) ? 30 : appFrame;
 			// About 3 frames at 30 fps. For example, at 60 fps the count is 6, giving the same

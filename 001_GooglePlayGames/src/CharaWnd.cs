@@ -662,7 +662,7 @@ public class CharaWnd
 
 		if ( _bEnableSe == true )
 		{
-			AsSoundManager.getInstance().playSe( (int)SE.pi06, 1.0f, 2 );
+			AsSoundManager.getInstance().playSe( SE.pi06, 1.0f, 2 );
 		}
 	}
 	//------------------------------
@@ -805,7 +805,7 @@ public class CharaWnd
 	//------------------------------
 	protected bool _procMouseClickHit( CEvent cevent )
 	{
-		AsSoundManager.getInstance().playSe( (int)SE.pi11, 1.0f, 2 );
+		AsSoundManager.getInstance().playSe( SE.pi11, 1.0f, 2 );
 		
 		_cursorMc.visible = false;
 		_step( _STEP_STAY );
@@ -885,7 +885,7 @@ public class CharaWnd
 				_selectedBtnId = BTN_ID_CLOSE;
 				if ( _bEnableSe == true )
 				{
-					AsSoundManager.getInstance().playSe( (int)SE.pi11, 1.0f, 2 );
+					AsSoundManager.getInstance().playSe( SE.pi11, 1.0f, 2 );
 				}
 
 				_cursorMc.visible = false;
@@ -956,7 +956,7 @@ public class CharaWnd
 		_startMessage();
 		_step( _STEP_WORK );
 
-		AsSoundManager.getInstance().playSe( (int)SE.pi11, 1.0f, 2 );
+		AsSoundManager.getInstance().playSe( SE.pi11, 1.0f, 2 );
 	}
 
 	//############################################################

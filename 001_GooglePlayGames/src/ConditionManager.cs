@@ -154,7 +154,7 @@ public class ConditionManager
 			ConditionStage cond	= _aCondition[conditionId] as ConditionStage;
 			if( cond !=null && cond is ConditionStage )
 			{
-				stageValue = ((ConditionStage)cond).m_stageValue;
+				stageValue = cond.m_stageValue;
 			}
 		}
 		

@@ -68,7 +68,7 @@ public class ConditionManagerEx : ConditionManager
 			ConditionStage cond	= this.m_aCondition[conditionId] as ConditionStage;
 			if( cond !=null && cond is ConditionStage )
 			{
-				stageValue = ((ConditionStage)cond).m_stageValue;
+				stageValue = cond.m_stageValue;
 			}
 		}
 		
