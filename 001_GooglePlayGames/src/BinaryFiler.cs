@@ -285,8 +285,7 @@ public class BinaryFiler{
             }
             //戻り値
 			byte[] seCompBytes = memDecryptBuffer.ToArray();
-			byte[] comp2 = Compress.ZlibDeCompress(seCompBytes);
-			bRet = comp2;
+			bRet = Compress.ZlibDeCompress(seCompBytes);
           }
         }
       }
