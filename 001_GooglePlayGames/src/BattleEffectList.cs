@@ -178,8 +178,7 @@ public class EffectChant : EffectFbg
 		// battle-wide ground sprite is used, and the scale below is computed against the same
 		// container.
 		DisplayObjectContainer spr = (_mons.m_bTacticalSky ? mc.m_sprGroundNorm : _mons.m_manager.m_battleParam.m_sprGround);
-		int apath = 0;
-		_createFbgClip(getSwfPath()[apath] as string, "effect", mc.m_sprFrontNorm, mc.m_sprBackNorm, spr);
+		_createFbgClip(getSwfPath()[CHANT_PAHT] as string, "effect", mc.m_sprFrontNorm, mc.m_sprBackNorm, spr);
 
 		AsPoint scale = new AsPoint();
 		scale.x = scale.y = AScomp.toFloat(mc.calcBottomPosScale(spr).scale);
@@ -282,7 +281,7 @@ public class EffectDestroyComplete : EffectInStayOut
 	protected const int _STAY_FRAME 		= 0;			//< Phase移行演出のフレーム数
 
 	public EffectDestroyComplete(DisplayObjectContainer parent, Equest equest) : base(
-	ResourceManager.getInstance().createResource("functusOfficioMc", (string)getSwfPath()[0]), parent, null)
+	ResourceManager.getInstance().createResource("functusOfficioMc", (string)getSwfPath()[ID_CAPTION_SUBDUE_ACHIEVE]), parent, null)
 	{
 		// Text is filled in only when the current phase's goal is a hunt goal; otherwise the
 		// caption plays with its authored text.

@@ -4601,7 +4601,7 @@ public class BattleMonster : CreatureBase, IItemUsable, IMonsterHp, IMonsterMp, 
     _shoot.control();
     if( _shoot.m_bEnd ) {
       // Mode 0 runs no setup, so the monster sits idle until the manager removes it.
-      _setMode( 0 );
+      _setMode( _MODE_NONE );
       _bRequestRelease = true;
     }
   }
@@ -4674,7 +4674,7 @@ public class BattleMonster : CreatureBase, IItemUsable, IMonsterHp, IMonsterMp, 
     float alpha = ZnUtils.limitNumber( (float)_animFrame / (float)Config.MONSTER_ESCAPE_FRAME, 0, 1 );
     _mcMons.alpha = alpha;
     if( _animFrame <= 0 ) {
-      _setMode( 0 );
+      _setMode( _MODE_NONE );
       _bRequestRelease = true;
     }
   }

@@ -245,7 +245,7 @@ public class BattleParadeBase : BattleBase
     /// <summary>網通信完了のコールバック.</summary>
     protected virtual void _cbNetworkReceive(NetResult res)
     {
-        _setStep(2);
+        _setStep(STEP_LOADING);
     }
 
     /// <summary>ロードするべきデータを積む</summary>
@@ -388,14 +388,14 @@ public class BattleParadeBase : BattleBase
         _battleParam.StopScroll();
 
         // When every encounter has already passed, as in a resumed parade, the start scene is
-        // skipped and step 31 is used.
+        // skipped and STEP_RESUME_END is used.
         if (!_fieldManager.isEncountEnd())
         {
             _setStartPhase(_START_PHASE_PRE_STAGE_IN);
         }
         else
         {
-            _setStep(31);
+            _setStep(STEP_RESUME_END);
         }
 
         // 演出加速
@@ -552,7 +552,7 @@ public class BattleParadeBase : BattleBase
         if (!EventScriptManager.getInstance().isExecute())
         {
             _setStartPhase(_START_PHASE_NONE);
-            _setStep(14);
+            _setStep(STEP_EXEC);
         }
     }
 
@@ -563,7 +563,7 @@ public class BattleParadeBase : BattleBase
         if (!EventScriptManager.getInstance().isExecute())
         {
             _setStartPhase(_START_PHASE_NONE);
-            _setStep(14);
+            _setStep(STEP_EXEC);
         }
     }
 
@@ -645,7 +645,7 @@ public class BattleParadeBase : BattleBase
             if (iEndFlag != -1)
             {
                 _battleParam.m_resultFlag = iEndFlag;
-                _setStep(30);
+                _setStep(STEP_GAME_END);
             }
         }
     }
@@ -715,11 +715,11 @@ public class BattleParadeBase : BattleBase
     /// <summary>撤退ボタンを押した</summary>
     private void _cbRetire()
     {
-        // Retire is taken only in step 14; presses in other steps are ignored.
-        if (_phase == 14)
+        // Retire is taken only in STEP_EXEC; presses in other steps are ignored.
+        if (_phase == STEP_EXEC)
         {
             _battleParam.m_resultFlag = 2;
-            _setStep(30);
+            _setStep(STEP_GAME_END);
         }
     }
 
@@ -1127,7 +1127,7 @@ public class BattleParadeBase : BattleBase
         if (_bNetResultFinished)
         {
             _setGameEndPhase(_GAME_END_PHASE_NONE);
-            _setStep(40);
+            _setStep(STEP_RESULT);
         }
     }
 
@@ -1146,7 +1146,7 @@ public class BattleParadeBase : BattleBase
         if (_bNetResultFinished)
         {
             ProcessMain.getInstance().wipeIn(Config.DEFAULT_WIPE_FRAME);
-            _setStep(40);
+            _setStep(STEP_RESULT);
         }
     }
 
@@ -1232,10 +1232,10 @@ public class BattleParadeBase : BattleBase
             _newsEnableController.enableNews(true);
         }
 
-        // When the result screen reports it is finished, the process moves on to step 41.
+        // When the result screen reports it is finished, the process moves on to STEP_FADE_OUT.
         if (!_result.Control())
         {
-            _setStep(41);
+            _setStep(STEP_FADE_OUT);
         }
     }
 

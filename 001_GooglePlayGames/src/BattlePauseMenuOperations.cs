@@ -97,7 +97,7 @@ public class BattlePauseMenuOperations
 
 	public void open()
 	{
-		this.setPhase(1);
+		this.setPhase(PHASE_OPEN);
 	}
 
 	public void setParent()
@@ -152,7 +152,7 @@ public class BattlePauseMenuOperations
 	{
 		if (this._isoMc.m_bStay)
 		{
-			this.setPhase(2);
+			this.setPhase(PHASE_MONSTER_SELECT);
 		}
 	}
 
@@ -172,7 +172,7 @@ public class BattlePauseMenuOperations
 		if (-1 != this._selectMonsIdx)
 		{
 			int strategy = -1;
-			// For the all-team pick (999) this check fails, so strategy stays -1 and no option
+			// For the all-team pick (ALL_STRATEGY_CHANGE) this check fails, so strategy stays -1 and no option
 			// shows a check mark.
 			if (this._aMyMonsStrategy.Count >= this._selectMonsIdx)
 			{
@@ -185,7 +185,7 @@ public class BattlePauseMenuOperations
 		{
 			// Falls back to phase 2 without rerunning phaseMonsterSelect, so the buttons stay as
 			// they are.
-			this._phase = 2;
+			this._phase = PHASE_MONSTER_SELECT;
 		}
 	}
 
@@ -201,7 +201,7 @@ public class BattlePauseMenuOperations
 		}
 		if (this._select.m_bEnd)
 		{
-			this.setPhase(2);
+			this.setPhase(PHASE_MONSTER_SELECT);
 		}
 	}
 
@@ -214,7 +214,7 @@ public class BattlePauseMenuOperations
 	{
 		if (this._isoMc.m_bEnd)
 		{
-			this.setPhase(5);
+			this.setPhase(PHASE_END);
 		}
 	}
 
@@ -254,7 +254,7 @@ public class BattlePauseMenuOperations
 
 		this._aMonsterBtn = new ArrayList();
 		// Up to LIST_MAX (5) slots; any slot beyond the monster count is hidden.
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < LIST_MAX; i++)
 		{
 			string childName = "OperationsBtn" + (i + 1);
 			MovieClip movieClip = this._baseMc.getChildByTree("MenuWinMc." + childName) as MovieClip;
@@ -305,9 +305,9 @@ public class BattlePauseMenuOperations
 	{
 		Hashtable hashtable = new Hashtable();
 		int strategy = this._select.m_strategyId;
-		// 999 applies the strategy to every monster with one record each. With 3 monsters that
+		// ALL_STRATEGY_CHANGE applies the strategy to every monster with one record each. With 3 monsters that
 		// gives three records, with monsIndex 0, 1 and 2.
-		if (this._selectMonsIdx == 999)
+		if (this._selectMonsIdx == ALL_STRATEGY_CHANGE)
 		{
 			for (int i = 0; i < this._aMyMonsName.Count; i++)
 			{
@@ -331,35 +331,35 @@ public class BattlePauseMenuOperations
 		}
 		this.updateMonsterOparetionText();
 		// Returns to monster selection, which resets _selectMonsIdx and enables the buttons again.
-		this.setPhase(2);
+		this.setPhase(PHASE_MONSTER_SELECT);
 	}
 
 	private void cbAllOparetionChange(ButtonBase btn, AsPoint pos)
 	{
-		if (this._phase == 2)
+		if (this._phase == PHASE_MONSTER_SELECT)
 		{
-			this._selectMonsIdx = 999;
-			this.setPhase(3);
+			this._selectMonsIdx = ALL_STRATEGY_CHANGE;
+			this.setPhase(PHASE_OPERATION_SELECT);
 		}
 	}
 
 	private void cbOperationCHange(ButtonBase btn, AsPoint pos)
 	{
 		// Accepted only while the window is fully shown and waiting for a monster choice.
-		if (this._isoMc.m_bStay && this._phase == 2)
+		if (this._isoMc.m_bStay && this._phase == PHASE_MONSTER_SELECT)
 		{
 			this._selectMonsIdx = btn.m_id;
-			this.setPhase(3);
+			this.setPhase(PHASE_OPERATION_SELECT);
 		}
 	}
 
 	private void cbCloseButton(ButtonBase btn, AsPoint pos)
 	{
-		if (this._phase == 2)
+		if (this._phase == PHASE_MONSTER_SELECT)
 		{
 			// Disabled here so no further taps land during the out-animation.
 			this.setEnable(false);
-			this.setPhase(4);
+			this.setPhase(PHASE_CLOSE);
 		}
 	}
 

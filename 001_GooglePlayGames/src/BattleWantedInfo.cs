@@ -330,7 +330,7 @@ public class BattleWantedInfo
     {
       // The clip is created only on the first intro; later intros after close() reuse it and just
       // replay "in".
-      _infoMc = ResourceManager.getInstance().createResource("wantedMc", _getSwfPath()[0] as string);
+      _infoMc = ResourceManager.getInstance().createResource("wantedMc", _getSwfPath()[ID_CAPTION_SUBDUE_ACHIEVE] as string);
       _parent.addChild(_infoMc); 
       _updateDisp(true, _infoMc, _FRONT_ICON);
     }    

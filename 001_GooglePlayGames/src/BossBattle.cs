@@ -189,10 +189,10 @@ public class BossBattle : BattleJourney
 	
 	//アウトゲームフェードイン処理
 	protected override void _controlStartStageIn() {
-		// Waits for the quest-in direction to finish before moving to the start phase and step 14.
+		// Waits for the quest-in direction to finish before moving to the start phase and STEP_EXEC.
 		if(!_directManager.isPlaying()){
-			_setStartPhase(0);
-			_setStep(14);
+			_setStartPhase(_START_PHASE_NONE);
+			_setStep(STEP_EXEC);
 		}
 	}
 	
@@ -274,7 +274,7 @@ public class BossBattle : BattleJourney
 			
 			if (resultFlag != -1) {
 				_battleParam.m_resultFlag = resultFlag;
-				_setStep(30);
+				_setStep(STEP_GAME_END);
 			}
 		}
 	}
@@ -323,7 +323,7 @@ public class BossBattle : BattleJourney
 	protected override void _controlGameEndSuccess()
 	{
 		if(_isResultChange()){
-			_setStep(40);
+			_setStep(STEP_RESULT);
 		}
 	}
 	
@@ -340,7 +340,7 @@ public class BossBattle : BattleJourney
 	protected override void _controlGameEndFailed()
 	{
 		if(_isResultChange()){
-			_setStep(40);
+			_setStep(STEP_RESULT);
 		}
 	}
 
@@ -358,7 +358,7 @@ public class BossBattle : BattleJourney
 	protected override void _controlGameEndStageOut() {
 		if( _bossBattleEffect != null ){
 			if(_isResultChange()){
-				_setStep(40);
+				_setStep(STEP_RESULT);
 			}
 		}
 		else{
@@ -368,7 +368,7 @@ public class BossBattle : BattleJourney
 
 	private bool _isResultChange()
 	{
-		// Both the effect's stage-out and the network result must finish before step 40.
+		// Both the effect's stage-out and the network result must finish before STEP_RESULT.
 		return _bossBattleEffect.isStageOutEnd() && _bNetResultFinished;
 	}
 
@@ -481,7 +481,7 @@ public class BossBattle : BattleJourney
 					_bBattle = false;
 					_bEncount = false;
 					_battleParam.m_resultFlag = 1;
-					_setStep(30);
+					_setStep(STEP_GAME_END);
 				}
 			}
 		}
@@ -551,7 +551,7 @@ public class BossBattle : BattleJourney
 			_battleEnd = _creatureManager.isReleaseMonsters(1) ? 3 : 0;
 
 			//討伐演出を準備する
-			_setDestroyEnemyPhase(1);
+			_setDestroyEnemyPhase(_DESTROY_ENEMY_PHASE_WIN_JINGLE);
 			break;
 		case 0:
 		case 2:
@@ -581,7 +581,7 @@ public class BossBattle : BattleJourney
 		}
 		
 		if( bNext ){
-			_setDestroyEnemyPhase(2);
+			_setDestroyEnemyPhase(_DESTROY_ENEMY_PHASE_LEVELUP_JINGLE);
 		}
 	}
 	
@@ -596,7 +596,7 @@ public class BossBattle : BattleJourney
 			_destroyEnemyDate = DateTime.Now;
 		}
 		else{
-			_setDestroyEnemyPhase(4);
+			_setDestroyEnemyPhase(_DESTROY_ENEMY_PHASE_END);
 			return;
 		}
 	}
@@ -619,7 +619,7 @@ public class BossBattle : BattleJourney
 		}
 		
 		if(bNext){
-			_setDestroyEnemyPhase(4);
+			_setDestroyEnemyPhase(_DESTROY_ENEMY_PHASE_END);
 		}
 	}
 	
@@ -634,7 +634,7 @@ public class BossBattle : BattleJourney
 	{
 		if( !AsSoundManager.getInstance().isPlayMe() )
 		{
-			_setDestroyEnemyPhase(0);
+			_setDestroyEnemyPhase(_DESTROY_ENEMY_PHASE_NONE);
 		}
 	}
 }

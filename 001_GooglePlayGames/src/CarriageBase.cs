@@ -59,7 +59,7 @@ public class CarriageBase : MovieClip
     public CarriageBase()
     {
         // 素材の生成
-        _baseMc = (MovieClip)ResourceManager.getInstance().createResource("CarriageMc", ((string)getRegistFileNameArray()[0]));
+        _baseMc = (MovieClip)ResourceManager.getInstance().createResource("CarriageMc", ((string)getRegistFileNameArray()[BASE]));
         // The base clip is drawn at three quarters of its size. drawShadow copies this scale onto
         // the shadow holder.
         _baseMc.scaleX = 0.75F;
@@ -599,16 +599,16 @@ public class CarriageBase : MovieClip
         _releaseParts();
         _partsObject = new Hashtable();
         _aParts = new Hashtable();
-        // Indices 1 to 3 are the wheel, body and roof files, in the order getRegistFileNameArray
-        // builds them. Index 0 is the base file and is not a part.
-        _addParts((string)getRegistFileNameArray()[1]);
-        _addParts((string)getRegistFileNameArray()[2]);
-        _addParts((string)getRegistFileNameArray()[3]);
+        // WHEEL, CARRIAR and PROOF are the wheel, body and roof files, in the order getRegistFileNameArray
+        // builds them. BASE is the base file and is not a part.
+        _addParts((string)getRegistFileNameArray()[WHEEL]);
+        _addParts((string)getRegistFileNameArray()[CARRIAR]);
+        _addParts((string)getRegistFileNameArray()[PROOF]);
         // The cargo bed and the horse are loaded only when their profile id is not -1, matching
         // the entries getRegistFileNameArray adds.
         if (ProfileSystem.m_profileUser.m_carriage.m_extra.m_id != -1)
         {
-            _addParts((string)getRegistFileNameArray()[4]);
+            _addParts((string)getRegistFileNameArray()[EXTRA]);
         }
         if (ProfileSystem.m_profileUser.m_carriage.m_horse.m_id != -1)
         {
