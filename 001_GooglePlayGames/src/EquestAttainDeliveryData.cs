@@ -76,8 +76,7 @@ public class EquestAttainDeliveryData : EquestAttainData
         XMLNodeList nlItem = xml.GetNodeList("AttainItem");
         foreach (XMLNode itemNode in nlItem)
         {
-            XMLNode itemP = itemNode;
-            _aItemData.Add(EquestData.decodeXmlItemSpecNum(itemP));
+            _aItemData.Add(EquestData.decodeXmlItemSpecNum(itemNode));
         }
 
         XMLNodeList nlHuntField = xml.GetNodeList("AttainField");
@@ -88,8 +87,7 @@ public class EquestAttainDeliveryData : EquestAttainData
         {
             foreach (XMLNode huntNode in nlHuntField)
             {
-                XMLNode huntP = huntNode;
-                _aHuntField.Add(EquestData.decodeXmlFieldSpec(huntP));
+                _aHuntField.Add(EquestData.decodeXmlFieldSpec(huntNode));
             }
 
             if (nlHuntDrop.length() > 0)

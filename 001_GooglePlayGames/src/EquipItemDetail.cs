@@ -288,7 +288,6 @@ public class EquipItemDetail
 	
 	protected void setParameter ()
 	{
-		bool bool_true = true;
 		var _windowSetMc = _baseMc.getChildByTree("windowSetMc") as MovieClip;
 		(_windowSetMc.getChildByTree ("itemNull") as MovieClip).removeAllChildren ();
 		
@@ -303,7 +302,7 @@ public class EquipItemDetail
 			_windowSetMc.getChildByTree ("itemKiraMc").visible = true;
 		}
 		
-		(_windowSetMc.getChildByTree ("equipIcon") as MovieClip).visible = ProfileSystem.m_profileUser.equipMountCheck (_selectEquip.m_uniqueId) != null && _bDisplayEquipIcon == bool_true;
+		(_windowSetMc.getChildByTree ("equipIcon") as MovieClip).visible = ProfileSystem.m_profileUser.equipMountCheck (_selectEquip.m_uniqueId) != null && _bDisplayEquipIcon;
 
 		// m_rank is used directly as an index into A_LABEL_RANK, so it must lie within that array.
 		ZnUtils.StopLabel (_windowSetMc.getChildByTree ("itemBgRankMc"), EquipCommon.A_LABEL_RANK[_selectEquip.m_equip.m_rank]);
@@ -326,7 +325,7 @@ public class EquipItemDetail
 			TextControl.setText (_windowSetMc.getChildByTree ("itemLimitMc.textDt"), string.Empty);
 			
 		} else {
-			(_windowSetMc.getChildByTree ("itemLimitMc.sexMc") as MovieClip).visible = bool_true;
+			(_windowSetMc.getChildByTree ("itemLimitMc.sexMc") as MovieClip).visible = true;
 			(_windowSetMc.getChildByTree ("itemLimitMc.sexMc") as MovieClip).gotoAndStop(_selectEquip.m_equip.m_bEquipRuleSexIsMale ? 1 : 2);
 			TextControl.setIdText (_windowSetMc.getChildByTree ("itemLimitMc.textDt"), 1978);
 		}

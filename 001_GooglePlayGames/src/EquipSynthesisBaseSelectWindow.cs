@@ -732,10 +732,7 @@ public class EquipSynthesisBaseSelectWindow
 		// is taken from a real itemListBtn in the constructor for this reason.
 		item.graphics.drawRect(0, 0, 0, _height);
 		item.graphics.endFill();
-		// Assignment of a class reference, so the scroll item and the list share the same
-		// ProfileEquip.
-		ProfileEquip profileEquipCopy                   = profileEquip;
-		return new EquipSynthesisScrollItem(item, profileEquipCopy, _bSynthesis, cbDetailOpen);
+		return new EquipSynthesisScrollItem(item, profileEquip, _bSynthesis, cbDetailOpen);
 	}
 
 	/// <summary>

@@ -120,8 +120,7 @@ public class EventScriptManager
 		_aInfos = new ArrayList();
 		_aTemporaryInfos = new ArrayList();
 		
-		EventScriptVMStyle esVMStyle = new EventScriptVMStyle();
-		_VM = new EventScriptVM(esVMStyle);
+		_VM = new EventScriptVM(new EventScriptVMStyle());
 		_VM.setParent(_vmRoot);
 		_internalCommand = new EventScriptInternalCommand(_VM);
 		

@@ -332,10 +332,6 @@ public class EventScriptVM
     /// </summary>
     bool _resolveComputationExpression(bool bAllowSleep = false)
     {
-        // This is compared against each predicate so that every type assert reads as "must be
-        // true".
-        bool me = true;
-
         while (true)
         {
             EventScriptObject opr = _currentByteCode.readObject();
@@ -385,8 +381,8 @@ public class EventScriptVM
                 {
                     EventScriptObject src = _objectStack.pop();
                     DebugUtil.assert(src != null, "EventScriptVM.as:411");
-                    DebugUtil.assert(src.isReadable() == me, "EventScriptVM.as:412");
-                    DebugUtil.assert(src.isInteger() == me, "EventScriptVM.as:413");
+                    DebugUtil.assert(src.isReadable(), "EventScriptVM.as:412");
+                    DebugUtil.assert(src.isInteger(), "EventScriptVM.as:413");
                     int src_val = src.ReadIntger();
                     int dst_val;
                     if(src_val == 0)
@@ -416,7 +412,7 @@ public class EventScriptVM
                             // Assignment writes through dst, which must be a writable object such
                             // as a register reference. It pushes 1 as the expression's value, not
                             // the assigned value.
-                            DebugUtil.assert((dst.isWritable() && src.isReadable()) == me, "EventScriptVM.as:429");
+                            DebugUtil.assert((dst.isWritable() && src.isReadable()), "EventScriptVM.as:429");
                             if(dst.isInteger() && src.isInteger())
                             {
                                 int src_val = (int)src.ReadIntger();
@@ -438,8 +434,8 @@ public class EventScriptVM
                         }
                     case EventScriptObject.OPERATOR_ADD:
                         {
-                            DebugUtil.assert((dst.isReadable() && src.isReadable()) == me, "EventScriptVM.as:448");
-                            DebugUtil.assert((dst.isInteger() && src.isInteger()) == me, "EventScriptVM.as:449");
+                            DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:448");
+                            DebugUtil.assert((dst.isInteger() && src.isInteger()), "EventScriptVM.as:449");
                             int src_val = (int)src.ReadIntger();
                             int dst_val = (int)dst.ReadIntger();
                             // Integer arithmetic here is unchecked in C#, so overflow wraps around
@@ -450,8 +446,8 @@ public class EventScriptVM
                         }
                     case EventScriptObject.OPERATOR_SUB:
                         {
-                            DebugUtil.assert((dst.isReadable() && src.isReadable()) == me, "EventScriptVM.as:458");
-                            DebugUtil.assert((dst.isInteger() && src.isInteger()) == me, "EventScriptVM.as:459");
+                            DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:458");
+                            DebugUtil.assert((dst.isInteger() && src.isInteger()), "EventScriptVM.as:459");
                             int src_val = (int)src.ReadIntger();
                             int dst_val = (int)dst.ReadIntger();
                             int out_val = (dst_val - src_val);
@@ -460,8 +456,8 @@ public class EventScriptVM
                         }
                     case EventScriptObject.OPERATOR_MUL:
                         {
-                            DebugUtil.assert((dst.isReadable() && src.isReadable()) == me, "EventScriptVM.as:468");
-                            DebugUtil.assert((dst.isInteger() && src.isInteger()) == me, "EventScriptVM.as:469");
+                            DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:468");
+                            DebugUtil.assert((dst.isInteger() && src.isInteger()), "EventScriptVM.as:469");
                             int src_val = (int)src.ReadIntger();
                             int dst_val = (int)dst.ReadIntger();
                             int out_val = (dst_val * src_val);
@@ -470,8 +466,8 @@ public class EventScriptVM
                         }
                     case EventScriptObject.OPERATOR_DIV:
                         {
-                            DebugUtil.assert((dst.isReadable() && src.isReadable()) == me, "EventScriptVM.as:478");
-                            DebugUtil.assert((dst.isInteger() && src.isInteger()) == me, "EventScriptVM.as:479");
+                            DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:478");
+                            DebugUtil.assert((dst.isInteger() && src.isInteger()), "EventScriptVM.as:479");
                             int src_val = (int)src.ReadIntger();
                             int dst_val = (int)dst.ReadIntger();
                             // Division truncates toward zero, as C# does: -7 / 2 gives -3, and -7
@@ -482,8 +478,8 @@ public class EventScriptVM
                         }
                     case EventScriptObject.OPERATOR_REM:
                         {
-                            DebugUtil.assert((dst.isReadable() && src.isReadable()) == me, "EventScriptVM.as:488");
-                            DebugUtil.assert((dst.isInteger() && src.isInteger()) == me, "EventScriptVM.as:489");
+                            DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:488");
+                            DebugUtil.assert((dst.isInteger() && src.isInteger()), "EventScriptVM.as:489");
                             int src_val = (int)src.ReadIntger();
                             int dst_val = (int)dst.ReadIntger();
                             int out_val = (dst_val % src_val);
@@ -492,8 +488,8 @@ public class EventScriptVM
                         }
                     case EventScriptObject.OPERATOR_BIT_AND:
                         {
-                            DebugUtil.assert((dst.isReadable() && src.isReadable()) == me, "EventScriptVM.as:498");
-                            DebugUtil.assert((dst.isInteger() && src.isInteger()) == me, "EventScriptVM.as:499");
+                            DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:498");
+                            DebugUtil.assert((dst.isInteger() && src.isInteger()), "EventScriptVM.as:499");
                             int src_val = (int)src.ReadIntger();
                             int dst_val = (int)dst.ReadIntger();
                             int out_val = (dst_val & src_val);
@@ -502,8 +498,8 @@ public class EventScriptVM
                         }
                     case EventScriptObject.OPERATOR_BIT_OR:
                         {
-                            DebugUtil.assert((dst.isReadable() && src.isReadable()) == me, "EventScriptVM.as:509");
-                            DebugUtil.assert((dst.isInteger() && src.isInteger()) == me, "EventScriptVM.as:510");
+                            DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:509");
+                            DebugUtil.assert((dst.isInteger() && src.isInteger()), "EventScriptVM.as:510");
                             int src_val = (int)src.ReadIntger();
                             int dst_val = (int)dst.ReadIntger();
                             int out_val = (dst_val | src_val);
@@ -512,8 +508,8 @@ public class EventScriptVM
                         }
                     case EventScriptObject.OPERATOR_BIT_XOR:
                         {
-                            DebugUtil.assert((dst.isReadable() && src.isReadable()) == me, "EventScriptVM.as:519");
-                            DebugUtil.assert((dst.isInteger() && src.isInteger()) == me, "EventScriptVM.as:520");
+                            DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:519");
+                            DebugUtil.assert((dst.isInteger() && src.isInteger()), "EventScriptVM.as:520");
                             int src_val = (int)src.ReadIntger();
                             int dst_val = (int)dst.ReadIntger();
                             int out_val = (dst_val ^ src_val);
@@ -528,8 +524,8 @@ public class EventScriptVM
                         }
                     case EventScriptObject.OPERATOR_LOGIC_AND:
                         {
-                            DebugUtil.assert((dst.isReadable() && src.isReadable()) == me, "EventScriptVM.as:534");
-                            DebugUtil.assert((dst.isInteger() && src.isInteger()) == me, "EventScriptVM.as:535");
+                            DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:534");
+                            DebugUtil.assert((dst.isInteger() && src.isInteger()), "EventScriptVM.as:535");
                             int src_val = (int)src.ReadIntger();
                             int dst_val = (int)dst.ReadIntger();
                             int out_val;
@@ -549,8 +545,8 @@ public class EventScriptVM
                         }
                     case EventScriptObject.OPERATOR_LOGIC_OR:
                         {
-                            DebugUtil.assert((dst.isReadable() && src.isReadable()) == me, "EventScriptVM.as:545");
-                            DebugUtil.assert((dst.isInteger() && src.isInteger()) == me, "EventScriptVM.as:546");
+                            DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:545");
+                            DebugUtil.assert((dst.isInteger() && src.isInteger()), "EventScriptVM.as:546");
                             int src_val = (int)src.ReadIntger();
                             int dst_val = (int)dst.ReadIntger();
                             int out_val;
@@ -569,7 +565,7 @@ public class EventScriptVM
                         }
                     case EventScriptObject.OPERATOR_EQ:
                         {
-                            DebugUtil.assert((dst.isReadable() && src.isReadable()) == me, "EventScriptVM.as:556");
+                            DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:556");
                             if(dst.isInteger() && src.isInteger())
                             {
                                 int src_val = (int)src.ReadIntger();
@@ -611,7 +607,7 @@ public class EventScriptVM
                         }
                     case EventScriptObject.OPERATOR_NE:
                         {
-                            DebugUtil.assert((dst.isReadable() && src.isReadable()) == me, "EventScriptVM.as:579");
+                            DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:579");
                             if(dst.isInteger() && src.isInteger())
                             {
                                 int src_val = (int)src.ReadIntger();
@@ -651,8 +647,8 @@ public class EventScriptVM
                         }
                     case EventScriptObject.OPERATOR_LT:
                         {
-                            DebugUtil.assert((dst.isReadable() && src.isReadable()) == me, "EventScriptVM.as:602");
-                            DebugUtil.assert((dst.isInteger() && src.isInteger()) == me, "EventScriptVM.as:603");
+                            DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:602");
+                            DebugUtil.assert((dst.isInteger() && src.isInteger()), "EventScriptVM.as:603");
                             int src_val = (int)src.ReadIntger();
                             int dst_val = (int)dst.ReadIntger();
                             int out_val;
@@ -669,8 +665,8 @@ public class EventScriptVM
                         }
                     case EventScriptObject.OPERATOR_GT:
                         {
-                            DebugUtil.assert((dst.isReadable() && src.isReadable()) == me, "EventScriptVM.as:613");
-                            DebugUtil.assert((dst.isInteger() && src.isInteger()) == me, "EventScriptVM.as:614");
+                            DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:613");
+                            DebugUtil.assert((dst.isInteger() && src.isInteger()), "EventScriptVM.as:614");
                             int src_val = (int)src.ReadIntger();
                             int dst_val = (int)dst.ReadIntger();
                             int out_val;
@@ -687,8 +683,8 @@ public class EventScriptVM
                         }
                     case EventScriptObject.OPERATOR_LE:
                         {
-                            DebugUtil.assert((dst.isReadable() && src.isReadable()) == me, "EventScriptVM.as:624");
-                            DebugUtil.assert((dst.isInteger() && src.isInteger()) == me, "EventScriptVM.as:625");
+                            DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:624");
+                            DebugUtil.assert((dst.isInteger() && src.isInteger()), "EventScriptVM.as:625");
                             int src_val = (int)src.ReadIntger();
                             int dst_val = (int)dst.ReadIntger();
                             int out_val;
@@ -705,8 +701,8 @@ public class EventScriptVM
                         }
                     case EventScriptObject.OPERATOR_GE:
                         {
-                            DebugUtil.assert((dst.isReadable() && src.isReadable()) == me, "EventScriptVM.as:635");
-                            DebugUtil.assert((dst.isInteger() && src.isInteger()) == me, "EventScriptVM.as:636");
+                            DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:635");
+                            DebugUtil.assert((dst.isInteger() && src.isInteger()), "EventScriptVM.as:636");
                             int src_val = (int)src.ReadIntger();
                             int dst_val = (int)dst.ReadIntger();
                             int out_val;
