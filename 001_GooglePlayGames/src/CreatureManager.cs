@@ -1850,7 +1850,7 @@ public class CreatureManager : EventDispatcherMc {
         if (aProfMons == null || aProfMons.Count == 0)      return  string.Empty;
         //------------------------
         string          name        = string.Empty;
-        var             monsName    =  -1;
+        var             titleSpeciesId    =  -1;
         bool            bHetero     = false;
         ProfileMonster  profTitleMons   = null;
         //------------------------
@@ -1866,12 +1866,12 @@ public class CreatureManager : EventDispatcherMc {
             }
         }
         name        = profTitleMons.m_profSpecies.m_name;
-        monsName    = profTitleMons.m_speciesId;
+        titleSpeciesId    = profTitleMons.m_speciesId;
         //------------------------
         foreach (ProfileMonster profMons in aProfMons) {
             // Any different species makes the group mixed, which chooses message 436; a single
             // species of more than one gets 435.
-            if (monsName != profMons.m_speciesId) {
+            if (titleSpeciesId != profMons.m_speciesId) {
                 bHetero = true;
             }
         }

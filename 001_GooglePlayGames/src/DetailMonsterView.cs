@@ -404,23 +404,23 @@ public class DetailMonsterView : DetailBaseView
 		TextControl.setText(mc.getChildByTree("subdueNumMc.textDt"), txt, false, true);
 
 		// 特性.
-		bool bProfese = false;
+		bool bLatentTrait = false;
 		// A latent trait takes slot 1, so the list traits begin at slot 2.
 		if (monsterInfo.m_latentTraitId > 0)
 		{
 			TraitParam tParam = skillManager.getTraitParam(monsterInfo.m_latentTraitId);
 			_setZenText(mc.getChildByTree("characteristicName1Mc.textDt") as TextField, tParam.m_name, string.Empty, false, true);
-			bProfese = true;
+			bLatentTrait = true;
 		}
 		int aCnt = 0;
 		for (int i = 0; i < 4; i++)
 		{
-			if (bProfese)
+			if (bLatentTrait)
 			{
 				// Runs once: skips slot 1 when the latent trait is using it. The list still starts
 				// from m_aTraitId[0].
 				i++;
-				bProfese = false;
+				bLatentTrait = false;
 			}
 			// The loop stops at the first slot missing from the layout, so the layout sets the
 			// real number of slots.

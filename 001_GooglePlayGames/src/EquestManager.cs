@@ -106,8 +106,8 @@ public class EquestManager {
 		foreach ( Equest eq in aOldEquest ) {
 			// Old accepted quests that were not reused in either new table are released. Reused
 			// ones stay in a table and are kept alive.
-			int fun = AScomp.indexOf( _aAcceptEquest, eq );
-			if ( fun == -1 && findDishonorEquest( eq.m_id ) != eq ) {
+			int index = AScomp.indexOf( _aAcceptEquest, eq );
+			if ( index == -1 && findDishonorEquest( eq.m_id ) != eq ) {
 				eq.release();
 			}
 		}
@@ -549,7 +549,7 @@ public class EquestManager {
 	// エリアフラグに到着済みフラグをセット(搬入、移動用)
 	// @return 該当するのがあったらtrue
 	public bool checkAreaArrived( int worldid=-1, int areaid=-1 ,int baseid=-1 ) {
-		bool fun = false;
+		bool bFound = false;
 		PlaceSpec place;
 		int nW = worldid;
 		int nA = areaid;
@@ -573,14 +573,14 @@ public class EquestManager {
 						// match within an area.
 						if(place.isEqual(atMove.m_placeSpec)){
 							setClearFlag(eq);
-							fun = true;
+							bFound = true;
 						}
 						break;
 					case (int)ConstEquest.EQUEST_ATTAIN_DELIVERY :
 						EquestAttainDeliveryData atDel = attain as EquestAttainDeliveryData;
 						if(place.isEqual(atDel.m_placeSpec)){
 							setClearFlag(eq);
-							fun = true;
+							bFound = true;
 						}
 						break;
 					case (int)ConstEquest.EQUEST_ATTAIN_HUNT :
@@ -596,7 +596,7 @@ public class EquestManager {
 			}
 		}
 		
-		return fun;
+		return bFound;
 	}
 	
 	/*
@@ -700,7 +700,7 @@ public class EquestManager {
 			break;
 		case (int)ConstEquest.EQUEST_REWARD_GOLD:				// 報酬タイプ：ゴールドアイテム
 			EquestRewardGoldData rGold = red as EquestRewardGoldData;
-			_aDebugGold += rGold.m_gold;
+			_debugGold += rGold.m_gold;
 			break;
 		case (int)ConstEquest.EQUEST_REWARD_EXP:				// 報酬タイプ：経験値
 			break;
@@ -735,7 +735,7 @@ public class EquestManager {
 		// before addDebugItemInfo or the reward builders are used.
 		_aDebugItemInfo = new ArrayList();
 		_aDebugItemDecInfo = new ArrayList(); 
-		_aDebugGold = 0;
+		_debugGold = 0;
 	}
 	
 	/*
@@ -817,11 +817,11 @@ public class EquestManager {
 		}
 		
 		// The gold entry is added only when the gold total is non-zero.
-		if( _aDebugGold != 0 ) {
+		if( _debugGold != 0 ) {
 			Hashtable item = new Hashtable();
 			item["mons"] = null;
 			item["item"] = null;
-			item["gold"] = _aDebugGold;
+			item["gold"] = _debugGold;
 			ary.Add(item);
 		}
 		
@@ -1112,9 +1112,9 @@ public class EquestManager {
 			return _aDebugItemDecInfo.Clone() as System.Collections.ArrayList;
 		}
 	}
-	public int m_aDebugGold {
+	public int m_debugGold {
 		get {
-			return _aDebugGold;
+			return _debugGold;
 		}
 	}
 
@@ -1218,7 +1218,7 @@ public class EquestManager {
 	}
 	
 	// オブジェクト情報データ
-	protected int _aDebugGold ;
+	protected int _debugGold ;
 	protected int _debugGem ;
 	protected ArrayList _aDebugItemInfo ;
 	protected ArrayList _aDebugItemDecInfo ;

@@ -242,7 +242,7 @@ public class EquipItemDetail
 	}
 
 	/// <summary>
-	/// Values reported through m_bSelectId; -1 means nothing is selected. Callers poll this value
+	/// Values reported through m_selectId; -1 means nothing is selected. Callers poll this value
 	/// instead of receiving a callback.
 	/// </summary>
 	public static int SELECT_BUTTON_CLOSE = 1;
@@ -272,7 +272,7 @@ public class EquipItemDetail
 		}
 	}
 	
-	public int m_bSelectId {
+	public int m_selectId {
 		get {
 			return _selectId;
 		}

@@ -798,7 +798,7 @@ public class EquipSynthesizeMain : ProcessBase
 	{
 
 		int ret				= -1;
-		bool bDevo			= false;
+		bool bHasPartner			= false;
 		ArrayList aEquip	= ProfileSystem.m_profileUser.m_aEquipItem;
 		// Looks for another owned item in the same category that can be fused with this one. The
 		// item itself is skipped.
@@ -807,7 +807,7 @@ public class EquipSynthesizeMain : ProcessBase
 			if(profileEquip.m_uniqueId == equip.m_uniqueId || profileEquip.m_equip.m_category != equip.m_equip.m_category){continue;}
 
 			if(equip.m_equip.testSyntheEquip(profileEquip.m_equip.m_id)) {
-				bDevo	= true;
+				bHasPartner	= true;
 				break;
 			}
 		}
@@ -816,7 +816,7 @@ public class EquipSynthesizeMain : ProcessBase
 		// gold is enough but no partner exists.
 		if(ProfileSystem.m_profileUser.m_gold < gold) {
 			ret	= 2011;
-		} else if(!bDevo) {
+		} else if(!bHasPartner) {
 			ret	= 2012;
 		}
 

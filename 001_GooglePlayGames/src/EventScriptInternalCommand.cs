@@ -592,18 +592,18 @@ public class EventScriptInternalCommand
 	{
 		EventScriptManager.getInstance().showWaitMark();
 		string name = AScomp.toString(aArg[0]);
-		string label = AScomp.toString(aArg[1]);
-		int frame = AScomp.toInt(aArg[2]);
-		int x = AScomp.toInt(aArg[3]);
-		int y = AScomp.toInt(aArg[4]);
-		int layer = AScomp.toInt(aArg[5]);
+		string clipname = AScomp.toString(aArg[1]);
+		int posx = AScomp.toInt(aArg[2]);
+		int posy = AScomp.toInt(aArg[3]);
+		int layer = AScomp.toInt(aArg[4]);
+		int dispflag = AScomp.toInt(aArg[5]);
 		int value;
 		EventClipManager clipManager = EventScriptManager.getInstance().m_clipManager;
 		if (clipManager != null)
 		{
 			// When there is no clip manager, -1 is returned so the script can tell that no clip
 			// was created.
-			value = clipManager.makeClip(name, label, frame, x, y, layer);
+			value = clipManager.makeClip(name, clipname, posx, posy, layer, dispflag);
 		}
 		else
 		{
@@ -817,15 +817,15 @@ public class EventScriptInternalCommand
 	private EventScriptReturnObject _commandCallBack_CMD_MCCOLOR(ArrayList aArg)
 	{
 		int id = AScomp.toInt(aArg[0]);
-		int r_mul = AScomp.toInt(aArg[1]);
-		int g_mul = AScomp.toInt(aArg[2]);
-		int b_mul = AScomp.toInt(aArg[3]);
-		int r_off = AScomp.toInt(aArg[4]);
-		int g_off = AScomp.toInt(aArg[5]);
+		int rval = AScomp.toInt(aArg[1]);
+		int gval = AScomp.toInt(aArg[2]);
+		int bval = AScomp.toInt(aArg[3]);
+		int aval = AScomp.toInt(aArg[4]);
+		int frame = AScomp.toInt(aArg[5]);
 		EventClipManager clipManager = EventScriptManager.getInstance().m_clipManager;
 		if (clipManager != null)
 		{
-			clipManager.setClipColor(id, r_mul, g_mul, b_mul, r_off, g_off);
+			clipManager.setClipColor(id, rval, gval, bval, aval, frame);
 		}
 		return null;
 	}
@@ -922,12 +922,12 @@ public class EventScriptInternalCommand
 	private EventScriptReturnObject _commandCallBack_CMD_SHAKE(ArrayList aArg)
 	{
 		int iAmp = AScomp.toInt(aArg[0]);
-		int frame = AScomp.toInt(aArg[1]);
+		int mode = AScomp.toInt(aArg[1]);
 		int num = AScomp.toInt(aArg[2]);
 		EventClipManager clipManager = EventScriptManager.getInstance().m_clipManager;
 		if (clipManager != null)
 		{
-			clipManager.startShake(iAmp, frame);
+			clipManager.startShake(iAmp, mode);
 			if (num > 0)
 			{
 				this._activeCommand = 132;
@@ -990,8 +990,8 @@ public class EventScriptInternalCommand
 
 	private EventScriptReturnObject _commandCallBack_CMD_BGMFADEOUT(ArrayList aArg)
 	{
-		int milliSec = AScomp.toInt(aArg[0]);
-		AsSoundManager.getInstance().fadeOutBgm(milliSec, false);
+		int frame = AScomp.toInt(aArg[0]);
+		AsSoundManager.getInstance().fadeOutBgm(frame, false);
 		return null;
 	}
 
@@ -1004,14 +1004,14 @@ public class EventScriptInternalCommand
 	{
 		EventScriptManager.getInstance().showWaitMark();
 		string name = AScomp.toString(aArg[0]);
-		int num = AScomp.toInt(aArg[1]);
+		int slot = AScomp.toInt(aArg[1]);
 		int x = AScomp.toInt(aArg[2]);
 		int y = AScomp.toInt(aArg[3]);
-		int num2 = AScomp.toInt(aArg[4]);
-		int layer = AScomp.toInt(aArg[5]);
+		int layer = AScomp.toInt(aArg[4]);
+		int flipx = AScomp.toInt(aArg[5]);
 		AdventureSystemManager advSysManager = EventScriptManager.getInstance().m_advSysManager;
 		// The new character id is returned to the script.
-		int value = advSysManager.makeCharacter(name, num, x, y, num2, layer);
+		int value = advSysManager.makeCharacter(name, slot, x, y, layer, flipx);
 		return EventScriptReturnObject.CreateInteger(value);
 	}
 
@@ -1069,12 +1069,12 @@ public class EventScriptInternalCommand
 	private EventScriptReturnObject _commandCallBack_CMD_CHRIN(ArrayList aArg)
 	{
 		int id = AScomp.toInt(aArg[0]);
-		int reqNo = AScomp.toInt(aArg[1]);
+		int mode = AScomp.toInt(aArg[1]);
 		// Script durations are given at 15 fps and converted to the running frame rate before they
 		// are used.
 		int frame = ASutil.Calc15FrameRateTo(AScomp.toInt(aArg[2]));
 		AdventureSystemManager advSysManager = EventScriptManager.getInstance().m_advSysManager;
-		advSysManager.screenInCharacter(id, reqNo, frame);
+		advSysManager.screenInCharacter(id, mode, frame);
 		EventScriptManager.getInstance().hideWaitMark();
 		return null;
 	}
@@ -1087,10 +1087,10 @@ public class EventScriptInternalCommand
 	private EventScriptReturnObject _commandCallBack_CMD_CHROUT(ArrayList aArg)
 	{
 		int id = AScomp.toInt(aArg[0]);
-		int reqNo = AScomp.toInt(aArg[1]);
+		int mode = AScomp.toInt(aArg[1]);
 		int frame = ASutil.Calc15FrameRateTo(AScomp.toInt(aArg[2]));
 		AdventureSystemManager advSysManager = EventScriptManager.getInstance().m_advSysManager;
-		advSysManager.screenOutCharacter(id, reqNo, frame);
+		advSysManager.screenOutCharacter(id, mode, frame);
 		return null;
 	}
 
@@ -1102,12 +1102,12 @@ public class EventScriptInternalCommand
 	private EventScriptReturnObject _commandCallBack_CMD_CHROFSMOVE(ArrayList aArg)
 	{
 		int id = AScomp.toInt(aArg[0]);
-		int reqNo = AScomp.toInt(aArg[1]);
-		int toX = AScomp.toInt(aArg[2]);
-		int toY = AScomp.toInt(aArg[3]);
+		int x = AScomp.toInt(aArg[1]);
+		int y = AScomp.toInt(aArg[2]);
+		int mode = AScomp.toInt(aArg[3]);
 		int frame = ASutil.Calc15FrameRateTo(AScomp.toInt(aArg[4]));
 		AdventureSystemManager advSysManager = EventScriptManager.getInstance().m_advSysManager;
-		advSysManager.offsetMoveCharacter(id, reqNo, toX, toY, frame);
+		advSysManager.offsetMoveCharacter(id, x, y, mode, frame);
 		return null;
 	}
 
@@ -1206,18 +1206,18 @@ public class EventScriptInternalCommand
 
 	private EventScriptReturnObject _commandCallBack_CMD_CHRMASK(ArrayList aArg)
 	{
-		string clipname = AScomp.toString(aArg[0]);
-		string label = AScomp.toString(aArg[1]);
-		int frame = AScomp.toInt(aArg[2]);
-		int val = AScomp.toInt(aArg[3]);
-		int alp_spd = AScomp.toInt(aArg[4]);
-		int smooth = AScomp.toInt(aArg[5]);
+		string filename = AScomp.toString(aArg[0]);
+		string clipname = AScomp.toString(aArg[1]);
+		int posx = AScomp.toInt(aArg[2]);
+		int posy = AScomp.toInt(aArg[3]);
+		int layer = AScomp.toInt(aArg[4]);
+		int num = AScomp.toInt(aArg[5]);
 		EventClipManager clipManager = EventScriptManager.getInstance().m_clipManager;
 		if (clipManager != null)
 		{
-			clipManager.setClipMaskContinuous(clipname, label, frame, val, alp_spd, smooth);
-			// The mask is applied a second time with fixed speed 19 and smoothing 1.
-			clipManager.setClipMaskContinuous(clipname, label, frame, val, 19, 1);
+			clipManager.setClipMaskContinuous(filename, clipname, posx, posy, layer, num);
+			// The mask is applied a second time: one mask clip, on layer 19.
+			clipManager.setClipMaskContinuous(filename, clipname, posx, posy, 19, 1);
 		}
 		return null;
 	}
@@ -1229,16 +1229,16 @@ public class EventScriptInternalCommand
 
 	private EventScriptReturnObject _commandCallBack_CMD_CHRMASK2(ArrayList aArg)
 	{
-		string clipname = AScomp.toString(aArg[0]);
-		string label = AScomp.toString(aArg[1]);
-		int frame = AScomp.toInt(aArg[2]);
-		int val = AScomp.toInt(aArg[3]);
-		int alp_spd = AScomp.toInt(aArg[4]);
-		int smooth = AScomp.toInt(aArg[5]);
+		string filename = AScomp.toString(aArg[0]);
+		string clipname = AScomp.toString(aArg[1]);
+		int posx = AScomp.toInt(aArg[2]);
+		int posy = AScomp.toInt(aArg[3]);
+		int layer = AScomp.toInt(aArg[4]);
+		int num = AScomp.toInt(aArg[5]);
 		EventClipManager clipManager = EventScriptManager.getInstance().m_clipManager;
 		if (clipManager != null)
 		{
-			clipManager.setClipMaskContinuous(clipname, label, frame, val, alp_spd, smooth);
+			clipManager.setClipMaskContinuous(filename, clipname, posx, posy, layer, num);
 		}
 		return null;
 	}
@@ -2115,8 +2115,8 @@ public class EventScriptInternalCommand
 		{
 			ItemSpec specFromId = ItemSpec.getSpecFromId(num);
 			int itemNumBySpec = ProfileSystem.m_profileUser.getItemNumBySpec(specFromId);
-			ProfileItem itemId = new ProfileItem(specFromId.m_category, specFromId.m_id);
-			ProfileItemData itemObject = ProfileSystem.m_pItemDataManager.getItemObject(itemId);
+			ProfileItem profileItem = new ProfileItem(specFromId.m_category, specFromId.m_id);
+			ProfileItemData itemObject = ProfileSystem.m_pItemDataManager.getItemObject(profileItem);
 			// Message 884 is formatted with the item name and a count padded to two digits, and
 			// the whole text is then converted to full-width.
 			string text = Printf.printf(new object[]
@@ -2718,43 +2718,43 @@ public class EventScriptInternalCommand
 		// The script passes two strings of the form "Y/M/D-H:M". Each is split on '-' into a date
 		// part and a time part, and each part is split again on '/' or ':'. A string missing
 		// either separator throws an index exception here, before any request is sent.
-		string[] array = AScomp.toString(aArg[0]).Split(new char[]
+		string[] startParts = AScomp.toString(aArg[0]).Split(new char[]
 		{
 			'-'
 		});
-		string[] array2 = AScomp.toString(aArg[1]).Split(new char[]
+		string[] endParts = AScomp.toString(aArg[1]).Split(new char[]
 		{
 			'-'
 		});
-		string[] array3 = AScomp.toString(array[0]).Split(new char[]
+		string[] startDate = AScomp.toString(startParts[0]).Split(new char[]
 		{
 			'/'
 		});
-		string[] array4 = AScomp.toString(array2[0]).Split(new char[]
+		string[] endDate = AScomp.toString(endParts[0]).Split(new char[]
 		{
 			'/'
 		});
-		string[] array5 = AScomp.toString(array[1]).Split(new char[]
+		string[] startTime = AScomp.toString(startParts[1]).Split(new char[]
 		{
 			':'
 		});
-		string[] array6 = AScomp.toString(array2[1]).Split(new char[]
+		string[] endTime = AScomp.toString(endParts[1]).Split(new char[]
 		{
 			':'
 		});
-		DateTime dateTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+		DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 		// Seconds are fixed at zero, so the period has minute resolution. The DateTime has no
 		// Kind, so its ticks are compared to the UTC epoch as if it were UTC.
-		DateTime dateTime2 = new DateTime(AScomp.toInt(array3[0]), AScomp.toInt(array3[1]), AScomp.toInt(array3[2]), AScomp.toInt(array5[0]), AScomp.toInt(array5[1]), 0);
-		DateTime dateTime3 = new DateTime(AScomp.toInt(array4[0]), AScomp.toInt(array4[1]), AScomp.toInt(array4[2]), AScomp.toInt(array6[0]), AScomp.toInt(array6[1]), 0);
+		DateTime start = new DateTime(AScomp.toInt(startDate[0]), AScomp.toInt(startDate[1]), AScomp.toInt(startDate[2]), AScomp.toInt(startTime[0]), AScomp.toInt(startTime[1]), 0);
+		DateTime end = new DateTime(AScomp.toInt(endDate[0]), AScomp.toInt(endDate[1]), AScomp.toInt(endDate[2]), AScomp.toInt(endTime[0]), AScomp.toInt(endTime[1]), 0);
 		// Seconds since the Unix epoch for the start moment, minus a fixed 32400 seconds. For
 		// example, 1970/01/01 09:00 gives 32400 - 32400 = 0. The result is cast to uint for the
 		// request, so any moment that ends up before the epoch wraps to a large value.
-		long num = (dateTime2.Ticks - dateTime.Ticks) / 10000000L - 32400L;
-		long num2 = (dateTime3.Ticks - dateTime.Ticks) / 10000000L - 32400L;
+		long startSec = (start.Ticks - epoch.Ticks) / 10000000L - 32400L;
+		long endSec = (end.Ticks - epoch.Ticks) / 10000000L - 32400L;
 		// The VM stays asleep until the server answers. The callback wakes it with the integer
 		// "result" field of the reply, and no frame polling is involved.
-		NetMediator.getInstance().request(new NetTaskCheckPeriod(new ZnCallback.NetResultCallback(this._cbCMD_CHECKPERIOD_REQUEST), (uint)num, (uint)num2));
+		NetMediator.getInstance().request(new NetTaskCheckPeriod(new ZnCallback.NetResultCallback(this._cbCMD_CHECKPERIOD_REQUEST), (uint)startSec, (uint)endSec));
 		this._VM.sleep();
 		return null;
 	}

@@ -879,11 +879,11 @@ public class ItemShopMenu : CampFacilities
 	}
 	protected void _controlEquipDetailDeal()
 	{
-		if( _equipDetail.m_bSelectId != -1 )
+		if( _equipDetail.m_selectId != -1 )
 		{
 			_bFitting = false;
 			// The selection is copied before close, and each branch acts on that copy.
-			int bSelectId = _equipDetail.m_bSelectId;
+			int bSelectId = _equipDetail.m_selectId;
 			_equipDetail.close(null);
 			
             if (bSelectId == EquipItemDetail.SELECT_BUTTON_BUY)
