@@ -622,7 +622,7 @@ using pumpkin.geom;
 				rect = monster.getMc().getBounds(monster.getMc());
 				addX -= rect.right;
 			}
-			return(float)addX;
+			return addX;
 		}
 
 		/// <summary> 警告対象のモンスターを登録する </summary>

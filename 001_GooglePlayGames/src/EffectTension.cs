@@ -75,7 +75,7 @@ public class EffectTension : EffectFbgBottom
 		
 		// The icon is placed at the monster's origin, converted into its parent's space.
 		var	pos	= new AsPoint(_iconMc.parent.globalToLocal(_mons.m_orgGlobalPos.v));
-		_iconMc.x	= (float)pos.x;
-		_iconMc.y	= (float)pos.y;
+		_iconMc.x	= pos.x;
+		_iconMc.y	= pos.y;
 	}
 }

@@ -347,13 +347,13 @@ public class EquestDetailWnd : WindowInStayOut
 
 
             // A type other than MAIN or SUB leaves _baseMc null, and addChild below then fails.
-            if ((int)equest.m_data.m_type == (int)Equest.TYPE.MAIN)
+            if (equest.m_data.m_type == (int)Equest.TYPE.MAIN)
             {
                 _baseMc = _mainBaseMc;
                 _bMainQuest = true;
 
             }
-            else if ((int)equest.m_data.m_type == (int)Equest.TYPE.SUB)
+            else if (equest.m_data.m_type == (int)Equest.TYPE.SUB)
             {
                 _baseMc = _subBaseMc;
                 _bMainQuest = false;

@@ -277,18 +277,18 @@ public class EquestManager {
 		foreach( Equest eq in _aAcceptEquest){
 			if(eq.isCleared()){continue;}
 			
-			if(eq.m_data != null && eq.m_data.m_type == (int)ConstEquest.EQUEST_TYPE_ORDINARY) {
+			if(eq.m_data != null && eq.m_data.m_type == ConstEquest.EQUEST_TYPE_ORDINARY) {
 				EquestPhaseData phase = eq.m_currentPhaseData;
 				if(phase != null){
 					EquestAttainData attain = phase.m_attainData;
 					switch(attain.m_attainType){
-					case (int)ConstEquest.EQUEST_ATTAIN_MOVE :
+					case ConstEquest.EQUEST_ATTAIN_MOVE :
 						EquestAttainMoveData atm = attain as EquestAttainMoveData;
 						if( atm.m_placeSpec.isArea(areaSpec) ) {
 							ary.Add(eq);
 						}
 						break;
-					case (int)ConstEquest.EQUEST_ATTAIN_DELIVERY :
+					case ConstEquest.EQUEST_ATTAIN_DELIVERY :
 						EquestAttainDeliveryData atd = attain as EquestAttainDeliveryData;
 						if( atd.m_bHunt ) {
 							foreach( FieldSpec fs in atd.m_aHuntField ){
@@ -317,12 +317,12 @@ public class EquestManager {
 		foreach( Equest eq in _aAcceptEquest){
 			if(eq.isCleared()){continue;}
 			
-			if(eq.m_data != null && eq.m_data.m_type == (int)ConstEquest.EQUEST_TYPE_ORDINARY) {
+			if(eq.m_data != null && eq.m_data.m_type == ConstEquest.EQUEST_TYPE_ORDINARY) {
 				EquestPhaseData phase = eq.m_currentPhaseData;
 				if(phase != null){
 					EquestAttainData attain = phase.m_attainData;
 					switch(attain.m_attainType){
-					case (int)ConstEquest.EQUEST_ATTAIN_HUNT :
+					case ConstEquest.EQUEST_ATTAIN_HUNT :
 						EquestAttainHuntData ath = attain as EquestAttainHuntData;
 						foreach( FieldSpec fs in ath.m_aFieldSpec ){
 							if(fs.isArea(areaSpec)){
@@ -331,7 +331,7 @@ public class EquestManager {
 							}
 						}
 						break;
-					case (int)ConstEquest.EQUEST_ATTAIN_DELIVERY :
+					case ConstEquest.EQUEST_ATTAIN_DELIVERY :
 						EquestAttainDeliveryData atd = attain as EquestAttainDeliveryData;
 						if( atd.m_bHunt ) {
 							foreach( FieldSpec fs in atd.m_aHuntField ){
@@ -354,16 +354,16 @@ public class EquestManager {
 		return ary;
 	}
 	public FieldSpec getFieldSpec(Equest equest) {
-		if(equest.m_data != null && equest.m_data.m_type == (int)ConstEquest.EQUEST_TYPE_ORDINARY) {
+		if(equest.m_data != null && equest.m_data.m_type == ConstEquest.EQUEST_TYPE_ORDINARY) {
 			EquestPhaseData phase = equest.m_currentPhaseData;
 			if(phase != null){
 				EquestAttainData attain = phase.m_attainData;
 				switch(attain.m_attainType){
-				case (int)ConstEquest.EQUEST_ATTAIN_HUNT :
+				case ConstEquest.EQUEST_ATTAIN_HUNT :
 					EquestAttainHuntData ath = attain as EquestAttainHuntData;
 					// Only the first field is used as the quest's field.
 					return ath.m_aFieldSpec[0] as FieldSpec;
-				case (int)ConstEquest.EQUEST_ATTAIN_DELIVERY :
+				case ConstEquest.EQUEST_ATTAIN_DELIVERY :
 					EquestAttainDeliveryData atd = attain as EquestAttainDeliveryData;
 					return atd.m_aHuntField[0];
 				}
@@ -389,7 +389,7 @@ public class EquestManager {
 				if ( attain != null ) {
 					// 討伐部分
 					switch ( attain.m_attainType ) {
-					case (int)ConstEquest.EQUEST_ATTAIN_HUNT :
+					case ConstEquest.EQUEST_ATTAIN_HUNT :
 						EquestAttainHuntData huntData =  attain as EquestAttainHuntData ;
 						if ( ! huntData.isValidField( nW, nA, nH, nV ) ) continue ;
 						if ( huntData.m_monsId == monsterid ) {
@@ -456,7 +456,7 @@ public class EquestManager {
 				attain = phase.m_attainData;
 				if (attain != null) {
 					switch (attain.m_attainType) {
-					case (int)ConstEquest.EQUEST_ATTAIN_DELIVERY :
+					case ConstEquest.EQUEST_ATTAIN_DELIVERY :
 						EquestAttainDeliveryData delData = attain as EquestAttainDeliveryData ; // 強制変換
 						int p = 0 ;
 						if ( ! delData.isValidField( nW, nA, nH, nV ) ) continue ;
@@ -527,12 +527,12 @@ public class EquestManager {
 				attain = phase.m_attainData;
 				if(attain != null){
 					switch( attain.m_attainType ){
-					case (int)ConstEquest.EQUEST_ATTAIN_HUNT :
+					case ConstEquest.EQUEST_ATTAIN_HUNT :
 						EquestAttainHuntData huntData = attain as EquestAttainHuntData ; // 強制変換
 						if ( ! huntData.isValidField( nW, nA, nH, nV ) ) continue ;
 						ary.Add(eq);
 						break;
-					case (int)ConstEquest.EQUEST_ATTAIN_DELIVERY :
+					case ConstEquest.EQUEST_ATTAIN_DELIVERY :
 						EquestAttainDeliveryData deliveryData = attain as EquestAttainDeliveryData ; // 強制変換
 						if ( ! deliveryData.isValidField( nW, nA, nH, nV ) ) continue ;
 						ary.Add(eq);
@@ -567,7 +567,7 @@ public class EquestManager {
 				EquestAttainData attain = phase.m_attainData;
 				if(attain != null){
 					switch( attain.m_attainType ){
-					case (int)ConstEquest.EQUEST_ATTAIN_MOVE :
+					case ConstEquest.EQUEST_ATTAIN_MOVE :
 						EquestAttainMoveData atMove = attain as EquestAttainMoveData;
 						// Move and delivery quests are cleared only on an exact place match, not a
 						// match within an area.
@@ -576,17 +576,17 @@ public class EquestManager {
 							bFound = true;
 						}
 						break;
-					case (int)ConstEquest.EQUEST_ATTAIN_DELIVERY :
+					case ConstEquest.EQUEST_ATTAIN_DELIVERY :
 						EquestAttainDeliveryData atDel = attain as EquestAttainDeliveryData;
 						if(place.isEqual(atDel.m_placeSpec)){
 							setClearFlag(eq);
 							bFound = true;
 						}
 						break;
-					case (int)ConstEquest.EQUEST_ATTAIN_HUNT :
+					case ConstEquest.EQUEST_ATTAIN_HUNT :
 						// monster
 						break;
-					case (int)ConstEquest.EQUEST_ATTAIN_NONE :
+					case ConstEquest.EQUEST_ATTAIN_NONE :
 						// none...
 						break;
 					default:
@@ -671,7 +671,7 @@ public class EquestManager {
 		EquestPhaseData phData = eq.m_previousPhaseData ;	// 現在
 		if ( phData != null ) {
 			EquestAttainData atData = phData.m_attainData;			// 達成条件
-			if ( atData != null && atData.m_attainType == (int)ConstEquest.EQUEST_ATTAIN_DELIVERY ) {
+			if ( atData != null && atData.m_attainType == ConstEquest.EQUEST_ATTAIN_DELIVERY ) {
 				EquestAttainDeliveryData delData = atData as EquestAttainDeliveryData;
 				ItemSpecNum isn = delData.getItemData(0);
 				int numitem = ProfileSystem.m_profileUser.getItemNum( isn.item.m_category , isn.item.m_id ) ;
@@ -693,20 +693,20 @@ public class EquestManager {
 
 		int type = equest.m_data.m_rewardFirst.m_rewardType;	// 報酬タイプ
 		switch ( type ) {
-		case (int)ConstEquest.EQUEST_REWARD_ITEM:				// 報酬タイプ：アイテム
+		case ConstEquest.EQUEST_REWARD_ITEM:				// 報酬タイプ：アイテム
 			EquestRewardItemData rItem = red as EquestRewardItemData;
 			ItemSpecNum isn = rItem.m_itemData;
 			addDebugItemInfo( isn );								// もらう(debug)
 			break;
-		case (int)ConstEquest.EQUEST_REWARD_GOLD:				// 報酬タイプ：ゴールドアイテム
+		case ConstEquest.EQUEST_REWARD_GOLD:				// 報酬タイプ：ゴールドアイテム
 			EquestRewardGoldData rGold = red as EquestRewardGoldData;
 			_debugGold += rGold.m_gold;
 			break;
-		case (int)ConstEquest.EQUEST_REWARD_EXP:				// 報酬タイプ：経験値
+		case ConstEquest.EQUEST_REWARD_EXP:				// 報酬タイプ：経験値
 			break;
-		case (int)ConstEquest.EQUEST_REWARD_USER:				// データ報酬(その他)
+		case ConstEquest.EQUEST_REWARD_USER:				// データ報酬(その他)
 			break;
-		case (int)ConstEquest.EQUEST_REWARD_NONE:				// 報酬無し
+		case ConstEquest.EQUEST_REWARD_NONE:				// 報酬無し
 			break;
 		}
 	}
@@ -786,7 +786,7 @@ public class EquestManager {
 		if(now >= equest.m_data.m_numPhase ){
 			// 最後まで行った
 			hash["endDate"] = ProfileSystem.getInstance().getNowEpochTime();
-			hash["state"] = (int)ConstEquest.STATE_END;		// 依頼終了
+			hash["state"] = ConstEquest.STATE_END;		// 依頼終了
 		}else{
 			// NEXTフェイズゴーゴー
 			hash["phase"] = now;				// 新しいフェイズ
@@ -869,15 +869,15 @@ public class EquestManager {
 		Equest eequest = findEquest(questid);
 		if ( eequest == null ) return false;
 		// Quests already ended or cleared can always be sent.
-		if ( eequest.m_state == (int)ConstEquest.STATE_END || eequest.m_state == (int)ConstEquest.STATE_CLEAR ){		// すでに達成してたらＯＫ
+		if ( eequest.m_state == ConstEquest.STATE_END || eequest.m_state == ConstEquest.STATE_CLEAR ){		// すでに達成してたらＯＫ
 			return true;
 		}
-		if ( eequest.m_state == (int)ConstEquest.STATE_DONE ){		// まだ未達成
+		if ( eequest.m_state == ConstEquest.STATE_DONE ){		// まだ未達成
 			EquestPhaseData pdata = eequest.m_previousPhaseData;
 			if ( pdata == null ) return false;
 			EquestAttainData adata = pdata.m_attainData;
 			if ( adata == null ) return false;
-			if ( adata.m_attainType != (int)ConstEquest.EQUEST_ATTAIN_DELIVERY ) {
+			if ( adata.m_attainType != ConstEquest.EQUEST_ATTAIN_DELIVERY ) {
 				return true;
 			} else {
 				// When this check is turned off, a delivery quest in STATE_DONE falls through and
@@ -945,7 +945,7 @@ public class EquestManager {
 		if( eqPhaseData == null ) return false;
 		EquestAttainData eqAttainData = eqPhaseData.m_attainData;
 		if( eqAttainData == null ) return false;
-		if( eqAttainData.m_attainType != (int)ConstEquest.EQUEST_ATTAIN_HUNT ) return false;
+		if( eqAttainData.m_attainType != ConstEquest.EQUEST_ATTAIN_HUNT ) return false;
 		// 強制変換
 		EquestAttainHuntData attainHuntData = eqAttainData as EquestAttainHuntData ;
 		int monsnum = attainHuntData.m_numMons;
@@ -971,7 +971,7 @@ public class EquestManager {
 		if( eqPhaseData == null ) return false;
 		EquestAttainData eqAttainData = eqPhaseData.m_attainData;
 		if( eqAttainData == null ) return false;
-		if( eqAttainData.m_attainType != (int)ConstEquest.EQUEST_ATTAIN_HUNT ) return false;
+		if( eqAttainData.m_attainType != ConstEquest.EQUEST_ATTAIN_HUNT ) return false;
 		// 強制変換
 		EquestAttainHuntData attainHuntData = eqAttainData as EquestAttainHuntData ;
 		int monsnum = attainHuntData.m_numMons;
@@ -988,7 +988,7 @@ public class EquestManager {
 
 		if ( phaseData != null ) {
 			EquestAttainData attainData = phaseData.m_attainData ;
-			if ( attainData != null && attainData.m_attainType == (int)ConstEquest.EQUEST_ATTAIN_SYSTEM ) {
+			if ( attainData != null && attainData.m_attainType == ConstEquest.EQUEST_ATTAIN_SYSTEM ) {
 				// applyPhase runs before the state changes below, so the phase data reflects the
 				// state from before the update.
 				edata.applyPhase() ;
@@ -996,15 +996,15 @@ public class EquestManager {
 				// phase; both 1 and 2 set the clear flag.
 				switch ( upflag ) {
 				case 0:
-					edata.m_state = (int)ConstEquest.STATE_DONE ;
+					edata.m_state = ConstEquest.STATE_DONE ;
 					break;
 				case 1:
-					edata.m_state = (int)ConstEquest.STATE_END ;
+					edata.m_state = ConstEquest.STATE_END ;
 					edata.m_endDate = ProfileSystem.getInstance().getNowEpochTime() ;
 					edata.m_clearFlag = true ;
 					break;
 				case 2:
-					edata.m_state = (int)ConstEquest.STATE_DONE ;
+					edata.m_state = ConstEquest.STATE_DONE ;
 					edata.m_phase = edata.m_phase + 1 ;
 					edata.m_clearFlag = true ;
 					break;
@@ -1179,7 +1179,7 @@ public class EquestManager {
 	public int getEquestListMax() {	// システム用依頼はカウントしない
 		int ret = 0 ;
 		foreach ( EquestData eq in _aEquestData ) {
-			if ( eq.m_type != (int)ConstEquest.EQUEST_TYPE_SYSTEM ) {
+			if ( eq.m_type != ConstEquest.EQUEST_TYPE_SYSTEM ) {
 				ret++ ;
 			}
 		}
@@ -1190,8 +1190,8 @@ public class EquestManager {
 		int ret = 0 ;
 		foreach ( Equest eq in _aAcceptEquest ) {
 			// System quests and ended quests are skipped in the accepted count.
-			if ( eq.m_data.m_type != (int)ConstEquest.EQUEST_TYPE_SYSTEM ) {	// システム依頼はカウントしない
-				if(eq.m_state != (int)ConstEquest.STATE_END){		// クリアしてるのはカウントしない
+			if ( eq.m_data.m_type != ConstEquest.EQUEST_TYPE_SYSTEM ) {	// システム依頼はカウントしない
+				if(eq.m_state != ConstEquest.STATE_END){		// クリアしてるのはカウントしない
 					ret++ ;
 				}
 			}

@@ -142,7 +142,7 @@ public class EquestUtil
 		if( equest.m_state != (int)EquestState.Accepting ){
 			return false;
 		}
-		if( equest.m_data.m_type == (int)EquestType.Main ){
+		if( equest.m_data.m_type == EquestType.Main ){
 			return false;
 		}
 		if( equest.m_data.m_bCancelAccept == false ){

@@ -633,8 +633,8 @@ public class EquipSynthesisSelectWindow : EquipSynthesisBaseSelectWindow
         {
             mc.getChildByTree("itemRankMc").visible = true;
             mc.getChildByTree("itemBgRankMc").visible = true;
-            (mc.getChildByTree("itemRankMc") as MovieClip).gotoAndStop(EquipCommon.A_LABEL_RANK[(int)setEquip.m_equip.m_rank]);
-            (mc.getChildByTree("itemBgRankMc") as MovieClip).gotoAndStop(EquipCommon.A_LABEL_RANK[(int)setEquip.m_equip.m_rank]);
+            (mc.getChildByTree("itemRankMc") as MovieClip).gotoAndStop(EquipCommon.A_LABEL_RANK[setEquip.m_equip.m_rank]);
+            (mc.getChildByTree("itemBgRankMc") as MovieClip).gotoAndStop(EquipCommon.A_LABEL_RANK[setEquip.m_equip.m_rank]);
             string text = string.Empty;
             // A plus of 0 or less adds no suffix, so a +0 item shows just its name.
             if (setEquip.m_plus > 0)
@@ -647,7 +647,7 @@ public class EquipSynthesisSelectWindow : EquipSynthesisBaseSelectWindow
             (mc.getChildByTree("itemNull") as MovieClip).removeAllChildren();
             (mc.getChildByTree("itemNull") as MovieClip).addChild(itemIcon);
             mc.getChildByTree("itemKiraMc").visible = false;
-            if ((int)setEquip.m_equip.m_spType != -1)
+            if (setEquip.m_equip.m_spType != -1)
             {
                 mc.getChildByTree("itemKiraMc").visible = true;
             }

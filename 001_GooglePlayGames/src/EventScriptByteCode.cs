@@ -185,7 +185,7 @@ public class EventScriptByteCode
 		} 
 		else if( position >= _byteArray.length ) 
 		{
-			position = (int)_byteArray.length;
+			position = _byteArray.length;
 		}
 		_byteArray.position = AScomp.toUint(position);
 		
@@ -209,7 +209,7 @@ public class EventScriptByteCode
 		} 
 		else if( position >= _byteArray.length ) 
 		{
-			position = (int)_byteArray.length;
+			position = _byteArray.length;
 		}
 		_byteArray.position = AScomp.toUint(position);
 		

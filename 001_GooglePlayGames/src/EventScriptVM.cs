@@ -69,7 +69,7 @@ public class EventScriptVM
         {
             objParam = true;
         }
-        return (int)_aIntegerRegister[index];
+        return _aIntegerRegister[index];
     }
 
     /// <summary>
@@ -415,13 +415,13 @@ public class EventScriptVM
                             DebugUtil.assert((dst.isWritable() && src.isReadable()), "EventScriptVM.as:429");
                             if(dst.isInteger() && src.isInteger())
                             {
-                                int src_val = (int)src.ReadIntger();
+                                int src_val = src.ReadIntger();
                                 dst.WriteIntger(src_val);
                                 _objectStack.push(EventScriptObject.CreateIntegerLiteral(1, 0));
                             }
                             else if(dst.isString() && src.isString())
                             {
-                                string src_val = (string)src.ReadString();
+                                string src_val = src.ReadString();
                                 dst.WriteString(src_val);
                                 _objectStack.push(EventScriptObject.CreateIntegerLiteral(1, 0));
                             }
@@ -436,8 +436,8 @@ public class EventScriptVM
                         {
                             DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:448");
                             DebugUtil.assert((dst.isInteger() && src.isInteger()), "EventScriptVM.as:449");
-                            int src_val = (int)src.ReadIntger();
-                            int dst_val = (int)dst.ReadIntger();
+                            int src_val = src.ReadIntger();
+                            int dst_val = dst.ReadIntger();
                             // Integer arithmetic here is unchecked in C#, so overflow wraps around
                             // instead of throwing.
                             int out_val = (dst_val + src_val);
@@ -448,8 +448,8 @@ public class EventScriptVM
                         {
                             DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:458");
                             DebugUtil.assert((dst.isInteger() && src.isInteger()), "EventScriptVM.as:459");
-                            int src_val = (int)src.ReadIntger();
-                            int dst_val = (int)dst.ReadIntger();
+                            int src_val = src.ReadIntger();
+                            int dst_val = dst.ReadIntger();
                             int out_val = (dst_val - src_val);
                             _objectStack.push(EventScriptObject.CreateIntegerLiteral(out_val, 0));
                             break;
@@ -458,8 +458,8 @@ public class EventScriptVM
                         {
                             DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:468");
                             DebugUtil.assert((dst.isInteger() && src.isInteger()), "EventScriptVM.as:469");
-                            int src_val = (int)src.ReadIntger();
-                            int dst_val = (int)dst.ReadIntger();
+                            int src_val = src.ReadIntger();
+                            int dst_val = dst.ReadIntger();
                             int out_val = (dst_val * src_val);
                             _objectStack.push(EventScriptObject.CreateIntegerLiteral(out_val, 0));
                             break;
@@ -468,8 +468,8 @@ public class EventScriptVM
                         {
                             DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:478");
                             DebugUtil.assert((dst.isInteger() && src.isInteger()), "EventScriptVM.as:479");
-                            int src_val = (int)src.ReadIntger();
-                            int dst_val = (int)dst.ReadIntger();
+                            int src_val = src.ReadIntger();
+                            int dst_val = dst.ReadIntger();
                             // Division truncates toward zero, as C# does: -7 / 2 gives -3, and -7
                             // % 2 gives -1.
                             int out_val = (dst_val / src_val);
@@ -480,8 +480,8 @@ public class EventScriptVM
                         {
                             DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:488");
                             DebugUtil.assert((dst.isInteger() && src.isInteger()), "EventScriptVM.as:489");
-                            int src_val = (int)src.ReadIntger();
-                            int dst_val = (int)dst.ReadIntger();
+                            int src_val = src.ReadIntger();
+                            int dst_val = dst.ReadIntger();
                             int out_val = (dst_val % src_val);
                             _objectStack.push(EventScriptObject.CreateIntegerLiteral(out_val, 0));
                             break;
@@ -490,8 +490,8 @@ public class EventScriptVM
                         {
                             DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:498");
                             DebugUtil.assert((dst.isInteger() && src.isInteger()), "EventScriptVM.as:499");
-                            int src_val = (int)src.ReadIntger();
-                            int dst_val = (int)dst.ReadIntger();
+                            int src_val = src.ReadIntger();
+                            int dst_val = dst.ReadIntger();
                             int out_val = (dst_val & src_val);
                             _objectStack.push(EventScriptObject.CreateIntegerLiteral(out_val, 0));
                             break;
@@ -500,8 +500,8 @@ public class EventScriptVM
                         {
                             DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:509");
                             DebugUtil.assert((dst.isInteger() && src.isInteger()), "EventScriptVM.as:510");
-                            int src_val = (int)src.ReadIntger();
-                            int dst_val = (int)dst.ReadIntger();
+                            int src_val = src.ReadIntger();
+                            int dst_val = dst.ReadIntger();
                             int out_val = (dst_val | src_val);
                             _objectStack.push(EventScriptObject.CreateIntegerLiteral(out_val, 0));
                             break;
@@ -510,8 +510,8 @@ public class EventScriptVM
                         {
                             DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:519");
                             DebugUtil.assert((dst.isInteger() && src.isInteger()), "EventScriptVM.as:520");
-                            int src_val = (int)src.ReadIntger();
-                            int dst_val = (int)dst.ReadIntger();
+                            int src_val = src.ReadIntger();
+                            int dst_val = dst.ReadIntger();
                             int out_val = (dst_val ^ src_val);
                             _objectStack.push(EventScriptObject.CreateIntegerLiteral(out_val, 0));
                             break;
@@ -526,8 +526,8 @@ public class EventScriptVM
                         {
                             DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:534");
                             DebugUtil.assert((dst.isInteger() && src.isInteger()), "EventScriptVM.as:535");
-                            int src_val = (int)src.ReadIntger();
-                            int dst_val = (int)dst.ReadIntger();
+                            int src_val = src.ReadIntger();
+                            int dst_val = dst.ReadIntger();
                             int out_val;
                             // Logical AND tests the bitwise AND of the two values, not whether
                             // each value is non-zero. So 1 and 2 give 0, while 3 and 2 give 1.
@@ -547,8 +547,8 @@ public class EventScriptVM
                         {
                             DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:545");
                             DebugUtil.assert((dst.isInteger() && src.isInteger()), "EventScriptVM.as:546");
-                            int src_val = (int)src.ReadIntger();
-                            int dst_val = (int)dst.ReadIntger();
+                            int src_val = src.ReadIntger();
+                            int dst_val = dst.ReadIntger();
                             int out_val;
                             // Any non-zero bit in either operand gives 1. Both sides are always
                             // evaluated, so there is no short-circuit.
@@ -568,8 +568,8 @@ public class EventScriptVM
                             DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:556");
                             if(dst.isInteger() && src.isInteger())
                             {
-                                int src_val = (int)src.ReadIntger();
-                                int dst_val = (int)dst.ReadIntger();
+                                int src_val = src.ReadIntger();
+                                int dst_val = dst.ReadIntger();
                                 int out_val;
                                 if(dst_val == src_val)
                                 {
@@ -583,8 +583,8 @@ public class EventScriptVM
                             }
                             else if(dst.isString() && src.isString())
                             {
-                                string src_val = (string)src.ReadString();
-                                string dst_val = (string)dst.ReadString();
+                                string src_val = src.ReadString();
+                                string dst_val = dst.ReadString();
                                 int out_val;
                                 // String equality uses the C# == operator, which compares
                                 // contents, not references.
@@ -610,8 +610,8 @@ public class EventScriptVM
                             DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:579");
                             if(dst.isInteger() && src.isInteger())
                             {
-                                int src_val = (int)src.ReadIntger();
-                                int dst_val = (int)dst.ReadIntger();
+                                int src_val = src.ReadIntger();
+                                int dst_val = dst.ReadIntger();
                                 int out_val;
                                 if(dst_val != src_val)
                                 {
@@ -625,8 +625,8 @@ public class EventScriptVM
                             }
                             else if(dst.isString() && src.isString())
                             {
-                                string src_val = (string)src.ReadString();
-                                string dst_val = (string)dst.ReadString();
+                                string src_val = src.ReadString();
+                                string dst_val = dst.ReadString();
                                 int out_val;
                                 if(dst_val != src_val)
                                 {
@@ -649,8 +649,8 @@ public class EventScriptVM
                         {
                             DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:602");
                             DebugUtil.assert((dst.isInteger() && src.isInteger()), "EventScriptVM.as:603");
-                            int src_val = (int)src.ReadIntger();
-                            int dst_val = (int)dst.ReadIntger();
+                            int src_val = src.ReadIntger();
+                            int dst_val = dst.ReadIntger();
                             int out_val;
                             if(dst_val < src_val)
                             {
@@ -667,8 +667,8 @@ public class EventScriptVM
                         {
                             DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:613");
                             DebugUtil.assert((dst.isInteger() && src.isInteger()), "EventScriptVM.as:614");
-                            int src_val = (int)src.ReadIntger();
-                            int dst_val = (int)dst.ReadIntger();
+                            int src_val = src.ReadIntger();
+                            int dst_val = dst.ReadIntger();
                             int out_val;
                             if(dst_val > src_val)
                             {
@@ -685,8 +685,8 @@ public class EventScriptVM
                         {
                             DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:624");
                             DebugUtil.assert((dst.isInteger() && src.isInteger()), "EventScriptVM.as:625");
-                            int src_val = (int)src.ReadIntger();
-                            int dst_val = (int)dst.ReadIntger();
+                            int src_val = src.ReadIntger();
+                            int dst_val = dst.ReadIntger();
                             int out_val;
                             if(dst_val <= src_val)
                             {
@@ -703,8 +703,8 @@ public class EventScriptVM
                         {
                             DebugUtil.assert((dst.isReadable() && src.isReadable()), "EventScriptVM.as:635");
                             DebugUtil.assert((dst.isInteger() && src.isInteger()), "EventScriptVM.as:636");
-                            int src_val = (int)src.ReadIntger();
-                            int dst_val = (int)dst.ReadIntger();
+                            int src_val = src.ReadIntger();
+                            int dst_val = dst.ReadIntger();
                             int out_val;
                             if(dst_val >= src_val)
                             {
@@ -926,12 +926,12 @@ public class EventScriptVM
             }
             if (src.isInteger())
             {
-                int arg = (int)src.ReadIntger();
+                int arg = src.ReadIntger();
                 arLst.Add(arg);
             }
             else if (src.isString())
             {
-                string arg = (string)src.ReadString();
+                string arg = src.ReadString();
                 arLst.Add(arg);
             }
             else
@@ -980,7 +980,7 @@ public class EventScriptVM
         {
             if (rt.isInteger())
             {
-                int integer = (int)rt.readInteger();
+                int integer = rt.readInteger();
                 _objectStack.push(EventScriptObject.CreateIntegerLiteral(integer, 0));
             }
             else if(rt.isString())
@@ -1230,7 +1230,7 @@ public class EventScriptVM
                         DebugUtil.assert(false, "EventScriptVM.as:1122");
                         return;
                     }
-                    int src_val = (int)src.ReadIntger();
+                    int src_val = src.ReadIntger();
                     // Every if is followed in the byte code by an else command and its jump
                     // offset. A true condition jumps to that offset; a false condition falls
                     // through.
@@ -1277,7 +1277,7 @@ public class EventScriptVM
                         DebugUtil.assert(false, "EventScriptVM.as:1162");
                         return;
                     }
-                    _returnValue = (int)src.ReadIntger();
+                    _returnValue = src.ReadIntger();
                     _changeStep(_STEP_EXIT);
                     ++_controlLoop;
                     return;
