@@ -114,8 +114,8 @@ public class DetailMonsterView : DetailBaseView
 	{
 		if (AScomp.currentFrameLabel(_baseMc) == "stay")
 		{
-			// Phase 3 is the idle phase; the flick handlers act only there.
-			_step(3);
+			// _PHASE_IDLE is the idle phase; the flick handlers act only there.
+			_step(_PHASE_IDLE);
 			ButtonManager.getInstance().enable(true);
 			_bFlick = true;
 		}
@@ -206,8 +206,8 @@ public class DetailMonsterView : DetailBaseView
 	}
 	protected void _controlInitUpdate()
 	{
-		// Phase 2 plays the "in" motion of the detail screen.
-		_step(2);
+		// _PHASE_IN plays the "in" motion of the detail screen.
+		_step(_PHASE_IN);
 	}
 
 	// 能力値タブ更新.
@@ -333,7 +333,7 @@ public class DetailMonsterView : DetailBaseView
 			fromPopupRestart();
 
 			// ステップ終了.
-			_step(3);
+			_step(_PHASE_IDLE);
 		}
 	}
 
@@ -551,7 +551,7 @@ public class DetailMonsterView : DetailBaseView
 	{
 		if (_bFlick == false) return false;
 		// Flicks work only in idle, so a swipe during a slide cannot start another one.
-		if (_phase == 3)
+		if (_phase == _PHASE_IDLE)
 		{
 			_bFlick = false;
 			toPopupPause();
@@ -564,7 +564,7 @@ public class DetailMonsterView : DetailBaseView
 	protected override bool _cbFlickL(CEvent cevent)
 	{
 		if (_bFlick == false) return false;
-		if (_phase == 3)
+		if (_phase == _PHASE_IDLE)
 		{
 			_bFlick = false;
 			toPopupPause();

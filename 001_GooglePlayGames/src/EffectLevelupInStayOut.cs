@@ -86,20 +86,20 @@ public class EffectLevelupInStayOut : EffectBase
 		_bLevelMax = bLevelMax;			//設定しておく
 		setDispMovieClip( upNum );		//利用するエフェクトを決める
 		// setDispMovieClip must run first, since phaseIn plays the chosen clip.
-		setPhase(1);
+		setPhase(PHASE_IN);
 	}
 	//─────────────────────────────────────
 	public void startOut( int upNum , bool bLevelMax )
 	{
 		_bLevelMax = bLevelMax;			//設定しておく
 		setDispMovieClip( upNum );		//利用するエフェクトを決める
-		setPhase(3);
+		setPhase(PHASE_OUT);
 	}
 	//─────────────────────────────────────
 	//	いるかな?
 	//─────────────────────────────────────
-	public bool m_bStay { get { return _phase == 2; } }
-	public bool m_bEnd { get { return _phase == 4; } }
+	public bool m_bStay { get { return _phase == PHASE_STAY; } }
+	public bool m_bEnd { get { return _phase == PHASE_END; } }
 
 	//	操作定義
 	//  フェーズ定義
@@ -138,7 +138,7 @@ public class EffectLevelupInStayOut : EffectBase
 	{
 		if(_dispMc.currentLabel == "stay")
 		{
-			setPhase(2);
+			setPhase(PHASE_STAY);
 		}
 	}
 	//	フェーズ変更時処理
@@ -156,7 +156,7 @@ public class EffectLevelupInStayOut : EffectBase
 	{
 		if(_dispMc.currentLabel == "end")
 		{
-			setPhase(4);
+			setPhase(PHASE_END);
 		}
 	}
 

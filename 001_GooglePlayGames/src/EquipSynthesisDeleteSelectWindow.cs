@@ -45,7 +45,7 @@ public class EquipSynthesisDeleteSelectWindow : EquipSynthesisBaseSelectWindow
 	public void deleteOpen(ArrayList aEquipData)
 	{
 		// When the window is still on screen, the current selection and ticked slots are kept and
-		// the screen returns straight to phase 4; otherwise everything is cleared and the list is
+		// the screen returns straight to PHASE_DECIDE; otherwise everything is cleared and the list is
 		// reopened.
 		if(!_isoMc.m_bStay)
 		{
@@ -60,7 +60,7 @@ public class EquipSynthesisDeleteSelectWindow : EquipSynthesisBaseSelectWindow
 		else
 		{
 			setPreviewEnable(true);
-			setPhase(4);
+			setPhase(PHASE_DECIDE);
 		}
 		setPriceText();
 		setTopbarBackButtontext();
@@ -158,8 +158,8 @@ public class EquipSynthesisDeleteSelectWindow : EquipSynthesisBaseSelectWindow
 		    return false;
 		}
 
-		// Back is only allowed in phases 2 and 3, and never while the detail view is open.
-		if(_phase != 2 && _phase != 3)
+		// Back is only allowed in PHASE_BASE_SELECT and PHASE_ADD_SELECT, and never while the detail view is open.
+		if(_phase != PHASE_BASE_SELECT && _phase != PHASE_ADD_SELECT)
 		{
 			return false;
 		}
@@ -406,7 +406,7 @@ public class EquipSynthesisDeleteSelectWindow : EquipSynthesisBaseSelectWindow
 
 		setPreviewEnable(false);
 		setEnable(false);
-		setPhase(9);
+		setPhase(PHASE_END);
 	}
 
 	// 削除ボタンクリック
@@ -427,7 +427,7 @@ public class EquipSynthesisDeleteSelectWindow : EquipSynthesisBaseSelectWindow
 		base.cbTabButton(btn, pos);
 		resetPriceResult();
 		setPriceText();
-		setPhase(2);
+		setPhase(PHASE_BASE_SELECT);
 	}
 
 	// スクロールビュータッチ処理
@@ -442,22 +442,22 @@ public class EquipSynthesisDeleteSelectWindow : EquipSynthesisBaseSelectWindow
 			setPriceText();
 			if(!tmpItem.m_bSelectOk)
 			{
-				if(_phase == 4)
+				if(_phase == PHASE_DECIDE)
 				{
 					if(null != _selectItem)
 					{
 						_selectItem.resetSelect();
 					}
-					setPhase(2);
+					setPhase(PHASE_BASE_SELECT);
 				}
 			}
 			else if((null != _selectItem)&&(_selectItem == tmpItem))
 			{
 				_selectItem.resetSelect();
 				_scrollView.checkEquipSelect(-1);
-				setPhase(2);
+				setPhase(PHASE_BASE_SELECT);
 			}
-			else if((_phase == 2)||(_phase == 4))
+			else if((_phase == PHASE_BASE_SELECT)||(_phase == PHASE_DECIDE))
 			{
 				if(null != _selectItem)
 				{
@@ -468,7 +468,7 @@ public class EquipSynthesisDeleteSelectWindow : EquipSynthesisBaseSelectWindow
 				_selectItem.setSelectIcon(true);
 				setPreviewEnable(true);
 				setAgument();
-				setPhase(4);
+				setPhase(PHASE_DECIDE);
 			}
 			setTopbarBackButtontext();
 		}

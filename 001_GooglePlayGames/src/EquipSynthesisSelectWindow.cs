@@ -296,7 +296,7 @@ public class EquipSynthesisSelectWindow : EquipSynthesisBaseSelectWindow
 
     /// <summary>
     /// A non-null continuaeEquip resumes that merge. Otherwise, if the window is already staying
-    /// open, only phase 4 is re-entered and the current picks are kept. Otherwise all selection
+    /// open, only PHASE_DECIDE is re-entered and the current picks are kept. Otherwise all selection
     /// state is reset and the list reopens.
     /// </summary>
     public void synthesisOpen(ArrayList aEquipData, ProfileEquip continuaeEquip)
@@ -334,7 +334,7 @@ public class EquipSynthesisSelectWindow : EquipSynthesisBaseSelectWindow
         }
         else
         {
-            this.setPhase(4);
+            this.setPhase(PHASE_DECIDE);
         }
         this.setPriceText();
         this.setTopbarBackButtonText();
@@ -350,12 +350,12 @@ public class EquipSynthesisSelectWindow : EquipSynthesisBaseSelectWindow
     }
 
     /// <summary>
-    /// The back key is allowed only in phases 2 and 3, with no detail view staying open and no sort
+    /// The back key is allowed only in PHASE_BASE_SELECT and PHASE_ADD_SELECT, with no detail view staying open and no sort
     /// window up.
     /// </summary>
     public override bool isBackKey()
     {
-        return (this._equipDetail == null || !this._equipDetail.m_bStay) && (this._phase == 2 || this._phase == 3) && !this._addItemSortButton.m_bSortWindowOpened && base.isBackKey();
+        return (this._equipDetail == null || !this._equipDetail.m_bStay) && (this._phase == PHASE_BASE_SELECT || this._phase == PHASE_ADD_SELECT) && !this._addItemSortButton.m_bSortWindowOpened && base.isBackKey();
     }
 
     public override void close()
@@ -528,7 +528,7 @@ public class EquipSynthesisSelectWindow : EquipSynthesisBaseSelectWindow
     }
 
     /// <summary>
-    /// Phase 3 is entered only once the in-animation has reached its stay state, so input is not
+    /// PHASE_ADD_SELECT is entered only once the in-animation has reached its stay state, so input is not
     /// taken mid-transition.
     /// </summary>
     protected override void controlContinuae()
@@ -537,7 +537,7 @@ public class EquipSynthesisSelectWindow : EquipSynthesisBaseSelectWindow
         {
             this._decideBtn.enable(false);
             this.setEnable(false);
-            this._phase = 3;
+            this._phase = PHASE_ADD_SELECT;
         }
     }
 
@@ -716,13 +716,13 @@ public class EquipSynthesisSelectWindow : EquipSynthesisBaseSelectWindow
     protected override void cbTabButton(ButtonBase btn, AsPoint pos)
     {
         base.cbTabButton(btn, pos);
-        this.setPhase(2);
+        this.setPhase(PHASE_BASE_SELECT);
         this.setPriceText();
     }
 
     /// <summary>
-    /// Touch handler shared by the main list and the add-item list. Phase 2 picks the base, phase 3
-    /// picks the item to add, and phase 4 has both chosen. Touching a selected item again steps
+    /// Touch handler shared by the main list and the add-item list. PHASE_BASE_SELECT picks the base,
+    /// PHASE_ADD_SELECT picks the item to add, and PHASE_DECIDE has both chosen. Touching a selected item again steps
     /// back a phase.
     /// </summary>
     protected override void cbTouch(ScrollViewItemBase item)
@@ -731,11 +731,11 @@ public class EquipSynthesisSelectWindow : EquipSynthesisBaseSelectWindow
         equipSynthesisScrollItem.touchEnd();
         if (equipSynthesisScrollItem.m_bTouchOk)
         {
-            // A touched item that cannot be selected in phase 3 drops the base and returns to base
-            // selection. In phase 4 it drops only the added item.
+            // A touched item that cannot be selected in PHASE_ADD_SELECT drops the base and returns to base
+            // selection. In PHASE_DECIDE it drops only the added item.
             if (!equipSynthesisScrollItem.m_bSelectOk)
             {
-                if (this._phase == 3)
+                if (this._phase == PHASE_ADD_SELECT)
                 {
                     if (this._baseItem != null)
                     {
@@ -747,15 +747,15 @@ public class EquipSynthesisSelectWindow : EquipSynthesisBaseSelectWindow
                     this._baseItem = null;
                     this._addItem = null;
                     this._scrollView.checkEquipSelect(-1);
-                    this.setPhase(2);
+                    this.setPhase(PHASE_BASE_SELECT);
                 }
-                else if (this._phase == 4)
+                else if (this._phase == PHASE_DECIDE)
                 {
                     if (this._addItem != null)
                     {
                         this._addItem.resetSelect();
                     }
-                    this.setPhase(3);
+                    this.setPhase(PHASE_ADD_SELECT);
                 }
             }
             else if (this._baseItem != null && this._baseItem.Equals(equipSynthesisScrollItem))
@@ -766,15 +766,15 @@ public class EquipSynthesisSelectWindow : EquipSynthesisBaseSelectWindow
                 this._baseItem = null;
                 this._addItem = null;
                 this._scrollView.checkEquipSelect(-1);
-                this.setPhase(2);
+                this.setPhase(PHASE_BASE_SELECT);
             }
             else if (this._addItem != null && this._addItem.Equals(equipSynthesisScrollItem))
             {
                 this._addItem.resetSelect();
                 this._scrollView.checkEquipSelect(this._selectBaseEquip.m_equipInfoId);
-                this.setPhase(3);
+                this.setPhase(PHASE_ADD_SELECT);
             }
-            else if (this._phase == 2 && this._selectBaseEquip == null)
+            else if (this._phase == PHASE_BASE_SELECT && this._selectBaseEquip == null)
             {
                 this._baseItem = equipSynthesisScrollItem;
                 this._selectBaseEquip = equipSynthesisScrollItem.m_equipData;
@@ -805,9 +805,9 @@ public class EquipSynthesisSelectWindow : EquipSynthesisBaseSelectWindow
                 this._addItemSortButton.enable(true);
                 this._scrollView.enable(false);
                 ZnUtils.playLabel(this._baseMc.getChildByTree("windowSetMc.itemListSetMc"), "out");
-                this.setPhase(3);
+                this.setPhase(PHASE_ADD_SELECT);
             }
-            else if (this._phase == 3 || this._phase == 4)
+            else if (this._phase == PHASE_ADD_SELECT || this._phase == PHASE_DECIDE)
             {
                 // Compared by reference, so picking the base's copy at the head of the add list is
                 // ignored only if it holds the same ProfileEquip instance.
@@ -821,7 +821,7 @@ public class EquipSynthesisSelectWindow : EquipSynthesisBaseSelectWindow
                     this._selectAddEquip = equipSynthesisScrollItem.m_equipData;
                     this.setEquipPreview(this._previewMc.getChildByTree("baseItem2Mc.itemMc") as MovieClip, this._selectAddEquip);
                     this._addItem.setSelectIcon(false);
-                    this.setPhase(4);
+                    this.setPhase(PHASE_DECIDE);
                 }
             }
             // Price and back-button text are refreshed after any valid touch, because the base
@@ -879,14 +879,14 @@ public class EquipSynthesisSelectWindow : EquipSynthesisBaseSelectWindow
             {
                 this._checkMessageID = -1;
             }
-            // Every input is switched off before moving to phase 9 so nothing can change the pair
+            // Every input is switched off before moving to PHASE_END so nothing can change the pair
             // while the confirm step runs.
             this._bDecide = true;
             this.setEnable(false);
             this._addItemList.enable(false);
             this._addItemSortButton.enable(false);
             this._decideBtn.enable(false);
-            this.setPhase(9);
+            this.setPhase(PHASE_END);
         }
     }
 }

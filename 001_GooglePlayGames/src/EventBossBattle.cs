@@ -73,14 +73,14 @@ public class EventBossBattle : BattleJourney
     {
         NetMediator.getInstance().request(new NetTaskEventBossBattleStart(_cbNetworkReceiveEventBossBattleStart));
         // Returns false because the battle start carries on only from the network callback, which
-        // moves to step 2.
+        // moves to STEP_LOADING.
         return false;
     }
 
     protected void _cbNetworkReceiveEventBossBattleStart(NetResult res)
     {
         _battleParam.setupJourney(res.data);
-        _setStep(2);
+        _setStep(STEP_LOADING);
     }
 
     protected override void _load()
@@ -301,7 +301,7 @@ public class EventBossBattle : BattleJourney
         // The phase goes back to NONE before the step change, so _controlStart stops calling phase
         // handlers.
         _setEbStartPhase(_EB_START_PHASE_NONE);
-        _setStep(14);
+        _setStep(STEP_EXEC);
     }
 
     protected override void _execStart()
@@ -350,7 +350,7 @@ public class EventBossBattle : BattleJourney
             if (resultFlag != -1)
             {
                 _battleParam.m_resultFlag = resultFlag;
-                _setStep(30);
+                _setStep(STEP_GAME_END);
             }
         }
     }
@@ -367,7 +367,7 @@ public class EventBossBattle : BattleJourney
         // エフェクト処理が終わったら
         if (_bossBattleEffect.isStageOutEnd() == true)
         {
-            _setStep(40);
+            _setStep(STEP_RESULT);
         }
     }
 
@@ -386,7 +386,7 @@ public class EventBossBattle : BattleJourney
         // エフェクト処理が終わったら
         if (_bossBattleEffect.isStageOutEnd() == true)
         {
-            _setStep(40);
+            _setStep(STEP_RESULT);
         }
     }
 
@@ -410,7 +410,7 @@ public class EventBossBattle : BattleJourney
             // エフェクト処理が終わったら
             if (_bossBattleEffect.isStageOutEnd() == true)
             {
-                _setStep(40);
+                _setStep(STEP_RESULT);
             }
         }
         else

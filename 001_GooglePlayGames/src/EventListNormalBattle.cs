@@ -269,7 +269,7 @@ public class EventListNormalBattle : BattleParadeBase
             // response has arrived.
             if (_isResultChange() == true)
             {
-                _setStep(40);
+                _setStep(STEP_RESULT);
             }
         }
         else
@@ -301,7 +301,7 @@ public class EventListNormalBattle : BattleParadeBase
         {
             if (_isResultChange() == true)
             {
-                _setStep(40);
+                _setStep(STEP_RESULT);
             }
         }
         else
@@ -328,7 +328,7 @@ public class EventListNormalBattle : BattleParadeBase
         {
             if (_isResultChange() == true)
             {
-                _setStep(40);
+                _setStep(STEP_RESULT);
             }
         }
         else

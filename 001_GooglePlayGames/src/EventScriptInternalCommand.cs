@@ -281,8 +281,8 @@ public class EventScriptInternalCommand
 
 		this._aInternalCommand[343] = new EventScriptInternalCommand.InternalFunc(this._commandExecute_CMD_TRAILERMESSAGE);
 
-		// -1 means no command is running, which matches _DISABLE_COMMAND.
-		this._activeCommand = -1;
+		// _DISABLE_COMMAND means no command is running.
+		this._activeCommand = _DISABLE_COMMAND;
 		this._pairingCallValue = 0;
 		this._bPairingCallRequest = false;
 		this._processChangeValue = 0;
@@ -321,7 +321,7 @@ public class EventScriptInternalCommand
 	public void reset()
 	{
 		EventScriptManager.getInstance().hideWaitMark();
-		this._activeCommand = -1;
+		this._activeCommand = _DISABLE_COMMAND;
 		this._pairingCallValue = 0;
 		this._bPairingCallRequest = false;
 		this._processChangeValue = 0;
@@ -346,7 +346,7 @@ public class EventScriptInternalCommand
 	/// </summary>
 	public void control()
 	{
-		if (this._activeCommand != -1 && this._aInternalCommand[this._activeCommand] != null)
+		if (this._activeCommand != _DISABLE_COMMAND && this._aInternalCommand[this._activeCommand] != null)
 		{
 			EventScriptInternalCommand.InternalFunc internalFunc = this._aInternalCommand[this._activeCommand];
 			internalFunc();
@@ -405,7 +405,7 @@ public class EventScriptInternalCommand
 	/// </summary>
 	private bool _commandExecute_CMD_MYTEST()
 	{
-		this._activeCommand = -1;
+		this._activeCommand = _DISABLE_COMMAND;
 		this._VM.wakeup(EventScriptReturnObject.CreateInteger(987654321));
 		return false;
 	}
@@ -463,7 +463,7 @@ public class EventScriptInternalCommand
 		{
 			this._waitFrameValue = 0;
 			this._waitFrameCount = 0;
-			this._activeCommand = -1;
+			this._activeCommand = _DISABLE_COMMAND;
 			this._VM.wakeup(null);
 		}
 		return true;
@@ -522,7 +522,7 @@ public class EventScriptInternalCommand
 	{
 		if (ProcessMain.getInstance().isFadeStop())
 		{
-			this._activeCommand = -1;
+			this._activeCommand = _DISABLE_COMMAND;
 			this._VM.wakeup(null);
 		}
 		return true;
@@ -541,7 +541,7 @@ public class EventScriptInternalCommand
 	{
 		if (ProcessMain.getInstance().isFadeStop())
 		{
-			this._activeCommand = -1;
+			this._activeCommand = _DISABLE_COMMAND;
 			this._VM.wakeup(null);
 		}
 		return true;
@@ -582,7 +582,7 @@ public class EventScriptInternalCommand
 		EventClipManager clipManager = EventScriptManager.getInstance().m_clipManager;
 		if (clipManager != null && clipManager.isLoadedResource("Event/EventMc/EventMc_Bg.swf"))
 		{
-			this._activeCommand = -1;
+			this._activeCommand = _DISABLE_COMMAND;
 			this._VM.wakeup(null);
 		}
 		return true;
@@ -663,7 +663,7 @@ public class EventScriptInternalCommand
 		EventClipManager clipManager = EventScriptManager.getInstance().m_clipManager;
 		if (clipManager != null && clipManager.isFadedClip(id))
 		{
-			this._activeCommand = -1;
+			this._activeCommand = _DISABLE_COMMAND;
 			this._VM.wakeup(null);
 		}
 		return true;
@@ -695,7 +695,7 @@ public class EventScriptInternalCommand
 		EventClipManager clipManager = EventScriptManager.getInstance().m_clipManager;
 		if (clipManager != null && clipManager.isFadedClip(id))
 		{
-			this._activeCommand = -1;
+			this._activeCommand = _DISABLE_COMMAND;
 			this._VM.wakeup(null);
 		}
 		return true;
@@ -730,7 +730,7 @@ public class EventScriptInternalCommand
 		EventClipManager clipManager = EventScriptManager.getInstance().m_clipManager;
 		if (clipManager != null && clipManager.isMovedClip(id))
 		{
-			this._activeCommand = -1;
+			this._activeCommand = _DISABLE_COMMAND;
 			this._VM.wakeup(null);
 		}
 		return true;
@@ -808,7 +808,7 @@ public class EventScriptInternalCommand
 		EventClipManager clipManager = EventScriptManager.getInstance().m_clipManager;
 		if (clipManager != null && clipManager.isEndClip(id, label, cb2name))
 		{
-			this._activeCommand = -1;
+			this._activeCommand = _DISABLE_COMMAND;
 			this._VM.wakeup(null);
 		}
 		return true;
@@ -884,7 +884,7 @@ public class EventScriptInternalCommand
 		if (!AsSoundManager.getInstance().isPlayMe())
 		{
 			this._VM.wakeup(null);
-			this._activeCommand = -1;
+			this._activeCommand = _DISABLE_COMMAND;
 		}
 		return true;
 	}
@@ -942,7 +942,7 @@ public class EventScriptInternalCommand
 		EventClipManager clipManager = EventScriptManager.getInstance().m_clipManager;
 		if (clipManager != null && clipManager.isEndedShake())
 		{
-			this._activeCommand = -1;
+			this._activeCommand = _DISABLE_COMMAND;
 			this._VM.wakeup(null);
 		}
 		return true;
@@ -1061,7 +1061,7 @@ public class EventScriptInternalCommand
 		{
 			this._VM.wakeup(null);
 			this._aArg = null;
-			this._activeCommand = -1;
+			this._activeCommand = _DISABLE_COMMAND;
 		}
 		return false;
 	}
@@ -1144,7 +1144,7 @@ public class EventScriptInternalCommand
 		{
 			this._VM.wakeup(null);
 			this._aArg = null;
-			this._activeCommand = -1;
+			this._activeCommand = _DISABLE_COMMAND;
 		}
 		return false;
 	}
@@ -1185,7 +1185,7 @@ public class EventScriptInternalCommand
 		{
 			this._VM.wakeup(null);
 			this._aArg = null;
-			this._activeCommand = -1;
+			this._activeCommand = _DISABLE_COMMAND;
 		}
 		return false;
 	}
@@ -1375,7 +1375,7 @@ public class EventScriptInternalCommand
 			if (flag)
 			{
 				this._aArg = null;
-				this._activeCommand = -1;
+				this._activeCommand = _DISABLE_COMMAND;
 				this._VM.wakeup(null);
 			}
 		}
@@ -1411,7 +1411,7 @@ public class EventScriptInternalCommand
 			if (flag)
 			{
 				this._aArg = null;
-				this._activeCommand = -1;
+				this._activeCommand = _DISABLE_COMMAND;
 				this._VM.wakeup(null);
 			}
 		}
@@ -1471,7 +1471,7 @@ public class EventScriptInternalCommand
 			if (flag)
 			{
 				this._aArg = null;
-				this._activeCommand = -1;
+				this._activeCommand = _DISABLE_COMMAND;
 				this._VM.wakeup(null);
 			}
 		}
@@ -1955,7 +1955,7 @@ public class EventScriptInternalCommand
 		{
 			this._equestMessageWnd.release();
 			this._equestMessageWnd = null;
-			this._activeCommand = -1;
+			this._activeCommand = _DISABLE_COMMAND;
 			this._VM.wakeup(null);
 		}
 		return false;
@@ -2047,7 +2047,7 @@ public class EventScriptInternalCommand
 			{
 				this._questDetailWindow.release();
 				this._questDetailWindow = null;
-				this._activeCommand = -1;
+				this._activeCommand = _DISABLE_COMMAND;
 				this._VM.wakeup(null);
 			}
 		}
@@ -2182,7 +2182,7 @@ public class EventScriptInternalCommand
 		// load state alone could pass on stale data.
 		if (this._bRecieve && EquestManager.getInstance().isEndLoadEquestData())
 		{
-			this._activeCommand = -1;
+			this._activeCommand = _DISABLE_COMMAND;
 			this._VM.wakeup(EventScriptReturnObject.CreateInteger(0));
 		}
 		return false;
@@ -2227,7 +2227,7 @@ public class EventScriptInternalCommand
 		bool flag = EquestManager.getInstance().isEndFinishDelivery();
 		if (flag)
 		{
-			this._activeCommand = -1;
+			this._activeCommand = _DISABLE_COMMAND;
 			this._VM.wakeup(EventScriptReturnObject.CreateInteger(0));
 		}
 		return false;
@@ -2375,7 +2375,7 @@ public class EventScriptInternalCommand
 	{
 		if (PlayerProfileManager.getInstance().newTitleEnd())
 		{
-			this._activeCommand = -1;
+			this._activeCommand = _DISABLE_COMMAND;
 			this._VM.wakeup(null);
 		}
 		return false;
@@ -2429,7 +2429,7 @@ public class EventScriptInternalCommand
 	{
 		if (this._bRecieve)
 		{
-			this._activeCommand = -1;
+			this._activeCommand = _DISABLE_COMMAND;
 			this._VM.wakeup(EventScriptReturnObject.CreateInteger(0));
 		}
 		return true;
@@ -2449,7 +2449,7 @@ public class EventScriptInternalCommand
 	{
 		if (ProcessMain.getInstance().isFadeStop())
 		{
-			this._activeCommand = -1;
+			this._activeCommand = _DISABLE_COMMAND;
 			this._VM.wakeup(null);
 		}
 		return true;
@@ -2640,7 +2640,7 @@ public class EventScriptInternalCommand
 			}
 			this._tutorialGuideWindow = null;
 			this._VM.wakeup(null);
-			this._activeCommand = -1;
+			this._activeCommand = _DISABLE_COMMAND;
 		}
 		return true;
 	}
@@ -2682,7 +2682,7 @@ public class EventScriptInternalCommand
 			}
 			this._popInStayOutWindow = null;
 			this._VM.wakeup(null);
-			this._activeCommand = -1;
+			this._activeCommand = _DISABLE_COMMAND;
 		}
 		return true;
 	}
@@ -2788,7 +2788,7 @@ public class EventScriptInternalCommand
 	/// </summary>
 	private void _cbTRAILERMESSAGE()
 	{
-		this._activeCommand = -1;
+		this._activeCommand = _DISABLE_COMMAND;
 		this._trailer.release();
 		this._trailer = null;
 		this._VM.wakeup(null);

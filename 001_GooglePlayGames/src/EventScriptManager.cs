@@ -32,7 +32,7 @@ public class EventScriptManager
 		public const int conditionPush = EventTriggerID.FIRST_EVENT_IN;	// イベント告知.
 	}
 	
-	protected int _step = 0;
+	protected int _step = _STEP_IDLE;
 	protected int _controlLoop = 0;
 	
 	protected Sprite _parent = null;	// _rootの親MCのデフォルト親.
