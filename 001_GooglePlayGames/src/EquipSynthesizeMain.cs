@@ -344,7 +344,7 @@ public class EquipSynthesizeMain : ProcessBase
 
 	protected void phaseSetting()
 	{
-		AsSoundManager.getInstance().playBgm(6, PROCESS_ID_DEBUG_MENU);
+		AsSoundManager.getInstance().playBgm(6, 1000);
 
 		_effect	= new EquipSynthesisEffect(_effectSpr);
 

@@ -165,7 +165,7 @@ public class EventBossBattle : BattleJourney
         ProcessMain.getInstance().fadeIn(Config.DEFAULT_FADE_FRAME);
 
         // BGM
-        AsSoundManager.getInstance().playBgm(_battleParam.m_fieldInfo.m_bgmBattle, PROCESS_ID_DEBUG_MENU);
+        AsSoundManager.getInstance().playBgm(_battleParam.m_fieldInfo.m_bgmBattle, 1000);
 
         // メンバー設定系コマンドを禁止
         _formationCommand.setEnable(false);

@@ -322,7 +322,7 @@ public class FarmMain : ProcessBase, ProcessMain.NextProcessEventListener
 			_byeDataMgr = new ByeDataManager();
 
 			// ＢＧＭスタート.
-			AsSoundManager.getInstance().playBgm(3, PROCESS_ID_DEBUG_MENU);
+			AsSoundManager.getInstance().playBgm(3, 1000);
 
 			// デバイスメニューの表示を許可する.
 			ProcessMain.getInstance().visibleDeviceStatus(true);

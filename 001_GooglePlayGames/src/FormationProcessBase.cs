@@ -488,7 +488,7 @@ protected virtual void _controlLoading()
 		// Index 0 of the registered list is main/Formation.swf.
 		_formationMc = ResourceManager.getInstance().createResource("FormationMc", getRegistFileNameArray()[0] as string);
 		_step( PHASE_INITIALIZE ) ;
-		AsSoundManager.getInstance().playBgm((int)AsSoundManager.BgmInfo.BGM_FORMATION, PROCESS_ID_DEBUG_MENU);
+		AsSoundManager.getInstance().playBgm((int)AsSoundManager.BgmInfo.BGM_FORMATION, 1000);
 	}
 }
 

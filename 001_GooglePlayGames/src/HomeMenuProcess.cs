@@ -494,7 +494,7 @@ public class HomeMenuProcess : ProcessBase
         }
 		
 		// BGM再生
-		AsSoundManager.getInstance().playBgm(BGM_RESOURCES.BGM_HOME, PROCESS_ID_DEBUG_MENU);
+		AsSoundManager.getInstance().playBgm(BGM_RESOURCES.BGM_HOME, 1000);
 		
 		_priority = new PriorityHomeMenu();
 		addChild( _priority );

@@ -186,7 +186,7 @@ public class NameInputProcess : ProcessBase
 			_sendName = string.Empty;
 			_inputName = string.Empty;
 			_setName( _sendName );
-			AsSoundManager.getInstance().playBgm( 1, PROCESS_ID_DEBUG_MENU  );
+			AsSoundManager.getInstance().playBgm( 1, 1000  );
 
 			_setPhase( _PHASE_NAME_INPUT );
 		}

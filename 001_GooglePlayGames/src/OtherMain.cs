@@ -144,7 +144,7 @@ public class OtherMain : ProcessBase
     /// <summary>オープン中</summary>
     protected void _phaseOpen ()
     {
-		AsSoundManager.getInstance().playBgm(3, PROCESS_ID_DEBUG_MENU);
+		AsSoundManager.getInstance().playBgm(3, 1000);
         // 開幕演出
         ProcessMain.getInstance().wipeIn (Config.DEFAULT_WIPE_FRAME);
         _mainScroll = new OtherScrollMenu (_sprite, cbBackButtonClick);

@@ -390,7 +390,7 @@ public class ShopProcess : ProcessBase
 
 			_setup();
 
-			AsSoundManager.getInstance().playBgm( AsSoundManager.CATEGORY_BG.SHOP, PROCESS_ID_DEBUG_MENU );
+			AsSoundManager.getInstance().playBgm( AsSoundManager.CATEGORY_BG.SHOP, 1000 );
 			_setPhase( _PHASE_INIT_PURCHASE );
 		}
 	}
