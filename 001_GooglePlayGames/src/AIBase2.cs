@@ -1057,10 +1057,10 @@ public class AIBase2
 				res = _owner.isContactTacticalForm(targ);
 			}
 
-			// isEnemyEncout returns true for an enemy-side owner that has not yet encountered
+			// isBeforeEnemyEncount returns true for an enemy-side owner that has not yet encountered
 			// anyone outside PvP, so every live target then passes the tactical-form filter
 			// regardless of layer.
-			if(isEnemyEncout())
+			if(isBeforeEnemyEncount())
 			{
 				res = true;
 			}
@@ -1738,7 +1738,7 @@ public class AIBase2
 			_owner.m_aiProf.m_delayCount = 0;
 		}
 
-		if(isEnemyEncout())
+		if(isBeforeEnemyEncount())
 		{
 			f = true;
 			// リトライ中はビッグバン！
@@ -2661,7 +2661,7 @@ public class AIBase2
 	//----------------
 	//戦闘開始したか
 	//----------------
-	public virtual bool isEnemyEncout()
+	public virtual bool isBeforeEnemyEncount()
 	{
 		// AIが正常に動かなくて初期状態のままなのに、ドメイン振る舞いだけ無効にすると
 		// 永遠に戦闘が発生しないので、

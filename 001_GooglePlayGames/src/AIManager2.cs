@@ -161,7 +161,7 @@ public class AIManager2 {
 					// does not try again every frame.
 					if ( !bAIActived && !monst.m_aiProf.isDelayCountWaiting() ) {
 						//行動ディレイがない
-						if ( !monst.m_bApproch && !monst.m_aiProf.isEnemyEncount() ) {
+						if ( !monst.m_bApproch && !monst.m_aiProf.isBeforeEnemyEncount() ) {
 							//ディレイ開始
 							monst.m_aiProf.startDelayCount();
 						}

@@ -171,9 +171,9 @@ public class AIProfile {
 		return _think.update(targets);
 	}
 
-	public bool isEnemyEncount() {
+	public bool isBeforeEnemyEncount() {
 		if ( _think == null ) return false;
-		return _think.isEnemyEncout();
+		return _think.isBeforeEnemyEncount();
 	}
 
 	public bool m_bActionStart {

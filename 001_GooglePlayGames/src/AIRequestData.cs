@@ -168,9 +168,9 @@ public class AIRequestData
 	/// <summary>
 	/// Takes a direction code 0 to 3, not a monster id.
 	/// </summary>
-	public void setActionMetalDash(int targetId)
+	public void setActionMetalDash(int direction)
 	{
 		_action = AIRequestData.REQUEST_METAL_DASH;
-		_targetId = targetId;
+		_targetId = direction;
 	}
 }

@@ -78,8 +78,8 @@ public class AIThinkNormal : AIBase2
 		int targetCnt = 0;
 		bool bAttackCommand = isAttackCommand();
 
-		// Outside PvP, an enemy encounter suppresses all searching.
-		if( !_owner.isPVP() && isEnemyEncout() ) return doNothing();
+		// Outside PvP, an enemy side that has not engaged yet does no searching.
+		if( !_owner.isPVP() && isBeforeEnemyEncount() ) return doNothing();
 		
 		BattleMonster nearestMons = selectNearestTargets(targets);
 		// A usable skill wins over every targeting rule below.
@@ -90,10 +90,10 @@ public class AIThinkNormal : AIBase2
 		
 		if( !_owner.isPVP() )
 		{
-			int bAlert = getAIAlert(nearestMons);
+			int alert = getAIAlert(nearestMons);
 			// Alert level 2 forces an approach on the nearest target, unless confused or without
 			// an attack command.
-			if( bAlert==2 && !_owner.isCondition( BattleMonster.CONDITION_CONFUSION ) && bAttackCommand )
+			if( alert==2 && !_owner.isCondition( BattleMonster.CONDITION_CONFUSION ) && bAttackCommand )
 			{
 				setAttackApproach(nearestMons);
 				return doAttackApproach();
@@ -103,8 +103,8 @@ public class AIThinkNormal : AIBase2
 		// Stadium search engages only while no attacker exists on the owner's side.
 		if( _config.m_searchTargetForStadium && !_owner.m_manager.m_aiManager.getExistAttackerEnemy(_owner.m_bDivEnemy) )
 		{
-			int bAlert = getAIAlert(nearestMons);
-			if( bAlert==2 )
+			int alert = getAIAlert(nearestMons);
+			if( alert==2 )
 			{
 				setAttackApproach(nearestMons);
 				return doAttackApproach();

@@ -72,8 +72,8 @@ public class AIThinkNormalAimCarriage : AIThinkNormal
 			return true;
 		}
 		
-		int bAlert = getAIAlert(nearestMons);
-		if( 2==bAlert )
+		int alert = getAIAlert(nearestMons);
+		if( 2==alert )
 		{
 			aim = nearestMons;
 		}

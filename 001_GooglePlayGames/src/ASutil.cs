@@ -322,7 +322,7 @@ public static class ASutil
 	}
 	
 	
-	public static void m_bLoopOff(pumpkin.display.MovieClip _Mc)
+	public static void setLoopOff(pumpkin.display.MovieClip _Mc)
 	{
 		// Both "loop" and "_loop" labels redirect playback to "out", so the clip leaves its loop
 		// the next time it reaches either label.

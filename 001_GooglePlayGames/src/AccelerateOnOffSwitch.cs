@@ -85,10 +85,10 @@ internal sealed class AccelerateOnOffSwitch
 		//割り込み用
 		this._touchGesture.mouseMove();
 
-		// While dragging, the action returns false and so does this handler; otherwise it returns
-		// true.
-		bool bMove = _action();
-		if (!bMove)
+		// While dragging, the action returns false and this handler returns true; otherwise it
+		// returns false.
+		bool bNoDrag = _action();
+		if (!bNoDrag)
 		{
 			return true;
 		}

@@ -179,9 +179,9 @@ public class AreaCouple : AreaSymbol
 		DisplayObject nameMc = _iconMc.getChildByName( "nameMc" );
 		// Cancels the icon scale on the name node, e.g. icon scale 0.3 gives 1/0.3 ≈ 3.33, keeping
 		// the text at full size.
-		float se = 1 / _iconMc.scaleX;
-		_iconMc.getChildByName( "nameMc" ).scaleY = se;
-		nameMc.scaleX = se;
+		float baseScale = 1 / _iconMc.scaleX;
+		_iconMc.getChildByName( "nameMc" ).scaleY = baseScale;
+		nameMc.scaleX = baseScale;
 
 		if ( _iconMc.parent != null )
 		{

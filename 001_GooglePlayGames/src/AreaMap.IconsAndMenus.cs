@@ -865,11 +865,11 @@ public partial class AreaMap : ProcessBase
 				camp.animeBeforeMove("in");
 			}
 		}
-		Vector2 afterPos = camp.getBeforePos();
-		afterPos.x -= camp.getIconBaseMc().x;
-		afterPos.y -= camp.getIconBaseMc().y;
-		_carriageIconMc.x = afterPos.x;
-		_carriageIconMc.y = afterPos.y;
+		Vector2 carriagePos = camp.getBeforePos();
+		carriagePos.x -= camp.getIconBaseMc().x;
+		carriagePos.y -= camp.getIconBaseMc().y;
+		_carriageIconMc.x = carriagePos.x;
+		_carriageIconMc.y = carriagePos.y;
 		
 		// Fade 終わったら
 		if (ProcessMain.getInstance().isWipeStop() && camp.isAnimeBeforeMove())

@@ -205,9 +205,9 @@ public class AreaWingMoveMenu
 		ArrayList aWingMove = ProfileSystem.m_profileUser.m_aWingMove;
 		// Each unlocked camp id is resolved to its camp data. The catalog skips camps whose area
 		// cannot be entered and groups the rest by region.
-		foreach(int ruka in aWingMove)
+		foreach(int campId in aWingMove)
 		{
-			AreaCampListParam campParam = ProfileSystem.getInstance().m_areaCampList.getCampParam(ruka);
+			AreaCampListParam campParam = ProfileSystem.getInstance().m_areaCampList.getCampParam(campId);
 			_rulaCatalog.add(campParam);
 		}
 		// Starts the list on the player's current region. The catalog needs at least one group
@@ -564,7 +564,7 @@ public class AreaWingMoveMenu
 	
 	private void _updateAreaList()
 	{
-		ArrayList rulaCampList = _rulaCatalog.getAreaName();
+		ArrayList rulaCampList = _rulaCatalog.getGroups();
 		
 		for(int i = 0; i < rulaCampList.Count; ++i)
 		{
@@ -876,7 +876,7 @@ public class AreaWingMoveMenu
 			return _aGroups.Count;
 		}
 		
-		public ArrayList getAreaName()
+		public ArrayList getGroups()
 		{			
 			return _aGroups;
 		}

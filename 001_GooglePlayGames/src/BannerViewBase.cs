@@ -513,10 +513,9 @@ public class BannerViewBase : EventDispatcherEx
 			}
 		}while( old != _itemPos );
 
-		// p is the next index and n the previous one, both wrapping. With two items they are the
-		// same index.
-		int p = _itemPos + 1 >= _aItem.Count ? 0 : _itemPos + 1;
-		int n = _itemPos - 1 < 0 ? _aItem.Count - 1 : _itemPos - 1;
+		// Both indices wrap. With two items they are the same index.
+		int nextIdx = _itemPos + 1 >= _aItem.Count ? 0 : _itemPos + 1;
+		int prevIdx = _itemPos - 1 < 0 ? _aItem.Count - 1 : _itemPos - 1;
 
 		// 現在表示位置から左右(_itemPos +1  と _itemPos -1 )と_itemPosだけ_baseMc.addChild、それ以外は_baseMc.removeChild する.
 		int an = _aItem.Count;
@@ -526,10 +525,10 @@ public class BannerViewBase : EventDispatcherEx
 			item.m_sprite.x = _calcTouchScroll.m_scrollPos;
 			if ( _itemPos == i ){
 				m_itemParent.addChild( item.m_sprite );
-			}else if( n == i && item.m_sprite.x > 0 ){
+			}else if( prevIdx == i && item.m_sprite.x > 0 ){
 				item.m_sprite.x    = item.m_sprite.x - _baseMc.getChildByName("BannerMask").width;
 				m_itemParent.addChild( item.m_sprite );
-			}else if( p == i && item.m_sprite.x < 0 ){
+			}else if( nextIdx == i && item.m_sprite.x < 0 ){
 				item.m_sprite.x    = item.m_sprite.x + _baseMc.getChildByName("BannerMask").width;
 				m_itemParent.addChild( item.m_sprite );
 			}else{

@@ -74,7 +74,7 @@ public class EffectCaption : EffectOneMc
 						m_bLoop = false;
 						// Once the count runs out the clip plays on past the loop toward its end
 						// label.
-						ASutil.m_bLoopOff( _mcEffect );
+						ASutil.setLoopOff( _mcEffect );
 					}
 				}
 			}
@@ -135,7 +135,7 @@ public class EffectCaption : EffectOneMc
 	public virtual void endLoop()
 	{
 		m_bLoop = false;
-		ASutil.m_bLoopOff( _mcEffect );
+		ASutil.setLoopOff( _mcEffect );
 	}
 	
 	
@@ -145,7 +145,7 @@ public class EffectCaption : EffectOneMc
 	public virtual void playOut()
 	{
 		m_bLoop = false;
-		ASutil.m_bLoopOff( _mcEffect );
+		ASutil.setLoopOff( _mcEffect );
 		
 		ZnUtils.playLabel( _mcEffect, "out" );
 	}
