@@ -355,7 +355,7 @@ public class AIBase2
 			{
 				// 物理攻撃の場合の値を採用
 				DamageInfo dinfo = _owner.m_status.calcPhysicalDamageCore(null, targ, 1.0f, StatusParam.CALC_EXPECT_PWR, true);
-				eval = dinfo.m_value * ALERT_YELLOW_DIST;
+				eval = dinfo.m_value * 100;
 
 				// 空にいる人は値を多くする
 				if (targ.m_bTacticalSky)
@@ -462,7 +462,7 @@ public class AIBase2
 			{
 				// Heal prefers the lowest HP percentage. For example, hp 30 of 120 gives -25,
 				// which beats a full target at -100.
-				eval = -(target.m_hp * ALERT_YELLOW_DIST / target.m_hpMax);
+				eval = -(target.m_hp * 100 / target.m_hpMax);
 				break;
 			}
 
@@ -620,7 +620,7 @@ public class AIBase2
 	//----------------------------------------------------------------------------
 	protected virtual int getSkillEvalBasePoint(SkillBase skill)
 	{
-		int eval = ALERT_YELLOW_DIST;
+		int eval = 100;
 
 		int cate = (int)skill.m_skillParam.m_category;
 		int num;
@@ -715,7 +715,7 @@ public class AIBase2
 				// A base above 100, meaning a heal with warned allies, always scores. Otherwise
 				// the skill scores only when the 0 to 99 roll is below the rate. rand & 7 adds a
 				// tiebreak from 0 to 7.
-				if(basePoint > ALERT_YELLOW_DIST)
+				if(basePoint > 100)
 				{
 					skill.m_evalAI = basePoint + (rand & 7);
 				}
@@ -1195,7 +1195,7 @@ public class AIBase2
 			if(needmp == 0)
 			{
 				rand	= ZnRandom.globalInstance().getRange16(0, 99);
-				if(rand > ALERT_YELLOW_DIST - AIConfigData.AI_SKILL_MP0_ADJUST)
+				if(rand > 100 - AIConfigData.AI_SKILL_MP0_ADJUST)
 				{
 					return false;
 				}

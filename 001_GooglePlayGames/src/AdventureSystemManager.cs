@@ -645,10 +645,9 @@ public class AdventureSystemManager
 
         if (cnt > 0)
         {
-            // The right column reuses LEFT_STAND_SIZE, which has the same value as
-            // RIGHT_STAND_SIZE. With w negative, x -= w moves rightward: one character sits at
+            // With w negative, x -= w moves rightward: one character sits at
             // 768, and two sit at 682 and 852.
-            w = LEFT_STAND_SIZE / (cnt + 1);
+            w = RIGHT_STAND_SIZE / (cnt + 1);
             x = RIGHT_STAND_LAST - w;
             for (i = 0; i < _aRightCharacters.Count; ++i)
             {

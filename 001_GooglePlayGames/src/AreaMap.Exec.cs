@@ -278,7 +278,7 @@ public partial class AreaMap : ProcessBase
 		{
 		case MOVEFIELD_STATUS_NORMAL:
 			_fadeFrame = JOURNEY_MOVE_WAIT;
-			_field.startMoveToIcon(icon, null, 0.7f, PHASE_LOAD_WINDOW, 2);
+			_field.startMoveToIcon(icon, null, 0.7f, 180, 2);
 			AsSoundManager.getInstance().playSe(_playSeId, 1.0f, AsSoundPlayer.SE_THREAD_TYPE_ALL_STOP, 0);
 			break;
 

@@ -29,7 +29,7 @@ public partial class AreaMap : ProcessBase
 			_step(PHASE_EVENT_SCRIPT, true);
 		}
 		// 基地イベント
-		else if (EventScriptManager.getInstance().checkStart(null, PHASE_HINT, delegate (uint eventId, ArrayList aParam) {
+		else if (EventScriptManager.getInstance().checkStart(null, 200, delegate (uint eventId, ArrayList aParam) {
 			PlaceSpec spec = PlaceSpec.getSpecFromId(AScomp.toInt(aParam[0]));
 			// A parameter equal to -1 as an unsigned value matches every place, so the event fires
 			// wherever the player is.
@@ -46,7 +46,7 @@ public partial class AreaMap : ProcessBase
 			_step(PHASE_EVENT_SCRIPT, true);
 		}
 		// デバッグ入室イベント
-		else if (EventScriptManager.getInstance().checkStart(null, PROCESS_ID_DEBUG_MENU, delegate (uint eventId, ArrayList aParam) {
+		else if (EventScriptManager.getInstance().checkStart(null, 1000, delegate (uint eventId, ArrayList aParam) {
 			if (_aInitEventId.IndexOf(eventId) == -1)
 			{
 				_aInitEventId.Add(eventId);
@@ -1058,7 +1058,7 @@ public partial class AreaMap : ProcessBase
 		// ワールド戻ってきたら、ＢＧＭ再開始
 		if (_bDefaultBGM)
 		{
-			AsSoundManager.getInstance().playBgm(_areaProfile.m_bgm, PROCESS_ID_DEBUG_MENU);
+			AsSoundManager.getInstance().playBgm(_areaProfile.m_bgm, 1000);
 		}
 		
 		// 残留パレードのアニメを止めない

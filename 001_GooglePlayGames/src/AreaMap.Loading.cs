@@ -383,7 +383,7 @@ public partial class AreaMap : ProcessBase {
 	{
 		if( EventScriptManager.getInstance().checkStart( 
 			_cbSystemInfoScriptEnd,
-			PHASE_AREA_NAME_BEFORE,
+			230,
 			delegate(uint eventId, ArrayList aParam) {
 				return true;
 			},
@@ -559,13 +559,12 @@ public partial class AreaMap : ProcessBase {
 		if( _raster_count == 3 )
 		{
 			_raster.resumeSkip();
-			ProcessMain.getInstance().fadeIn( PHASE_EQUEST_RESULT );
+			ProcessMain.getInstance().fadeIn( 120 );
 			_field.m_bDraw = false;
 			_raster.setParam( (float)80.0, (float)3.0 );
 			// The mode-3 branch of the screen-fade call is made just after the wipe starts, so the
-			// raster and the screen fade run together; the phase constant passed here is used only
-			// as a frame count.
-			_raster.change( (float)0.0, (float)0.0, PHASE_LOAD_WINDOW );
+			// raster and the screen fade run together.
+			_raster.change( (float)0.0, (float)0.0, 180 );
 			_raster.setRequest( false, false );
 		}
 		// The raster is released once its change ends and the field drawing resumes; only after
@@ -614,17 +613,16 @@ public partial class AreaMap : ProcessBase {
 			_raster = new Raster();
 			_raster.accel( ASutil.Calc15FrameRateToFloat2(0.2f), ASutil.Calc15FrameRateToFloat2(0.03f) );
 		}
-		// The same phase constant is used both as the frame at which the fade-out starts and as
-		// its length, so the fade begins at that frame and the step only ends after the fade
-		// stops.
-		if( _count >= PHASE_EVENT_SCRIPT && _bRasterFadeOut == false )
+		// The fade-out starts at frame 90 and lasts 90 frames, and the step only ends after the
+		// fade stops.
+		if( _count >= 90 && _bRasterFadeOut == false )
 		{
 			_bRasterFadeOut = true;
-			ProcessMain.getInstance().fadeOut( PHASE_EVENT_SCRIPT, Fade.FadeType.Black, null );
+			ProcessMain.getInstance().fadeOut( 90, Fade.FadeType.Black, null );
 		}
 		// The strict greater-than keeps this from firing on the frame the fade-out was just
 		// requested, before isFadeStop can report the new fade.
-		if( _count > PHASE_EVENT_SCRIPT && ProcessMain.getInstance().isFadeStop() == true )
+		if( _count > 90 && ProcessMain.getInstance().isFadeStop() == true )
 		{
 			_raster.release();
 			_raster = null;
@@ -642,10 +640,10 @@ public partial class AreaMap : ProcessBase {
 		{
 			_carriageIcon.m_bVisible = false;
 			ZnUtils.StopLabel( _shipMc.getChildByName("iconMc"), "move" );
-			ProcessMain.getInstance().fadeIn( PHASE_EQUEST_RESULT );
+			ProcessMain.getInstance().fadeIn( 120 );
 			_bInCarriage = false;
 			_count = ASutil.Calc15FrameRateTo(5);
-			_shipAnimeCount = PHASE_EQUEST_RESULT;
+			_shipAnimeCount = 120;
 			AsSoundManager.getInstance().playSe( 109, 1, 2, 0 );
 		}
 		else
@@ -656,7 +654,7 @@ public partial class AreaMap : ProcessBase {
 
 	void _controlShipInStart()
 	{
-		_shipMoveAnime( PHASE_EQUEST_RESULT );
+		_shipMoveAnime( 120 );
 		if( ProcessMain.getInstance().isFadeStop() == true )
 		{
 			if( EventScriptManager.getInstance().checkStart( 
@@ -694,7 +692,7 @@ public partial class AreaMap : ProcessBase {
 		
 		if( _bInCarriage == false )
 		{
-			Vector3 thisPos = _shipMoveAnime( PHASE_EQUEST_RESULT );
+			Vector3 thisPos = _shipMoveAnime( 120 );
 			if( _shipAnimeCount <= 0 )
 			{
 				_carriageIcon.m_bVisible = true;

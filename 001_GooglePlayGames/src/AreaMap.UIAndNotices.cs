@@ -214,7 +214,7 @@ public partial class AreaMap : ProcessBase
 				pt.y = _carriageIcon.m_posY;
 				foreach (MonsterIconProf profile in _aMonsterIcon) {
 					if (profile.m_profMons.m_bDead && profile.m_profMons.m_bCarriageParty) {
-						profile.m_iconSize = CITY_MENU_POS_Y;
+						profile.m_iconSize = 96f;
 						AsPoint current = new AsPoint(pt.x, pt.y);
 						current = new AsPoint(_carriageIconMc.globalToLocal(current.v));
 						current.x -= carriageDir * 24;
@@ -241,7 +241,7 @@ public partial class AreaMap : ProcessBase
 		if (EventScriptManager.getInstance().checkStart(
 			delegate(int result) {
 				_step(PHASE_AREA_NAME_CAPTION, true);
-			}, PHASE_AREA_NAME_CAPTION,
+			}, 231,
 			delegate(uint eventId, System.Collections.ArrayList aParam) {
 				// An area parameter of -1 matches any area; otherwise the event runs only in the
 				// player's current area.

@@ -151,7 +151,7 @@ public partial class AreaMap : ProcessBase
 
 	void _controlWingMoveScript()
 	{
-		if (EventScriptManager.getInstance().checkStart(null, PROCESS_ID_DEBUG_MENU, delegate(uint eventId, ArrayList aParam)
+		if (EventScriptManager.getInstance().checkStart(null, 1000, delegate(uint eventId, ArrayList aParam)
 			{
 				// Each event id is accepted only once per wing move; without this, the same event
 				// would restart on every control tick.

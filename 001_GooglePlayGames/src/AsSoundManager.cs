@@ -1085,9 +1085,7 @@ public class AsSoundManager
                 if(param.id != seId){
                     continue;
                 }
-                // _BGM2SE_ID is passed as the stop argument here, so its value of 100 also sets
-                // this stop's fade time.
-                _sead.stop(param.soundId, _BGM2SE_ID);
+                _sead.stop(param.soundId, 100);
             }
         }
     }
@@ -1098,7 +1096,7 @@ public class AsSoundManager
     public void stopSeAll()
     {
         foreach (SeParam param in _aSeParam) {
-            _sead.stop(param.soundId, _BGM2SE_ID);
+            _sead.stop(param.soundId, 100);
         }
     }
 

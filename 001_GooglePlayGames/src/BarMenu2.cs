@@ -387,7 +387,7 @@ public class BarMenu2 : CampFacilities
                         // The greeting plays only on the first list load after start; later
                         // reloads, such as after an event script, go straight to quest selection.
                         if (!_bWellcomeMessageDone) { // ウェルカムメッセージ
-                            aMes.AddRange(_createMessageLabelArrayById(_MESSAGE_SET_BARTENDER));
+                            aMes.AddRange(_createMessageLabelArrayById(0));
                             _executeMessagePhase(aMes, false, _PHASE_MAIN_MENU);
                             
                             _bWellcomeMessageDone = true;
@@ -892,7 +892,7 @@ public class BarMenu2 : CampFacilities
         setEnable(false);
         
         if(_phase == _PHASE_MAIN_MENU){
-            _executeMessagePhase(_createMessageLabelArrayById(_MESSAGE_SET_BUNNY, _BACKCHAR_LABEL_SP), true, _PHASE_EXIT);
+            _executeMessagePhase(_createMessageLabelArrayById(1, _BACKCHAR_LABEL_SP), true, _PHASE_EXIT);
         }
     }
 
