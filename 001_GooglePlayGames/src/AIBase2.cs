@@ -417,7 +417,7 @@ public class AIBase2
 	//----------------------------------------------------------------------------
 	protected virtual void calcSkillPoint(BattleMonster target, SkillBase skill)
 	{
-		int cate = (int)skill.m_skillParam.m_category;
+		int cate = skill.m_skillParam.m_category;
 		int eval;
 		switch(cate)
 		{
@@ -557,7 +557,7 @@ public class AIBase2
 		int				midEval		= EVALUE_DEFAULT;
 		int				eval;
 		bool			res;
-		int				cate = (int)skill.m_skillParam.m_category;
+		int				cate = skill.m_skillParam.m_category;
 
 		foreach(BattleMonster targ in targets)
 		{
@@ -622,7 +622,7 @@ public class AIBase2
 	{
 		int eval = 100;
 
-		int cate = (int)skill.m_skillParam.m_category;
+		int cate = skill.m_skillParam.m_category;
 		int num;
 
 		bool bEnemy;
@@ -674,7 +674,7 @@ public class AIBase2
 
 		int rate, cate;
 		SkillParam skillParam			= skill.m_skillParam;
-		cate = ((int)skillParam.m_category);
+		cate = (skillParam.m_category);
 
 		// The lottery table is indexed by category, so every non-negative category must have an
 		// entry. The rate is then scaled by the configured percentage, for example 40 * 50 / 100 =
@@ -1209,7 +1209,7 @@ public class AIBase2
 			return false;
 		}
 
-		category = (int)skill.m_skillParam.m_category;
+		category = skill.m_skillParam.m_category;
 		if(_owner.m_bDivEnemy)
 		{
 			useRate = AIConfigData.AI_SKILL_USE_ADJUST_ENEMY;
@@ -1633,7 +1633,7 @@ public class AIBase2
 			return ret;
 		}
 
-		switch((int)skill.m_skillParam.m_category)
+		switch(skill.m_skillParam.m_category)
 		{
 			case SkillParam.CATE_DB_ATTACK0:
 				ret = true;
@@ -2259,7 +2259,7 @@ public class AIBase2
 
 		_decisionSkillFlag = true;
 
-		cate = (int)skill.m_skillParam.m_category;
+		cate = skill.m_skillParam.m_category;
 
 		if (!skipSkillChange)
 		{
@@ -2395,7 +2395,7 @@ public class AIBase2
 			return false;
 		}
 
-		int cate = ((int)maxinfo.parent.m_skillParam.m_category);
+		int cate = (maxinfo.parent.m_skillParam.m_category);
 		if(cate != SkillParam.CATE_DB_ATTACK0 && cate != SkillParam.CATE_ABSORB)
 		{
 			return false;
@@ -2454,7 +2454,7 @@ public class AIBase2
 		// さらに問題発生 checkSkillCasting
 		if(_config.m_denyMultiSkillAttack)
 		{
-			int category = (int)skill.m_skillParam.m_category;
+			int category = skill.m_skillParam.m_category;
 			if(	category == SkillParam.CATE_DB_ATTACK0 &&
 				skill.isBoundTargetPlural() && skill.isBoundRival()	&&
 				_owner.m_manager.m_aiManager.checkSkillCastingDivision(_owner.m_bDivPlayer))
@@ -2571,7 +2571,7 @@ public class AIBase2
 	*/
 	protected virtual bool isValidEnemyForSkill(BattleMonster target, SkillBase skill)
 	{
-		int cat = (int) skill.m_skillParam.m_category;
+		int cat = skill.m_skillParam.m_category;
         switch(cat)
         {
 	        case SkillParam.CATE_DB_REVIVE:

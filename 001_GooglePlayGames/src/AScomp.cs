@@ -61,8 +61,7 @@ public static class AScomp
 			// Reinterprets the int's bytes as unsigned, so -1 becomes 4294967295 rather than
 			// failing.
 			workBytes = BitConverter.GetBytes(toInt(_Var));
-			uint _result = BitConverter.ToUInt32(workBytes, 0);
-			result = _result;
+			result = BitConverter.ToUInt32(workBytes, 0);
 		}catch (Exception){
 			result = 0;
 		}

@@ -107,8 +107,7 @@ public class AbilityParam
 		// Only child elements named Condition contribute ids. Other children are ignored and the
 		// order in the XML is kept.
 		XMLNodeList	aCon = skillXml.elements();
-		foreach( XMLNode con in aCon ){
-			XMLNode	condition = (XMLNode)con;
+		foreach( XMLNode condition in aCon ){
 			if( condition.localName().ToString() == "Condition" ){
 				_aConditionId.Add( AScomp.toInt(condition["@id"]) );
 			}

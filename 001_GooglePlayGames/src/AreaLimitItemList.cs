@@ -23,8 +23,7 @@ protected static float _NUM_MENU_Y = _ITEM_MENU_Y + 166.0f;
 // ------------------------------------------------
 public AreaLimitItemList(System.Collections.ArrayList aItems, WindowPageMenu.CallbackFunc cbNotify, DisplayObjectContainer parent)
 {
-int numPageItem = _NUM_PAGE_ITEM;
-construct(aItems, numPageItem, cbNotify, parent, new AsPoint(_ITEM_MENU_X, _ITEM_MENU_Y), new AsPoint(_ITEM_INFO_X, _ITEM_INFO_Y), string.Empty);
+construct(aItems, _NUM_PAGE_ITEM, cbNotify, parent, new AsPoint(_ITEM_MENU_X, _ITEM_MENU_Y), new AsPoint(_ITEM_INFO_X, _ITEM_INFO_Y), string.Empty);
 string noItemMsg = MessageManager.getInstance().getMessage(198);
 // The separator and message 198 are added after construct, at the end of the item menu.
 _itemWindowMenu.addWindowItem(new WindowSeparator(), true);

@@ -476,7 +476,6 @@ public partial class AreaMap : ProcessBase
 					PlaceSpec spec = PlaceSpec.getSpecFromId(info.m_placeId);
 
 					AreaMoveProfile profile = new AreaMoveProfile();
-					Hashtable rootHash;
 					// A move profile is built from the place spec so the recovery path can reuse
 					// _startMoveArea. bSameBgm true keeps the current BGM from fading out.
 					Hashtable root = new Hashtable() 
@@ -493,9 +492,7 @@ public partial class AreaMap : ProcessBase
 
 						{ "bSameBgm", true }
 					};
-					rootHash = root;
-
-					profile.setProfile(rootHash);
+					profile.setProfile(root);
 
 					_startMoveArea(profile);
 				}
@@ -609,7 +606,7 @@ public partial class AreaMap : ProcessBase
 
 		_field.endZoomAnime(false);
 
-		_count = AScomp.toInt(30);
+		_count = 30;
 	}
 
 	private void _controlCityOut()
@@ -664,7 +661,7 @@ public partial class AreaMap : ProcessBase
 			// and reuses the normal field-move path.
 			int toBaseId = _getAdjacentBase(camp.m_profile, -1, 0);
 
-			_selectIcon = _getAreaIconAsIdType(toBaseId, (int)AreaProfile.ICON_TYPE.PLACE);
+			_selectIcon = _getAreaIconAsIdType(toBaseId, AreaProfile.ICON_TYPE.PLACE);
 
 			ProfileSystem.m_profileUser.m_toBaseId = toBaseId;
 
@@ -769,7 +766,7 @@ public partial class AreaMap : ProcessBase
 		if (bMoveField)
 		{
 			//ルートが引かれているため、カメラ移動
-			AreaCamp camp = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_baseId, (int)AreaProfile.ICON_TYPE.PLACE) as AreaCamp;
+			AreaCamp camp = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_baseId, AreaProfile.ICON_TYPE.PLACE) as AreaCamp;
 			_field.startMoveToIcon(camp, null);
 
 			int nextFocusInPhase = 15;
@@ -890,7 +887,7 @@ public partial class AreaMap : ProcessBase
 
 		_carriageMoveIn(ProfileSystem.m_profileUser.m_toBaseId, ProfileSystem.m_profileUser.m_baseId, Config.DEFAULT_FADE_FRAME);
 
-		_selectIcon = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_baseId, (int)AreaProfile.ICON_TYPE.PLACE) as AreaCamp;
+		_selectIcon = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_baseId, AreaProfile.ICON_TYPE.PLACE) as AreaCamp;
 
 		_field.startZoomAnimeToIcon(_selectIcon);
 		while (_field.isZoomIn()) _field.control();
@@ -1062,7 +1059,7 @@ public partial class AreaMap : ProcessBase
 
 		if (profile == null)
 		{
-			AreaCamp camp = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_baseId, (int)AreaProfile.ICON_TYPE.PLACE) as AreaCamp;
+			AreaCamp camp = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_baseId, AreaProfile.ICON_TYPE.PLACE) as AreaCamp;
 			profile = camp.getProfileBriefing(ProfileSystem.m_profileUser.m_toBaseId);
 		}
 		else
@@ -1077,7 +1074,7 @@ public partial class AreaMap : ProcessBase
 			ProfileSystem.getInstance().clearParadeBriefingData();
 		}
 
-		AreaCamp targetCamp = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_toBaseId, (int)AreaProfile.ICON_TYPE.PLACE) as AreaCamp;
+		AreaCamp targetCamp = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_toBaseId, AreaProfile.ICON_TYPE.PLACE) as AreaCamp;
 
 		if (_briefing != null) _briefing.release();
 		_briefing = new ParadeBriefing(uiMc, profile, targetCamp.m_campInfo);
@@ -1141,7 +1138,7 @@ public partial class AreaMap : ProcessBase
 
 	private void _goArrow()
 	{
-		if (ProfileSystem.m_profileUser.m_toBaseId != -1) _selectIcon = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_toBaseId, (int)AreaProfile.ICON_TYPE.PLACE);
+		if (ProfileSystem.m_profileUser.m_toBaseId != -1) _selectIcon = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_toBaseId, AreaProfile.ICON_TYPE.PLACE);
 
 		_moveField();
 	}

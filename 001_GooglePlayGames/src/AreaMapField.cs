@@ -936,11 +936,10 @@ public class AreaMapField
 		_tempCamera.Set(_look3d.x + 1, _look3d.y, _look3d.z);
 		Vector3 pt0 = ASutil.GetMainDriver().getScreenPoint( _look3d );
 		Vector3 pt1 = ASutil.GetMainDriver().getScreenPoint( _tempCamera );
-		AreaMapField m = this;
 		// The screen-space size of one world unit is compared with the value captured in setup at
 		// length 1.75, then scaled by the screen-to-base-resolution width ratio. Icons are drawn
 		// at this scale.
-		m._screenScale = (pt1.magnitude - pt0.magnitude) / _lengthScale * (UnityEngine.Screen.width / (float)Const.BaseResolution.x);
+		_screenScale = (pt1.magnitude - pt0.magnitude) / _lengthScale * (UnityEngine.Screen.width / Const.BaseResolution.x);
 
 		foreach( AreaIconBase icon in _aIcon ){
 			icon.draw( this, _screenScale );

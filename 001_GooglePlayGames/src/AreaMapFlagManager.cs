@@ -140,9 +140,8 @@ public class AreaMapFlagManager
 
 		XMLNodeList nodeList = xml.elements();
 
-		foreach( XMLNode n in nodeList )
+		foreach( XMLNode worldInfo in nodeList )
 		{
-			XMLNode worldInfo = n as XMLNode;
 			WorldAreaInfo wai = new WorldAreaInfo( worldInfo );
 			_aWorldAreaInfo.Add( wai );
 		}

@@ -23,9 +23,9 @@ public partial class AreaMap : ProcessBase
 				AreaCampProfile profile = _getCampProfile(spec.baseId);
 				// ROAD_ONLY is set only on camps that are neither ENABLE nor DISABLE, so a camp
 				// already in one of those states keeps it.
-				if(profile.m_condition != (int)AreaProfile.Condition.ENABLE &&
-				profile.m_condition != (int)AreaProfile.Condition.DISABLE) {
-					profile.m_condition = (int)AreaProfile.Condition.ROAD_ONLY;
+				if(profile.m_condition != AreaProfile.Condition.ENABLE &&
+				profile.m_condition != AreaProfile.Condition.DISABLE) {
+					profile.m_condition = AreaProfile.Condition.ROAD_ONLY;
 				}
 				foreach (AreaCampConnectProfile area in profile.m_aConnect) {
 					PlaceSpec conSpec = new PlaceSpec(ProfileSystem.m_profileUser.m_worldId, ProfileSystem.m_profileUser.m_areaId, area.m_id);
@@ -33,7 +33,7 @@ public partial class AreaMap : ProcessBase
 					// A connection is marked ROAD_ONLY only when its place id belongs to the same
 					// road's camp list.
 					if(AScomp.indexOf(aRoad, conSpec.m_placeId) != -1) {
-						area.m_condition = (int)AreaProfile.Condition.ROAD_ONLY;
+						area.m_condition = AreaProfile.Condition.ROAD_ONLY;
 					}
 				}
 			}
@@ -64,7 +64,7 @@ public partial class AreaMap : ProcessBase
 	private EventScriptReturnObject _cbAreaMapOpenCamp(ArrayList aParam)
 	{
 		PlaceSpec placeSpec = PlaceSpec.getSpecFromId(AScomp.toInt(aParam[0]));
-		AreaSymbol symbol = _getAreaIconAsIdType(placeSpec.baseId, (int)AreaProfile.ICON_TYPE.PLACE) as AreaSymbol;
+		AreaSymbol symbol = _getAreaIconAsIdType(placeSpec.baseId, AreaProfile.ICON_TYPE.PLACE) as AreaSymbol;
 		_openCinema();
 		// The sleep comes before openSymbol so that a completion callback fired at once still
 		// finds the script asleep and wakes it.
@@ -86,7 +86,7 @@ public partial class AreaMap : ProcessBase
 	private EventScriptReturnObject _cbAreaMapOpenDungeon(ArrayList aParam)
 	{
 		PlaceSpec placeSpec = PlaceSpec.getSpecFromId(AScomp.toInt(aParam[0]));
-		AreaSymbol symbol = _getAreaIconAsIdType(placeSpec.baseId, (int)AreaProfile.ICON_TYPE.DUNGEON) as AreaSymbol;
+		AreaSymbol symbol = _getAreaIconAsIdType(placeSpec.baseId, AreaProfile.ICON_TYPE.DUNGEON) as AreaSymbol;
 		_openCinema();
 		EventScriptManager.getInstance().sleep();
 		_field.openSymbol(symbol, delegate() { _wakeUpScript(); });
@@ -126,7 +126,7 @@ public partial class AreaMap : ProcessBase
 			int clipId = AScomp.toInt(aParam[0]);
 			int offsetX = AScomp.toInt(aParam[1]);
 			int offsetY = AScomp.toInt(aParam[2]);
-			AreaSymbol dungeon = _getAreaIconAsIdType(_openDungeonSpec.baseId, (int)AreaProfile.ICON_TYPE.DUNGEON) as AreaSymbol;
+			AreaSymbol dungeon = _getAreaIconAsIdType(_openDungeonSpec.baseId, AreaProfile.ICON_TYPE.DUNGEON) as AreaSymbol;
 			EventScriptManager.getInstance().sleep();
 			_field.moveSymbol(dungeon, delegate() {
 				// The icon base's local origin is turned into a global point, then shifted by the
@@ -212,7 +212,7 @@ public partial class AreaMap : ProcessBase
 	private EventScriptReturnObject _cbAreaMapMoveCamp(ArrayList aParam)
 	{
 		PlaceSpec placeSpec = PlaceSpec.getSpecFromId(AScomp.toInt(aParam[0]));
-		AreaSymbol symbol = _getAreaIconAsIdType(placeSpec.baseId, (int)AreaProfile.ICON_TYPE.PLACE) as AreaSymbol;
+		AreaSymbol symbol = _getAreaIconAsIdType(placeSpec.baseId, AreaProfile.ICON_TYPE.PLACE) as AreaSymbol;
 		EventScriptManager.getInstance().sleep();
 		_field.moveSymbol(symbol, delegate() { _wakeUpScript(); });
 		return null;
@@ -223,7 +223,7 @@ public partial class AreaMap : ProcessBase
 	private EventScriptReturnObject _cbAreaMapMoveDungeon(ArrayList aParam)
 	{
 		PlaceSpec placeSpec = PlaceSpec.getSpecFromId(AScomp.toInt(aParam[0]));
-		AreaSymbol symbol = _getAreaIconAsIdType(placeSpec.baseId, (int)AreaProfile.ICON_TYPE.DUNGEON) as AreaSymbol;
+		AreaSymbol symbol = _getAreaIconAsIdType(placeSpec.baseId, AreaProfile.ICON_TYPE.DUNGEON) as AreaSymbol;
 		EventScriptManager.getInstance().sleep();
 		_field.moveSymbol(symbol, delegate() { _wakeUpScript(); });
 		return null;
@@ -332,7 +332,7 @@ public partial class AreaMap : ProcessBase
 		} else {								// エフェクト無し
 			_scriptWingMoveEffect = 2;
 			PlaceSpec placeSpec = PlaceSpec.getSpecFromId(_scriptWingMove);
-			AreaCamp camp = _getAreaIconAsIdType(placeSpec.baseId, (int)AreaProfile.ICON_TYPE.PLACE) as AreaCamp;
+			AreaCamp camp = _getAreaIconAsIdType(placeSpec.baseId, AreaProfile.ICON_TYPE.PLACE) as AreaCamp;
 			_field.setIconPosition(camp);	// キャンプ位置微調整
 		}
 		return null;
@@ -444,7 +444,7 @@ public partial class AreaMap : ProcessBase
 	private EventScriptReturnObject _cbAreaMapCampNameDisp(ArrayList aParam)
 	{
 		foreach(AreaIconBase icon in _aIcon) {
-			if(icon.m_iconType == (int)AreaProfile.ICON_TYPE.PLACE || icon.m_iconType == (int)AreaProfile.ICON_TYPE.DUNGEON) {
+			if(icon.m_iconType == AreaProfile.ICON_TYPE.PLACE || icon.m_iconType == AreaProfile.ICON_TYPE.DUNGEON) {
 				AreaSymbol iconSubType = icon as AreaSymbol;
 				// Every icon of type PLACE or DUNGEON is expected to be an AreaSymbol.
 				iconSubType.visibleName(System.Convert.ToBoolean(aParam[0]));
@@ -465,7 +465,7 @@ public partial class AreaMap : ProcessBase
 	{
 		PlaceSpec placeSpec = PlaceSpec.getSpecFromId(AScomp.toInt(aParam[0]));
 		if(ProfileSystem.m_profileUser.m_placeSpec.isArea(placeSpec)) {
-			AreaCamp camp = _getAreaIconAsIdType(placeSpec.baseId, (int)AreaProfile.ICON_TYPE.PLACE) as AreaCamp;
+			AreaCamp camp = _getAreaIconAsIdType(placeSpec.baseId, AreaProfile.ICON_TYPE.PLACE) as AreaCamp;
 			camp.changeIconMc((string)aParam[1], (string)aParam[2]);
 			ProfileSystem.m_profileUser.addChangeCampIcon(AScomp.toInt(aParam[0]), (string)aParam[1]);
 		}
@@ -488,7 +488,7 @@ public partial class AreaMap : ProcessBase
 		}
 		// Only the low 8 bits of placeId pick the camp; the full placeId is still kept on the icon
 		// and used as the lookup key. Example: 0x0203 & 0xff gives 3.
-		AreaCamp camp = _getAreaIconAsIdType(placeId & 0xff, (int)AreaProfile.ICON_TYPE.PLACE) as AreaCamp;
+		AreaCamp camp = _getAreaIconAsIdType(placeId & 0xff, AreaProfile.ICON_TYPE.PLACE) as AreaCamp;
 		bool bLoad = true;
 		AreaIconCampMonster icon = new AreaIconCampMonster(
 			speciesId,
@@ -588,7 +588,7 @@ public partial class AreaMap : ProcessBase
 		float offsetY = AScomp.toFloat(aParam[4]);
 		
 		PlaceSpec placeSpec = PlaceSpec.getSpecFromId(placeId);
-		AreaIconBase baseIcon = _getAreaIconAsIdType(placeSpec.baseId, (int)AreaProfile.ICON_TYPE.PLACE);
+		AreaIconBase baseIcon = _getAreaIconAsIdType(placeSpec.baseId, AreaProfile.ICON_TYPE.PLACE);
 		
 		AreaIconExtra icon = new AreaIconExtra(
 			idType,
@@ -630,7 +630,7 @@ public partial class AreaMap : ProcessBase
 		int frame = ASutil.Calc15FrameRateTo(AScomp.toInt(aParam[4]));
 		
 		PlaceSpec placeSpec = PlaceSpec.getSpecFromId(placeId);
-		AreaIconBase baseIcon = _getAreaIconAsIdType(placeSpec.baseId, (int)AreaProfile.ICON_TYPE.PLACE);
+		AreaIconBase baseIcon = _getAreaIconAsIdType(placeSpec.baseId, AreaProfile.ICON_TYPE.PLACE);
 		
 		Vector3 toPos = new Vector3(baseIcon.m_orgPoint.x, baseIcon.m_orgPoint.y, baseIcon.m_orgPoint.z);
 		AreaIconExtra icon = _getAreaIconExtra(id);
@@ -669,7 +669,7 @@ public partial class AreaMap : ProcessBase
 		// A treasureId of zero or below places no box, but the load check below still runs.
 		if(treasureId > 0) {
 			PlaceSpec placeSpec = PlaceSpec.getSpecFromId(placeId);
-			AreaIconBase baseIcon = _getAreaIconAsIdType(placeSpec.baseId, (int)AreaProfile.ICON_TYPE.PLACE);
+			AreaIconBase baseIcon = _getAreaIconAsIdType(placeSpec.baseId, AreaProfile.ICON_TYPE.PLACE);
 			AreaIconTreasureBox icon = new AreaIconTreasureBox(
 				id,
 				treasureId,
@@ -738,7 +738,7 @@ public partial class AreaMap : ProcessBase
 		int maxNum = AScomp.toInt(aParam[2]);
 		// Shop commands take the current base camp, which must be an AreaCampTown that has an item
 		// shop.
-		AreaCampTown campTown = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_baseId, (int)AreaProfile.ICON_TYPE.PLACE) as AreaCampTown;
+		AreaCampTown campTown = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_baseId, AreaProfile.ICON_TYPE.PLACE) as AreaCampTown;
 		AreaCampFacilitiesProfile facProf = campTown.m_profile.findFacilitiesProfile(FacilitiesId.CAMP_FACILITIES_TOOL);
 		ProfileItemData itemData = new ProfileItemData();
 		// The item is copied, so the buy flag and limit apply only to this shop's entry.
@@ -751,14 +751,14 @@ public partial class AreaMap : ProcessBase
 	private EventScriptReturnObject _cbItemShopDelBuyItem(ArrayList aParam)
 	{
 		int itemId = AScomp.toInt(aParam[0]);
-		AreaCampTown campTown = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_baseId, (int)AreaProfile.ICON_TYPE.PLACE) as AreaCampTown;
+		AreaCampTown campTown = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_baseId, AreaProfile.ICON_TYPE.PLACE) as AreaCampTown;
 		AreaCampFacilitiesProfile facProf = campTown.m_profile.findFacilitiesProfile(FacilitiesId.CAMP_FACILITIES_TOOL);
 		facProf.delItem(itemId);
 		return null;
 	}
 	private EventScriptReturnObject _cbItemShopListShow(ArrayList aParam)
 	{
-		AreaCampTown campTown = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_baseId, (int)AreaProfile.ICON_TYPE.PLACE) as AreaCampTown;
+		AreaCampTown campTown = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_baseId, AreaProfile.ICON_TYPE.PLACE) as AreaCampTown;
 		AreaCampFacilitiesProfile fac = campTown.m_profile.findFacilitiesProfile(FacilitiesId.CAMP_FACILITIES_TOOL);
 		EventScriptManager.getInstance().sleep();
 		// Any earlier price list is released before a new one is made, so only one is ever shown.
@@ -1005,8 +1005,7 @@ public partial class AreaMap : ProcessBase
 	}
 	private void _enableButton(bool bEnable)
 	{
-		bool bRull = bEnable;
-		_enableFieldIcon(bRull);
+		_enableFieldIcon(bEnable);
 		_bSystemMenuEnable = bEnable;
 		ProcessMain.getInstance().m_grandmenu.enable(bEnable);
 		// System switch 5 hides the ruler and event buttons and disables them even when the menu

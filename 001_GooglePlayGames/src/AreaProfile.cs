@@ -214,11 +214,11 @@ public class AreaProfile : ProfileBase
     /// </summary>
     public void release()
     {
-        this._aCamp = (ArrayList)null;
-        this._aRoute = (ArrayList)null;
-        this._aDungeon = (ArrayList)null;
-        this._aMove = (ArrayList)null;
-        this._aRecovery = (ArrayList)null;
+        this._aCamp = null;
+        this._aRoute = null;
+        this._aDungeon = null;
+        this._aMove = null;
+        this._aRecovery = null;
     }
 
     public override void setProfile(Hashtable objectData)

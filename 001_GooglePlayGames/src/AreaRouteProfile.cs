@@ -18,7 +18,7 @@ public class AreaRouteProfile : ProfileBase
   {
     this._fromId = -1;
     this._toId = -1;
-    this._bossInfo = (ProfileRouteBossInfo) null;
+    this._bossInfo = null;
     this._bEvent = false;
     this._level = 1;
   }
@@ -106,7 +106,7 @@ public class AreaRouteProfile : ProfileBase
       this._bossInfo.setRouteBossInfo(objectData["bossInfo"] as Hashtable);
     }
     else
-      this._bossInfo = (ProfileRouteBossInfo) null;
+      this._bossInfo = null;
     this._bEvent = AScomp.toBoolean(objectData["bEvent"]);
     this.m_waveNum = AScomp.toInt(objectData["waveNum"]);
     this.m_averageLv = AScomp.toInt(objectData["averageLv"]);
@@ -149,6 +149,6 @@ public class AreaRouteProfile : ProfileBase
   public override void reset()
   {
     this._id = 0;
-    this._bossInfo = (ProfileRouteBossInfo) null;
+    this._bossInfo = null;
   }
 }

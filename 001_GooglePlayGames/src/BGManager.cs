@@ -456,7 +456,7 @@ public class BGManager
             // The BACK layer is skipped; its slices and scale are left as they are.
             if (param.m_type != BGParamInfo.TYPE_BACK)
             {
-                Sprite priorSpr = (param.m_prioSpr as Sprite);
+                Sprite priorSpr = param.m_prioSpr;
                 foreach (BGSlice2 aBG in param.m_aBgSlice)
                 {
                     aBG.reset();

@@ -45,11 +45,11 @@ public class BGParam {
         // Anime layers hold BGAnime entries and all others hold BGSlice2, so the type decides
         // which cast is used to release them.
         if (_type == BGParamInfo.TYPE_ANIME) {
-            foreach (BGAnime anime in _aBgSlice as ArrayList) {
+            foreach (BGAnime anime in _aBgSlice) {
                 anime.release();
             }
         }else {
-            foreach (BGSlice2 slice in _aBgSlice as ArrayList) {
+            foreach (BGSlice2 slice in _aBgSlice) {
                 slice.release();
             }
         }

@@ -209,8 +209,8 @@ public class BattleAbilityManager
 		if ( trait != null ) {
 			switch ( trait.m_id ) {
 			// 死んだシノビバリヤ.
-			case (int)TraitParam.ID.SINONBI_BARRIER:
-				if ( _mons.isCondition( (int)ConditionID.DEATH ) ) {
+			case TraitParam.ID.SINONBI_BARRIER:
+				if ( _mons.isCondition( ConditionID.DEATH ) ) {
 					return true;
 				}
 				break;
@@ -302,7 +302,7 @@ public class BattleAbilityManager
 	// 汎用耐性判定.
 	public int calcTraitResist( AbilityParam param, int resist )
 	{
-		ArrayList aTraitResist = findTraitAryByType( (int)TraitParam.TYPE.RESIST_BE_DAMAGE );
+		ArrayList aTraitResist = findTraitAryByType( TraitParam.TYPE.RESIST_BE_DAMAGE );
 		foreach ( TraitBase trait in aTraitResist ) {
 			resist = trait.calcTraitResist( param, resist );
 		}
@@ -312,7 +312,7 @@ public class BattleAbilityManager
 	// 対象への効果の汎用耐性判定.
 	public int calcTraitResistTarget( AbilityParam param, int resist, bool bReflect )
 	{
-		ArrayList aTraitResist = findTraitAryByType( (int)TraitParam.TYPE.RESIST_TARGET );
+		ArrayList aTraitResist = findTraitAryByType( TraitParam.TYPE.RESIST_TARGET );
 		foreach ( TraitBase trait in aTraitResist ) {
 			resist = trait.calcTraitResistTarget( param, resist, bReflect );
 		}
@@ -322,7 +322,7 @@ public class BattleAbilityManager
 	// 詠唱中にTARGETの特性で死なないようになる場合に表示
 	public void dispTraitPreChant( AbilityParam param )
 	{
-		ArrayList aTraitResist = findTraitAryByType( (int)TraitParam.TYPE.FANATIC );
+		ArrayList aTraitResist = findTraitAryByType( TraitParam.TYPE.FANATIC );
 		foreach ( TraitBase trait in aTraitResist ) {
 			trait.dispTraitPreChant( param );
 		}		
@@ -331,7 +331,7 @@ public class BattleAbilityManager
 	// TARGETの特性で耐性がアップしたら表示
 	public void dispTraitResist( AbilityParam param )
 	{
-		ArrayList aTraitResist = findTraitAryByType( (int)TraitParam.TYPE.RESIST_BE_DAMAGE );
+		ArrayList aTraitResist = findTraitAryByType( TraitParam.TYPE.RESIST_BE_DAMAGE );
 		foreach ( TraitBase trait in aTraitResist ) {
 			trait.dispTraitResist( param );
 		}
@@ -339,7 +339,7 @@ public class BattleAbilityManager
 	// 対象への効果の汎用耐性で耐性になったら表示
 	public void dispTraitResistTarget( AbilityParam param )
 	{
-		ArrayList aTraitResist = findTraitAryByType( (int)TraitParam.TYPE.RESIST_TARGET );
+		ArrayList aTraitResist = findTraitAryByType( TraitParam.TYPE.RESIST_TARGET );
 		foreach ( TraitBase trait in aTraitResist ) {
 			trait.dispTraitResist( param );
 		}		
@@ -351,7 +351,7 @@ public class BattleAbilityManager
 	public bool hasMetalBody()
 	{
 		foreach ( TraitBase trait in getAvailableTraitAry() ) {
-			if ( trait.m_param.m_id == (int)TraitParam.ID.METAL_BODY_BIG ) {
+			if ( trait.m_param.m_id == TraitParam.ID.METAL_BODY_BIG ) {
 				return true;
 			}
 		}
@@ -362,7 +362,7 @@ public class BattleAbilityManager
 	public bool hasMetalKiller()
 	{
 		foreach ( TraitBase trait in getAvailableTraitAry() ) {
-			if ( trait.m_param.m_id == (int)TraitParam.ID.METAL_DAMAGE ) {
+			if ( trait.m_param.m_id == TraitParam.ID.METAL_DAMAGE ) {
 				return true;
 			}
 		}
@@ -373,7 +373,7 @@ public class BattleAbilityManager
 	public bool hasAttackCanta()
 	{
 		foreach ( TraitBase trait in getAvailableTraitAry() ) {
-			if ( trait.m_param.m_id == (int)TraitParam.ID.CANTA_ATK_UP ) {
+			if ( trait.m_param.m_id == TraitParam.ID.CANTA_ATK_UP ) {
 				return true;
 			}
 		}
@@ -384,7 +384,7 @@ public class BattleAbilityManager
 	public bool hasMahoCanta()
 	{
 		foreach ( TraitBase trait in getAvailableTraitAry() ) {
-			if ( trait.m_param.m_id == (int)TraitParam.ID.CANTA_MAHO_UP ) {
+			if ( trait.m_param.m_id == TraitParam.ID.CANTA_MAHO_UP ) {
 				return true;
 			}
 		}
@@ -402,7 +402,7 @@ public class BattleAbilityManager
 	
 	public bool checkTenshinokimagure( DamageInfo dmgInfo )
 	{
-		TraitTenshinokimagure traitTenshinokimagure = getTrait((int)TraitParam.ID.FAINT_GAUGE) as TraitTenshinokimagure;
+		TraitTenshinokimagure traitTenshinokimagure = getTrait(TraitParam.ID.FAINT_GAUGE) as TraitTenshinokimagure;
 		if( traitTenshinokimagure == null )
 		{
 			return false;
@@ -475,7 +475,7 @@ public class BattleAbilityManager
 	// スキルを打ち消すか
 	public bool checkSkillValid(int skillId)
 	{
-		ArrayList aTraitRez = findTraitAryByType((int)TraitParam.TYPE.GUARD_SKILL);
+		ArrayList aTraitRez = findTraitAryByType(TraitParam.TYPE.GUARD_SKILL);
 		foreach (TraitBase traitB in aTraitRez)
 		{
 			TraitGuardSkill trait = traitB as TraitGuardSkill;
@@ -501,7 +501,7 @@ public class BattleAbilityManager
 		// スキル以外
 		if (ability == null)
 		{
-			alstTrait = findTraitAryByType((int)TraitParam.TYPE.KILLER);
+			alstTrait = findTraitAryByType(TraitParam.TYPE.KILLER);
 			foreach (TraitBase traitB in alstTrait)
 			{
 				TraitKiller trait = traitB as TraitKiller;
@@ -513,7 +513,7 @@ public class BattleAbilityManager
 		// スキル
 		else
 		{
-			alstTrait = findTraitAryByType((int)TraitParam.TYPE.KOKOROE);
+			alstTrait = findTraitAryByType(TraitParam.TYPE.KOKOROE);
 			foreach (TraitBase traitB in alstTrait)
 			{
 				TraitKokoroe trait = traitB as TraitKokoroe;
@@ -521,7 +521,7 @@ public class BattleAbilityManager
 				reviseDamage += trait.checkReviseDamage(damageInfo, ability, bSimulation);
 			}
 			
-			alstTrait = findTraitAryByType((int)TraitParam.TYPE.FANATIC);
+			alstTrait = findTraitAryByType(TraitParam.TYPE.FANATIC);
 			foreach (TraitBase traitB in alstTrait)
 			{
 				reviseDamage += traitB.calcHierarchyDamageMagnifi(damageInfo, ability);
@@ -544,7 +544,7 @@ public class BattleAbilityManager
 		else
 		{
 			int reviseDamage = 0;
-			ArrayList alstTrait = findTraitAryByType((int)TraitParam.TYPE.GUARD_DAMAGE);
+			ArrayList alstTrait = findTraitAryByType(TraitParam.TYPE.GUARD_DAMAGE);
 			foreach (TraitBase traitB in alstTrait)
 			{
 				TraitGuardDamage trait = traitB as TraitGuardDamage;
@@ -561,7 +561,7 @@ public class BattleAbilityManager
 	public DamageInfo calcDamageLimit( DamageInfo damageInfo, AbilityParam skill )
 	{
 		// 一撃ダメージ最大
-		ArrayList alstTrait = findTraitAryByType((int)TraitParam.TYPE.DAMAGE_CUT);
+		ArrayList alstTrait = findTraitAryByType(TraitParam.TYPE.DAMAGE_CUT);
 		foreach (TraitBase traitB in alstTrait)
 		{
 			TraitDamageCut trait = traitB as TraitDamageCut;
@@ -576,7 +576,7 @@ public class BattleAbilityManager
 	public int reviseTraitMahotora ( BattleMonster target, int damage, TraitParam trait, int limit)
 	{
 		// 攻防に関わるもの(決めうち)
-		DamageInfo dmgInfo = new DamageInfo(m_mons.m_uniqId, target.m_uniqId, (int)DamageInfo.TYPE.MAGIC, damage, 3);
+		DamageInfo dmgInfo = new DamageInfo(m_mons.m_uniqId, target.m_uniqId, DamageInfo.TYPE.MAGIC, damage, 3);
 		dmgInfo.m_resistId = (int)ELEMENT_ID.MAHOSATSU;
 
 		// ダメージ修正量計算
@@ -593,7 +593,7 @@ public class BattleAbilityManager
 	{
 		TraitUseSkill traitUseSkill = null;
 
-		ArrayList alstTrait = findTraitAryByType((int)TraitParam.TYPE.USE_SKILL);
+		ArrayList alstTrait = findTraitAryByType(TraitParam.TYPE.USE_SKILL);
 		ArrayList alstCheckOK = new ArrayList();
 		
 		// The loop casts every USE_SKILL trait to TraitUseSkill; a trait of that type built from
@@ -631,7 +631,7 @@ public class BattleAbilityManager
 		foreach (TraitBase trait in getAvailableTraitAry())
 		{
 			// TURN-type traits execute before their actionEnd hook, in list order.
-			if (trait.m_param.m_traitType == (int)TraitParam.TYPE.TURN) trait.execute();
+			if (trait.m_param.m_traitType == TraitParam.TYPE.TURN) trait.execute();
 			trait.actionEnd();
 		}
 	}
@@ -654,7 +654,7 @@ public class BattleAbilityManager
 
 	public void criticalDamage( BattleMonster attack, BattleMonster defence )
 	{
-		ArrayList aTraitRez = findTraitAryByType( (int)TraitParam.TYPE.CRITICAL_TENSION );
+		ArrayList aTraitRez = findTraitAryByType( TraitParam.TYPE.CRITICAL_TENSION );
 		foreach ( TraitCriticalTenshion trait in aTraitRez ) {
 			trait.executeTenshion(attack, defence);
 		}
