@@ -91,9 +91,9 @@ public class AIThinkNormal : AIBase2
 		if( !_owner.isPVP() )
 		{
 			int alert = getAIAlert(nearestMons);
-			// Alert level 2 forces an approach on the nearest target, unless confused or without
+			// A red alert forces an approach on the nearest target, unless confused or without
 			// an attack command.
-			if( alert==2 && !_owner.isCondition( BattleMonster.CONDITION_CONFUSION ) && bAttackCommand )
+			if( alert==ALERT_RED && !_owner.isCondition( BattleMonster.CONDITION_CONFUSION ) && bAttackCommand )
 			{
 				setAttackApproach(nearestMons);
 				return doAttackApproach();
@@ -104,7 +104,7 @@ public class AIThinkNormal : AIBase2
 		if( _config.m_searchTargetForStadium && !_owner.m_manager.m_aiManager.getExistAttackerEnemy(_owner.m_bDivEnemy) )
 		{
 			int alert = getAIAlert(nearestMons);
-			if( alert==2 )
+			if( alert==ALERT_RED )
 			{
 				setAttackApproach(nearestMons);
 				return doAttackApproach();
@@ -240,7 +240,7 @@ public class AIThinkNormal : AIBase2
 		alert = getAIAlert(aim);
 		// An alerted unit drops the carriage for the nearest monster; returns false so no request
 		// counts for this step.
-		if( 2==alert )
+		if( ALERT_RED==alert )
 		{
 			setAttackApproach(aim);
 			return false;

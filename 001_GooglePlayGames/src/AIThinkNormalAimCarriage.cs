@@ -73,7 +73,7 @@ public class AIThinkNormalAimCarriage : AIThinkNormal
 		}
 		
 		int alert = getAIAlert(nearestMons);
-		if( 2==alert )
+		if( ALERT_RED==alert )
 		{
 			aim = nearestMons;
 		}

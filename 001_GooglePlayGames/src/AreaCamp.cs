@@ -109,7 +109,7 @@ public class AreaCamp : AreaSymbol
 	{
 		_areaProf = areaProf;
 		_profile = profile;
-		_iconType = 0;
+		_iconType = ICON_CAMP;
 		_bButtonControl = true;
 		_campInfo = null;
 

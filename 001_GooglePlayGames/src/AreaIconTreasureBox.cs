@@ -37,7 +37,7 @@ public class AreaIconTreasureBox : AreaIconExtra
 		_nullName = baseIcon.m_nullName;
 		_orgPoint = baseIcon.m_orgPoint;
 		_bLoad = false;
-		_iconType = 8;
+		_iconType = ICON_TREASURE_BOX;
 	}
 
 	/// <summary>

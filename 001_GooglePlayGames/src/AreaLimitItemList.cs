@@ -174,14 +174,14 @@ protected void _closeNumMenu()
 _releaseNumMenu();
 _windowCloseItem.enable(true);
 
-// With auto close the page moves to step 8; otherwise it moves to step 6.
+// With auto close the page closes; otherwise it waits.
 if (_bAutoClose)
 {
-_step(8);
+_step(PHASE_CLOSE);
 }
 else
 {
-_step(6);
+_step(PHASE_WAIT);
 }
 
 if (_cbNotify != null)

@@ -753,7 +753,7 @@ public partial class AreaMap : ProcessBase
 				if (profile.m_bossInfo != null)
 				{
 					// A boss route replaces any route-specific sound with sound 16 and goes
-					// through the boss check instead of phase 15.
+					// through the boss check instead of the journey start.
 					_playSeId = 16;
 					_bossInStayOutEffect = new EffectInStayOut(ResourceManager.getInstance().createResource("AreaAbruptlyLineMc", (string)_aRegistFileName[0]), _priority.getPriorityMc(PriorityAreaMap.PRIO_UI));
 					bMoveField = true;
@@ -769,7 +769,7 @@ public partial class AreaMap : ProcessBase
 			AreaCamp camp = _getAreaIconAsIdType(ProfileSystem.m_profileUser.m_baseId, AreaProfile.ICON_TYPE.PLACE) as AreaCamp;
 			_field.startMoveToIcon(camp, null);
 
-			int nextFocusInPhase = 15;
+			int nextFocusInPhase = PHASE_JOURNEY_START;
 			if (bBossInfo) nextFocusInPhase = PHASE_BOSS_CHECK;
 
 			_startFocusMoveNext(nextFocusInPhase);
@@ -865,7 +865,7 @@ public partial class AreaMap : ProcessBase
 			break;
 
 		case MAPMODE_DUNGEON:
-			_step(61);
+			_step(PHASE_DIVE_OUT);
 			break;
 
 		default:

@@ -399,7 +399,7 @@ public partial class AreaMap : ProcessBase
 		_selectIcon = symbol;
 		AsSoundManager.getInstance().fadeOutBgm(15, false);
 		AsSoundManager.getInstance().playSe(33, 1.0f, 2, 0);
-		_forcusInIconNext(_selectIcon, 30, false);
+		_forcusInIconNext(_selectIcon, PHASE_CITY_MENU, false);
 	}
 	
 	// アイテムメニュー作成・開放
@@ -802,7 +802,7 @@ public partial class AreaMap : ProcessBase
 	private void _cbSystemMenuEnableFieldIcon()
 	{
 		// 待機状態？
-		if (_field.isWait() && _phase == 9)
+		if (_field.isWait() && _phase == PHASE_EXEC)
 		{
 			_enableFieldIcon(true);
 			_field.start();
@@ -1068,11 +1068,11 @@ public partial class AreaMap : ProcessBase
 		
 		EventScriptManager.getInstance().clearIgnoreTemp();
 
-		// Event 226 is checked only for start phase 9; when ignore is set the event fires once per
+		// Event 226 is checked only for start phase PHASE_EXEC; when ignore is set the event fires once per
 		// id, and current limits it to the exact place, while -1 means any place and otherwise it
 		// matches the same area.
 		int phase = _getStartPhase();
-		if (phase == 9 && EventScriptManager.getInstance().checkStart(_cbStartEventScriptEnd, 226, delegate (uint eventId, ArrayList aParam) {
+		if (phase == PHASE_EXEC && EventScriptManager.getInstance().checkStart(_cbStartEventScriptEnd, 226, delegate (uint eventId, ArrayList aParam) {
 			bool ignore = System.Convert.ToBoolean(aParam[0]);
 			bool current = System.Convert.ToBoolean(aParam[1]);
 			PlaceSpec spec = PlaceSpec.getSpecFromId(AScomp.toInt(aParam[2]));

@@ -351,11 +351,11 @@ public partial class AreaMap : ProcessBase {
 				break;
 			// 入店（ラスター移動）はしてすぐににくる
 			case 2:
-				_step(PHASE_RASTER_IN + 2);
+				_step(PHASE_SHIP_IN_START);
 				break;
 			// 船でたび立つのはここ
 			case 3:
-				_step(62);
+				_step(PHASE_DIVE_IN);
 				break;
 			default:
 				// 他のビューから戻ってきた場合、元のスクロール位置に戻す。
@@ -627,7 +627,7 @@ public partial class AreaMap : ProcessBase {
 			_raster.release();
 			_raster = null;
 
-			_step(11);
+			_step(PHASE_END);
 		}
 	}
 	
@@ -873,7 +873,7 @@ public partial class AreaMap : ProcessBase {
 		}
 		else
 		{
-			_step(54);
+			_step(PHASE_RASTER_OUT);
 		}
 	}
 
@@ -916,7 +916,7 @@ public partial class AreaMap : ProcessBase {
 				// Mode 2 makes the next entry go straight to the raster wipe-in, as a shop entry
 				// does.
 				AreaMap.mapInMode = 2; // 店インエフェクトで出る為、Mode設定
-				_step(11);
+				_step(PHASE_END);
 			}
 		}
 	}
@@ -928,7 +928,7 @@ public partial class AreaMap : ProcessBase {
 	{
 		_enableAllUI(false); // UI機能一時停止
 		_field.m_bDraw = false;
-		_nextProcess = 32;
+		_nextProcess = PROCESS_ID_EVENT_BOSS_BATTLE;
 		AsSoundManager.getInstance().fadeOutBgm( 21, false );
 		AsSoundManager.getInstance().playMe( 16, 1f, false, false );
 		Sprite parent = ProcessMain.getInstance().getPriority(1);
@@ -945,18 +945,18 @@ public partial class AreaMap : ProcessBase {
 		if( _bossEffect.currentLabel == "end" && AsSoundManager.getInstance().isPlayMe() == false )
 		{
 			ProcessMain.getInstance().fadeOut( 0, Fade.FadeType.Black, null ); // 暗転
-			_step(11);
+			_step(PHASE_END);
 		}
 	}
 
 	void _stepBossStartMove()
 	{
-		_nextProcess = 32;
+		_nextProcess = PROCESS_ID_EVENT_BOSS_BATTLE;
 
 		PlaceSpec spec = PlaceSpec.getSpecFromId( _bossMoveCampId );
 		_selectIcon = _getAreaIconAsIdType( spec.baseId, 0 );
 
-		_moveFieldStatus = 0;
+		_moveFieldStatus = MOVEFIELD_STATUS_NORMAL;
 		_moveCource( _selectIcon );
 		_count = 0;
 	}
@@ -968,7 +968,7 @@ public partial class AreaMap : ProcessBase {
 		// stepping on.
 		if( _count >= _fadeFrame && AsSoundManager.getInstance().isPlayMe() == false )
 		{
-			_step(10);
+			_step(PHASE_FADE_OUT);
 		}
 	}
 
@@ -1015,7 +1015,7 @@ public partial class AreaMap : ProcessBase {
 	{
 		if( ProcessMain.getInstance().isFadeStop() == true )
 		{		
-			_step(11);
+			_step(PHASE_END);
 		}
 	}
 

@@ -60,9 +60,9 @@ public partial class AreaMap : ProcessBase
 		if (nCarImons > 0) {
 			_nextProcess = nextProcess;
 		} else {
-			_nextProcess = 6;
+			_nextProcess = PROCESS_ID_AREA_MAP;
 		}
-		_step(10, true);
+		_step(PHASE_FADE_OUT, true);
 	}
 	
 	AreaIconBase _getAreaIconAsIdType(int id, int type)
@@ -292,8 +292,8 @@ public partial class AreaMap : ProcessBase
 	void _cbTeamButton()
 	{
 		_enableAllUI(false);
-		_nextProcess = 60;
-		_step(10, true);
+		_nextProcess = PROCESS_ID_TEAM;
+		_step(PHASE_FADE_OUT, true);
 	}
 	
 	void _stepTeamNotice()
@@ -337,8 +337,8 @@ public partial class AreaMap : ProcessBase
 	
 	void _cbShopOpen(CEvent cevent)
 	{
-		// The shop opens only from phase 9, ignoring open events during other phases.
-		if (_phase == 9)
+		// The shop opens only from PHASE_EXEC, ignoring open events during other phases.
+		if (_phase == PHASE_EXEC)
 			_step(PHASE_SHOP, true);
 	}
 
@@ -368,8 +368,8 @@ public partial class AreaMap : ProcessBase
 			_backhomeWindow = null;
 			
 			if (bYes) {
-				_nextProcess = 100;
-				_step(10, true);
+				_nextProcess = PROCESS_ID_HOME_MENU;
+				_step(PHASE_FADE_OUT, true);
 			} else {
 				_stepRestart();
 			}

@@ -15,11 +15,11 @@ public partial class AreaMap : ProcessBase
 		PlaceSpec wingMove = PlaceSpec.getSpecFromId(placeId);
 
 		// Effect 4 skips the travel animation and the profile reload entirely and jumps straight
-		// to step 53 with mapInMode set to 1.
+		// to PHASE_AREA_MOVE with mapInMode set to 1.
 		if (_scriptWingMoveEffect == 4)
 		{
 			mapInMode = 1;
-			_step(53, true);
+			_step(PHASE_AREA_MOVE, true);
 			return;
 		}
 		else if (_scriptWingMoveEffect == 2)
@@ -94,10 +94,10 @@ public partial class AreaMap : ProcessBase
 			{
 				ProfileSystem.getInstance().m_bWingMoveIn = true;
 
-				// Leaving the area hands control to process 6 after the direct phase finishes, and
+				// Leaving the area hands control to PROCESS_ID_AREA_MAP after the direct phase finishes, and
 				// m_bWingMoveIn tells the next map that a wing arrival is in progress.
-				_nextProcess = 6;// Gotoの場合、エリアを跨ぐのでset
-				_nextPhase = 10;
+				_nextProcess = PROCESS_ID_AREA_MAP;// Gotoの場合、エリアを跨ぐのでset
+				_nextPhase = PHASE_FADE_OUT;
 			}
 			_step(PHASE_DIRECT, true);
 		}
@@ -105,8 +105,8 @@ public partial class AreaMap : ProcessBase
 		{
 			// Area types other than 0 with no script effect skip the animation and change process
 			// at once.
-			_nextProcess = 6;
-			_step(10, true);
+			_nextProcess = PROCESS_ID_AREA_MAP;
+			_step(PHASE_FADE_OUT, true);
 		}
 
 		// モンスター情報破棄
@@ -184,8 +184,8 @@ public partial class AreaMap : ProcessBase
 			_bWingMove = true;
 			if (_field.m_bZoom)
 			{
-				// A zoomed field goes to step 23 first instead of restarting directly.
-				_step(23, true);
+				// A zoomed field goes to PHASE_FOCUS_OUT first instead of restarting directly.
+				_step(PHASE_FOCUS_OUT, true);
 			}
 			else
 			{
@@ -306,18 +306,18 @@ public partial class AreaMap : ProcessBase
 		switch (_scriptEndCall)
 		{
 		case 0:
-			// Case 0 returns to the phase that was active before the script; phase 9 also has to
+			// Case 0 returns to the phase that was active before the script; PHASE_EXEC also has to
 			// restart the field that _stepEventScript stopped.
 			_phase = _prevPhase;
 			switch(_phase)
 			{
-			case 9:
+			case PHASE_EXEC:
 				_field.start();
 				break;
 			}
 			break;
 		case 3:
-			_step(10, true);
+			_step(PHASE_FADE_OUT, true);
 			break;
 		case 1: // カンパ内のどこでも自由の間
 			_visibleSystemMenu(false);
@@ -399,8 +399,8 @@ public partial class AreaMap : ProcessBase
 		
         ProcessMain.getInstance().changeDevicePrioHigh(false);
 
-		_nextProcess = 30;
-		_step(10, true);
+		_nextProcess = PROCESS_ID_LOGIN_WAITING;
+		_step(PHASE_FADE_OUT, true);
 	}
 
 	void _cbPairingEvent(NetResult res)
@@ -593,8 +593,8 @@ public partial class AreaMap : ProcessBase
 	protected override EventScriptReturnObject _cbChangeArea(ArrayList aParam)
 	{
 		// The step is taken first and then _phase is forced to the event phase, so the map stays
-		// in script mode until _exitEventScript runs case 3 and steps to 10.
-		_step(53, true);
+		// in script mode until _exitEventScript runs case 3 and steps to PHASE_FADE_OUT.
+		_step(PHASE_AREA_MOVE, true);
 		_prevPhase = 10;
 		_phase = PHASE_EVENT_SCRIPT;
 		AsSoundManager.getInstance().playSe(33, 1.0f, 2, 0);
@@ -643,7 +643,7 @@ public partial class AreaMap : ProcessBase
 	void _areaExitEventMode() 
 	{
 		ButtonManager.getInstance().pop();
-		if (_phase == 9)
+		if (_phase == PHASE_EXEC)
 		{
 			_enableButton(true);
 		}
@@ -814,9 +814,9 @@ public partial class AreaMap : ProcessBase
 	// Table:数値占領地place_id
 	EventScriptReturnObject _cbAreaMapJumpBattleJourney(ArrayList aParam)
 	{
-		// The same pattern as _cbChangeArea applies: step to 10 now, but stay in the event phase
-		// until the script ends, then go on to process 7.
-		_step(10, true);
+		// The same pattern as _cbChangeArea applies: step to PHASE_FADE_OUT now, but stay in the
+		// event phase until the script ends, then go on to PROCESS_ID_BATTLE_JOURNEY.
+		_step(PHASE_FADE_OUT, true);
 		_prevPhase = 10;
 		_phase = PHASE_EVENT_SCRIPT;
 
@@ -829,7 +829,7 @@ public partial class AreaMap : ProcessBase
             _moveCource(icon);
         }
 
-		_nextProcess = 7;
+		_nextProcess = PROCESS_ID_BATTLE_JOURNEY;
 		_scriptEndCall = 3;
 
 		ProfileSystem.m_profileBattle.m_bNextParadeAccelerateForceOff = true;

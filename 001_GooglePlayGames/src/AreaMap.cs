@@ -360,7 +360,7 @@ public partial class AreaMap : ProcessBase
 	}
     //
     public override int m_processId {
-    	get { return 6; }
+    	get { return PROCESS_ID_AREA_MAP; }
     }
 
 	/// <summary>

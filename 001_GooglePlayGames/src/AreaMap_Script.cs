@@ -967,32 +967,32 @@ public partial class AreaMap : ProcessBase
 				if(exitCommand == 1) {
 					ProfileEventBriefing briefing = ProfileSystem.m_profileUser.m_briefing as ProfileEventBriefing;
 					if(briefing.m_paradeType == ProfileEventBriefing.PARADE_TYPE.PARADE_TYPE_NORMAL_BOSS) {	// ボス戦パレード
-						_nextProcess = 56;	// 行進演出：ボス戦
+						_nextProcess = PROCESS_ID_EVENT_LIST_BOSS;	// 行進演出：ボス戦
 						// Both parade kinds hand over to process 100 after their march effect.
 						EventListBossBattle.setNextProcessId(100);
 					} else {
-						_nextProcess = 57;	// 行進演出：ランダム戦
+						_nextProcess = PROCESS_ID_EVENT_LIST_NORMAL;	// 行進演出：ランダム戦
 						EventListNormalBattle.setNextProcessId(100);
 					}
 					_bExitFadeOutBGM = false;
 				}
 				// 射撃場
 				if(exitCommand == 4) {
-					_nextProcess = 11;
+					_nextProcess = PROCESS_ID_FARM;
 				}
 				// 道場デュエル
 				if(exitCommand == 2) {
-					_nextProcess = 24;
+					_nextProcess = PROCESS_ID_MONSTER_SYNTHESIZE;
 				}
 				// カジノ
 				if(exitCommand == 3) {
-					_nextProcess = 21;
+					_nextProcess = PROCESS_ID_EQUIP_SYNTHESIZE;
 				}
 				// 財宝防衛戦
 				if(exitCommand == 5) {
-					_nextProcess = 58;
+					_nextProcess = PROCESS_ID_FORMATION_BRIEFING;
 				}
-				_step(10);
+				_step(PHASE_FADE_OUT);
 			}
 		}
 	}

@@ -13,7 +13,7 @@ public class AreaParts : AreaIconBase
 	{
 		// Billboard priority means the part is drawn facing the camera among the other area-map
 		// icons.
-		_iconType = 3;
+		_iconType = ICON_PARTS;
 		_prioId = PriorityAreaMap.PRIO_BILLBOARD;
 	}
 }

@@ -737,15 +737,14 @@ public class BarQuestList
         updateTabTextVisible();
     }
     /// <summary>
-    /// Uses the literals 0 and 1, the same values as _TAB_UNACCEPTED and _TAB_ACCEPTED. The active
-    /// tab is drawn by the tab window set, and its button clip is hidden.
+    /// The active tab is drawn by the tab window set, and its button clip is hidden.
     /// </summary>
     void updateTabTextVisible()
     {
-        _baseMc.getChildByTree("questListMc.tabWindowSet.tab1Btn").visible = ( _currentTab == 0 );
-        _baseMc.getChildByTree("questListMc.tabWindowSet.tab2Btn").visible = ( _currentTab == 1 );
-        _unacceptedTabMc.visible = ( _currentTab != 0 );
-        _acceptedTabMc.visible   = ( _currentTab != 1 );
+        _baseMc.getChildByTree("questListMc.tabWindowSet.tab1Btn").visible = ( _currentTab == _TAB_UNACCEPTED );
+        _baseMc.getChildByTree("questListMc.tabWindowSet.tab2Btn").visible = ( _currentTab == _TAB_ACCEPTED );
+        _unacceptedTabMc.visible = ( _currentTab != _TAB_UNACCEPTED );
+        _acceptedTabMc.visible   = ( _currentTab != _TAB_ACCEPTED );
     }
 
     System.Collections.ArrayList _sortEquestArrayById(ArrayList aInEquest)
