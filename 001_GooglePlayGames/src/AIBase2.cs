@@ -1057,9 +1057,9 @@ public class AIBase2
 				res = _owner.isContactTacticalForm(targ);
 			}
 
-			// isBeforeEnemyEncount returns true for an enemy-side owner that has not yet encountered
-			// anyone outside PvP, so every live target then passes the tactical-form filter
-			// regardless of layer.
+			// isBeforeEnemyEncount returns true for an enemy-side owner that has not yet
+			// encountered anyone outside PvP, so every live target then passes the tactical-form
+			// filter regardless of layer.
 			if(isBeforeEnemyEncount())
 			{
 				res = true;

@@ -1068,7 +1068,7 @@ public partial class AreaMap : ProcessBase
 		
 		EventScriptManager.getInstance().clearIgnoreTemp();
 
-		// Event 226 is checked only for start phase PHASE_EXEC; when ignore is set the event fires once per
+		// Event 226 is checked only for PHASE_EXEC; when ignore is set the event fires once per
 		// id, and current limits it to the exact place, while -1 means any place and otherwise it
 		// matches the same area.
 		int phase = _getStartPhase();

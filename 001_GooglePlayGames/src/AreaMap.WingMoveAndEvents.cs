@@ -94,8 +94,8 @@ public partial class AreaMap : ProcessBase
 			{
 				ProfileSystem.getInstance().m_bWingMoveIn = true;
 
-				// Leaving the area hands control to PROCESS_ID_AREA_MAP after the direct phase finishes, and
-				// m_bWingMoveIn tells the next map that a wing arrival is in progress.
+				// Leaving the area hands control to PROCESS_ID_AREA_MAP after the direct phase finishes,
+				// and m_bWingMoveIn tells the next map that a wing arrival is in progress.
 				_nextProcess = PROCESS_ID_AREA_MAP;// Gotoの場合、エリアを跨ぐのでset
 				_nextPhase = PHASE_FADE_OUT;
 			}
