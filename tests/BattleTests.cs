@@ -91,6 +91,27 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void TheAICountsThePartyByItsMonstersNotTheirSkills()
+	{
+		PlayerRun.fresh(() => {
+			// The jelly has learned Headbutt beside its Spark: two skills, one monster.
+			using (PlayerRun run = PlayerRun.home(p => p.m_aMonster[0].m_aSkillId.Add(3))) {
+				_depart(run);
+				// The AI's first count of the party (AIManager2) against the party alive then.
+				int[] count = { 0, 0 };
+				FieldInfo creatures = typeof(BattleBase).GetField("_creatureManager", BindingFlags.Instance | BindingFlags.NonPublic);
+				Assert.True(run.until(() => {
+					CreatureManager manager = (CreatureManager)creatures.GetValue(PlayerRun.find<BattleJourney>());
+					if (manager != null) count = new[] { manager.m_aiManager.getNumEnemy(false), manager.getAliveMonsters(CreatureManager.ALIVE_PLAYER).Count };
+					return count[0] != 0;
+				}, 900));
+				Assert.Equal(count[1], count[0]);
+				run.assertNoException();
+			}
+		});
+	}
+
+	[Fact]
 	public void AScoutedMonsterThatGetsAwayLeavesTheScoutForTheMap()
 	{
 		PlayerRun.fresh(() => {

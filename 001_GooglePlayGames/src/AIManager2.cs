@@ -524,9 +524,9 @@ public class AIManager2 {
 					default:
 						break;
 				}
-				
-				_numEnemy++;
 			}
+			
+			_numEnemy++;
 		}
 		
 		if ( cnt_attacker != 0 ) {
