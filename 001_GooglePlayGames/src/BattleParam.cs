@@ -92,8 +92,8 @@ public class BattleParam
   }
 
     /// <summary>
-    /// With a null core, slayer damage passes through unchanged. m_dispMonsIdPerDic does not check
-    /// the core, so with a null core it throws.
+    /// With a null core, slayer damage passes through unchanged and m_dispMonsIdPerDic is new and
+    /// empty.
     /// </summary>
     public class SlayerMonsterAdapter : ISlayerMonster
     {
@@ -110,7 +110,7 @@ public class BattleParam
 
         public Dictionary<int, string> m_dispMonsIdPerDic
         {
-            get { return _core.m_dispMonsIdPerDic; }
+            get { return _core != null ? _core.m_dispMonsIdPerDic : new Dictionary<int, string>(); }
         }
     }
 
