@@ -3,6 +3,8 @@ using pumpkin.display;
 
 public class EffectHitPlus : EffectOneMc
 {
+	private string _label;
+	
 	public static ArrayList getSwfPath()
 	{
 		ArrayList	paths	= new ArrayList();
@@ -15,7 +17,7 @@ public class EffectHitPlus : EffectOneMc
 	public EffectHitPlus(DisplayObjectContainer parent, AsPoint pos, int hitType)
 	{
 		string[]	labels	= new string[]{"weak", string.Empty, string.Empty};
-		string		label	= labels[hitType];
+		_label	= labels[hitType];
 		
 		MovieClip	mc	= ResourceManager.getInstance().createResource("HitEffectPlusMc", "Effect/ParadeEffect.swf");
 		construct(mc, parent, pos, false);
@@ -24,6 +26,6 @@ public class EffectHitPlus : EffectOneMc
 	
 	public override void control()
 	{
-		(_mcEffect.getChildByName("typeMc") as MovieClip).StopLabel("weak");
+		(_mcEffect.getChildByName("typeMc") as MovieClip).StopLabel(_label);
 	}
 }
