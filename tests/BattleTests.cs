@@ -111,6 +111,20 @@ public class BattleTests
 		});
 	}
 
+	// The result's gained exp (BattleResultCarriageLvup, MonsterLevelupParam) is shown with a plus sign in
+	// the digit clip above the highest digit; a gain that fills every digit clip shows its digits.
+	[Fact]
+	public void AGainThatFillsEveryDigitIsShown()
+	{
+		pumpkin.display.MovieClip clip = new pumpkin.display.MovieClip();
+		for (int i = 0; i < 3; i++) clip.addChild(new pumpkin.display.MovieClip { name = "n" + i });
+		MCNumeric exp = new MCNumeric(clip, 0, true, 0, null);
+		exp.SetShowZero(MCNumeric.DEF_SHOW_PLUS);
+		exp.SetNumeric(999);
+		Assert.Equal(999, exp.GetNumeric());
+		Assert.All(Enumerable.Range(0, 3), i => Assert.True(clip.getChildByName("n" + i).visible));
+	}
+
 	[Fact]
 	public void AScoutedMonsterThatGetsAwayLeavesTheScoutForTheMap()
 	{

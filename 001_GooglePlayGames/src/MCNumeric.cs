@@ -226,9 +226,10 @@ public class MCNumeric {
 				for ( ; i < _aNumeric.Count; i++) {
 					(_aNumeric[i] as MovieClip).visible = ( i < keta ) ? true : false;
 				}
+				if (keta >= _aNumeric.Count) break;
 				(_aNumeric[keta] as MovieClip).visible = true;
-				// Frame 11 is shown in the slot just above the highest digit; that slot must
-				// exist.
+				// Frame 11 is shown in the slot just above the highest digit; a value that fills
+				// every slot has none left and shows no sign.
 				ZnUtils.StopLabel( _aNumeric[keta] as MovieClip, 11 );
 				break;
 			case DEF_SHOW_2ZERO:
