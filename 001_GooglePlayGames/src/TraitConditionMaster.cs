@@ -31,8 +31,8 @@ public class TraitConditionMaster : TraitBase
 			_bSuccess = true;
 			// The roll is made ×100 and divided back to keep two decimals. For example, 0.2 to 0.5
 			// returns a bonus between 0.20 and 0.50.
-			return ZnRandom.globalInstance().getRange16( ( float )( m_param.m_damage * 100 )
-                                                       , m_param.m_damageMaxNumber * 100f ) / 100;
+			return ZnRandom.globalInstance().getRange16( m_param.m_damageNumber * 100f
+                                                       , m_param.m_damageMaxNumber * 100f ) / 100f;
 		}
 		else
 		{
