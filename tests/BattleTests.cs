@@ -151,6 +151,22 @@ public class BattleTests
 		});
 	}
 
+	[Fact]
+	public void ABattleBackdropLeftWhileItsMapLoadsIsReleased()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				// As a battle makes its backdrop (BattleBase._bgLoad) and releases it when left before the
+				// map's description has come in.
+				BGManager bg = new BGManager(new PriorityBattle(), new BGInfo());
+				bg.loadInfo("map/bgInfo/field01_bg_info.xml");
+				bg.release();
+				run.commands("wait 30");
+				run.assertNoException();
+			}
+		});
+	}
+
 	// A start on saved files of its own (the client's and the server stand-in's), as the returning player's.
 	static readonly string SAVES = Path.Combine(Path.GetTempPath(), "battle-resume-test");
 

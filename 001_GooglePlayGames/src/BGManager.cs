@@ -440,9 +440,11 @@ public class BGManager
             _bgAnimeParam.release();
             _bgAnimeParam = null;
         }
-        foreach(BGParam param in _aBGParam)
-        {
-            param.release();
+        if (_aBGParam != null) {
+            foreach(BGParam param in _aBGParam)
+            {
+                param.release();
+            }
         }
         // The list is replaced rather than set to null, so a later control or reset still has a
         // list to walk.
