@@ -157,10 +157,11 @@ public class BattleTests
 		PlayerRun.fresh(() => {
 			using (PlayerRun run = PlayerRun.home()) {
 				// As a battle makes its backdrop (BattleBase._bgLoad) and releases it when left before the
-				// map's description has come in.
+				// map's description has come in; a frame's control after release does nothing.
 				BGManager bg = new BGManager(new PriorityBattle(), new BGInfo());
 				bg.loadInfo("map/bgInfo/field01_bg_info.xml");
 				bg.release();
+				bg.control();
 				run.commands("wait 30");
 				run.assertNoException();
 			}

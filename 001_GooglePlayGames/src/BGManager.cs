@@ -491,7 +491,7 @@ public class BGManager
     //=======================================================================================//
     void _controlColorTransform()
     {
-        if (_aBGParam != null)
+        if (_aBGParam != null && _ctContainer != null)
         {
             // All registered tints are combined once, and the same result goes to every layer.
             ColorTransform colTrans =  _ctContainer.concatAllColorTrans();
