@@ -299,6 +299,7 @@ public class BattleResultTreasure : MovieClip
 			TextControl.setText(_chestMc.getChildByTree("baseMc.NameMc.TextDt"), _profile.m_name);
 			TextControl.setText(_chestMc.getChildByTree("baseMc.explainWindow.explainText.TextDt"), _profile.m_explanation);
 
+			_itemIcon = new ItemIcon(_itemSpec, ItemDataManager.ICON_TYPE.NO_BACKGROUND);
 			(_chestMc.getChildByTree("baseMc.ItemPos") as DisplayObjectContainer).addChild(_itemIcon);
 			_itemIcon.setIconSize(ICON_SIZE);
 			_itemIcon.visible = true;
