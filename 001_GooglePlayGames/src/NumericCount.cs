@@ -16,8 +16,8 @@ public class NumericCount
 
 	public NumericCount(int num = 0, int sMax = 999999999)
 	{
-		this.SetNumeric((long)num);
 		this._sMax = (long)sMax;
+		this.SetNumeric((long)num);
 	}
 
 	public void Release()
