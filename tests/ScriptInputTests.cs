@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -64,6 +65,28 @@ public class ScriptInputTests
 		Assert.Equal(7, internalCommand.m_pairingCallValue);
 		// MYTEST wakes the VM with its value, which the assignment stores.
 		Assert.Equal(987654321, EventScriptVM.ReadIntgerRegister(1, null));
+	}
+
+	[Fact]
+	public void TutorialOffSleepsUntilTheServerAnswers()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				EventScriptVM vm = new EventScriptVM(new EventScriptVMStyle());
+				EventScriptInternalCommand internalCommand = new EventScriptInternalCommand(vm);
+				vm.boot(script((ushort)0, IREG, (byte)1, COMMAND, (ushort)324, (ushort)0, ASSIGN, END, (ushort)4));	// i1 = SENDTUTORIALOFF(); exit
+				// No frame runs, so no answer comes: the script sleeps on.
+				for (int frame = 0; frame < 10; frame++) {
+					vm.control();
+					internalCommand.control();
+				}
+				Assert.False(vm.isShutdown());
+
+				Assert.True(run.until(() => { vm.control(); internalCommand.control(); return vm.isShutdown(); }, 300));
+				Assert.True(run.m_server.m_aPlayer.Single().m_bTutorialOff);
+				run.assertNoException();
+			}
+		});
 	}
 
 	[Fact]

@@ -2407,15 +2407,15 @@ public class EventScriptInternalCommand
 	}
 
 	/// <summary>
-	/// In this command _bRecieve starts true and the network callback sets it false. The executor
-	/// wakes the VM while the flag is true.
+	/// In this command _bRecieve starts false and the network callback sets it true. The executor
+	/// wakes the VM once the flag is true.
 	/// </summary>
 	private EventScriptReturnObject _commandCallBack_CMD_SENDTUTORIALOFF(ArrayList aArg)
 	{
-		this._bRecieve = true;
+		this._bRecieve = false;
 		NetMediator.getInstance().request(new NetTaskTutorialOff(delegate(NetResult res)
 		{
-			this._bRecieve = false;
+			this._bRecieve = true;
 		}));
 		this._activeCommand = 324;
 		this._VM.sleep();
