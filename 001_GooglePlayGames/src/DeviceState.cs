@@ -75,12 +75,11 @@ public class DeviceState
 		pumpkin.display.MovieClip chargeMc = _mc.getChildByTree("batteryTop.chargeIconMc") as pumpkin.display.MovieClip;
 		SmartDeviceUtility.BatteryChargeStatus status = SmartDeviceUtility.GetBatteryChargeStatus();
 		switch (status) {
-			case SmartDeviceUtility.BatteryChargeStatus.DIS_CHARGE:
-			// The charge icon is shown for DIS_CHARGE as well as CHARGE; it is hidden only when
-			// full or unknown.
+			// The charge icon is shown only while charging.
 			case SmartDeviceUtility.BatteryChargeStatus.CHARGE:
 				chargeMc.visible = true;
 				break;
+			case SmartDeviceUtility.BatteryChargeStatus.DIS_CHARGE:
 			case SmartDeviceUtility.BatteryChargeStatus.CHARGE_FULL:
 			case SmartDeviceUtility.BatteryChargeStatus.UNKNOWN:
 			default:
