@@ -387,11 +387,11 @@ public class EventTriggerID
 	public const int FIRST_EXPEDITION_IN			= 1900;//モンスター遠征
 
 	/// <summary>
-	/// These two constants share the same value, 1902, so a script keyed on that number answers to
-	/// either name.
+	/// The expedition's start is fired as 1902 (ExpeditionSendControler) and its result as 1903
+	/// (ExpeditionProcess).
 	/// </summary>
 	public const int EXPEDITION_START_IN			= 1902; //遠征開始時
-	public const int EXPEDITION_RESULT				= 1902; //遠征完了時
+	public const int EXPEDITION_RESULT				= 1903; //遠征完了時
 	public const int FIRST_OTHER_IN					= 2000;	// その他画面.
 	public const int FIRST_EVENT_IN					= 2100;	// イベント画面.
 	
