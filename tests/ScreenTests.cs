@@ -2,10 +2,28 @@ using pumpkin.display;
 using pumpkin.text;
 using Xunit;
 
-// A screen piece on uniSWF: the mailbox's text row, laid out by TextControl on a clip whose art
-// is missing.
+// Screen pieces on uniSWF: the mailbox's text row, laid out by TextControl on a clip whose art
+// is missing, and a monster icon's facing.
 public class ScreenTests
 {
+	// A species icon whose sprite's horizontal scale the test reads.
+	class FacingIcon : MonsterImageIcon
+	{
+		public FacingIcon() : base(3) { }
+		public float m_scaleX { get { return _spr.scaleX; } }
+	}
+
+	[Fact]
+	public void MonsterIconFacesAsItsFlipWasLastSet()
+	{
+		FacingIcon icon = new FacingIcon();
+		icon.m_bFlipX = true;
+		icon.m_bFlipX = true;
+		Assert.Equal(-1f, icon.m_scaleX);
+		icon.m_bFlipX = false;
+		Assert.Equal(1f, icon.m_scaleX);
+	}
+
 	static MailboxScrollItem row(string text)
 	{
 		return new MailboxScrollItem(new MovieClip("UserInterface/UI_Mailbox.swf:MailTextMc"), text);

@@ -162,7 +162,7 @@ public class MonsterImageIcon
 	
 	private void _updateFlipX()
 	{
-		if( _bFlipX )
+		if( _bFlipX != ( _spr.scaleX < 0.0f ) )
 		{
 			if( _spr.scaleX > 0.0f )
 			{
