@@ -208,4 +208,11 @@ public class DataTests
 		bad.position = 0;
 		Assert.ThrowsAny<System.Exception>(() => BinSerializer.deserialize(bad));
 	}
+
+	[Fact]
+	public void SerializedDateTextReadsBackAsThatTime()
+	{
+		AsDate date = Serializer.unserialize("s:31:\"Tue, 05 Mar 2013 12 34 56 +0900\";") as AsDate;
+		Assert.Equal(1362454496000L, date.time);
+	}
 }

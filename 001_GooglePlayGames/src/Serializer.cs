@@ -195,7 +195,7 @@ public class Serializer
 			// A string matching the date pattern is turned into an AsDate.
 			if (Serializer.pattern.IsMatch((string)result))
 			{
-				result = new AsDate((double)result);
+				result = new AsDate(DateTimeOffset.ParseExact((string)result, "ddd, dd MMM yyyy HH mm ss zzz", System.Globalization.CultureInfo.InvariantCulture).ToUnixTimeMilliseconds());
 			}
 			break;
 		case "a":
