@@ -3,7 +3,7 @@ using pumpkin.text;
 using Xunit;
 
 // Screen pieces on uniSWF: the mailbox's text row, laid out by TextControl on a clip whose art
-// is missing, and a monster icon's facing.
+// is missing, a monster icon's facing and the touch cursor's pointed positions.
 public class ScreenTests
 {
 	// A species icon whose sprite's horizontal scale the test reads.
@@ -22,6 +22,18 @@ public class ScreenTests
 		Assert.Equal(-1f, icon.m_scaleX);
 		icon.m_bFlipX = false;
 		Assert.Equal(1f, icon.m_scaleX);
+	}
+
+	[Fact]
+	public void CursorPointsAtTheEarlierTargetWhenTheLaterOneIsRemoved()
+	{
+		TargetCursorLevelInfo info = new TargetCursorLevelInfo();
+		object drag = new object(), pickup = new object();
+		info.addPointedInfo(new TargetCursorPointedInfo(drag, 0, new AsPoint(10, 20)));
+		info.addPointedInfo(new TargetCursorPointedInfo(pickup, 0, new AsPoint(30, 40)));
+		Assert.Equal(30f, info.m_pointedPos.x);
+		info.removePointedInfo(pickup);
+		Assert.Equal(10f, info.m_pointedPos.x);
 	}
 
 	static MailboxScrollItem row(string text)

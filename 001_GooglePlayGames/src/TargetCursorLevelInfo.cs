@@ -51,9 +51,6 @@ public class TargetCursorLevelInfo  {
 			// Using >= places a new entry ahead of existing entries with equal priority, so the
 			// latest of equal priority wins the front slot.
 			if (info.m_priority >= minfo.m_priority) {
-				// This removes the entry at pos before inserting, so the lower-priority entry
-				// found here is replaced rather than pushed down.
-				_aPointedInfo.RemoveAt(pos);
 				_aPointedInfo.Insert(pos, info);
 				return;
 			}
