@@ -21,6 +21,29 @@ public class OtherMenuTests
 		});
 	}
 
+	// The app sent to the background and back while the gift code's keyboard is open: the keyboard opens
+	// again, and the news stays off until it closes.
+	[Fact]
+	public void TheNewsStaysOffWhileTheKeyboardReopensOnResume()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				System.Func<bool> newsShown = () => (bool)typeof(NewsManager).GetProperty("m_bDisplayEnable",
+					System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(NewsManager.getInstance(), null);
+				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/etcBtn", "wait 60", "tap menuListMc/listPartsNull/#5/menuListTitleBtn", "wait 60",
+					"tap mainBtn01Mc", "wait 30");
+				UnityEngine.EngineLoop.Broadcast("OnApplicationPause", true);
+				UnityEngine.EngineLoop.Broadcast("OnApplicationPause", false);
+				run.commands("wait 30");
+				Assert.False(newsShown());
+				run.commands("text caravan100");
+				Assert.True(run.until(() => run.tree().Contains("You received Caravan gold!"), 300));
+				Assert.True(newsShown());
+				run.assertNoException();
+			}
+		});
+	}
+
 	// The invitation: a code typed in full-width digits passes as its half-width form and goes to the server.
 	[Fact]
 	public void AFullWidthInvitationCodeIsSentInItsHalfWidthForm()

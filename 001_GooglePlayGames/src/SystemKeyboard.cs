@@ -129,9 +129,9 @@ public class SystemKeyboard
     //************************************************************************
     public void Open(string mes)
     {
-        _newsEnableController.enableNews(false);
         // Closes any keyboard already open, so only one is open at a time.
         _close();
+        _newsEnableController.enableNews(false);
 
         VirtualKeyboard.Config config = new VirtualKeyboard.Config();
         config.text(mes);
@@ -154,8 +154,8 @@ public class SystemKeyboard
     //************************************************************************
     public void Open(VirtualKeyboard.Config config)
     {
-        _newsEnableController.enableNews(false);
         _close();
+        _newsEnableController.enableNews(false);
 
         _commonKeyboard = new VirtualKeyboard(config);
         InputManager.getInstance().startTypeLevel(14);
