@@ -130,4 +130,30 @@ public class ReinforceTests
 			}
 		});
 	}
+
+	// A forge list row sorted by attack and told to show names before it is first shown: once shown,
+	// it shows the equipment's name, not its attack.
+	[Fact]
+	public void AForgeRowToldToShowNamesBeforeItLoadsShowsTheName()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				run.commands("tap GrandMenuHomeMc/grandMenuTopMc/reinforceBtn", "wait 60", "tap subMenuTopMc/subMenuBtn3", "wait 300");
+				// A row as the forge's list makes it: a placeholder clip until the list first shows it.
+				EquipSynthesisScrollItem row = new EquipSynthesisScrollItem(new pumpkin.display.MovieClip(),
+					(ProfileEquip)ProfileSystem.m_profileUser.m_aEquipItem[0], true, null);
+				row.setSortType(EquipConst.PARAM_ATK);
+				row.setTitleText(true);
+				pumpkin.display.MovieClip list = new pumpkin.display.MovieClip();
+				list.name = "testListMc";
+				Player.stage.addChild(list);
+				// The list attaches its rows each frame: the first time, the row loads its clip.
+				row.setParent(list);
+				row.setParent(list);
+				string tree = run.tree();
+				Assert.Contains("[BitmapTextField] \"Leather Collar\"", tree.Substring(tree.IndexOf("testListMc")));
+				run.assertNoException();
+			}
+		});
+	}
 }

@@ -320,10 +320,10 @@ public class EquipSynthesisScrollItem : ScrollViewItemBase {
 	//------------------------------------------------------------------------------
 	public void setTitleText(bool bDispName)
 	{
-		// Before loading, the text clip is missing and the chosen mode is not stored; _afterLoad
-		// then uses whatever _bDispName already holds.
-		if (_mc.getChildByTree("textMc") == null) return;
+		// Before loading, the text clip is missing: the chosen mode is only stored, and _afterLoad
+		// applies it.
 		_bDispName = bDispName;
+		if (_mc.getChildByTree("textMc") == null) return;
 		// A sort type of -1 means no stat is chosen, so the name is shown.
 		if (_bDispName || _sortType == -1)
 		{
