@@ -60,6 +60,26 @@ public class HomeTests
 		});
 	}
 
+	// A web window with no close callback, opened on a page at home and closed: the grand menu that
+	// it turned off answers again.
+	[Fact]
+	public void AWebWindowWithoutACloseCallbackGivesTheGrandMenuBack()
+	{
+		PlayerRun.fresh(() => {
+			using (PlayerRun run = PlayerRun.home()) {
+				Assert.True(ProcessMain.getInstance().m_grandmenu.isEnable());
+				WindowWebViewScreen window = new WindowWebViewScreen(ProcessMain.getInstance().getPriority(10), null);
+				window.open("file:///android_asset/ingame_html/information/index.html");
+				run.commands("wait 60");
+				Assert.False(ProcessMain.getInstance().m_grandmenu.isEnable());
+				run.commands("tap WindowWebMc/windowAnimMc/closeBtn", "wait 60");
+				Assert.True(ProcessMain.getInstance().m_grandmenu.isEnable());
+				window.release();
+				run.assertNoException();
+			}
+		});
+	}
+
 	[Fact]
 	public void TheMissionListShowsProgressAndAStatusViewClearsItsMission()
 	{

@@ -385,10 +385,9 @@ public class WindowWebViewScreen
     private void cbInstayOutClose(InStayOutClip iso)
     {
     	_newsEnableController.enableNews(true);
+        if(bDisabledGrandMenu)
+            ProcessMain.getInstance().m_grandmenu.enable(true);
         if(_cbCloseFunc != null){ 
-            // The grand menu is restored only when a close callback is set.
-            if(bDisabledGrandMenu)
-                ProcessMain.getInstance().m_grandmenu.enable(true);
             _cbCloseFunc(this); 
         }
     }
