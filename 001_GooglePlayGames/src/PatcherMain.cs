@@ -264,10 +264,6 @@ public class PatcherMain
 			.addParent(_parent)
 			.addOffsetXY(0.0f, -18.0f)
 			.addClosedCallback((WindowYesNoWindow yesno)=>{
-				// Set before _step so that release() called during the step already sees the
-				// answer; declining leaves it false.
-				m_bSuccessed = yesno.m_bWasYes;
-
 				// Yes starts the download; No shows an explanation in the tutorial and otherwise
 				// closes straight away.
 				_step(yesno.m_bWasYes ? _PHASE.EXEC :
