@@ -133,12 +133,12 @@ public class EquipSelectItem : ScrollViewItemBase
 	
 	public void setTitleText (bool bDispName)
 	{
+		_bDispName = bDispName;
 		if ((_mc.getChildByTree ("textMc")) == null) {
 			return;
 		}
 		
 		
-		_bDispName = bDispName;
 		
 		// A sort type of -1 means no sort is set, so the name is shown even when bDispName is
 		// false.
