@@ -210,9 +210,11 @@ public class DataTests
 	}
 
 	[Fact]
-	public void SerializedDateTextReadsBackAsThatTime()
+	public void SerializedDatesReadBack()
 	{
 		AsDate date = Serializer.unserialize("s:31:\"Tue, 05 Mar 2013 12 34 56 +0900\";") as AsDate;
 		Assert.Equal(1362454496000L, date.time);
+		// A date is written as its text.
+		Assert.Equal(date.toString(), Serializer.unserialize(Serializer.serialize(date)));
 	}
 }

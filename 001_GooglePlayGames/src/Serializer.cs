@@ -72,7 +72,7 @@ public class Serializer
 				"s:",
 				(data as AsDate).toString().Length,
 				":\"",
-				data,
+				(data as AsDate).toString(),
 				"\";"
 			});
 		}
