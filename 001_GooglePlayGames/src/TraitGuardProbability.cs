@@ -33,7 +33,7 @@ public class TraitGuardProbability : TraitBase
 			{
 				_bSuccess = true;
 				//ガード.
-				return (ZnRandom.globalInstance().getRange16(m_param.m_damage * 100, m_param.m_damageMaxNumber * 100)) / 100.0f;
+				return (ZnRandom.globalInstance().getRange16(m_param.m_damageNumber * 100, m_param.m_damageMaxNumber * 100)) / 100.0f;
 			}
 		}
 		return 0.0f;
