@@ -214,7 +214,10 @@ public class DataTests
 	{
 		AsDate date = Serializer.unserialize("s:31:\"Tue, 05 Mar 2013 12 34 56 +0900\";") as AsDate;
 		Assert.Equal(1362454496000L, date.time);
-		// A date is written as its text.
-		Assert.Equal(date.toString(), Serializer.unserialize(Serializer.serialize(date)));
+		// A date is written as its text, its length in UTF-8 bytes as a string's (ja-JP names days and months in kanji).
+		System.Globalization.CultureInfo kept = System.Threading.Thread.CurrentThread.CurrentCulture;
+		System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("ja-JP");
+		try { Assert.Equal(date.toString(), Serializer.unserialize(Serializer.serialize(date))); }
+		finally { System.Threading.Thread.CurrentThread.CurrentCulture = kept; }
 	}
 }

@@ -70,7 +70,7 @@ public class Serializer
 			result = string.Concat(new object[]
 			{
 				"s:",
-				(data as AsDate).toString().Length,
+				Serializer._calcUtf8StrSize((data as AsDate).toString()),
 				":\"",
 				(data as AsDate).toString(),
 				"\";"
