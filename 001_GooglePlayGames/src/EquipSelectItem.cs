@@ -139,7 +139,6 @@ public class EquipSelectItem : ScrollViewItemBase
 		}
 		
 		
-		
 		// A sort type of -1 means no sort is set, so the name is shown even when bDispName is
 		// false.
 		if (_bDispName || _sortType == -1) {
