@@ -23,6 +23,13 @@ public class BattleTests
 		Assert.True(run.until(() => PlayerRun.find<BattleJourney>() != null, 600));
 	}
 
+	// The running journey battle's creatures (BattleBase._creatureManager), or null while there is none.
+	static CreatureManager _creatures()
+	{
+		BattleJourney battle = PlayerRun.find<BattleJourney>();
+		return battle != null ? (CreatureManager)typeof(BattleBase).GetField("_creatureManager", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(battle) : null;
+	}
+
 	// On the field scout: the jelly scouted with no food (3410), its outcome told, and on to the map.
 	static void _scoutTheJelly(PlayerRun run, string told)
 	{
@@ -50,10 +57,8 @@ public class BattleTests
 				int[] hits = new int[2];
 				int delay = int.MaxValue;
 				Dictionary<BattleMonster, int> hp = new Dictionary<BattleMonster, int>();
-				FieldInfo creatures = typeof(BattleBase).GetField("_creatureManager", BindingFlags.Instance | BindingFlags.NonPublic);
 				Assert.True(run.until(() => {
-					BattleJourney battle = PlayerRun.find<BattleJourney>();
-					CreatureManager manager = battle != null ? (CreatureManager)creatures.GetValue(battle) : null;
+					CreatureManager manager = _creatures();
 					for (int side = 0; manager != null && side < 2; side++) {
 						foreach (BattleMonster mons in manager.getAliveMonsters(side)) {
 							if (hp.ContainsKey(mons) && mons.m_hp < hp[mons]) hits[side]++;
@@ -99,9 +104,8 @@ public class BattleTests
 				_depart(run);
 				// The AI's first count of the party (AIManager2) against the party alive then.
 				int[] count = { 0, 0 };
-				FieldInfo creatures = typeof(BattleBase).GetField("_creatureManager", BindingFlags.Instance | BindingFlags.NonPublic);
 				Assert.True(run.until(() => {
-					CreatureManager manager = (CreatureManager)creatures.GetValue(PlayerRun.find<BattleJourney>());
+					CreatureManager manager = _creatures();
 					if (manager != null) count = new[] { manager.m_aiManager.getNumEnemy(false), manager.getAliveMonsters(CreatureManager.ALIVE_PLAYER).Count };
 					return count[0] != 0;
 				}, 900));
