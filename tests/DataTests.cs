@@ -220,4 +220,12 @@ public class DataTests
 		try { Assert.Equal(date.toString(), Serializer.unserialize(Serializer.serialize(date))); }
 		finally { System.Threading.Thread.CurrentThread.CurrentCulture = kept; }
 	}
+
+	[Fact]
+	public void SerializedTextOutsideTheBasicPlaneCountsItsUtf8Bytes()
+	{
+		// An emoji is one code point of 4 bytes, written in two UTF-16 halves.
+		Assert.Equal("s:5:\"\U0001F600a\";", Serializer.serialize("\U0001F600a"));
+		Assert.Equal(new ArrayList { "\U0001F600a", 7 }, Serializer.unserialize("a:2:{i:0;s:5:\"\U0001F600a\";i:1;i:7;}"));
+	}
 }

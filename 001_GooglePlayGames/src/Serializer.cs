@@ -302,7 +302,7 @@ public class Serializer
 
 	/// <summary>
 	/// Byte width of a code point under the original UTF-8 scheme of up to six bytes. UTF-16
-	/// surrogate halves each count as 3.
+	/// surrogate halves each count as 2, so a pair counts the 4 bytes of its code point.
 	/// </summary>
 	private static uint _codeUtf8Size(uint code)
 	{
@@ -311,7 +311,7 @@ public class Serializer
 		{
 			result = 1u;
 		}
-		else if (code <= 2047u)
+		else if (code <= 2047u || (code >= 55296u && code <= 57343u))
 		{
 			result = 2u;
 		}
