@@ -50,10 +50,10 @@ public class MonsterSynthesizeParam
 	}
 
 	/** 反転表示制御セット */
-	public virtual UnityEngine.Object m_bReverse
+	public virtual bool m_bReverse
 	{
 		// The setter only stores the flag; it is applied as m_bFlipX when the next monster is set.
-		set{ _bReverse = (bool) value; }
+		set{ _bReverse = value; }
 	}
 	/** 名前、Lv表示制御 */
 	public bool m_bDispNameLv

@@ -515,7 +515,7 @@ public class MonsterSynthesizeParamAdd : MonsterSynthesizeParam
 	}
 
 	/// 反転表示制御セット
-	public override UnityEngine.Object m_bReverse
+	public override bool m_bReverse
 	{
 		set{ (_aSynthesizeParam[0] as MonsterSynthesizeParam).m_bReverse = value; }
 	}
