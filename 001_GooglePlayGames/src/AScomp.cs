@@ -450,10 +450,9 @@ public static class AScomp
 	/// <param name="_End">_End.</param>
 	public static string slice(string _Str, int _Start, int _End)
 	{
-		// Negative positions count from the end plus one, so slice("abcde", -1) gives "abcde"
-		// rather than dropping the last character.
-		if (_Start < 0) _Start = _Str.Length + _Start + 1;
-		if (_End < 0) _End = _Str.Length + _End + 1;
+		// Negative positions count back from the end, so slice("abcde", -1) gives "e".
+		if (_Start < 0) _Start = _Str.Length + _Start;
+		if (_End < 0) _End = _Str.Length + _End;
 		return _Str.Substring(_Start, _End - _Start);
 	}
 	/// <summary>
