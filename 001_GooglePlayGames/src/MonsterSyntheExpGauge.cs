@@ -204,9 +204,9 @@ public class MonsterSyntheExpGauge
 		// 現在の経験値を元に、現在のレベルを算出
 		if( _levelCount + 1 < _aNextExp.Count )
 		{
-			// Moves up a level only when the next threshold is strictly below the experience, so
-			// landing exactly on a threshold does not count.
-			while( _levelCount + 1 < _aNextExp.Count && AScomp.toInt(_aNextExp[_levelCount + 1]) < _nowExp )
+			// Moves up a level for each threshold the experience reaches, as the animation does, so
+			// landing exactly on a threshold counts.
+			while( _levelCount + 1 < _aNextExp.Count && AScomp.toInt(_aNextExp[_levelCount + 1]) <= _nowExp )
 			{
 				_levelCount++;
 			}
