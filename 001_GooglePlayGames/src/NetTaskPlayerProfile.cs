@@ -9,6 +9,7 @@ public class NetTaskPlayerProfile : NetTask
 		:base(cbRecv, true)
 	{
 		_profileUserId = userId;
+		_param["profileUserId"] = userId;
 	}
 	
 	public override void	release()
@@ -27,8 +28,8 @@ public class NetTaskPlayerProfile : NetTask
 	{
 		if (res.errorCode == ERROR_CODE.ERR_NONE)
 		{
-			// The requested user id is added to the reply so callbacks know whose profile it is.
-			// It is not sent as a parameter.
+			// The requested user id, sent as a parameter, is also added to the reply so callbacks
+			// know whose profile it is.
 			res.data["profileUserId"] = _profileUserId;
 			_receiveCommon(res);
 
